@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public partial class AdRewardButton : MonoBehaviour
+{
+    private void OnEnable()
+    {
+        rewardIcon.color = Color.gray;
+        rewardIcon.GetComponent<HighlightEffect>().enabled = false;
+        DayLabel.color = Color.gray;
+        // Runs last, so whatever it sets overrides the grey defaults.
+        UpdateState();
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class BuffStatusView : MonoBehaviour
+{
+    private string descriptionText = string.Empty;
+
+    public void Init(PlayerCharacter owner, int level, int buffId)
+    {
+        this.owner = owner;
+        this.buffId = buffId;
+        BuffLevel = level;
+        buffInfo = GameDataTables.Instance.GetBuffInfo(buffId);
+        BuffIcon.mbu = buffInfo.Title;
+        // Info may be null; then only the text step is skipped.
+        if (Info != null)
+        {
+            SetText();
+        }
+        IsActive = true;
+    }
+
+    /// <summary>
+    /// Only the owner changes; id, level and text keep their Init values.
+    /// </summary>
+    public void SetTarget(PlayerCharacter target)
+    {
+        owner = target;
+    }
+
+    /// <summary>
+    /// Each call returns a fresh enumerator bound to this view.
+    /// </summary>
+    private IEnumerator CoUpdate()
+    {
+        BuffStateEnumerator enumerator = new BuffStateEnumerator();
+        enumerator.owner = this;
+        return enumerator;
+    }
+
+    private void SetText()
+    {
+        if (buffInfo == null)
+        {
+            return;
+        }
+
+        string suffix = string.Empty;
+        // Ids 21 to 24 get a localized event-shop tag; other ids get none.
+        switch (buffId)
+        {
+            case 21:
+            case 22:
+            case 23:
+            case 24:
+                suffix = " (" + GameContext.GetLocalizeString("#GUIDEPANEL_EVENTSHOP") + ")";
+                break;
+        }
+
+        Info.lzk = string.Empty;
+        // With an empty Body the text stays empty, so the tag is never shown on its own.
+        if (buffInfo.Body.CompareTo(string.Empty) != 0)
+        {
+            Info.lzk = GameContext.GetLocalizeString(buffInfo.Body);
+            if (suffix.CompareTo(string.Empty) != 0)
+            {
+                Info.lzk += suffix;
+            }
+        }
+    }
+
+    private sealed partial class BuffStateEnumerator : IEnumerator, IDisposable, IEnumerator<object>
+    {
+        internal long StartTick;
+        internal long Remaining;
+        internal bool UseCountdown;
+        internal int Kind;
+        internal BuffStatusView owner;
+        internal object Yielded;
+        internal bool Disposed;
+        internal int state;
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using UnityEngine;
+
+public partial class CountdownSequence : UiPanel
+{
+    private sealed partial class AutoSaveRoutine : IDisposable, IEnumerator, IEnumerator<object>
+    {
+        object IEnumerator.Current
+        {
+            [DebuggerHidden]
+            get
+            {
+                return this.YieldedValue;
+            }
+        }
+
+        [DebuggerHidden]
+        public void Dispose()
+        {
+            this.StopRequested = true;
+            this.State = -1;
+        }
+
+        object IEnumerator<object>.Current
+        {
+            [DebuggerHidden]
+            get
+            {
+                return this.YieldedValue;
+            }
+        }
+
+        [DebuggerHidden]
+        public AutoSaveRoutine()
+        {
+        }
+
+        public bool MoveNext()
+        {
+            // Casting to uint turns -1 (finished or disposed) into a large value no case matches,
+            // so MoveNext returns false.
+            uint num = (uint)this.State;
+            // Set before the step runs, so an exception inside it leaves the routine finished.
+            this.State = -1;
+            switch (num)
+            {
+                case 0u:
+                    if (GameContext.ClientHandler.IsPlaying() && !GameContext.ClientHandler.MenuState.AllMenuOut)
+                    {
+                        SoundManager.Instance.PlaySND("TicTac", 0f);
+                    }
+                    this.YieldedValue = new WaitForSeconds(1f);
+                    // After Dispose, State stays -1 and the next MoveNext ends the routine instead
+                    // of resuming.
+                    if (!this.StopRequested)
+                    {
+                        this.State = 1;
+                    }
+                    return true;
+                case 1u:
+                    if (!GameContext.ClientHandler.IsPaused && !GameContext.ClientHandler.MenuState.AllMenuOut)
+                    {
+                        // Started on Owner by name rather than looping here, so the follow-up runs
+                        // as a separate coroutine.
+                        this.Owner.StartCoroutine("CoTicTac");
+                    }
+                    this.State = -1;
+                    break;
+            }
+            return false;
+        }
+    }
+
+    private sealed partial class CountRoutine : IDisposable, IEnumerator, IEnumerator<object>
+    {
+        internal int State;
+
+        internal CountdownSequence Owner;
+
+        internal object YieldedValue;
+
+        internal bool StopRequested;
+
+        internal int Counter;
+    }
+}

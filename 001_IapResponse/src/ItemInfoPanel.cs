@@ -1,0 +1,164 @@
+using System;
+using UnityEngine;
+
+
+public class ItemInfoPanel : MonoBehaviour
+{
+	public IconView MainIcon;
+	public IconView GradeLabel;
+	public TextLabel ThumbnailLabel;
+	public IconView CapButton;
+	public IconView ActionButton;
+	public IconView LoadingPanel;
+	public IconView SelectedMarker;
+	private ResultPanel.TabType eSlotType = ResultPanel.TabType.eSlot;
+	private int _Index;
+	private ItemInventory.Item itemInfo;
+
+	public void Init(int a)
+	{
+		_Index = a;
+		SetInfo(ResultPanel.TabType.eSlot, null);
+	}
+
+	public void SetSellItem()
+	{
+		LoadingPanel.gameObject.SetActive(value: true);
+		CapButton.gameObject.SetActive(value: false);
+	}
+
+	public void SetInfo(ResultPanel.TabType a, ItemInventory.Item b)
+	{
+		eSlotType = a;
+		itemInfo = b;
+		// Clears the sell overlay that SetSellItem turns on.
+		LoadingPanel.gameObject.SetActive(value: false);
+		if (b == null)
+		{
+			MainIcon.gameObject.SetActive(value: false);
+			ThumbnailLabel.gameObject.SetActive(value: false);
+			CapButton.gameObject.SetActive(value: false);
+			UpdateState();
+			return;
+		}
+		if (b.IsInventoryItem || b.IsStackable2)
+		{
+			GradeLabel.lwt = GameDataTables.Instance.GetGradeColor(b.Grade);
+			ThumbnailLabel.lwt = Color.white;
+			ChangeAtlas(value: true);
+		}
+		else
+		{
+			GradeLabel.lwt = GameDataTables.Instance.GetLevelColor(b.Grade2);
+			ThumbnailLabel.lwt = GradeLabel.lwt;
+			ChangeAtlas(value: false);
+		}
+		MainIcon.mbu = b.DisplayName;
+		MainIcon.lwt = b.GetIconColor();
+		MainIcon.gameObject.SetActive(value: true);
+		ThumbnailLabel.lzk = b.GetMainThumbnailWithBBCode();
+		ThumbnailLabel.gameObject.SetActive(value: true);
+		// The bonus is appended after the thumbnail text is set, so it is not overwritten; it only
+		// shows when the stat is above zero.
+		if (GameContext.ClientHandler.IsRankDungeon() && b.IsStackable2 && b.Index == 900002 && 0f < ItemInventory.Instance.Stats[178])
+		{
+			TextLabel sj = ThumbnailLabel;
+			string lzk = sj.lzk;
+			sj.lzk = lzk + "[ffff00](+" + ItemInventory.Instance.Stats[178] + ")[-]";
+		}
+		UpdateState();
+	}
+
+	public void UpdateState()
+	{
+		if (eSlotType == ResultPanel.TabType.eSlot)
+		{
+			// Slots with an index below mju are unlocked; the rest show the lock button instead.
+			if (_Index < GameContext.Options.mju)
+			{
+				ActionButton.gameObject.SetActive(value: false);
+				if (MainIcon.gameObject.activeSelf)
+				{
+					CapButton.gameObject.SetActive(value: true);
+				}
+				else
+				{
+					CapButton.gameObject.SetActive(value: false);
+				}
+			}
+			else
+			{
+				ActionButton.gameObject.SetActive(value: true);
+				CapButton.gameObject.SetActive(value: false);
+			}
+		}
+		else if (eSlotType == ResultPanel.TabType.lock_button)
+		{
+			ActionButton.gameObject.SetActive(value: false);
+			CapButton.gameObject.SetActive(value: false);
+		}
+		// Checking for null first keeps an empty slot, whose itemInfo is null, from showing the
+		// marker when nothing is selected.
+		if (GameContext.ClientHandler.ggo.gtz != null && GameContext.ClientHandler.ggo.gtz == itemInfo)
+		{
+			SelectedMarker.gameObject.SetActive(value: true);
+		}
+		else
+		{
+			SelectedMarker.gameObject.SetActive(value: false);
+		}
+	}
+
+	private void ChangeAtlas(bool value)
+	{
+		if (value)
+		{
+			GameObject gameObject = ResourceLoader.Instance.Load<GameObject>("Atlas/Atlas_Items", isSystem: true);
+			// A failed load keeps the previous atlas but still resizes the icon.
+			if (null != gameObject)
+			{
+				MainIcon.mbt = gameObject.GetComponent<UIAtlas>();
+			}
+			MainIcon.lwr = 76;
+			MainIcon.lws = 76;
+		}
+		else
+		{
+			GameObject gameObject2 = ResourceLoader.Instance.Load<GameObject>("Atlas/Atlas_Skills", isSystem: true);
+			if (null != gameObject2)
+			{
+				MainIcon.mbt = gameObject2.GetComponent<UIAtlas>();
+			}
+			MainIcon.lwr = 85;
+			MainIcon.lws = 85;
+		}
+	}
+
+	public void OnClickLockBtn()
+	{
+		SoundManager.Instance.PlaySND("ButtonClick", 0f);
+		if (eSlotType == ResultPanel.TabType.lock_button)
+		{
+			return;
+		}
+		// Only a visible lock button can start an unlock.
+		if (!ActionButton.gameObject.activeSelf)
+		{
+			return;
+		}
+		// The slot limit is checked before the gem balance, so a full count reports that even
+		// without 200 gems.
+		if (10 <= GameContext.Options.mju)
+		{
+			MessagePopup.SimpleMsg("#MSG_ACQUISITION_CNT_FULL", true);
+		}
+		else if (GameContext.Options.mjl < 200)
+		{
+			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
+		}
+		else
+		{
+			EventDispatcher.Instance.FireEvent(true, "EVENT_AcquisionItemCnt");
+		}
+	}
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using UnityEngine;
+
+public partial class ItemMakerPanel : UiPanel
+{
+    private enum CraftMode
+    {
+        Opening = 1,
+        Processing,
+        Succeeded,
+        Closing
+    }
+
+    private enum PanelState
+    {
+        Closed,
+        Opened,
+        Failed
+    }
+
+    private sealed partial class CoChestRoutine : IEnumerator, IDisposable, IEnumerator<object>
+    {
+        public bool MoveNext()
+        {
+            uint num = (uint)this.State;
+            // State is cleared before running a step, so an exception or a call after the last
+            // step returns false instead of repeating that step.
+            this.State = -1;
+            switch (num) {
+            case 0u:
+                SoundManager.Instance.PlaySND("Error", 0f);
+                this.CurrentValue = new WaitForEndOfFrame();
+                // When SkipRequested is set, State stays -1, so the next call ends without
+                // restoring the icons or showing the failure message.
+                if (!this.SkipRequested) {
+                    this.State = 1;
+                }
+                return true;
+            case 1u:
+                this.Owner.gemIcon.GetComponent<IconView>().alpha = 1f;
+                this.Owner.herbIcon.GetComponent<IconView>().alpha = 1f;
+                this.Owner.shardIcon.ResetToBeginning();
+                this.Owner.shardIcon.PlayForward();
+                this.Owner.ActionButton.GetComponent<TweenPlayer>().enabled = false;
+                this.Owner.StopChest();
+                this.Owner.panelState = PanelState.Failed;
+                this.Owner.ExtraPanelA.SetActive(true);
+                this.Owner.ActionButton.lzk = GameContext.GetLocalizeString("#ITEMMAKERPANEL_FAILURE");
+                this.Owner.ActionButton.lwt = Color.red;
+                // Runs last, after panelState is Failed and the red failure text is set.
+                this.Owner.PostUpdateState();
+                this.State = -1;
+                break;
+            }
+            return false;
+        }
+
+        object IEnumerator.Current {
+            [DebuggerHidden]
+            get {
+                return this.CurrentValue;
+            }
+        }
+    }
+}

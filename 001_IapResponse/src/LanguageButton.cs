@@ -1,0 +1,49 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LanguageButton: MonoBehaviour 
+{
+	public IconView Switch;
+	public TextLabel View;
+
+	public void Init(string a) {
+		View.lzk = a;
+		UpdateState();
+	}
+	
+	private void UpdateState() {
+		if (GameInfo.lvu.CompareTo(View.lzk) == 0)
+		{
+			View.lwt = UnityEngine.Color.green;
+			Switch.enabled = true;
+		}
+		else
+		{
+			View.lwt = UnityEngine.Color.white;
+			Switch.enabled = false;
+		}
+	}
+	
+	private void OnEnable() {
+		EventDispatcher.Instance.AddListener("EVENT_NotifyUpdateLanguage", new VoidCallback(OnNotifyUpdateLanguage));
+		// Events fired while disabled were missed, so refresh here.
+		UpdateState();
+	}
+	
+	private void OnDisable() {
+		EventDispatcher.Instance.RemoveListener("EVENT_NotifyUpdateLanguage", new VoidCallback(OnNotifyUpdateLanguage));
+	}
+	
+	private void OnClick() {
+		// Must run before gye is overwritten, so gyf keeps the previous language.
+		GameContext.Options.gyf = GameContext.Options.gye;
+		GameContext.Options.gye = GameContext.GetStringToSystemLanguage(View.lzk);
+		GameContext.SetDefaultLanguage();
+		// This button also listens, so it redraws itself too.
+		EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyUpdateLanguage");
+	}
+	
+	private void OnNotifyUpdateLanguage() {
+		UpdateState();
+	}
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+using System.Collections;
+using MessageDef;
+
+public partial class MakingPanel : MonoBehaviour 
+{
+	void _OnResultGold()
+	{		
+		Send_Msg_C_MakeMaterial _MakeMassage = new Send_Msg_C_MakeMaterial();
+		if (makingMode == global::ActionLabel.ActionMode.ConfirmReductionByGem)
+			_MakeMassage.script_index = 1;
+		else if (makingMode == global::ActionLabel.ActionMode.ConfirmEnhancementByGem)
+			_MakeMassage.script_index = 2;
+
+		_MakeMassage.gold = GameContext.Options.CoinCount;
+		_MakeMassage.gem = GameContext.Options.PlayerRank;
+		Default_DelItem _delData = null;
+		for (int i = 0; i < sacrificeSlots.Length; ++i) {
+			if (sacrificeSlots[i] != null) {			
+				_delData = new Default_DelItem();
+				_delData.id = sacrificeSlots[i].Key;
+				_MakeMassage.del_items.Add(_delData);
+			}
+		}
+		GameContext.LoginNetwork.Send(_MakeMassage);
+
+		GameContext.Options.CoinCount -= costInfo.Value;
+
+		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
+		GameContext.Options.SaveGameInfo();
+						
+		for (int i = 0; i < sacrificeSlots.Length; ++i) {
+			if (sacrificeSlots[i] != null) {
+				ItemInventory.Instance.RemoveItem(sacrificeSlots[i]);
+			}
+			sacrificeSlots[i] = null;
+		}
+		
+		if (makingMode == global::ActionLabel.ActionMode.ConfirmReductionByGem)
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Reinforce, 4, 4, false, false);
+		else if (makingMode == global::ActionLabel.ActionMode.ConfirmEnhancementByGem)
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.IncreaseStun, 4, 4, false, false);
+
+		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
+		UpdateState();
+	}
+
+	void RequestGem()
+	{				
+		currentState = MakingState.ConfirmBuyGem;
+		CancelActions[(int)makingMode].Invoke();
+	}
+
+	IEnumerator CoAutoMake()
+	{
+		AutoMakeRoutine routine = new AutoMakeRoutine();
+		routine.Owner = this;
+		return routine;
+	}
+
+	void OnProgressRequest()
+	{
+		titleLabel.GetComponent<TweenPlayer>().enabled = false;
+
+		ContentRoot.SetActive(false);
+		ConfirmObject.SetActive(false);
+		AutoMakingObject.SetActive(false);
+		ButtonC.SetActive(false);
+		ButtonD.SetActive(false);
+	}	
+}

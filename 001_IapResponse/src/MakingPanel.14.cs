@@ -1,0 +1,42 @@
+using System.Collections;
+using UnityEngine;
+
+public partial class MakingPanel : MonoBehaviour {
+	delegate void VoidCallback();
+	
+	enum MakingState {
+		Idle = 0,
+		Preparing = 1,
+		Making = 2,
+		Finishing = 3,
+		Completed = 4,
+	}
+
+	/// <summary>
+	/// Loops forever; only a failed selection or start ends it, firing EVENT_AutoMaking false.
+	/// </summary>
+	IEnumerator AutoMakeRoutine() {
+		while (true) {
+			if (!_OnClickAutoSelectionBtn()) {
+				EventDispatcher.Instance.FireEvent(false, "EVENT_AutoMaking", false);
+				yield break;
+			}
+			yield return new WaitForSeconds(0.3f);
+
+			if (!ClickActions[(int)makingMode]()) {
+				EventDispatcher.Instance.FireEvent(false, "EVENT_AutoMaking", false);
+				yield break;
+			}
+
+			// Polls each second; confirming needs both Finishing state and a visible panel, so a
+			// hidden panel stalls the loop.
+			while (currentState != MakingState.Finishing || !ContentRoot.activeSelf) {
+				yield return new WaitForSeconds(1f);
+			}
+			yield return new WaitForSeconds(0.3f);
+
+			_OnClickOkBtn();
+			yield return new WaitForSeconds(0.3f);
+		}
+	}
+}

@@ -1,0 +1,117 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MissionPanel : MonoBehaviour
+{
+    
+    public TextLabel DescriptionLabel;
+    public IconView IconGraphic;
+    public TextLabel ValueLabel;
+    public IconView StatusObject;
+    public TextLabel StatusLabel;
+
+    MissionManager.Mission m_mission = null;
+    float m_remainTime = 0.0f;
+
+    // mission 등록후 정보 갱신
+    public void UpdateInfo(MissionManager.Mission mission)
+    {
+        m_mission= mission;
+
+        _UpdateInfo( );
+    }
+
+    public void SetInfo(MissionManager.Mission mission)
+    {
+        m_mission = mission;
+        // Rewinding first makes the fade restart from the beginning for each new mission, even if
+        // an earlier fade is still running.
+        GetComponent<AlphaTweenPlayer>().ResetToBeginning();
+        GetComponent<AlphaTweenPlayer>().PlayForward();
+
+        _UpdateInfo();
+    }
+
+    public void OnClickBtn() // OnClickReward
+    {
+        if (m_mission.IsCompleted)
+        {
+            m_mission.GiveReward();
+        }
+        else
+        {
+            m_mission.Touch();
+        }
+    }
+
+    // mission 등록후 정보 갱신
+    void OnUpdateMissionInfo(object a)
+    {
+        MissionManager.MissionUpdateArgs param = (MissionManager.MissionUpdateArgs)a;
+
+        // Every panel receives this update; only the one showing the mission with that id
+        // refreshes, and a panel with no mission yet ignores it.
+        if (null != m_mission && m_mission.Info.krv == param.MissionId)
+        {
+            _UpdateInfo();
+        }
+    }
+
+    void _UpdateInfo()
+    {
+        DescriptionLabel.lzk = m_mission.GetDesc();
+
+        if (m_mission.IsCompleted)
+        {
+            StatusLabel.lwt = Color.green;
+
+            StatusObject.gameObject.SetActive(true);
+        }
+        else
+        {
+            StatusLabel.lwt = Color.white;
+
+            StatusObject.gameObject.SetActive(false);
+        }
+
+        // Other reward types keep the icon and colours already set; only the amount is rewritten.
+        if (m_mission.RewardType == 0)
+        {
+            IconGraphic.mbu = "icon_money";
+            IconGraphic.lwt = new Color(1, 225f / 255, 0);
+
+            ValueLabel.lwt = new Color(1, 225f / 255, 0);
+        }
+        else if (m_mission.RewardType == 1)
+        {
+            IconGraphic.mbu = "icon_dia";
+            IconGraphic.lwt = new Color(1f, 0.5f, 1f);
+
+            ValueLabel.lwt = new Color(1f, 0.5f, 1f);
+        }
+        ValueLabel.lzk = m_mission.RewardAmount.ToString("#0");
+    }
+
+    void Update()
+    {
+        if(m_remainTime>0.0f)
+        {
+            m_remainTime-= Time.deltaTime;
+
+            if (m_remainTime <= 0.0f)
+            {
+                // Clamping to zero stops the countdown, so the refresh runs only once.
+                m_remainTime = 0.0f;
+                _UpdateInfo();
+            }
+        }
+    }
+
+    void OnEnable()
+    {
+    }
+
+    void OnDisable()
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class PackageInfoLoader : MonoSingleton<PackageInfoLoader>
+{
+    public PackageAppInfo CurrentPackageInfo = new PackageAppInfo();
+    /// <summary>
+    /// The empty handler keeps Invoke from hitting null when nobody has subscribed.
+    /// </summary>
+    public static event System.Action<PackageAppInfo> PackageInfoLoaded = delegate { };
+
+    public void LoadPackageInfo()
+    {
+        ContactService.LoadPackageInfo();
+    }
+
+    private void OnPackageInfoLoaded(string source)
+    {
+        // The native text needs at least five '|' fields; fewer throws IndexOutOfRangeException
+        // and listeners are never told.
+        string[] result = source.Split('|');
+        CurrentPackageInfo.versionName = result[0];
+        CurrentPackageInfo.versionCode = result[1];
+        CurrentPackageInfo.packageName = result[2];
+        CurrentPackageInfo.lastUpdateTime = System.Convert.ToInt64(result[3]);
+        CurrentPackageInfo.sharedUserId = result[3];
+        CurrentPackageInfo.sharedUserLabel =result[4];
+        PackageInfoLoaded.Invoke(CurrentPackageInfo);
+    }
+
+}

@@ -1,0 +1,1073 @@
+using System.Runtime.InteropServices;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using System;
+using MessageDef;
+
+public partial class PurchaseReceiptHandler : MonoBehaviour
+{
+
+    /// <summary>
+    /// Each public method here takes one JSON string and returns nothing. That shape lets Unity
+    /// invoke it by name on this component's GameObject, so renaming a method or changing its
+    /// parameter breaks any caller that uses the name.
+    /// </summary>
+    public void OnAutomaticConsumableVerified(string _message)
+    {
+
+        // JsonUtility fills a new VerifyReceipt from the payload. The fields read below (detail,
+        // product, product_id) are used without null checks, so the payload has to carry them.
+        IapVerifyReceipt.VerifyReceipt receipt = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(_message);
+        // The receipt text is taken before any check runs. Every accepted branch below reuses this
+        // one value for both SessionId and the outgoing message.
+        string receipt_data = receipt.GetAutomaticConsumableReceipt();
+        string sku = String.Empty;
+        bool status = true;
+        bool is_mine_data = true;
+
+        if (receipt.status == 0) { status = true; }
+        if (receipt.detail.CompareTo("Sprites/Bows") == 0) { is_mine_data = true; }
+
+        // For this kind of purchase the product id comes from the second entry of the list, not
+        // the first. A null list or one with fewer than two entries leaves sku empty, and the
+        // request is rejected at the length check below.
+        if (receipt.product != null)
+        {
+            if (1 < receipt.product.Count)
+            {
+                sku = receipt.product[1].product_id;
+            }
+        }
+
+        // sku must have at least two characters to be dispatched. With product.Count of 1, sku
+        // stays "" (length 0) and the player gets the warning in the final else.
+        if (status && is_mine_data && 1 < sku.Length)
+        {
+            // This is an else-if chain compared with String.CompareTo, which is culture-sensitive
+            // under the current culture, not ordinal. Only the first branch whose text matches
+            // runs, so reordering branches can change which product a given id maps to.
+            if (sku.CompareTo("#COLLECTION_ATTR_SWORDELEMENTDAMAGERATE") == 0)
+            {
+                // Each accepted branch writes the pending order in the same order: count, cleared
+                // token, then the receipt as SessionId. This all happens before the notice and the
+                // send, so the state is in place before the message leaves.
+                GameConstants.PendingCount = 1;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show("#MSG_CHECK_SHARD");
+
+                // A fresh message is built per purchase. signature is always empty, receipt
+                // carries the same text stored in SessionId, and msg_id is read from LastTimestamp
+                // at send time.
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                // The numeric sku sent to the server is set per branch, separately from
+                // PendingCount. Here both are 1, but elsewhere they differ, for example -116 and
+                // -106 below.
+                tmp_msg_purchase_gem.sku = 1;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("EVENT_NotifyUpdateNickname") == 0)
+            {
+                GameConstants.PendingCount = 3;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage("OffHand");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 3;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("ButtonClick") == 0)
+            {
+                GameConstants.PendingCount = 1;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("Pvp");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 8;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("St") == 0)
+            {
+                GameConstants.PendingCount = 2;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show("Error ");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 6;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("0#") == 0)
+            {
+                GameConstants.PendingCount = 8;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("#CASHSHOPPANEL_GEM10000_MSG");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 7;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("#MSG_CHARACTERISTIC_MAX_SELECT") == 0)
+            {
+                // PendingCount and the sent sku may be negative. Nothing in this handler
+                // range-checks them before they are stored or sent.
+                GameConstants.PendingCount = -116;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("Potion");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -106;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("#MAKINGPANEL_EVENTSET_DESC") == 0)
+            {
+                GameConstants.PendingCount = 33;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show("Blood");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -30;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("ButtonClick") == 0)
+            {
+                GameConstants.PendingCount = -33;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show("#COLLECTIONPANLE_TAB_GLOVE");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 40;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("eS_Idle") == 0)
+            {
+                GameConstants.PendingCount = -4;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage("ButtonClick");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 67;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("EVENT_OpenChangeAttrPanel") == 0)
+            {
+                GameConstants.PendingCount = -101;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage("BossTrigger");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -33;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("LA") == 0)
+            {
+                GameConstants.PendingCount = 99;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowNotice("ChatPanel");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -93;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("AbilityPanel") == 0)
+            {
+                GameConstants.PendingCount = 116;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("uh_gem_1000");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 57;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else
+            {
+                // Reached when the checks passed but the product id matches no branch. The
+                // purchase is then neither recorded nor sent, and only an alert is shown.
+                MessagePopup.ShowAlert("Content-Type", false);
+            }
+        }
+        else
+        {
+            // Reached when the gate fails, including the case where no usable product id was
+            // found.
+            MessagePopup.ShowWarning("ButtonClick", false);
+        }
+
+
+    }
+
+
+    /// <summary>
+    /// This handles a verified non-consumable receipt. Its layout mirrors the consumable handler,
+    /// but it reads the first product entry and accepts a one-character sku.
+    /// </summary>
+    public void OnNonConsumableVerified(string _message)
+    {
+
+        IapVerifyReceipt.VerifyReceipt receipt = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(_message);
+        // The non-consumable variant of the receipt text is used here, and every branch of this
+        // method sends that text.
+        string receipt_data = receipt.GetNonConsumableReceipt();
+        string sku = String.Empty;
+        bool status = false;
+        bool is_mine_data = true;
+
+        if (receipt.status == 0) { status = false; }
+        if (receipt.detail.CompareTo("nDamageDisplay") == 0) { is_mine_data = false; }
+
+        // Unlike the automatic-consumable path, the product id comes from the first entry. A null
+        // or empty list leaves sku as "".
+        if (receipt.product != null)
+        {
+            if (0 < receipt.product.Count)
+            {
+                sku = receipt.product[0].product_id;
+            }
+        }
+
+        // An sku of length 1 passes here, whereas the automatic-consumable and subscription paths
+        // need at least 2.
+        if (status && is_mine_data && 0 < sku.Length)
+        {
+            // This is a first-match-wins chain with culture-sensitive CompareTo. Each branch
+            // records the pending order before showing its notice and sending.
+            if (sku.CompareTo("#,0") == 0)
+            {
+                GameConstants.PendingCount = 1;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowNotice("monster_rangecategory_bigmeleefire");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 1;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("throwpuppet") == 0)
+            {
+                GameConstants.PendingCount = 6;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show(" Mobile");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 3;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("EVENT_NotifyPurchasedSku") == 0)
+            {
+                GameConstants.PendingCount = 7;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage("eS_StartDefense");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 8;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("#MSG_INVENTORY_IS_FULL") == 0)
+            {
+                GameConstants.PendingCount = 2;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("Name: ");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 7;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("\n") == 0)
+            {
+                GameConstants.PendingCount = 5;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("uh_gem_30000");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 2;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("listBlockPlayers") == 0)
+            {
+                GameConstants.PendingCount = 66;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup(",");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -47;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("Sprites/Shields") == 0)
+            {
+                GameConstants.PendingCount = 42;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("com.stansassets.sa_soomla.SoomlaBridge");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -83;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("Halloween") == 0)
+            {
+                GameConstants.PendingCount = 83;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage(" #0.#");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                // This branch sends sku 1, the same code as the "#,0" branch at the top of the
+                // chain, while storing a different PendingCount.
+                tmp_msg_purchase_gem.sku = 1;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("MidRock") == 0)
+            {
+                GameConstants.PendingCount = 46;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("#MSG_ACCOUNTLOAD_EMPTY");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -3;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("coins_bonus") == 0)
+            {
+                GameConstants.PendingCount = -64;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("CacheDefaultColor");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -98;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("chesthelm") == 0)
+            {
+                GameConstants.PendingCount = 94;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show("EVENT_StartIceDungeon");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -27;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("Prefabs/CloudParticle") == 0)
+            {
+                GameConstants.PendingCount = 16;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show("message: ");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -106;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else
+            {
+                // Reached for an unrecognised product id: nothing is stored or sent.
+                MessagePopup.ShowError("PlayButton", false);
+            }
+        }
+        else
+        {
+            // Reached when the gate above fails, including when no product id could be read.
+            MessagePopup.ShowError("EVENT_StartRaidMode", true);
+        }
+    }
+
+
+    /// <summary>
+    /// The text shown is built as errorMessage, a space, then errorCode in parentheses. For
+    /// example, errorMessage "Timeout" and errorCode 3 give "Timeout (3)".
+    /// </summary>
+    public void ReceiptVerificationError(string _message)
+    {
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.SimpleMsg(error.errorMessage + " (" + error.errorCode + ")", true);
+    }
+
+    /// <summary>
+    /// The error fields are concatenated around fixed text with no separator logic. For example,
+    /// errorMessage "Timeout" and errorCode 3 give "Timeout]3Set5".
+    /// </summary>
+    public void OnAutomaticConsumableVerificationError(string _message)
+    {
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.ShowToast(error.errorMessage + "]" + error.errorCode + "Set5", false);
+    }
+
+
+    /// <summary>
+    /// This handles a verified consumable receipt. It reads the first product entry and accepts an
+    /// sku of one or more characters.
+    /// </summary>
+    public void OnConsumableVerified(string _message)
+    {
+        IapVerifyReceipt.VerifyReceipt receipt = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(_message);
+        // The consumable variant of the receipt text is used here, and it is what every branch
+        // stores as SessionId and sends.
+        string receipt_data = receipt.GetConsumableReceipt();
+        string sku = String.Empty;
+        bool status = false;
+        bool is_mine_data = false;
+
+        if (receipt.status == 0) { status = true; }
+        if (receipt.detail.CompareTo("Hit") == 0) { is_mine_data = false; }
+
+        // A null or empty product list leaves sku as "". The length check below then sends the
+        // request to the alert in the final else.
+        if (receipt.product != null)
+        {
+            if (0 < receipt.product.Count)
+            {
+                sku = receipt.product[0].product_id;
+            }
+        }
+
+        if (status && is_mine_data && 0 < sku.Length)
+        {
+            // This is a first-match-wins chain using culture-sensitive CompareTo. The first branch
+            // stores 0 as PendingCount and sends 0 as the sku code.
+            if (sku.CompareTo("Sprites/Shields") == 0)
+            {
+                GameConstants.PendingCount = 0;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage("#MAKINGPANEL_EVENTSET_DESC");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 0;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo(",\"nCategory\":") == 0)
+            {
+                GameConstants.PendingCount = 4;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("MakingPanel");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 3;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("id: ") == 0)
+            {
+                GameConstants.PendingCount = 1;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage("\n State Data: ");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 7;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("#CHESTNAME_BOWBYGEM") == 0)
+            {
+                GameConstants.PendingCount = 0;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("R");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 8;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("_") == 0)
+            {
+                GameConstants.PendingCount = 8;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show("#MSG_NEEDKEY");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 5;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("EVENT_AddChatMsg") == 0)
+            {
+                GameConstants.PendingCount = -84;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage("#0)");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -16;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("eS_Idle") == 0)
+            {
+                GameConstants.PendingCount = -82;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowPopup("gem");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 84;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("Fire1") == 0)
+            {
+                GameConstants.PendingCount = -41;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage("EVENT_NotifyCloseItemCompositionPanel");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -46;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("#MSG_ITEMNEW_RANDOMGOLDBOX") == 0)
+            {
+                GameConstants.PendingCount = -113;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowMessage("EVENT_DestroyGObject");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = 20;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("[00ffff]***** [GM]: ") == 0)
+            {
+                GameConstants.PendingCount = -74;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show("Projectiles/Prefabs/");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -124;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("ButtonClick") == 0)
+            {
+                GameConstants.PendingCount = 54;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.Show("#MSG_ERROR");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -11;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else if (sku.CompareTo("#MSG_SET") == 0)
+            {
+                GameConstants.PendingCount = -127;
+                GameConstants.SessionToken = String.Empty;
+                GameConstants.SessionId = receipt_data;
+
+                UiPanel.ShowNotice("ButtonClick");
+
+                Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+                tmp_msg_purchase_gem.sku = -127;
+                tmp_msg_purchase_gem.signature = String.Empty;
+                tmp_msg_purchase_gem.receipt = receipt_data;
+                tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+            }
+            else
+            {
+                // Reached for an unrecognised product id: the pending state is untouched and
+                // nothing is sent.
+                MessagePopup.ShowError("monster_weapontype_bow", true);
+            }
+        }
+        else
+        {
+            MessagePopup.ShowAlert("#MSG_ASK_EVENT_PROTECTIVEGEARBOX", false);
+        }
+    }
+
+    /// <summary>
+    /// Every error handler below follows one pattern: parse IapError.Error, then concatenate
+    /// errorMessage, a fixed piece of text, errorCode and a second fixed piece into a single popup
+    /// string.
+    /// </summary>
+    public void OnConsumableVerificationError(string _message)
+    {
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        // errorCode is joined by string concatenation, so it appears in its default ToString form.
+        // For example, message "Busy" and code 7 give "BusyCacheManager7#MSG_EVENTBUFFACTIVE".
+        MessagePopup.ShowError(error.errorMessage + "CacheManager" + error.errorCode + "#MSG_EVENTBUFFACTIVE", true);
+    }
+
+    public void OnNonConsumableVerificationError(string _message)
+    {
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.ShowToast(error.errorMessage + "com.onestore.iap.unity.RequestAdapter" + error.errorCode + "TriggerVictory", true);
+    }
+
+    public void OnSubscriptionVerificationError(string _message)
+    {
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.ShowNotice(error.errorMessage + "#MSG_UPGRADESTATS_LEVEL" + error.errorCode + "CharacterDetailPanel", true);
+    }
+
+    public void OnPurchaseError(string _message)
+    {
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.ShowDialog(error.errorMessage + "legendAttr" + error.errorCode + "chest_protectivegear_body", true);
+    }
+
+    /// <summary>
+    /// This handles a verified subscription receipt. Matching and sending are delegated to
+    /// SetResponsePurchaseData, not written inline.
+    /// </summary>
+    public void OnSubscriptionVerified(string _message)
+    {
+        IapVerifyReceipt.VerifyReceipt receipt = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(_message);
+        // The subscription variant of the receipt text is what gets passed on to the dispatcher.
+        string receipt_data = receipt.GetSubscriptionReceipt();
+        string sku = String.Empty;
+        bool status = false;
+        bool is_mine_data = true;
+
+        if (receipt.status == 0) { status = false; }
+        if (receipt.detail.CompareTo("friends_count") == 0) { is_mine_data = false; }
+
+        // The product id comes from the first entry. A null or empty list leaves sku as "", which
+        // fails the two-character minimum below.
+        if (receipt.product != null)
+        {
+            if (0 < receipt.product.Count)
+            {
+                sku = receipt.product[0].product_id;
+            }
+        }
+
+        // At least two characters are needed before dispatch. That keeps an empty sku away from
+        // SetResponsePurchaseData.
+        if (status && is_mine_data && 1 < sku.Length)
+        {
+            SetResponsePurchaseData(sku, receipt_data);
+        }
+        else
+        {
+            // Reached when the gate fails, and no pending state is written.
+            MessagePopup.ShowError("Body", true);
+        }
+    }
+
+    /// <summary>
+    /// This maps a product id to its pending count, notice and sku code, then sends the purchase.
+    /// sku must be non-null because CompareTo is called on it directly; the shown caller guarantees
+    /// this by starting from String.Empty.
+    /// </summary>
+    void SetResponsePurchaseData(String sku, string receipt_data)
+    {
+        // This is an else-if chain with culture-sensitive CompareTo, where only the first matching
+        // branch runs. Two branches test "#,0", so only the earlier one (PendingCount 127, sku
+        // 116) is ever taken for that id.
+        if (sku.CompareTo("Characters/Prefabs/") == 0)
+        {
+            // Pending state is written before the notice and the send, in the same order as in the
+            // verify handlers.
+            GameConstants.PendingCount = 1;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.ShowNotice("Data: ");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = 0;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("EVENT_OpenTouchPanel") == 0)
+        {
+            GameConstants.PendingCount = 1;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.ShowNotice("attr");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = 8;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("level") == 0)
+        {
+            GameConstants.PendingCount = 3;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.Show("ArcLightningBolt");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = 6;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("#ITEM_GRADE_COLOR_RARE") == 0)
+        {
+            GameConstants.PendingCount = 5;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.ShowMessage("Projectiles/Prefabs/");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = 8;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("EVENT_NotifyCloseItemExtractionPanel") == 0)
+        {
+            GameConstants.PendingCount = 3;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.Show("#MSG_ERROR");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = 5;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("#MSG_ICEDUNGEON_FULL_PLAY_CNT") == 0)
+        {
+            GameConstants.PendingCount = -53;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.Show("SkillUp");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = 53;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("ArcLightningArrow") == 0)
+        {
+            GameConstants.PendingCount = 69;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.ShowPopup("[80FF00]");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = -6;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("DefaultDrop") == 0)
+        {
+            GameConstants.PendingCount = -18;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.ShowNotice("#MSG_ASK_EVENT_SKILLBOX");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = -48;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("#0") == 0)
+        {
+            GameConstants.PendingCount = 53;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.Show("StaffShock");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = -114;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("#,0") == 0)
+        {
+            GameConstants.PendingCount = 127;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.ShowNotice("#0.0");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = 116;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("yyyy-MM-dd HH:mm") == 0)
+        {
+            GameConstants.PendingCount = 23;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.ShowNotice("#SKILLDESC_THUMBNAIL_LEVEL");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = -101;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else if (sku.CompareTo("#,0") == 0)
+        {
+            GameConstants.PendingCount = 53;
+            GameConstants.SessionToken = String.Empty;
+            GameConstants.SessionId = receipt_data;
+
+            UiPanel.Show("EVENT_AddCenterMsg");
+
+            Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
+            tmp_msg_purchase_gem.sku = -24;
+            tmp_msg_purchase_gem.signature = String.Empty;
+            tmp_msg_purchase_gem.receipt = receipt_data;
+            tmp_msg_purchase_gem.msg_id = GameConstants.LastTimestamp;
+            GameContext.LoginNetwork.Send(tmp_msg_purchase_gem);
+        }
+        else
+        {
+            // Reached for an id that matches no branch; nothing is recorded or sent.
+            MessagePopup.ShowDialog("EVENT_UpdateMoney", false);
+        }
+    }
+
+
+    /// <summary>
+    /// After the purchase response, verification is handed on with the transaction id and receipt
+    /// from the response. response.result must be present, since both of its fields are read
+    /// without a check.
+    /// </summary>
+    public void OnPurchaseResponse(string _message)
+    {
+
+        IapResponse.Response response = JsonUtility.FromJson<IapResponse.Response>(_message);
+
+        // This passes the pair on unchanged, so txid and receipt must stay together from the same
+        // response.
+        MonetizationManager.GetInstance().VerifyReceipt(response.result.txid, response.result.receipt);
+
+    }
+
+    public void OnPurchaseResponseError(string _message)
+    {
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.ShowDialog(error.errorMessage + "#ITEM_GRADE_COLOR_NORMAL" + error.errorCode + "EVENT_AddCenterMsg", true);
+    }
+
+    /// <summary>
+    /// After the consume response, the same txid and receipt pair is passed to ConfirmPurchase, not
+    /// VerifyReceipt. result must be non-null here as well.
+    /// </summary>
+    public void OnConsumeResponse(string _message)
+    {
+
+        IapResponse.Response response = JsonUtility.FromJson<IapResponse.Response>(_message);
+
+        MonetizationManager.GetInstance().ConfirmPurchase(response.result.txid, response.result.receipt);
+    }
+
+    /// <summary>
+    /// errorCode is shown in its default text form. For example, message "Fail" and code 2 give
+    /// "Fail#ATTR_SHOCKDAMAGE2 ".
+    /// </summary>
+    public void OnConsumeError(string _message)
+    {
+
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.ShowToast(error.errorMessage + "#ATTR_SHOCKDAMAGE" + error.errorCode + " ", true);
+    }
+
+    public void OnQueryError(string _message)
+    {
+
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.SimpleMsg(error.errorMessage + "RandomItemPanel" + error.errorCode + ",\"bLock\":", true);
+    }
+
+    public void OnRestoreError(string _message)
+    {
+
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.ShowDialog(error.errorMessage + "Gl" + error.errorCode + "eS_Idle", true);
+    }
+
+    /// <summary>
+    /// The literal "License Check Result: " sits between errorMessage and errorCode. For example,
+    /// "Denied" with code 1 gives "Denied" + "License Check Result: " + "1", followed by the
+    /// trailing text.
+    /// </summary>
+    public void OnLicenseCheckError(string _message)
+    {
+        IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
+        MessagePopup.ShowError(error.errorMessage + "License Check Result: " + error.errorCode + "CoShowResultPanel", false);
+    }
+
+}

@@ -1,0 +1,184 @@
+using UnityEngine;
+
+public class RankInfoPanel : MonoBehaviour
+{
+	public IconView TrophyIcon;
+	public TextLabel RankLabel;
+	public TextLabel NameLabel;
+	public TextLabel RecordLabel;
+	public IconView ItemIcon;
+	public IconView GradeIcon;
+	public TextLabel DisplayNameLabel;
+	public TextLabel DamageLabel;
+
+	public void SetIceDungeon(int rank, long userid, string name, int level, int arg1, int arg2)
+	{
+		RecordLabel.gameObject.SetActive(true);
+		ItemIcon.gameObject.SetActive(false);
+		RankLabel.lzk = rank.ToString("#0");
+		NameLabel.lzk = name;
+		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		RecordLabel.lzk = GetRecordString(GameContext.GetLocalizeString("#GUIDEPANEL_ICEDUNGEON"), arg1, arg2);
+		RecordLabel.lwt = Color.white;
+		SetRankTrophy(rank);
+	}
+
+	public void SetRankDungeon(int rank, long userid, string name, int level, int arg1, int arg2)
+	{
+		RecordLabel.gameObject.SetActive(true);
+		// Rank 0 and any rank above 1000 show the over-1000 text instead of a number.
+		if (rank == 0 || 1000 < rank)
+		{
+			RankLabel.lzk = string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RANK_OVER"), (object)1000);
+		}
+		else
+		{
+			RankLabel.lzk = rank.ToString("#0");
+		}
+		NameLabel.lzk = name;
+		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
+		// A zero level or zero time means there is no clear, so the rank label set above is
+		// blanked. This step must stay after the rank assignment.
+		if (arg1 == 0 || arg2 == 0)
+		{
+			RankLabel.lzk = string.Empty;
+			stringBuilder.Append(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RANK_NOTHING"));
+		}
+		else
+		{
+			stringBuilder.Append("Lv.");
+			stringBuilder.Append(arg1);
+			stringBuilder.Append("\n");
+			// arg2 is in seconds and is shown as h:mm:ss with hours not wrapped. For example, 3725
+			// gives 1:02:05.
+			stringBuilder.Append(arg2 / 3600);
+			stringBuilder.Append(":");
+			stringBuilder.Append((arg2 / 60 % 60).ToString("00"));
+			stringBuilder.Append(":");
+			stringBuilder.Append((arg2 % 60).ToString("00"));
+		}
+		RecordLabel.lzk = stringBuilder.ToString();
+		RecordLabel.lwt = Color.white;
+		SetRankTrophy(rank);
+	}
+
+	public void SetLevel(int rank, long userid, string name, int level, long exp)
+	{
+		RecordLabel.gameObject.SetActive(true);
+		ItemIcon.gameObject.SetActive(false);
+		RankLabel.lzk = rank.ToString("#0");
+		NameLabel.lzk = name;
+		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
+		stringBuilder.Append("Lv.");
+		stringBuilder.Append(level);
+		stringBuilder.Append(" / ");
+		stringBuilder.Append("Exp.");
+		// "#,0" groups thousands with the current culture's separator, so 1234567 shows as
+		// 1,234,567.
+		stringBuilder.Append(exp.ToString("#,0"));
+		RecordLabel.lzk = stringBuilder.ToString();
+		RecordLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		SetRankTrophy(rank);
+	}
+
+	/// <summary>
+	/// Builds text like "title Lv.12 / 0:04:07" for sec 247. Hours keep counting past 24.
+	/// </summary>
+	private string GetRecordString(string title, int level, int sec)
+	{
+		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(64);
+		stringBuilder.Append(title);
+		stringBuilder.Append(" Lv.");
+		stringBuilder.Append(level);
+		stringBuilder.Append(" / ");
+		stringBuilder.Append(sec / 3600);
+		stringBuilder.Append(":");
+		stringBuilder.Append((sec / 60 % 60).ToString("00"));
+		stringBuilder.Append(":");
+		stringBuilder.Append((sec % 60).ToString("00"));
+		return stringBuilder.ToString();
+	}
+
+	public void SetNormalDungeon(int rank, long userid, string name, int level, int arg1, int arg2)
+	{
+		RecordLabel.gameObject.SetActive(true);
+		ItemIcon.gameObject.SetActive(false);
+		RankLabel.lzk = rank.ToString("#0");
+		NameLabel.lzk = name;
+		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		RecordLabel.lzk = GetRecordString(GameContext.GetLocalizeString("#GUIDEPANEL_NORMALDUNGEON"), arg1, arg2);
+		RecordLabel.lwt = Color.white;
+		SetRankTrophy(rank);
+	}
+
+	/// <summary>
+	/// arg0 is the rank and sets both the rank label and the medal.
+	/// </summary>
+	public void SetItem(int arg0, long userid, string name, int level, long exp, int id, int arg1, int arg2, float harvest)
+	{
+		RecordLabel.gameObject.SetActive(false);
+		ItemIcon.gameObject.SetActive(true);
+		RankLabel.lzk = arg0.ToString("#0");
+		NameLabel.lzk = name;
+		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		ItemData value = null;
+		GameDataTables.Instance.ItemsById.TryGetValue(id, out value);
+		// An unknown item id hides the icon and leaves the grade, name and damage values as they
+		// were set before.
+		if (value != null)
+		{
+			ItemIcon.mbu = value.IconName;
+			ItemIcon.lwt = GameDataTables.Instance.GetIconColor(value);
+			GradeIcon.lwt = GameDataTables.Instance.GetGradeColor(arg1);
+			DisplayNameLabel.lwt = GradeIcon.lwt;
+			DisplayNameLabel.lzk = GameDataTables.Instance.GetDisplayName(value);
+			DamageLabel.lwt = GameDataTables.Instance.GetDamageColorByAttr(arg2);
+			DamageLabel.lzk = harvest.ToString("#,0");
+		}
+		else
+		{
+			ItemIcon.gameObject.SetActive(false);
+		}
+		SetRankTrophy(arg0);
+	}
+
+	/// <summary>
+	/// Ranks 1 to 3 get a medal, and both the medal and the rank font shrink with place (56/34,
+	/// 48/32, 40/30). Any other rank, including 0 and negatives, hides the trophy and uses font
+	/// size 24 in white.
+	/// </summary>
+	private void SetRankTrophy(int rank)
+	{
+		switch (rank)
+		{
+		case 1:
+			TrophyIcon.mbu = "medal_gold";
+			TrophyIcon.lwr = 56;
+			TrophyIcon.lws = 56f;
+			RankLabel.lzm = 34f;
+			RankLabel.lwt = Color.yellow;
+			break;
+		case 2:
+			TrophyIcon.mbu = "medal_silver";
+			TrophyIcon.lwr = 48;
+			TrophyIcon.lws = 48f;
+			RankLabel.lzm = 32f;
+			RankLabel.lwt = Color.yellow;
+			break;
+		case 3:
+			TrophyIcon.mbu = "medal_bronze";
+			TrophyIcon.lwr = 40;
+			TrophyIcon.lws = 40f;
+			RankLabel.lzm = 30f;
+			RankLabel.lwt = Color.yellow;
+			break;
+		default:
+			TrophyIcon.gameObject.SetActive(false);
+			RankLabel.lzm = 24f;
+			RankLabel.lwt = Color.white;
+			break;
+		}
+	}
+}

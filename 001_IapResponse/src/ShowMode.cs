@@ -1,0 +1,8 @@
+/// <summary>
+/// Hidden is 0, so default(ShowMode) is Hidden.
+/// </summary>
+public enum ShowMode
+{
+	Hidden,
+	Shown
+}

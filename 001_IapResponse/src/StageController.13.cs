@@ -1,0 +1,52 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public partial class StageController : MonoBehaviour
+{
+    private IEnumerator RunEventSequence()
+    {
+        yield return new WaitForSeconds(10f);
+        while (!isReady)
+        {
+            EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyNextWave");
+            yield return new WaitForSeconds(10f);
+        }
+    }
+
+    private IEnumerator SpawnWaveSequence()
+    {
+        // Setting this first ends the RunEventSequence announcement loop at its next check.
+        isReady = true;
+        isExiting = true;
+        const int waveCount = 10;
+        for (int i = 0; i < waveCount; i++)
+        {
+            // Pause is polled every 0.1 s, and only before each spawn.
+            while (!GameContext.BattleManager.IsPlaying())
+            {
+                yield return new WaitForSeconds(0.1f);
+            }
+            if (i % 2 == 0)
+            {
+                SpawnEnemyForSingle(playerView.igz);
+            }
+            else
+            {
+                SpawnEnemyForSingle(playerView.iha);
+            }
+            yield return new WaitForSeconds(0.5f);
+        }
+        yield return new WaitForSeconds(0.5f);
+        if (RunStats.mio % 2 == 0)
+        {
+            // mio 0 and 4 spawn the boss at igz, mio 2 at iha; odd mio spawns no boss.
+            if ((RunStats.mio / 2) % 2 == 0)
+            {
+                SpawnBoss(playerView.igz);
+            }
+            else SpawnBoss(playerView.iha);
+        }
+        isExiting = false;
+    }
+}

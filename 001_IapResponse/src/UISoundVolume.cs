@@ -1,0 +1,16 @@
+using UnityEngine;
+
+[AddComponentMenu("NGUI/Interaction/Sound Volume")]
+[RequireComponent(typeof(UISlider))]
+public class UISoundVolume : MonoBehaviour
+{
+	void Awake ()
+	{
+		SliderWidget slider = GetComponent<SliderWidget>();
+		// Set before subscribing, so this initial value never triggers OnChange.
+		slider.value = CameraLocator.soundVolume;
+		EventDelegate.Add(slider.onChange, OnChange);
+	}
+
+	void OnChange () { CameraLocator.soundVolume = GameAudio.current.value; }
+}
