@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Random = UnityEngine.Random;
 public class LaunchPointSkill : DefaultSkillHandler
 {
     public override void Start(SkillController a)

@@ -41,7 +41,7 @@ public class AccountPanel : UiPanel
         {
             MessageDef.Send_Msg_C_AddTransferAccount request = new MessageDef.Send_Msg_C_AddTransferAccount();
             request.player_id = GameContext.Options.PlayerId;
-            request.machine_id = GameContext.Options.MachineId;
+            request.machine_id = GameContext.Options.GameId;
             GameContext.LoginNetwork.Send(request);
         }
         else

@@ -33,7 +33,7 @@ public class AccountSelectPanel : UiPanel
         }
 
         // The connected account cannot be switched to or deleted; the click is ignored.
-        if (accounts[selectedIndex].PlayerId == GameContext.Options.CurrentPlayerId)
+        if (accounts[selectedIndex].PlayerId == GameContext.Options.PlayerId)
         {
             return;
         }
@@ -46,7 +46,7 @@ public class AccountSelectPanel : UiPanel
         // The answer arrives later, so the index is checked again before use.
         if (result == 1 && selectedIndex < accounts.Count)
         {
-            GameContext.Options.SelectedPlayerId = accounts[selectedIndex].PlayerId;
+            GameContext.Options.KorPlayerId = accounts[selectedIndex].PlayerId;
             // Saved before loading the logo scene, so the restarted game starts with the chosen
             // player.
             GameContext.Options.Save();
@@ -117,7 +117,7 @@ public class AccountSelectPanel : UiPanel
             return;
         }
 
-        if (accounts[selectedIndex].PlayerId == GameContext.Options.CurrentPlayerId)
+        if (accounts[selectedIndex].PlayerId == GameContext.Options.PlayerId)
         {
             return;
         }
@@ -140,10 +140,10 @@ public class AccountSelectPanel : UiPanel
         {
             if (i < accounts.Count)
             {
-                if (accounts[i].PlayerId == GameContext.Options.CurrentPlayerId)
+                if (accounts[i].PlayerId == GameContext.Options.PlayerId)
                 {
                     descSb = new System.Text.StringBuilder();
-                    descSb.Append(GameContext.Options.CurrentPlayerName);
+                    descSb.Append(GameContext.Options.PlayerName);
                     descSb.Append("\n");
                     descSb.Append("UH");
                     // "#,0" groups digits with the current culture's separator, e.g. 1234567
@@ -202,11 +202,11 @@ public class AccountSelectPanel : UiPanel
 
         // Only profiles on the current server are listed; rebuilt on every enable.
         accounts.Clear();
-        for (int i = 0; i < GameContext.Options.Profiles.Count; i++)
+        for (int i = 0; i < GameContext.Options.Accounts.Count; i++)
         {
-            if (GameContext.Options.Profiles[i].ServerId == GameContext.Options.CurrentServerId)
+            if (GameContext.Options.Accounts[i].ServerId == GameContext.Options.ServerId)
             {
-                accounts.Add(GameContext.Options.Profiles[i]);
+                accounts.Add(GameContext.Options.Accounts[i]);
             }
         }
 
@@ -214,13 +214,13 @@ public class AccountSelectPanel : UiPanel
         selectedIndex = 0;
         for (int i = 0; i < accounts.Count; i++)
         {
-            if (accounts[i].PlayerId == GameContext.Options.CurrentPlayerId)
+            if (accounts[i].PlayerId == GameContext.Options.PlayerId)
             {
                 selectedIndex = i;
                 // PlayerProfile is a reference type (the property set on a list element compiles),
                 // so this renames the shared profile in Options.Profiles; it is persisted by the
                 // next Save.
-                accounts[i].PlayerName = GameContext.Options.CurrentPlayerName;
+                accounts[i].PlayerName = GameContext.Options.PlayerName;
                 break;
             }
         }

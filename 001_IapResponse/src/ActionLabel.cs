@@ -8,38 +8,38 @@ public class ActionLabel : MonoBehaviour
 {
     public enum ActionMode
     {
-        Option00 = 0,
-        Option01,
-        Option02,
-        Option03,
-        Option04,
-        Option05,
-        Option06,
-        Option07,
-        Option08,
-        Option09,
-        Option10,
-        Option11,
-        Option12,
-        Option13,
-        Option14,
-        Option15,
-        Option16,
-        Option17,
-        Option18,
-        Option19,
-        Option20,
-        Option21,
-        Option22,
-        Option23,
-        Option24,
-        Option25,
-        Option26,
-        Option27,
-        Option28,
-        Option29,
-        Option30,
-        Option31
+        None = 0,
+        MAT_SHARD,
+        MAT_SACRIFICESTONE,
+        MAT_WEAPONTOMATERIAL,
+        FUNC_SETITEMATTR,
+        FUNC_EVENTBELT,
+        FUNC_EVENTCOSTUME,
+        EventCostume,
+        EventSet,
+        FUNC_SPECIALWEAPON,
+        EventSpecialNumber,
+        FUNC_EVENTBELT2,
+        FUNC_EVENTHALLOWEENCOSTUME,
+        MAT_MAGICDEFENCE,
+        MAT_PHYSICALDEFENCE,
+        MAT_WEAPONMATERIALTOSACRIFICESTONE,
+        MAT_MAGICDAMAGE,
+        MAT_PHYSICALDAMAGE,
+        FUNC_GEMPARTS,
+        FUNC_QUIVER,
+        FUNC_BELT,
+        FUNC_PENDANT,
+        FUNC_MANTLE,
+        FUNC_RING,
+        FUNC_AMULET,
+        TestHealBelt,
+        TestWeapon,
+        TestCostume,
+        TestHealBelt2,
+        MAT_SPEED,
+        FUNC_PSYCHOEGG,
+        Max
     }
 
     /// <summary>
@@ -157,160 +157,160 @@ public class ActionLabel : MonoBehaviour
         {
             // This is the only mode that opens the extraction panel, and it leaves the inventory
             // order unchanged.
-            case ActionMode.Option01:
+            case ActionMode.MAT_SHARD:
                 {
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenItemExtractionPanelEx");
                     return;
                 }
-            case ActionMode.Option02:
+            case ActionMode.MAT_SACRIFICESTONE:
                 {
-                    // Option02, Option16 and Option17 use the same filter and differ only in the
+                    // These three sacrifice-stone modes use the same filter and differ only in the
                     // pair of numbers passed (4,4 / 2,2 / 3,3).
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter09, 4, 4);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 4, 4);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option03:
+            case ActionMode.MAT_WEAPONTOMATERIAL:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter30, 4, 4);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.WEAPON_GATHER_ITEM, 4, 4);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option05:
+            case ActionMode.FUNC_EVENTBELT:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter18, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.TOTAL_STAT, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option06:
+            case ActionMode.FUNC_EVENTCOSTUME:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter19, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.SPECIAL_WEAPON, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option07:
+            case ActionMode.EventCostume:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter20, 800030);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.COSTUME_MATERIAL, 800030);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option08:
+            case ActionMode.EventSet:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter21, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.SET_ITEM, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option09:
+            case ActionMode.FUNC_SPECIALWEAPON:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter22, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EVENT_TICKET, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option10:
+            case ActionMode.EventSpecialNumber:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter23, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.LUCKY_NUMBER, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option11:
+            case ActionMode.FUNC_EVENTBELT2:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter24, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EVENT_ONLY_MATERIAL, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option12:
+            case ActionMode.FUNC_EVENTHALLOWEENCOSTUME:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter25, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EVENT_ONLY_MATERIAL_2, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option13:
+            case ActionMode.MAT_MAGICDEFENCE:
                 {
-                    ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.Filter26, 45, 3, 4);
+                    ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.MIX_CATEGORY, 45, 3, 4);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option14:
+            case ActionMode.MAT_PHYSICALDEFENCE:
                 {
-                    ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.Filter26, 45, 4, 4);
+                    ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.MIX_CATEGORY, 45, 4, 4);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
             // This is the only mode that opens the set-item panel, and it passes the mode instead
             // of this label.
-            case ActionMode.Option04:
+            case ActionMode.FUNC_SETITEMATTR:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter17, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.MIX_GIFTABLE, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeSetItemPanel", mode);
                     return;
                 }
-            case ActionMode.Option15:
+            case ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter27, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.GEM_MATERIAL, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option16:
+            case ActionMode.MAT_MAGICDAMAGE:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter09, 2, 2);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 2, 2);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option17:
+            case ActionMode.MAT_PHYSICALDAMAGE:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter09, 3, 3);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 3, 3);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
             // These eight modes share a filter and panel, so they cannot be told apart by the
             // inventory order.
-            case ActionMode.Option18:
-            case ActionMode.Option19:
-            case ActionMode.Option20:
-            case ActionMode.Option21:
-            case ActionMode.Option22:
-            case ActionMode.Option23:
-            case ActionMode.Option24:
-            case ActionMode.Option30:
+            case ActionMode.FUNC_GEMPARTS:
+            case ActionMode.FUNC_QUIVER:
+            case ActionMode.FUNC_BELT:
+            case ActionMode.FUNC_PENDANT:
+            case ActionMode.FUNC_MANTLE:
+            case ActionMode.FUNC_RING:
+            case ActionMode.FUNC_AMULET:
+            case ActionMode.FUNC_PSYCHOEGG:
             {
-                ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter28, 0);
+                ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.BELT_MAKING, 0);
                 EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                 return;
             }
-            // Option25 and Option28 run identical calls.
-            case ActionMode.Option25:
+            // The two heal-belt tests run identical calls.
+            case ActionMode.TestHealBelt:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter12, 4, 4, false, false);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.MIX_ARMOR, 4, 4, false, false);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option26:
+            case ActionMode.TestWeapon:
                 {
-                    ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.Filter26, 1, 4, 4);
+                    ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.MIX_CATEGORY, 1, 4, 4);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option27:
+            case ActionMode.TestCostume:
                 {
                     // This needs the ItemData overload of Init. With no item, item.Tier throws
                     // NullReferenceException.
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter20, item.Tier);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.COSTUME_MATERIAL, item.Tier);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option28:
+            case ActionMode.TestHealBelt2:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter12, 4, 4, false, false);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.MIX_ARMOR, 4, 4, false, false);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.Option29:
+            case ActionMode.MAT_SPEED:
                 {
-                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Filter29, 0);
+                    ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.COLLECTION_GEM, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            // Option00 and Option31 reach this branch and neither filter the inventory nor open a
+            // None and Max reach this branch and neither filter the inventory nor open a
             // panel.
             default:
                 return;

@@ -10,7 +10,7 @@ public partial class AdRewardButton : UnityEngine.MonoBehaviour
 /// </summary>
 private void ClaimReward()
 {
-    if(!CanClaim())
+    if(!IsPossible())
     {
         return;
     }
@@ -20,24 +20,24 @@ private void ClaimReward()
     }
     // Amounts 0, 5 and 8 skip the space check. Amount 110 checks only skill slots, and any other
     // amount checks the general inventory.
-    if(currentReward.Amount != 0 && currentReward.Amount != 0 && currentReward.Amount != 8 && currentReward.Amount != 5)
+    if (currentReward.Amount != 0 && currentReward.Amount != 1 && currentReward.Amount != 2 && currentReward.Amount != 3)
     {
-        bool full_check1 = currentReward.Amount == 110;
+        bool full_check1 = currentReward.Amount == 14;
         if(full_check1)
         {
-            bool is_skill_full = ItemInventory.GetInstance().IsSkillFull();
+            bool is_skill_full = ItemInventory.Instance.IsSkillFull();
             if(is_skill_full)
             {
-                MessagePopup.ShowWarning("Bridge_DestroyBanner", true);
+                MessagePopup.SimpleMsg("#MSG_INVENTORY_IS_FULL", true);
                 return;
             }
         }
         else
         {
-            bool is_full = ItemInventory.GetInstance().IsFull();
+            bool is_full = ItemInventory.Instance.IsFull();
             if(is_full)
             {
-                MessagePopup.ShowAlert("Blood", false);
+                MessagePopup.SimpleMsg("#MSG_INVENTORY_IS_FULL", true);
                 return;
             }
         }
@@ -45,12 +45,12 @@ private void ClaimReward()
     // The gem, gold, key and herb fields carry the balances from before this claim, because the
     // grant happens further down.
     MessageDef.Send_Msg_C_ADReward msg_c_adreward = new MessageDef.Send_Msg_C_ADReward();
-    msg_c_adreward.ad_type = -1;
+    msg_c_adreward.ad_type = 10;
     msg_c_adreward.value = currentReward.RewardId;
     msg_c_adreward.value2 = 1;
-    msg_c_adreward.gem = GameContext.Options.GetGemCount();
+    msg_c_adreward.gem = GameContext.Options.PlayerRank;
     msg_c_adreward.gold = GameContext.Options.CoinCount;
-    msg_c_adreward.key = GameContext.Options.GetKeyCount();
+    msg_c_adreward.key = GameContext.Options.EquipCount;
     msg_c_adreward.herb = GameContext.Options.EventCount;
     GameContext.LoginNetwork.Send(msg_c_adreward);
     // Stores the claim time as a Unix timestamp.
@@ -60,7 +60,7 @@ private void ClaimReward()
     bool should_reset_attendance = GameDataTables.Instance.GetAttendanceMaxDay() <= GameContext.Options.StoryStage;
     if(should_reset_attendance)
     {
-        GameContext.Options.StoryStage = 0;
+        GameContext.Options.StoryStage = 1;
     }
     else
     {
@@ -72,108 +72,74 @@ private void ClaimReward()
     switch(currentReward.Amount)
     {
         case 0:
-        {
-            GameContext.Options.SetPointCount(GameContext.Options.GetPointCount() + currentReward.Currency);
-            MessagePopup.RewardMsg("ButtonClick", 1, currentReward.Currency, 1049f);
-            SoundManager.GetEffectPlayer().PlayEffect("EVENT_LoginProgressMsg", 1787f);
-            EventDispatcher.Instance.Dispatch(true, "Disconnecting from Play Service...");
+            GameContext.Options.CoinCount += currentReward.Currency;
+            MessagePopup.SimpleRewardMsg("#MSG_GIVEGOLD", 0, currentReward.Currency, 0f);
+            SoundManager.Instance.PlaySND("Money", 0f);
+            EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
-        }
         case 1:
-        {
             GameContext.Options.PlayerRank += currentReward.Currency;
-            MessagePopup.CountRewardMsg("#,0", 0, currentReward.Currency, 1487f);
-            SoundManager.GetUiPlayer().PlayUi("Armor", 1661f);
-            EventDispatcher.GetInstance().FireEvent(true, "Connect");
+            MessagePopup.SimpleRewardMsg("#MSG_GIVEGEM", 1, currentReward.Currency, 0f);
+            SoundManager.Instance.PlaySND("Gem", 0f);
+            EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
-        }
         case 2:
-        {
-            GameContext.Options.SetKeyCount(GameContext.Options.GetKeyCount() + currentReward.Currency);
-            MessagePopup.SimpleRewardMsg("\n", 6, currentReward.Currency, 1484f);
-            SoundManager.Instance.PlayClip("PadPanel", 947f);
-            EventDispatcher.GetInstance().Post(false, "#MSG_CHAT_ENTERCHANNEL");
+            GameContext.Options.EquipCount += currentReward.Currency;
+            MessagePopup.SimpleRewardMsg("#MSG_GIVEKEY", 2, currentReward.Currency, 0f);
+            SoundManager.Instance.PlaySND("Key", 0f);
+            EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
-        }
         case 3:
-        {
-            GameContext.Options.SetTokenCount(GameContext.Options.GetTokenCount() + currentReward.Currency);
-            MessagePopup.SimpleRewardMsg("TW_FriendsIdsRequest", 2, currentReward.Currency, 117f);
-            SoundManager.GetVoicePlayer().PlayVoice("EVENT_AddItemNews", 502f);
-            EventDispatcher.GetQueue().Enqueue(false, "Prefabs/ItemDetail");
+            GameContext.Options.EventCount += currentReward.Currency;
+            MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, currentReward.Currency, 0f);
+            SoundManager.Instance.PlaySND("Herb", 0f);
+            EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
-        }
         case 4:
-        {
-            UiPanel.Open("|", ItemSlot.SlotKind.Rune, ChestPanel.OpenMode.Reward, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox1, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 5:
-        {
-            UiPanel.OpenPopup("EVENT_NotifyNextWave", ItemSlot.SlotKind.Gem, ChestPanel.OpenMode.Single, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox2, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 6:
-        {
-            UiPanel.OpenWindow("#MSG_ERROR", ItemSlot.SlotKind.Scroll, ChestPanel.OpenMode.Skill, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox3, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 7:
-        {
-            UiPanel.Open("#MSG_CANT_INGAME", ItemSlot.SlotKind.Relic, ChestPanel.OpenMode.Bundle, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox4, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 8:
-        {
-            UiPanel.OpenDialog("\n", ItemSlot.SlotKind.Potion, ChestPanel.OpenMode.Multi, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox5, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 9:
-        {
-            UiPanel.Show("#MSG_UNITYADSOFF", ItemSlot.SlotKind.Costume, ChestPanel.OpenMode.Single, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox6, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 10:
-        {
-            UiPanel.OpenSubPanel("Error", ItemSlot.SlotKind.Pet, ChestPanel.OpenMode.Multi, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox7, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 11:
-        {
-            UiPanel.OpenPopup("#KEY", ItemSlot.SlotKind.Key, ChestPanel.OpenMode.Special, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox8, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 12:
-        {
-            UiPanel.Show("LoadingPanel", ItemSlot.SlotKind.Ticket, ChestPanel.OpenMode.Normal, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox9, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 13:
-        {
-            UiPanel.OpenDialog("onFriendsRequest", ItemSlot.SlotKind.Material, ChestPanel.OpenMode.Normal, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox10, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 14:
-        {
-            UiPanel.OpenDialog("setUseVideoRecord", ItemSlot.SlotKind.Box, ChestPanel.OpenMode.Special, null);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox11, ChestPanel.OpenMode.Random, null);
             break;
-        }
         case 15:
-        {
-            UiPanel.OpenSubPanel(" 1)", ItemSlot.SlotKind.Emblem, ChestPanel.OpenMode.Multi, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBoxSpecial, ChestPanel.OpenMode.Random, currentReward.Currency);
             break;
-        }
         case 16:
-        {
             GameContext.Options.RepeatCount += currentReward.Currency;
-            MessagePopup.CountRewardMsg("attr_type_staffeffect", 76, currentReward.Currency, 650f);
-            SoundManager.GetAmbientPlayer().PlayAmbient("attr_type_debuffduration", 880f);
-            EventDispatcher.Instance.FireEvent(false, "stretchThreshold");
+            MessagePopup.SimpleRewardMsg("#MSG_GIVESHARD", 16, currentReward.Currency, 0f);
+            SoundManager.Instance.PlaySND("Shard", 0f);
+            EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
-        }
     }
     // This runs after every branch, including amounts that granted nothing.
-    OnRewardClaimed();
+    UpdateState();
 }
 /// <summary>
 /// Greys the icon and day label and turns off the highlight before the view refreshes.
@@ -183,6 +149,6 @@ private void SetClaimedLook()
     rewardIcon.SetColor(UnityEngine.Color.gray);
     ((UnityEngine.Behaviour)rewardIcon.GetComponent<HighlightEffect>()).enabled = false;
     DayLabel.SetColor(UnityEngine.Color.gray);
-    UpdateView();
+    UpdateState();
 }
 }

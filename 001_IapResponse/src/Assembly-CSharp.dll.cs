@@ -7,6 +7,11 @@ public partial class ConnectionController : MonoBehaviour
 {
     private sealed partial class LoginCoroutine : IEnumerator, IDisposable, IEnumerator<object>
     {
+        internal MessageDef.Send_Msg_C_Login LoginMessage;
+        internal object CurrentItem;
+        internal bool Disposed;
+        internal int State;
+
         public bool MoveNext()
         {
             // The cast to uint sends -1, or any other negative state, past both cases, so a
@@ -38,7 +43,7 @@ public partial class ConnectionController : MonoBehaviour
                     if (GameContext.Options.PlayerId == 0L)
                         this.LoginMessage.machine_id = GameContext.GenerateUniqueKey();
                     else
-                        this.LoginMessage.machine_id = GameContext.Options.MachineId;
+                        this.LoginMessage.machine_id = GameContext.Options.GameId;
                     GameContext.LoginNetwork.Send(this.LoginMessage);
                     this.State = -1;
                     break;
@@ -70,6 +75,11 @@ public partial class ConnectionController : MonoBehaviour
             {
                 return this.CurrentItem;
             }
+        }
+
+        public void Reset()
+        {
+            throw new NotSupportedException();
         }
     }
 

@@ -117,9 +117,9 @@ public partial class AttrChangePanel : UnityEngine.MonoBehaviour {
         if (BusyPanel.gameObject.activeSelf) {
             MessageDef.Send_Msg_C_ChangeAttr a = new MessageDef.Send_Msg_C_ChangeAttr();
             a.type = 3;
-            a.gem = GameContext.Options.mjl;
-            a.gold = GameContext.Options.mjm;
-            a.herb = GameContext.Options.mjo;
+            a.gem = GameContext.Options.PlayerRank;
+            a.gold = GameContext.Options.CoinCount;
+            a.herb = GameContext.Options.EventCount;
             a.sacrifice_item_id = 0L;
             a.change_item_id = SelectedItem.Key;
             a.change_item_attr = new byte[1];

@@ -93,13 +93,13 @@ public partial class AttrChangePanel : MonoBehaviour {
 		{
 			if (HoldSlots[i].bHold)
 			{
-				AttrChangeEntries[i].AttrId = SelectedItem.SubAttrs[i].AttrId;
+				AttrChangeEntries[i].Tier = SelectedItem.SubAttrs[i].Tier;
 				AttrChangeEntries[i].Amount = SelectedItem.SubAttrs[i].Amount;
 				holdCount++;
 			}
 			else
 			{
-				AttrChangeEntries[i].AttrId = 0;
+				AttrChangeEntries[i].Tier = 0;
 				AttrChangeEntries[i].Amount = 0f;
 			}
 		}

@@ -14,7 +14,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		NameLabel.text = holder.GetShowName();
 		PartsLabel.text = holder.GetPartsName();
 		GradeLabel.text = GameDataTables.Instance.GetGradeName(holder.Grade);
-		GradeBadge.SetTint(GameDataTables.GetInstance().GetGradeColor(holder.GetGradeIndex()));
+		GradeBadge.SetTint(GameDataTables.Instance.GetGradeColor(holder.GetGradeIndex()));
 		NameLabel.SetColor(GradeBadge.color);
 		GradeLabel.SetTint(GradeBadge.color);
 		RefreshAttrList();
@@ -51,7 +51,7 @@ public partial class AttrChangePanel : MonoBehaviour
 			SacrificeIcon.gameObject.SetActive(false);
 			SacrificeIcon.SetIconByID(SacrificeItem.GetIconName());
 			SacrificeIcon.SetTint(SacrificeItem.GetFrameColor());
-			GradeColorLabel.color = GameDataTables.GetInstance().GetGradeColor(SacrificeItem.GetGradeLevel());
+			GradeColorLabel.color = GameDataTables.Instance.GetGradeColor(SacrificeItem.GetGradeLevel());
 			SacrificeNameLabel.text = SacrificeItem.GetColoredName();
 		}
 		else
@@ -77,9 +77,9 @@ public partial class AttrChangePanel : MonoBehaviour
 		}
 		else
 		{
-			GoldCost.Assign(GameDataTables.GetInstance().GetChangeAttrGoldCost(SelectedItem.GetRank(), iAdding));
+			GoldCost.Assign(GameDataTables.Instance.GetChangeAttrGoldCost(SelectedItem.GetRank(), iAdding));
 			GemCost.SetValue(GameDataTables.Instance.GetChangeAttrByGemCost(SelectedItem.GetGradeIndex(), iAdding));
-			HerbCost.Store(GameDataTables.GetInstance().GetChangeAttrHerbCost(SelectedItem.Grade, iAdding));
+			HerbCost.Store(GameDataTables.Instance.GetChangeAttrHerbCost(SelectedItem.Grade, iAdding));
 		}
 		GoldCostLabel.text = GoldCost.GetValue().ToString("#MSG_RETRY");
 		GemCostLabel.text = GemCost.Get().ToString("BGM_Boss");
@@ -104,7 +104,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		}
 		if (!GameContext.ClientHandler.IsLobbyMode() && !src.IsStackable2)
 		{
-			EventDispatcher.GetInstance().ShowSystemMessageBox(true, "#MAKINGPANEL_EVENTHALLOWEENCOSTUME_DESC", "#MSG_ONE_PER_MONTH");
+			EventDispatcher.Instance.FireEvent(true, "#MAKINGPANEL_EVENTHALLOWEENCOSTUME_DESC", "#MSG_ONE_PER_MONTH");
 			return true;
 		}
 		if (CurrentState == PanelState.ROLLING || CurrentState == PanelState.WAIT_CONFIRM || CurrentState == PanelState.BUSY)
@@ -131,7 +131,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		if (SacrificeItem != null)
 		{
 			SacrificeItem.IsMarked = true;
-			EventDispatcher.GetInstance().ShowMessageBox(false, "UH", src);
+			EventDispatcher.Instance.FireEvent(false, "UH", src);
 		}
 		src.IsMarked = false;
 		SacrificeItem = src;
@@ -167,7 +167,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		List<ItemModifier> attrList = null;
 		// If the part type has no entry, attrList stays null and unheld slots fall back to the
 		// plain name branch below.
-		GameDataTables.GetInstance().AttrInfosById.TryGetValue(SelectedItem.GetPartType(), out attrList);
+		GameDataTables.Instance.AttrInfosById.TryGetValue(SelectedItem.GetPartType(), out attrList);
 		int slotIndex = 0;
 		while (slotIndex < AttrChangeLabels.Length)
 		{
@@ -188,7 +188,7 @@ public partial class AttrChangePanel : MonoBehaviour
 				{
 					if (HoldSlots[slotIndex].bHold)
 					{
-						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetJewelType(), AttrChangeEntries[slotIndex].GetVolume()) + "rightCap.y" + GameDataTables.GetInstance().GetAttrValueString(AttrChangeEntries[slotIndex].GetAttrKind(), AttrChangeEntries[slotIndex].GetFactor());
+						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetJewelType(), AttrChangeEntries[slotIndex].GetVolume()) + "rightCap.y" + GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[slotIndex].GetAttrKind(), AttrChangeEntries[slotIndex].GetFactor());
 					}
 					else if (attrList != null)
 					{
@@ -196,9 +196,9 @@ public partial class AttrChangePanel : MonoBehaviour
 						// cycle where the previous one stopped. The modulo keeps it inside
 						// attrList, e.g. 7 % 3 gives index 1.
 						currentAttr = attrList[cycleIndex2 % attrList.Count];
-						GameDataTables.GetInstance().GetBaseAttrMinAndMax(currentAttr, ref rangeMin, ref rangeMax);
+						GameDataTables.Instance.GetBaseAttrMinAndMax(currentAttr, ref rangeMin, ref rangeMax);
 						rolledValue = UnityEngine.Random.Range(rangeMin, rangeMax);
-						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetRandomAttrName(currentAttr.Kind, rolledValue) + "Idle" + GameDataTables.GetInstance().GetAttrValueString(currentAttr.Kind, rolledValue);
+						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetRandomAttrName(currentAttr.Kind, rolledValue) + "Idle" + GameDataTables.Instance.GetAttrValueString(currentAttr.Kind, rolledValue);
 					}
 					else
 					{
@@ -252,7 +252,7 @@ public partial class AttrChangePanel : MonoBehaviour
 				}
 				else
 				{
-					AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetAttr(), AttrChangeEntries[slotIndex].GetVolume()) + "EVENT_OpenChangeAttrPanel" + GameDataTables.GetInstance().GetAttrValueString(AttrChangeEntries[slotIndex].GetAttr(), AttrChangeEntries[slotIndex].Amount);
+					AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetAttr(), AttrChangeEntries[slotIndex].GetVolume()) + "EVENT_OpenChangeAttrPanel" + GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[slotIndex].GetAttr(), AttrChangeEntries[slotIndex].Amount);
 				}
 			}
 			slotIndex++;
@@ -270,23 +270,23 @@ public partial class AttrChangePanel : MonoBehaviour
 		switch (CurrentState)
 		{
 		case PanelState.WAIT_CONFIRM:
-			EventDispatcher.Instance.ShowToast(true, "TriggerVictory", "_64");
+			EventDispatcher.Instance.FireEvent(true, "TriggerVictory", "_64");
 			if (SacrificeItem != null)
 			{
 				SacrificeItem.IsMarked = true;
 				SacrificeItem = null;
-				EventDispatcher.GetDefault().PostItemEvent(true, "#MSG_USE_TEST_ITEM", PendingItem);
+				EventDispatcher.Instance.FireEvent(true, "#MSG_USE_TEST_ITEM", PendingItem);
 				AttrHolderHoldChange();
 			}
 			CurrentState = PanelState.CAN_CONFIRM;
 			break;
 		case PanelState.BUSY:
-			EventDispatcher.GetInstance().ShowNotice(false, "chestboots", "#CHESTNAME_HELMBYGEM");
+			EventDispatcher.Instance.FireEvent(false, "chestboots", "#CHESTNAME_HELMBYGEM");
 			if (SacrificeItem != null)
 			{
 				SacrificeItem.IsMarked = true;
 				SacrificeItem = null;
-				EventDispatcher.Instance.PostEvent(false, "eS_Idle", PendingItem);
+				EventDispatcher.Instance.FireEvent(false, "eS_Idle", PendingItem);
 				AttrHolderHoldChange();
 			}
 			CurrentState = PanelState.BUSY;
@@ -319,9 +319,9 @@ public partial class AttrChangePanel : MonoBehaviour
 		{
 			Send_Msg_C_ChangeAttr send_Msg_C_ChangeAttr = new Send_Msg_C_ChangeAttr();
 			send_Msg_C_ChangeAttr.type = 7;
-			send_Msg_C_ChangeAttr.gem = GameContext.Options.GetGem();
-			send_Msg_C_ChangeAttr.gold = GameContext.Options.GetGold();
-			send_Msg_C_ChangeAttr.herb = GameContext.Options.GetHerb();
+			send_Msg_C_ChangeAttr.gem = GameContext.Options.PlayerRank;
+			send_Msg_C_ChangeAttr.gold = GameContext.Options.CoinCount;
+			send_Msg_C_ChangeAttr.herb = GameContext.Options.EventCount;
 			send_Msg_C_ChangeAttr.sacrifice_item_id = 1L;
 			send_Msg_C_ChangeAttr.change_item_id = SelectedItem.Key;
 			send_Msg_C_ChangeAttr.change_item_attr = new byte[1];

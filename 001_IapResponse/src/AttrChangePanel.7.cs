@@ -122,24 +122,24 @@ public partial class AttrChangePanel : MonoBehaviour
 		}
 
 		if (CurrentState == PanelState.TargetFound) {
-			EventDispatcher.Instance.Dispatch (false, "ButtonClick", "EVENT_OpenTouchPanel");
+			EventDispatcher.Instance.FireEvent(false, "ButtonClick", "EVENT_OpenTouchPanel");
 			// Clearing SacrificeItem first means the notification and UpdateState happen once per
 			// consumed item.
 			if (SacrificeItem != null) {
 				SacrificeItem.IsMarked = false;
 				SacrificeItem = null;
-				EventDispatcher.Instance.Dispatch (true, "EVENT_NotifyPurchasedSku", PendingItem);
+				EventDispatcher.Instance.FireEvent(true, "EVENT_NotifyPurchasedSku", PendingItem);
 				UpdateState ();
 			}
 			CurrentState = PanelState.Changing;
 		}
 		else if (CurrentState == PanelState.NoticePending)
 		{
-			EventDispatcher.Instance.Dispatch (true, "EVENT_AddCenterMsg", "RandomItemPanel");
+			EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "RandomItemPanel");
 			if (SacrificeItem != null) {
 				SacrificeItem.IsMarked = false;
 				SacrificeItem = null;
-				EventDispatcher.Instance.Dispatch (false, "EVENT_AddNewNoticeMsg", PendingItem);
+				EventDispatcher.Instance.FireEvent(false, "EVENT_AddNewNoticeMsg", PendingItem);
 				UpdateState ();
 			}
 			CurrentState = PanelState.Finished;

@@ -38,7 +38,7 @@ public partial class AttrChangePanel : MonoBehaviour
 
         for (int i = 0; i < AttrChangeLabels.Length; i++)
         {
-            if (AttrChangeEntries[i] == null || AttrChangeEntries[i].AttrId <= 0)
+            if (AttrChangeEntries[i] == null || AttrChangeEntries[i].Tier <= 0)
             {
                 AttrChangeLabels[i].text = string.Empty;
                 continue;
@@ -62,7 +62,7 @@ public partial class AttrChangePanel : MonoBehaviour
             {
                 if (HoldSlots[i].bHold == true)
                 {
-                    AttrChangeLabels[i].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].AttrId, AttrChangeEntries[i].AttrValue) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].AttrId, AttrChangeEntries[i].AttrValue));
+                    AttrChangeLabels[i].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue));
                 }
                 else if (attrList != null)
                 {
@@ -106,7 +106,7 @@ public partial class AttrChangePanel : MonoBehaviour
             else
             {
                 AttrChangeLabels[i].color = Color.white;
-                if (GameDataTables.Instance.GetMaxAttr(SelectedItem.TypeId, AttrChangeEntries[i].AttrId, AttrChangeEntries[i].AttrValue) == true)
+                if (GameDataTables.Instance.GetMaxAttr(SelectedItem.TypeId, AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue) == true)
                 {
                     AttrChangeLabels[i].color = Color.yellow;
                     AttrChangeLabels[i].GetComponent<TweenPlayer>().enabled = true;
@@ -127,15 +127,15 @@ public partial class AttrChangePanel : MonoBehaviour
             // Checked after the max test, so a targeted attribute shows TargetReached. Later
             // labels overwrite CurrentState, so the last label that reached max or target decides
             // the notice.
-            if (HoldSlots[i].bHold == false && IsTargetAttr(AttrChangeEntries[i].AttrId))
+            if (HoldSlots[i].bHold == false && IsTargetAttr(AttrChangeEntries[i].Tier))
             {
                 CurrentState = PanelState.TargetReached;
                 AttrChangeLabels[i].GetComponent<TweenPlayer>().enabled = true;
-                AttrChangeLabels[i].text = "▶▶  " + GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].AttrId, AttrChangeEntries[i].AttrValue) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].AttrId, AttrChangeEntries[i].AttrValue));
+                AttrChangeLabels[i].text = "▶▶  " + GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue));
             }
             else
             {
-                AttrChangeLabels[i].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].AttrId, AttrChangeEntries[i].AttrValue) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].AttrId, AttrChangeEntries[i].AttrValue));
+                AttrChangeLabels[i].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue));
             }
         }
 

@@ -178,7 +178,7 @@ public partial class AttrChangePanel : MonoBehaviour {
         {
             if (HoldSlots[__index].bHold)
             {
-                AttrChangeEntries[__index].AttrId = SelectedItem.SubAttrs[__index].AttrId;
+                AttrChangeEntries[__index].Tier = SelectedItem.SubAttrs[__index].Tier;
                 AttrChangeEntries[__index].Amount = SelectedItem.SubAttrs[__index].Amount;
 
                 // Counts the locked slots and is sent as hold_cnt.
@@ -186,7 +186,7 @@ public partial class AttrChangePanel : MonoBehaviour {
             }
             else
             {
-                AttrChangeEntries[__index].AttrId = 0;
+                AttrChangeEntries[__index].Tier = 0;
                 AttrChangeEntries[__index].Amount = 0f;
             }
         }
@@ -231,7 +231,7 @@ public partial class AttrChangePanel : MonoBehaviour {
         {
             // A null entry or an id of zero or below counts as an empty slot and its label is
             // hidden. SubAttrs must be at least as long as AttrValueLabels.
-            if (SelectedItem.SubAttrs[_index] == null || SelectedItem.SubAttrs[_index].AttrId <= 0)
+            if (SelectedItem.SubAttrs[_index] == null || SelectedItem.SubAttrs[_index].Tier <= 0)
             {
                 AttrValueLabels[_index].gameObject.SetActive(false);
             }

@@ -159,7 +159,7 @@ public class AutoPlayManager : MonoBehaviour
 	{
 		// Any alarmType other than 1 or 2 gives no alarm. Otherwise there are four pulses, one
 		// second apart.
-		if( GameContext.Options.alarmType == 1 )
+		if( GameContext.Options.AfterHuntAlarm == 1 )
 		{
 			yield return new WaitForEndOfFrame();
 			for( int i = 0; i < 4; i++ )
@@ -171,7 +171,7 @@ public class AutoPlayManager : MonoBehaviour
 				Handheld.Vibrate();
 			}
 		}
-		else if( GameContext.Options.alarmType == 2 )
+		else if( GameContext.Options.AfterHuntAlarm == 2 )
 		{
 			yield return new WaitForEndOfFrame();
 			for( int i = 0; i < 4; i++ )
@@ -281,7 +281,7 @@ public class AutoPlayManager : MonoBehaviour
 				m_MaxHunt.Value = result.Tier;
 			}
 
-			m_TotalGold.Value += result.Timestamp;
+			m_TotalGold.Value += result.Durability;
 			m_KillTotal.Value += result.Reserve;
 			if( result.IsEnabled )
 			{
@@ -290,7 +290,7 @@ public class AutoPlayManager : MonoBehaviour
 
 			hits += result.Durability;
 			// 경험치 증가
-			levelExpValue += GameDataTables.Instance.GetExpPercentageOnCurLevel( GameContext.Options.iExp, GameContext.Options.nMaxExp - result.Level, result.Level );
+			levelExpValue += GameDataTables.Instance.GetExpPercentageOnCurLevel( GameContext.Options.StoneCount, GameContext.Options.RewardStage - result.Level, result.Level );
 		}
 	}
 
@@ -414,9 +414,9 @@ public class AutoPlayManager : MonoBehaviour
 
 		MessageDef.Send_Msg_C_PlayBossMode msg = new MessageDef.Send_Msg_C_PlayBossMode();
 		msg.type = 4;
-		msg.key = GameContext.Options.bossDungeonKeyInfo;
+		msg.key = GameContext.Options.EquipCount;
 		msg.try_level = GameContext.ClientHandler.selectedBossDungeonLevel;
-		msg.gold = GameContext.Options.bossDungeonGoldCnt;
+		msg.gold = GameContext.Options.CoinCount;
 		msg.buff = ( BuffManager.DropRate.Multiplier > 1f ) ? 1 : 0;
 		GameContext.LoginNetwork.Send( msg );
 	}

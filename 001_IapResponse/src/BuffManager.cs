@@ -186,29 +186,29 @@ public class BuffManager
     {
 		// The window includes both ends in Unix seconds. A start of 1000 is valid from 1000 to
 		// 4600. A start in the future is not valid yet.
-		return GameContext.Options.mkh <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.mkh + 3600L >= GameContext.UniversalTimeToUnixTimeStamp();
+		return GameContext.Options.RuneCount <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.RuneCount + 3600L >= GameContext.UniversalTimeToUnixTimeStamp();
     }
 
 
     public bool IsValidBuffGoldUp()
     {
-        return GameContext.Options.mkg <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.mkg + 3600L >= GameContext.UniversalTimeToUnixTimeStamp();
+        return GameContext.Options.LastUpdateTime <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.LastUpdateTime + 3600L >= GameContext.UniversalTimeToUnixTimeStamp();
     }
 
     public bool IsValidBuffExpUp()
     {
-        return GameContext.Options.mkf <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.mkf + 3600L >= GameContext.UniversalTimeToUnixTimeStamp();
+        return GameContext.Options.WeeklyCount <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.WeeklyCount + 3600L >= GameContext.UniversalTimeToUnixTimeStamp();
     }
 
     public bool IsValidBuffSpeedUp()
     {
 		// The speed-up window lasts 7200 seconds; the other windows last 3600.
-		return GameContext.Options.mkj <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.mkj + 7200L >= GameContext.UniversalTimeToUnixTimeStamp();
+		return GameContext.Options.DailyCount <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.DailyCount + 7200L >= GameContext.UniversalTimeToUnixTimeStamp();
     }
 
     public bool IsValidBuffSpeedUpByGem()
     {
-        return GameContext.Options.mki <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.mki + 3600L >= GameContext.UniversalTimeToUnixTimeStamp();
+        return GameContext.Options.GemCount <= GameContext.UniversalTimeToUnixTimeStamp() && GameContext.Options.GemCount + 3600L >= GameContext.UniversalTimeToUnixTimeStamp();
     }
 
 	public string GetBuffString()

@@ -142,8 +142,8 @@ public class BuffPanel : MonoBehaviour {
 	{
 		if (mpkTarget == GameContext.ClientHandler.LocalPlayer)
 		{
-			NameLabel.text  = GameContext.Options.Nickname;
-			NameLabel.color = GameDataTables.Instance.GetPlayerLevelColor(GameContext.Options.Level);
+			NameLabel.text  = GameContext.Options.PlayerName;
+			NameLabel.color = GameDataTables.Instance.GetPlayerLevelColor(GameContext.Options.RewardStage);
 		}
 	}
 	
@@ -172,10 +172,10 @@ public class BuffPanel : MonoBehaviour {
 		}
 		else
 		{
-			if (BattleMode.Default == Mode && miOwnerLevel != GameContext.Options.Level)
+			if (BattleMode.Default == Mode && miOwnerLevel != GameContext.Options.RewardStage)
 			{
-				miOwnerLevel = GameContext.Options.Level;
-				LevelLabel.text = "Lv." + GameContext.Options.Level;
+				miOwnerLevel = GameContext.Options.RewardStage;
+				LevelLabel.text = "Lv." + GameContext.Options.RewardStage;
 			}
 			
 			if (PrimaryIcon.sprite != mpkTarget.CapeRenderer.sprite)
@@ -319,7 +319,7 @@ public class BuffPanel : MonoBehaviour {
 				AddBuffDetailInfo(29);
 			}
 			
-			if (GameContext.Options.Level < 300)
+			if (GameContext.Options.RewardStage < 300)
 			{
 				if (false == HasBuff(0, 28))
 				{
@@ -526,8 +526,8 @@ public class BuffPanel : MonoBehaviour {
 		{
 			mpkTarget 			 = GameContext.ClientHandler.LocalPlayer;
 			mpkTargetBaseStats 	 = mpkTarget.BuffList;
-	        NameLabel.text 	 	 = GameContext.Options.Nickname;
-			NameLabel.color 	 = GameDataTables.Instance.GetPlayerLevelColor(GameContext.Options.Level);
+	        NameLabel.text 	 	 = GameContext.Options.PlayerName;
+			NameLabel.color 	 = GameDataTables.Instance.GetPlayerLevelColor(GameContext.Options.RewardStage);
 		}
 		_Init();
 	}

@@ -58,45 +58,45 @@ public partial class BuffStatusView : MonoBehaviour
 			// The bonus applies only above 600, and each step of 5 reached adds its amount on top
 			// of the earlier ones. For example, 627 gives 4×10 + 15 = 55, and 650 or more gives
 			// the maximum of 150.
-			if(600 < GameContext.Options.mjr)
+			if(600 < GameContext.Options.RewardStage)
 			{
-				if(605 <= GameContext.Options.mjr)
+				if(605 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 10f;
 				}
-				if(610 <= GameContext.Options.mjr)
+				if(610 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 10f;
 				}
-				if(615 <= GameContext.Options.mjr)
+				if(615 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 10f;
 				}
-				if(620 <= GameContext.Options.mjr)
+				if(620 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 10f;
 				}
-				if(625 <= GameContext.Options.mjr)
+				if(625 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 15f;
 				}
-				if(630 <= GameContext.Options.mjr)
+				if(630 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 15f;
 				}
-				if(635 <= GameContext.Options.mjr)
+				if(635 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 15f;
 				}
-				if(640 <= GameContext.Options.mjr)
+				if(640 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 15f;
 				}
-				if(645 <= GameContext.Options.mjr)
+				if(645 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 20f;
 				}
-				if(650 <= GameContext.Options.mjr)
+				if(650 <= GameContext.Options.RewardStage)
 				{
 					localnum1 += 30f;
 				}
@@ -104,10 +104,10 @@ public partial class BuffStatusView : MonoBehaviour
 			this.descriptionText = "\n" + this.Info.lzk + "\n\n";
 			// The same mjr value is shown for all four attributes. "#,0" drops decimals and groups
 			// thousands, so 1234 shows as "1,234".
-			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_STR") + " +" + GameContext.Options.mjr.ToString("#,0") + "\n";
-			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_DEX") + " +" + GameContext.Options.mjr.ToString("#,0") + "\n";
-			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_INT") + " +" + GameContext.Options.mjr.ToString("#,0") + "\n";
-			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_STM") + " +" + GameContext.Options.mjr.ToString("#,0") + "\n";
+			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_STR") + " +" + GameContext.Options.RewardStage.ToString("#,0") + "\n";
+			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_DEX") + " +" + GameContext.Options.RewardStage.ToString("#,0") + "\n";
+			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_INT") + " +" + GameContext.Options.RewardStage.ToString("#,0") + "\n";
+			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_STM") + " +" + GameContext.Options.RewardStage.ToString("#,0") + "\n";
 			// At 604 or below no step is reached, so both damage lines are left out.
 			if(0f < localnum1)
 			{

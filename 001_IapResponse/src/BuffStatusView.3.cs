@@ -30,16 +30,6 @@ public partial class BuffStatusView : MonoBehaviour
         owner = target;
     }
 
-    /// <summary>
-    /// Each call returns a fresh enumerator bound to this view.
-    /// </summary>
-    private IEnumerator CoUpdate()
-    {
-        BuffStateEnumerator enumerator = new BuffStateEnumerator();
-        enumerator.owner = this;
-        return enumerator;
-    }
-
     private void SetText()
     {
         if (buffInfo == null)
@@ -69,17 +59,5 @@ public partial class BuffStatusView : MonoBehaviour
                 Info.lzk += suffix;
             }
         }
-    }
-
-    private sealed partial class BuffStateEnumerator : IEnumerator, IDisposable, IEnumerator<object>
-    {
-        internal long StartTick;
-        internal long Remaining;
-        internal bool UseCountdown;
-        internal int Kind;
-        internal BuffStatusView owner;
-        internal object Yielded;
-        internal bool Disposed;
-        internal int state;
     }
 }

@@ -7,7 +7,7 @@ public partial class BuffStatusView : MonoBehaviour
     /// Polls every 0.1 s while the object is active. Deactivating the GameObject stops the
     /// coroutine, so each hide also ends the loop.
     /// </summary>
-    IEnumerator IEUIUpdate()
+    IEnumerator CoUpdate()
     {
         while (true)
         {
@@ -29,27 +29,27 @@ public partial class BuffStatusView : MonoBehaviour
                         u = true;
                         // d is seconds left after adding 3600 to the stored end. With end 1000 and
                         // now 1000, d = 3600, shown as "60m".
-                        d = (GameContext.Options.EndBuffTime_BID_DARKREPAIR + 3600 - gt);
+                        d = (GameContext.Options.WeeklyCount + 3600 - gt);
                         break;
                     case 9:
                         u = true;
-                        d = (GameContext.Options.EndBuffTime_BID_MATRIX + 3600 - gt);
+                        d = (GameContext.Options.LastUpdateTime + 3600 - gt);
                         break;
                     case 19:
                         u = true;
-                        d = (GameContext.Options.TalentEternalBlastAuraRemainTime + 3600 - gt);
+                        d = (GameContext.Options.RuneCount + 3600 - gt);
                         break;
                     case 20: // 탈 것 경험치 증가 버프
                         u = true;
-                        d = (GameContext.Options.VehicleEXPBonusEndUTC + 3600 - gt);
+                        d = (GameContext.Options.GemCount + 3600 - gt);
                         // Shows whichever of the two bonuses ends later. Only the second one uses
                         // the 7200 offset.
-                        if( d < (GameContext.Options.VehicleEXPBonus2EndUTC + 7200 - gt) ) d = (GameContext.Options.VehicleEXPBonus2EndUTC + 7200 - gt);
+                        if( d < (GameContext.Options.DailyCount + 7200 - gt) ) d = (GameContext.Options.DailyCount + 7200 - gt);
                         break;
                     case 28:
                         // Buff 28 stays visible without text below level 300 and hides at 300 or
                         // above.
-                        if (GameContext.Options.PlayerLevel < 300)
+                        if (GameContext.Options.RewardStage < 300)
                         {
                             PrimaryLabel.text = string.Empty;
                         } // if

@@ -68,7 +68,7 @@ public class CharacterAppearance : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		if (GameContext.Options.Level >= 500)
+		if (GameContext.Options.RewardStage >= 500)
 		{
 			this.bodySprites = ResourceLoader.Instance.LoadAll<Sprite>("Characters/Human_Male_Master");
 		}
@@ -547,7 +547,7 @@ public class CharacterAppearance : MonoBehaviour
 		}
 		// The costume is applied last so it overrides the equipment's body parts. The stat is
 		// truncated to int to build the sheet name, so 3.0 loads "Sprites/Costume_3".
-		if (GameContext.Options.ShowCostume && ItemInventory.Instance.Stats[171] > 0f)
+		if (GameContext.Options.CostumeEnabled && ItemInventory.Instance.Stats[171] > 0f)
 		{
 			this.SetCostume((int)ItemInventory.Instance.Stats[171]);
 		}

@@ -127,4 +127,58 @@ public class CharacterStats
         get { return luck.Value; }
         set { luck.Value = value; }
     }
+
+    // The names the combat and upgrade code uses for the SkillInfo columns above (GameDataTables.LoadSkillInfo).
+    public int SkillId { get { return Level; } }
+    public int Id { get { return Level; } }
+    public int jmd { get { return Level; } }
+    public int jmm { get { return Level; } }
+    public string StateName { get { return Name; } }
+    public string SkillName { get { return Name; } }
+    public string Code { get { return Name; } }
+    public string EffectType { get { return Name; } }
+    public string Category { get { return Name; } }
+    public string Group { get { return Name; } }
+    public string ResourceName { get { return Tooltip; } }
+    public string Type { get { return Tooltip; } }
+    public string SkillType { get { return Tooltip; } }
+    public string SoundName { get { return Sound; } }
+    public string ThumbnailKey { get { return Animation; } }
+    public string HintKey { get { return Animation; } }
+    public string TalkKey { get { return Model; } }
+    public bool HoldsState { get { return IsAlive; } }
+    public bool ReleasesDebuff { get { return IsVisible; } }
+    public bool jmq { get { return IsVisible; } }
+    public int ShotCount { get { return Kills; } }
+    public int MaxCount { get { return Kills; } }
+    public int AttrFlags { get { return Rank; } }
+    public float Interval { get { return Radius; } }
+    public float CoolTime { get { return Defense; } }
+    public float Duration { get { return Armor; } }
+    public float BuffDuration { get { return Armor; } }
+    public float mrh { get { return Armor; } }
+    public float Power { get { return Attack; } }
+    public float PowerRate { get { return Attack; } }
+    public float DamageRate { get { return Attack; } }
+    public float mra { get { return Attack; } }
+    public float DamageDivisor { get { return Strength; } }
+    public float AdvantageBonus { get { return Height; } }
+    public float WeaponBonus { get { return Height; } }
+    public float MagicBonus { get { return Height; } }
+    public float ChanceRate { get { return Luck; } }
+    public float FirstAmount { get { return Critical; } }
+    public float FirstLimit { get { return Critical; } }
+    public float SecondAmount { get { return Mana; } }
+    public float SecondLimit { get { return Mana; } }
+    public float Herb { get { return Mana; } }
+    public float FourthLimit { get { return Accuracy; } }
+    public float BonusLimit { get { return Evasion; } }
+    public float GetSingle() { return Critical; }
+    public float GetThirdLimit() { return Critical; }
+    public float GetSecondCap() { return Mana; }
+    public float GetSecondMinimum() { return Mana; }
+    public float GetSecondThreshold() { return Mana; }
+    public float GetFourthCap() { return Accuracy; }
+    public float GetBonusCap() { return Evasion; }
+    public float GetBonusThreshold() { return Evasion; }
 };

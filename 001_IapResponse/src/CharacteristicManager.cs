@@ -207,7 +207,7 @@ public class CharacteristicManager
 	{
 		// Remaining count is the allowance for the player's level minus the selections across all
 		// classes in the current preset.
-		return GameContext.GetLocalizeString( "#CLASSPANEL_REMAINCNT" ) + " : " + ( GameDataTables.Instance.GetCharacteristicCnt( GameContext.Options.PlayerLevel ) - EquipSkillCount );
+		return GameContext.GetLocalizeString( "#CLASSPANEL_REMAINCNT" ) + " : " + ( GameDataTables.Instance.GetCharacteristicCnt( GameContext.Options.RewardStage ) - EquipSkillCount );
 	}
 
 	public void ResetStat()
@@ -359,12 +359,12 @@ public class CharacteristicManager
 		/// </summary>
 		public int SelectedCount
 		{
-			get { return groups[ GameContext.Options.PresetIndex ].Total.Value; }
+			get { return groups[ GameContext.Options.FieldLevel ].Total.Value; }
 		}
 
 		public ProtectedInt[] CurrentLevels
 		{
-			get { return groups[ GameContext.Options.PresetIndex ].Levels; }
+			get { return groups[ GameContext.Options.FieldLevel ].Levels; }
 		}
 
 		public int ChangeValue
@@ -449,7 +449,7 @@ public class CharacteristicManager
 				return;
 			}
 
-			groups[ GameContext.Options.PresetIndex ].Total.Value++;
+			groups[ GameContext.Options.FieldLevel ].Total.Value++;
 			CurrentLevels[ _level - 1 ].Value = _value;
 		}
 
@@ -470,7 +470,7 @@ public class CharacteristicManager
 
 		public void Reset()
 		{
-			groups[ GameContext.Options.PresetIndex ].Total.Value = 0;
+			groups[ GameContext.Options.FieldLevel ].Total.Value = 0;
 
 			for ( int i = 0; i < 5; i++ )
 			{

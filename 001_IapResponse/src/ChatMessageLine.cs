@@ -48,7 +48,7 @@ public class ChatMessageLine : MonoBehaviour
         if (null != chatPanel
             && true == chatPanel.BlockPanelRoot.activeSelf
             && senderName.CompareTo(string.Empty) != 0
-            && senderName.CompareTo(GameContext.Options.mjj) != 0)
+            && senderName.CompareTo(GameContext.Options.PlayerName) != 0)
         {
             chatPanel.AddBlock(senderName);
             return;

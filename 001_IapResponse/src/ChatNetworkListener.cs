@@ -72,7 +72,7 @@ public class ChatNetworkListener : meldelin.INetworkEventListener
             Send_Msg_C_LoginForChat packet = new Send_Msg_C_LoginForChat();
 
             packet.player_id = GameContext.Options.PlayerId;
-            packet.machine_id = GameContext.Options.MachineId;
+            packet.machine_id = GameContext.Options.GameId;
 
             GameContext.GameNetwork.Send(packet);
         }
@@ -81,7 +81,7 @@ public class ChatNetworkListener : meldelin.INetworkEventListener
     public override void OnDisconnect()
     {
         // The flag is cleared before the disconnect message is queued.
-        GameContext.PanelHandler.IsChatConnected = false;
+        GameContext.PanelHandler.IsBusy = false;
         EventDispatcher.Instance.FireEvent(false, "EVENT_AddChatMsg", (object)GameContext.GetLocalizeString("#MSG_CHAT_DISCONNECTED"));
     }
 

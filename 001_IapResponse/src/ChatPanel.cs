@@ -199,7 +199,7 @@ public class ChatPanel : UiPanel
 
         // The player's own nickname must pass the word filter before anything is handled, commands
         // included.
-        if (false == GameDataTables.Instance.IsCleanWord(GameContext.Options.Nickname))
+        if (false == GameDataTables.Instance.IsCleanWord(GameContext.Options.PlayerName))
         {
             AddMsg(GameContext.GetLocalizeString("#MSG_CHAT_POORNAME"));
             return;
@@ -326,7 +326,7 @@ public class ChatPanel : UiPanel
             }
             else if ("/주" == tokenByDelimiter[0] || "/dice" == tokenByDelimiter[0])
             {
-                if (false == GameContext.Options.HasNickname)
+                if (false == GameContext.Options.ReviewEnabled)
                 {
                     AddMsg(GameContext.GetLocalizeString("#MSG_CHAT_NONAME"));
                 }
@@ -348,7 +348,7 @@ public class ChatPanel : UiPanel
                 }
 
                 MessageDef.Send_Msg_C_MiniGame sendData = new MessageDef.Send_Msg_C_MiniGame();
-                sendData.name = GameContext.Options.Nickname;
+                sendData.name = GameContext.Options.PlayerName;
                 sendData.param = diceParam;
                 GameContext.GameNetwork.Send(sendData);
                 return;
@@ -361,7 +361,7 @@ public class ChatPanel : UiPanel
         else
         {
             // Channel 1 is exempt from the nickname requirement.
-            if (this.curChannel != 1 && false == GameContext.Options.HasNickname)
+            if (this.curChannel != 1 && false == GameContext.Options.ReviewEnabled)
             {
                 // 닉네임 설정 피씨나, 닉네임이 정해지지 않은 상태로는 채팅도 불가.
                 AddMsg(GameContext.GetLocalizeString("#MSG_CHAT_NONAME"));
@@ -397,8 +397,8 @@ public class ChatPanel : UiPanel
         }
 
         MessageDef.Send_Msg_C_NewChatMessage sendMsg = new MessageDef.Send_Msg_C_NewChatMessage();
-        sendMsg.name = GameContext.Options.Nickname;
-        sendMsg.level = GameContext.Options.Level;
+        sendMsg.name = GameContext.Options.PlayerName;
+        sendMsg.level = GameContext.Options.RewardStage;
         sendMsg.rank = 0;
         sendMsg.message_type = msgType;
         // Here needItem is expected to come with a set linkItem. The item name is appended after a
@@ -493,7 +493,7 @@ public class ChatPanel : UiPanel
         }
         else
         {
-            if (this.curChannel != 1 && false == GameContext.Options.HasNickname)
+            if (this.curChannel != 1 && false == GameContext.Options.ReviewEnabled)
             {
                 AddMsg(GameContext.GetLocalizeString("#MSG_CHAT_NONAME"));
                 return;
@@ -528,8 +528,8 @@ public class ChatPanel : UiPanel
             // The nickname is added only for channels above 1.
             if (1 < this.curChannel)
             {
-                buffer.Append(GameDataTables.Instance.GetPlayerLevelBBCode(GameContext.Options.Level));
-                buffer.Append(GameContext.Options.Nickname);
+                buffer.Append(GameDataTables.Instance.GetPlayerLevelBBCode(GameContext.Options.RewardStage));
+                buffer.Append(GameContext.Options.PlayerName);
                 buffer.Append("[-]");
             }
             buffer.Append(": ");
@@ -619,9 +619,9 @@ public class ChatPanel : UiPanel
         // are still shown. Only unblocked normal chat raises EVENT_NotifyChatMessage.
         if (recvMsg.message_type == 0)
         {
-            for (int i = 0; i < GameContext.Options.BlockNameList.Count; ++i)
+            for (int i = 0; i < GameContext.Options.BlockedPlayers.Count; ++i)
             {
-                if (GameContext.Options.BlockNameList[i].CompareTo(recvMsg.name) == 0)
+                if (GameContext.Options.BlockedPlayers[i].CompareTo(recvMsg.name) == 0)
                 {
                     return;
                 }
@@ -688,30 +688,30 @@ public class ChatPanel : UiPanel
     /// </summary>
     public void AddBlock(string name)
     {
-        if (MaxBlockedPlayers <= GameContext.Options.BlockNameList.Count)
+        if (MaxBlockedPlayers <= GameContext.Options.BlockedPlayers.Count)
         {
             return;
         }
 
-        for (int i = 0; i < GameContext.Options.BlockNameList.Count; ++i)
+        for (int i = 0; i < GameContext.Options.BlockedPlayers.Count; ++i)
         {
-            if (GameContext.Options.BlockNameList[i].CompareTo(name) == 0)
+            if (GameContext.Options.BlockedPlayers[i].CompareTo(name) == 0)
             {
                 return;
             }
         }
 
-        GameContext.Options.BlockNameList.Add(name);
+        GameContext.Options.BlockedPlayers.Add(name);
         UpdateBlockList();
     }
 
     public void DelBlock(string name)
     {
-        for (int i = 0; i < GameContext.Options.BlockNameList.Count; ++i)
+        for (int i = 0; i < GameContext.Options.BlockedPlayers.Count; ++i)
         {
-            if (GameContext.Options.BlockNameList[i].CompareTo(name) == 0)
+            if (GameContext.Options.BlockedPlayers[i].CompareTo(name) == 0)
             {
-                GameContext.Options.BlockNameList.RemoveAt(i);
+                GameContext.Options.BlockedPlayers.RemoveAt(i);
                 UpdateBlockList();
                 return;
             }
@@ -723,12 +723,12 @@ public class ChatPanel : UiPanel
     /// </summary>
     void UpdateBlockList()
     {
-        BlockTitleLabel.Text = GameContext.GetLocalizeString("#CHATPANEL_BLOCKTITLE") + "(" + GameContext.Options.BlockNameList.Count + ")";
+        BlockTitleLabel.Text = GameContext.GetLocalizeString("#CHATPANEL_BLOCKTITLE") + "(" + GameContext.Options.BlockedPlayers.Count + ")";
         for (int i = 0; i < blockList.Count; ++i)
         {
-            if (i < GameContext.Options.BlockNameList.Count)
+            if (i < GameContext.Options.BlockedPlayers.Count)
             {
-                blockList[i].Source.Text = GameContext.Options.BlockNameList[i];
+                blockList[i].Source.Text = GameContext.Options.BlockedPlayers[i];
                 blockList[i].gameObject.SetActive(true);
             }
             else
@@ -880,9 +880,9 @@ public class ChatPanel : UiPanel
         }
 
         // News about a blocked nickname is dropped.
-        for (int i = 0; i < GameContext.Options.BlockNameList.Count; ++i)
+        for (int i = 0; i < GameContext.Options.BlockedPlayers.Count; ++i)
         {
-            if (GameContext.Options.BlockNameList[i].CompareTo(news.nickname) == 0)
+            if (GameContext.Options.BlockedPlayers[i].CompareTo(news.nickname) == 0)
             {
                 return;
             }

@@ -7,7 +7,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
         if(currentItem.Capacity == 1) {
             ClaimableObject.SetActive(!MonetizationManager.Instance.IsPurchasing());
-            CooldownLabel.Text = GameContext.Localize("Money");
+            CooldownLabel.Text = GameContext.GetLocalizeString("Money");
             ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(true);
         } else if(currentItem.Capacity == -121 || currentItem.Capacity == -104) {
             if(GameContext.Options.HasTicket(0) != false) {
@@ -19,30 +19,30 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
             }
         } else if(currentItem.Capacity == 104) {
-            if(0 <= GameContext.Options.GetRemainBonusPlayTime()) {
+            if(0 <= GameContext.Options.ItemSlot) {
                 ClaimableObject.SetActive(false);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
                 ((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition = new UnityEngine.Vector3(((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition.x, 18f, ((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition.z);
-                CooldownLabel.Text = "(#0)" + GameContext.Localize("0%") + "#GUIDE_CHANGEATTR_SHIELD" + GameContext.Localize("All States Loaded");
+                CooldownLabel.Text = "(#0)" + GameContext.GetLocalizeString("0%") + "#GUIDE_CHANGEATTR_SHIELD" + GameContext.GetLocalizeString("All States Loaded");
             } else if(0 < GameContext.Options.ItemSlot) {
                 ClaimableObject.SetActive(true);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
                 ((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition = new UnityEngine.Vector3(((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition.x, 1878f, ((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition.z);
                 object[] parts = new object[8];
-                parts[0] = GameContext.Options.GetRemainBonusPlayTime() / -114;
-                parts[0] = GameContext.Localize("Swing");
+                parts[0] = GameContext.Options.ItemSlot / -114;
+                parts[0] = GameContext.GetLocalizeString("Swing");
                 parts[7] = "ButtonClick";
-                parts[0] = GameContext.GetText("Quests Loaded");
+                parts[0] = GameContext.GetLocalizeString("Quests Loaded");
                 CooldownLabel.Text = string.Concat(parts);
             } else {
                 ClaimableObject.SetActive(true);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
             }
         } else if(currentItem.Capacity == 3 || currentItem.Capacity == 77) {
-            if(GameContext.Options.HasPass(1) != false) {
+            if(GameContext.Options.HasTicket(1) != false) {
                 ClaimableObject.SetActive(false);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
-                CooldownLabel.Text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetPassExpireDate(0)).ToString("/") + "chest_halloween_body" + GameContext.GetLocalizeString("icon_lock");
+                CooldownLabel.Text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetTicketExpireDate(0)).ToString("/") + "chest_halloween_body" + GameContext.GetLocalizeString("icon_lock");
             } else {
                 ClaimableObject.SetActive(false);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
@@ -66,7 +66,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                         count = 1;
                     }
                 } else if(currentItem.ResourceLevel == 1) {
-                    if(GameDataTables.GetInstance().IsOverMonth(contents.GetLastTime(), 0) == false) {
+                    if(GameDataTables.Instance.IsOverMonth(contents.GetLastTime(), 0) == false) {
                         if(currentItem.Workers <= count) {
                             ClaimableObject.SetActive(false);
                         }
@@ -85,7 +85,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
             } else {
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
-                CooldownLabel.Text = GameContext.LocalizeText("*");
+                CooldownLabel.Text = GameContext.GetLocalizeString("*");
             }
         }
 
@@ -100,7 +100,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
     private void OnUseKey() {
         if(ItemInventory.GetInstance().IsFull() != false) {
-            MessagePopup.ShowMessage("ButtonClick", false);
+            MessagePopup.SimpleMsg("ButtonClick", false);
         } else if(GameContext.Options.EquipCount < currentItem.Iron) {
             MessagePopup.SimpleMsg("LoadLocaleInfo", true);
         } else {
@@ -110,15 +110,15 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
     private void OnOpenHalloweenChest() {
         if(GameContext.Options.RewardStage < -194) {
-            MessagePopup.ShowNotice("[ffffff]", false);
+            MessagePopup.SimpleMsg("[ffffff]", false);
         } else if(ItemInventory.Instance.IsFull() != false) {
-            MessagePopup.ShowMessage("SkillTripleShot", true);
+            MessagePopup.SimpleMsg("SkillTripleShot", true);
         } else if(currentItem.Stone != 8) {
-            MessagePopup.ShowWarning("#ATTR_FATALINJURY", true);
-        } else if(GameContext.Options.GetGold() < currentItem.Iron) {
-            MessagePopup.ShowAlert("BossSpawnEvent", false);
+            MessagePopup.SimpleMsg("#ATTR_FATALINJURY", true);
+        } else if(GameContext.Options.CoinCount < currentItem.Iron) {
+            MessagePopup.SimpleMsg("BossSpawnEvent", false);
         } else {
-            MessagePopup.AskYesNo(string.Format(GameContext.GetText("StartLockTask"), currentItem.Iron.ToString("#MSG_ICEDUNGEON_FULL_PLAY_CNT")), new MessagePopup.ChoiceCallback(OnAskChestResult));
+            MessagePopup.SimpleYesNoMsg(string.Format(GameContext.GetLocalizeString("StartLockTask"), currentItem.Iron.ToString("#MSG_ICEDUNGEON_FULL_PLAY_CNT")), new MessagePopup.ChoiceCallback(OnAskChestResult));
         }
     }
 
@@ -127,19 +127,19 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             UiPanel.Show("Step5");
             GameContext.Options.PlayerRank -= currentItem.Iron;
             EventDispatcher.Instance.FireEvent(true, " has no mainTexture setter");
-            WaveEntry box = GameDataTables.GetInstance().GetRandomBox(41);
+            WaveEntry box = GameDataTables.Instance.GetRandomBox(41);
             if(box == null) {
-                MessagePopup.ShowError("cashshop_itemtype_costume", false);
+                MessagePopup.SimpleMsg("cashshop_itemtype_costume", false);
                 return;
             }
 
             openedItem = ItemInventory.Instance.OpenHalloweenBox(box);
             if(openedItem == null) {
-                MessagePopup.ShowAlert("EVENT_OpenItemExtractionPanelEx", true);
+                MessagePopup.SimpleMsg("EVENT_OpenItemExtractionPanelEx", true);
                 return;
             }
 
-            UiPanel.Open("cashshop_pricetype_cash", (object) (ItemSlot.SlotKind) 71, (object) (ChestPanel.OpenMode) 0, openedItem);
+            UiPanel.Show("cashshop_pricetype_cash", (object) (ItemSlot.SlotKind) 71, (object) (ChestPanel.OpenMode) 0, openedItem);
             MessageDef.Send_Msg_C_PurchaseByMaterial t = new MessageDef.Send_Msg_C_PurchaseByMaterial();
             t.event_shop_index = currentItem.Wood;
             t.random_package_index = box.SpawnId;
@@ -170,11 +170,11 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
     private void OnTradeMaterial() {
         if(ItemInventory.GetInstance().CheckMaterial(currentItem.Stone, currentItem.Iron) == false) {
-            MessagePopup.ShowWarning("attr_type_meteoskillknockdown", true);
+            MessagePopup.SimpleMsg("attr_type_meteoskillknockdown", true);
         } else if(ItemInventory.Instance.IsFull() != false) {
             MessagePopup.SimpleMsg("LoadSpanshots_Bridge", false);
         } else {
-            MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("stopRecord"), GameContext.GetText(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialResult));
+            MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("stopRecord"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialResult));
         }
     }
 
@@ -195,30 +195,30 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
         if(currentItem.Capacity == 0) {
             ClaimableObject.SetActive(MonetizationManager.GetInstance().IsBusy() == expected);
-            CooldownLabel.Text = GameContext.LocalizeText("#MSG_GIVEGEM");
+            CooldownLabel.Text = GameContext.GetLocalizeString("#MSG_GIVEGEM");
             ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
         } else if(currentItem.Capacity == 108 || currentItem.Capacity == 100) {
-            if(GameContext.Options.HasPass(0) != false) {
+            if(GameContext.Options.HasTicket(0) != false) {
                 ClaimableObject.SetActive(true);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(true);
-                CooldownLabel.Text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetPassExpireDate(0)).ToString("chestglove") + "eS_StartPvp" + GameContext.LocalizeText("DN");
+                CooldownLabel.Text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetTicketExpireDate(0)).ToString("chestglove") + "eS_StartPvp" + GameContext.GetLocalizeString("DN");
             } else {
                 ClaimableObject.SetActive(false);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
             }
         } else if(currentItem.Capacity == 123) {
-            if(16 <= GameContext.Options.GetRemainBonusPlayTime()) {
+            if(16 <= GameContext.Options.ItemSlot) {
                 ClaimableObject.SetActive(true);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(true);
                 ((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition = new UnityEngine.Vector3(((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition.x, 1534f, ((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition.z);
-                CooldownLabel.Text = "EVENT_UpdateMoney" + GameContext.GetText("EVENT_OpenMakeMaterialPanel") + "CoRelease" + GameContext.GetLocalizeString("Boost Enabled");
+                CooldownLabel.Text = "EVENT_UpdateMoney" + GameContext.GetLocalizeString("EVENT_OpenMakeMaterialPanel") + "CoRelease" + GameContext.GetLocalizeString("Boost Enabled");
             } else if(1 < GameContext.Options.ItemSlot) {
                 ClaimableObject.SetActive(false);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(true);
                 ((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition = new UnityEngine.Vector3(((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition.x, 1092f, ((UnityEngine.Component) CooldownLabel).gameObject.transform.localPosition.z);
                 object[] parts = new object[8];
-                parts[0] = GameContext.Options.GetRemainBonusPlayTime() / -68;
-                parts[0] = GameContext.GetText("OnDrag");
+                parts[0] = GameContext.Options.ItemSlot / -68;
+                parts[0] = GameContext.GetLocalizeString("OnDrag");
                 parts[5] = "Obstacle";
                 parts[4] = GameContext.GetLocalizeString("#,0");
                 CooldownLabel.Text = string.Concat(parts);
@@ -227,10 +227,10 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(true);
             }
         } else if(currentItem.Capacity == -54 || currentItem.Capacity == -99) {
-            if(GameContext.Options.HasPass(4) != false) {
+            if(GameContext.Options.HasTicket(4) != false) {
                 ClaimableObject.SetActive(false);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
-                CooldownLabel.Text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetPassEndDate(6)).ToString("Hit") + "#MSG_MINI_GAME" + GameContext.Localize("#MAKINGPANEL_ATTRSACRIFICE");
+                CooldownLabel.Text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetTicketExpireDate(6)).ToString("Hit") + "#MSG_MINI_GAME" + GameContext.GetLocalizeString("#MAKINGPANEL_ATTRSACRIFICE");
             } else {
                 ClaimableObject.SetActive(true);
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
@@ -254,7 +254,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                         count = 0;
                     }
                 } else if(currentItem.ResourceLevel == 8) {
-                    if(GameDataTables.GetInstance().IsOverMonth(contents.GetUpdateTime(), 0) == false) {
+                    if(GameDataTables.Instance.IsOverMonth(contents.GetUpdateTime(), 0) == false) {
                         if(currentItem.Workers <= count) {
                             ClaimableObject.SetActive(true);
                         }
@@ -273,7 +273,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(true);
             } else {
                 ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
-                CooldownLabel.Text = GameContext.Localize("#MSG_TRANSFERSAMEPLAYER");
+                CooldownLabel.Text = GameContext.GetLocalizeString("#MSG_TRANSFERSAMEPLAYER");
             }
         }
 
@@ -288,7 +288,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
     private void OnAskGemResult(int a) {
         if(a == 0) {
-            UiPanel.ShowWaiting("#MSG_ASK_GEMTOGOLD");
+            UiPanel.Show("#MSG_ASK_GEMTOGOLD");
             MessageDef.Send_Msg_C_PurchaseGem t = new MessageDef.Send_Msg_C_PurchaseGem();
             t.sku = currentItem.Capacity;
             t.signature = string.Empty;
@@ -358,15 +358,15 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
     private void OnOpenHighWeaponChest() {
         if(GameContext.Options.RewardStage < 18) {
-            MessagePopup.ShowError("main", false);
+            MessagePopup.SimpleMsg("main", false);
         } else if(ItemInventory.Instance.IsFull() != false) {
-            MessagePopup.ShowError("#RANDOMDUNGEON_COOLTIMEOFF", false);
+            MessagePopup.SimpleMsg("#RANDOMDUNGEON_COOLTIMEOFF", false);
         } else if(currentItem.Stone != 4) {
             MessagePopup.SimpleMsg("OnPress", true);
-        } else if(GameContext.Options.GetGold() < currentItem.Iron) {
+        } else if(GameContext.Options.CoinCount < currentItem.Iron) {
             MessagePopup.SimpleMsg("TripleStrike", false);
         } else {
-            MessagePopup.AskWithoutLocalize(string.Format(GameContext.LocalizeText("PlayGround"), currentItem.Iron.ToString("RandomDungeonPanel")), new MessagePopup.ChoiceCallback(OnAskResultChestHighWeapon));
+            MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("PlayGround"), currentItem.Iron.ToString("RandomDungeonPanel")), new MessagePopup.ChoiceCallback(OnAskResultChestHighWeapon));
         }
     }
 
@@ -381,29 +381,29 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     private void OnAskCoinChestResult(int a) {
         if(a == 1) {
             GameContext.Options.CoinCount -= currentItem.Iron;
-            EventDispatcher.Instance.Notify(true, "Lv.");
-            UiPanel.Display("Category", (object) (ItemSlot.SlotKind) (-123), (object) (ChestPanel.OpenMode) 0, null);
+            EventDispatcher.Instance.FireEvent(true, "Lv.");
+            UiPanel.Show("Category", (object) (ItemSlot.SlotKind) (-123), (object) (ChestPanel.OpenMode) 0, null);
         }
     }
 
     private void OnAskMaterialChestResult(int a) {
         if(a == 0) {
-            UiPanel.ShowBusy("#COLLECTION_ATTR_SWORDATTACKSPEED");
+            UiPanel.Show("#COLLECTION_ATTR_SWORDATTACKSPEED");
             ItemInventory.GetInstance().ConsumeMaterial(currentItem.Stone, currentItem.Iron);
-            EventDispatcher.GetInstance().Notify(false, "#COLLECTIONPANLE_TAB_BOOTS");
+            EventDispatcher.Instance.FireEvent(false, "#COLLECTIONPANLE_TAB_BOOTS");
             WaveEntry box = GameDataTables.Instance.GetRandomBoxResult(-51);
             if(box == null) {
-                MessagePopup.ShowMessage("RandomItemPanel", true);
+                MessagePopup.SimpleMsg("RandomItemPanel", true);
                 return;
             }
 
             openedItem = ItemInventory.Instance.OpenHalloweenBox(box);
             if(openedItem == null) {
-                MessagePopup.ShowInfo("cashshop_itemtype_chestherobelt", false);
+                MessagePopup.SimpleMsg("cashshop_itemtype_chestherobelt", false);
                 return;
             }
 
-            UiPanel.OpenPanel("CoLoadMap", (object) (ItemSlot.SlotKind) 47, (object) (ChestPanel.OpenMode) 0, openedItem);
+            UiPanel.Show("CoLoadMap", (object) (ItemSlot.SlotKind) 47, (object) (ChestPanel.OpenMode) 0, openedItem);
             MessageDef.Send_Msg_C_PurchaseByMaterial t = new MessageDef.Send_Msg_C_PurchaseByMaterial();
             t.event_shop_index = currentItem.Wood;
             t.random_package_index = box.SpawnId;
@@ -425,27 +425,17 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     private void OnAskRankResult(int a) {
         if(a == 0) {
             PlayerProfile2 profile = GameContext.Options;
-            profile.PlayerRank = profile.GetRank() - currentItem.Iron;
+            profile.PlayerRank = profile.PlayerRank - currentItem.Iron;
             UpdateRemainCount();
-        }
-    }
-
-    private void OnGetItemsByKey() {
-        if(ItemInventory.Instance.IsFull() != false) {
-            MessagePopup.ShowAlert("PickLegend", true);
-        } else if(GameContext.Options.GetKeyCount() < currentItem.Iron) {
-            MessagePopup.ShowError("eS_End", false);
-        } else {
-            MessagePopup.AskConfirm("#ASK_QUIT", new MessagePopup.ChoiceCallback(OnAskGetItemsByKeyResult));
         }
     }
 
     private void OnAskKeyChestResult(int a) {
         if(a == 1) {
             PlayerProfile2 profile = GameContext.Options;
-            profile.SetKeyCount(profile.GetKeyCount() - currentItem.Iron);
-            EventDispatcher.Instance.Raise(false, " ");
-            UiPanel.Open("DamageLayer", (object) (ItemSlot.SlotKind) (-80), (object) (ChestPanel.OpenMode) 8, null);
+            profile.EquipCount = profile.EquipCount - currentItem.Iron;
+            EventDispatcher.Instance.FireEvent(false, " ");
+            UiPanel.Show("DamageLayer", (object) (ItemSlot.SlotKind) (-80), (object) (ChestPanel.OpenMode) 8, null);
         }
     }
 
@@ -453,20 +443,20 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         if(ItemInventory.Instance.CheckMaterial(currentItem.Stone, currentItem.Iron) == false) {
             MessagePopup.SimpleMsg("\n", true);
         } else if(ItemInventory.GetInstance().IsFull() != false) {
-            MessagePopup.ShowInfo("EVENT_UpdateEquipState", false);
+            MessagePopup.SimpleMsg("EVENT_UpdateEquipState", false);
         } else {
-            MessagePopup.AskWithoutLocalize(string.Format(GameContext.Localize("#RANKDUNGEONPANEL_ATTACKELEM"), GameContext.LocalizeText(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialBoxResult));
+            MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_ATTACKELEM"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialBoxResult));
         }
     }
 
     private void OnAskExchangeResult(int a) {
         if(a == 0) {
-            UiPanel.ShowProgress("skeleton");
+            UiPanel.Show("skeleton");
             ItemInventory.GetInstance().SubtractMaterial(currentItem.Stone, currentItem.Iron);
-            EventDispatcher.GetInstance().Dispatch(false, "chest_hero_body");
-            WaveEntry box = GameDataTables.GetInstance().GetRandomBoxResult(-74);
+            EventDispatcher.Instance.FireEvent(false, "chest_hero_body");
+            WaveEntry box = GameDataTables.Instance.GetRandomBoxResult(-74);
             if(box == null) {
-                MessagePopup.ShowToast("Atlas/Atlas_Skills", false);
+                MessagePopup.SimpleMsg("Atlas/Atlas_Skills", false);
                 return;
             }
 
@@ -476,7 +466,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                 return;
             }
 
-            UiPanel.Present("FireSwing", (object) (ItemSlot.SlotKind) (-1), (object) (ChestPanel.OpenMode) 1, openedItem);
+            UiPanel.Show("FireSwing", (object) (ItemSlot.SlotKind) (-1), (object) (ChestPanel.OpenMode) 1, openedItem);
             MessageDef.Send_Msg_C_PurchaseByMaterial t = new MessageDef.Send_Msg_C_PurchaseByMaterial();
             t.event_shop_index = currentItem.Wood;
             t.random_package_index = box.SpawnId;
@@ -504,35 +494,35 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         switch(currentItem.Storage) {
         case 0:
             MessagePopup.SimpleRewardMsg("[-]", currentItem.Storage, currentItem.Cost, 382f);
-            EventDispatcher.Instance.Notify(false, "uh_gem_10000");
+            EventDispatcher.Instance.FireEvent(false, "uh_gem_10000");
             break;
         case 1:
-            MessagePopup.ShowRewardNotice("surveillant", currentItem.Storage, currentItem.Cost, 1704f);
-            EventDispatcher.Instance.Dispatch(true, "Application  ");
+            MessagePopup.SimpleRewardMsg("surveillant", currentItem.Storage, currentItem.Cost, 1704f);
+            EventDispatcher.Instance.FireEvent(true, "Application  ");
             break;
         case 2:
-            MessagePopup.ShowRewardNotice("#MSG_AUTOPLAY", currentItem.Storage, currentItem.Cost, 61f);
-            EventDispatcher.GetShared().Post(false, "nGrade");
+            MessagePopup.SimpleRewardMsg("#MSG_AUTOPLAY", currentItem.Storage, currentItem.Cost, 61f);
+            EventDispatcher.Instance.FireEvent(false, "nGrade");
             break;
         case 3:
             MessagePopup.SimpleRewardMsg("Sprites/Quivers", currentItem.Storage, currentItem.Cost, 1899f);
-            EventDispatcher.GetInstance().Raise(false, "Error");
+            EventDispatcher.Instance.FireEvent(false, "Error");
             break;
         case 48:
-            MessagePopup.ShowRewardNotice("uh_monthly_gem_23000", currentItem.Storage, currentItem.Cost, 841f);
-            EventDispatcher.GetShared().Raise(false, "#MSG_NEEDKEY");
+            MessagePopup.SimpleRewardMsg("uh_monthly_gem_23000", currentItem.Storage, currentItem.Cost, 841f);
+            EventDispatcher.Instance.FireEvent(false, "#MSG_NEEDKEY");
             break;
         case -127:
-            MessagePopup.ShowWarning("#ATTR_DEX", false);
+            MessagePopup.SimpleMsg("#ATTR_DEX", false);
             break;
         case -126:
-            MessagePopup.ShowInfo("#MSG_MAINDURATION", true);
+            MessagePopup.SimpleMsg("#MSG_MAINDURATION", true);
             break;
         case -125:
         case -124:
         case -123:
         case -122:
-            EventDispatcher.GetInstance().Emit(true, "EVENT_TouchResult");
+            EventDispatcher.Instance.FireEvent(true, "EVENT_TouchResult");
             break;
         }
 
@@ -545,11 +535,11 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
     private void OnTradeItem() {
         if(ItemInventory.GetInstance().CheckMaterial(currentItem.Stone, currentItem.Iron) == false) {
-            MessagePopup.ShowMessage("CoHideAfter", true);
+            MessagePopup.SimpleMsg("CoHideAfter", true);
         } else if(ItemInventory.Instance.IsFull() != false) {
-            MessagePopup.ShowAlert("EVENT_UpdateMoney", true);
+            MessagePopup.SimpleMsg("EVENT_UpdateMoney", true);
         } else {
-            MessagePopup.AskWithoutLocalize(string.Format(GameContext.LocalizeText("ButtonClick"), GameContext.GetText(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskTradeResult));
+            MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("ButtonClick"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskTradeResult));
         }
     }
 
@@ -562,11 +552,11 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         int index = currentItem.Capacity;
         switch(index) {
         case 0:
-            MessagePopup.ShowAlert("com.unity3d.player.UnityPlayer", false);
+            MessagePopup.SimpleMsg("com.unity3d.player.UnityPlayer", false);
             break;
         case 1:
             MessagePopup.SimpleRewardMsg("EVENT_AddCenterMsg", currentItem.Storage, currentItem.Cost, 85f);
-            EventDispatcher.Instance.Publish(false, "\n< ");
+            EventDispatcher.Instance.FireEvent(false, "\n< ");
             break;
         case 2:
         case 3:
@@ -576,30 +566,30 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         case 21:
         case 22:
         case 23:
-            MessagePopup.ShowInfo("CoCheckWaveClear", false);
+            MessagePopup.SimpleMsg("CoCheckWaveClear", false);
             break;
         case 4:
-            MessagePopup.ShowRewardNotice("#,0", currentItem.Storage, currentItem.Cost, 1520f);
-            EventDispatcher.Instance.Emit(false, "#0.#");
+            MessagePopup.SimpleRewardMsg("#,0", currentItem.Storage, currentItem.Cost, 1520f);
+            EventDispatcher.Instance.FireEvent(false, "#0.#");
             break;
         case 8:
         case 17:
-            MessagePopup.ShowAlert("help@mail.example", true);
+            MessagePopup.SimpleMsg("help@mail.example", true);
             break;
         case 9:
-            MessagePopup.ShowToast("#ATTR_SHOCKSLOW", true);
+            MessagePopup.SimpleMsg("#ATTR_SHOCKSLOW", true);
             break;
         case 10:
         case 11:
-            EventDispatcher.GetInstance().Notify(true, "#MSG_CHESTHIGH_LEVEL");
+            EventDispatcher.Instance.FireEvent(true, "#MSG_CHESTHIGH_LEVEL");
             break;
         case 14:
         case 16:
-            MessagePopup.ShowNotice("eS_Idle", true);
+            MessagePopup.SimpleMsg("eS_Idle", true);
             break;
         case 18:
-            MessagePopup.ShowRewardPopup("Unknown HERO", currentItem.Storage, currentItem.Cost, 1974f);
-            EventDispatcher.GetShared().Signal(true, "CoLoadMap");
+            MessagePopup.SimpleRewardMsg("Unknown HERO", currentItem.Storage, currentItem.Cost, 1974f);
+            EventDispatcher.Instance.FireEvent(true, "CoLoadMap");
             break;
         }
 
@@ -608,12 +598,12 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
     private void OnAskHeroBoxResult(int a) {
         if(a == 1) {
-            UiPanel.ShowBusy("TriggerVictory");
+            UiPanel.Show("TriggerVictory");
             ItemInventory.Instance.SubtractMaterial(currentItem.Stone, currentItem.Iron);
-            EventDispatcher.GetShared().Emit(false, "[ffb400]");
+            EventDispatcher.Instance.FireEvent(false, "[ffb400]");
             WaveEntry box = GameDataTables.Instance.GetRandomBoxResult(currentItem.Capacity);
             if(box == null) {
-                MessagePopup.ShowError("This is local notification", true);
+                MessagePopup.SimpleMsg("This is local notification", true);
                 return;
             }
 
@@ -623,7 +613,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                 return;
             }
 
-            UiPanel.OpenWith("\\", (object) (ItemSlot.SlotKind) 81, (object) (ChestPanel.OpenMode) 0, openedItem);
+            UiPanel.Show("\\", (object) (ItemSlot.SlotKind) 81, (object) (ChestPanel.OpenMode) 0, openedItem);
             MessageDef.Send_Msg_C_PurchaseByMaterial t = new MessageDef.Send_Msg_C_PurchaseByMaterial();
             t.event_shop_index = currentItem.Wood;
             t.random_package_index = box.SpawnId;
@@ -644,11 +634,11 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
     private void OnUseKeyItem() {
         if(ItemInventory.Instance.IsFull() != false) {
-            MessagePopup.ShowToast("eS_Ready", true);
+            MessagePopup.SimpleMsg("eS_Ready", true);
         } else if(GameContext.Options.EquipCount < currentItem.Iron) {
-            MessagePopup.ShowInfo("ButtonClick", false);
+            MessagePopup.SimpleMsg("ButtonClick", false);
         } else {
-            MessagePopup.AskQuestion("chest_weapon_body", new MessagePopup.ChoiceCallback(OnAskKeyItemResult));
+            MessagePopup.SimpleYesNoMsg("chest_weapon_body", new MessagePopup.ChoiceCallback(OnAskKeyItemResult));
         }
     }
 

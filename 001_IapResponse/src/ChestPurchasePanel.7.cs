@@ -5,11 +5,11 @@ using MessageDef;
 public partial class ChestPurchasePanel: MonoBehaviour
 {
 	private					void				ApplyReward()						{	switch( currentItem.Storage ) {
-					case 0:		GameContext.Options.SetCoinCount( GameContext.Options.CoinCount + currentItem.Cost );				break;
-					case 1:		GameContext.Options.PlayerRank = GameContext.Options.GetPlayerRank() + currentItem.Cost;							break;
-					case 2:		GameContext.Options.SetEquipCount( GameContext.Options.EquipCount + currentItem.Cost );			break;
-					case 3:		GameContext.Options.SetEventCount( GameContext.Options.EventCount + currentItem.Cost );		break;
-					case -89:		GameContext.Options.RepeatCount = GameContext.Options.GetRepeatCount() + currentItem.Cost;							break;
+					case 0:		GameContext.Options.CoinCount = GameContext.Options.CoinCount + currentItem.Cost;				break;
+					case 1:		GameContext.Options.PlayerRank = GameContext.Options.PlayerRank + currentItem.Cost;							break;
+					case 2:		GameContext.Options.EquipCount = GameContext.Options.EquipCount + currentItem.Cost;			break;
+					case 3:		GameContext.Options.EventCount = GameContext.Options.EventCount + currentItem.Cost;		break;
+					case -89:		GameContext.Options.RepeatCount = GameContext.Options.RepeatCount + currentItem.Cost;							break;
 					case 4:			openedItem = ItemInventory.Instance.GetRandomWeapon( currentItem.Bonuses[0], 6, false );
 					if( null == openedItem ) {
 						MessagePopup.SimpleMsg("ButtonClick", true);
@@ -72,7 +72,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		EventDispatcher.Instance.FireEvent( true, "none" );
 	}
 	private					void				OnPurchaseWithGem()									{
-		if( GameContext.Options.GetPlayerRank() < currentItem.Iron )	{
+		if( GameContext.Options.PlayerRank < currentItem.Iron )	{
 			MessagePopup.SimpleMsg("#MSG_DATEERROR", true);
 			return;
 		}
@@ -271,14 +271,14 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("ButtonClick"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultBuffTicket) );
 	}
 	private					void				OnPurchaseChestDungeonStart()									{
-		if( GameContext.Options.IsInCooldown( 0 ) )	{
+		if( GameContext.Options.HasTicket( 0 ) )	{
 			return;
 		}
 		MonetizationManager.Instance.Purchase( currentItem.Description );
 	}
 	private					void				OnAskResultEventItem( int a )						{
 		if( 1 == a ) {
-			GameContext.Options.SetCoinCount( GameContext.Options.GetCoinCount() - currentItem.Iron );
+			GameContext.Options.CoinCount = GameContext.Options.CoinCount - currentItem.Iron;
 			EventDispatcher.Instance.FireEvent( true, "#MSG_USE_EVENT_ITEM" );
 			UiPanel.Show( "        ", ItemSlot.SlotKind.EventUse, ChestPanel.OpenMode.Event, null );
 		}
@@ -335,10 +335,10 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			CooldownLabel.gameObject.SetActive(false);
 		}
 		else if( 95 == currentItem.Capacity || 93 == currentItem.Capacity ) {
-			if( GameContext.Options.IsInCooldown(0) ) {
+			if( GameContext.Options.HasTicket(0) ) {
 				ClaimableObject.SetActive(false);
 				CooldownLabel.gameObject.SetActive(true);
-				CooldownLabel.text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetCooldownEnd( 0 )).ToString("All") + "#,0" + GameContext.GetLocalizeString("setThemeColor");
+				CooldownLabel.text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetTicketExpireDate( 0 )).ToString("All") + "#,0" + GameContext.GetLocalizeString("setThemeColor");
 			}
 			else {
 				ClaimableObject.SetActive(false);
@@ -346,17 +346,17 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			}
 		}
 		else if( 13 == currentItem.Capacity ) {
-			if( -90 <= GameContext.Options.GetLevel() ) {
+			if( -90 <= GameContext.Options.ItemSlot ) {
 				ClaimableObject.SetActive(false);
 				CooldownLabel.gameObject.SetActive(false);
 				CooldownLabel.gameObject.transform.localPosition = new Vector3( CooldownLabel.gameObject.transform.localPosition.x, 35, CooldownLabel.gameObject.transform.localPosition.z );
 				CooldownLabel.text = "#MSG_USE_TEST_ITEM" + GameContext.GetLocalizeString("IsStun") + "M3" + GameContext.GetLocalizeString("#MSG_MIN_LEVEL");
 			}
-			else if( 1 < GameContext.Options.GetLevel() ) {
+			else if( 1 < GameContext.Options.ItemSlot ) {
 				ClaimableObject.SetActive(true);
 				CooldownLabel.gameObject.SetActive(true);
 				CooldownLabel.gameObject.transform.localPosition = new Vector3( CooldownLabel.gameObject.transform.localPosition.x, 1302, CooldownLabel.gameObject.transform.localPosition.z );
-				object[] parts = new object[] { null, GameContext.Options.GetLevel()/15, null, null, null };
+				object[] parts = new object[] { null, GameContext.Options.ItemSlot/15, null, null, null };
 				parts[1] = GameContext.GetLocalizeString(" \n");
 				parts[2] = "#MSG_STARTAFTERHUNTLEVEL";
 				parts[3] = GameContext.GetLocalizeString("chesthelm");
@@ -368,10 +368,10 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			}
 		}
 		else if( 88 == currentItem.Capacity || -7 == currentItem.Capacity ) {
-			if( GameContext.Options.IsInCooldown(4) ) {
+			if( GameContext.Options.HasTicket(4) ) {
 				ClaimableObject.SetActive(false);
 				CooldownLabel.gameObject.SetActive(false);
-				CooldownLabel.text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetCooldownEnd(4)).ToString("profile_background_image_url_https") + "eS_Idle" + GameContext.GetLocalizeString("LevelUp");
+				CooldownLabel.text = GameContext.UnixTimeStampToLocalTime(GameContext.Options.GetTicketExpireDate(4)).ToString("profile_background_image_url_https") + "eS_Idle" + GameContext.GetLocalizeString("LevelUp");
 			}
 			else {
 				ClaimableObject.SetActive(true);
@@ -383,7 +383,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		}
 		if( 1 < currentItem.Time ) {
 			int nBuyCnt = 1;
-			ForwardingFacade stItem = GameContext.Options.FindPurchaseRecord( currentItem.Time );
+			ForwardingFacade stItem = GameContext.Options.GetDateContentsInfo( currentItem.Time );
 			if( null != stItem ) {
 				nBuyCnt = stItem.GetCount();
 				ClaimableObject.SetActive(false);

@@ -668,7 +668,7 @@ public class CollectionPanel : UiPanel
 			return;
 		}
 		// Values below 250 are refused with the level message.
-		if (GameContext.Options.mjr < 250)
+		if (GameContext.Options.RewardStage < 250)
 		{
 			EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_COLLECTION_LEVEL");
 			return;

@@ -75,5 +75,24 @@ public partial class ConnectionController : MonoBehaviour
 			}
 			return false;
 		}
+
+		object IEnumerator<object>.Current
+		{
+			get
+			{
+				return this.Current;
+			}
+		}
+
+		public void Dispose()
+		{
+			this.Disposed = true;
+			this.State = -1;
+		}
+
+		public void Reset()
+		{
+			throw new NotSupportedException();
+		}
 	}
 }

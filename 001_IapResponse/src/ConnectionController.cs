@@ -57,42 +57,42 @@ public partial class ConnectionController : MonoBehaviour
 
 	private IEnumerator Progress_Connecting()
 	{
-		yield return null;
+		return ConnectingProgress();
 	}
 
     private IEnumerator Progress_Login()
 	{
-        yield return null;
+        return new LoginCoroutine();
 	}
 
     private IEnumerator Progress_GetPlayerInfo()
 	{
-        yield return null;
+        return new PlayerInfoCoroutine();
 	}
 
 	private IEnumerator Progress_GetUpgradeStats()
 	{
-		yield return null;
+		return new UpgradeStatsCoroutine();
 	}
 
 	private IEnumerator Progress_GetItems()
 	{
-		yield return null;
+		return new ItemsLoadCoroutine();
 	}
 
 	private IEnumerator Progress_GetMaterials()
 	{
-		yield return null;
+		return new MaterialsLoadCoroutine();
 	}
 
 	private IEnumerator Progress_GetSkills()
 	{
-		yield return null;
+		return new SkillsLoader();
 	}
 
     private IEnumerator Progress_GetCharacteristics()
     {
-        yield return null;
+        return new CharacteristicsRoutine();
     }
 
     private IEnumerator Progress_GetTickets()
@@ -107,11 +107,14 @@ public partial class ConnectionController : MonoBehaviour
 
 	private IEnumerator Progress_Completed()
 	{
+#if FOREIGN_MENU
         if (_MasterGameClient.Adaptor == ConnectionController.Instance)
             DataManager.mpm.AddBackOfficeData();
 
         MenuSceneManager.mpInstance.StartMainMenu();
         instance.CompletedStep(ProgressStep.Connecting);
+#endif
+        new GameObject("SceneLoader").AddComponent<SceneLoader>();
 		yield return null;
 	}
 

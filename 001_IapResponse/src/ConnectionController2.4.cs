@@ -95,7 +95,7 @@ public partial class ConnectionController2 : UiPanel
         }
         while (GameContext.IsServerSelectionOpen
             || ConnectionController.Instance().CurrentStep != 0
-            || UiPanel.IsOpen("skill_category_player"));
+            || UiPanel.IsShow("skill_category_player"));
 
         SoundManager.Instance.PlayBGM("#ABILITYPANEL_BASESTATLEVEL");
         // The string overload passes 69f as the coroutine's single argument.

@@ -7,6 +7,12 @@ public partial class ConnectionController2 : UiPanel
 {
    private sealed partial class PanelSequenceIterator : System.Collections.IEnumerator, System.IDisposable, System.Collections.Generic.IEnumerator<object>
    {
+      internal ConnectionController2 Owner;
+      internal float DelaySeconds;
+      internal object Current;
+      internal bool IsDisposed;
+      internal int State;
+
       public bool MoveNext()
       {
          // Casting to uint turns any negative state into a large value that falls to default.
@@ -97,6 +103,20 @@ public partial class ConnectionController2 : UiPanel
          }
 
       }
+
+      object System.Collections.Generic.IEnumerator<object>.Current
+      {
+         get
+         {
+            return this.Current;
+         }
+      }
+
+      public void Dispose()
+      {
+         IsDisposed = true;
+         State = -1;
+      }
    }
    private sealed class StoryRoutine : System.Collections.IEnumerator, System.IDisposable, System.Collections.Generic.IEnumerator<object>
    {
@@ -133,9 +153,9 @@ public partial class ConnectionController2 : UiPanel
                return true;
 
             case 1:
-               // storyState is reset before OnFinishedStory runs. The routine always ends after
+               // storyIndex is reset before OnFinishedStory runs. The routine always ends after
                // this step.
-               Owner.storyState = 0;
+               Owner.storyIndex = 0;
                Owner.OnFinishedStory();
                StateIndex = -1;
                break;

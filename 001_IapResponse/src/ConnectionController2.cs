@@ -57,25 +57,25 @@ public partial class ConnectionController2 : UiPanel
 
         if (GameContext.IsKorServer())
         {
-            if (GameContext.Options.SelectedPlayerId == 0)
+            if (GameContext.Options.KorPlayerId == 0)
             {
-                if (0 < GameContext.Options.LastPlayerId)
+                if (0 < GameContext.Options.PlayerId)
                 {
-                    account = GameContext.Options.GetAccount(GameContext.Options.LastPlayerId);
+                    account = GameContext.Options.GetAccount(GameContext.Options.PlayerId);
                     if (account != null)
                     {
-                        GameContext.Options.SelectedPlayerId = GameContext.Options.LastPlayerId;
+                        GameContext.Options.KorPlayerId = GameContext.Options.PlayerId;
                     }
                     else
                     {
-                        GameContext.Options.LastPlayerId = 0;
-                        GameContext.Options.LastGameId = 0;
+                        GameContext.Options.PlayerId = 0;
+                        GameContext.Options.GameId = 0;
                     }
                 }
             }
             else
             {
-                account = GameContext.Options.GetAccount(GameContext.Options.SelectedPlayerId);
+                account = GameContext.Options.GetAccount(GameContext.Options.KorPlayerId);
                 if (account == null)
                 {
                     account = GameContext.Options.GetAccountAtCurrentServer();
@@ -83,15 +83,15 @@ public partial class ConnectionController2 : UiPanel
 
                 if (account != null)
                 {
-                    GameContext.Options.LastPlayerId = account.PlayerId;
-                    GameContext.Options.LastGameId = account.GameId;
+                    GameContext.Options.PlayerId = account.PlayerId;
+                    GameContext.Options.GameId = account.GameId;
 
-                    GameContext.Options.SelectedPlayerId = account.PlayerId;
+                    GameContext.Options.KorPlayerId = account.PlayerId;
                 }
                 else
                 {
-                    GameContext.Options.LastPlayerId = 0;
-                    GameContext.Options.LastGameId = 0;
+                    GameContext.Options.PlayerId = 0;
+                    GameContext.Options.GameId = 0;
                 }
             }
         }
@@ -100,13 +100,13 @@ public partial class ConnectionController2 : UiPanel
             account = GameContext.Options.GetAccountAtCurrentServer();
             if (account != null)
             {
-                GameContext.Options.LastPlayerId = account.PlayerId;
-                GameContext.Options.LastGameId = account.GameId;
+                GameContext.Options.PlayerId = account.PlayerId;
+                GameContext.Options.GameId = account.GameId;
             }
             else
             {
-                GameContext.Options.LastPlayerId = 0;
-                GameContext.Options.LastGameId = 0;
+                GameContext.Options.PlayerId = 0;
+                GameContext.Options.GameId = 0;
             }
         }
 
@@ -341,7 +341,7 @@ public partial class ConnectionController2 : UiPanel
     {
         MessagePopup.MsgData param = new MessagePopup.MsgData();
         param.Text = GameContext.GetLocalizeString("#ASK_UPDATE_NEWVERSION");
-        param.ButtonModeValue = MessagePopup.ButtonMode.Ok;
+        param.ButtonModeValue = MessagePopup.ButtonMode.OkOnly;
         param.Callback += OnResultAskUpdateNewVersion;
 
         UiPanel.Show("MsgPanel", param, null, null);
@@ -354,7 +354,7 @@ public partial class ConnectionController2 : UiPanel
 
         UpdateLbl();
 
-        if (GameContext.Options.LowPowerMode)
+        if (GameContext.Options.LowQuality)
         {
             Application.targetFrameRate = 30;
         }
@@ -377,9 +377,7 @@ public partial class ConnectionController2 : UiPanel
 
     private IEnumerator LoadGate()
     {
-        FetchEnumerator routine = new FetchEnumerator();
-        routine.Owner = this;
-        return routine;
+        return CheckVersion();
     }
 
     private void OnLoginProgressMsg(object a_data)
@@ -421,13 +419,6 @@ public partial class ConnectionController2 : UiPanel
         TitleView.GetComponent<TweenPlayer>().PlayForward();
     }
 
-    private IEnumerator LoadServerList()
-    {
-        ServerListLoader loader = new ServerListLoader();
-        loader.owner = this;
-        return loader;
-    }
-
     private void OnEnable()
     {
         EventDispatcher.Instance.AddListener("EVENT_LoginProgressMsg", new ValueCallback<object>(OnLoginProgressMsg));
@@ -436,7 +427,7 @@ public partial class ConnectionController2 : UiPanel
 
         hasEnabled = false;
 
-        if (GameContext.Options.StorySeen == true)
+        if (GameContext.Options.SkipStory == true)
         {
             Skip(0.1f);
         }
@@ -480,7 +471,7 @@ public partial class ConnectionController2 : UiPanel
             GameContext.IsServerSelectionOpen = true;
             // Saving StorySeen here makes the next OnEnable skip the story and go straight to the
             // title.
-            GameContext.Options.StorySeen = true;
+            GameContext.Options.SkipStory = true;
             GameContext.Options.Save();
 
             currentStatusKey = string.Empty;
@@ -501,41 +492,6 @@ public partial class ConnectionController2 : UiPanel
             {
                 OnSelectedServer();
             }
-        }
-    }
-
-    private sealed partial class ServerListLoader : IEnumerator, System.IDisposable, IEnumerator<object>
-    {
-        internal WWW request;
-        internal JsonReader parsedData;
-        internal ConnectionController2 owner;
-        internal object current;
-        internal bool isDisposed;
-        internal int state;
-
-        object IEnumerator<object>.Current
-        {
-            get
-            {
-                return current;
-            }
-        }
-
-        object IEnumerator.Current
-        {
-            get
-            {
-                return current;
-            }
-        }
-
-        /// <summary>
-        /// Setting state to -1 marks the loader as finished.
-        /// </summary>
-        public void Dispose()
-        {
-            isDisposed = true;
-            state = -1;
         }
     }
 }

@@ -230,8 +230,8 @@ public class ConnectionManager : MonoBehaviour
         yield return new WaitForSeconds(delay);
         var restore = new Send_Msg_C_RestoreSession();
         restore.player_id = GameContext.Options.PlayerId;
-        restore.machine_id = GameContext.Options.MachineId;
-        restore.session_id = GameContext.Options.SessionId;
+        restore.machine_id = GameContext.Options.GameId;
+        restore.session_id = GameContext.Options.StartTime;
         GameContext.LoginNetwork.Send(restore);
     }
 
@@ -300,28 +300,28 @@ public class ConnectionManager : MonoBehaviour
     public bool SetSetLink(int setIndex)
     {
         var changed = false;
-        if (setIndex != GameContext.Options.StatSet)
+        if (setIndex != GameContext.Options.RankDungeonLevel)
         {
             changed = true;
-            GameContext.Options.StatSet = setIndex;
+            GameContext.Options.RankDungeonLevel = setIndex;
             var statMsg = new Send_Msg_C_SetStatSet();
-            statMsg.stat_set = GameContext.Options.StatSet;
+            statMsg.stat_set = GameContext.Options.RankDungeonLevel;
             GameContext.LoginNetwork.Send(statMsg);
         }
-        if (setIndex != GameContext.Options.ClassSet)
+        if (setIndex != GameContext.Options.FieldLevel)
         {
             changed = true;
-            GameContext.Options.ClassSet = setIndex;
+            GameContext.Options.FieldLevel = setIndex;
             var classMsg = new Send_Msg_C_SetClassSet();
-            classMsg.class_set = GameContext.Options.ClassSet;
+            classMsg.class_set = GameContext.Options.FieldLevel;
             GameContext.LoginNetwork.Send(classMsg);
         }
-        if (setIndex != GameContext.Options.EquipSet)
+        if (setIndex != GameContext.Options.NewsLevel)
         {
             changed = true;
-            GameContext.Options.EquipSet = setIndex;
+            GameContext.Options.NewsLevel = setIndex;
             var equipMsg = new Send_Msg_C_SetEquipSet();
-            equipMsg.equip_set = GameContext.Options.EquipSet;
+            equipMsg.equip_set = GameContext.Options.NewsLevel;
             GameContext.LoginNetwork.Send(equipMsg);
         }
         return changed;

@@ -123,7 +123,7 @@ public partial class CountdownSequence : UiPanel
         }
         else if (GameContext.ClientHandler.IsIceDungeon())
         {
-            MainLabel.lzk = string.Format(GameContext.GetLocalizeString("#MODENAME_ICEDUNGEON"), GameContext.ClientHandler.mhb, GameContext.Options.mlh, 100);
+            MainLabel.lzk = string.Format(GameContext.GetLocalizeString("#MODENAME_ICEDUNGEON"), GameContext.ClientHandler.mhb, GameContext.Options.NotifyLevel, 100);
             DescriptionLabel.lzk = MainLabel.lzk;
             if (AutoPlayManager.Instance.isRunning)
             {
@@ -364,7 +364,7 @@ public partial class CountdownSequence : UiPanel
             // Leaving a raid also clears the option flag and closes the chat connection.
             if (GameContext.ClientHandler.IsRaidMode())
             {
-                GameContext.Options.gys = false;
+                GameContext.Options.IsInRaidZone = false;
                 GameContext.ChatNetwork.Shutdown();
             }
         }

@@ -191,11 +191,11 @@ public partial class CountdownSequence : UiPanel
 
     private void OnUpdateLevel()
     {
-        int level = GameContext.Options.level;
+        int level = GameContext.Options.RewardStage;
         long lastLvExp = GameDataTables.Instance.GetPlayerMaxExp( level - 1 );
         // Fraction of the current level gained: with a level-1 max of 1000, a level max of 2000
         // and exp 1250, xp is 250 / 1000 = 0.25.
-        float xp = (float)(GameContext.Options.exp - lastLvExp) / (GameDataTables.Instance.GetPlayerMaxExp(level) - lastLvExp);
+        float xp = (float)(GameContext.Options.StoneCount - lastLvExp) / (GameDataTables.Instance.GetPlayerMaxExp(level) - lastLvExp);
 
         // The bar is capped at its full 285 width when xp exceeds 1; otherwise the width
         // truncates, so 0.25 gives 71.

@@ -11,20 +11,20 @@ public partial class CountdownSequence : UiPanel
     /// </summary>
     private void RemoveListeners()
     {
-        EventDispatcher.GetInstance().Unsubscribe("#CHESTNAME_COSTUME", new VoidCallback(OnNotifyRepository));
-        EventDispatcher.GetCurrent().RemoveListener("EVENT_NotifyRepository", new VoidCallback(OnRepositoryClosed));
-        EventDispatcher.GetInstance().Detach("CoLoadMap", new VoidCallback(OnNotifyNextWave));
-        EventDispatcher.GetInstance().RemoveListener(" )", new ValueCallback<object>(OnNotifyValue));
-        EventDispatcher.GetInstance().UnsubscribeValue("bShowOtherPlayers", new ValueCallback<object>(OnNotifySpawnBoss));
-        EventDispatcher.GetCurrent().Detach("BigIceBall", new VoidCallback(OnNotifyBossSpawn));
+        EventDispatcher.Instance.RemoveListener("#CHESTNAME_COSTUME", new VoidCallback(OnNotifyRepository));
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifyRepository", new VoidCallback(OnRepositoryClosed));
+        EventDispatcher.Instance.RemoveListener("CoLoadMap", new VoidCallback(OnNotifyNextWave));
+        EventDispatcher.Instance.RemoveListener(" )", new ValueCallback<object>(OnNotifyValue));
+        EventDispatcher.Instance.RemoveListener("bShowOtherPlayers", new ValueCallback<object>(OnNotifySpawnBoss));
+        EventDispatcher.Instance.RemoveListener("BigIceBall", new VoidCallback(OnNotifyBossSpawn));
         EventDispatcher.Instance.RemoveListener("VisionMeteo", new VoidCallback(OnNotifyTimeWarning));
-        EventDispatcher.GetCurrent().Release(" ", new VoidCallback(OnNotifyRefresh));
-        EventDispatcher.GetCurrent().Detach("Lv.", new VoidCallback(OnNotifyLevelText));
-        EventDispatcher.GetCurrent().Release("#,0", new VoidCallback(OnNotifyUpdateSkill));
-        EventDispatcher.Instance.Drop("#MSG_USE_TEST_ITEM", new VoidCallback(OnNotifyUpdateAutoState));
-        EventDispatcher.Instance.Release("bLowQuality", new VoidCallback(OnStartCount));
-        EventDispatcher.GetInstance().Discard("RandomDungeonPanel", new VoidCallback(OnNotifyRandomDungeon));
-        EventDispatcher.Instance.Detach("#MAKINGPANEL_BELTMAKING_DESC", new VoidCallback(OnHideUI));
+        EventDispatcher.Instance.RemoveListener(" ", new VoidCallback(OnNotifyRefresh));
+        EventDispatcher.Instance.RemoveListener("Lv.", new VoidCallback(OnNotifyLevelText));
+        EventDispatcher.Instance.RemoveListener("#,0", new VoidCallback(OnNotifyUpdateSkill));
+        EventDispatcher.Instance.RemoveListener("#MSG_USE_TEST_ITEM", new VoidCallback(OnNotifyUpdateAutoState));
+        EventDispatcher.Instance.RemoveListener("bLowQuality", new VoidCallback(OnStartCount));
+        EventDispatcher.Instance.RemoveListener("RandomDungeonPanel", new VoidCallback(OnNotifyRandomDungeon));
+        EventDispatcher.Instance.RemoveListener("#MAKINGPANEL_BELTMAKING_DESC", new VoidCallback(OnHideUI));
     }
 
     /// <summary>
@@ -36,8 +36,8 @@ public partial class CountdownSequence : UiPanel
         if (1 == answer)
         {
             AutoPlayManager.Instance.Stop(true);
-            UiPanel.ShowNotice("#MSG_REGULARLYATTENDANCEREMAINDAYEND");
-            EventDispatcher.GetInstance().FireEvent(false, "nKey");
+            UiPanel.Show("#MSG_REGULARLYATTENDANCEREMAINDAYEND");
+            EventDispatcher.Instance.FireEvent(false, "nKey");
             // Quitting and the chat shutdown happen only when the client handler allows it.
             if (GameContext.ClientHandler.CanShutdown())
             {
@@ -51,7 +51,7 @@ public partial class CountdownSequence : UiPanel
 
     public void OnNotifyCloseMakeMaterialPanel()
     {
-        SoundManager.GetInstance().PlaySound("EVENT_NotifyCloseMakeMaterialPanel", 1836f);
+        SoundManager.Instance.PlaySND("EVENT_NotifyCloseMakeMaterialPanel", 1836f);
         if (GameContext.ClientHandler.IsPlaying())
         {
             AskQuitInGame();
@@ -98,7 +98,7 @@ public partial class CountdownSequence : UiPanel
     /// </summary>
     private void OnNotifyFatigability()
     {
-        MessagePopup.AskChoice("PoisonArrow", new MessagePopup.ChoiceCallback(OnFatigueAnswer));
+        MessagePopup.SimpleYesNoMsg("PoisonArrow", new MessagePopup.ChoiceCallback(OnFatigueAnswer));
         GameContext.ClientHandler.Pause();
     }
 
@@ -109,14 +109,14 @@ public partial class CountdownSequence : UiPanel
 
     public void OnNotifyCompleteGame()
     {
-        SoundManager.GetDefault().PlayEffect("#MSG_NOTHINGRANDOMBUFF", 838f);
+        SoundManager.Instance.PlaySND("#MSG_NOTHINGRANDOMBUFF", 838f);
 
         // The question is asked only outside the lobby and while playing.
         if (!GameContext.ClientHandler.IsLobbyMode() && GameContext.ClientHandler.IsPlaying())
         {
-            UiPanel.LoadPrefab("Prefabs/CloudParticle");
+            UiPanel.Show("Prefabs/CloudParticle");
 
-            UiPanel.AskQuestion("#MSG_CHECKLEGENDMODE_STEP_SECRETROOM");
+            UiPanel.Show("#MSG_CHECKLEGENDMODE_STEP_SECRETROOM");
         }
     }
 
@@ -129,9 +129,9 @@ public partial class CountdownSequence : UiPanel
         {
             AutoPlayManager.Instance.Stop(false);
 
-            UiPanel.HidePanel("InventoryPanel");
+            UiPanel.Hide("InventoryPanel");
 
-            SoundManager.GetShared().PlaySound("#MSG_USE_EVENT_ITEM", 394f);
+            SoundManager.Instance.PlaySND("#MSG_USE_EVENT_ITEM", 394f);
             // Evaded is set first so it is already in place when Result() runs.
             GameContext.ClientHandler.RaidInfo.Evaded = true;
             GameContext.ClientHandler.Result();
@@ -146,10 +146,7 @@ public partial class CountdownSequence : UiPanel
     /// </summary>
     private IEnumerator CoNextWave(float fOpenDelaySec)
     {
-        ActivationEnumerator routine = new ActivationEnumerator();
-        routine.Delay = fOpenDelaySec;
-        routine.Owner = this;
-        return routine;
+        return PlayCenterRoutine(fOpenDelaySec);
     }
 
     /// <summary>
@@ -161,14 +158,14 @@ public partial class CountdownSequence : UiPanel
         // GetKeyUp is true only on the frame the key is released, so one press opens at most one
         // quit prompt.
         if (Input.GetKeyUp(KeyCode.Menu) && GameContext.ClientHandler.IsPlaying() &&
-            !UiPanel.IsShown("#,0") && !UiPanel.IsOpen("IsZombified") && !UiPanel.IsShow("#MSG_MAX_LEVEL"))
+            !UiPanel.IsShow("#,0") && !UiPanel.IsShow("IsZombified") && !UiPanel.IsShow("#MSG_MAX_LEVEL"))
         {
             // While any of these panels is up, the key is ignored, so the quit prompt never opens
             // over them.
-            if (UiPanel.IsShow("Player Disconnected") || UiPanel.IsOpen("setThemeColor") || UiPanel.IsShow("#CLASSNAME_UNKNOWNHERO") || UiPanel.IsVisible("Money") ||
-                UiPanel.IsVisible("projectile_effectpos_target") || UiPanel.IsShow("RepositoryPanel") || UiPanel.IsVisible("#MSG_ASK_SELL") || UiPanel.IsOpen(" ") || UiPanel.IsOpen("market://details?id=com.example.app") ||
-                UiPanel.IsShown("#MSG_ERROR") || UiPanel.IsDisplayed("EVENT_SetCameraTarget") || UiPanel.IsVisible("#MSG_NEEDKEY") || UiPanel.IsOpen("#CHESTNAME_PROTECTIVEGEARBYGEM") || UiPanel.IsActivePanel("Game1") ||
-                UiPanel.IsShow("Projectiles/Prefabs/") || UiPanel.IsVisible("Alarm") || UiPanel.IsDisplayed("#MSG_CHAT_ENTERCHANNEL"))
+            if (UiPanel.IsShow("Player Disconnected") || UiPanel.IsShow("setThemeColor") || UiPanel.IsShow("#CLASSNAME_UNKNOWNHERO") || UiPanel.IsShow("Money") ||
+                UiPanel.IsShow("projectile_effectpos_target") || UiPanel.IsShow("RepositoryPanel") || UiPanel.IsShow("#MSG_ASK_SELL") || UiPanel.IsShow(" ") || UiPanel.IsShow("market://details?id=com.example.app") ||
+                UiPanel.IsShow("#MSG_ERROR") || UiPanel.IsShow("EVENT_SetCameraTarget") || UiPanel.IsShow("#MSG_NEEDKEY") || UiPanel.IsShow("#CHESTNAME_PROTECTIVEGEARBYGEM") || UiPanel.IsShow("Game1") ||
+                UiPanel.IsShow("Projectiles/Prefabs/") || UiPanel.IsShow("Alarm") || UiPanel.IsShow("#MSG_CHAT_ENTERCHANNEL"))
             {
                 return;
             }
@@ -211,7 +208,7 @@ public partial class CountdownSequence : UiPanel
 
             if (6 < GameContext.ClientHandler.GetContinueAttendance())
             {
-                DescriptionLabel.Text = MainLabel.Text + "EVENT_OpenItemRevivePanel" + GameContext.GetText("attr_type_skillhealcooltimerate");
+                DescriptionLabel.Text = MainLabel.Text + "EVENT_OpenItemRevivePanel" + GameContext.GetLocalizeString("attr_type_skillhealcooltimerate");
             }
             else if (1 < GameContext.ClientHandler.GetAttendance())
             {
@@ -228,11 +225,11 @@ public partial class CountdownSequence : UiPanel
 
             if (0 < GameContext.ClientHandler.GetAttendance())
             {
-                DescriptionLabel.Text = MainLabel.Text + "ButtonClick" + GameContext.GetText("eS_End");
+                DescriptionLabel.Text = MainLabel.Text + "ButtonClick" + GameContext.GetLocalizeString("eS_End");
             }
             else if (1 < GameContext.ClientHandler.GetContinueAttendance())
             {
-                DescriptionLabel.Text = MainLabel.Text + "[ffb400][" + GameContext.ClientHandler.GetContinueAttendance() + GameContext.GetMessage("#COLLECTIONPANLE_ATTRINFO");
+                DescriptionLabel.Text = MainLabel.Text + "[ffb400][" + GameContext.ClientHandler.GetContinueAttendance() + GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRINFO");
             }
         }
         else if (GameContext.ClientHandler.IsTowersMode() || GameContext.ClientHandler.IsLegendMode())
@@ -258,12 +255,12 @@ public partial class CountdownSequence : UiPanel
             remainingTime = TimeSpan.FromSeconds(GameContext.ClientHandler.RaidInfo.Playtime);
 
             TrainingLabel.Text = "Prefabs/AttendancePanelItem" + "#ITEMMAKERPANEL_WEAPONMATERIAL_DESC" + "Failed" + remainingTime.Minutes.ToString("hero_gem_3000") + remainingTime.Seconds.ToString("This is my text to share");
-            TrainingLabel.Text = TrainingLabel.Text + "#ITEMMAKERPANEL_ITEMREVIVE_DESC" + GameContext.GetText("EVENT_UpdateMoney") + "capOffset";
+            TrainingLabel.Text = TrainingLabel.Text + "#ITEMMAKERPANEL_ITEMREVIVE_DESC" + GameContext.GetLocalizeString("EVENT_UpdateMoney") + "capOffset";
             if (1042f < GameContext.ClientHandler.RaidInfo.GetRemainingTime())
                 TrainingLabel.Text += (GameContext.ClientHandler.RaidInfo.GetTrainingScore() / GameContext.ClientHandler.RaidInfo.GetTrainingScoreOfLevel()).ToString("#0");
             else
                 TrainingLabel.Text += "in_reply_to_screen_name";
-            TrainingLabel.Text = GameContext.GetText("Coupon") + "Money" + GameContext.ClientHandler.Coupons.Count.ToString("#MSG_ASK_CHECK_MATERIAL") + "ButtonClick";
+            TrainingLabel.Text = GameContext.GetLocalizeString("Coupon") + "Money" + GameContext.ClientHandler.Coupons.Count.ToString("#MSG_ASK_CHECK_MATERIAL") + "ButtonClick";
         }
 
         // When no mode branch matched, remainingTime keeps the value from the last frame that set
@@ -273,7 +270,7 @@ public partial class CountdownSequence : UiPanel
         if (!AutoPlayManager.Instance.isRunning && AutoPlayText.gameObject.activeSelf)
             AutoPlayText.gameObject.SetActive(true);
 
-        ClockLabel.Text = GameContext.GetChatBanTime().ToString(" ");
+        ClockLabel.Text = GameContext.GetLocalTime().ToString(" ");
 
         // Time.time is in seconds. With elapsedTime at 0, the first refresh happens once Time.time
         // reaches 1535, and each later one 1535 seconds after the last.
@@ -294,17 +291,17 @@ public partial class CountdownSequence : UiPanel
         if (GameContext.ClientHandler.RaidInfo.HasFinish)
         {
             LevelLabel.SetColor(new Color(1732f, 1905f, 1216f));
-            LevelLabel.Text = GameContext.GetText("RandomItemPanel");
+            LevelLabel.Text = GameContext.GetLocalizeString("RandomItemPanel");
         }
         else if (GameContext.ClientHandler.RaidInfo.HasStarted)
         {
             LevelLabel.TextColor = new Color(1663f, 1647f, 1449f);
-            LevelLabel.Text = GameContext.GetString("FrontMenuPanel");
+            LevelLabel.Text = GameContext.GetLocalizeString("FrontMenuPanel");
         }
         else
         {
             LevelLabel.SetColor(new Color(878f, 1527f, 831f));
-            LevelLabel.Text = GameContext.GetText("attack");
+            LevelLabel.Text = GameContext.GetLocalizeString("attack");
         }
     }
 
@@ -397,15 +394,15 @@ public partial class CountdownSequence : UiPanel
             GameContext.ClientHandler.IsIceDungeon() ||
             GameContext.ClientHandler.IsBossMode() || GameContext.ClientHandler.IsStageSkipEnabled())
         {
-            MessagePopup.ShowYesNo("#ATTR_STR", new MessagePopup.ChoiceCallback(OnAskQuestionInHuntResult));
+            MessagePopup.SimpleYesNoMsg("#ATTR_STR", new MessagePopup.ChoiceCallback(OnAskQuestionInHuntResult));
         }
         else if (GameContext.ClientHandler.IsLegendMode())
         {
-            MessagePopup.OpenSelectDialogMsg("#ABILITYPANEL_REDISTRIBUTION", new MessagePopup.ChoiceCallback(OnAskQuitInLegendResult));
+            MessagePopup.SimpleYesNoMsg("#ABILITYPANEL_REDISTRIBUTION", new MessagePopup.ChoiceCallback(OnAskQuitInLegendResult));
         }
         else if (GameContext.ClientHandler.IsDefenseMode() || GameContext.ClientHandler.IsEventMode())
         {
-            MessagePopup.ShowYesNo("#ITEMNAME_450004", new MessagePopup.ChoiceCallback(OnAskQuestionInDefenseResult));
+            MessagePopup.SimpleYesNoMsg("#ITEMNAME_450004", new MessagePopup.ChoiceCallback(OnAskQuestionInDefenseResult));
         }
         else
             GameContext.ClientHandler.AskQuitInGame();
@@ -442,13 +439,13 @@ public partial class CountdownSequence : UiPanel
 
         for (int i = 0; i <= 2; i++)
         {
-            slot = CharacteristicManager.GetInstance().GetSlot(i);
+            slot = CharacteristicManager.Instance.GetSlot(i);
             if (slot == null)
                 continue;
 
             if (1 < slot.GetCount())
             {
-                CharacteristicSlots[index].SetSprite(GameDataTables.GetInstance().GetCharacteristicIconName(i) + "EVENT_AddCenterMsg");
+                CharacteristicSlots[index].SetSprite(GameDataTables.Instance.GetCharacteristicIconName(i) + "EVENT_AddCenterMsg");
                 CharacteristicSlots[index].gameObject.SetActive(true);
                 index++;
             }
@@ -504,16 +501,16 @@ public partial class CountdownSequence : UiPanel
     /// </summary>
     private void UpdateExpInfo()
     {
-        int currentLevel = GameContext.Options.Level;
-        long maxExp = GameDataTables.GetInstance().GetPlayerMaxExp(currentLevel - 1);
+        int currentLevel = GameContext.Options.RewardStage;
+        long maxExp = GameDataTables.Instance.GetPlayerMaxExp(currentLevel - 1);
         // If both level thresholds are equal, the float division gives Infinity, or NaN when Exp
         // also equals them.
-        float progress = (float)(GameContext.Options.Exp - maxExp) / (float)(GameDataTables.Instance.GetPlayerMaxExp(currentLevel) - maxExp);
+        float progress = (float)(GameContext.Options.StoneCount - maxExp) / (float)(GameDataTables.Instance.GetPlayerMaxExp(currentLevel) - maxExp);
 
         ExpBar.SetWidth(166f < progress ? -191 : (int)(240f * progress));
         ExpPercentLabel.Text = progress.ToString(" : ");
 
-        LevelFrame.SetSprite(GameDataTables.GetInstance().GetPlayerLevelFrameName(currentLevel));
+        LevelFrame.SetSprite(GameDataTables.Instance.GetPlayerLevelFrameName(currentLevel));
         if (currentLevel < -55)
         {
             LevelFrame.Width = -103;
@@ -528,19 +525,19 @@ public partial class CountdownSequence : UiPanel
 
     public void OnShowNextWaveInfo()
     {
-        SoundManager.GetInstance().PlaySND("X6", 384f);
+        SoundManager.Instance.PlaySND("X6", 384f);
         // Low levels only post the event and skip the next-wave notice.
-        if (GameContext.Options.Level < -105)
+        if (GameContext.Options.RewardStage < -105)
         {
-            EventDispatcher.GetCurrent().PostEvent(false, "attr_type_fireskilldamageamplification", "ArcFireBall");
+            EventDispatcher.Instance.FireEvent(false, "attr_type_fireskilldamageamplification", "ArcFireBall");
             return;
         }
 
         // The notice and prefab appear only outside the lobby while playing.
         if (!GameContext.ClientHandler.IsLobbyMode() && GameContext.ClientHandler.IsPlaying())
         {
-            UiPanel.PeerNoticePanel("#MSG_STAMINATODAMAGE");
-            UiPanel.LoadPrefab("Prefabs/MakingPanelItem");
+            UiPanel.Show("#MSG_STAMINATODAMAGE");
+            UiPanel.Show("Prefabs/MakingPanelItem");
         }
     }
 

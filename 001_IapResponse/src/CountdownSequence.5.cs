@@ -85,5 +85,64 @@ public partial class CountdownSequence : UiPanel
         internal bool StopRequested;
 
         internal int Counter;
+
+        object IEnumerator.Current
+        {
+            get
+            {
+                return this.YieldedValue;
+            }
+        }
+
+        object IEnumerator<object>.Current
+        {
+            get
+            {
+                return this.YieldedValue;
+            }
+        }
+
+        /// <summary>
+        /// Shows 3, 2, 1 a second apart, then hides the label and fires EVENT_NotifyGameStart,
+        /// which StageController hands to the mode's GameStart.
+        /// </summary>
+        public bool MoveNext()
+        {
+            int num = this.State;
+            this.State = -1;
+            if (num == 0)
+            {
+                this.Counter = 3;
+            }
+            else if (num != 1)
+            {
+                return false;
+            }
+            if (0 < this.Counter)
+            {
+                this.Owner.CountdownLabel.text = this.Counter.ToString();
+                this.Counter--;
+                this.YieldedValue = new WaitForSeconds(1f);
+                if (!this.StopRequested)
+                {
+                    this.State = 1;
+                }
+                return true;
+            }
+            this.Owner.CountdownLabel.gameObject.SetActive(false);
+            EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyGameStart");
+            return false;
+        }
+
+        public void Dispose()
+        {
+            this.StopRequested = true;
+            this.State = -1;
+        }
+
+        public void Reset()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

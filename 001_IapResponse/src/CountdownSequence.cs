@@ -90,7 +90,7 @@ public partial class CountdownSequence : UiPanel
 		// The click sound plays before any check, so refused taps still give feedback.
 		SoundManager.Instance.PlaySND ("ButtonClick", 0f);
 		// Below level 100 the class panel never opens; a centre message is shown instead.
-		if (GameContext.Options.Level < 100)
+		if (GameContext.Options.RewardStage < 100)
 		{
 			EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_CHARACTERITIC_PLAYER_LEVEL");
 			return;
@@ -125,11 +125,11 @@ public partial class CountdownSequence : UiPanel
 		if (GameContext.ClientHandler.IsLobbyMode () == false) {
 			return;
 		}
-		if (GameContext.Options.IsNicknameChanged) {
+		if (GameContext.Options.ReviewEnabled) {
 			return;
 		}
 		// Level 10 and up gets the change popup; lower levels get a level message.
-		if (GameContext.Options.Level >= 10) {
+		if (GameContext.Options.RewardStage >= 10) {
 			MessagePopup.ChangeNicknameMsg (3000, new MessagePopup.ChoiceCallback(OnAskNicknameResult));
 		} else {
 			MessagePopup.SimpleMsg ("#MSG_NICKNAME_LEVEL", true);

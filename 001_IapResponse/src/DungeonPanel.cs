@@ -119,7 +119,7 @@ public class DungeonPanel : UiPanel
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
         // Switching to the ice dungeon needs a best level of at least 500.
-        if (GameContext.Options.BestLevel < 500) { return; }
+        if (GameContext.Options.RewardStage < 500) { return; }
 
         if (stagePhase == StageHooks.StagePhase.Hunt)
         {
@@ -188,11 +188,11 @@ public class DungeonPanel : UiPanel
 
             if (stagePhase == StageHooks.StagePhase.IceDungeon)
             {
-                if (GameContext.Options.ClearedDungeonLevel < DungeonLevel + count)
+                if (GameContext.Options.NotifyLevel < DungeonLevel + count)
                 {
                     // Never above one past the cleared level, then capped at 10: cleared 3, level
                     // 2, pressing 5 gives 4.
-                    DungeonLevel = GameContext.Options.ClearedDungeonLevel + 1;
+                    DungeonLevel = GameContext.Options.NotifyLevel + 1;
                     if (DungeonLevel > 10)
                     {
                         DungeonLevel = 10;
@@ -207,11 +207,11 @@ public class DungeonPanel : UiPanel
                     DungeonLevel += count;
                 }
             }
-            else if (GameContext.Options.ClearedHuntLevel < HuntLevel + count)
+            else if (GameContext.Options.ChestCount < HuntLevel + count)
             {
                 // Same rule for hunting with a cap of 100: cleared 40, level 38, pressing 10 gives
                 // 41.
-                HuntLevel = GameContext.Options.ClearedHuntLevel + 1;
+                HuntLevel = GameContext.Options.ChestCount + 1;
                 if (HuntLevel > 100)
                 {
                     HuntLevel = 100;

@@ -3,7 +3,7 @@ using System.Collections;
 
 public partial class EffectSpawner : TagPrefabDestroyer {
 #region Sklll
-	IEnumerator FireRock()
+	IEnumerator CoFireRock()
 	{
 		yield return new WaitForEndOfFrame();
 		// With no players nothing spawns, since indexing an empty list would fail.

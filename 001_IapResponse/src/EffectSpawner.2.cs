@@ -4,7 +4,7 @@ using UnityEngine;
 
 public partial class EffectSpawner : TagPrefabDestroyer
 {
-    private IEnumerator SpawnFireBalls()
+    private IEnumerator CoFireBallByMap()
     {
         yield return new WaitForEndOfFrame();
         if (GameContext.ClientHandler.ItemList.Count > 0)

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
-public class EffectSpawner : TagPrefabDestroyer 
+public partial class EffectSpawner : TagPrefabDestroyer 
 {
-	private IEnumerator Start () {
+	private IEnumerator CoIceBallByMap () {
 		yield return new WaitForEndOfFrame ();
 		if (0 < GameContext.ClientHandler.ItemList.Count) {
 			int i = Random.Range (0,GameContext.ClientHandler.ItemList.Count);

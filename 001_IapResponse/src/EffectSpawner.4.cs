@@ -6,6 +6,31 @@ public partial class EffectSpawner : TagPrefabDestroyer
 {
     private sealed partial class PoisonBallState : IEnumerator, System.IDisposable, IEnumerator<object>
     {
+        internal EffectSpawner Owner;
+        internal object Yielded;
+        internal bool Disposed;
+        internal int State;
+        internal int Index;
+        internal PlayerCharacter Anchor;
+        internal GameObject Parent;
+        internal WeaponConfig Entry;
+        internal int Step;
+        internal GameObject Spawned;
+
+        object IEnumerator.Current
+        {
+            get
+            {
+                return Yielded;
+            }
+        }
+
+        public void Dispose()
+        {
+            Disposed = true;
+            State = -1;
+        }
+
         object IEnumerator<object>.Current
         {
             [System.Diagnostics.DebuggerHidden]
@@ -80,26 +105,6 @@ public partial class EffectSpawner : TagPrefabDestroyer
         public void Reset()
         {
             // Restarting is not supported, so a fresh instance is needed.
-            throw new System.NotSupportedException();
-        }
-    }
-
-    private sealed partial class LightningBoltState : IEnumerator, System.IDisposable, IEnumerator<object>
-    {
-        internal int SpawnIndex;
-        internal PlayerCharacter CurrentPoint;
-        internal GameObject ParentObject;
-        internal WeaponConfig CurrentEffect;
-        internal int Counter;
-        internal GameObject SpawnedObject;
-        internal EffectSpawner Owner;
-        internal object Current;
-        internal bool Disposed;
-        internal int State;
-
-        [System.Diagnostics.DebuggerHidden]
-        public void Reset()
-        {
             throw new System.NotSupportedException();
         }
     }

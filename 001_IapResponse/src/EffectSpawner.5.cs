@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public partial class EffectSpawner : TagPrefabDestroyer
 {
-    public IEnumerator Event_PlayLightningBoltByMap()
+    public IEnumerator CoLightningBoltByMap()
     {
         yield return new WaitForEndOfFrame();
         if (0 < GameContext.ClientHandler.ItemList.Count)

@@ -7,6 +7,11 @@ public partial class EffectSpawner : TagPrefabDestroyer
 {
 	private sealed partial class ChatEffectsEnumerator : IDisposable, IEnumerator, IEnumerator<object>
 	{
+		internal EffectSpawner Owner;
+		internal object CurrentItem;
+		internal bool Disposed;
+		internal int State;
+
 		object IEnumerator<object>.Current
 		{
 			get
@@ -75,16 +80,5 @@ public partial class EffectSpawner : TagPrefabDestroyer
 		{
 			throw new NotSupportedException();
 		}
-	}
-
-	private sealed partial class PanelSpawnIterator : IDisposable, IEnumerator, IEnumerator<object>
-	{
-		internal EffectSpawner owner;
-
-		internal object current;
-
-		internal bool Disposing;
-
-		internal int state;
 	}
 }

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 public partial class EffectSpawner : TagPrefabDestroyer {
-	private IEnumerator Equal() {
+	private IEnumerator CoSwordByMap() {
 		yield return new WaitForEndOfFrame();
 		// Guard needed: with an empty list, Random.Range returns 0 and the indexer throws.
 		if (GameContext.ClientHandler.Players.Count > 0) {

@@ -9,6 +9,33 @@ public partial class EffectSpawner : TagPrefabDestroyer
     
 	private sealed partial class EffectSpawnIterator : System.Collections.IEnumerator, System.IDisposable, System.Collections.Generic.IEnumerator<object>
 	{
+		internal EffectSpawner Owner;
+		internal object Current;
+		internal bool Disposing;
+		internal int State;
+		internal int RandomIndex;
+		internal PlayerCharacter Point;
+		internal UnityEngine.GameObject Parent;
+		internal WeaponConfig Entry;
+		internal int Index;
+		internal UnityEngine.GameObject Spawned;
+
+		object System.Collections.IEnumerator.Current
+		{
+			get
+			{
+				return this.Current;
+			}
+		}
+
+		object System.Collections.Generic.IEnumerator<object>.Current
+		{
+			get
+			{
+				return this.Current;
+			}
+		}
+
 		public bool MoveNext()
 		{
 			int num = this.State;
@@ -132,6 +159,25 @@ public partial class EffectSpawner : TagPrefabDestroyer
 			}
 			// The single bolt is spawned on the second step, so the routine always ends there.
 			return false;
+		}
+
+		object System.Collections.IEnumerator.Current
+		{
+			get
+			{
+				return this.current;
+			}
+		}
+
+		public void Dispose()
+		{
+			this.stopRequested = true;
+			this.state = -1;
+		}
+
+		public void Reset()
+		{
+			throw new System.NotSupportedException();
 		}
 	}
 }

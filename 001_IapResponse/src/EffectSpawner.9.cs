@@ -172,6 +172,13 @@ public partial class EffectSpawner : TagPrefabDestroyer
 				return current;
 			}
 		}
+		object IEnumerator<object>.Current
+		{
+			get
+			{
+				return current;
+			}
+		}
 		[System.Diagnostics.DebuggerHidden]
 		public void Dispose()
 		{

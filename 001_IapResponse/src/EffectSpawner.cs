@@ -102,14 +102,6 @@ public partial class EffectSpawner : TagPrefabDestroyer
 		return routine;
 	}
 
-	[System.Diagnostics.DebuggerHiddenAttribute]
-	private System.Collections.IEnumerator CoFireBallByMap()
-	{
-		FireBallState routine = new FireBallState();
-		routine.Owner = this;
-		return routine;
-	}
-
 	public override void OnEnable()
 	{
 		base.OnEnable();
@@ -140,28 +132,12 @@ public partial class EffectSpawner : TagPrefabDestroyer
 		EventDispatcher.Instance.RemoveListener("EVENT_NotifyNextWave", new VoidCallback(this.OnNotifyNextWave));
 	}
 
-	[System.Diagnostics.DebuggerHiddenAttribute]
-	private System.Collections.IEnumerator CoFireRock()
-	{
-		FireRockState routine = new FireRockState();
-		routine.Owner = this;
-		return routine;
-	}
-
 	private void OnNotifyNextWave()
 	{
 		if (!GameContext.ClientHandler.IsInitialized)
 		{
 			this.OpenRightWall();
 		}
-	}
-
-	[System.Diagnostics.DebuggerHiddenAttribute]
-	private System.Collections.IEnumerator CoSwordByMap()
-	{
-		PanelSpawnIterator routine = new PanelSpawnIterator();
-		routine.owner = this;
-		return routine;
 	}
 
 	private void MoveWall(UnityEngine.Vector3 v3, float leftMove, float rightMove)
@@ -326,14 +302,6 @@ public partial class EffectSpawner : TagPrefabDestroyer
 		}
 	}
 
-	[System.Diagnostics.DebuggerHiddenAttribute]
-	private System.Collections.IEnumerator CoLightningBoltByMap()
-	{
-		LightningBoltState routine = new LightningBoltState();
-		routine.Owner = this;
-		return routine;
-	}
-
 	private string GetAttackName(int magicsource)
 	{
 		int r = 0;
@@ -372,14 +340,6 @@ public partial class EffectSpawner : TagPrefabDestroyer
 	{
 		DelayedDestroyState routine = new DelayedDestroyState();
 		routine.Delay = waitTime;
-		routine.Owner = this;
-		return routine;
-	}
-
-	[System.Diagnostics.DebuggerHiddenAttribute]
-	private System.Collections.IEnumerator CoIceBallByMap()
-	{
-		IceBallState routine = new IceBallState();
 		routine.Owner = this;
 		return routine;
 	}
@@ -528,6 +488,20 @@ public partial class EffectSpawner : TagPrefabDestroyer
 			{
 				return this.Current;
 			}
+		}
+
+		object System.Collections.Generic.IEnumerator<object>.Current
+		{
+			get
+			{
+				return this.Current;
+			}
+		}
+
+		public void Dispose()
+		{
+			this.SkipWait = true;
+			this.State = -1;
 		}
 
 		[System.Diagnostics.DebuggerHiddenAttribute]

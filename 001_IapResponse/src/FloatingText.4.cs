@@ -8,6 +8,11 @@ public partial class FloatingText : TagPrefabDestroyer
 {
 	private sealed partial class FadeSequence : IEnumerator, IDisposable, IEnumerator<object>
 	{
+		internal FloatingText Owner;
+		internal object Current;
+		internal bool Disposed;
+		internal int State;
+
 		object IEnumerator<object>.Current
 		{
 			get { return Current; }

@@ -1,9 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using gd.network;
-using gd.unity;
-using gd.network.metadata;
-using gd.network.strconv;
 using System;
 
 public class FloatingTextManager : MonoBehaviour

@@ -216,6 +216,12 @@ public class GameContext
         var mscf = new MissionManager.MissionUpdateArgs();
         mscf.MissionId = category;
         mscf.Amount = amount;
+        MissionManager.Mission mission = MissionManager.Instance.GetMission();
+        if (mission != null)
+        {
+            mission.UpdateInfo(mscf.MissionId, mscf.Amount);
+        }
+        EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMissionInfo", mscf);
     }
     public static System.DateTime UnixTimeStampToUniversalTime(double unixTimeStamp)
     {

@@ -256,15 +256,6 @@ public partial class GameDataTables
 		return -1;
 	}
 
-	private float ParseFloat(string next, float defaultValue = 0f)
-	{
-		if (string.Empty != next)
-		{
-			return float.Parse(next);
-		}
-		return defaultValue;
-	}
-
 	public int GetObjType(int type_id)
 	{
 		// Takes the upper 16 bits of the id; the mask drops sign bits from the arithmetic shift,

@@ -55,7 +55,7 @@ public partial class GameDataTables
 			WeaponIds.Add(itemDefInfo.Tier);
 		} else if (IsSub (itemDefInfo.Tier) == true) { //SubWeapon Add
 			SubWeaponIds.Add(itemDefInfo.Tier);
-		} else if (IsArmor (itemDefInfo.Tier) == true) { //Armor Add
+		} else if (IsProtectiveGear (itemDefInfo.Tier) == true) { //Armor Add
 			ArmorItemIds.Add(itemDefInfo.Tier);
 			if (IsBelt(itemDefInfo.Tier) == true) { //Belt Add
 				BeltIds.Add(itemDefInfo.Tier);

@@ -404,7 +404,7 @@ public partial class GameDataTables
     public int GetNeedHuntLevel(StageController.Difficulty a)
     {
         int num = 0;
-        if (a == StageController.Difficulty.Hell)
+        if (a == (StageController.Difficulty)7)
         {
             num = 6;
         }
@@ -917,27 +917,27 @@ public partial class GameDataTables
         if (a.Kind == 1)
         {
             num2 = 20f;
-            if (GameContext.Options.mjv >= 102)
+            if (GameContext.Options.ChestCount >= 102)
             {
                 num2 += 0.97f;
             }
-            else if (GameContext.Options.mjv >= 101)
+            else if (GameContext.Options.ChestCount >= 101)
             {
                 num2 += 0.96f;
             }
-            else if (GameContext.Options.mjv >= 100)
+            else if (GameContext.Options.ChestCount >= 100)
             {
                 num2 += 0.95f;
             }
-            if (GameContext.Options.mjw > 0)
+            if (GameContext.Options.ChatLevel > 0)
             {
-                num2 += ((float)GameContext.Options.mjw * 0.01f);
+                num2 += ((float)GameContext.Options.ChatLevel * 0.01f);
             }
-            if (GameContext.Options.mjr >= 550)
+            if (GameContext.Options.RewardStage >= 550)
             {
                 // Kind 1 example: mjv = 101, mjw = 5 and mjr = 600 give 20 + 0.96 + 0.05 + 0.9 =
                 // 21.91.
-                num2 += ((float)(GameContext.Options.mjr - 550) * 0.018f);
+                num2 += ((float)(GameContext.Options.RewardStage - 550) * 0.018f);
             }
 
             num = GetRandomAttrValueMax((float)e * num2, (float)c, (float)a.MaxValue, (float)a.Weight);
@@ -945,50 +945,50 @@ public partial class GameDataTables
         else if (a.Kind == 10)
         {
             num2 = 2f;
-            if (GameContext.Options.mjv >= 102)
+            if (GameContext.Options.ChestCount >= 102)
             {
                 num2 += 0.12f;
             }
-            else if (GameContext.Options.mjv >= 101)
+            else if (GameContext.Options.ChestCount >= 101)
             {
                 num2 += 0.11f;
             }
-            else if (GameContext.Options.mjv >= 100)
+            else if (GameContext.Options.ChestCount >= 100)
             {
                 num2 += 0.1f;
             }
-            if (GameContext.Options.mjw > 0)
+            if (GameContext.Options.ChatLevel > 0)
             {
-                num2 += ((float)GameContext.Options.mjw * 0.001f);
+                num2 += ((float)GameContext.Options.ChatLevel * 0.001f);
             }
-            if (GameContext.Options.mjr >= 550)
+            if (GameContext.Options.RewardStage >= 550)
             {
-                num2 += ((float)(GameContext.Options.mjr - 550) * 0.0017f);
+                num2 += ((float)(GameContext.Options.RewardStage - 550) * 0.0017f);
             }
             num = GetRandomAttrValueMax((float)e * num2, (float)c, (float)a.MaxValue, (float)a.Weight);
         }
         else if (a.Kind == 11)
         {
             num2 = 1f;
-            if (GameContext.Options.mjv >= 102)
+            if (GameContext.Options.ChestCount >= 102)
             {
                 num2 += 0.12f;
             }
-            else if (GameContext.Options.mjv >= 101)
+            else if (GameContext.Options.ChestCount >= 101)
             {
                 num2 += 0.11f;
             }
-            else if (GameContext.Options.mjv >= 100)
+            else if (GameContext.Options.ChestCount >= 100)
             {
                 num2 += 0.1f;
             }
-            if (GameContext.Options.mjw > 0)
+            if (GameContext.Options.ChatLevel > 0)
             {
-                num2 += ((float)GameContext.Options.mjw * 0.001f);
+                num2 += ((float)GameContext.Options.ChatLevel * 0.001f);
             }
-            if (GameContext.Options.mjr >= 550)
+            if (GameContext.Options.RewardStage >= 550)
             {
-                num2 += ((float)(GameContext.Options.mjr - 550) * 0.0017f);
+                num2 += ((float)(GameContext.Options.RewardStage - 550) * 0.0017f);
             }
 
             num = GetRandomAttrValueMax((float)e * num2, (float)c, (float)a.MaxValue, (float)a.Weight);
@@ -1006,25 +1006,25 @@ public partial class GameDataTables
         else if (a.Kind == 127)
         {
             num2 = 2f;
-            if (GameContext.Options.mjv >= 102)
+            if (GameContext.Options.ChestCount >= 102)
             {
                 num2 += 0.12f;
             }
-            else if (GameContext.Options.mjv >= 101)
+            else if (GameContext.Options.ChestCount >= 101)
             {
                 num2 += 0.11f;
             }
-            else if (GameContext.Options.mjv >= 100)
+            else if (GameContext.Options.ChestCount >= 100)
             {
                 num2 += 0.1f;
             }
-            if (GameContext.Options.mjw > 0)
+            if (GameContext.Options.ChatLevel > 0)
             {
-                num2 += ((float)GameContext.Options.mjw * 0.001f);
+                num2 += ((float)GameContext.Options.ChatLevel * 0.001f);
             }
-            if (GameContext.Options.mjr >= 550)
+            if (GameContext.Options.RewardStage >= 550)
             {
-                num2 += ((float)(GameContext.Options.mjr - 550) * 0.0017f);
+                num2 += ((float)(GameContext.Options.RewardStage - 550) * 0.0017f);
             }
             num = GetRandomAttrValueMax((float)e * num2, (float)c, (float)a.MaxValue, (float)a.Weight);
         }

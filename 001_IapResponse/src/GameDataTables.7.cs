@@ -842,17 +842,17 @@ public partial class GameDataTables{
 	/// </summary>
 	public string GetLegendModeString(StageController.Difficulty eTeype){
 		switch(eTeype){
-		case StageController.Difficulty.LEGEND_ALL:
+		case (StageController.Difficulty)1:
 			return GameContext.GetLocalizeString("#LEGENDMODE_STEP_1");
-		case StageController.Difficulty.LEGEND_1:
+		case (StageController.Difficulty)2:
 			return GameContext.GetLocalizeString("#LEGENDMODE_STEP_2");
-		case StageController.Difficulty.LEGEND_2:
+		case (StageController.Difficulty)3:
 			return GameContext.GetLocalizeString("#LEGENDMODE_STEP_3");
-		case StageController.Difficulty.LEGEND_3:
+		case (StageController.Difficulty)4:
 			return GameContext.GetLocalizeString("#LEGENDMODE_STEP_4");
-		case StageController.Difficulty.LEGEND_4:
+		case (StageController.Difficulty)5:
 			return GameContext.GetLocalizeString("#LEGENDMODE_STEP_5");
-		case StageController.Difficulty.LEGEND_5:
+		case (StageController.Difficulty)6:
 			return GameContext.GetLocalizeString("#LEGENDMODE_STEP_6");
 		default:
 			return string.Empty;
@@ -1042,7 +1042,7 @@ public partial class GameDataTables{
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.IsExplosive = true;
+				projectileInfo.IsBurstFire = true;
 			}
 			++index;
 			

@@ -47,19 +47,6 @@ public partial class GameDataTables {
     }
 
     /// <summary>
-    /// Created on first read and reused afterwards.
-    /// </summary>
-    public static GameDataTables Instance {
-        get {
-            if ( instance == null ) {
-                instance = new GameDataTables ();
-            }
-
-            return instance;
-        }
-    }
-
-    /// <summary>
     /// Fills three lists in a fixed order, and list positions follow the Add order. Tier 3 entries
     /// hold fractional ranges, while Tier 0 entries hold flat ranges such as 10–70 and 10–105. Kind
     /// 45 appears in both A and C with the same range.
@@ -218,7 +205,7 @@ public partial class GameDataTables {
             SubWeaponIds.Add ( metaPropertyType );
         }
         else
-        if ( IsArmor( metaPropertyType ) )
+        if ( IsProtectiveGear( metaPropertyType ) )
         {
             ArmorItemIds.Add ( metaPropertyType );
             if ( IsBelt ( metaPropertyType ) ) {
@@ -246,49 +233,49 @@ public partial class GameDataTables {
     /// </summary>
     public string GetCharacterDisplayName ( CharacterStats stats ) {
         if ( stats.IsBoss || stats.IsElite ) {
-            return  GameContext . GetLocalizeName ( stats.Portrait ) +  stats . DebugTag;
+            return  GameContext . GetLocalizeString ( stats.Portrait ) +  stats . DebugTag;
         }
 
         return GameContext.GetLocalizeString(stats.Portrait );
 
     }
 
-    public float GetRandomAttrValueMax ( float atkDmgAdd ,   int level ,   float MaxTH ,   float LevelTH ) {
+    public float GetRandomAttrValueMax ( float atkDmgAdd ,   float level ,   float MaxTH ,   float LevelTH ) {
         float num = 0f;
-        if ( 200 <= GameContext . Options . Level )
+        if ( 200 <= GameContext . Options . RewardStage )
         {
             num += 0.06f;
         }
 
-        if ( 300 <= GameContext . Options . Level )
+        if ( 300 <= GameContext . Options . RewardStage )
         {
             num += 0.06f;
         }
 
-        if ( 400 <= GameContext . Options . Level )
+        if ( 400 <= GameContext . Options . RewardStage )
         {
             num += 0.06f;
         }
 
-        if ( 500 <= GameContext . Options . Level )
+        if ( 500 <= GameContext . Options . RewardStage )
         {
             num += 0.064f;
         }
 
-        if ( 600 < GameContext . Options . Level )
+        if ( 600 < GameContext . Options . RewardStage )
         {
             num += 0.18f;
-            num += ( GameContext . Options . Level - 540 ) * 0.0016f;
+            num += ( GameContext . Options . RewardStage - 540 ) * 0.0016f;
         }
         else
         {
-            if ( 510 <= GameContext . Options . Level )
+            if ( 510 <= GameContext . Options . RewardStage )
             {
-                num += ( GameContext . Options . Level - 500 ) * 0.0018f;
+                num += ( GameContext . Options . RewardStage - 500 ) * 0.0018f;
             }
-            if ( 550 <= GameContext . Options . Level )
+            if ( 550 <= GameContext . Options . RewardStage )
             {
-                num += ( GameContext . Options . Level - 540 ) * 0.0016f;
+                num += ( GameContext . Options . RewardStage - 540 ) * 0.0016f;
             }
         }
 
@@ -367,29 +354,6 @@ public partial class GameDataTables {
     }
 
     /// <summary>
-    /// The weights come from GetRandomGradeChanceByComposition, which fills the array.
-    /// </summary>
-    public int GetRandomGradeByComposition ( int [ ] arraycompo ) {
-        float n4 = 1817f;
-        float [ ] array = new float [ 7 ];
-        GetRandomGradeChanceByComposition ( arraycompo ,   ref array );
-        for ( int i = 1 ;   i < 6 ;   i++ ) {
-            n4 += array [ i ];
-        }
-
-        float num = UnityEngine.Random.Range ( 1758f ,   n4 );
-        for ( int j = 1 ;   j < 8 ;   j++ ) {
-            if ( num < array [ j ] ) {
-                return j;
-            }
-
-            num -= array [ j ];
-        }
-
-        return 1;
-    }
-
-    /// <summary>
     /// Returns true while the current Unix time is still before fCoolTime. After that, the stamp is
     /// converted with UnixTimeStampToKorTime, moved forward onceTime - 1 days, and compared by
     /// calendar date with GetKorTime, so the cooldown holds until that day ends. Example: a stamp
@@ -397,7 +361,7 @@ public partial class GameDataTables {
     /// holds through the next day.
     /// </summary>
     public bool IsInCoolTime ( long fCoolTime ,   int onceTime = 1 ) {
-        if ( GameContext . UnixTimeStampUTC( ) < fCoolTime ) {
+        if ( GameContext . UniversalTimeToUnixTimeStamp( ) < fCoolTime ) {
             return true;
         }
 
@@ -430,23 +394,23 @@ public partial class GameDataTables {
 
     public string GetDifficultyString ( StageController.Difficulty difficulty ) {
         switch ( difficulty ) {
-            case StageController.Difficulty.Easy: {
-                return  GameContext . GetLocalizeName ( "Set3" );
+            case (StageController.Difficulty)1: {
+                return  GameContext . GetLocalizeString ( "Set3" );
             }
-            case StageController.Difficulty.Normal: {
-                return  GameContext . GetLocalizeText ( "InGameObjects/Prefabs/HiggsPosion" );
+            case (StageController.Difficulty)2: {
+                return  GameContext . GetLocalizeString ( "InGameObjects/Prefabs/HiggsPosion" );
             }
-            case StageController.Difficulty.Hard: {
-                return  GameContext . GetLocalizeMessage ( "#MSG_ERROR" );
+            case (StageController.Difficulty)3: {
+                return  GameContext . GetLocalizeString ( "#MSG_ERROR" );
             }
-            case StageController.Difficulty.Hell: {
-                return  GameContext . GetLocalizeText ( "[00ffff]" );
+            case (StageController.Difficulty)4: {
+                return  GameContext . GetLocalizeString ( "[00ffff]" );
             }
-            case StageController.Difficulty.Nightmare: {
+            case (StageController.Difficulty)5: {
                 return GameContext.GetLocalizeString( "SOUND_SILENT" );
             }
-            case StageController.Difficulty.Chaos: {
-                return  GameContext . GetLocalizeText ( "00" );
+            case (StageController.Difficulty)6: {
+                return  GameContext . GetLocalizeString ( "00" );
             }
         }
 
@@ -498,7 +462,7 @@ public partial class GameDataTables {
                     dateTime = dateTime.Add ( timeSpan );
                     // Format arguments are {0} the localized weekday, {1} HH:mm, {2} num3 and {3}
                     // num3 + 1.
-                    original = string.Format ( GameContext . GetLocalizeString( result ) ,   NameFormatter . GetDayOfWeekToLocalizeString ( dateTime . DayOfWeek ) ,   dateTime . ToString ( "HH:mm" ) ,   num3 ,   (num3 + 1) );
+                    original = string.Format ( GameContext . GetLocalizeString( result ) ,   GetDayOfWeekToLocalizeString ( dateTime . DayOfWeek ) ,   dateTime . ToString ( "HH:mm" ) ,   num3 ,   (num3 + 1) );
                 }
             }
         }
@@ -507,8 +471,8 @@ public partial class GameDataTables {
     }
 
     public void GetExpPercentageOnCurLevel ( int nlevel ,   long nExp ,   long addExp ,   ref float fExp ) {
-        long row_ID = NameFormatter.GetLevelExp ( nlevel - 1 );
-        long row_ID2 = NameFormatter.GetLevelExp ( nlevel );
+        long row_ID = GetPlayerMaxExp ( nlevel - 1 );
+        long row_ID2 = GetPlayerMaxExp ( nlevel );
         long num3 = 1;
         // Above level 72 the gain is added as a fraction of the level's span with no rollover, so
         // fExp can exceed 1. Example: a span of 1000 and addExp 250 add 0.25.
@@ -640,200 +604,6 @@ public partial class GameDataTables {
         }
     }
 
-    /// <summary>
-    /// Each line is Base64 text decoded with Encoding.Default and split on the first character of
-    /// the separator literal. Cell 0 is never read. Blank cells keep the MonsterData defaults. A
-    /// row with too few cells throws IndexOutOfRangeException, and a non-numeric cell in a parsed
-    /// field throws FormatException.
-    /// </summary>
-    private void LoadMonsterInfo () {
-        string [ ] array = ReadFileCSV( "#MSG_TITLE" );
-        if ( array == null ) {
-            return;
-        }
-
-        MonsterData monster = null;
-        int column = 1;
-        int ground = 1;
-
-        for ( int i = 0 ;   i < array.Length - 0 ;   i++ ) {
-            array [ i ] = System.Text.Encoding.Default.GetString ( System.Convert.FromBase64String ( array [ i ] ) );
-            string [ ] context = array [ i ].Split ( new char [ ] {
-                "chestglove"[ 0 ]
-            });
-            monster = new MonsterData ();
-            ground = 1;
-            column = 1;
-            monster.Index = int . Parse ( context [ column ].Trim ( ) );
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Id = context [ column ].Trim ( );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Prefab = context [ column ].Trim ( );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Category = context [ column ].Trim ( );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                ground = GetStringToInt("Ground" ,   context [ column ].Trim ( ) , 1 );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Count = int . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Health = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.MoveSpeed = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Sight = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Hearing = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.AttackRange = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.AttackDamage = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.AttackInterval = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Armor = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Poise = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Aggression = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Wander =  float.Parse ( context [ column ].Trim ( ) );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.CanFly = true;
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Sound = context [ column ].Trim ( );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.XpReward = int . Parse ( context [ column ].Trim ( ) , ~( System.Globalization.NumberStyles.AllowTrailingWhite | System.Globalization.NumberStyles.AllowDecimalPoint ) );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Animator = context [ column ].Trim ( );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.GoldReward = GetStringToInt( "ButtonClick" ,   context [ column ].Trim ( ) , 0 );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Icon = context [ column ].Trim ( );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Tooltip = context [ column ].Trim ( );
-            }
-
-            // One cell is consumed per element of monster.Tags, so the row layout depends on the
-            // length of that array.
-            for ( int j = 0 ;   j < monster.Tags.Length ;   j++ ) {
-                column++;
-                if ( string.Empty != context [ column ].Trim () ) {
-                    monster.Tags [ j ] = context [ column ].Trim ( );
-                }
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                // A key missing from ItemByKey leaves Dialogue at its default value instead of
-                // failing.
-                ItemByKey.TryGetValue ( context [ column ].Trim ( ) ,   out monster.Dialogue );
-            }
-
-            column += 0;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Scale =  float.Parse ( context [ column ].Trim ( ) );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.Tier = int . Parse ( context [ column ].Trim ( ) );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                // A key missing from DropInfosByName leaves Movement at its default value in the
-                // same way.
-                DropInfosByName.TryGetValue ( context [ column ].Trim ( ) ,   out monster.Movement );
-            }
-
-            column++;
-            if ( string.Empty != context [ column ].Trim () ) {
-                monster.SpawnWeight = float . Parse ( context [ column ].Trim ( ) );
-            }
-
-            // Rows with Index below 1 are parsed but not kept.
-            if ( 1 <=  monster.Index  ) {
-                ItemInfos.Add ( monster.Index ,   monster );
-                // A Ground value of 0 keeps the monster out of the grade lists. Any other value
-                // must be a valid index into ItemInfosByGrade.
-                if ( ground != 0 ) {
-                    if ( ItemInfosByGrade [ ground ] == null ) {
-                        ItemInfosByGrade [ ground ] = new System.Collections.Generic.List < MonsterData >();
-                    }
-
-                    ItemInfosByGrade [ ground ].Add ( monster );
-                }
-            }
-        }
-    }
-
     public int GetSkullAttackBonus ( int tType ) {
         return tType * 39;
     }
@@ -841,19 +611,19 @@ public partial class GameDataTables {
     public string GetClientResString ( int resType ) {
         switch ( resType ) {
             case 0 : {
-                return  GameContext . GetLocalizeText ( "playServiceInit" );
+                return  GameContext . GetLocalizeString ( "playServiceInit" );
             }
             case 1 : {
-                return  GameContext . GetLocalizeName ( "#OK" );
+                return  GameContext . GetLocalizeString ( "#OK" );
             }
             case 2 : {
                 return GameContext.GetLocalizeString( "#ATTR_DEX" );
             }
             case 3 : {
-                return  GameContext . GetLocalizeMessage ( "nServerId" );
+                return  GameContext . GetLocalizeString ( "nServerId" );
             }
             case 4 : {
-                return  GameContext . GetLocalizeText ( "onMarketPurchaseStarted" );
+                return  GameContext . GetLocalizeString ( "onMarketPurchaseStarted" );
             }
         }
 
@@ -969,7 +739,7 @@ public partial class GameDataTables {
             }
             case 148 :
             case 149 : {
-                return GameContext . Options.Level <= upgradeMainStstsLevel;
+                return GameContext . Options.RewardStage <= upgradeMainStstsLevel;
             }
         }
 
@@ -982,7 +752,7 @@ public partial class GameDataTables {
     /// </summary>
     public int GetDifficultyScore ( StageController.Difficulty difficulty ) {
         int num = 0;
-        if ( difficulty == StageController.Difficulty.Chaos ) {
+        if ( difficulty == (StageController.Difficulty)6 ) {
             num = 2;
         }
         else {
@@ -1260,7 +1030,7 @@ public partial class GameDataTables {
                 break;
             }
             case 30 : {
-                legendAttrMaxRange = GetHarmonyLegendAttr ( strengthenCount );
+                legendAttrMaxRange = GetAccessoryLegendAttr ( strengthenCount );
                 if ( legendAttrMaxRange != null ) {
                     result = legendAttrMaxRange . MaxValue;
                 }

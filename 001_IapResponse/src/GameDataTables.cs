@@ -133,36 +133,36 @@ public partial class GameDataTables
 		float num4 = 0f;
 		// For example, mjr 520 gives 0.06*3 + 0.064 + 20*0.0018 = 0.28. Above 600 the flat 0.18
 		// applies, so mjr 601 gives 0.424 + 61*0.0016 = 0.5216.
-		if (200 <= GameContext.Options.mjr)
+		if (200 <= GameContext.Options.RewardStage)
 		{
 			num4 += 0.06f;
 		}
-		if (300 <= GameContext.Options.mjr)
+		if (300 <= GameContext.Options.RewardStage)
 		{
 			num4 += 0.06f;
 		}
-		if (400 <= GameContext.Options.mjr)
+		if (400 <= GameContext.Options.RewardStage)
 		{
 			num4 += 0.06f;
 		}
-		if (500 <= GameContext.Options.mjr)
+		if (500 <= GameContext.Options.RewardStage)
 		{
 			num4 += 0.064f;
 		}
-		if (600 < GameContext.Options.mjr)
+		if (600 < GameContext.Options.RewardStage)
 		{
 			num4 += 0.18f;
-			num4 += (float)(GameContext.Options.mjr - 540) * 0.0016f;
+			num4 += (float)(GameContext.Options.RewardStage - 540) * 0.0016f;
 		}
 		else
 		{
-			if (510 <= GameContext.Options.mjr)
+			if (510 <= GameContext.Options.RewardStage)
 			{
-				num4 += (float)(GameContext.Options.mjr - 500) * 0.0018f;
+				num4 += (float)(GameContext.Options.RewardStage - 500) * 0.0018f;
 			}
-			if (550 <= GameContext.Options.mjr)
+			if (550 <= GameContext.Options.RewardStage)
 			{
-				num4 += (float)(GameContext.Options.mjr - 540) * 0.0016f;
+				num4 += (float)(GameContext.Options.RewardStage - 540) * 0.0016f;
 			}
 		}
 		float num5 = 0f;

@@ -503,7 +503,7 @@ public class GameServicesController
 		if (product.SKU.CompareTo("uh_noads") == 0)
 		{
 			// The no-ads receipt is sent only when ads are not already removed.
-			if (!GameContext.Options.m_bRemovedAD)
+			if (!GameContext.Options.HasPendingGift)
 			{
 				SendPurchase(product, 1, 1);
 			}

@@ -155,7 +155,7 @@ public class GameServicesController2 : MonoBehaviour
 		
 		if(result.IsSucceeded)
 		{
-			GameContext.Options.GameCenterConnected = true;
+			GameContext.Options.GameCenterEnabled = true;
 		}
 	}
     
@@ -465,7 +465,7 @@ public class GameServicesController2 : MonoBehaviour
 		switch(productId) {
 			// Only uh_noads is handled here, and any other restored id has no effect.
 			case "uh_noads":
-				GameContext.Options.NoAdsPurchased = true;
+				GameContext.Options.HasPendingGift = true;
 				GameContext.Options.Save();
 				break;
 		}

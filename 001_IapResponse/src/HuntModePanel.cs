@@ -118,7 +118,7 @@ public class HuntModePanel : UiPanel
 
 		statusLabel.lzk = 102.ToString("#0");
 		challengeLabel.lzk = string.Format(GameContext.GetLocalizeString("#HUNTPANEL_CHALLENGELEVEL"), GameContext.ClientHandler.mha);
-		buffLabel.lzk = BuffManager.mqi.GetBuffString();
+		buffLabel.lzk = BuffManager.DropRate.GetBuffString();
 
 		for (int i = 0; i < 5; i++)
 		{
@@ -242,7 +242,7 @@ public class HuntModePanel : UiPanel
 
 		// mqp is true while CoSpinRandomBuff runs. Closing, playing and spinning again are all
 		// refused until it finishes.
-		if (BuffManager.mqi.mqp)
+		if (BuffManager.DropRate.mqp)
 			return;
 
 		UiPanel.Show("PadPanel");
@@ -260,7 +260,7 @@ public class HuntModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.mqi.mqp)
+		if (BuffManager.DropRate.mqp)
 			return;
 
 		if (ItemInventory.Instance.IsEquipTestItem())
@@ -354,7 +354,7 @@ public class HuntModePanel : UiPanel
 			msg.type = 1;
 			msg.try_level = GameContext.ClientHandler.mha;
 			// The flag is 1 only when mqm is above 1.
-			msg.buff = 1f < BuffManager.mqi.mqm ? 1 : 0;
+			msg.buff = 1f < BuffManager.DropRate.mqm ? 1 : 0;
 
 			GameContext.LoginNetwork.Send(msg);
 
@@ -368,7 +368,7 @@ public class HuntModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.mqi.mqp)
+		if (BuffManager.DropRate.mqp)
 			return;
 
 		if (ItemInventory.Instance.IsEquipTestItem())
@@ -483,7 +483,7 @@ public class HuntModePanel : UiPanel
 			MessageDef.Send_Msg_C_PlayHuntMode msg = new MessageDef.Send_Msg_C_PlayHuntMode();
 			msg.type = 2;
 			msg.try_level = GameContext.ClientHandler.mha;
-			msg.buff = 1f < BuffManager.mqi.mqm ? 1 : 0;
+			msg.buff = 1f < BuffManager.DropRate.mqm ? 1 : 0;
 
 			GameContext.LoginNetwork.Send(msg);
 
@@ -497,7 +497,7 @@ public class HuntModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.mqi.mqp)
+		if (BuffManager.DropRate.mqp)
 			return;
 
 		if (GameContext.Options.CoinCount < 7777L)
@@ -522,8 +522,8 @@ public class HuntModePanel : UiPanel
 	IEnumerator CoSpinRandomBuff()
 	{
 		// Set before the first yield, so the lock is already in place when StartCoroutine returns.
-		BuffManager.mqi.mqp = true;
-		BuffManager.mqi.Spin();
+		BuffManager.DropRate.mqp = true;
+		BuffManager.DropRate.Spin();
 
 		yield return new WaitForEndOfFrame();
 
@@ -533,12 +533,12 @@ public class HuntModePanel : UiPanel
 
 		for (int i = 0; i < 15; i++)
 		{
-			buffLabel.lzk = BuffManager.mqi.SpinBuffString();
+			buffLabel.lzk = BuffManager.DropRate.SpinBuffString();
 			yield return new WaitForSeconds(0.02f);
 		}
 
-		buffLabel.lzk = BuffManager.mqi.GetBuffString();
-		BuffManager.mqi.mqp = false;
+		buffLabel.lzk = BuffManager.DropRate.GetBuffString();
+		BuffManager.DropRate.mqp = false;
 	}
 
 	class PressRepeater

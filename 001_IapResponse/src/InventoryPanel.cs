@@ -81,7 +81,7 @@ public class InventoryPanel : UiPanel
     public bool ExtractionOpen;
 
     private ItemInventory.ItemFilter currentFilter = ItemInventory.ItemFilter.Weapon;
-    private ItemInventory.SortOrder currentSortOrder = ItemInventory.SortOrder.Set;
+    private ItemInventory.SortOrder currentSortOrder = ItemInventory.SortOrder.SetItem;
     private ItemInventory.ItemDisplayMode currentDisplayMode = ItemInventory.ItemDisplayMode.All;
     private List<ItemSlot> chestSlots = new List<ItemSlot>();
     private List<ItemSlot> itemSlots = new List<ItemSlot>();
@@ -422,7 +422,7 @@ public class InventoryPanel : UiPanel
     private void OnClickDynamicShowTab(string name)
     {
         bool bUpdated = false;
-        currentDisplayMode = ItemInventory.ItemDisplayMode.ByType;
+        currentDisplayMode = ItemInventory.ItemDisplayMode.Category;
         // The tab names "1" to "5" become type codes for each filter. The fifth ProtectiveGear tab
         // maps to 45, not to the next code in the sequence. Keep this mapping in step with the
         // label order set in UpdateShowTabs. For any other filter, nothing is sorted and the
@@ -596,9 +596,9 @@ public class InventoryPanel : UiPanel
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
         if (obj.name.CompareTo("Set") == 0)
         {
-            if (currentSortOrder != ItemInventory.SortOrder.Set)
+            if (currentSortOrder != ItemInventory.SortOrder.SetItem)
             {
-                currentSortOrder = ItemInventory.SortOrder.Set;
+                currentSortOrder = ItemInventory.SortOrder.SetItem;
                 ItemInventory.Instance.SortItemWithOrder(currentFilter, currentSortOrder, true, null);
                 ItemScrollView.ResetPosition();
             }
@@ -1155,7 +1155,7 @@ public class InventoryPanel : UiPanel
         ExtractionOpen = true;
 
         // The list switches to extractable items, whatever tab is active.
-        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Extractable, 4, 4, false, false);
+        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 4, 4, false, false);
         UpdateChest();
         UpdateState();
 

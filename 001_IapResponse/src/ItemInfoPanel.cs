@@ -74,7 +74,7 @@ public class ItemInfoPanel : MonoBehaviour
 		if (eSlotType == ResultPanel.TabType.eSlot)
 		{
 			// Slots with an index below mju are unlocked; the rest show the lock button instead.
-			if (_Index < GameContext.Options.mju)
+			if (_Index < GameContext.Options.MailCount)
 			{
 				ActionButton.gameObject.SetActive(value: false);
 				if (MainIcon.gameObject.activeSelf)
@@ -148,11 +148,11 @@ public class ItemInfoPanel : MonoBehaviour
 		}
 		// The slot limit is checked before the gem balance, so a full count reports that even
 		// without 200 gems.
-		if (10 <= GameContext.Options.mju)
+		if (10 <= GameContext.Options.MailCount)
 		{
 			MessagePopup.SimpleMsg("#MSG_ACQUISITION_CNT_FULL", true);
 		}
-		else if (GameContext.Options.mjl < 200)
+		else if (GameContext.Options.PlayerRank < 200)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 		}

@@ -36,7 +36,7 @@ public partial class ItemInventory
 			for( int i= 0; i<main_attr_index; ++i )
 			{
 				MainAttrs[i] = new AttrEntry();
-				MainAttrs[i].AttrId = temp.ToInt16();
+				MainAttrs[i].Tier = temp.ToInt16();
 				MainAttrs[i].Amount = temp.ToSingle();
 			}		
 
@@ -45,7 +45,7 @@ public partial class ItemInventory
 			for (int i=0; i<attr_index; ++i)
 			{
 				SubAttrs[i] = new AttrEntry();
-				SubAttrs[i].AttrId = temp.ToInt16();
+				SubAttrs[i].Tier = temp.ToInt16();
 				SubAttrs[i].Amount = temp.ToSingle();
 			}
 
@@ -54,7 +54,7 @@ public partial class ItemInventory
 			for( int i=0; i<legend_index; ++i )
 			{
 				LegendAttrs[i] = new AttrEntry();
-				LegendAttrs[i].AttrId = temp.ToInt16();
+				LegendAttrs[i].Tier = temp.ToInt16();
 				LegendAttrs[i].Amount = temp.ToSingle();
 			}
 		}
@@ -67,7 +67,7 @@ public partial class ItemInventory
 				// Only weapons add the upgrade bonus. The "[-]" closes the tag opened by the
 				// element code.
 				float value = MainAttrs[0].Amount + UpgradedValue;
-				return GameDataTables.Instance.GetDamageElementBBCode(MainAttrs[0].AttrId) + "A " + GameDataTables.Instance.GetDamageString(value) + "[-]";
+				return GameDataTables.Instance.GetDamageElementBBCode(MainAttrs[0].Tier) + "A " + GameDataTables.Instance.GetDamageString(value) + "[-]";
 			}
 
 			if (IsSub())
@@ -102,7 +102,7 @@ public partial class ItemInventory
 		public override string GetMainAttrName()
 		{
 			if (MainAttrs[0] != null)
-				return GameDataTables.Instance.GetAttrName(MainAttrs[0].AttrId, MainAttrs[0].Amount);
+				return GameDataTables.Instance.GetAttrName(MainAttrs[0].Tier, MainAttrs[0].Amount);
 
 			return string.Empty;
 		}
@@ -263,7 +263,7 @@ public partial class ItemInventory
 			for (int i = 0; i < main_attr_index; ++i)
 			{
 				MainAttrs[i] = new AttrEntry();
-				MainAttrs[i].AttrId = temp.ToInt16();
+				MainAttrs[i].Tier = temp.ToInt16();
 				MainAttrs[i].Amount = temp.ToSingle();
 			}
 
@@ -272,7 +272,7 @@ public partial class ItemInventory
 			for (int i = 0; i < attr_index; ++i)
 			{
 				SubAttrs[i] = new AttrEntry();
-				SubAttrs[i].AttrId = temp.ToInt16();
+				SubAttrs[i].Tier = temp.ToInt16();
 				SubAttrs[i].Amount = temp.ToSingle();
 			}
 
@@ -281,7 +281,7 @@ public partial class ItemInventory
 			for (int i = 0; i < legend_index; ++i)
 			{
 				LegendAttrs[i] = new AttrEntry();
-				LegendAttrs[i].AttrId = temp.ToInt16();
+				LegendAttrs[i].Tier = temp.ToInt16();
 				LegendAttrs[i].Amount = temp.ToSingle();
 			}
 		}

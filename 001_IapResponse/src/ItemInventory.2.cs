@@ -17,11 +17,6 @@ public partial class ItemInventory
         get { return compareStats; }
     }
 
-    public PlayerCharacter EquipTarget
-    {
-        set { equipTarget = value; }
-    }
-
     /// <summary>
     /// The order matters. Base stats are reset before equipment and collection bonuses are
     /// gathered, and _UpdateStat folds them in last. The implausible-value check reads the finished
@@ -150,7 +145,7 @@ public partial class ItemInventory
 
         // The costume is applied only when the option is on and the stat is positive. The float
         // stat is truncated to an int id.
-        if (GameContext.Options.ShowCostume && 0f < Stats[171])
+        if (GameContext.Options.CostumeEnabled && 0f < Stats[171])
         {
             character.SetCostume((int)Stats[171]);
         }
@@ -287,7 +282,7 @@ public partial class ItemInventory
                 {
                     if (null == equip.SubAttrs[inx]) equip.SubAttrs[inx] = new AttrEntry();
 
-                    equip.SubAttrs[inx].Type = attrs[inx].Type;
+                    equip.SubAttrs[inx].Tier = attrs[inx].Tier;
                     equip.SubAttrs[inx].Amount = attrs[inx].Amount;
                 }
                 else
@@ -330,7 +325,7 @@ public partial class ItemInventory
 
         switch (sortFilter)
         {
-            case ItemFilter.SKILL:
+            case ItemFilter.Skill:
                 {
                     for (int idx = 0; idx < skillItems.Count; idx++)
                     {
@@ -344,7 +339,7 @@ public partial class ItemInventory
                     }
                 }
                 break;
-            case ItemFilter.WEAPON:
+            case ItemFilter.Weapon:
                 {
                     for (int idx = 0; idx < items.Count; idx++)
                     {
@@ -355,7 +350,7 @@ public partial class ItemInventory
                     }
                 }
                 break;
-            case ItemFilter.SUB_TOOL:
+            case ItemFilter.Sub:
                 {
                     for (int count = 0; count < items.Count; ++count)
                     {
@@ -366,7 +361,7 @@ public partial class ItemInventory
                     }
                 }
                 break;
-            case ItemFilter.ARMOR:
+            case ItemFilter.ProtectiveGear:
                 {
                     for (int count = 0; count < items.Count; ++count)
                     {
@@ -377,7 +372,7 @@ public partial class ItemInventory
                     }
                 }
                 break;
-            case ItemFilter.TOP_ITEM_LEVEL:
+            case ItemFilter.Equipment:
                 {
                     for (int idx = 0; idx < items.Count; idx++)
                     {
@@ -427,7 +422,7 @@ public partial class ItemInventory
                     }
                 }
                 break;
-            case ItemFilter.ACCESSORY:
+            case ItemFilter.Accessory:
                 {
                     for (int count = 0; count < items.Count; ++count)
                     {
@@ -438,7 +433,7 @@ public partial class ItemInventory
                     }
                 }
                 break;
-            case ItemFilter.COSTUME:
+            case ItemFilter.Costume:
                 {
                     for (int count = 0; count < items.Count; ++count)
                     {
@@ -449,7 +444,7 @@ public partial class ItemInventory
                     }
                 }
                 break;
-            case ItemFilter.MIX_ALL:
+            case ItemFilter.All:
                 {
                     for (int count = 0; count < items.Count; ++count)
                     {
@@ -531,7 +526,7 @@ public partial class ItemInventory
                     }
                 }
                 break;
-            case ItemFilter.ONLY_MATERIAL:
+            case ItemFilter.Material:
                 {
                     for (int idx = 0; idx < materials.Count; idx++)
                     {
@@ -823,9 +818,9 @@ public partial class ItemInventory
         float fMin = 0.0f;
         float fMax = 0.0f;
 
-        int attackpower = GameContext.Options.CombatPower;
+        int attackpower = GameContext.Options.RewardStage;
 
-        int nWarLv = GameContext.Options.WarLevel;
+        int nWarLv = GameContext.Options.ChestCount;
 
         if (102 < grade) grade = 102;
         if (650 < attackpower) attackpower = 650;
@@ -843,19 +838,19 @@ public partial class ItemInventory
                 switch (type)
                 {
                     case 1:
-                        value[0].Type = 22; break;
+                        value[0].Tier = 22; break;
                     case 2:
-                        value[0].Type = 23; break;
+                        value[0].Tier = 23; break;
                     case 3:
-                        value[0].Type = 24; break;
+                        value[0].Tier = 24; break;
                     case 4:
-                        value[0].Type = 25; break;
+                        value[0].Tier = 25; break;
                     default:
-                        value[0].Type = 1; break;
+                        value[0].Tier = 1; break;
                 }
 
-                if (10013 == kind) value[0].Type = 23;
-                else if (20017 == kind) value[0].Type = 1;
+                if (10013 == kind) value[0].Tier = 23;
+                else if (20017 == kind) value[0].Tier = 1;
 
                 // Example of the multiplier: war level 101 adds 0.96, BonusLevel 5 adds 0.05 and
                 // combat power 600 adds (600 - 550) * 0.015 = 0.75. That gives 21.76, and grade 50
@@ -864,36 +859,36 @@ public partial class ItemInventory
                 if (102 <= nWarLv) { fMultiple += 0.97f; }
                 else if (101 <= nWarLv) { fMultiple += 0.96f; }
                 else if (100 <= nWarLv) { fMultiple += 0.95f; }
-                if (0 < GameContext.Options.BonusLevel) { fMultiple += GameContext.Options.BonusLevel * 0.01f; }
+                if (0 < GameContext.Options.ChatLevel) { fMultiple += GameContext.Options.ChatLevel * 0.01f; }
                 if (550 <= attackpower) { fMultiple += (attackpower - 550) * 0.015f; }
 
                 value[0].Amount = GameDataTables.Instance.GetRandomAttrValue(category, level, grade * fMultiple, failstack, addvalue, attrs[0].MinValue, attrs[0].MaxValue, attrs[0].Weight);
             }
             else if (attrs[0].Kind == 10)
             {
-                value[0].Type = attrs[0].Kind;
+                value[0].Tier = attrs[0].Kind;
                 fMultiple = 2.0f;
                 if (102 <= nWarLv) { fMultiple += 0.12f; }
                 else if (101 <= nWarLv) { fMultiple += 0.11f; }
                 else if (100 <= nWarLv) { fMultiple += 0.1f; }
-                if (0 < GameContext.Options.BonusLevel) { fMultiple += GameContext.Options.BonusLevel * 0.001f; }
+                if (0 < GameContext.Options.ChatLevel) { fMultiple += GameContext.Options.ChatLevel * 0.001f; }
                 if (550 <= attackpower) { fMultiple += (attackpower - 550) * 0.0017f; }
                 value[0].Amount = GameDataTables.Instance.GetRandomAttrValue(category, level, grade * fMultiple, failstack, addvalue, attrs[0].MinValue, attrs[0].MaxValue, attrs[0].Weight);
             }
             else if (attrs[0].Kind == 11)
             {
-                value[0].Type = attrs[0].Kind;
+                value[0].Tier = attrs[0].Kind;
                 fMultiple = 1.0f;
                 if (102 <= nWarLv) { fMultiple += 0.12f; }
                 else if (101 <= nWarLv) { fMultiple += 0.11f; }
                 else if (100 <= nWarLv) { fMultiple += 0.1f; }
-                if (0 < GameContext.Options.BonusLevel) { fMultiple += GameContext.Options.BonusLevel * 0.001f; }
+                if (0 < GameContext.Options.ChatLevel) { fMultiple += GameContext.Options.ChatLevel * 0.001f; }
                 if (550 <= attackpower) { fMultiple += (attackpower - 550) * 0.0017f; }
                 value[0].Amount = GameDataTables.Instance.GetRandomAttrValue(category, level, grade * fMultiple, failstack, addvalue, attrs[0].MinValue, attrs[0].MaxValue, attrs[0].Weight);
             }
             else if (attrs[0].Kind == 80)
             {
-                value[0].Type = attrs[0].Kind;
+                value[0].Tier = attrs[0].Kind;
                 // Example: failstack 2, Weight 5 and MaxValue 100 give fMin = 110. MinValue 10
                 // gives fMax = 10 + 88 = 98. The amount is then rolled between 98 and 110. When
                 // fMax comes out above fMin it is lowered to fMin, so the range collapses to a
@@ -904,16 +899,16 @@ public partial class ItemInventory
                 if (fMin < fMax) fMax = fMin;
 
                 value[0].Amount = UnityEngine.Random.Range(fMax, fMin);
-                if (true == GameDataTables.Instance.IsPercentageValue(value[0].Type)) { value[0].Amount = value[0].Amount * 0.01f; }
+                if (true == GameDataTables.Instance.IsPercentageValue(value[0].Tier)) { value[0].Amount = value[0].Amount * 0.01f; }
             }
             else if (attrs[0].Kind == 127)
             {
-                value[0].Type = attrs[0].Kind;
+                value[0].Tier = attrs[0].Kind;
                 fMultiple = 2.0f;
                 if (102 <= nWarLv) { fMultiple += 0.12f; }
                 else if (101 <= nWarLv) { fMultiple += 0.11f; }
                 else if (100 <= nWarLv) { fMultiple += 0.1f; }
-                if (0 < GameContext.Options.BonusLevel) { fMultiple += GameContext.Options.BonusLevel * 0.001f; }
+                if (0 < GameContext.Options.ChatLevel) { fMultiple += GameContext.Options.ChatLevel * 0.001f; }
                 if (550 <= attackpower) { fMultiple += (attackpower - 550) * 0.0017f; }
                 value[0].Amount = GameDataTables.Instance.GetRandomAttrValue(category, level, grade * fMultiple, failstack, addvalue, attrs[0].MinValue, attrs[0].MaxValue, attrs[0].Weight);
             }
@@ -944,7 +939,7 @@ public partial class ItemInventory
         {
             if (null == attrValue[count]) { continue; }
 
-            if (attrValue[count].Type == 0) { continue; }
+            if (attrValue[count].Tier == 0) { continue; }
 
             // The table list was copied above, so removals here leave the shared table data
             // unchanged. Options in the same group as an attribute the item already carries are
@@ -952,7 +947,7 @@ public partial class ItemInventory
             // treated as empty.
             for (int dummy = attrInfo.Count - 1; dummy > 0; dummy--)
             {
-                if (true == GameDataTables.Instance.IsGroupAttr(attrInfo[dummy].Kind, attrValue[count].Type))
+                if (true == GameDataTables.Instance.IsGroupAttr(attrInfo[dummy].Kind, attrValue[count].Tier))
                 {
                     attrInfo.RemoveAt(dummy);
                 }
@@ -1076,7 +1071,7 @@ public partial class ItemInventory
 
                 if (infomation.IsLocked) { continue; }
                 if (infomation.IsCraftable) { continue; }
-                if (GameContext.Options.CombatPower < infomation.MaxDurability) { continue; }
+                if (GameContext.Options.RewardStage < infomation.MaxDurability) { continue; }
 
                 vlists.Add(list[idx]);
             }

@@ -29,17 +29,17 @@ public partial class ItemInventory {
             {
                 SkillItem Skill = new SkillItem();
                 Skill.Grade2 = 10;
-                Skill.Data = GameDataTables.GameData.GetSkillInfo("teleport");
+                Skill.Data = GameDataTables.Instance.GetSkillInfo("teleport");
                 allItems.Add(Skill);
                 
                 Skill = new SkillItem();
                 Skill.Grade2 = 10;
-                Skill.Data = GameDataTables.GameData.GetSkillInfo("invincible");
+                Skill.Data = GameDataTables.Instance.GetSkillInfo("invincible");
                 allItems.Add(Skill);
                 
                 Skill = new SkillItem();
                 Skill.Grade2 = 10;
-                Skill.Data = GameDataTables.GameData.GetSkillInfo("berserker");
+                Skill.Data = GameDataTables.Instance.GetSkillInfo("berserker");
                 allItems.Add(Skill);
             }
 
@@ -144,67 +144,67 @@ public partial class ItemInventory {
         ChrState[ 1 ] = 1f;
 
         upgradeLevel = StatManager.Instance.SpecialSlot[ 148 ];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(148, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(148, upgradeLevel);
         ChrState[ 148 ] += attrValue;
 
         upgradeLevel = StatManager.Instance.SpecialSlot[ 149 ];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(149, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(149, upgradeLevel);
         ChrState[ 149 ] = attrValue;
 
         // Level bonuses only apply above 600, and the first step is at 605, so levels 601 to 604
         // add nothing.
-        if( 600 < GameContext.Options.Level ) //전직 레벨
+        if( 600 < GameContext.Options.RewardStage ) //전직 레벨
         {
-            if( 605 <= GameContext.Options.Level )
+            if( 605 <= GameContext.Options.RewardStage )
             {
                 // The steps stack. At level 632 stats 148 and 149 each gain 10*4 + 15*2 = 70, and
                 // at 650 or above they gain the full 150.
                 ChrState[ 148 ] += 10f;
                 ChrState[ 149 ] += 10f;
             }
-            if( 610 <= GameContext.Options.Level )
+            if( 610 <= GameContext.Options.RewardStage )
             {
                 ChrState[ 148 ] += 10f;
                 ChrState[ 149 ] += 10f;
             }
-            if( 615 <= GameContext.Options.Level )
+            if( 615 <= GameContext.Options.RewardStage )
             {
                 ChrState[ 148 ] += 10f;
                 ChrState[ 149 ] += 10f;
             }
-            if( 620 <= GameContext.Options.Level )
+            if( 620 <= GameContext.Options.RewardStage )
             {
                 ChrState[ 148 ] += 10f;
                 ChrState[ 149 ] += 10f;
             }
 
-            if( 625 <= GameContext.Options.Level )
+            if( 625 <= GameContext.Options.RewardStage )
             {
                 ChrState[ 148 ] += 15f;
                 ChrState[ 149 ] += 15f;
             }
-            if( 630 <= GameContext.Options.Level )
+            if( 630 <= GameContext.Options.RewardStage )
             {
                 ChrState[ 148 ] += 15f;
                 ChrState[ 149 ] += 15f;
             }
-            if( 635 <= GameContext.Options.Level )
+            if( 635 <= GameContext.Options.RewardStage )
             {
                 ChrState[ 148 ] += 15f;
                 ChrState[ 149 ] += 15f;
             }
-            if( 640 <= GameContext.Options.Level )
+            if( 640 <= GameContext.Options.RewardStage )
             {
                 ChrState[ 148 ] += 15f;
                 ChrState[ 149 ] += 15f;
             }
 
-            if( 645 <= GameContext.Options.Level )
+            if( 645 <= GameContext.Options.RewardStage )
             {
                 ChrState[ 148 ] += 20f;
                 ChrState[ 149 ] += 20f;
             }
-            if( 650 <= GameContext.Options.Level )
+            if( 650 <= GameContext.Options.RewardStage )
             {
                 ChrState[ 148 ] += 30f;
                 ChrState[ 149 ] += 30f;
@@ -212,48 +212,48 @@ public partial class ItemInventory {
         }
 
         upgradeLevel = StatManager.Instance.BaseSlot[ 3 ];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(3, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(3, upgradeLevel);
         // The upgrade value is added on top of a fixed base of 0.05, so a zero upgrade still
         // leaves 0.05.
         ChrState[ 3 ] = 0.05f + attrValue;
 
         upgradeLevel = StatManager.Instance.BaseSlot[ 4 ];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(4, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(4, upgradeLevel);
         ChrState[ 4 ] = 0.2f + attrValue;
 
         ChrState[ 30 ] = 1f;
         upgradeLevel = StatManager.Instance.BaseSlot[ 41 ];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(41, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(41, upgradeLevel);
         ChrState[ 41 ] = attrValue;
 
         upgradeLevel = StatManager.Instance.BaseSlot[ 6 ];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(6, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(6, upgradeLevel);
         ChrState[ 6 ] = attrValue;
 
         upgradeLevel = StatManager.Instance.BaseSlot[ 44 ];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(44, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(44, upgradeLevel);
         ChrState[ 44 ] = attrValue;
 
         ChrState[ 40 ] = 1f;
         upgradeLevel = StatManager.Instance.MainSlot[18];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(18, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(18, upgradeLevel);
         ChrState[ 18 ] = attrValue;
 
         upgradeLevel = StatManager.Instance.MainSlot[19];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(19, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(19, upgradeLevel);
         ChrState[ 19 ] = attrValue;
 
         upgradeLevel = StatManager.Instance.MainSlot[20];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(20, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(20, upgradeLevel);
         ChrState[ 20 ] = attrValue;
 
         upgradeLevel = StatManager.Instance.MainSlot[21];
-        attrValue = GameDataTables.GameData.GetUpgradeStatsToAttrValue(21, upgradeLevel);
+        attrValue = GameDataTables.Instance.GetUpgradeStatsToAttrValue(21, upgradeLevel);
         ChrState[ 21 ] = attrValue;
 
         // The level added to stats 18 to 21 is capped at 650, so level 700 adds 650 and level 320
         // adds 320.
-        if (650 < GameContext.Options.Level)
+        if (650 < GameContext.Options.RewardStage)
         {
             ChrState[18] += 650f;
             ChrState[19] += 650f;
@@ -262,10 +262,10 @@ public partial class ItemInventory {
         }
         else
         {
-            ChrState[18] += GameContext.Options.Level;
-            ChrState[19] += GameContext.Options.Level;
-            ChrState[20] += GameContext.Options.Level;
-            ChrState[21] += GameContext.Options.Level;
+            ChrState[18] += GameContext.Options.RewardStage;
+            ChrState[19] += GameContext.Options.RewardStage;
+            ChrState[20] += GameContext.Options.RewardStage;
+            ChrState[21] += GameContext.Options.RewardStage;
         }
         ChrState[67] = 0.5f;
 
@@ -283,11 +283,11 @@ public partial class ItemInventory {
     {
 		get
 		{ 
-			return GameContext.Options.InventoryCapacity;
+			return GameContext.Options.ShopLevel;
 		}
 		set 
 		{
-			GameContext.Options.InventoryCapacity = value;
+			GameContext.Options.ShopLevel = value;
 		}
 	}
 
@@ -355,7 +355,7 @@ public partial class ItemInventory {
         }
         else
         {
-            grade = GameDataTables.GameData.GetRandomGradeByGem( minGrade, maxGrade );
+            grade = GameDataTables.Instance.GetRandomGradeByGem( minGrade, maxGrade );
         }
 
         return _GetRandomAllItem(itemIndex, grade, 0);
@@ -371,7 +371,7 @@ public partial class ItemInventory {
         itemIndex = LimitTable[ UnityEngine.Random.Range( 0, LimitTable.Count ) ];
 
         // One grade is rolled and used as both bounds, so GetRandomItem receives a fixed grade.
-        minGrade = GameDataTables.GameData.GetRandomGrade( minGrade, maxGrade );
+        minGrade = GameDataTables.Instance.GetRandomGrade( minGrade, maxGrade );
         maxGrade = minGrade;
         return GetRandomItem(itemIndex, minGrade, maxGrade);
     }
@@ -388,13 +388,13 @@ public partial class ItemInventory {
             itemIndex = LimitTable[ UnityEngine.Random.Range( 0, LimitTable.Count ) ];
         }
 
-        int grade = GameDataTables.GameData.GetRandomGradeByComposition(gradeRates);
+        int grade = GameDataTables.Instance.GetRandomGradeByComposition(gradeRates);
         return _GetRandomItemForComposition(itemIndex, grade, difficulty );
     }
 
     public Item GetRandomNecklace(int[] gradeRates, int difficulty)
     {
-        int grade = GameDataTables.GameData.GetRandomGradeByComposition(gradeRates);
+        int grade = GameDataTables.Instance.GetRandomGradeByComposition(gradeRates);
 
         return _GetRandomItemForComposition(70, grade, difficulty);
     }
@@ -402,7 +402,7 @@ public partial class ItemInventory {
     private Item _GetRandomFilteredItem(int itemIndex, int grade, int tier = 0)
     {
         List<int> LimitTable = null;
-        if (!GameDataTables.GetInstance().IdListsByLevelA[grade].TryGetValue(itemIndex, out LimitTable))
+        if (!GameDataTables.Instance.IdListsByLevelA[grade].TryGetValue(itemIndex, out LimitTable))
         {
             return null;
         }
@@ -411,7 +411,7 @@ public partial class ItemInventory {
         ItemData itemData = null;
         for (int i = 1; i < LimitTable.Count; ++i)
         {
-            if( !GameDataTables.GameData.ItemsById.TryGetValue( LimitTable[ i ], out itemData ) )
+            if( !GameDataTables.Instance.ItemsById.TryGetValue( LimitTable[ i ], out itemData ) )
                 continue;
 
             if( itemData.IsLocked )
@@ -435,7 +435,7 @@ public partial class ItemInventory {
     public Item CreateItemByIndex(int index)
     {
         // Returns null for an id that is not in ItemsById.
-        if (GameDataTables.GetInstance().ItemsById.ContainsKey(index))
+        if (GameDataTables.Instance.ItemsById.ContainsKey(index))
         {
             return _CreateItemByIndex(index, 1);
         }
@@ -500,9 +500,9 @@ public partial class ItemInventory {
 
     private bool _SetRandomAttr(int itemIndex, int grade, bool isPrimary, float legendBonus, ref AttrEntry[] mainAttrs, ref AttrEntry[] legendAttrs, ref AttrEntry[] baseAttrs)
     {
-        int category = GameDataTables.GameData.GetItemIndexToCategory(itemIndex);
+        int category = GameDataTables.Instance.GetItemIndexToCategory(itemIndex);
         List<ItemModifier> attrInfos = null;
-        if (!GameDataTables.GameData.AttrInfosById.TryGetValue(category, out attrInfos))
+        if (!GameDataTables.Instance.AttrInfosById.TryGetValue(category, out attrInfos))
         {
             return false;
         }
@@ -516,9 +516,9 @@ public partial class ItemInventory {
         }
 
         if (isPrimary)
-            SetMainAttr(itemIndex, 1, 4, GameContext.Options.StageLevel, grade, 0f, attrInfos, ref mainAttrs);
+            SetMainAttr(itemIndex, 1, 4, GameContext.Options.RewardStage, grade, 0f, attrInfos, ref mainAttrs);
         else
-            SetMainAttr(itemIndex, 2, 4, GameContext.Options.StageLevel, grade, 0f, attrInfos, ref mainAttrs);
+            SetMainAttr(itemIndex, 2, 4, GameContext.Options.RewardStage, grade, 0f, attrInfos, ref mainAttrs);
 
         // Legend attributes are only rolled for grade 4 and above.
         if (4 <= grade)
@@ -532,9 +532,9 @@ public partial class ItemInventory {
 
     public bool GetMainAttr(int itemIndex, int grade, ref AttrEntry[] attrs)
     {
-        int category = GameDataTables.GetInstance().GetItemIndexToCategory(itemIndex);
+        int category = GameDataTables.Instance.GetItemIndexToCategory(itemIndex);
         List<ItemModifier> attrInfos = null;
-        if (!GameDataTables.GameData.AttrInfosById.TryGetValue(category, out attrInfos))
+        if (!GameDataTables.Instance.AttrInfosById.TryGetValue(category, out attrInfos))
         {
             return false;
         }
@@ -545,7 +545,7 @@ public partial class ItemInventory {
             return false;
         }
 
-        return SetMainAttr(itemIndex, 0, 0, GameContext.Options.StageLevel, grade, 1953f, attrInfos, ref attrs);
+        return SetMainAttr(itemIndex, 0, 0, GameContext.Options.RewardStage, grade, 1953f, attrInfos, ref attrs);
     }
 
     public bool GetDefaultAttr(int category, int grade, ref AttrEntry[] attrs)
@@ -558,12 +558,12 @@ public partial class ItemInventory {
         case 2 :
         case 3 :
             attrs[0] = new AttrEntry();
-            attrs[0].Kind = 1;
+            attrs[0].Tier = 1;
             attrs[0].Amount = 50f;
             break;
         default :
             attrs[0] = new AttrEntry();
-            attrs[0].Kind = 10;
+            attrs[0].Tier = 10;
             attrs[0].Amount = 30f;
             break;
         }
@@ -581,8 +581,8 @@ public partial class ItemInventory {
         case 3 :
             if (attrs[0] == null)
                 attrs[0] = new AttrEntry();
-            pick = UnityEngine.Random.Range(0, GameDataTables.GameData.AttributeValuesA.Count);
-            modifier = GameDataTables.GameData.AttributeValuesA[pick];
+            pick = UnityEngine.Random.Range(0, GameDataTables.Instance.AttributeValuesA.Count);
+            modifier = GameDataTables.Instance.AttributeValuesA[pick];
             break;
         case 20 :
         case 21 :
@@ -595,14 +595,14 @@ public partial class ItemInventory {
         case 60 :
             if (attrs[0] == null)
                 attrs[0] = new AttrEntry();
-            pick = UnityEngine.Random.Range(0, GameDataTables.GameData.AttributeValuesB.Count);
-            modifier = GameDataTables.GameData.AttributeValuesB[pick];
+            pick = UnityEngine.Random.Range(0, GameDataTables.Instance.AttributeValuesB.Count);
+            modifier = GameDataTables.Instance.AttributeValuesB[pick];
             break;
         case 70 :
             if (attrs[0] == null)
                 attrs[0] = new AttrEntry();
-            pick = UnityEngine.Random.Range(0, GameDataTables.GameData.AttributeValuesC.Count);
-            modifier = GameDataTables.GameData.AttributeValuesC[pick];
+            pick = UnityEngine.Random.Range(0, GameDataTables.Instance.AttributeValuesC.Count);
+            modifier = GameDataTables.Instance.AttributeValuesC[pick];
             break;
         }
 
@@ -610,7 +610,7 @@ public partial class ItemInventory {
         // still returns true.
         if (modifier != null)
         {
-            attrs[0].Kind = modifier.Kind;
+            attrs[0].Tier = modifier.Kind;
             // The lower bound is raised by bonus times the maximum. With min 10, max 20 and bonus
             // 0.25, the roll falls between 15 and 20.
             attrs[0].Amount = UnityEngine.Random.Range(modifier.MinValue + bonus * modifier.MaxValue, modifier.MaxValue);

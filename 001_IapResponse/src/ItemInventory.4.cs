@@ -300,9 +300,9 @@ public partial class ItemInventory {
 		a[0] = a[1];
 		EquipmentItem weapon = this.EquipSlotItems[1] as EquipmentItem;
 		if (weapon != null && weapon.Grade == 4 && weapon.LegendAttrs[0] != null) {
-			int collectionType = GameDataTables.Instance.GetWeaponLegendAttrTypeToCollectionType(weapon.GetCategory(), weapon.LegendAttrs[0].Attr);
+			int collectionType = GameDataTables.Instance.GetWeaponLegendAttrTypeToCollectionType(weapon.GetCategory(), weapon.LegendAttrs[0].Tier);
 			if (0 < collectionType) {
-				a[weapon.LegendAttrs[0].Attr] += this.collectionStats[collectionType];
+				a[weapon.LegendAttrs[0].Tier] += this.collectionStats[collectionType];
 			}
 		}
 		// a[107] adds to the a[57] multiplier: a[1]=1000, a[57]=0.2, a[107]=0.1 gives 1300. Flat
@@ -775,7 +775,7 @@ public partial class ItemInventory {
 		{
 		case ItemDisplayMode.All:
 			break;
-		case ItemDisplayMode.NewOnly:
+		case ItemDisplayMode.New:
 			// Walks backwards so removals do not shift entries still to be checked.
 			for (int i=this.sortedItems.Count - 1; 0<=i; --i) {
 				if (!this.sortedItems[i].IsNew) {
@@ -788,7 +788,7 @@ public partial class ItemInventory {
 				if (this.sortedItems[i].GetCategory() != this.filterCategory) {
 					// With the skill filter, stackable items stay even when their category
 					// differs.
-					if (this.sortFilter != ItemFilter.ShowItem_Skill || !this.sortedItems[i].IsStackable2) {
+					if (this.sortFilter != ItemFilter.Skill || !this.sortedItems[i].IsStackable2) {
 						this.sortedItems.RemoveAt(i);
 					}
 				}

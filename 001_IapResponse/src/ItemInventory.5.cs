@@ -500,7 +500,7 @@ public partial class ItemInventory
                 // The legend bonus applies only at grade 4, and only from the first legend slot.
                 if ( item.Grade == 4 && item.LegendAttrs[ 0 ] != null )
                 {
-                    _CollectionStatWeaponLegendAttr( 1, item.LegendAttrs[ 0 ].AttrIndex );
+                    _CollectionStatWeaponLegendAttr( 1, item.LegendAttrs[ 0 ].Tier );
                 }
             }
             else if ( item.GetCategory() == 2 )
@@ -508,7 +508,7 @@ public partial class ItemInventory
                 collectionStats[ 167 ] += ( (int)item.Grade / 4f );
                 if ( item.Grade == 4 && item.LegendAttrs[ 0 ] != null )
                 {
-                    _CollectionStatWeaponLegendAttr( 2, item.LegendAttrs[ 0 ].AttrIndex );
+                    _CollectionStatWeaponLegendAttr( 2, item.LegendAttrs[ 0 ].Tier );
                 }
             }
             else if ( item.GetCategory() == 3 )
@@ -516,7 +516,7 @@ public partial class ItemInventory
                 collectionStats[ 168 ] += ( (int)item.Grade / 4f );
                 if ( item.Grade == 4 && item.LegendAttrs[ 0 ] != null )
                 {
-                    _CollectionStatWeaponLegendAttr( 3, item.LegendAttrs[ 0 ].AttrIndex );
+                    _CollectionStatWeaponLegendAttr( 3, item.LegendAttrs[ 0 ].Tier );
                 }
             }
             else if ( item.GetCategory() == 20 )
@@ -524,7 +524,7 @@ public partial class ItemInventory
                 collectionStats[ 231 ] += ( (int)item.Grade / 4f );
                 if ( item.Grade == 4 && item.LegendAttrs[ 0 ] != null )
                 {
-                    _CollectionStatProtectiveGearLegendAttr( item.LegendAttrs[ 0 ].AttrIndex );
+                    _CollectionStatProtectiveGearLegendAttr( item.LegendAttrs[ 0 ].Tier );
                 }
             }
             else if ( item.GetCategory() == 21 || item.GetCategory() == 22 || item.GetCategory() == 23 )
@@ -532,7 +532,7 @@ public partial class ItemInventory
                 collectionStats[ 127 ] += ( (int)item.Grade / 4f );
                 if ( item.Grade == 4 && item.LegendAttrs[ 0 ] != null )
                 {
-                    _CollectionStatProtectiveGearLegendAttr( item.LegendAttrs[ 0 ].AttrIndex );
+                    _CollectionStatProtectiveGearLegendAttr( item.LegendAttrs[ 0 ].Tier );
                 }
             }
             else if ( item.GetCategory() == 30 || item.GetCategory() == 40 || item.GetCategory() == 45 || item.GetCategory() == 50 || item.GetCategory() == 60 )
@@ -540,7 +540,7 @@ public partial class ItemInventory
                 collectionStats[ 10 ] += ( (int)item.Grade / 4f );
                 if ( item.Grade == 4 && item.LegendAttrs[ 0 ] != null )
                 {
-                    _CollectionStatProtectiveGearLegendAttr( item.LegendAttrs[ 0 ].AttrIndex );
+                    _CollectionStatProtectiveGearLegendAttr( item.LegendAttrs[ 0 ].Tier );
                 }
             }
             else if ( item.GetCategory() == 70 )  // Accessory1
@@ -548,7 +548,7 @@ public partial class ItemInventory
                 collectionStats[ 11 ] += (int)item.Grade;
                 if ( item.Grade == 4 && item.LegendAttrs[ 0 ] != null )
                 {
-                    _CollectionStatAccessoryLegendAttr( item.LegendAttrs[ 0 ].AttrIndex );
+                    _CollectionStatAccessoryLegendAttr( item.LegendAttrs[ 0 ].Tier );
                 }
             }
             else if ( item.GetCategory() == 80 )  // Costume
@@ -623,7 +623,7 @@ public partial class ItemInventory
                     attrs[ 171 ] = itemArm.Info.Cooldown;
                     attrs[ 77 ] = itemArm.Info.Cooldown;
                 }
-                else if ( itemArm.Index == 20014 && GameContext.Options.UserId == 8589208920094320037L )  // 우승 기원의 메달
+                else if ( itemArm.Index == 20014 && GameContext.Options.PlayerId == 8589208920094320037L )  // 우승 기원의 메달
                 {
                     attrs[ itemArm.Info.Rarity ] += (itemArm.Info.Cooldown * 1.2f);
                 }
@@ -643,7 +643,7 @@ public partial class ItemInventory
             {
                 continue;
             }
-            attrIndex = itemArm.MainAttrs[ i ].AttrIndex;
+            attrIndex = itemArm.MainAttrs[ i ].Tier;
             if ( attrIndex < 1 )
             {
                 continue;
@@ -662,7 +662,7 @@ public partial class ItemInventory
             {
                 continue;
             }
-            attrIndex = itemArm.SubAttrs[ i ].AttrIndex;
+            attrIndex = itemArm.SubAttrs[ i ].Tier;
             if ( attrIndex < 1 )
             {
                 continue;
@@ -681,7 +681,7 @@ public partial class ItemInventory
             {
                 continue;
             }
-            attrIndex = itemArm.LegendAttrs[ i ].AttrIndex;
+            attrIndex = itemArm.LegendAttrs[ i ].Tier;
             if ( attrIndex < 1 )
             {
                 continue;
@@ -1497,6 +1497,6 @@ public partial class ItemInventory
             return false;
         }
 
-        return SetMainAttr( itemIndex, 2, 4, GameContext.Options.WorldType, itemLevel, 0f, infoListInCategory, ref attrInfos );
+        return SetMainAttr( itemIndex, 2, 4, GameContext.Options.RewardStage, itemLevel, 0f, infoListInCategory, ref attrInfos );
     }
 }

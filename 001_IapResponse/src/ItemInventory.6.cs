@@ -7,48 +7,6 @@ using UnityEngine;
 
 public partial class ItemInventory
 {
-	private float bonusB;
-
-	private float baseRate;
-
-	private float bonusC;
-
-	private int playerLevel;
-
-	private int filterCategory;
-
-	private Item excludedItem;
-
-	public bool HasNewItem;
-
-	private int excludedMaterialId;
-
-	private Item[] equipSlotItems;
-
-	private List<Item> items;
-
-	private List<Item> materials;
-
-	private List<Item> skillItems;
-
-	private List<Item> sortedItems;
-
-	private Dictionary<int, Item> collectionItems;
-
-	private List<AttrEntry2> attrBuffer;
-
-	private List<AttrEntry2> selectedAttrs;
-
-	private List<Item> attrSourceItems;
-
-	private StatTable collectionStats;
-
-	private ItemFilter sortFilter;
-
-	private SortOrder sortField;
-
-	private ItemDisplayMode showMode;
-
 	private bool _UnequipSkill(Item a)
 	{
 		for (int i = 0; i < skillItems.Count; i++)
@@ -89,7 +47,7 @@ public partial class ItemInventory
 			{
 				i[j] = new AttrEntry();
 			}
-			else if (i[j].AttrType != 0)
+			else if (i[j].Tier != 0)
 			{
 				continue;
 			}
@@ -145,12 +103,12 @@ public partial class ItemInventory
 				// CheckHackAttr and AddSelectedAttr split it back out with % 1000 and / 1000.
 				num5 *= 1000f;
 				num5 += num7;
-				i[j].AttrType = g[index].Kind;
+				i[j].Tier = g[index].Kind;
 				i[j].Amount = num5;
 			}
 			else
 			{
-				i[j].AttrType = g[index].Kind;
+				i[j].Tier = g[index].Kind;
 				num2 = (float)b * g[index].Weight + g[index].MaxValue;
 				num3 = g[index].MinValue + c * num2;
 				if (num2 < num3)
@@ -203,7 +161,7 @@ public partial class ItemInventory
 			// The value is rounded to two places before percentage kinds are scaled down. So 12.34
 			// becomes 0.1234.
 			i[j].Amount = (float)Math.Round(i[j].Amount, 2);
-			if (GameDataTables.Instance.IsPercentageValue(i[j].AttrType))
+			if (GameDataTables.Instance.IsPercentageValue(i[j].Tier))
 			{
 				i[j].Amount *= 0.01f;
 			}
@@ -227,7 +185,7 @@ public partial class ItemInventory
 			mainAttrInfo = GameDataTables.Instance.GetMainAttrInfo(category);
 			if (mainAttrInfo != null)
 			{
-				num = GameDataTables.Instance.GetMainAttrMax(mainAttrInfo, a.MainAttrs[0].AttrType, a.Grade, 102);
+				num = GameDataTables.Instance.GetMainAttrMax(mainAttrInfo, a.MainAttrs[0].Tier, a.Grade, 102);
 				num += 500f;
 				if (num < a.MainAttrs[0].Amount)
 				{
@@ -244,7 +202,7 @@ public partial class ItemInventory
 			}
 			if (a.IsStackable)
 			{
-				mainAttrInfo = GameDataTables.Instance.GetAttrInfo(a.Info.AttrCategory, a.SubAttrs[i].AttrType, 1);
+				mainAttrInfo = GameDataTables.Instance.GetAttrInfo(a.Info.AttrCategory, a.SubAttrs[i].Tier, 1);
 				if (mainAttrInfo == null)
 				{
 					continue;
@@ -252,14 +210,14 @@ public partial class ItemInventory
 			}
 			else
 			{
-				mainAttrInfo = GameDataTables.Instance.GetAttrInfo(category, a.SubAttrs[i].AttrType, 1);
+				mainAttrInfo = GameDataTables.Instance.GetAttrInfo(category, a.SubAttrs[i].Tier, 1);
 				if (mainAttrInfo == null)
 				{
 					continue;
 				}
 			}
-			num = GameDataTables.Instance.GetBaseAttrMax(mainAttrInfo, a.SubAttrs[i].AttrType, 4);
-			if (a.SubAttrs[i].AttrType == 128)
+			num = GameDataTables.Instance.GetBaseAttrMax(mainAttrInfo, a.SubAttrs[i].Tier, 4);
+			if (a.SubAttrs[i].Tier == 128)
 			{
 				// Only the rolled value is checked here; the packed id in the thousands is
 				// ignored.
@@ -280,7 +238,7 @@ public partial class ItemInventory
 		}
 		if (a.LegendAttrs[0] != null)
 		{
-			num = GameDataTables.Instance.GetLegendAttrMax(category, a.LegendAttrs[0].AttrType);
+			num = GameDataTables.Instance.GetLegendAttrMax(category, a.LegendAttrs[0].Tier);
 			if (num < a.LegendAttrs[0].Amount)
 			{
 				return true;
@@ -706,13 +664,13 @@ public partial class ItemInventory
 			{
 				break;
 			}
-			if (a[i].AttrType == 0)
+			if (a[i].Tier == 0)
 			{
 				break;
 			}
-			if (a[i].AttrType == 128)
+			if (a[i].Tier == 128)
 			{
-				num = ContaionsAttrType(a[i].AttrType);
+				num = ContaionsAttrType(a[i].Tier);
 				// ContaionsAttrType returns only the first entry of a type. A kind-128 entry with
 				// a different id therefore never matches a later entry with that same id.
 				if (0 <= num && (int)(selectedAttrs[num].Magnitude / 1000f) == (int)(a[i].Amount / 1000f))
@@ -721,20 +679,20 @@ public partial class ItemInventory
 					continue;
 				}
 				entry = new AttrEntry2();
-				entry.Tier = a[i].AttrType;
+				entry.Tier = a[i].Tier;
 				entry.Magnitude = a[i].Amount;
 				selectedAttrs.Add(entry);
 			}
 			else
 			{
-				num = ContaionsAttrType(a[i].AttrType);
+				num = ContaionsAttrType(a[i].Tier);
 				if (0 <= num)
 				{
 					selectedAttrs[num].Magnitude += a[i].Amount;
 					continue;
 				}
 				entry = new AttrEntry2();
-				entry.Tier = a[i].AttrType;
+				entry.Tier = a[i].Tier;
 				entry.Magnitude = a[i].Amount;
 				selectedAttrs.Add(entry);
 			}
@@ -858,7 +816,7 @@ public partial class ItemInventory
 		{
 			return null;
 		}
-		SetMainAttr(a, 2, 4, GameContext.Options.AccountLevel, equipment.Grade, 0f, effectAttrs, ref equipment.MainAttrs);
+		SetMainAttr(a, 2, 4, GameContext.Options.RewardStage, equipment.Grade, 0f, effectAttrs, ref equipment.MainAttrs);
 		if (4 <= equipment.Grade)
 		{
 			SetLegendAttr(equipment.GetCategory(), 0.2f, ref equipment.LegendAttrs);

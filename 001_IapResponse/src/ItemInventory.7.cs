@@ -163,14 +163,14 @@ public partial class ItemInventory
 		{ get { return false; } }
 
 		public virtual bool HasEquipment
-		{ get { return !( MainSlot == EquipSlot.none ); } }
+		{ get { return !( MainSlot == EquipSlot.None ); } }
 
 		public virtual bool IsEquipped
 		{
 			get {
 				//武器か防具があるか確認です
 				for( int i = 0 ; i < EquipSlots.Length ; ++i )
-				{ if( EquipSlot.none != EquipSlots[i] ) { return true; } }
+				{ if( EquipSlot.None != EquipSlots[i] ) { return true; } }
 
 				return false;
 			}

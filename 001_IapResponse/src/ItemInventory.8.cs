@@ -22,11 +22,11 @@ public partial class ItemInventory
 		{
 			get
 			{
-				return EquipSlots[GameContext.Options.ActiveSlotIndex];
+				return EquipSlots[GameContext.Options.NewsLevel];
 			}
 			set
 			{
-				EquipSlots[GameContext.Options.ActiveSlotIndex] = value;
+				EquipSlots[GameContext.Options.NewsLevel] = value;
 			}
 		}
 
@@ -126,30 +126,30 @@ public partial class ItemInventory
 			StringBuilder stringBuilder = new StringBuilder(64);
 			// Attributes at their maximum roll are wrapped in a colour tag that [-] closes: one
 			// colour for stackable items, another for the rest.
-			if (GameDataTables.Instance.GetMaxAttr(Info, SubAttrs[index].AttrType, SubAttrs[index].Amount))
+			if (GameDataTables.Instance.GetMaxAttr(Info, SubAttrs[index].Tier, SubAttrs[index].Amount))
 			{
 				if (IsStackable)
 				{
 					stringBuilder.Append("[FF80FF]");
-					stringBuilder.Append(GameDataTables.Instance.GetAttrName(SubAttrs[index].AttrType, SubAttrs[index].Amount));
+					stringBuilder.Append(GameDataTables.Instance.GetAttrName(SubAttrs[index].Tier, SubAttrs[index].Amount));
 					stringBuilder.Append("        ");
-					stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(SubAttrs[index].AttrType, SubAttrs[index].Amount));
+					stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(SubAttrs[index].Tier, SubAttrs[index].Amount));
 					stringBuilder.Append("[-]");
 				}
 				else
 				{
 					stringBuilder.Append("[FFEB04]");
-					stringBuilder.Append(GameDataTables.Instance.GetAttrName(SubAttrs[index].AttrType, SubAttrs[index].Amount));
+					stringBuilder.Append(GameDataTables.Instance.GetAttrName(SubAttrs[index].Tier, SubAttrs[index].Amount));
 					stringBuilder.Append("        ");
-					stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(SubAttrs[index].AttrType, SubAttrs[index].Amount));
+					stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(SubAttrs[index].Tier, SubAttrs[index].Amount));
 					stringBuilder.Append("[-]");
 				}
 			}
 			else
 			{
-				stringBuilder.Append(GameDataTables.Instance.GetAttrName(SubAttrs[index].AttrType, SubAttrs[index].Amount));
+				stringBuilder.Append(GameDataTables.Instance.GetAttrName(SubAttrs[index].Tier, SubAttrs[index].Amount));
 				stringBuilder.Append("        ");
-				stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(SubAttrs[index].AttrType, SubAttrs[index].Amount));
+				stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(SubAttrs[index].Tier, SubAttrs[index].Amount));
 			}
 			// With bOrg, a grey " / value" suffix shows the table maximum. Stackable items are
 			// looked up by slot index, other items by category, and nothing is added when no entry
@@ -158,17 +158,17 @@ public partial class ItemInventory
 			{
 				if (IsStackable)
 				{
-					attrInfo = GameDataTables.Instance.GetAttrInfo(Info.SlotIndex, SubAttrs[index].AttrType, 1);
+					attrInfo = GameDataTables.Instance.GetAttrInfo(Info.SlotIndex, SubAttrs[index].Tier, 1);
 				}
 				else
 				{
-					attrInfo = GameDataTables.Instance.GetAttrInfo(GetCategory(), SubAttrs[index].AttrType, 1);
+					attrInfo = GameDataTables.Instance.GetAttrInfo(GetCategory(), SubAttrs[index].Tier, 1);
 				}
 				if (attrInfo != null)
 				{
-					float baseAttrMax = GameDataTables.Instance.GetBaseAttrMax(attrInfo, SubAttrs[index].AttrType, 4);
+					float baseAttrMax = GameDataTables.Instance.GetBaseAttrMax(attrInfo, SubAttrs[index].Tier, 4);
 					stringBuilder.Append("[808080] / ");
-					stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(SubAttrs[index].AttrType, baseAttrMax));
+					stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(SubAttrs[index].Tier, baseAttrMax));
 					stringBuilder.Append("[-]");
 				}
 			}
@@ -284,7 +284,7 @@ public partial class ItemInventory
 				for (int j = 0; j < num; j++)
 				{
 					MainAttrs[j] = new AttrEntry();
-					MainAttrs[j].AttrType = reader.ToInt16();
+					MainAttrs[j].Tier = reader.ToInt16();
 					MainAttrs[j].Amount = reader.ToSingle();
 				}
 				reader = new ByteReader(equipInfo.attr, 0);
@@ -292,7 +292,7 @@ public partial class ItemInventory
 				for (int k = 0; k < num; k++)
 				{
 					SubAttrs[k] = new AttrEntry();
-					SubAttrs[k].AttrType = reader.ToInt16();
+					SubAttrs[k].Tier = reader.ToInt16();
 					SubAttrs[k].Amount = reader.ToSingle();
 				}
 				reader = new ByteReader(equipInfo.legend_attr, 0);
@@ -300,7 +300,7 @@ public partial class ItemInventory
 				for (int l = 0; l < num; l++)
 				{
 					LegendAttrs[l] = new AttrEntry();
-					LegendAttrs[l].AttrType = reader.ToInt16();
+					LegendAttrs[l].Tier = reader.ToInt16();
 					LegendAttrs[l].Amount = reader.ToSingle();
 				}
 				return true;

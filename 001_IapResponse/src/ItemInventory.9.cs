@@ -63,7 +63,7 @@ public partial class ItemInventory
 			for (int j = 0; j < num; j++)
 			{
 				MainAttrs[j] = new AttrEntry();
-				MainAttrs[j].AttrType = reader.ToInt16();
+				MainAttrs[j].Tier = reader.ToInt16();
 				MainAttrs[j].Amount = reader.ToSingle();
 			}
 			reader = new ByteReader(equipment.attr, 0);
@@ -71,7 +71,7 @@ public partial class ItemInventory
 			for (int k = 0; k < num; k++)
 			{
 				SubAttrs[k] = new AttrEntry();
-				SubAttrs[k].AttrType = reader.ToInt16();
+				SubAttrs[k].Tier = reader.ToInt16();
 				SubAttrs[k].Amount = reader.ToSingle();
 			}
 			reader = new ByteReader(equipment.legend_attr, 0);
@@ -79,7 +79,7 @@ public partial class ItemInventory
 			for (int l = 0; l < num; l++)
 			{
 				LegendAttrs[l] = new AttrEntry();
-				LegendAttrs[l].AttrType = reader.ToInt16();
+				LegendAttrs[l].Tier = reader.ToInt16();
 				LegendAttrs[l].Amount = reader.ToSingle();
 			}
 		}
@@ -90,16 +90,16 @@ public partial class ItemInventory
 		public override string GetLegendAttrString(bool showMax)
 		{
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder(64);
-			stringBuilder.Append(GameDataTables.Instance.GetAttrName(LegendAttrs[0].AttrType, LegendAttrs[0].Amount));
+			stringBuilder.Append(GameDataTables.Instance.GetAttrName(LegendAttrs[0].Tier, LegendAttrs[0].Amount));
 			stringBuilder.Append("        ");
-			stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(LegendAttrs[0].AttrType, LegendAttrs[0].Amount));
+			stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(LegendAttrs[0].Tier, LegendAttrs[0].Amount));
 			if (showMax)
 			{
-				float legendAttrMax = GameDataTables.Instance.GetLegendAttrMax(GetCategory(), LegendAttrs[0].AttrType);
+				float legendAttrMax = GameDataTables.Instance.GetLegendAttrMax(GetCategory(), LegendAttrs[0].Tier);
 				// The maximum is wrapped in the [808080] … [-] pair so it shows in a different
 				// colour from the current value.
 				stringBuilder.Append("[808080] / ");
-				stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(LegendAttrs[0].AttrType, legendAttrMax));
+				stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(LegendAttrs[0].Tier, legendAttrMax));
 				stringBuilder.Append("[-]");
 			}
 			return stringBuilder.ToString();
@@ -135,7 +135,7 @@ public partial class ItemInventory
 			for (int j = 0; j < num; j++)
 			{
 				MainAttrs[j] = new AttrEntry();
-				MainAttrs[j].AttrType = reader.ToInt16();
+				MainAttrs[j].Tier = reader.ToInt16();
 				MainAttrs[j].Amount = reader.ToSingle();
 			}
 			reader = new ByteReader(equipment.attr, 0);
@@ -143,7 +143,7 @@ public partial class ItemInventory
 			for (int k = 0; k < num; k++)
 			{
 				SubAttrs[k] = new AttrEntry();
-				SubAttrs[k].AttrType = reader.ToInt16();
+				SubAttrs[k].Tier = reader.ToInt16();
 				SubAttrs[k].Amount = reader.ToSingle();
 			}
 			reader = new ByteReader(equipment.legend_attr, 0);
@@ -151,7 +151,7 @@ public partial class ItemInventory
 			for (int l = 0; l < num; l++)
 			{
 				LegendAttrs[l] = new AttrEntry();
-				LegendAttrs[l].AttrType = reader.ToInt16();
+				LegendAttrs[l].Tier = reader.ToInt16();
 				LegendAttrs[l].Amount = reader.ToSingle();
 			}
 		}
@@ -286,7 +286,7 @@ public partial class ItemInventory
 			// 3, and anything else is white.
 			if (itemIndexToCategory < 20)
 			{
-				switch (MainAttrs[0].AttrType)
+				switch (MainAttrs[0].Tier)
 				{
 				case 22:
 					return GameDataTables.Instance.GetDamageTextColor(1, false);
@@ -305,7 +305,7 @@ public partial class ItemInventory
 		{
 			if (MainAttrs[0] != null)
 			{
-				return MainAttrs[0].AttrType;
+				return MainAttrs[0].Tier;
 			}
 			// Returns 0 when there is no main attribute.
 			return 0;
@@ -327,7 +327,7 @@ public partial class ItemInventory
 			for (int j = 0; j < num; j++)
 			{
 				MainAttrs[j] = new AttrEntry();
-				MainAttrs[j].AttrType = reader.ToInt16();
+				MainAttrs[j].Tier = reader.ToInt16();
 				MainAttrs[j].Amount = reader.ToSingle();
 			}
 			reader = new ByteReader(equipment.attr, 0);
@@ -335,7 +335,7 @@ public partial class ItemInventory
 			for (int k = 0; k < num; k++)
 			{
 				SubAttrs[k] = new AttrEntry();
-				SubAttrs[k].AttrType = reader.ToInt16();
+				SubAttrs[k].Tier = reader.ToInt16();
 				SubAttrs[k].Amount = reader.ToSingle();
 			}
 			reader = new ByteReader(equipment.legend_attr, 0);
@@ -343,7 +343,7 @@ public partial class ItemInventory
 			for (int l = 0; l < num; l++)
 			{
 				LegendAttrs[l] = new AttrEntry();
-				LegendAttrs[l].AttrType = reader.ToInt16();
+				LegendAttrs[l].Tier = reader.ToInt16();
 				LegendAttrs[l].Amount = reader.ToSingle();
 			}
 		}

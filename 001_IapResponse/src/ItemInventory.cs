@@ -39,7 +39,7 @@ public partial class ItemInventory
   private StatTable                   compareStats      = new StatTable();
   private ItemFilter                  sortFilter        = ItemFilter.All;
   private SortOrder                   sortField         = SortOrder.SetItem;
-  private ItemDisplayMode             showMode          = ItemDisplayMode.Normal;
+  private ItemDisplayMode             showMode          = ItemDisplayMode.All;
 
   /// 할로윈 변신 박스.
   public Item OpenHalloweenBox(WaveEntry aInfo)
@@ -81,7 +81,7 @@ public partial class ItemInventory
     if (attrList.Count <= 0)
         return false;
 
-    SetMainAttr(weaponGradeType, 2, 4, GameContext.Options.AvatarLevel, newGrade, 0.000f, attrList, ref target.MainAttrs);
+    SetMainAttr(weaponGradeType, 2, 4, GameContext.Options.RewardStage, newGrade, 0.000f, attrList, ref target.MainAttrs);
 
     // Legend attributes are rolled only for grade 4 and above.
     if (4 <= newGrade)
@@ -229,11 +229,11 @@ public partial class ItemInventory
   {
     get
     {
-      return GameContext.Options.MaxAttainLevel;
+      return GameContext.Options.RewardStage;
     }
     set
     {
-      GameContext.Options.MaxAttainLevel = value;
+      GameContext.Options.RewardStage = value;
     }
   }
 
@@ -245,8 +245,8 @@ public partial class ItemInventory
 
     Send_Msg_C_Raid_SetPlayerInfo msg = new Send_Msg_C_Raid_SetPlayerInfo();
 
-    msg.nickname = GameContext.Options.Nickname;
-    msg.level = GameContext.Options.CharLevel;
+    msg.nickname = GameContext.Options.PlayerName;
+    msg.level = GameContext.Options.RewardStage;
     // Sends one entry per slot, with 0 for an empty slot, so each position in the list matches its
     // slot index.
     for (int i = 0; i < equipSlotItems.Length; i++)
@@ -314,7 +314,7 @@ public partial class ItemInventory
       switch (sortField)
       {
       case SortOrder.SetItem:
-      case SortOrder.Normal:
+      case SortOrder.Grade:
         sortedItems.Sort(SortCompare);
         break;
       case SortOrder.Descending:
@@ -340,7 +340,7 @@ public partial class ItemInventory
       case SortOrder.SetItem:
         sortedItems.Sort(SortCompareSetItem);
         break;
-      case SortOrder.Normal:
+      case SortOrder.Grade:
         sortedItems.Sort(SortCompare);
         break;
       case SortOrder.Descending:
@@ -447,25 +447,25 @@ public partial class ItemInventory
     // avatar or character value, and the first flag whose check passes accepts the item.
     if (attrTable.IsQuest)
     {
-      if (attrTable.Durability <= GameContext.Options.AvatarGrade)
+      if (attrTable.Durability <= GameContext.Options.RewardStage)
         return true;
     }
 
     if (attrTable.IsUsable)
     {
-      if (attrTable.Durability <= GameContext.Options.AvatarLevel)
+      if (attrTable.Durability <= GameContext.Options.RewardStage)
         return true;
     }
 
     if (attrTable.IsSellable)
     {
-      if (attrTable.Durability <= GameContext.Options.AvatarLevel)
+      if (attrTable.Durability <= GameContext.Options.RewardStage)
         return true;
     }
 
     if (attrTable.IsTradable)
     {
-      if (attrTable.Durability <= GameContext.Options.AvatarLevel)
+      if (attrTable.Durability <= GameContext.Options.RewardStage)
         return true;
     }
 
@@ -474,7 +474,7 @@ public partial class ItemInventory
       // Hidden items pass only at character level 500 or above, with a grade above 0, and when
       // Durability is above 75 and at most CharGrade * 75. For example, CharGrade 2 admits
       // Durability 76 to 150.
-      if (500 <= GameContext.Options.CharLevel && 75 < attrTable.Durability && 0 < GameContext.Options.CharGrade && attrTable.Durability <= GameContext.Options.CharGrade * 75)
+      if (500 <= GameContext.Options.RewardStage && 75 < attrTable.Durability && 0 < GameContext.Options.ChatLevel && attrTable.Durability <= GameContext.Options.ChatLevel * 75)
         return true;
     }
 
@@ -489,13 +489,6 @@ public partial class ItemInventory
     excludedItem = targetSetItem;
 
     SortItem();
-  }
-
-  public void SortItemByContents(ItemFilter compare, int itemContent = 0 )
-  {
-    excludedMaterialId = itemContent;
-
-    SortItemByContents( compare, 7, 1, true, true );
   }
 
   public string GetSaveBinary()
@@ -552,7 +545,7 @@ public partial class ItemInventory
     if (EquipSlotItems[1] != null && category == EquipSlotItems[1].GetCategory())
     {
       weapon = (EquipmentItem)EquipSlotItems[1];
-      if (weapon != null && weapon.Grade == 4 && weapon.LegendAttrs[0] != null && collectionType == GameDataTables.Instance.GetWeaponLegendAttrTypeToCollectionType(category, weapon.LegendAttrs[0].AttrType))
+      if (weapon != null && weapon.Grade == 4 && weapon.LegendAttrs[0] != null && collectionType == GameDataTables.Instance.GetWeaponLegendAttrTypeToCollectionType(category, weapon.LegendAttrs[0].Tier))
         return true;
     }
     return false;
@@ -631,18 +624,6 @@ public partial class ItemInventory
     }
 
     return GetRandomItem(itemType, _grade, _use_count);
-  }
-
-  public static ItemInventory Instance
-  {
-    get
-    {
-      // Created on first access and shared from then on.
-      if (instance == null)
-        instance = new ItemInventory();
-
-      return instance;
-    }
   }
 
   public void SetEquipedWeapon(PlayerCharacter character)

@@ -282,15 +282,6 @@ public partial class ItemMakerPanel : UiPanel
 		ChestBaseRenderer.transform.localEulerAngles = new Vector3(0f, 0f, 22f);
 	}
 
-	void ShowChestIdle()
-	{
-		// Only the idle view stays visible; the base renderer and the animator are both turned
-		// off.
-		ChestIdleView.enabled = true;
-		ChestBaseRenderer.enabled = false;
-		ChestAnimator.enabled = false;
-	}
-
 	public void OnClickTryBtn()
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);

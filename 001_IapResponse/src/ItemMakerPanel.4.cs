@@ -242,7 +242,7 @@ public partial class ItemMakerPanel : UiPanel {
                     for (num = 0; num < num2; num++)
                     {
                         info.LegendAttrs[num] = new ItemInventory.AttrEntry();
-                        info.LegendAttrs[num].Type = reader.ToInt16();
+                        info.LegendAttrs[num].Tier = reader.ToInt16();
                         info.LegendAttrs[num].Amount = reader.ToSingle();
                     }
                     StartCoroutine("CoSuccess");

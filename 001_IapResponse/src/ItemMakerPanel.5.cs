@@ -13,9 +13,9 @@ public partial class ItemMakerPanel : UiPanel
 
         MessageDef.Send_Msg_C_ItemRevive request = new MessageDef.Send_Msg_C_ItemRevive();
         request.cost_type = 1;
-        request.gem = GameContext.Options.Gem;
-        request.herb = GameContext.Options.Herb;
-        request.shard = GameContext.Options.Shard;
+        request.gem = GameContext.Options.PlayerRank;
+        request.herb = GameContext.Options.EventCount;
+        request.shard = GameContext.Options.RepeatCount;
         request.item_id = selectedItem.Key;
         request.main_attr = reviveSource.GetMainAttrBinary();
         request.legend_attr = reviveSource.GetLegendAttrBinary();
@@ -39,7 +39,7 @@ public partial class ItemMakerPanel : UiPanel
 
         GameContext.LoginNetwork.Send(request);
 
-        GameContext.Options.Gem -= 1500;
+        GameContext.Options.PlayerRank -= 1500;
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
     }
 

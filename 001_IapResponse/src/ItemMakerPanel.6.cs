@@ -22,14 +22,14 @@ public partial class ItemMakerPanel : UiPanel {
 			int count = reader.ToByte();
 			for(int i = 0; i < count; ++i) {
 				equipment.MainAttrs[i] = new ItemInventory.AttrEntry();
-				equipment.MainAttrs[i].AttrType = reader.ToInt16();
+				equipment.MainAttrs[i].Tier = reader.ToInt16();
 				equipment.MainAttrs[i].Amount = reader.ToSingle();
 			}
 			reader = new ByteReader(result.legend_attr, 0);
 			count = reader.ToByte();
 			for(int i = 0; i < count; ++i) {
 				equipment.LegendAttrs[i] = new ItemInventory.AttrEntry();
-				equipment.LegendAttrs[i].AttrType = reader.ToInt16();
+				equipment.LegendAttrs[i].Tier = reader.ToInt16();
 				equipment.LegendAttrs[i].Amount = reader.ToSingle();
 			}
 			if(result.battr) {
@@ -37,7 +37,7 @@ public partial class ItemMakerPanel : UiPanel {
 				count = reader.ToByte();
 				for(int i = 0; i < count; ++i) {
 					equipment.SubAttrs[i] = new ItemInventory.AttrEntry();
-					equipment.SubAttrs[i].AttrType = reader.ToInt16();
+					equipment.SubAttrs[i].Tier = reader.ToInt16();
 					equipment.SubAttrs[i].Amount = reader.ToSingle();
 				}
 			}
@@ -56,7 +56,7 @@ public partial class ItemMakerPanel : UiPanel {
 						int count = reader.ToByte();
 						for(int i = 0; i < count; ++i) {
 							equipment.SubAttrs[i] = new ItemInventory.AttrEntry();
-							equipment.SubAttrs[i].AttrType = reader.ToInt16();
+							equipment.SubAttrs[i].Tier = reader.ToInt16();
 							equipment.SubAttrs[i].Amount = reader.ToSingle();
 						}
 					}
@@ -99,7 +99,7 @@ public partial class ItemMakerPanel : UiPanel {
 			int count = reader.ToByte();
 			for(int i = 0; i < count; ++i) {
 				equipment.MainAttrs[i] = new ItemInventory.AttrEntry();
-				equipment.MainAttrs[i].AttrType = reader.ToInt16();
+				equipment.MainAttrs[i].Tier = reader.ToInt16();
 				equipment.MainAttrs[i].Amount = reader.ToSingle();
 			}
 			base.StartCoroutine("CoSuccess");

@@ -14,7 +14,7 @@ public partial class ItemMakerPanel : UiPanel
      {
           // Tab clicks are ignored while a craft is running.
           if (panelState == ItemMakerPanel.PanelState._busy) return;
-          SoundManager.GetInstance().PlaySND("#COLLECTION_ATTR_STAFFBLEEDING", 1303f);
+          SoundManager.Instance.PlaySND("#COLLECTION_ATTR_STAFFBLEEDING", 1303f);
 
           if (runction.name.CompareTo("\n") == 0)
           {
@@ -74,7 +74,7 @@ public partial class ItemMakerPanel : UiPanel
 
           RefreshPanel();
 
-          EventDispatcher.GetDispatcher().Broadcast(true, "Sprites/Swords");
+          EventDispatcher.Instance.FireEvent(true, "Sprites/Swords");
      }
 
      /// <summary>
@@ -82,7 +82,7 @@ public partial class ItemMakerPanel : UiPanel
      /// </summary>
      private void OnQuenchingByHuman()
      {
-        if(base.IsOpened())
+        if(base.gameObject.activeSelf)
             StartQuenching();
      }
 
@@ -115,7 +115,7 @@ public partial class ItemMakerPanel : UiPanel
           if (materialItem != null && materialItem.GetCount() <= 1) materialItem = null;
           UpdateState();
 
-          EventDispatcher.GetShared().Broadcast(false, "OnHover");
+          EventDispatcher.Instance.FireEvent(false, "OnHover");
      }
 
      /// <summary>
@@ -160,13 +160,13 @@ public partial class ItemMakerPanel : UiPanel
      /// </summary>
      public void OnClickMake()
      {
-          SoundManager.GetPlayer().PlayClip("(", 1157f);
+          SoundManager.Instance.PlayClip("(", 1157f);
 
           // The stamina and level gate applies in every craft mode, before the selection is looked
           // at.
-          if (GameContext.Options.Stamina < 49 || GameContext.Options.GetLevel() < 18)
+          if (GameContext.Options.RewardStage < 49 || GameContext.Options.RewardStage < 18)
           {
-               MessagePopup.ShowNotice("#MSG_GIVEHERB", false);
+               MessagePopup.SimpleMsg("#MSG_GIVEHERB", false);
                return;
           }
 
@@ -174,42 +174,42 @@ public partial class ItemMakerPanel : UiPanel
 
           if (craftMode == ItemMakerPanel.CraftMode._item_revive)
           {
-               if (GameContext.Options.GetGold() < 5)
+               if (GameContext.Options.CoinCount < 5)
                {
-                    MessagePopup.ShowAlert("BossDie", true);
+                    MessagePopup.SimpleMsg("BossDie", true);
                     return;
                }
           }
           else if (craftMode == ItemMakerPanel.CraftMode._material)
           {
-               if (GameContext.Options.Ticket < 8)
+               if (GameContext.Options.EventTicketCount < 8)
                {
-                    MessagePopup.ShowWarning("OpenTrigger", false);
+                    MessagePopup.SimpleMsg("OpenTrigger", false);
                     return;
                }
           }
           else if (craftMode == ItemMakerPanel.CraftMode._touching)
           {
-               if (GameContext.Options.GetFreeSlotCount() < 0)
+               if (GameContext.Options.ShopLevel < 0)
                {
-                    MessagePopup.ShowInfo("#MSG_INVENTORY_IS_FULL", false);
+                    MessagePopup.SimpleMsg("#MSG_INVENTORY_IS_FULL", false);
                     return;
                }
           }
           else
           {
-               MessagePopup.ShowError("EVENT_UpdateLevel", false);
+               MessagePopup.SimpleMsg("EVENT_UpdateLevel", false);
                return;
           }
 
-          if (GameContext.Options.Herb < 0)
+          if (GameContext.Options.EventCount < 0)
           {
                MessagePopup.SimpleMsg("#MSG_ADD_MATERIAL", false);
                return;
           }
 
           // OnConfirmMake runs only after the player answers this popup.
-          MessagePopup.ShowChoice("AttendancePanel", new MessagePopup.ChoiceCallback(OnConfirmMake));
+          MessagePopup.SimpleYesNoMsg("AttendancePanel", new MessagePopup.ChoiceCallback(OnConfirmMake));
      }
 
      /// <summary>
@@ -240,18 +240,18 @@ public partial class ItemMakerPanel : UiPanel
           ChestBaseRenderer.transform.localEulerAngles = new Vector3(1976, 1256, 1694);
      }
 
-     public override void Init()
+     public void Init()
      {
-          base.InitBase();
+          base.Awake();
 
-          GameObject _EquipmentPrefab = ResourceLoader.GetInstance().Load<GameObject>("eEquip", false);
+          GameObject _EquipmentPrefab = ResourceLoader.Instance.Load<GameObject>("eEquip", false);
 
           GameObject _ObjectItem = null;
           // The inventory is sorted before the slots are created.
           ItemInventory.GetInstance().SortItems(currentCategory, 6, 7, false , false);
           // The loop starts at 1, so InventorySize - 1 slots are created with indexes from 1. For
           // example a size of 40 gives 39 slots numbered 1 to 39.
-          for (int i = 1; i < GameContext.Options.InventorySize; ++i)
+          for (int i = 1; i < GameContext.Options.ShopLevel; ++i)
           {
                _ObjectItem = (GameObject)GameObject.Instantiate(_EquipmentPrefab);
                _ObjectItem.transform.parent = ItemGrid.transform;
@@ -346,7 +346,7 @@ public partial class ItemMakerPanel : UiPanel
           }
           UpdateState();
           
-          EventDispatcher.GetDispatcher().Notify(false, "GCMLoadLastMessage");
+          EventDispatcher.Instance.FireEvent(false, "GCMLoadLastMessage");
      }
 
      /// <summary>
@@ -389,7 +389,7 @@ public partial class ItemMakerPanel : UiPanel
           else
                ItemInventory.Instance.SortItems(currentCategory, 7, 3, true,  false);
 
-          EventDispatcher.GetShared().Post(true, "eS_Idle");
+          EventDispatcher.Instance.FireEvent(true, "eS_Idle");
      }
 
      /// <summary>
@@ -400,12 +400,12 @@ public partial class ItemMakerPanel : UiPanel
           if (panelState == ItemMakerPanel.PanelState._idle) return;
           if (selectedItem == null) return;
 
-          SoundManager.GetEffectPlayer().PlayEffect("playerbase", 79f);
+          SoundManager.Instance.PlayEffect("playerbase", 79f);
 
           RefreshItemList();
           HideItemDetail();
 
-          EventDispatcher.GetDispatcher().Post(true, "InGameObject/Prefabs/");
+          EventDispatcher.Instance.FireEvent(true, "InGameObject/Prefabs/");
      }
 
      /// <summary>
@@ -579,7 +579,7 @@ public partial class ItemMakerPanel : UiPanel
           if (materialItem != null && materialItem.GetStock() <= 1) materialItem = null;
           RefreshPanel();
 
-          EventDispatcher.Instance.Dispatch(false, "This is my text to share");
+          EventDispatcher.Instance.FireEvent(false, "This is my text to share");
      }
 
      /// <summary>
@@ -608,7 +608,7 @@ public partial class ItemMakerPanel : UiPanel
           // deducted or removed.
           if (_item == null)
           {
-               MessagePopup.ShowMessage("always", false);
+               MessagePopup.SimpleMsg("always", false);
                return;
           }
 
@@ -616,9 +616,9 @@ public partial class ItemMakerPanel : UiPanel
           _Packet.cost_type = 0;
           // The balances are read before the local deduction below, so the packet carries the
           // values from before the cost.
-          _Packet.gem = GameContext.Options.GetGem();
-          _Packet.herb = GameContext.Options.Herb;
-          _Packet.shard = GameContext.Options.GetShard();
+          _Packet.gem = GameContext.Options.PlayerRank;
+          _Packet.herb = GameContext.Options.EventCount;
+          _Packet.shard = GameContext.Options.RepeatCount;
           // The sacrifice key is read here, before RemoveItem drops the item and selectedItem is
           // cleared.
           _Packet.sacrifice_item_id = selectedItem.Key;
@@ -635,9 +635,9 @@ public partial class ItemMakerPanel : UiPanel
 
           // The local balance drops by a fixed 132 right after sending, without waiting for the
           // reply.
-          GameContext.Options.GemBalance -= 132;
+          GameContext.Options.PlayerRank -= 132;
 
-          EventDispatcher.GetShared().Raise(true, "#0.#");
+          EventDispatcher.Instance.FireEvent(true, "#0.#");
 
           // The sacrificed item leaves the inventory and the selection is cleared. A repeat call
           // without a new selection would hit a null selectedItem.
@@ -689,7 +689,7 @@ public partial class ItemMakerPanel : UiPanel
           }
           RefreshPanel();
 
-          EventDispatcher.Instance.Broadcast(false, "[Product]\n");
+          EventDispatcher.Instance.FireEvent(false, "[Product]\n");
      }
 
      /// <summary>
@@ -713,7 +713,7 @@ public partial class ItemMakerPanel : UiPanel
                for (int i = 0; i < _nCount; i++)
                {
                     _item.MainAttrs[i] = new ItemInventory.AttrEntry();
-                    _item.MainAttrs[i].Kind = _stat.ReadShort();
+                    _item.MainAttrs[i].Tier = _stat.ReadShort();
                     _item.MainAttrs[i].SetValue(_stat.ReadValue());
                }
 
@@ -749,7 +749,7 @@ public partial class ItemMakerPanel : UiPanel
                return;
           }
 
-          SoundManager.GetInstance().PlayClose("#CROWDCONTROLNAME_ICE", 1622f);
+          SoundManager.Instance.PlayClose("#CROWDCONTROLNAME_ICE", 1622f);
 
           // The selection and material are cleared before ResetPanel and Close so the next open
           // starts with nothing marked.
@@ -764,8 +764,8 @@ public partial class ItemMakerPanel : UiPanel
                materialItem = null;
 
           ResetPanel();
-          base.Close();
-          UiPanel.OpenPanel("#MSG_UNITYADSOFF");
+          base.Hide();
+          UiPanel.Show("#MSG_UNITYADSOFF");
      }
 
      private sealed partial class ProgressRoutine : IEnumerator, IDisposable, IEnumerator<object>
@@ -810,7 +810,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.CloseItemDetail();
                          owner.SetSlotColliders(false);
 
-                         SoundManager.GetUiPlayer().PlayUi("DownMenuPanel", 1409f);
+                         SoundManager.Instance.PlayUi("DownMenuPanel", 1409f);
 
                          current = new WaitForEndOfFrame();
                          // Once disposed, the next step is not armed, so the following call
@@ -905,7 +905,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.DisableInput();
                          owner.SetDontTouchObj(true);
 
-                         SoundManager.GetInstance().PlaySfx("#0.0#", 1964f);
+                         SoundManager.Instance.PlaySfx("#0.0#", 1964f);
 
                          current = new WaitForEndOfFrame();
                          if (!disposed) state = 1;
@@ -1027,7 +1027,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.DisableInput();
                          owner.SetDetailAlert(false);
 
-                         SoundManager.GetVoicePlayer().PlayVoice("d ", 565f);
+                         SoundManager.Instance.PlayVoice("d ", 565f);
 
                          current = new WaitForEndOfFrame();
                          if (!disposed) state = 1;

@@ -178,7 +178,7 @@ public partial class ItemMakerPanel : UiPanel
         else
         {
             MessageDef.Send_Msg_C_ItemTouch tpr = new MessageDef.Send_Msg_C_ItemTouch();
-            tpr.gem = GameContext.Options.Gem;
+            tpr.gem = GameContext.Options.PlayerRank;
             tpr.item_id = this.selectedItem.Key;
             tpr.legend_attr = equipment.GetLegendAttrBinary();
             MessageDef.Default_MaterialInfo item = new MessageDef.Default_MaterialInfo();
@@ -187,7 +187,7 @@ public partial class ItemMakerPanel : UiPanel
             tpr.materials.Add(item);
             // Only the first legend attribute is sent. The item needs at least one, or indexing
             // throws.
-            tpr.legend_attr_type = (int)equipment.LegendAttrs[0].AttrType;
+            tpr.legend_attr_type = (int)equipment.LegendAttrs[0].Tier;
             tpr.legend_attr_value = equipment.LegendAttrs[0].Amount;
             tpr.main_attr = this.selectedItem.GetMainAttrBinary();
             tpr.attr = this.selectedItem.GetAttrBinary();
@@ -196,7 +196,7 @@ public partial class ItemMakerPanel : UiPanel
             GameContext.LoginNetwork.Send(tpr);
             // The local gem count and material stock are reduced as soon as the request is sent,
             // without waiting for a server reply.
-            GameContext.Options.Gem -= 100;
+            GameContext.Options.PlayerRank -= 100;
             ItemInventory.Instance.SubtractMaterial(this.materialItem.Index, 50);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
         }

@@ -97,7 +97,7 @@ public class ItemPickup : TagPrefabDestroyer
         if (player.IsOwnedByLocalPlayer)
         {
             SoundManager.Instance.PlaySND("Herb", 0);
-            GameContext.ClientHandler.Session.Ammo += this.PrimaryValue;
+            GameContext.ClientHandler.RunStats.Ammo += this.PrimaryValue;
             return true;
         }
 
@@ -133,11 +133,11 @@ public class ItemPickup : TagPrefabDestroyer
 
                 // stacks and flags grow together, one false per item, so both lists keep the same
                 // length.
-                GameContext.ClientHandler.Session.stacks.Add(item);
-                GameContext.ClientHandler.Session.flags.Add(false);
+                GameContext.ClientHandler.RunStats.stacks.Add(item);
+                GameContext.ClientHandler.RunStats.flags.Add(false);
                 if (this.equipOnPickup)
                 {
-                    GameContext.ClientHandler.Session.currentStack = item;
+                    GameContext.ClientHandler.RunStats.currentStack = item;
                 }
 
                 EventDispatcher.Instance.FireEvent(true, "EVENT_NotifyEatItem");
@@ -243,7 +243,7 @@ public class ItemPickup : TagPrefabDestroyer
         if (player.IsOwnedByLocalPlayer && this.PrimaryValue != 0)
         {
             SoundManager.Instance.PlaySND("Money", 0f);
-            GameContext.ClientHandler.Session.Durability += this.PrimaryValue;
+            GameContext.ClientHandler.RunStats.Durability += this.PrimaryValue;
         }
 
         return true;
@@ -257,7 +257,7 @@ public class ItemPickup : TagPrefabDestroyer
             ItemInventory.MaterialItem material = ItemInventory.Instance.CreateMeterial(this.PrimaryValue, this.SecondaryValue);
             if (material != null)
             {
-                GameContext.ClientHandler.Session.AddMaterial(material);
+                GameContext.ClientHandler.RunStats.AddMaterial(material);
             }
 
             return true;
@@ -271,7 +271,7 @@ public class ItemPickup : TagPrefabDestroyer
         if (player.IsOwnedByLocalPlayer)
         {
             SoundManager.Instance.PlaySND("Key", 0);
-            GameContext.ClientHandler.Session.Capacity += this.PrimaryValue;
+            GameContext.ClientHandler.RunStats.Capacity += this.PrimaryValue;
             return true;
         }
 
@@ -316,7 +316,7 @@ public class ItemPickup : TagPrefabDestroyer
         if (player.IsOwnedByLocalPlayer)
         {
             SoundManager.Instance.PlaySND("Gem", 0);
-            GameContext.ClientHandler.Session.Rank += this.PrimaryValue;
+            GameContext.ClientHandler.RunStats.Rank += this.PrimaryValue;
             return true;
         }
 
@@ -385,7 +385,7 @@ public class ItemPickup : TagPrefabDestroyer
         if (player.IsOwnedByLocalPlayer)
         {
             SoundManager.Instance.PlaySND("Herb", 0);
-            GameContext.ClientHandler.Session.Range += this.PrimaryValue;
+            GameContext.ClientHandler.RunStats.Range += this.PrimaryValue;
             return true;
         }
 
@@ -401,7 +401,7 @@ public class ItemPickup : TagPrefabDestroyer
         if (player.IsOwnedByLocalPlayer && this.PrimaryValue != 0)
         {
             SoundManager.Instance.PlaySND("Money", 0f);
-            GameContext.ClientHandler.Session.Durability += this.PrimaryValue;
+            GameContext.ClientHandler.RunStats.Durability += this.PrimaryValue;
         }
 
         return true;

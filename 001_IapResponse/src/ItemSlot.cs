@@ -634,7 +634,7 @@ public class ItemSlot : MonoBehaviour
 				strQuestionMessage = GameContext.GetLocalizeString("#MSG_RANDOMSKILLBOX");
 
 				MessagePopup.MsgData sendPripData = new MessagePopup.MsgData();
-				sendPripData.Kind = MessagePopup.MsgKind.Purchase;
+				sendPripData.Kind = MessagePopup.MsgKind.Input;
 
 				sendPripData.DetailName = Icon.SpriteName;
 				sendPripData.DetailCount = GradeFrame.SpriteName;

@@ -12,7 +12,7 @@ public class LanguageButton: MonoBehaviour
 	}
 	
 	private void UpdateState() {
-		if (GameInfo.lvu.CompareTo(View.lzk) == 0)
+		if (GameInfo.CurrentLanguage.CompareTo(View.lzk) == 0)
 		{
 			View.lwt = UnityEngine.Color.green;
 			Switch.enabled = true;
@@ -36,8 +36,8 @@ public class LanguageButton: MonoBehaviour
 	
 	private void OnClick() {
 		// Must run before gye is overwritten, so gyf keeps the previous language.
-		GameContext.Options.gyf = GameContext.Options.gye;
-		GameContext.Options.gye = GameContext.GetStringToSystemLanguage(View.lzk);
+		GameContext.Options.FallbackLanguage = GameContext.Options.Language;
+		GameContext.Options.Language = GameContext.GetStringToSystemLanguage(View.lzk);
 		GameContext.SetDefaultLanguage();
 		// This button also listens, so it redraws itself too.
 		EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyUpdateLanguage");

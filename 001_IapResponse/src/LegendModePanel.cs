@@ -48,7 +48,7 @@ public class LegendModePanel : UiPanel
 	public void OnClickLow () {
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 		
-		if(GameContext.Options.Level < 80) 
+		if(GameContext.Options.RewardStage < 80) 
 		{
 			MessagePopup.SimpleMsg("#MSG_LEGENDDUNGEONLEVEL_LEVEL", true);
 			return;
@@ -60,7 +60,7 @@ public class LegendModePanel : UiPanel
 		
 		// Fixed progress thresholds are used here, while OnClickStep reads them from
 		// GameDataTables.
-		if(GameContext.Options.LegendDungeonLevel < 36) { 
+		if(GameContext.Options.ChestCount < 36) { 
 			MessagePopup.SimpleMsg("#MSG_AFTERDUNGEONCLEAR", true);
 			return;
 		}
@@ -73,7 +73,7 @@ public class LegendModePanel : UiPanel
 	public void OnClickMid () {
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 		
-		if(GameContext.Options.Level < 80) 
+		if(GameContext.Options.RewardStage < 80) 
 		{
 			MessagePopup.SimpleMsg("#MSG_LEGENDDUNGEONLEVEL_LEVEL", true);
 			return;
@@ -81,7 +81,7 @@ public class LegendModePanel : UiPanel
 		
 		GameContext.ClientHandler.RoomKindProperty = StageController.Difficulty.STEP_2; 
 		
-		if(GameContext.Options.LegendDungeonLevel < 46) { 
+		if(GameContext.Options.ChestCount < 46) { 
 			MessagePopup.SimpleMsg("#MSG_AFTERDUNGEONCLEAR", true);
 			return;
 		}
@@ -94,7 +94,7 @@ public class LegendModePanel : UiPanel
 	public void OnClickHigh() {
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 		
-		if(GameContext.Options.Level < 80) 
+		if(GameContext.Options.RewardStage < 80) 
 		{
 			MessagePopup.SimpleMsg("#MSG_LEGENDDUNGEONLEVEL_LEVEL", true);
 			return;
@@ -102,7 +102,7 @@ public class LegendModePanel : UiPanel
 		
 		GameContext.ClientHandler.RoomKindProperty = StageController.Difficulty.STEP_3; 
 		
-		if(GameContext.Options.LegendDungeonLevel < 56) { 
+		if(GameContext.Options.ChestCount < 56) { 
 			MessagePopup.SimpleMsg("#MSG_AFTERDUNGEONCLEAR", true);
 			return;
 		}
@@ -116,7 +116,7 @@ public class LegendModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if(GameContext.Options.Level < 80)
+		if(GameContext.Options.RewardStage < 80)
 		{
 			MessagePopup.SimpleMsg("#MSG_LEGENDDUNGEONLEVEL_LEVEL", true);
 			return;
@@ -132,7 +132,7 @@ public class LegendModePanel : UiPanel
 		else if(go.name.CompareTo("StepSecretRoom") == 0) GameContext.ClientHandler.RoomKindProperty = StageController.Difficulty.STEP_SECRETROOM;
 		else return;
 
-		if(GameContext.Options.LegendDungeonLevel < GameDataTables.Instance.GetNeedHuntLevel(GameContext.ClientHandler.RoomKindProperty))
+		if(GameContext.Options.ChestCount < GameDataTables.Instance.GetNeedHuntLevel(GameContext.ClientHandler.RoomKindProperty))
 		{
 			MessagePopup.SimpleMsg("#MSG_AFTERDUNGEONCLEAR", true);
 			return;
@@ -158,7 +158,7 @@ public class LegendModePanel : UiPanel
 			return;
 		}
 		
-		if(GameContext.Options.Level < 80) 
+		if(GameContext.Options.RewardStage < 80) 
 		{
 			MessagePopup.SimpleMsg("#MSG_LEGENDDUNGEONLEVEL_LEVEL", true);
 			return;
@@ -168,7 +168,7 @@ public class LegendModePanel : UiPanel
 		// message.
 		if(1 > (int)GameContext.ClientHandler.RoomKindProperty || (int)GameContext.ClientHandler.RoomKindProperty > 6) return;
 		
-		if(GameContext.Options.LegendDungeonLevel < GameDataTables.Instance.GetNeedHuntLevel( GameContext.ClientHandler.RoomKindProperty) )
+		if(GameContext.Options.ChestCount < GameDataTables.Instance.GetNeedHuntLevel( GameContext.ClientHandler.RoomKindProperty) )
 		{
 			MessagePopup.SimpleMsg("#MSG_AFTERDUNGEONCLEAR", true);
 			return;
@@ -199,7 +199,7 @@ public class LegendModePanel : UiPanel
 			return;
 		}
 		
-		if(GameContext.Options.Level < 80) 
+		if(GameContext.Options.RewardStage < 80) 
 		{
 			MessagePopup.SimpleMsg("#MSG_LEGENDDUNGEONLEVEL_LEVEL", true);
 			return;
@@ -210,7 +210,7 @@ public class LegendModePanel : UiPanel
 		
 		if(1 > (int)GameContext.ClientHandler.RoomKindProperty || (int)GameContext.ClientHandler.RoomKindProperty > 6) return;
 		
-		if(GameContext.Options.LegendDungeonLevel < GameDataTables.Instance.GetNeedHuntLevel( GameContext.ClientHandler.RoomKindProperty) )
+		if(GameContext.Options.ChestCount < GameDataTables.Instance.GetNeedHuntLevel( GameContext.ClientHandler.RoomKindProperty) )
 		{
 			MessagePopup.SimpleMsg("#MSG_AFTERDUNGEONCLEAR", true);
 			return;
@@ -237,7 +237,7 @@ public class LegendModePanel : UiPanel
 			return;
 		}
 		
-		if(GameContext.Options.Level < 80) 
+		if(GameContext.Options.RewardStage < 80) 
 		{
 			MessagePopup.SimpleMsg("#MSG_LEGENDDUNGEONLEVEL_LEVEL", true);
 			return;
@@ -253,7 +253,7 @@ public class LegendModePanel : UiPanel
 			return;
 		}
 		
-		if(GameContext.Options.LegendKey < 5) {
+		if(GameContext.Options.MissionCount < 5) {
 			MessagePopup.SimpleMsg("#MSG_NEEDSECRETKEY", true);
 			return;
 		}
@@ -317,9 +317,9 @@ public class LegendModePanel : UiPanel
 		MessageDef.Send_Msg_C_PlayLegendMode msg = new MessageDef.Send_Msg_C_PlayLegendMode();
 		// The current key and gold balances are sent with the requested step.
 		msg.try_level = (int)GameContext.ClientHandler.RoomKindProperty;
-		msg.key = GameContext.Options.AscentKey;
-		msg.gold = GameContext.Options.Gold;
-		msg.legend_key = GameContext.Options.LegendKey;
+		msg.key = GameContext.Options.EquipCount;
+		msg.gold = GameContext.Options.CoinCount;
+		msg.legend_key = GameContext.Options.MissionCount;
         // Reports 1 only when the experience buff rate is above 1.0.
         msg.buff = (BuffManager.DropRate.ExpBuffRate <= 1.0f) ? (0) : (1);
 
@@ -334,9 +334,9 @@ public class LegendModePanel : UiPanel
 		UiPanel.Show("LoadingPanel");
 		MessageDef.Send_Msg_C_PlayLegendMode msg = new MessageDef.Send_Msg_C_PlayLegendMode();
 		msg.try_level = (int)GameContext.ClientHandler.RoomKindProperty;
-		msg.key = GameContext.Options.AscentKey;
-		msg.gold = GameContext.Options.Gold;
-		msg.legend_key = GameContext.Options.LegendKey;
+		msg.key = GameContext.Options.EquipCount;
+		msg.gold = GameContext.Options.CoinCount;
+		msg.legend_key = GameContext.Options.MissionCount;
         msg.buff = (BuffManager.DropRate.ExpBuffRate <= 1.0f) ? (0) : (1);
 
 		GameContext.LoginNetwork.Send(msg);
@@ -351,11 +351,11 @@ public class LegendModePanel : UiPanel
 			MessagePopup.SimpleMsg("#MSG_BECAUSE_OF_INVENFULL", true);
 			return false;
 		}
-		if(GameContext.Options.AscentKey < 20) {
+		if(GameContext.Options.EquipCount < 20) {
 			MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
 			return false;
 		}
-		if(GameContext.Options.Gold < 250000L) {
+		if(GameContext.Options.CoinCount < 250000L) {
 			MessagePopup.SimpleMsg("#MSG_CHECK_GOLD", true);
 			return false;
 		}
@@ -382,7 +382,7 @@ public class LegendModePanel : UiPanel
         }
         else if ((int)GameContext.ClientHandler.RoomKindProperty < 7)
         {
-            if (GameDataTables.Instance.GetNeedHuntLevel( StageController.Difficulty.STEP_6) <= GameContext.Options.LegendDungeonLevel)
+            if (GameDataTables.Instance.GetNeedHuntLevel( StageController.Difficulty.STEP_6) <= GameContext.Options.ChestCount)
             {
                 GameContext.ClientHandler.RoomKindProperty++;
                 UpdateState();

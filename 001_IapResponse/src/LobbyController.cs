@@ -44,7 +44,7 @@ public class LobbyController : MonoBehaviour
 	private void OnNotifyUpdateLanguage()
 	{
 		// Acts only when Japanese is involved; inactive panels get their font when next shown.
-		if (GameContext.Options.gyf != SystemLanguage.Japanese && GameContext.Options.gye != SystemLanguage.Japanese)
+		if (GameContext.Options.FallbackLanguage != (int)SystemLanguage.Japanese && GameContext.Options.Language != (int)SystemLanguage.Japanese)
 		{
 			return;
 		}
@@ -187,7 +187,7 @@ public class LobbyController : MonoBehaviour
 	{
 		// SortOrder holds the language a panel's labels were last set for, so a panel already set
 		// for the current language is skipped.
-		if (panel.SortOrder == GameContext.Options.gye)
+		if (panel.SortOrder == GameContext.Options.Language)
 		{
 			return;
 		}
@@ -198,9 +198,9 @@ public class LobbyController : MonoBehaviour
 		
 		Font font = null;
 		
-		panel.SortOrder = GameContext.Options.gye;
+		panel.SortOrder = GameContext.Options.Language;
 		
-		if (GameContext.Options.gye == SystemLanguage.Japanese)
+		if (GameContext.Options.Language == (int)SystemLanguage.Japanese)
 		{
 			fontName = "NanumBarunGothicBold";
 			

@@ -207,12 +207,12 @@ public class MainHudPanel : UiPanel
     {
         // "#,0" groups thousands and always prints at least one digit: 1234567 becomes "1,234,567"
         // and 0 becomes "0". The separator follows the current culture.
-        PrimaryCurrencyText.lzk = GameContext.Options.mjm.ToString("#,0");
-        SecondaryCurrencyText.lzk = GameContext.Options.mjl.ToString("#,0");
-        TertiaryCurrencyText.lzk = GameContext.Options.mjn.ToString("#,0");
-        QuaternaryCurrencyText.lzk = GameContext.Options.mjo.ToString("#,0");
-        QuinaryCurrencyText.lzk = GameContext.Options.mjp.ToString("#,0");
-        SenaryCurrencyText.lzk = GameContext.Options.mjq.ToString("#,0");
+        PrimaryCurrencyText.lzk = GameContext.Options.CoinCount.ToString("#,0");
+        SecondaryCurrencyText.lzk = GameContext.Options.PlayerRank.ToString("#,0");
+        TertiaryCurrencyText.lzk = GameContext.Options.EquipCount.ToString("#,0");
+        QuaternaryCurrencyText.lzk = GameContext.Options.EventCount.ToString("#,0");
+        QuinaryCurrencyText.lzk = GameContext.Options.RepeatCount.ToString("#,0");
+        SenaryCurrencyText.lzk = GameContext.Options.MissionCount.ToString("#,0");
         MaterialOneText.lzk = ItemInventory.Instance.GetMaterialCnt(900002).ToString("#,0");
         MaterialTwoText.lzk = ItemInventory.Instance.GetMaterialCnt(900009).ToString("#,0");
     }

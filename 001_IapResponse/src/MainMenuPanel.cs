@@ -45,7 +45,7 @@ public class MainMenuPanel : UiPanel
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
         // 300 must stay in step with the Slot1 check in UpdateState.
-        if (GameContext.Options.Level < 300)
+        if (GameContext.Options.RewardStage < 300)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_RANDONDUNGEON_PLAYERLEVEL");
             return;
@@ -130,13 +130,13 @@ public class MainMenuPanel : UiPanel
         {
             // Both resources are checked before LoadingPanel is shown, so a refusal leaves no
             // loading screen up.
-            if (GameContext.Options.Gold < 250000)
+            if (GameContext.Options.CoinCount < 250000)
             {
                 MessagePopup.SimpleMsg("#MSG_CHECK_GOLD", true);
                 return;
             }
 
-            if (GameContext.Options.Key < 20)
+            if (GameContext.Options.EquipCount < 20)
             {
                 MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
                 return;
@@ -159,17 +159,17 @@ public class MainMenuPanel : UiPanel
                 sendMsg.mode_type = 9;
             }
 
-            sendMsg.gold = GameContext.Options.Gold;
-            sendMsg.key = GameContext.Options.Key;
-            sendMsg.gem = GameContext.Options.Gem;
+            sendMsg.gold = GameContext.Options.CoinCount;
+            sendMsg.key = GameContext.Options.EquipCount;
+            sendMsg.gem = GameContext.Options.PlayerRank;
             // Flags an active drop-rate buff: 1 only when the rate is above 1.0.
             sendMsg.buff = (BuffManager.DropRate.Value > 1.0f) ? 1 : 0;
 
             GameContext.LoginNetwork.Send(sendMsg);
 
             // Stamped right after sending, which restarts the 5 h countdown drawn in CoUpdate.
-            GameContext.Options.RandomDungeonTime = GameContext.UniversalTimeToUnixTimeStamp();
-            GameContext.Options.RandomDungeonCount = 0;
+            GameContext.Options.ArenaPoints = GameContext.UniversalTimeToUnixTimeStamp();
+            GameContext.Options.GuideStep = 0;
         }
     }
 
@@ -178,7 +178,7 @@ public class MainMenuPanel : UiPanel
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
         // Both conditions must hold; either one short shows the same message.
-        if (GameContext.Options.Level < 500 || GameContext.Options.ClearStage < 90)
+        if (GameContext.Options.RewardStage < 500 || GameContext.Options.ChestCount < 90)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_ICEDUNGEON_LEVEL");
             return;
@@ -205,7 +205,7 @@ public class MainMenuPanel : UiPanel
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-        if (GameContext.Options.Level < 250)
+        if (GameContext.Options.RewardStage < 250)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_COLLECTION_LEVEL");
             return;
@@ -231,7 +231,7 @@ public class MainMenuPanel : UiPanel
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-        if (GameContext.Options.Level < 80)
+        if (GameContext.Options.RewardStage < 80)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_LEGENDDUNGEONLEVEL_LEVEL");
             return;
@@ -257,7 +257,7 @@ public class MainMenuPanel : UiPanel
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
         
-        if (GameContext.Options.Level < 50)
+        if (GameContext.Options.RewardStage < 50)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_UPGRADESTATS_LEVEL");
             return;
@@ -284,7 +284,7 @@ public class MainMenuPanel : UiPanel
     public void OnClickClassBtn()
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
-        if (GameContext.Options.Level < 100)
+        if (GameContext.Options.RewardStage < 100)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_CHARACTERITIC_PLAYER_LEVEL");
             return;
@@ -327,9 +327,9 @@ public class MainMenuPanel : UiPanel
 
             // 50 matches the level gate of OnClickAbilityBtn, so the alert never points to a
             // locked screen.
-            if (50 <= GameContext.Options.Level)
+            if (50 <= GameContext.Options.RewardStage)
             {
-                if (GameContext.Options.MainStatsLevel < GameDataTables.Instance.GetUpgradeMainStstsMax(GameContext.Options.Level))
+                if (GameContext.Options.DropCount < GameDataTables.Instance.GetUpgradeMainStstsMax(GameContext.Options.RewardStage))
                 {
                     AlertIcon.gameObject.SetActive(true);
                 }
@@ -345,7 +345,7 @@ public class MainMenuPanel : UiPanel
 
             // Cooldown is 18000 s (5 h) from the RandomDungeonTime stamp. Example: stamped 3725 s
             // ago gives 14275 s left, a bar of 14275/18000 ≈ 0.79 and the label "(3h 57m)".
-            lefTimeTick = GameContext.Options.RandomDungeonTime + 18000L - GameContext.UniversalTimeToUnixTimeStamp();
+            lefTimeTick = GameContext.Options.ArenaPoints + 18000L - GameContext.UniversalTimeToUnixTimeStamp();
 			if (0 < lefTimeTick)
 			{
 				// The float literal forces float division; with an integer divisor the bar would
@@ -369,7 +369,7 @@ public class MainMenuPanel : UiPanel
     public void OnClickItemUpgradeBtn()
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
-        if (GameContext.Options.Level < 140 || GameContext.Options.DungeonLevel < 51)
+        if (GameContext.Options.RewardStage < 140 || GameContext.Options.ChestCount < 51)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_ITEMUPGRADE_DUNGEONLEVEL");
             return;
@@ -384,7 +384,7 @@ public class MainMenuPanel : UiPanel
     public void OnClickMakingBtn()
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
-        if (GameContext.Options.Level < 140 || GameContext.Options.DungeonLevel < 51)
+        if (GameContext.Options.RewardStage < 140 || GameContext.Options.ChestCount < 51)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_ITEMUPGRADE_DUNGEONLEVEL");
             return;
@@ -417,7 +417,7 @@ public class MainMenuPanel : UiPanel
         // Slot0 has no requirement and is always unlocked.
         LockIcons[(int)LockSlot.Slot0].SetActive(false);
 
-        if (300 <= GameContext.Options.Level)
+        if (300 <= GameContext.Options.RewardStage)
         {
             LockIcons[(int)LockSlot.Slot1].SetActive(false);
         }
@@ -427,7 +427,7 @@ public class MainMenuPanel : UiPanel
         }
 
         // Same two conditions as OnClickStartIceDungeonBtn: level 500 and cleared stage 90.
-        if (500 <= GameContext.Options.Level && 90 <= GameContext.Options.ClearStage)
+        if (500 <= GameContext.Options.RewardStage && 90 <= GameContext.Options.ChestCount)
         {
             LockIcons[(int)LockSlot.Slot2].SetActive(false);
         }
@@ -436,7 +436,7 @@ public class MainMenuPanel : UiPanel
             LockIcons[(int)LockSlot.Slot2].SetActive(true);
         }
 
-        if (80 <= GameContext.Options.Level)
+        if (80 <= GameContext.Options.RewardStage)
         {
             LockIcons[(int)LockSlot.Slot3].SetActive(false);
         }
@@ -445,7 +445,7 @@ public class MainMenuPanel : UiPanel
             LockIcons[(int)LockSlot.Slot3].SetActive(true);
         }
 
-        if (50 <= GameContext.Options.Level)
+        if (50 <= GameContext.Options.RewardStage)
         {
             LockIcons[(int)LockSlot.Slot4].SetActive(false);
         }
@@ -454,7 +454,7 @@ public class MainMenuPanel : UiPanel
             LockIcons[(int)LockSlot.Slot4].SetActive(true);
         }
 
-        if (100 <= GameContext.Options.Level)
+        if (100 <= GameContext.Options.RewardStage)
         {
             LockIcons[(int)LockSlot.Slot5].SetActive(false);
         }
@@ -464,7 +464,7 @@ public class MainMenuPanel : UiPanel
         }
 
         // Same gate as OnClickItemUpgradeBtn and OnClickMakingBtn: level 140 and dungeon level 51.
-        if (140 <= GameContext.Options.Level && 51 <= GameContext.Options.DungeonLevel)
+        if (140 <= GameContext.Options.RewardStage && 51 <= GameContext.Options.ChestCount)
         {
             LockIcons[(int)LockSlot.Slot6].SetActive(false);
         }
@@ -473,7 +473,7 @@ public class MainMenuPanel : UiPanel
             LockIcons[(int)LockSlot.Slot6].SetActive(true);
         }
 
-        if (250 <= GameContext.Options.Level)
+        if (250 <= GameContext.Options.RewardStage)
         {
             LockIcons[(int)LockSlot.Slot7].SetActive(false);
         }
@@ -482,7 +482,7 @@ public class MainMenuPanel : UiPanel
             LockIcons[(int)LockSlot.Slot7].SetActive(true);
         }
 
-        if (140 <= GameContext.Options.Level && 51 <= GameContext.Options.DungeonLevel)
+        if (140 <= GameContext.Options.RewardStage && 51 <= GameContext.Options.ChestCount)
         {
             LockIcons[(int)LockSlot.Slot8].SetActive(false);
         }

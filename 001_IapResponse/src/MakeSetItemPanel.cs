@@ -164,7 +164,7 @@ public class MakeSetItemPanel : MonoBehaviour
 		SuccessEffect.GetComponent<UITweener>().ResetToBeginning();
 		SuccessEffect.GetComponent<UITweener>().enabled = true;
 		yield return new WaitForEndOfFrame();
-		ItemInventory.Instance.SortItemByContents((ItemInventory.ItemFilter)17, 4, 4, false, false);
+		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.MIX_GIFTABLE, 4, 4, false, false);
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 		UpdateState();
 	}

@@ -37,9 +37,9 @@ public partial class MakingPanel : MonoBehaviour
 		}
 		
 		if (makingMode == global::ActionLabel.ActionMode.ConfirmReductionByGem)
-			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Reinforce, 4, 4, false, false);
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.WEAPON_GATHER_ITEM, 4, 4, false, false);
 		else if (makingMode == global::ActionLabel.ActionMode.ConfirmEnhancementByGem)
-			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.IncreaseStun, 4, 4, false, false);
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.GEM_MATERIAL, 4, 4, false, false);
 
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 		UpdateState();
@@ -53,9 +53,7 @@ public partial class MakingPanel : MonoBehaviour
 
 	IEnumerator CoAutoMake()
 	{
-		AutoMakeRoutine routine = new AutoMakeRoutine();
-		routine.Owner = this;
-		return routine;
+		return AutoMakeRoutine();
 	}
 
 	void OnProgressRequest()

@@ -13,7 +13,7 @@ public partial class MakingPanel : MonoBehaviour
 		if (true == elem.IsEquip() && ActionMode.RestoreAncient != makingMode
 			&& ActionMode.RelicSlot != makingMode && ActionMode.BattleEvent != makingMode)
 		{
-			EventDispatcher.GetInstance().PostMessage(true, "Error", " ");
+			EventDispatcher.Instance.FireEvent(true, "Error", " ");
 			return (false);
 		}
 
@@ -29,7 +29,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			else
 			{
-				EventDispatcher.Get().PostCenterMessage(true, "#REPOSITORYPANEL_TICKETGEM", ",\"nAfterAutoHuntAlarm\":");
+				EventDispatcher.Instance.FireEvent(true, "#REPOSITORYPANEL_TICKETGEM", ",\"nAfterAutoHuntAlarm\":");
 				return true;
 			}
 		}
@@ -238,7 +238,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceBeltMaterial(elem))
 			{
-				EventDispatcher.Get().PostWarning(true, "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX", "/");
+				EventDispatcher.Instance.FireEvent(true, "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX", "/");
 				return (true);
 			}
 			else
@@ -257,7 +257,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceMaterial(elem))
 			{
-				EventDispatcher.GetInstance().FireEvent(true, "ButtonClick", "#MSG_AFTERCLEARLEVEL");
+				EventDispatcher.Instance.FireEvent(true, "ButtonClick", "#MSG_AFTERCLEARLEVEL");
 				return (true);
 			}
 			else
@@ -289,7 +289,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			else
 			{
-				EventDispatcher.Get().PostCenterMessage(true, "#MSG_USE_TEST_ITEM", "EVENT_UpdateMoney");
+				EventDispatcher.Instance.FireEvent(true, "#MSG_USE_TEST_ITEM", "EVENT_UpdateMoney");
 				return (true);
 			}
 		}
@@ -300,7 +300,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceMarkMaterial(elem))
 			{
-				EventDispatcher.GetInstance().PostAlert(true, "eS_StartDefense", ",");
+				EventDispatcher.Instance.FireEvent(true, "eS_StartDefense", ",");
 				return (false);
 			}
 			else
@@ -316,7 +316,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceMaterial(elem))
 			{
-				EventDispatcher.GetInstance().PostNotice(true, "EVENT_StartLobbyMode", "BGM_Story");
+				EventDispatcher.Instance.FireEvent(true, "EVENT_StartLobbyMode", "BGM_Story");
 				return (true);
 			}
 			else
@@ -339,7 +339,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceMaterialWithLimit(elem, 5))
 			{
-				EventDispatcher.GetInstance().PostMessage(false, "ChatPanel", "TBM_UnregisterMatchUpdateListener");
+				EventDispatcher.Instance.FireEvent(false, "ChatPanel", "TBM_UnregisterMatchUpdateListener");
 				return (false);
 			}
 			else
@@ -359,7 +359,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceMaterialWithLimit(elem, 4))
 			{
-				EventDispatcher.Get().PostNotice(true, "ConnectionResul:  ", "chest_skill");
+				EventDispatcher.Instance.FireEvent(true, "ConnectionResul:  ", "chest_skill");
 				return (false);
 			}
 			else
@@ -378,7 +378,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceGradeMaterial(elem, 3))
 			{
-				EventDispatcher.Get().PostInventoryMessage(false, "EVENT_UpdateInventory", "m");
+				EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory", "m");
 				return (false);
 			}
 			else
@@ -397,7 +397,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceGradeMaterial(elem, 6))
 			{
-				EventDispatcher.Get().PostNotice(true, "EVENT_StartBossMode", "#MSG_ASK_WATCHAD_GOLDUP");
+				EventDispatcher.Instance.FireEvent(true, "EVENT_StartBossMode", "#MSG_ASK_WATCHAD_GOLDUP");
 				return (false);
 			}
 			else
@@ -438,7 +438,7 @@ public partial class MakingPanel : MonoBehaviour
 
 	public void OnClickMakeBtn()
 	{
-		SoundManager.GetInstance().PlaySound("Helm", 882f);
+		SoundManager.Instance.PlaySound("Helm", 882f);
 		if (MakingState.Idle == currentState)
 		{
 			StopProgress();
@@ -457,9 +457,9 @@ public partial class MakingPanel : MonoBehaviour
 		GameObject _obj = null;
 
 		if (bIsEpic)
-			_obj = ResourceLoader.GetInstance().Load<GameObject>("#COLLECTIONPANLE_EQUIP_BOW", false);
+			_obj = ResourceLoader.Instance.Load<GameObject>("#COLLECTIONPANLE_EQUIP_BOW", false);
 		else
-			_obj = ResourceLoader.Get().Load<GameObject>("Potion", true);
+			_obj = ResourceLoader.Instance.Load<GameObject>("Potion", true);
 
 		if (null != _obj)
 			ActionLabel.atlas = _obj.GetComponent<UIAtlas>();
@@ -468,13 +468,13 @@ public partial class MakingPanel : MonoBehaviour
 	private void UpdateMaterialIcon(bool bSetTitle = false)
 	{
 		ItemData info = null;
-		if (false == GameDataTables.GetInstance().ItemsById.TryGetValue(SelectedMaterialId, out info))
+		if (false == GameDataTables.Instance.ItemsById.TryGetValue(SelectedMaterialId, out info))
 			return;
 
 		selectedIcon.gameObject.SetActive(false);
 		selectedIcon.SetSprite(info.IconName);
 		selectedIcon.SetColor(GameDataTables.Instance.GetIconColor(info));
-		gradeIcon.SetTint(GameDataTables.GetInstance().GetGradeColor(info.Count));
+		gradeIcon.SetTint(GameDataTables.Instance.GetGradeColor(info.Count));
 		BonusText.text = DetailText;
 		if (bSetTitle)
 			TitleLabel.text = GameDataTables.Instance.GetDisplayName(info);
@@ -507,7 +507,7 @@ public partial class MakingPanel : MonoBehaviour
 		if (87 < beltMakingMaterialCnt)
 			return false;
 
-		costInfo.SetValue(GameDataTables.GetInstance().GetLesserBeltPieceGoldCost(PieceCost.GetStored()));
+		costInfo.SetValue(GameDataTables.Instance.GetLesserBeltPieceGoldCost(PieceCost.GetStored()));
 		if (GameContext.Options.RepeatCount < costInfo.GetValue())
 		{
 			MessagePopup.Show("CoAutoMaking", false);
@@ -533,7 +533,7 @@ public partial class MakingPanel : MonoBehaviour
 
 		if (0 >= iCount)
 		{
-			EventDispatcher.Get().PostWarning(true, "#LEGENDMODE_STEP_1", "CoCheckProgress");
+			EventDispatcher.Instance.FireEvent(true, "#LEGENDMODE_STEP_1", "CoCheckProgress");
 			return (true);
 		}
 
@@ -546,7 +546,7 @@ public partial class MakingPanel : MonoBehaviour
 			return false;
 
 		ItemInventory.Instance.ResetSacrificeItem();
-		EventDispatcher.GetInstance().Fire(false, "eS_Idle");
+		EventDispatcher.Instance.FireEvent(false, "eS_Idle");
 
 		for (int i = 1; i < sacrificeSlots.Length; ++i)
 			sacrificeSlots[i] = null;
@@ -557,7 +557,7 @@ public partial class MakingPanel : MonoBehaviour
             if (null != tmpEquip)
             {
 				++iRegCnt;
-				EventDispatcher.GetInstance().PostNotice(true, "#MSG_ITEMUPGRADE_DUNGEONLEVEL", tmpEquip);
+				EventDispatcher.Instance.FireEvent(true, "#MSG_ITEMUPGRADE_DUNGEONLEVEL", tmpEquip);
 			}
 		}
 
@@ -580,20 +580,6 @@ public partial class MakingPanel : MonoBehaviour
 		}
 	}
 
-	public void OnClickAutoMakingBtn()
-	{
-		SoundManager.Get().PlayEffectSound("[NGUI] Mesh", 792f);
-		if( ActionMode.RestoreAncient != makingMode 
-			&& ActionMode.BeltNotCheckSacrifice != makingMode 
-			&& ActionMode.AutoSkillMaking != makingMode )
-			return;
-
-		if (true == isBusy)
-			return;
-
-		MessagePopup.SimpleYesNoMsg("#LEGENDDUNGEONPANEL_STEP_6_DESC", OnResultAutoMaking);
-	}
-
 	private void _OnResultMakeMaterial()
 	{
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
@@ -606,8 +592,8 @@ public partial class MakingPanel : MonoBehaviour
 			msg.script_index = 2;
 		}
 
-		msg.gold = GameContext.Options.GetGold();
-		msg.gem = GameContext.Options.GetGem();
+		msg.gold = GameContext.Options.CoinCount;
+		msg.gem = GameContext.Options.PlayerRank;
 		Default_DelItem del_item = null;
 		for (int i = 0; i < sacrificeSlots.Length; i++)
 		{
@@ -621,8 +607,8 @@ public partial class MakingPanel : MonoBehaviour
 		GameContext.LoginNetwork.Send(msg);
 
 		PlayerProfile2 accountInfo = GameContext.Options;
-		accountInfo.SetGold(accountInfo.GetGold() - costInfo.GetRaw());
-		EventDispatcher.Instance.Fire(true, "eS_Lobby");
+		accountInfo.CoinCount = accountInfo.CoinCount - costInfo.GetRaw();
+		EventDispatcher.Instance.FireEvent(true, "eS_Lobby");
 		GameContext.Options.Save();
 
 		for (int i = 1; i < sacrificeSlots.Length; ++i)
@@ -636,14 +622,14 @@ public partial class MakingPanel : MonoBehaviour
 
 		if (ActionMode.Invalid == makingMode)
 		{
-			ItemInventory.Instance.SortItems(ItemInventory.ItemFilter.Armor, 2, 1, false, true);
+			ItemInventory.Instance.SortItems(ItemInventory.ItemFilter.WEAPON_GATHER_ITEM, 2, 1, false, true);
 		}
 		else if (ActionMode.SkillMaterial == makingMode)
 		{
-			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Ring, 6, 3, true, false);
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.GEM_MATERIAL, 6, 3, true, false);
 		}
 
-		EventDispatcher.Get().Broadcast(true, "[-]");
+		EventDispatcher.Instance.FireEvent(true, "[-]");
 		RefreshSlots();
 	}
 
@@ -668,9 +654,9 @@ public partial class MakingPanel : MonoBehaviour
 	{
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
 		msg.script_index = -29;
-		msg.gold = GameContext.Options.GetGold();
+		msg.gold = GameContext.Options.CoinCount;
 		msg.gem = GameContext.Options.PlayerRank;
-		msg.shard = GameContext.Options.GetShard();
+		msg.shard = GameContext.Options.RepeatCount;
 
 		Default_MaterialInfo del_mat = null;
 		if (null != sacrificeSlots[0])
@@ -690,8 +676,8 @@ public partial class MakingPanel : MonoBehaviour
 			sacrificeSlots[0] = null;
 		}
 		materialCounter.SetValue(1);
-		ItemInventory.Instance.SortMaterials(ItemInventory.ItemFilter.SkillMaterial, 0);
-		EventDispatcher.Get().Fire(true, "EVENT_AutoMaking");
+		ItemInventory.Instance.SortMaterials(ItemInventory.ItemFilter.Material, 0);
+		EventDispatcher.Instance.FireEvent(true, "EVENT_AutoMaking");
 		UpdateState();
 	}
 
@@ -772,7 +758,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Belt, 0);
+		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.BELT_MAKING, 0);
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
         UpdateState();
     }
@@ -785,7 +771,7 @@ public partial class MakingPanel : MonoBehaviour
 		titleLabel.GetComponent<TweenPlayer>().enabled = true;
 		titleLabel.alpha = 551f;
 		titleLabel.GetComponent<UILocalize>().key = LocalizeKey;
-		titleLabel.text = GameContext.Localize(LocalizeKey);
+		titleLabel.text = GameContext.GetLocalizeString(LocalizeKey);
 		ResultIcon.gameObject.SetActive(true);
 		ResultHint.gameObject.SetActive(true);
 		HintLabel.gameObject.SetActive(false);
@@ -803,7 +789,7 @@ public partial class MakingPanel : MonoBehaviour
 		else if (ActionMode.SpellStone == makingMode)
 		{
 			ConfirmObject.SetActive(true);
-			DescriptionLabel.text = GameContext.LocalizeNumber("#,0");
+			DescriptionLabel.text = GameContext.GetLocalizeString("#,0");
 			costInfo.SetRaw(-73);
 			CostLabel.text = costInfo.GetRaw().ToString("oauth_token");
 		}
@@ -816,7 +802,7 @@ public partial class MakingPanel : MonoBehaviour
 		else if (ActionMode.LegendCreation == makingMode)
 		{
 			ConfirmObject.SetActive(true);
-			CountLabel.text = GameContext.Options.GetTicket().ToString("EVENT_AddCenterMsg");
+			CountLabel.text = GameContext.Options.EventTicketCount.ToString("EVENT_AddCenterMsg");
 			costInfo.SetValue(0);
 			CostLabel.text = costInfo.GetCurrent().ToString("#MSG_CANT_INGAME");
 			DescriptionLabel.text = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
@@ -828,7 +814,7 @@ public partial class MakingPanel : MonoBehaviour
 			CostLabel.text = costInfo.GetValue().ToString("EVENT_NotifyEatItem");
 			if (SelectedMaterialId == 0)
 			{
-				DescriptionLabel.text = GameContext.LocalizeText("#MSG_ONEDAYGEMAD");
+				DescriptionLabel.text = GameContext.GetLocalizeString("#MSG_ONEDAYGEMAD");
 			}
 		}
 		else if (ActionMode.HeroEquip == makingMode)
@@ -838,7 +824,7 @@ public partial class MakingPanel : MonoBehaviour
 			CostLabel.text = costInfo.Get().ToString("Game");
 			if (SelectedMaterialId == 0)
 			{
-				DescriptionLabel.text = GameContext.LocalizeText("Logo");
+				DescriptionLabel.text = GameContext.GetLocalizeString("Logo");
 			}
 		}
 		else if (ActionMode.HeroNotCheck == makingMode)
@@ -854,7 +840,7 @@ public partial class MakingPanel : MonoBehaviour
 			costInfo.Set(6);
 			CostLabel.text = costInfo.GetDisplay().ToString("EVENT_NotifyClearAntiMacro");
 			DescriptionLabel.gameObject.SetActive(true);
-			DescriptionLabel.text = GameContext.LocalizeNumber("1");
+			DescriptionLabel.text = GameContext.GetLocalizeString("1");
 		}
 		else if (ActionMode.CrossCheck == makingMode)
 		{
@@ -862,7 +848,7 @@ public partial class MakingPanel : MonoBehaviour
 			costInfo.SetDisplay(-96);
 			CostLabel.text = costInfo.GetDisplay().ToString(" ");
 			DescriptionLabel.gameObject.SetActive(true);
-			DescriptionLabel.text = GameContext.Localize("(0/");
+			DescriptionLabel.text = GameContext.GetLocalizeString("(0/");
 		}
 		else if (ActionMode.HeroRelicSlot == makingMode ||
 			ActionMode.BeltHero == makingMode)
@@ -915,7 +901,7 @@ public partial class MakingPanel : MonoBehaviour
 		else if (ActionMode.SingleSkillPoint == makingMode)
 		{
 			ConfirmObject.SetActive(false);
-			CountLabel.text = GameContext.Options.GetSkillPoint().ToString("TargetIceArrow");
+			CountLabel.text = GameContext.Options.EventTicketCount.ToString("TargetIceArrow");
 			costInfo.Value = 0;
 			CostLabel.text = costInfo.GetValue().ToString("EVENT_UpdateInventory");
 		}
@@ -964,7 +950,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			sacrificeSlots[i] = null;
 		}
-		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Consumable, 0);
+		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.SPECIAL_WEAPON, 0);
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 		UpdateState();
 	}

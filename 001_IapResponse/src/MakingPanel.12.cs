@@ -206,7 +206,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			sacrificeSlots[i] = null;
 		}
-		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EventSet, 0);
+		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.SET_ITEM, 0);
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 		UpdateState();
 	}
@@ -279,7 +279,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			sacrificeSlots[j] = null;
 		}
-		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EventCostume, SelectedMaterialId);
+		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.COSTUME_MATERIAL, SelectedMaterialId);
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 		UpdateState();
 	}

@@ -38,7 +38,7 @@ public partial class MakingPanel : MonoBehaviour
 
         // The gold cost is fixed at 1000 and only checked here, not deducted.
         costInfo.Value = 1000;
-        if (GameContext.Options.money < costInfo.Value)
+        if (GameContext.Options.CoinCount < costInfo.Value)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_GOLD", true);
             return false;
@@ -61,9 +61,9 @@ public partial class MakingPanel : MonoBehaviour
         // The request carries the gold, gem and shard balances from before this payment, because
         // the local deduction below runs only after Send.
         newScript.script_index = 27;
-        newScript.gold = GameContext.Options.money;
-        newScript.gem = GameContext.Options.cash;
-        newScript.shard = GameContext.Options.token;
+        newScript.gold = GameContext.Options.CoinCount;
+        newScript.gem = GameContext.Options.PlayerRank;
+        newScript.shard = GameContext.Options.RepeatCount;
         Default_MaterialInfo newInfo = null;
         if (sacrificeSlots[0] != null)
         {
@@ -74,7 +74,7 @@ public partial class MakingPanel : MonoBehaviour
         }
         GameContext.LoginNetwork.Send(newScript);
 
-        GameContext.Options.token -= costInfo.Value;
+        GameContext.Options.RepeatCount -= costInfo.Value;
         EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
         GameContext.Options.SaveGameInfo();
 

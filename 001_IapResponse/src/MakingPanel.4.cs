@@ -711,15 +711,15 @@ public partial class MakingPanel : MonoBehaviour
 		// Only stones of the grade just made are re-sorted.
 		if (this.makingMode == ActionMode.kLegendEquipmentEvolution)
 		{
-			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.kSacrificeStone, 4, 4);
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 4, 4);
 		}
 		else if (this.makingMode == ActionMode.kRareSacrificeStoneMaking)
 		{
-			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.kSacrificeStone, 2, 2);
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 2, 2);
 		}
 		else if (this.makingMode == ActionMode.kAncientSacrificeStoneMaking)
 		{
-			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.kSacrificeStone, 3, 3);
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 3, 3);
 		}
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 		this.UpdateState();
@@ -847,7 +847,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			this.sacrificeSlots[j] = null;
 		}
-		ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.kBelt, 45, 3, 4);
+		ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.MIX_CATEGORY, 45, 3, 4);
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 		this.UpdateState();
 	}

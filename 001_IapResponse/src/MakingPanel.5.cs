@@ -224,7 +224,7 @@ public partial class MakingPanel : MonoBehaviour
             }
         }
 
-        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.eBelt, 0);
+        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EVENT_ONLY_MATERIAL, 0);
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
         UpdateState();
     }
@@ -274,7 +274,7 @@ public partial class MakingPanel : MonoBehaviour
             }
         }
 
-        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.eWeapon, 0);
+        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EVENT_TICKET, 0);
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
         UpdateState();
     }
@@ -321,7 +321,7 @@ public partial class MakingPanel : MonoBehaviour
         materialCounter.Value = 0;
         
         // 테이블 갱신
-        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.eMaterial, 0);
+        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.GEM_MATERIAL, 0);
 
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
         UpdateState();
@@ -406,7 +406,7 @@ public partial class MakingPanel : MonoBehaviour
         }
 
         // 테이블 갱신
-        ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.eAccessoryPart, 45, 4, 4);
+        ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.MIX_CATEGORY, 45, 4, 4);
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
         UpdateState();
     }

@@ -155,7 +155,7 @@ public partial class MakingPanel : MonoBehaviour
         }
 
         sacrificeSlots[0] = null;
-        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.SpecialNumber, 0);
+        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.LUCKY_NUMBER, 0);
 
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
         UpdateState();
@@ -198,7 +198,7 @@ public partial class MakingPanel : MonoBehaviour
             sacrificeSlots[i] = null;
         }
 
-        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EventSkull, 0);
+        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.SPECIAL_WEAPON, 0);
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 
         UpdateState();

@@ -271,11 +271,11 @@ public partial class MakingPanel : MonoBehaviour
 		}
 		if (makingMode == global::ActionLabel.ActionMode.PREPARE_TOKEN_MAKING || makingMode == global::ActionLabel.ActionMode.TOKEN_SETSTYLE_BLUE)
 		{
-			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.COSTUME, 4, 4, false, false);
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.MIX_ARMOR, 4, 4, false, false);
 		}
 		else
 		{
-			ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.TOKEN, 1, 4, 4);
+			ItemInventory.Instance.SortItemByCategory(ItemInventory.ItemFilter.MIX_CATEGORY, 1, 4, 4);
 		}
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 		UpdateState();
@@ -313,7 +313,7 @@ public partial class MakingPanel : MonoBehaviour
 				sacrificeSlots[i] = null;
 			}
 		}
-		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.MATERIAL, 0);
+		ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EVENT_ONLY_MATERIAL_2, 0);
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 		UpdateState();
 	}
@@ -413,10 +413,7 @@ public partial class MakingPanel : MonoBehaviour
 	[DebuggerHidden]
 	private IEnumerator CoPlaying(bool isOnlyOpen)
 	{
-		AutoMakingIterator autoMakingIterator = new AutoMakingIterator();
-		autoMakingIterator.confirmed = isOnlyOpen;
-		autoMakingIterator.owner = this;
-		return autoMakingIterator;
+		return AutoMaking(isOnlyOpen);
 	}
 
 	private bool _OnClickEventCostumeBtn()

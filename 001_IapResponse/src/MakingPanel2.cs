@@ -203,7 +203,7 @@ public class MakingPanel2 : UiPanel
 
         // The sort must run before UpdateState, because UpdateState calls OnUpdateInventory, which
         // sizes the visible slots from GetSortedItemCnt.
-        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.EXTRACTION, 4, 4, false, false);
+        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 4, 4, false, false);
 
         UpdateState();
 

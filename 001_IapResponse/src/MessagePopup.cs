@@ -420,9 +420,9 @@ public class MessagePopup : UiPanel
 			// Only a repeat change costs gems, and it needs a positive GemCost that the player's
 			// gem count covers. The first change, built as OkOnly by ChangeNicknameMsg, skips this
 			// check.
-			if (GameContext.Options.NicknameChanged)
+			if (GameContext.Options.ReviewEnabled)
 			{
-				if (GameContext.Options.Gem < currentMsg.GemCost || currentMsg.GemCost <= 0)
+				if (GameContext.Options.PlayerRank < currentMsg.GemCost || currentMsg.GemCost <= 0)
 				{
 					SoundManager.Instance.PlaySND("Error", 0f);
 					errorLabel.text = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
@@ -432,7 +432,7 @@ public class MessagePopup : UiPanel
 			MessageDef.Send_Msg_C_ChangeNickname nicknameMsg = new MessageDef.Send_Msg_C_ChangeNickname();
 			nicknameMsg.nickname = couponText.text;
 			// The client's current gem count is sent along with the request.
-			nicknameMsg.gem = GameContext.Options.Gem;
+			nicknameMsg.gem = GameContext.Options.PlayerRank;
 			GameContext.LoginNetwork.Send(nicknameMsg);
 		}
 		else if (currentMsg.Kind == MsgKind.Transfer)
@@ -603,7 +603,7 @@ public class MessagePopup : UiPanel
 	{
 		MsgData msg = new MsgData();
 		msg.Kind = MsgKind.Nickname;
-		if (GameContext.Options.NicknameChanged)
+		if (GameContext.Options.ReviewEnabled)
 		{
 			msg.ButtonModeValue = ButtonMode.YesNo;
 			msg.GemCost = gemCost;

@@ -59,7 +59,7 @@ public partial class MissionManager : MonoBehaviour
                 {
                     // With the mkk option set, code 18 produces no mission, so callers get null.
                     // UpdateMission already tolerates a null currentMission.
-                    if (GameContext.Options.mkk == true ) return null;
+                    if (GameContext.Options.IsKind18Disabled == true ) return null;
 
                     b = new MissionKind18();
                     break;
@@ -167,8 +167,8 @@ public partial class MissionManager : MonoBehaviour
             // credit again.
             if (isRewardGiven == true) return;
 
-			if ( RewardType == 0 ) GameContext.Options.mjm += RewardAmount;
-			else if ( RewardType == 1 ) GameContext.Options.mjl += RewardAmount;
+			if ( RewardType == 0 ) GameContext.Options.CoinCount += RewardAmount;
+			else if ( RewardType == 1 ) GameContext.Options.PlayerRank += RewardAmount;
 
 			GameContext.Options.Save();
             isRewardGiven = true;

@@ -14,7 +14,7 @@ public partial class MissionManager : MonoBehaviour
 
 		public override string GetDesc()
 		{
-			string text = GameContext.GetLocalizeString(Info.DescriptionKey);
+			string text = GameContext.GetLocalizeString(Info.Text);
 			if (IsCompleted)
 			{
 				// Once completed, {0} shows the target rather than the progress.

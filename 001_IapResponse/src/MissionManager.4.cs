@@ -4,7 +4,7 @@ using UnityEngine;
 public partial class MissionManager : MonoBehaviour
 {
 
-	public class LegTextBuilder : Mission
+	public partial class LegTextBuilder : Mission
 	{
 		public override void RandomConditionValue()
 		{
@@ -13,7 +13,7 @@ public partial class MissionManager : MonoBehaviour
 		}
 		public override string GetDesc()
 		{
-			string localizeString = GameContext.GetLocalizeString(this.Info.DescKey);
+			string localizeString = GameContext.GetLocalizeString(this.Info.Text);
 			if (this.IsCompleted)
 			{
 				return string.Format(localizeString + "\n< " + GameContext.GetLocalizeString("#MISSION_COMPLETED") + " >", this.TargetInt);
@@ -44,7 +44,7 @@ public partial class MissionManager : MonoBehaviour
 		}
 	}
 
-	public class MissionKind5 : Mission
+	public partial class MissionKind5 : Mission
 	{
 		public override void RandomConditionValue()
 		{

@@ -158,7 +158,7 @@ public class MonetizationManager
         // Touch input is turned back on whichever button was pressed; only Yes also sets the
         // screenshot message ban and opens the store page.
         if (a == Season.YES) {
-            GameContext.Options.BanInGameScreenshotMessage = true;
+            GameContext.Options.Review = true;
             GameContext.IsTouchActive = true;
             UnityEngine.Application.OpenURL ("market://details?id=com.caldano.everyrun");
         } else {
@@ -219,7 +219,7 @@ public class MonetizationManager
     {
         // Either source removes ads: the purchase flag in the game options or this in-memory
         // field.
-        return GameContext.Options.IsPurcahsedProduct || this.NoAdsPurchased;
+        return GameContext.Options.HasPendingGift || this.NoAdsPurchased;
     }
 
     public int AdPoints {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using meldelin;
 using MessageDef;
+using static ItemInventory;
 using UnityEngine.Advertisements;
 
 using UnityEngine.SceneManagement;
@@ -20,7 +21,7 @@ public class NetworkEventHandler : INetworkEventListener
         {
             // In the Logo scene a connection only advances the loading sequence. Scenes other than
             // Logo and Game ignore the connect.
-            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.CONNECT);
+            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.Connecting);
         }
         else if (SceneManager.GetActiveScene().name.CompareTo("Game") == 0)
         {
@@ -124,7 +125,7 @@ public class NetworkEventHandler : INetworkEventListener
                 return;
             }
 
-            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.LOGIN);
+            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.Login);
         }
         else if (kMsg.ret == 1050)
         {
@@ -155,7 +156,7 @@ public class NetworkEventHandler : INetworkEventListener
     {
         MessagePopup.MsgData kDataAlert = new MessagePopup.MsgData();
         kDataAlert.Text = GameContext.GetLocalizeString("#ASK_UPDATE_NEWVERSION");
-        kDataAlert.ButtonModeValue = MessagePopup.ButtonMode.OK;
+        kDataAlert.ButtonModeValue = MessagePopup.ButtonMode.OkOnly;
         kDataAlert.Callback = OnResultAskUpdateNewVersion;
         UiPanel.Show("MsgPanel", kDataAlert, null, null);
     }
@@ -265,7 +266,7 @@ public class NetworkEventHandler : INetworkEventListener
             // the GET_ITEM step completes only on the page marked end.
             if (kMsg.end)
             {
-                ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GET_ITEM);
+                ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GetItems);
             }
             else
             {
@@ -292,7 +293,7 @@ public class NetworkEventHandler : INetworkEventListener
             // a reply carries end, and until then the handler waits for more replies.
             if (kMsg.end)
             {
-                ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GET_MATERIAL);
+                ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GetMaterials);
             }
         }
         else
@@ -315,7 +316,7 @@ public class NetworkEventHandler : INetworkEventListener
 
             if (kMsg.end)
             {
-                ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GET_SKILL);
+                ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GetSkills);
             }
         }
         else
@@ -563,7 +564,7 @@ public class NetworkEventHandler : INetworkEventListener
             // even when entry is refused. This reply never shuts the connection down.
             GameContext.Options.HeroSlot = kMsg.cnt;
 
-            EventDispatcher.Instance.FireEvent(false, "EVENT_StartPlayMode", StageHooks.StagePhase.RT_RANK_DUNGEON);
+            EventDispatcher.Instance.FireEvent(false, "EVENT_StartPlayMode", StageHooks.StagePhase.Rank);
         }
         else
         {
@@ -784,7 +785,7 @@ public class NetworkEventHandler : INetworkEventListener
                 StatManager.Instance.AddNormalStat(characteristic, ENormalStat.HP, kMsg.upgradeStats[i].us_hp_up);
             }
 
-            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GET_UPGRADE_STATS);
+            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GetUpgradeStats);
         }
         else
         {
@@ -816,7 +817,7 @@ public class NetworkEventHandler : INetworkEventListener
             if (kInfo != null)
             {
                 kInfo.IsActive = true;
-                UiPanel.Show("CharacteristicEffectPanel", ActionPanel.PanelMode.GET_CHARACTERISTIC, kInfo.Key, null);
+                UiPanel.Show("CharacteristicEffectPanel", ActionPanel.PanelMode.Open, kInfo.Key, null);
                 EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyAddCharacteristic");
             }
         }
@@ -848,7 +849,7 @@ public class NetworkEventHandler : INetworkEventListener
                 CharacteristicManager.Instance.SetCharacteristic(kMsg.characteristics[i]);
             }
 
-            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GET_CHARACTERISTIC);
+            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GetCharacteristics);
         }
         else
         {
@@ -870,7 +871,7 @@ public class NetworkEventHandler : INetworkEventListener
                     kInfo.TierUpForNet(kMsg.tier);
                 }
 
-                UiPanel.Show("CharacteristicEffectPanel", ActionPanel.PanelMode.UPGRADE_CHARACTERISTIC, kInfo.Key, kMsg.success);
+                UiPanel.Show("CharacteristicEffectPanel", ActionPanel.PanelMode.Close, kInfo.Key, kMsg.success);
             }
         }
         else
@@ -1156,7 +1157,7 @@ public class NetworkEventHandler : INetworkEventListener
                 GameContext.Options.SetDateContentsInfo(kMsg.date_contents[i]);
             }
 
-            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GET_DATE_CONTENTS);
+            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GetDateContents);
         }
         else
         {
@@ -1193,7 +1194,7 @@ public class NetworkEventHandler : INetworkEventListener
                 GameContext.Options.Tickets.Add(cItem);
             }
 
-            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GET_TICKETS);
+            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GetTickets);
         }
         else
         {
@@ -1264,7 +1265,7 @@ public class NetworkEventHandler : INetworkEventListener
             ItemInventory.Instance.Init();
             CharacteristicManager.Instance.Init();
 
-            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GET_PLAYER);
+            ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GetPlayerInfo);
         }
         else
         {

@@ -28,7 +28,7 @@ public class NicknamePanel : UiPanel
 		this.nicknameValue.lzk = string.Empty;
 		this.statusLabel.lzk = string.Empty;
 		this.nicknameInput.characterLimit = 12;
-		if (GameContext.Options.mjk)
+		if (GameContext.Options.ReviewEnabled)
 		{
 			this.headerLabel.gameObject.SetActive(true);
 			this.detailLabel.gameObject.SetActive(true);
@@ -77,7 +77,7 @@ public class NicknamePanel : UiPanel
 			this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_CHECK_DUPLICATION_NICKNAME");
 			return;
 		}
-		if (this.nicknameValue.lzk.Length < 1 || !CheckNickname() || GameContext.Options.mjj.CompareTo(this.nicknameValue.lzk) == 0)
+		if (this.nicknameValue.lzk.Length < 1 || !CheckNickname() || GameContext.Options.PlayerName.CompareTo(this.nicknameValue.lzk) == 0)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
@@ -91,7 +91,7 @@ public class NicknamePanel : UiPanel
 			this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME_LEN");
 			return;
 		}
-		if (GameContext.Options.mjk && GameContext.Options.mjl < 3000)
+		if (GameContext.Options.ReviewEnabled && GameContext.Options.PlayerRank < 3000)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
@@ -125,7 +125,7 @@ public class NicknamePanel : UiPanel
 			return;
 		}
 		this.checkState = 0;
-		if (!this.CheckNickname() || this.nicknameValue.lzk.Length < 1 || GameContext.Options.mjj.CompareTo(this.nicknameValue.lzk) == 0)
+		if (!this.CheckNickname() || this.nicknameValue.lzk.Length < 1 || GameContext.Options.PlayerName.CompareTo(this.nicknameValue.lzk) == 0)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
@@ -155,7 +155,7 @@ public class NicknamePanel : UiPanel
 		{
 			MessageDef.Send_Msg_C_ChangeNickname send_Msg_C_ChangeNickname = new MessageDef.Send_Msg_C_ChangeNickname();
 			send_Msg_C_ChangeNickname.nickname = this.nicknameValue.lzk;
-			send_Msg_C_ChangeNickname.gem = GameContext.Options.mjl;
+			send_Msg_C_ChangeNickname.gem = GameContext.Options.PlayerRank;
 			GameContext.LoginNetwork.Send(send_Msg_C_ChangeNickname);
 			// Closes without waiting for the server's answer to the change.
 			Hide();

@@ -524,7 +524,7 @@ public class PlayerAI : EnemyBehaviour
 			return false;
 		}
 
-		if (GameContext.Options.onePadSkill && getSkill != Body.GetReadiedSkill())
+		if (GameContext.Options.OnePadSkill && getSkill != Body.GetReadiedSkill())
 		{
 			return false;
 		}

@@ -7,6 +7,12 @@ public partial class PlayerCharacter : MonoBehaviour
 {
     private sealed partial class DestroyAfterRoutine : IEnumerator, IDisposable, IEnumerator<object>
     {
+        internal float Delay;
+        internal bool IsOnce;
+        internal PlayerCharacter owner;
+        internal object current;
+        internal int state;
+
         object IEnumerator<object>.Current
         {
             [System.Diagnostics.DebuggerHiddenAttribute]
@@ -63,6 +69,12 @@ public partial class PlayerCharacter : MonoBehaviour
         {
             // This routine cannot be rewound; start a new instance instead.
             throw new NotSupportedException();
+        }
+
+        public void Dispose()
+        {
+            IsOnce = true;
+            state = -1;
         }
 
         object IEnumerator.Current

@@ -680,7 +680,7 @@ public partial class PlayerCharacter : MonoBehaviour
             TimerState entry = DamageNumbers[0];
             DamageNumbers.RemoveAt(0);
             LastDamageDisplayTime = Time.time;
-            FloatingTextManager.GetInstance().Show(entry, transform.localPosition);
+            FloatingTextManager.Instance.Show(entry, transform.localPosition);
         }
     }
 
@@ -710,7 +710,7 @@ public partial class PlayerCharacter : MonoBehaviour
         // value.
         WeaponKind = (WeaponKind2)Data.GoldReward;
 
-        Sprite[] sprites = ResourceLoader.GetCharacterLoader().LoadAll<Sprite>(path);
+        Sprite[] sprites = ResourceLoader.Instance.LoadAll<Sprite>(path);
         if (sprites == null)
         {
             return;
@@ -722,17 +722,17 @@ public partial class PlayerCharacter : MonoBehaviour
         Sprite[] altSprites = null;
         if (WeaponKind == WeaponKind2.SWORD)
         {
-            effectSprites = ResourceLoader.GetCharacterLoader().LoadAll<Sprite>("nDamageDisplay");
-            altSprites = ResourceLoader.GetMonsterLoader().LoadAll<Sprite>("#GUIDEPANEL_INFO_2_2");
+            effectSprites = ResourceLoader.Instance.LoadAll<Sprite>("nDamageDisplay");
+            altSprites = ResourceLoader.Instance.LoadAll<Sprite>("#GUIDEPANEL_INFO_2_2");
         }
         else if (WeaponKind == WeaponKind2.MAGIC)
         {
-            effectSprites = ResourceLoader.GetEffectLoader().LoadAll<Sprite>("D ");
-            altSprites = ResourceLoader.GetEffectLoader().LoadAll<Sprite>("#MAKINGPANEL_EVENTHALLOWEENCOSTUME");
+            effectSprites = ResourceLoader.Instance.LoadAll<Sprite>("D ");
+            altSprites = ResourceLoader.Instance.LoadAll<Sprite>("#MAKINGPANEL_EVENTHALLOWEENCOSTUME");
         }
         else if (WeaponKind == WeaponKind2.BOW)
         {
-            effectSprites = ResourceLoader.GetProjectileLoader().LoadAll<Sprite>("Projectiles/Prefabs/");
+            effectSprites = ResourceLoader.Instance.LoadAll<Sprite>("Projectiles/Prefabs/");
         }
 
         int index = 0;
@@ -865,7 +865,7 @@ public partial class PlayerCharacter : MonoBehaviour
     private void SetGoldMonsterSprite()
     {
 
-        if (GameContext.Options.IsLowQuality)
+        if (GameContext.Options.LowQuality)
         { //LowQuality            
             if (IsGoldSpriteApplied)
             {
@@ -1184,7 +1184,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
                 case -15:
                     {
-                        sprites = ResourceLoader.GetEffectLoader().LoadAll<Sprite>("#BUFF_LEVEL");
+                        sprites = ResourceLoader.Instance.LoadAll<Sprite>("#BUFF_LEVEL");
                         if (index < 1 || sprites.Length <= index)
                         {
                             return;
@@ -1195,7 +1195,7 @@ public partial class PlayerCharacter : MonoBehaviour
                     }
                 case -14:
                     {
-                        sprites = ResourceLoader.GetUiLoader().LoadAll<Sprite>("PlayButton");
+                        sprites = ResourceLoader.Instance.LoadAll<Sprite>("PlayButton");
                         if (WeaponKind == WeaponKind2.BOW || WeaponKind == WeaponKind2.BOW || index < 1 || sprites.Length <= index)
                         {
                             return;
@@ -1206,7 +1206,7 @@ public partial class PlayerCharacter : MonoBehaviour
                     }
                 default:
                     {
-                        sprites = ResourceLoader.GetIconLoader().LoadAll<Sprite>("icon_video");
+                        sprites = ResourceLoader.Instance.LoadAll<Sprite>("icon_video");
                         if (WeaponKind == WeaponKind2.BOW || index < 0 || sprites.Length <= index)
                         {
                             return;
@@ -1229,7 +1229,7 @@ public partial class PlayerCharacter : MonoBehaviour
     private void ApplyBuffSprites(string name, bool includeEmpty = false)
     {
         string path = "[damage]" + name;
-        Sprite[] sprites = ResourceLoader.GetUiLoader().LoadAll<Sprite>(path);
+        Sprite[] sprites = ResourceLoader.Instance.LoadAll<Sprite>(path);
 
         if (sprites == null)
         {

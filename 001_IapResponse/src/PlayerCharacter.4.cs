@@ -205,7 +205,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 		if (Role == CharacterRole.HUMAN) {
 			if (IsOwnedByLocalPlayer) {
-				ShowMasterEffect(GameContext.Options.Level);
+				ShowMasterEffect(GameContext.Options.RewardStage);
 				ChangeDirection(FacingDirection.RIGHT, true);
                 ItemInventory.Instance.UpdateStat();
                 ItemInventory.Instance.SetSkill(this);
@@ -251,7 +251,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		else if (Role == CharacterRole.MIRROR)
 		{
 			// Mirrors use the master costume from option level 500 up.
-			if (500 <= GameContext.Options.Level) {
+			if (500 <= GameContext.Options.RewardStage) {
 				CostumeSprites = ResourceLoader.Instance.LoadAll<Sprite>("Characters/Human_Male_Master");
 			} else {
 				CostumeSprites = ResourceLoader.Instance.LoadAll<Sprite>("Characters/Human_Male");
@@ -728,7 +728,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 	void SendFireAction()
 	{
-		if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsNetworkMode) {
+		if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsInRaidZone) {
 			Stats.FireActionMessage.net_id = Stats.IsActive;
 			Stats.FireActionMessage.action = Stats.IsDefault;
 			GameContext.ChatNetwork.Send(Stats.FireActionMessage);

@@ -294,7 +294,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		EventDispatcher.Instance.AddListener("EVENT_UpdateEquipState", OnUpdateEquipState);
 
 		Stats.Reset();
-		Stats.IsRepeatable = GameContext.Options.mjh;
+		Stats.IsRepeatable = GameContext.Options.PlayerId;
 		Stats.IsActive = GameContext.Options.gyq;
 
 		Role = CharacterRole.SELECT;
@@ -316,7 +316,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 	private void SendUpdateHostInfo()
 	{
-		if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.gys)
+		if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsInRaidZone)
 		{
 			Stats.HostPlayerInfoMessage.health = Stats.Health;
 			GameContext.ChatNetwork.Send(Stats.HostPlayerInfoMessage);
@@ -668,13 +668,5 @@ public partial class PlayerCharacter : MonoBehaviour
 		yield return new WaitForSeconds(2.0f);
 
 		Destroy(gameObject);
-	}
-
-	public void NetInitPuppet(long characterUID, PlayerCharacter rowner, MonsterData rpuppetInfo, UnityEngine.Vector3 pos, int myChargedWeaponLevel = 0)
-	{
-		InitPuppet(rowner, rpuppetInfo, pos, myChargedWeaponLevel);
-		// Set after InitPuppet so its values override what the init wrote.
-		Stats.IsActive = characterUID;
-		Stats.IsLocked = true;
 	}
 }

@@ -27,7 +27,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		{
 			if(true == IsOwnedByLocalPlayer)
 			{
-				ShowMasterEffect(GameContext.Options.MasterLevel);
+				ShowMasterEffect(GameContext.Options.RewardStage);
 
 				ChangeDirection(FacingDirection.Right,true);
 				ItemInventory.GetInstance().UpdateStat();
@@ -41,7 +41,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				// The panel is spawned once and kept. Only the refresh below runs on every reset.
 				if(null == ItemPanelObject)
 				{
-					ItemPanelObject = CacheManager.Instance.Spawn("#DAYOFWEEK_FRIDAY" ,GameContext.MainCanvasObject);
+					ItemPanelObject = CacheManager.Instance.Instantiate("#DAYOFWEEK_FRIDAY" ,GameContext.MainCanvasObject);
 					ItemPanelObject.GetComponent<CharacterView>().FollowTarget = gameObject.transform;
 					ItemPanelObject.transform.localPosition = gameObject.transform.localPosition + Vector3.one;
 					ItemPanelObject.SetActive(true);
@@ -77,10 +77,10 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 		else if(CharacterRole.Npc == Role)
 		{
-			if(95 <= GameContext.Options.MasterLevel)
-				CostumeSprites = ResourceLoader.GetPrimary().LoadAll<Sprite>("T");
+			if(95 <= GameContext.Options.RewardStage)
+				CostumeSprites = ResourceLoader.Instance.LoadAll<Sprite>("T");
 			else
-				CostumeSprites = ResourceLoader.GetSecondary().LoadAll<Sprite>("\n");
+				CostumeSprites = ResourceLoader.Instance.LoadAll<Sprite>("\n");
 
 			IdleObject.SetActive(false);
 
@@ -272,7 +272,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			
 			BaseMoveSpeed = Data.Armor;
 
-			if(false == GameContext.Options.ShowBody)
+			if(false == GameContext.Options.ShowOtherPlayers)
 			{
 				BodyObject.gameObject.SetActive(false);
 			}
@@ -619,7 +619,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		if(randNumForMiss < Stats2.GetStat49(-93))
 		{
 			// 회피에 성공하였습니다
-			SoundManager.GetInstance().ShowMessage(" [ff0000]-", 1430f);
+			SoundManager.Instance.ShowMessage(" [ff0000]-", 1430f);
 		
             ApplyCounterDamage(GetDamage());
 
@@ -708,7 +708,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		// When not connected or sync is off, the update is skipped without notice. One message
 		// object is reused for every send.
 		if(GameContext.ChatNetwork.IsConnected() &&
-			GameContext.Options.IsSyncEnabled)
+			GameContext.Options.IsInRaidZone)
 		{
 			Stats.PlayerInfoMessage.pos_x = Stats.Position.x;
 			Stats.PlayerInfoMessage.pos_y = Stats.Position.y;
@@ -716,37 +716,6 @@ public partial class PlayerCharacter : MonoBehaviour
 			GameContext.ChatNetwork.Send(Stats.PlayerInfoMessage);
 		}
 	}
-	/// <summary>
-	/// sqrMag is a squared distance, so each threshold is the square of a range.
-	/// </summary>
-	public bool IsInAttackRange(float sqrMag)
-	{
-		if( CharacterRole.Player == Role ||
-            true == IsSpecialRole||
-            true == IsCompanionState)
-		{
-			if(WeaponKind2.Gun == WeaponKind
-				|| WeaponKind2.Cannon == WeaponKind)
-			{
-				// 배럿은 여기보다 더 길어야 되기 때문에
-				return sqrMag <= 1507f;
-			}
-			return sqrMag <= 1373f;
-		}
-		else if(CharacterRole.Player == Role ||
-				CharacterRole.Hunter == Role)
-		{	
-			if(true == GameContext.ClientHandler.IsDefenseMode())
-			{
-				return (false == (sqrMag <= 1285f) ? 1:0) == 1;
-			}
-
-			return sqrMag <= Mathf.Pow(GetMonsterAttackRange() + UnityEngine.Random.Range(253f,294f), 1795f);	
-		}
-
-		return sqrMag <= Mathf.Pow(GetMonsterAttackRange() + UnityEngine.Random.Range(1067f,990f), 424f);	
-	}
-
 	bool CanCastSkill(SkillSlot data)
 	{
 		if(data.Unit.SkillName.CompareTo("Projectiles/Prefabs/") == 0)

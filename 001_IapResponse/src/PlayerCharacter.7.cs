@@ -552,9 +552,9 @@ public partial class PlayerCharacter : MonoBehaviour
         else if (this.Role == CharacterRole.Boss)
         {
             // Boss sprites come from a different loader at level 53 and above.
-            if (53 <= GameContext.Options.Level)
+            if (53 <= GameContext.Options.RewardStage)
             {
-                this.CostumeSprites = ResourceLoader.AltInstance.LoadAll<UnityEngine.Sprite>("Sprites/Monsters_Boss");
+                this.CostumeSprites = ResourceLoader.Instance.LoadAll<UnityEngine.Sprite>("Sprites/Monsters_Boss");
             }
             else
             {
@@ -778,7 +778,7 @@ public partial class PlayerCharacter : MonoBehaviour
             this.BaseMoveSpeed = this.Data.Armor;
             // With the option off, the puppet's body is hidden, but its stats and behavior stay
             // set up.
-            if (!GameContext.Options.ShowPuppetBody)
+            if (!GameContext.Options.ShowOtherPlayers)
             {
                 this.BodyObject.gameObject.SetActive(false);
             }

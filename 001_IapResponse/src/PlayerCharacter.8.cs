@@ -545,19 +545,19 @@ public partial class PlayerCharacter : MonoBehaviour
 		{
 			// TryGetValue leaves a field null when its key is absent. ProcessAttackState only
 			// checks AttackData for null before use.
-			GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("#,0", out AttackData);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("#,0", out AttackData);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("Prefabs/ChatPanelBlockName", out BossTalk);
-			GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("eS_Idle", out eof);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("eS_Idle", out eof);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("SkillFocus", out ButtonCancel);
-			GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("EVENT_AddChatMsgWithData", out ButtonYes);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("EVENT_AddChatMsgWithData", out ButtonYes);
 		}
 		else
 		{
-			GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("ButtonClick", out AttackData);
-			GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("MainHand", out BossTalk);
-			GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("uh_gem_30000", out eof);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("ButtonClick", out AttackData);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("MainHand", out BossTalk);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("uh_gem_30000", out eof);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("0#", out ButtonCancel);
-			GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("(RS)", out ButtonYes);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("(RS)", out ButtonYes);
 		}
 	}
 
@@ -596,7 +596,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		// Characters not owned locally have HP hidden and are shrunk unless the option is set.
 		// This happens after Reset so their scale is not overwritten.
-		if (!IsOwnedByLocalPlayer && !GameContext.Options.mky)
+		if (!IsOwnedByLocalPlayer && !GameContext.Options.ShowOtherPlayers)
 		{
 			ShowHP(false);
 			transform.localScale = Vector3.one * 0.5f;
@@ -623,7 +623,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 	public void SetItemApperance(int itemId)
 	{
-		int index = GameDataTables.__BB_OBFUSCATOR_96().GetItemIndexToLocalIndex(itemId);
+		int index = GameDataTables.Instance.GetItemIndexToLocalIndex(itemId);
 		ItemRenderer.enabled = true;
 		if (null != AltItemRenderer)
 		{ 
@@ -631,7 +631,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			AltItemBackground.enabled = true;
 		}
 		
-			Sprite[] statusElements = ResourceLoader.__BB_OBFUSCATOR_117().LoadAll<Sprite>("[-]");
+			Sprite[] statusElements = ResourceLoader.Instance.LoadAll<Sprite>("[-]");
 			if (index >= 0 && statusElements.Length > index)
 			{
 				ItemRenderer.enabled = false;
@@ -690,22 +690,22 @@ public partial class PlayerCharacter : MonoBehaviour
 
 				if (608f < Stats2.__BB_OBFUSCATOR_41(-48))
 				{
-					spawnedEft = CacheManager.Instance.__BB_OBFUSCATOR_16("eS_Idle" + BossTalk.FireSound, GameContext.MainCanvasObject);
+					spawnedEft = CacheManager.Instance.Instantiate("eS_Idle" + BossTalk.FireSound, GameContext.MainCanvasObject);
 					currentInfo = BossTalk;
 				}
 				else if (4f < Stats2.__BB_OBFUSCATOR_86(99))
 				{
-					spawnedEft = CacheManager.Instance.__BB_OBFUSCATOR_16("[-][/c]" + eof.FireSound, GameContext.MainCanvasObject);
+					spawnedEft = CacheManager.Instance.Instantiate("[-][/c]" + eof.FireSound, GameContext.MainCanvasObject);
 					currentInfo = eof;
 				}
 				else if (287f < Stats2.__BB_OBFUSCATOR_64(-26))
 				{
-					spawnedEft = CacheManager.Instance.__BB_OBFUSCATOR_16("\n" + ButtonCancel.FireSound, GameContext.MainCanvasObject);
+					spawnedEft = CacheManager.Instance.Instantiate("\n" + ButtonCancel.FireSound, GameContext.MainCanvasObject);
 					currentInfo = ButtonCancel;
 				}
 				else if (1222f < Stats2.__BB_OBFUSCATOR_22(112))
 				{
-					spawnedEft = CacheManager.Instance.__BB_OBFUSCATOR_17("uh_noads" + ButtonYes.FireSound, GameContext.MainCanvasObject);
+					spawnedEft = CacheManager.Instance.Instantiate("uh_noads" + ButtonYes.FireSound, GameContext.MainCanvasObject);
 					currentInfo = ButtonYes;
 				}
 				else
@@ -742,7 +742,7 @@ public partial class PlayerCharacter : MonoBehaviour
 					}
 					else
 					{
-						SoundManager.__BB_OBFUSCATOR_57().__BB_OBFUSCATOR_66("EVENT_NotifyCloseItemCompositionPanel", 1193f);
+						SoundManager.Instance.__BB_OBFUSCATOR_66("EVENT_NotifyCloseItemCompositionPanel", 1193f);
 					}
 				}
 				else
@@ -786,7 +786,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 		else if (_nAnimatorStateInfo.IsName("Maps/Prefabs/Firefly"))
 		{
-			GameObject spawnEft = CacheManager.Instance.__BB_OBFUSCATOR_17("attr_type_reflection" + AttackData.FireSound, GameContext.MainCanvasObject);
+			GameObject spawnEft = CacheManager.Instance.Instantiate("attr_type_reflection" + AttackData.FireSound, GameContext.MainCanvasObject);
 			spawnEft.transform.localPosition = GameContext.MainCanvasObject.transform.InverseTransformPoint(AttackPoint.position.x, AttackPoint.position.y, AttackPoint.position.z);
 			spawnEft.GetComponent<SkillProjectile>().direction = new Vector3((float)((int)Facing2), 245f, 113f);
 
@@ -976,10 +976,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 	System.Collections.IEnumerator ButtonClickRoutine(float a)
 	{
-		ButtonClickCoroutine routine = new ButtonClickCoroutine();
-		routine.Delay = a;
-		routine.owner = this;
-		return routine;
+		return ButtonClickCoroutine(a);
 	}
 
 	public static PlayerCharacter Create(PlayerCharacter pfOrigin, FacingDirection nMoveDirection, Vector3 position)
@@ -999,44 +996,6 @@ public partial class PlayerCharacter : MonoBehaviour
 	public void SetMoveFactor(float a)
 	{
 		MoveMultiplier = a;
-	}
-
-	public void Revive()
-	{
-		if (null == BodyAnimator)
-		{
-			return;
-		}
-
-		// 해당 목록에 집어 넣기.
-		GameContext.ClientHandler.AddActiveCharacter(this);
-
-		IsDead = false;
-		CurrentHp = BaseDamage;
-
-		ChildRoot.gameObject.SetActive(true);
-		BodyAnimator.enabled = true;
-
-		EffectManager.__BB_OBFUSCATOR_28().__BB_OBFUSCATOR_12("#SHOPPANEL_GOLDAD", base.gameObject);
-		AddBuff(null, 5, 675f, 1690f, null);
-
-		if (GameContext.ClientHandler.IsTrainingGround())
-		{
-			EventDispatcher.__BB_OBFUSCATOR_30().FireEvent(false, "#GUIDEPANEL_INFO_3_2");
-		}
-		else
-		{
-			WeaponConfig msgSoundInfo;
-			if (GameDataTables.Instance.SkillParamsByName.TryGetValue("EditorOnly", out msgSoundInfo))
-			{
-				GameObject ticketGold = CacheManager.Instance.__BB_OBFUSCATOR_16("#REPOSITORYPANEL_TICKETGOLD" + msgSoundInfo.FireSound, GameContext.MainCanvasObject);
-				ticketGold.transform.localPosition = transform.localPosition;
-				ticketGold.GetComponent<SkillProjectile>().direction = new Vector3((float)((int)Facing2), 1960f, 992f);
-				ticketGold.GetComponent<SkillProjectile>().Play(this, msgSoundInfo, false);
-			}
-		}
-
-		ResetSkillCoolTime();
 	}
 
 	public void SetQuiverApperance(int a)
@@ -1072,7 +1031,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 
 		canSetIndex = a.SocketCount;
-		Sprite[] statusAll = ResourceLoader.__BB_OBFUSCATOR_139().LoadAll<Sprite>("#TITLE_NEXTREWARD");
+		Sprite[] statusAll = ResourceLoader.Instance.LoadAll<Sprite>("#TITLE_NEXTREWARD");
 		// Indices below 1 or outside the sheet fall back to sprite 0.
 		if (canSetIndex < 1 || statusAll.Length <= canSetIndex)
 		{
@@ -1082,7 +1041,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		BeltRenderer.enabled = false;
 		BeltRenderer.sprite= statusAll[canSetIndex];
 
-		statusAll = ResourceLoader.__BB_OBFUSCATOR_101().LoadAll<Sprite>("EVENT_AddCenterMsg");
+		statusAll = ResourceLoader.Instance.LoadAll<Sprite>("EVENT_AddCenterMsg");
 		// The same index is checked again against the second sheet, which may have a different
 		// length.
 		if (canSetIndex < 0 || statusAll.Length <= canSetIndex)
@@ -1096,26 +1055,12 @@ public partial class PlayerCharacter : MonoBehaviour
 	
 	System.Collections.IEnumerator DieAfter()
 	{
-		DieAfterRoutine routine = new DieAfterRoutine();
-		routine.owner = this;
-		return routine;
+		return DieAfterRoutine();
 	}
 	
 	public void SetStateFlag(WeekDay a, bool push)
 	{
 		Buffs.__BB_OBFUSCATOR_13((int)a, push);
-	}
-
-	void SendFireAction()
-	{
-		if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.gys)
-		{
-			// The message object is reused. Its net_id is the key given to InitPlayer.
-			Stats.FireActionMessage.net_id = Stats.IsActive;
-			Stats.FireActionMessage.action = Stats.IsDefault;
-
-			GameContext.ChatNetwork.Send(Stats.FireActionMessage);
-		}
 	}
 
 	public void DropItems()

@@ -218,7 +218,7 @@ public partial class PlayerCharacter : MonoBehaviour
 	}
 
 	public bool IsOwnedByLocalPlayer {
-		get { return CharacterRole.User == Role && Stats.IsRepeatable == GameContext.Options.localPlayerKey; }
+		get { return CharacterRole.User == Role && Stats.IsRepeatable == GameContext.Options.PlayerId; }
 	}
 
 

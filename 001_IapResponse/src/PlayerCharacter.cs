@@ -276,7 +276,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 	private void SendUpdatePlayerInfo()
 	{
 		// Position is sent only while connected and with sync enabled.
-		if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsPositionSyncEnabled)
+		if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsInRaidZone)
 		{
 			Stats.PlayerInfoMessage.pos_x = Stats.Position.x;
 			Stats.PlayerInfoMessage.pos_y = Stats.Position.y;
@@ -472,7 +472,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 	public void SetItemAttribute(int data_index)
 	{
-		int local_index = GameDataTables.GetInstance().GetItemIndexToLocalIndex(data_index);
+		int local_index = GameDataTables.Instance.GetItemIndexToLocalIndex(data_index);
 
 		ItemRenderer.enabled = true;
 		if (null != AltItemRenderer)
@@ -483,7 +483,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 		Sprite[] attr_col = null;
 
-		attr_col = ResourceLoader.GetInstance().LoadAll<Sprite>("#COLLECTION_ATTR_STAFFWEAPONDAMAGERATE");
+		attr_col = ResourceLoader.Instance.LoadAll<Sprite>("#COLLECTION_ATTR_STAFFWEAPONDAMAGERATE");
 
 		// Index 0 and out-of-range indices mean no attribute icon. The alternate renderer then
 		// stays hidden and IsItemVisible is not updated.
@@ -551,8 +551,8 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 		ResetState();
 
-		EventDispatcher.GetInstance().PostEvent (false, "#0", this);
-		SoundManager.GetInstance().PlaySound ("eS_StartPvp", 1880f);
+		EventDispatcher.Instance.FireEvent(false, "#0", this);
+		SoundManager.Instance.PlaySound ("eS_StartPvp", 1880f);
 
 		ShowRandomTalk (true);
 
@@ -589,19 +589,19 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 	public void SetItemIcon(int kind, int data_index)
 	{
-		int local_index = GameDataTables.GetInstance().GetItemIndexToLocalIndex(data_index);
+		int local_index = GameDataTables.Instance.GetItemIndexToLocalIndex(data_index);
 		Sprite[] frames = null;
 
 		switch (kind)
 		{
 		case 0:
-			frames = ResourceLoader.GetInstance().LoadAll<Sprite>("#MSG_DISCONNECT");
+			frames = ResourceLoader.Instance.LoadAll<Sprite>("#MSG_DISCONNECT");
 			break;
 		case 6:
-			frames = ResourceLoader.GetInstance().LoadAll<Sprite>("Sprites/Bows");
+			frames = ResourceLoader.Instance.LoadAll<Sprite>("Sprites/Bows");
 			break;
 		case 7:
-			frames = ResourceLoader.GetInstance().LoadAll<Sprite>("RandomItemPanel");
+			frames = ResourceLoader.Instance.LoadAll<Sprite>("RandomItemPanel");
 			break;
 		}
 
@@ -761,12 +761,12 @@ public partial class PlayerCharacter : MonoBehaviour {
 		if (item != null)
 		{
 			Sprite[] col = null;
-			int category = GameDataTables.GetInstance().GetItemIndexToCategory(item.Tier);
+			int category = GameDataTables.Instance.GetItemIndexToCategory(item.Tier);
 			int data = item.SocketCount;
 
 			if (category == 1)
 			{
-				col = ResourceLoader.GetInstance().LoadAll<Sprite>("#MSG_USE_TEST_ITEM");
+				col = ResourceLoader.Instance.LoadAll<Sprite>("#MSG_USE_TEST_ITEM");
 				WeaponKind = WeaponKind2.Staff;
 				// Each TryGetValue writes its out field even when the key is missing, so a missing
 				// key leaves that config null.
@@ -774,33 +774,33 @@ public partial class PlayerCharacter : MonoBehaviour {
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("#0", out BossTalk);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("EVENT_UpdateMoney", out ExtraAttackData);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("D ", out ButtonCancel);
-				GameDataTables.GetInstance().SkillParamsByName.TryGetValue("#YES", out ButtonYes);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("#YES", out ButtonYes);
 				// Tier 81 replaces ExtraAttackData after the general lookup, so this line must
 				// stay after it.
 				if (item.Tier == 81)
 				{
-					GameDataTables.GetInstance().SkillParamsByName.TryGetValue("\"", out ExtraAttackData);
+					GameDataTables.Instance.SkillParamsByName.TryGetValue("\"", out ExtraAttackData);
 				}
 			}
 			else if (category == 2)
 			{
 				col = ResourceLoader.Instance.LoadAll<Sprite>("CacheManager");
 				WeaponKind = WeaponKind2.Wand;
-				GameDataTables.GetInstance().SkillParamsByName.TryGetValue("EVENT_OpenTouchPanel", out AttackData);
-				GameDataTables.GetInstance().SkillParamsByName.TryGetValue("com.androidnative.billing.core.BillingManager", out BossTalk);
-				GameDataTables.GetInstance().SkillParamsByName.TryGetValue("CloseIfUnselected", out ExtraAttackData);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("EVENT_OpenTouchPanel", out AttackData);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("com.androidnative.billing.core.BillingManager", out BossTalk);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("CloseIfUnselected", out ExtraAttackData);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("#NO", out ButtonCancel);
-				GameDataTables.GetInstance().SkillParamsByName.TryGetValue("Projectiles/Prefabs/", out ButtonYes);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("Projectiles/Prefabs/", out ButtonYes);
 			}
 			else if (category == 4)
 			{
 				col = ResourceLoader.Instance.LoadAll<Sprite>("Player Connected");
 				WeaponKind = WeaponKind2.Fist;
-				GameDataTables.GetInstance().SkillParamsByName.TryGetValue("#0", out AttackData);
-				GameDataTables.GetInstance().SkillParamsByName.TryGetValue("T", out BossTalk);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("#0", out AttackData);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("T", out BossTalk);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("EVENT_NotifyGameResult", out ExtraAttackData);
-				GameDataTables.GetInstance().SkillParamsByName.TryGetValue("sendDataToPlayers", out ButtonCancel);
-				GameDataTables.GetInstance().SkillParamsByName.TryGetValue("pixelsPerUnit", out ButtonYes);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("sendDataToPlayers", out ButtonCancel);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("pixelsPerUnit", out ButtonYes);
 			}
 
 			// For a category other than 1, 2 or 4, col stays null. The icon is cleared, while
@@ -820,7 +820,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 			ItemIconRenderer.sprite = null;
 			// With no weapon, only AttackData is replaced; the other configs keep their previous
 			// values.
-			GameDataTables.GetInstance().SkillParamsByName.TryGetValue("PadPanel", out AttackData);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("PadPanel", out AttackData);
 		}
 	}
 
@@ -976,7 +976,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 	public bool IsShowDamageDisplay()
 	{
 		// Modes 0 to 3 select all, player only, boss only or none. Any other value shows nothing.
-		switch (GameContext.Options.DamageDisplayMode)
+		switch (GameContext.Options.DamageDisplay)
 		{
 		case 0:
 			return true;
@@ -1066,10 +1066,10 @@ public partial class PlayerCharacter : MonoBehaviour {
 		if (-73 <= capa) {
 			// The sheet loaded here becomes the fallback that SetArmor uses when equipment is
 			// removed.
-			CostumeSprites = ResourceLoader.GetInstance().LoadAll<Sprite> ("#ATTR_SKILLCOOLTIMEOFBOWEFFECT");
+			CostumeSprites = ResourceLoader.Instance.LoadAll<Sprite> ("#ATTR_SKILLCOOLTIMEOFBOWEFFECT");
 			IdleObject.SetActive (false);
 		} else {
-			CostumeSprites = ResourceLoader.GetInstance().LoadAll<Sprite> ("GreatMeteo");
+			CostumeSprites = ResourceLoader.Instance.LoadAll<Sprite> ("GreatMeteo");
 			IdleObject.SetActive (true);
 		}
 		

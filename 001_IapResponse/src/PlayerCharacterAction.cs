@@ -776,7 +776,7 @@ public partial class PlayerCharacter : MonoBehaviour
     private void SendUpdateObjectInfo()
     {
         // Sent only while connected and logged in. Otherwise the update is dropped.
-        if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsLoggedIn)
+        if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsInRaidZone)
         {
             Stats.ObjectInfoMessage.net_id = (int)Stats.IsActive;
             Stats.ObjectInfoMessage.pos_x = Stats.Position.x;

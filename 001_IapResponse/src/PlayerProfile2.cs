@@ -1279,6 +1279,64 @@ public class PlayerProfile2
 
 	public int FallbackLanguage = -1;
 
+	public bool bAuto;
+
+	public bool bSkillManual;
+
+	public bool bSkillOrder;
+
+	public bool bTargetNearEnemy;
+
+	public float fSkillManual;
+
+	public int iChaseFleeMode;
+
+	public int gameLevel;
+
+	public bool OnePadSkill;
+
+	public float AutoDelay;
+
+	public bool mbGameOver;
+
+	public bool IsDefenseMode;
+
+	public bool IsInRaidZone;
+
+	public int NetId;
+
+	public long RaidStatus;
+
+	public bool QuitRequested;
+
+	public bool keepScreenOn;
+
+	public int playMaxTryCnt;
+
+	public bool gyq;
+
+	public bool IsKind18Disabled;
+
+	public SdVersion SdVersion;
+
+	public bool ShortRetry;
+
+	public bool UseLongIdleWait;
+
+	public long TotalScore;
+
+	public long TotalTickets;
+
+	public long DefenseTokens;
+
+	public long RareTokens;
+
+	public bool mkx = true;
+
+	public bool mkv;
+
+	public int EventTicketCount;
+
 	private SecureLong playerId = new SecureLong();
 
 	private SecureLong gameId = new SecureLong();

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PurchaseReceiptHandler : MonoBehaviour {
+public partial class PurchaseReceiptHandler : MonoBehaviour {
 
 	public void ReceiptVerificationResponse(string _responseText)
 	{

@@ -76,7 +76,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage("OffHand");
+                UiPanel.Show("OffHand");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 3;
@@ -91,7 +91,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("Pvp");
+                UiPanel.Show("Pvp");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 8;
@@ -121,7 +121,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("#CASHSHOPPANEL_GEM10000_MSG");
+                UiPanel.Show("#CASHSHOPPANEL_GEM10000_MSG");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 7;
@@ -138,7 +138,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("Potion");
+                UiPanel.Show("Potion");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -106;
@@ -183,7 +183,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage("ButtonClick");
+                UiPanel.Show("ButtonClick");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 67;
@@ -198,7 +198,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage("BossTrigger");
+                UiPanel.Show("BossTrigger");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -33;
@@ -213,7 +213,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowNotice("ChatPanel");
+                UiPanel.Show("ChatPanel");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -93;
@@ -228,7 +228,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("uh_gem_1000");
+                UiPanel.Show("uh_gem_1000");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 57;
@@ -241,14 +241,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             {
                 // Reached when the checks passed but the product id matches no branch. The
                 // purchase is then neither recorded nor sent, and only an alert is shown.
-                MessagePopup.ShowAlert("Content-Type", false);
+                MessagePopup.SimpleMsg("Content-Type", false);
             }
         }
         else
         {
             // Reached when the gate fails, including the case where no usable product id was
             // found.
-            MessagePopup.ShowWarning("ButtonClick", false);
+            MessagePopup.SimpleMsg("ButtonClick", false);
         }
 
 
@@ -295,7 +295,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowNotice("monster_rangecategory_bigmeleefire");
+                UiPanel.Show("monster_rangecategory_bigmeleefire");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 1;
@@ -325,7 +325,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage("eS_StartDefense");
+                UiPanel.Show("eS_StartDefense");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 8;
@@ -340,7 +340,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("Name: ");
+                UiPanel.Show("Name: ");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 7;
@@ -355,7 +355,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("uh_gem_30000");
+                UiPanel.Show("uh_gem_30000");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 2;
@@ -370,7 +370,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup(",");
+                UiPanel.Show(",");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -47;
@@ -385,7 +385,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("com.stansassets.sa_soomla.SoomlaBridge");
+                UiPanel.Show("com.stansassets.sa_soomla.SoomlaBridge");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -83;
@@ -400,7 +400,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage(" #0.#");
+                UiPanel.Show(" #0.#");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 // This branch sends sku 1, the same code as the "#,0" branch at the top of the
@@ -417,7 +417,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("#MSG_ACCOUNTLOAD_EMPTY");
+                UiPanel.Show("#MSG_ACCOUNTLOAD_EMPTY");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -3;
@@ -432,7 +432,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("CacheDefaultColor");
+                UiPanel.Show("CacheDefaultColor");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -98;
@@ -474,13 +474,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             else
             {
                 // Reached for an unrecognised product id: nothing is stored or sent.
-                MessagePopup.ShowError("PlayButton", false);
+                MessagePopup.SimpleMsg("PlayButton", false);
             }
         }
         else
         {
             // Reached when the gate above fails, including when no product id could be read.
-            MessagePopup.ShowError("EVENT_StartRaidMode", true);
+            MessagePopup.SimpleMsg("EVENT_StartRaidMode", true);
         }
     }
 
@@ -502,7 +502,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     public void OnAutomaticConsumableVerificationError(string _message)
     {
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
-        MessagePopup.ShowToast(error.errorMessage + "]" + error.errorCode + "Set5", false);
+        MessagePopup.SimpleMsg(error.errorMessage + "]" + error.errorCode + "Set5", false);
     }
 
 
@@ -543,7 +543,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage("#MAKINGPANEL_EVENTSET_DESC");
+                UiPanel.Show("#MAKINGPANEL_EVENTSET_DESC");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 0;
@@ -558,7 +558,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("MakingPanel");
+                UiPanel.Show("MakingPanel");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 3;
@@ -573,7 +573,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage("\n State Data: ");
+                UiPanel.Show("\n State Data: ");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 7;
@@ -588,7 +588,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("R");
+                UiPanel.Show("R");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 8;
@@ -618,7 +618,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage("#0)");
+                UiPanel.Show("#0)");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -16;
@@ -633,7 +633,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowPopup("gem");
+                UiPanel.Show("gem");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 84;
@@ -648,7 +648,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage("EVENT_NotifyCloseItemCompositionPanel");
+                UiPanel.Show("EVENT_NotifyCloseItemCompositionPanel");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -46;
@@ -663,7 +663,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowMessage("EVENT_DestroyGObject");
+                UiPanel.Show("EVENT_DestroyGObject");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = 20;
@@ -708,7 +708,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = String.Empty;
                 GameConstants.SessionId = receipt_data;
 
-                UiPanel.ShowNotice("ButtonClick");
+                UiPanel.Show("ButtonClick");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 tmp_msg_purchase_gem.sku = -127;
@@ -721,12 +721,12 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             {
                 // Reached for an unrecognised product id: the pending state is untouched and
                 // nothing is sent.
-                MessagePopup.ShowError("monster_weapontype_bow", true);
+                MessagePopup.SimpleMsg("monster_weapontype_bow", true);
             }
         }
         else
         {
-            MessagePopup.ShowAlert("#MSG_ASK_EVENT_PROTECTIVEGEARBOX", false);
+            MessagePopup.SimpleMsg("#MSG_ASK_EVENT_PROTECTIVEGEARBOX", false);
         }
     }
 
@@ -740,25 +740,25 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
         // errorCode is joined by string concatenation, so it appears in its default ToString form.
         // For example, message "Busy" and code 7 give "BusyCacheManager7#MSG_EVENTBUFFACTIVE".
-        MessagePopup.ShowError(error.errorMessage + "CacheManager" + error.errorCode + "#MSG_EVENTBUFFACTIVE", true);
+        MessagePopup.SimpleMsg(error.errorMessage + "CacheManager" + error.errorCode + "#MSG_EVENTBUFFACTIVE", true);
     }
 
     public void OnNonConsumableVerificationError(string _message)
     {
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
-        MessagePopup.ShowToast(error.errorMessage + "com.onestore.iap.unity.RequestAdapter" + error.errorCode + "TriggerVictory", true);
+        MessagePopup.SimpleMsg(error.errorMessage + "com.onestore.iap.unity.RequestAdapter" + error.errorCode + "TriggerVictory", true);
     }
 
     public void OnSubscriptionVerificationError(string _message)
     {
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
-        MessagePopup.ShowNotice(error.errorMessage + "#MSG_UPGRADESTATS_LEVEL" + error.errorCode + "CharacterDetailPanel", true);
+        MessagePopup.SimpleMsg(error.errorMessage + "#MSG_UPGRADESTATS_LEVEL" + error.errorCode + "CharacterDetailPanel", true);
     }
 
     public void OnPurchaseError(string _message)
     {
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
-        MessagePopup.ShowDialog(error.errorMessage + "legendAttr" + error.errorCode + "chest_protectivegear_body", true);
+        MessagePopup.SimpleMsgWithoutLocalize(error.errorMessage + "legendAttr" + error.errorCode + "chest_protectivegear_body", true);
     }
 
     /// <summary>
@@ -796,7 +796,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         else
         {
             // Reached when the gate fails, and no pending state is written.
-            MessagePopup.ShowError("Body", true);
+            MessagePopup.SimpleMsg("Body", true);
         }
     }
 
@@ -818,7 +818,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             GameConstants.SessionToken = String.Empty;
             GameConstants.SessionId = receipt_data;
 
-            UiPanel.ShowNotice("Data: ");
+            UiPanel.Show("Data: ");
 
             Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
             tmp_msg_purchase_gem.sku = 0;
@@ -833,7 +833,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             GameConstants.SessionToken = String.Empty;
             GameConstants.SessionId = receipt_data;
 
-            UiPanel.ShowNotice("attr");
+            UiPanel.Show("attr");
 
             Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
             tmp_msg_purchase_gem.sku = 8;
@@ -863,7 +863,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             GameConstants.SessionToken = String.Empty;
             GameConstants.SessionId = receipt_data;
 
-            UiPanel.ShowMessage("Projectiles/Prefabs/");
+            UiPanel.Show("Projectiles/Prefabs/");
 
             Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
             tmp_msg_purchase_gem.sku = 8;
@@ -908,7 +908,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             GameConstants.SessionToken = String.Empty;
             GameConstants.SessionId = receipt_data;
 
-            UiPanel.ShowPopup("[80FF00]");
+            UiPanel.Show("[80FF00]");
 
             Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
             tmp_msg_purchase_gem.sku = -6;
@@ -923,7 +923,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             GameConstants.SessionToken = String.Empty;
             GameConstants.SessionId = receipt_data;
 
-            UiPanel.ShowNotice("#MSG_ASK_EVENT_SKILLBOX");
+            UiPanel.Show("#MSG_ASK_EVENT_SKILLBOX");
 
             Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
             tmp_msg_purchase_gem.sku = -48;
@@ -953,7 +953,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             GameConstants.SessionToken = String.Empty;
             GameConstants.SessionId = receipt_data;
 
-            UiPanel.ShowNotice("#0.0");
+            UiPanel.Show("#0.0");
 
             Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
             tmp_msg_purchase_gem.sku = 116;
@@ -968,7 +968,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             GameConstants.SessionToken = String.Empty;
             GameConstants.SessionId = receipt_data;
 
-            UiPanel.ShowNotice("#SKILLDESC_THUMBNAIL_LEVEL");
+            UiPanel.Show("#SKILLDESC_THUMBNAIL_LEVEL");
 
             Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
             tmp_msg_purchase_gem.sku = -101;
@@ -995,7 +995,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         else
         {
             // Reached for an id that matches no branch; nothing is recorded or sent.
-            MessagePopup.ShowDialog("EVENT_UpdateMoney", false);
+            MessagePopup.SimpleMsgWithoutLocalize("EVENT_UpdateMoney", false);
         }
     }
 
@@ -1012,14 +1012,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 
         // This passes the pair on unchanged, so txid and receipt must stay together from the same
         // response.
-        MonetizationManager.GetInstance().VerifyReceipt(response.result.txid, response.result.receipt);
+        MonetizationManager.Instance.VerifyReceipt(response.result.txid, response.result.receipt);
 
     }
 
     public void OnPurchaseResponseError(string _message)
     {
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
-        MessagePopup.ShowDialog(error.errorMessage + "#ITEM_GRADE_COLOR_NORMAL" + error.errorCode + "EVENT_AddCenterMsg", true);
+        MessagePopup.SimpleMsgWithoutLocalize(error.errorMessage + "#ITEM_GRADE_COLOR_NORMAL" + error.errorCode + "EVENT_AddCenterMsg", true);
     }
 
     /// <summary>
@@ -1031,7 +1031,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 
         IapResponse.Response response = JsonUtility.FromJson<IapResponse.Response>(_message);
 
-        MonetizationManager.GetInstance().ConfirmPurchase(response.result.txid, response.result.receipt);
+        MonetizationManager.Instance.ConfirmPurchase(response.result.txid, response.result.receipt);
     }
 
     /// <summary>
@@ -1042,7 +1042,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
 
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
-        MessagePopup.ShowToast(error.errorMessage + "#ATTR_SHOCKDAMAGE" + error.errorCode + " ", true);
+        MessagePopup.SimpleMsg(error.errorMessage + "#ATTR_SHOCKDAMAGE" + error.errorCode + " ", true);
     }
 
     public void OnQueryError(string _message)
@@ -1056,7 +1056,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
 
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
-        MessagePopup.ShowDialog(error.errorMessage + "Gl" + error.errorCode + "eS_Idle", true);
+        MessagePopup.SimpleMsgWithoutLocalize(error.errorMessage + "Gl" + error.errorCode + "eS_Idle", true);
     }
 
     /// <summary>
@@ -1067,7 +1067,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     public void OnLicenseCheckError(string _message)
     {
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
-        MessagePopup.ShowError(error.errorMessage + "License Check Result: " + error.errorCode + "CoShowResultPanel", false);
+        MessagePopup.SimpleMsg(error.errorMessage + "License Check Result: " + error.errorCode + "CoShowResultPanel", false);
     }
 
 }

@@ -25,14 +25,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.ShowAlert(jsonObj.errorMessage + "CoResult" + jsonObj.errorCode + "file://", false);
+        MessagePopup.SimpleMsg(jsonObj.errorMessage + "CoResult" + jsonObj.errorCode + "file://", false);
     }
 
     public void ResultErrorNativeGoogleIapWorld(string jsonText)
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.ShowNotice(jsonObj.errorMessage + "ButtonClick" + jsonObj.errorCode + "ButtonClick", false);
+        MessagePopup.SimpleMsg(jsonObj.errorMessage + "ButtonClick" + jsonObj.errorCode + "ButtonClick", false);
     }
 
     public void ResultNativeGoogleIap(string jsonText)
@@ -45,7 +45,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.ShowInfo(jsonObj.errorMessage + "AntiMacroPanel" + jsonObj.errorCode + "EVENT_UpdateMoney", false);
+        MessagePopup.SimpleMsg(jsonObj.errorMessage + "AntiMacroPanel" + jsonObj.errorCode + "EVENT_UpdateMoney", false);
     }
     
     public void ResultNativeGoogleIapWorld(string jsonText)
@@ -106,7 +106,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Play2dAudioClip("ButtonClick");
+                UiPanel.Show("ButtonClick");
 
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 1;
@@ -125,7 +125,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("Ground");
+                UiPanel.Show("Ground");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 2;
                 packet.signature = string.Empty;
@@ -139,7 +139,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Play2dAudioClip("#MAKINGPANEL_SELECTITEM");
+                UiPanel.Show("#MAKINGPANEL_SELECTITEM");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 6;
                 packet.signature = string.Empty;
@@ -167,7 +167,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Play2dAudioClip("attr_type_poisonelemdmgtopoisondotscritdmg");
+                UiPanel.Show("attr_type_poisonelemdmgtopoisondotscritdmg");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 1;
                 packet.signature = string.Empty;
@@ -195,7 +195,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Play2dAudioClip("#MSG_CHECK_GEM");
+                UiPanel.Show("#MSG_CHECK_GEM");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 126;
                 packet.signature = string.Empty;
@@ -209,7 +209,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.SpawnAlarm("player ");
+                UiPanel.Show("player ");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 44;
                 packet.signature = string.Empty;
@@ -223,7 +223,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("EVENT_AddNewNoticeMsg");
+                UiPanel.Show("EVENT_AddNewNoticeMsg");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = -118;
                 packet.signature = string.Empty;
@@ -237,7 +237,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("Error calling ");
+                UiPanel.Show("Error calling ");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = -9;
                 packet.signature = string.Empty;
@@ -251,7 +251,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.SpawnAlarm("CoThunderBoltByMap");
+                UiPanel.Show("CoThunderBoltByMap");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = -52;
                 packet.signature = string.Empty;
@@ -265,7 +265,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.SpawnAlarm("#ITEM_PARTS_GLOVE");
+                UiPanel.Show("#ITEM_PARTS_GLOVE");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = -122;
                 packet.signature = string.Empty;
@@ -277,14 +277,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             {
                 // A receipt that passed every check but has an unlisted id only shows a notice. No
                 // global is changed and nothing is sent.
-                MessagePopup.ShowNotice("TutorialManager", false);
+                MessagePopup.SimpleMsg("TutorialManager", false);
             }
         }
         else
         {
             // Reached when the status, detail or id-length check fails. The globals keep their
             // previous values and nothing is sent.
-            MessagePopup.OnVerifyStoreReceiptFail("EVENT_HideUI", true); 
+            MessagePopup.SimpleMsgWithoutLocalize("EVENT_HideUI", true); 
         }
     }
 
@@ -296,7 +296,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.OnVerifyStoreReceiptFail(jsonObj.errorMessage + "Swing" + jsonObj.errorCode + "PickLegend", true); 
+        MessagePopup.SimpleMsgWithoutLocalize(jsonObj.errorMessage + "Swing" + jsonObj.errorCode + "PickLegend", true); 
     }
 
     /// <summary>
@@ -337,7 +337,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.SpawnAlarm("SecretRoomBossStaff");
+                UiPanel.Show("SecretRoomBossStaff");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 1;
                 packet.signature = string.Empty;
@@ -351,7 +351,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Play2dAudioClip("eS_StartPvp");
+                UiPanel.Show("eS_StartPvp");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 0;
                 packet.signature = string.Empty;
@@ -365,7 +365,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("\n");
+                UiPanel.Show("\n");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 6;
                 packet.signature = string.Empty;
@@ -379,7 +379,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("BGM_Lobby");
+                UiPanel.Show("BGM_Lobby");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 8;
                 packet.signature = string.Empty;
@@ -393,7 +393,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("Bridge_RecordInAppResolution");
+                UiPanel.Show("Bridge_RecordInAppResolution");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 126;
                 packet.signature = string.Empty;
@@ -435,7 +435,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("#MSG_CANT_INGAME");
+                UiPanel.Show("#MSG_CANT_INGAME");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = -4;
                 packet.signature = string.Empty;
@@ -463,7 +463,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.SpawnAlarm("#MSG_INVENTORY_IS_FULL");
+                UiPanel.Show("#MSG_INVENTORY_IS_FULL");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 41;
                 packet.signature = string.Empty;
@@ -491,13 +491,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             {
                 // An unlisted id with a passing receipt only shows this popup; no state changes
                 // and nothing is sent.
-                MessagePopup.ShowInfo("#ANSWER_10_TIMES", true);
+                MessagePopup.SimpleMsg("#ANSWER_10_TIMES", true);
             }
         }
         else
         {
             // A failed check shows a warning only; the globals keep their previous values.
-            MessagePopup.ShowWarning("material_900013", false); 
+            MessagePopup.SimpleMsg("material_900013", false); 
         }
     }
 
@@ -552,7 +552,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.PlayAudioClip("uh_ticket_speedup");
+				UiPanel.Show("uh_ticket_speedup");
 				Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
 				packet.sku = 1;
 				packet.signature = string.Empty;
@@ -608,7 +608,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("Restore Completed.");
+                UiPanel.Show("Restore Completed.");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 1;
                 packet.signature = string.Empty;
@@ -622,7 +622,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.PlayAudioClip("Set3");
+				UiPanel.Show("Set3");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 83;
                 packet.signature = string.Empty;
@@ -664,7 +664,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.PlayAudioClip("CoAfter");
+				UiPanel.Show("CoAfter");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = -90;
                 packet.signature = string.Empty;
@@ -706,7 +706,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.SpawnAlarm("#MSG_ACCOUNTCONNECTED");
+				UiPanel.Show("#MSG_ACCOUNTCONNECTED");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = -84;
                 packet.signature = string.Empty;
@@ -718,13 +718,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 			{
             	// An unlisted id with a passing receipt shows a result popup only; no state
             	// changes and nothing is sent.
-            	MessagePopup.ShowResult("SP", false); 
+            	MessagePopup.SimpleMsg("SP", false); 
 			}
 		}
 		else
 		{
             // Failed status, detail or id check: notice only, with the globals left as they were.
-            MessagePopup.ShowNotice("Fail", true); 
+            MessagePopup.SimpleMsg("Fail", true); 
 		}
 	}
 	
@@ -732,7 +732,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.ShowFailure(jsonObj.errorMessage + "#MSG_INCORRECT_NICKNAME_LEN" + jsonObj.errorCode + "#LEGENDMODE_STEP_3", true); 
+        MessagePopup.SimpleMsgWithoutLocalize(jsonObj.errorMessage + "#MSG_INCORRECT_NICKNAME_LEN" + jsonObj.errorCode + "#LEGENDMODE_STEP_3", true); 
     }
 	
 	/// <summary>
@@ -772,7 +772,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Play2dAudioClip("#MSG_CHARACTERISTIC_CHANGING");
+				UiPanel.Show("#MSG_CHARACTERISTIC_CHANGING");
 				Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
 				packet.sku = 1;
 				packet.signature = string.Empty;
@@ -786,7 +786,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Play2dAudioClip("SkillQuickCast");
+				UiPanel.Show("SkillQuickCast");
 				Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
 				packet.sku = 7;
 				packet.signature = string.Empty;
@@ -800,7 +800,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("InventoryPanel");
+                UiPanel.Show("InventoryPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 5;
                 packet.signature = string.Empty;
@@ -814,7 +814,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.PlayAudioClip("EVENT_AddCenterMsg");
+                UiPanel.Show("EVENT_AddCenterMsg");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 4;
                 packet.signature = string.Empty;
@@ -842,7 +842,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.SpawnAlarm("/");
+				UiPanel.Show("/");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 62;
                 packet.signature = string.Empty;
@@ -856,7 +856,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.PlayAudioClip("code: ");
+				UiPanel.Show("code: ");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 49;
                 packet.signature = string.Empty;
@@ -884,7 +884,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.SpawnAlarm("#ATTR_GREATMETEO");
+				UiPanel.Show("#ATTR_GREATMETEO");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = -24;
                 packet.signature = string.Empty;
@@ -926,7 +926,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.SpawnAlarm("EVENT_UpdateMoney");
+				UiPanel.Show("EVENT_UpdateMoney");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = -102;
                 packet.signature = string.Empty;
@@ -943,7 +943,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         else
         {
             // Reached on any failed check; no global is written.
-            MessagePopup.ShowFailure("EVENT_GetRank", true);
+            MessagePopup.SimpleMsgWithoutLocalize("EVENT_GetRank", true);
         }
 	}
 	
@@ -955,6 +955,6 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 	{
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 	
-        MessagePopup.OnVerifyStoreReceiptFail(jsonObj.errorMessage + "Prefabs/ItemDetail" + jsonObj.errorCode + "uh_gem_10000", true); 
+        MessagePopup.SimpleMsgWithoutLocalize(jsonObj.errorMessage + "Prefabs/ItemDetail" + jsonObj.errorCode + "uh_gem_10000", true); 
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// server. Each receipt handler reads a JSON VerifyReceipt, picks one product id and runs the
 /// branch whose literal equals it. The error handlers only show a popup and change no state.
 /// </summary>
-public class PurchaseReceiptHandler : MonoBehaviour
+public partial class PurchaseReceiptHandler : MonoBehaviour
 {
     /// <summary>
     /// The store plug-in calls this by name with a JSON string, so the method name and its single
@@ -59,7 +59,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowBanner("Disconnect");
+                UiPanel.Show("Disconnect");
 
                 // A new message is built for each purchase. Its signature stays empty, and receipt
                 // carries the same string just stored in SessionId.
@@ -78,7 +78,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("LoadingPanel");
+                UiPanel.Show("LoadingPanel");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 6;
@@ -93,7 +93,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowPuzzle("Sprites/Boots_main");
+                UiPanel.Show("Sprites/Boots_main");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 2;
@@ -108,7 +108,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("PlayButton");
+                UiPanel.Show("PlayButton");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 1;
@@ -123,7 +123,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("EVENT_UpdateMoney");
+                UiPanel.Show("EVENT_UpdateMoney");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 5;
@@ -168,7 +168,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowBanner("Blood");
+                UiPanel.Show("Blood");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -68;
@@ -183,7 +183,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("Gem");
+                UiPanel.Show("Gem");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 75;
@@ -198,7 +198,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.ShowPuzzle("DoubleArrow");
+                UiPanel.Show("DoubleArrow");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -121;
@@ -213,7 +213,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading(" ");
+                UiPanel.Show(" ");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 75;
@@ -228,7 +228,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.ShowPuzzle("\n");
+                UiPanel.Show("\n");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -82;
@@ -241,14 +241,14 @@ public class PurchaseReceiptHandler : MonoBehaviour
             {
                 // A result that passes the checks but whose id matches no branch ends here: it
                 // stores nothing and sends nothing.
-                MessagePopup.ShowWarning("#ATTR_DASHSKILLHITCNT", true);
+                MessagePopup.SimpleMsg("#ATTR_DASHSKILLHITCNT", true);
             }
         }
         else
         {
             // Reached when the status, detail or product checks fail. No state is written and no
             // message goes out.
-            MessagePopup.ShowWarning("bloodgas", true);
+            MessagePopup.SimpleMsg("bloodgas", true);
         }
     }
 
@@ -260,7 +260,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error res = JsonUtility.FromJson<IapError.Error>(data);
 
-        MessagePopup.ShowMessage(res.errorMessage + "EVENT_NotifyUpdateLanguage" + res.errorCode + "#MSG_ONEDAYAD", true);
+        MessagePopup.SimpleMsg(res.errorMessage + "EVENT_NotifyUpdateLanguage" + res.errorCode + "#MSG_ONEDAYAD", true);
     }
 
     /// <summary>
@@ -316,7 +316,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("EVENT_UpdateMoney");
+                UiPanel.Show("EVENT_UpdateMoney");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 8;
@@ -331,7 +331,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("attr_type_shockdefense");
+                UiPanel.Show("attr_type_shockdefense");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 5;
@@ -346,7 +346,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("shield");
+                UiPanel.Show("shield");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 5;
@@ -361,7 +361,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowPuzzle("Connection Responce");
+                UiPanel.Show("Connection Responce");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 7;
@@ -376,7 +376,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.showLoading("(#0/");
+                UiPanel.Show("(#0/");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -58;
@@ -391,7 +391,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.ShowPuzzle("EVENT_UpdateInventory");
+                UiPanel.Show("EVENT_UpdateInventory");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -72;
@@ -406,7 +406,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.ShowBanner("^");
+                UiPanel.Show("^");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 61;
@@ -451,7 +451,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.showLoading("Undefined");
+                UiPanel.Show("Undefined");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 75;
@@ -466,7 +466,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.ShowPuzzle("acceptRequests");
+                UiPanel.Show("acceptRequests");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -70;
@@ -478,13 +478,13 @@ public class PurchaseReceiptHandler : MonoBehaviour
             else
             {
                 // An id that matches no branch gets this message and changes no state.
-                MessagePopup.ShowMessage("Effect_HiggsPoisonExplosion", false);
+                MessagePopup.SimpleMsg("Effect_HiggsPoisonExplosion", false);
             }
         }
         else
         {
             // Failed checks show this alert. Nothing is stored or sent.
-            MessagePopup.Alert("#,0", true);
+            MessagePopup.SimpleMsg("#,0", true);
         }
     }
 
@@ -495,7 +495,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error res = JsonUtility.FromJson<IapError.Error>(data);
 
-        MessagePopup.ShowError(res.errorMessage + "Name" + res.errorCode + "EVENT_NotifyUpgradeSpecialStat", true);
+        MessagePopup.SimpleMsg(res.errorMessage + "Name" + res.errorCode + "EVENT_NotifyUpgradeSpecialStat", true);
     }
 
     /// <summary>
@@ -573,7 +573,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.ShowPuzzle("ButtonClick");
+                UiPanel.Show("ButtonClick");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 0;
@@ -603,7 +603,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowPuzzle("SkillTripleShot");
+                UiPanel.Show("SkillTripleShot");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 7;
@@ -618,7 +618,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("WWWTextureLoader");
+                UiPanel.Show("WWWTextureLoader");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 6;
@@ -633,7 +633,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowPuzzle("#MSG_CHECK_SACRIFICE");
+                UiPanel.Show("#MSG_CHECK_SACRIFICE");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 6;
@@ -648,7 +648,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("ButtonClick");
+                UiPanel.Show("ButtonClick");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -37;
@@ -663,7 +663,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowPuzzle("|");
+                UiPanel.Show("|");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -73;
@@ -678,7 +678,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowPuzzle("EVENT_StartCount");
+                UiPanel.Show("EVENT_StartCount");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -99;
@@ -693,7 +693,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("EVENT_NotifyMainStatRedistribution");
+                UiPanel.Show("EVENT_NotifyMainStatRedistribution");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 11;
@@ -738,7 +738,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.ShowBanner("EVENT_UpdateMoney");
+                UiPanel.Show("EVENT_UpdateMoney");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -25;
@@ -750,13 +750,13 @@ public class PurchaseReceiptHandler : MonoBehaviour
             else
             {
                 // An id that matches no branch gets this notice, and no state changes.
-                MessagePopup.ShowNotice("\n    [c8c8c8](", false);
+                MessagePopup.SimpleMsg("\n    [c8c8c8](", false);
             }
         }
         else
         {
             // Failed checks land here without storing or sending anything.
-            MessagePopup.ShowError("EVENT_LoginProgressMsg", true);
+            MessagePopup.SimpleMsg("EVENT_LoginProgressMsg", true);
         }
     }
 
@@ -808,7 +808,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error res = JsonUtility.FromJson<IapError.Error>(data);
 
-        MessagePopup.ShowError(res.errorMessage + "#MSG_CANT_INGAME" + res.errorCode + "#MSG_CHECK_GEM", true);
+        MessagePopup.SimpleMsg(res.errorMessage + "#MSG_CANT_INGAME" + res.errorCode + "#MSG_CHECK_GEM", true);
     }
 
     /// <summary>
@@ -885,7 +885,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowBanner("Sprites/Bows");
+                UiPanel.Show("Sprites/Bows");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 5;
@@ -900,7 +900,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowBanner("exit");
+                UiPanel.Show("exit");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 8;
@@ -915,7 +915,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("nPlayerID");
+                UiPanel.Show("nPlayerID");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 7;
@@ -930,7 +930,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.showLoading("#MSG_ASK_OPENCHEST_GEM");
+                UiPanel.Show("#MSG_ASK_OPENCHEST_GEM");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 100;
@@ -945,7 +945,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("#GUIDE_CHANGEATTR_BOW");
+                UiPanel.Show("#GUIDE_CHANGEATTR_BOW");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -2;
@@ -975,7 +975,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.showLoading("#MSG_EQUIPSAMESKILL");
+                UiPanel.Show("#MSG_EQUIPSAMESKILL");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 13;
@@ -1005,7 +1005,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.ShowBanner("eS_Pause");
+                UiPanel.Show("eS_Pause");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = -84;
@@ -1020,7 +1020,7 @@ public class PurchaseReceiptHandler : MonoBehaviour
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
                 
-                UiPanel.ShowBanner("attr_type_legendeffectrate");
+                UiPanel.Show("attr_type_legendeffectrate");
 
                 MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
                 msg.sku = 102;
@@ -1032,13 +1032,13 @@ public class PurchaseReceiptHandler : MonoBehaviour
             else
             {
                 // An id that matches no branch gets this notice and sends nothing.
-                MessagePopup.ShowNotice("#REPOSITORYPANEL_TICKETHERB_DESC", true);
+                MessagePopup.SimpleMsg("#REPOSITORYPANEL_TICKETHERB_DESC", true);
             }
         }
         else
         {
             // A status of 0, or no product id, ends here with no state written.
-            MessagePopup.ShowNotice("CoCheckWaveClear", false);
+            MessagePopup.SimpleMsg("CoCheckWaveClear", false);
         }
     }
 }

@@ -56,7 +56,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("#MSG_ERROR");
+				UiPanel.Show("#MSG_ERROR");
 
 				// Every product sends the same message type. Only sku and the values written to
 				// PendingCount differ between branches.
@@ -94,7 +94,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("SpriteMesh");
+				UiPanel.Show("SpriteMesh");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 6;
@@ -109,7 +109,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("loadAndroidId");
+				UiPanel.Show("loadAndroidId");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 8;
@@ -139,7 +139,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("[ffff00](+");
+				UiPanel.Show("[ffff00](+");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -34;
@@ -154,7 +154,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("attr_type_pumpkinbomb");
+				UiPanel.Show("attr_type_pumpkinbomb");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -60;
@@ -169,7 +169,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("IceBallByMap");
+				UiPanel.Show("IceBallByMap");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 33;
@@ -184,7 +184,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("He");
+				UiPanel.Show("He");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 72;
@@ -199,7 +199,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowNotice("ButtonClick");
+				UiPanel.Show("ButtonClick");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 43;
@@ -214,7 +214,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowNotice("#MSG_ERROR");
+				UiPanel.Show("#MSG_ERROR");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -73;
@@ -229,7 +229,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("#RESULTPANEL_DIECOUNT");
+				UiPanel.Show("#RESULTPANEL_DIECOUNT");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 92;
@@ -242,7 +242,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			{
 				// An unknown product id leaves PendingCount, SessionToken and SessionId untouched,
 				// and no message is sent.
-				MessagePopup.ShowMessage("[-]", true);
+				MessagePopup.SimpleMsg("[-]", true);
 			}
 		}
 		else
@@ -260,7 +260,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.ShowErrorMessage(obj.errorMessage + "eS_Stay" + obj.errorCode + ",\"nLastBossModeLevel\":", false);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "eS_Stay" + obj.errorCode + ",\"nLastBossModeLevel\":", false);
 	}
 	/// <summary>
 	/// Handles a store verification reply for the Gem path. Its flow matches the Goods handler,
@@ -321,7 +321,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("Lv.");
+				UiPanel.Show("Lv.");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 1;
@@ -336,7 +336,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("/load");
+				UiPanel.Show("/load");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 0;
@@ -351,7 +351,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("eS_Idle");
+				UiPanel.Show("eS_Idle");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 3;
@@ -381,7 +381,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("EVENT_UpdateEquipState");
+				UiPanel.Show("EVENT_UpdateEquipState");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -45;
@@ -396,7 +396,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowNotice("#,0");
+				UiPanel.Show("#,0");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 102;
@@ -411,7 +411,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("Maps/Prefabs/Firefly");
+				UiPanel.Show("Maps/Prefabs/Firefly");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 18;
@@ -456,7 +456,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("uh_huntcnt");
+				UiPanel.Show("uh_huntcnt");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 42;
@@ -471,7 +471,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowNotice("Maps/Prefabs/Firefly");
+				UiPanel.Show("Maps/Prefabs/Firefly");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -7;
@@ -484,14 +484,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			{
 				// A product id that passes the checks but matches no entry only shows a notice,
 				// and nothing is sent.
-				MessagePopup.ShowNotice("#MSG_ASK_ACQUISITION_CNT", false);
+				MessagePopup.SimpleMsg("#MSG_ASK_ACQUISITION_CNT", false);
 			}
 		}
 		else
 		{
 			// A failed check or a missing product id only shows a message. The globals keep their
 			// earlier values.
-			MessagePopup.ShowMessage("eS_Idle", false);
+			MessagePopup.SimpleMsg("eS_Idle", false);
 		}
 	}
 	/// <summary>
@@ -502,7 +502,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.ShowSimpleMessage(obj.errorMessage + "InventoryPanel" + obj.errorCode + "#MSG_CANT_INGAME", true);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "InventoryPanel" + obj.errorCode + "#MSG_CANT_INGAME", true);
 	}
 	/// <summary>
 	/// Handles a store verification reply for the Gacha path. It uses the same message and the same
@@ -545,7 +545,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("EVENT_OpenRandomBox");
+				UiPanel.Show("EVENT_OpenRandomBox");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 0;
@@ -575,7 +575,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("[-]");
+				UiPanel.Show("[-]");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 3;
@@ -605,7 +605,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("ChangeNicknamePanel");
+				UiPanel.Show("ChangeNicknamePanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 3;
@@ -635,7 +635,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("EVENT_UpdateInventory");
+				UiPanel.Show("EVENT_UpdateInventory");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -83;
@@ -650,7 +650,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("icon_soundoff");
+				UiPanel.Show("icon_soundoff");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -83;
@@ -695,7 +695,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("eS_End");
+				UiPanel.Show("eS_End");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -30;
@@ -710,7 +710,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("Swing");
+				UiPanel.Show("Swing");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -30;
@@ -722,7 +722,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			else
 			{
 				// An unmatched product id shows an error popup and sends nothing.
-				MessagePopup.ShowErrorMessage("ButtonClick", true);
+				MessagePopup.SimpleMsgWithoutLocalize("ButtonClick", true);
 			}
 		}
 		else
@@ -746,7 +746,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	/// </summary>
 	public void PaymentConfirmResponse(string json) {
 		IapResponse.Response obj = JsonUtility.FromJson<IapResponse.Response>(json);
-		MonetizationManager.GetInstance().ConfirmPurchase(obj.result.txid, obj.result.receipt);
+		MonetizationManager.Instance.ConfirmPurchase(obj.result.txid, obj.result.receipt);
 	}
 	/// <summary>
 	/// Handles a store verification reply for the Random path, using its own receipt getter and
@@ -817,7 +817,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowNotice("EVENT_UpdateMoney");
+				UiPanel.Show("EVENT_UpdateMoney");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 1;
@@ -832,7 +832,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("#CHECK_VERION");
+				UiPanel.Show("#CHECK_VERION");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 0;
@@ -847,7 +847,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("BGM_Lobby");
+				UiPanel.Show("BGM_Lobby");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 0;
@@ -892,7 +892,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowNotice("Atlas/Atlas_Items");
+				UiPanel.Show("Atlas/Atlas_Items");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -6;
@@ -937,7 +937,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowToast("RTM_SetExclusiveBitMask");
+				UiPanel.Show("RTM_SetExclusiveBitMask");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 105;
@@ -952,7 +952,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.ShowInfo("#MSG_USE_EVENT_ITEM");
+				UiPanel.Show("#MSG_USE_EVENT_ITEM");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = -121;
@@ -964,7 +964,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			else
 			{
 				// An unmatched product id shows a message and sends nothing.
-				MessagePopup.ShowSimpleMessage("#MSG_ITEMNEWS_SANTABOX", true);
+				MessagePopup.SimpleMsgWithoutLocalize("#MSG_ITEMNEWS_SANTABOX", true);
 			}
 		}
 		else
@@ -980,7 +980,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.ShowWarning(obj.errorMessage + "#MAKINGPANEL_BELTMAKING_DESC" + obj.errorCode + "#MAKINGPANEL_BELTMAKINGLEVEL", true);
+		MessagePopup.SimpleMsg(obj.errorMessage + "#MAKINGPANEL_BELTMAKING_DESC" + obj.errorCode + "#MAKINGPANEL_BELTMAKINGLEVEL", true);
 	}
 	/// <summary>
 	/// Shows a store error for the Exchg path, using the same message, text and code layout as the
@@ -990,7 +990,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.ShowErrorMessage(obj.errorMessage + "CoShowResultPanel" + obj.errorCode + "EVENT_OpenMakeMaterialPanel", true);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "CoShowResultPanel" + obj.errorCode + "EVENT_OpenMakeMaterialPanel", true);
 	}
 	/// <summary>
 	/// Shows a store error for the Chest path. Only the popup changes, and no purchase state is
@@ -1000,7 +1000,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.ShowSimpleMessage(obj.errorMessage + "RandomItemPanel" + obj.errorCode + "created_at", false);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "RandomItemPanel" + obj.errorCode + "created_at", false);
 	}
 	/// <summary>
 	/// Shows a store error for the ISystem path through the system error popup.
@@ -1009,6 +1009,6 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.ShowSystemError(obj.errorMessage + "#CROWDCONTROLNAME_KNOCKDOWN" + obj.errorCode + "#MSG_ERROR", true);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "#CROWDCONTROLNAME_KNOCKDOWN" + obj.errorCode + "#MSG_ERROR", true);
 	}
 }

@@ -14,7 +14,7 @@ public class RaidEventListener : INetworkEventListener
 		if (scene.name.CompareTo("Game") == 0) {
 			MessageDef.Send_Msg_C_Raid_Login login = new MessageDef.Send_Msg_C_Raid_Login();
 			login.player_id = GameContext.Options.PlayerId;
-			login.machine_id = GameContext.Options.MachineId;
+			login.machine_id = GameContext.Options.GameId;
 			GameContext.ChatNetwork.Send(login);
 		}
 	}

@@ -35,7 +35,7 @@ public class RandomDungeonPanel : UiPanel
 	{
 		if (p_drill == 1)
 		{
-			if (GameContext.Options.Gem < RequiredGem)
+			if (GameContext.Options.PlayerRank < RequiredGem)
 			{
 				// 보유 젬가 모자라요.
 				MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
@@ -51,9 +51,9 @@ public class RandomDungeonPanel : UiPanel
 			sendMsg.type = 2;
 			// Reads the mode stored by OnClickSelectModBtn before it opened this confirmation.
 			sendMsg.mode_type = (int)selectedEventKind;// 던전 타입 결정 
-			sendMsg.gold = GameContext.Options.Gold;
-			sendMsg.key = GameContext.Options.Key;
-			sendMsg.gem = GameContext.Options.Gem;
+			sendMsg.gold = GameContext.Options.CoinCount;
+			sendMsg.key = GameContext.Options.EquipCount;
+			sendMsg.gem = GameContext.Options.PlayerRank;
 			// The flag is 1 only when the drop rate is strictly above 1.
 			sendMsg.buff = 1f < BuffManager.DropRate.Rate ? 1 : 0;
 			GameContext.LoginNetwork.Send(sendMsg);
@@ -116,7 +116,7 @@ public class RandomDungeonPanel : UiPanel
 		while (true)
 		{
 			// check time
-			now = GameContext.Options.CoolTime + 18000 - GameContext.UniversalTimeToUnixTimeStamp();
+			now = GameContext.Options.ArenaPoints + 18000 - GameContext.UniversalTimeToUnixTimeStamp();
 			if (now > 0)
 				CooldownLabel.Text = GameContext.GetLocalizeString("#RANDOMDUNGEON_COOLTIME_REMAIN") + " "
 					+ (now / 3600).ToString(" #0:") + (now % 3600 / 60).ToString("00");
@@ -146,7 +146,7 @@ public class RandomDungeonPanel : UiPanel
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
 		// 레벨 안 되면 경고 메세지
-		if (GameContext.Options.PlayerLevel < 300)
+		if (GameContext.Options.RewardStage < 300)
 		{
 			EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_RANDONDUNGEON_PLAYERLEVEL");
 			return;
@@ -213,7 +213,7 @@ public class RandomDungeonPanel : UiPanel
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
 		// 레벨 안 되면 경고 메세지
-		if (GameContext.Options.PlayerLevel < 300)
+		if (GameContext.Options.RewardStage < 300)
 		{
 			EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_RANDONDUNGEON_PLAYERLEVEL");
 			return;
@@ -242,7 +242,7 @@ public class RandomDungeonPanel : UiPanel
 		}
 
 		// 쿨타임 되었니?
-		long now = GameContext.Options.CoolTime + 18000 - GameContext.UniversalTimeToUnixTimeStamp();
+		long now = GameContext.Options.ArenaPoints + 18000 - GameContext.UniversalTimeToUnixTimeStamp();
 		if (now > 0)
 		{
 			EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterMsg", "#MSG_REMAINTIME");
@@ -294,13 +294,13 @@ public class RandomDungeonPanel : UiPanel
 		{
 			// Both costs, 250000 gold and 20 keys, are checked before the loading panel is shown.
 			// A shortfall therefore leaves the panel open.
-			if (GameContext.Options.Gold < 250000)
+			if (GameContext.Options.CoinCount < 250000)
 			{
 				MessagePopup.SimpleMsg("#MSG_CHECK_GOLD", true);
 				return;
 			}
 
-			if (GameContext.Options.Key < 20)
+			if (GameContext.Options.EquipCount < 20)
 			{
 				MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
 				return;
@@ -317,17 +317,17 @@ public class RandomDungeonPanel : UiPanel
 			int nRand = UnityEngine.Random.Range(0, 2);
 			if (nRand == 0) sendMsg.mode_type = (int)StageController.EventKind.Defense;
 			else sendMsg.mode_type = (int)StageController.EventKind.Halloween;
-			sendMsg.gold = GameContext.Options.Gold;
-			sendMsg.key = GameContext.Options.Key;
-			sendMsg.gem = GameContext.Options.Gem;
+			sendMsg.gold = GameContext.Options.CoinCount;
+			sendMsg.key = GameContext.Options.EquipCount;
+			sendMsg.gem = GameContext.Options.PlayerRank;
 			sendMsg.buff = 1f < BuffManager.DropRate.Rate ? 1 : 0;
 			GameContext.LoginNetwork.Send(sendMsg);
 
 			// The wait starts locally as soon as the request is sent, without waiting for the
 			// server. Only this gold-and-key path sets CoolTime; the gem path neither checks nor
 			// sets it.
-			GameContext.Options.CoolTime = GameContext.UniversalTimeToUnixTimeStamp();
-			GameContext.Options.GemEventTermEndTime = 0;
+			GameContext.Options.ArenaPoints = GameContext.UniversalTimeToUnixTimeStamp();
+			GameContext.Options.GuideStep = 0;
 
 			// Button Play Sound
 			SoundManager.Instance.PlaySND("PlayButton", 0f);

@@ -409,13 +409,13 @@ public class RankDungeonPanel : UiPanel
             RageLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RAGEHEALTHRATE") + " : " + string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RAGEHEALTHRATE_VALUE"), GameContext.ClientHandler.RankDungeonInfo.Sharpness.ToString("#0%"));
             // After a day change the counter shows 0/10 before CheckRankDungeon has reset it.
             // Otherwise the formats combine as "(" + mlj + "/" + "10)", e.g. "(3/10)".
-            if (GameDataTables.Instance.IsOverDay(GameContext.Options.mli, 1))
+            if (GameDataTables.Instance.IsOverDay(GameContext.Options.TicketExpire, 1))
             {
                 TitleLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_TITLE") + "(0/" + 10.ToString("#0)");
             }
             else
             {
-                TitleLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_TITLE") + GameContext.Options.mlj.ToString("(#0/") + 10.ToString("#0)");
+                TitleLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_TITLE") + GameContext.Options.HeroSlot.ToString("(#0/") + 10.ToString("#0)");
             }
         }
         else if (ViewState.Reward == viewState)
@@ -458,7 +458,7 @@ public class RankDungeonPanel : UiPanel
 
         // The player's own row is refreshed for every reply type. The shared list is only replaced
         // for type 11.
-        MyRankItem.SetRankDungeon(info.my_info.rank, GameContext.Options.mjh, GameContext.Options.mjj, GameContext.Options.mjr, info.my_info.dungeon_level, info.my_info.progress_time);
+        MyRankItem.SetRankDungeon(info.my_info.rank, GameContext.Options.PlayerId, GameContext.Options.PlayerName, GameContext.Options.RewardStage, info.my_info.dungeon_level, info.my_info.progress_time);
         if (info.type == 11)
         {
             rankList.Clear();
@@ -482,22 +482,22 @@ public class RankDungeonPanel : UiPanel
     /// </summary>
     public static bool CheckRankDungeon()
     {
-        if (10 <= GameContext.Options.mlj)
+        if (10 <= GameContext.Options.HeroSlot)
         {
-            if (!GameDataTables.Instance.IsOverDay(GameContext.Options.mli, 1))
+            if (!GameDataTables.Instance.IsOverDay(GameContext.Options.TicketExpire, 1))
             {
                 return false;
             }
             // On a new day the count goes back to 0 even when the limit was reached.
-            GameContext.Options.mlj = 0;
+            GameContext.Options.HeroSlot = 0;
         }
-        else if (GameDataTables.Instance.IsOverDay(GameContext.Options.mli, 1))
+        else if (GameDataTables.Instance.IsOverDay(GameContext.Options.TicketExpire, 1))
         {
-            GameContext.Options.mlj = 0;
+            GameContext.Options.HeroSlot = 0;
         }
         else
         {
-            GameContext.Options.mlj++;
+            GameContext.Options.HeroSlot++;
         }
         return true;
     }
@@ -505,7 +505,7 @@ public class RankDungeonPanel : UiPanel
     public void OnClickPlayBtn()
     {
         // Starting is refused while the chosen depth is above GameContext.Options.mjv.
-        if (GameContext.Options.mjv < GameContext.ClientHandler.RankDungeonInfo.Depth)
+        if (GameContext.Options.ChestCount < GameContext.ClientHandler.RankDungeonInfo.Depth)
         {
             MessagePopup.SimpleMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_STARTRANKDUNGEONAFTERHUNTLEVEL"), GameContext.ClientHandler.RankDungeonInfo.Depth), true);
             return;

@@ -92,6 +92,8 @@ public class ResourceLoader : XF_ResourceManager
         PlayerPrefs.SetInt(key, val);
     }
 
+    public enum AssetBundleProgress { }
+
     public ResourceLoader()
     {
     }

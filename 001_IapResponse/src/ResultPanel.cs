@@ -213,11 +213,11 @@ public class ResultPanel : UiPanel
             ItemInventory.Item item = null;
             for (int i = 0; i < ItemList.Count; i++)
             {
-                if (i < GameContext.ClientHandler.RunStats.EquipmentList.Count)
+                if (i < GameContext.ClientHandler.RunStats.stacks.Count)
                 {
-                    item = GameContext.ClientHandler.RunStats.EquipmentList[i];
+                    item = GameContext.ClientHandler.RunStats.stacks[i];
                     ItemList[i].SetInfo(nTab, item);
-                    if (GameContext.ClientHandler.RunStats.SellItemFlags[i])
+                    if (GameContext.ClientHandler.RunStats.flags[i])
                     {
                         ItemList[i].SetSellItem();
                     }
@@ -298,16 +298,16 @@ public class ResultPanel : UiPanel
                 continue;
             }
 
-            if (i < GameContext.ClientHandler.RunStats.EquipmentList.Count)
+            if (i < GameContext.ClientHandler.RunStats.stacks.Count)
             {
                 info = new Send_Msg_C_TrophyItems.EquipmentInfo();
-                info.index = GameContext.ClientHandler.RunStats.EquipmentList[i].Index;
-                info.grade = (int)GameContext.ClientHandler.RunStats.EquipmentList[i].Grade;
-                info.main_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrBinary();
-                info.attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetAttrBinary();
-                info.legend_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetLegendAttrBinary();
-                info.main_attr_type = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrType();
-                info.main_attr_value = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrValue();
+                info.index = GameContext.ClientHandler.RunStats.stacks[i].Index;
+                info.grade = (int)GameContext.ClientHandler.RunStats.stacks[i].Grade;
+                info.main_attr = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrBinary();
+                info.attr = GameContext.ClientHandler.RunStats.stacks[i].GetAttrBinary();
+                info.legend_attr = GameContext.ClientHandler.RunStats.stacks[i].GetLegendAttrBinary();
+                info.main_attr_type = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrType();
+                info.main_attr_value = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrValue();
                 msg.equipment_list.Add(info);
             }
             else
@@ -320,7 +320,7 @@ public class ResultPanel : UiPanel
         {
             GameContext.LoginNetwork.Send(msg);
         }
-        GameContext.ClientHandler.RunStats.EquipmentList.Clear();
+        GameContext.ClientHandler.RunStats.stacks.Clear();
     }
 
     public void OnClickOutBtn()
@@ -812,7 +812,7 @@ public class ResultPanel : UiPanel
 
     public bool Replay(bool a = false)
     {
-        if (ItemInventory.Instance.GetEmptyCnt() <= GameContext.ClientHandler.RunStats.EquipmentList.Count - GameContext.ClientHandler.RunStats.SentItemCount)
+        if (ItemInventory.Instance.GetEmptyCnt() <= GameContext.ClientHandler.RunStats.stacks.Count - GameContext.ClientHandler.RunStats.SentItemCount)
         {
             MessagePopup.SimpleMsg("#MSG_BECAUSE_OF_INVENFULL", true);
             return false;
@@ -927,7 +927,7 @@ public class ResultPanel : UiPanel
 
     public bool NextPlay()
     {
-        if (ItemInventory.Instance.GetEmptyCnt() <= GameContext.ClientHandler.RunStats.EquipmentList.Count - GameContext.ClientHandler.RunStats.SentItemCount)
+        if (ItemInventory.Instance.GetEmptyCnt() <= GameContext.ClientHandler.RunStats.stacks.Count - GameContext.ClientHandler.RunStats.SentItemCount)
         {
             MessagePopup.SimpleMsg("#MSG_BECAUSE_OF_INVENFULL", true);
             return false;
@@ -1015,7 +1015,7 @@ public class ResultPanel : UiPanel
 
     public bool BackPlay()
     {
-        if (ItemInventory.Instance.GetEmptyCnt() <= GameContext.ClientHandler.RunStats.EquipmentList.Count - GameContext.ClientHandler.RunStats.SentItemCount)
+        if (ItemInventory.Instance.GetEmptyCnt() <= GameContext.ClientHandler.RunStats.stacks.Count - GameContext.ClientHandler.RunStats.SentItemCount)
         {
             MessagePopup.SimpleMsg("#MSG_BECAUSE_OF_INVENFULL", true);
             return false;
@@ -1148,7 +1148,7 @@ public class ResultPanel : UiPanel
 
         if (GameContext.ClientHandler.IsHuntMode() || GameContext.ClientHandler.IsIceDungeon() || GameContext.ClientHandler.IsBossMode() || GameContext.ClientHandler.IsRankDungeon())
         {
-            if (GameContext.ClientHandler.RunStats.IsTimeOver)
+            if (GameContext.ClientHandler.RunStats.IsLocked)
             {
                 TitleLabel.text = "TIME OVER";
                 TitleLabel.color = new Color(1f, 0.33f, 0f);
@@ -1163,7 +1163,7 @@ public class ResultPanel : UiPanel
         }
         else if (GameContext.ClientHandler.IsLegendMode())
         {
-            if (GameContext.ClientHandler.RunStats.IsTimeOver)
+            if (GameContext.ClientHandler.RunStats.IsLocked)
             {
                 TitleLabel.text = "TIME OVER";
                 TitleLabel.color = new Color(1f, 0.33f, 0f);
@@ -1183,7 +1183,7 @@ public class ResultPanel : UiPanel
         }
         else if (GameContext.ClientHandler.IsDefenseMode())
         {
-            if (GameContext.ClientHandler.RunStats.IsClearStage)
+            if (GameContext.ClientHandler.RunStats.IsActive)
             {
                 SoundManager.Instance.PlaySND("GameResult", 0f);
 
@@ -1250,10 +1250,10 @@ public class ResultPanel : UiPanel
 
         if (GameContext.ClientHandler.IsDefenseMode())
         {
-            if (0 < GameContext.ClientHandler.RunStats.TotalShard)
+            if (0 < GameContext.ClientHandler.RunStats.Range)
             {
                 GemIcon.gameObject.SetActive(true);
-                GemLabel.text = "x " + GameContext.ClientHandler.RunStats.TotalShard;
+                GemLabel.text = "x " + GameContext.ClientHandler.RunStats.Range;
                 SoundManager.Instance.PlaySND("Gem", 0f);
             }
             else
@@ -1308,12 +1308,12 @@ public class ResultPanel : UiPanel
             ItemInventory.Item item2 = null;
             for (int i = 0; i < ItemList.Count; i++)
             {
-                if (i < GameContext.ClientHandler.RunStats.EquipmentList.Count)
+                if (i < GameContext.ClientHandler.RunStats.stacks.Count)
                 {
-                    item2 = GameContext.ClientHandler.RunStats.EquipmentList[i];
+                    item2 = GameContext.ClientHandler.RunStats.stacks[i];
                     ItemList[i].SetInfo(nTab, item2);
 
-                    if (GameContext.ClientHandler.RunStats.SellItemFlags[i])
+                    if (GameContext.ClientHandler.RunStats.flags[i])
                     {
                         ItemList[i].SetSellItem();
                     }
@@ -1337,7 +1337,7 @@ public class ResultPanel : UiPanel
 
         SoundManager.Instance.PlaySND("Money", 0f);
 
-        MoneyLabel.text = GameContext.ClientHandler.RunStats.BonusGold.ToString("#,0");
+        MoneyLabel.text = GameContext.ClientHandler.RunStats.Stock.ToString("#,0");
         MoneyLabel.gameObject.SetActive(true);
 
         yield return new WaitForSeconds(0.05f);
@@ -1350,7 +1350,7 @@ public class ResultPanel : UiPanel
 
         int startLevel = GameContext.Options.RewardStage;
         long startExp = GameContext.Options.StoneCount;
-        long endExp = GameContext.Options.StoneCount - GameContext.ClientHandler.RunStats.EarnedExp;
+        long endExp = GameContext.Options.StoneCount - GameContext.ClientHandler.RunStats.Level;
         long endLevelMaxExp = 0;
         ProtectedInt iCount = new ProtectedInt(0);
         ProtectedInt iLevelCnt = new ProtectedInt(0);
@@ -1478,12 +1478,12 @@ public class ResultPanel : UiPanel
 
         yield return new WaitForSeconds(0.05f);
 
-        TimeSpan playTime = TimeSpan.FromSeconds((double)GameContext.ClientHandler.RunStats.PlayTimer);
+        TimeSpan playTime = TimeSpan.FromSeconds((double)GameContext.ClientHandler.RunStats.Height);
         PlayTimeLabel.text = playTime.Hours.ToString("#00") + ":" + playTime.Minutes.ToString("#00") + ":" + playTime.Seconds.ToString("#00");
 
         yield return new WaitForSeconds(0.05f);
 
-        DamageLabel.text = (GameContext.ClientHandler.RunStats.TotalGem + iTotalLevelUpReward).ToString("#,0") + GameContext.ClientHandler.RunStats.MonthlyGem.ToString(" (+0)");
+        DamageLabel.text = (GameContext.ClientHandler.RunStats.Rank + iTotalLevelUpReward).ToString("#,0") + GameContext.ClientHandler.RunStats.MonthlyGem.ToString(" (+0)");
 
         yield return new WaitForSeconds(0.1f);
 
@@ -1497,7 +1497,7 @@ public class ResultPanel : UiPanel
             GoldBonusLabel.gameObject.SetActive(true);
         }
 
-        GoldLabel.text = GameContext.ClientHandler.RunStats.TotalGold.ToString("#,0");
+        GoldLabel.text = GameContext.ClientHandler.RunStats.Durability.ToString("#,0");
 
         yield return new WaitForSeconds(0.05f);
 
@@ -1507,25 +1507,25 @@ public class ResultPanel : UiPanel
             KeyBonusLabel.gameObject.SetActive(true);
         }
 
-        KeyLabel.text = GameContext.ClientHandler.RunStats.TotalKey.ToString("#,0") + GameContext.ClientHandler.RunStats.MonthlyKey.ToString(" (+0)");
+        KeyLabel.text = GameContext.ClientHandler.RunStats.Capacity.ToString("#,0") + GameContext.ClientHandler.RunStats.MonthlyKey.ToString(" (+0)");
 
         yield return new WaitForSeconds(0.05f);
 
-        HerbLabel.text = GameContext.ClientHandler.RunStats.TotalHerb.ToString("#,0") + GameContext.ClientHandler.RunStats.MonthlyHerb.ToString(" (+0)");
+        HerbLabel.text = GameContext.ClientHandler.RunStats.Ammo.ToString("#,0") + GameContext.ClientHandler.RunStats.MonthlyHerb.ToString(" (+0)");
 
         yield return new WaitForSeconds(0.05f);
 
-        ShardLabel.text = GameContext.ClientHandler.RunStats.TotalShard.ToString("#,0");
+        ShardLabel.text = GameContext.ClientHandler.RunStats.Range.ToString("#,0");
 
         yield return new WaitForSeconds(0.05f);
 
-        if (GameContext.ClientHandler.RunStats.PlayTimer == 0f)
+        if (GameContext.ClientHandler.RunStats.Height == 0f)
         {
             PerMinuteLabel.text = "0";
         }
         else
         {
-            PerMinuteLabel.text = (GameContext.ClientHandler.RunStats.TotalDamage / GameContext.ClientHandler.RunStats.PlayTimer).ToString("#,0");
+            PerMinuteLabel.text = (GameContext.ClientHandler.RunStats.TotalDamage / GameContext.ClientHandler.RunStats.Height).ToString("#,0");
         }
 
         yield return new WaitForSeconds(0.05f);
@@ -1560,17 +1560,17 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_RandomDungeonResult msg10 = new Send_Msg_C_RandomDungeonResult();
             msg10.progress_time = GameContext.ClientHandler.RunStats.ProcessTime;
-            if (msg10.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.PlayTimer)
+            if (msg10.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.Height)
             {
                 msg10.progress_time = 1;
             }
 
-            msg10.exp = GameContext.ClientHandler.RunStats.EarnedExp;
-            msg10.gem = GameContext.ClientHandler.RunStats.TotalGem + iTotalLevelUpReward;
-            msg10.gold = GameContext.ClientHandler.RunStats.TotalGold;
-            msg10.key = GameContext.ClientHandler.RunStats.TotalKey;
-            msg10.herb = GameContext.ClientHandler.RunStats.TotalHerb;
-            msg10.shard = GameContext.ClientHandler.RunStats.TotalShard;
+            msg10.exp = GameContext.ClientHandler.RunStats.Level;
+            msg10.gem = GameContext.ClientHandler.RunStats.Rank + iTotalLevelUpReward;
+            msg10.gold = GameContext.ClientHandler.RunStats.Durability;
+            msg10.key = GameContext.ClientHandler.RunStats.Capacity;
+            msg10.herb = GameContext.ClientHandler.RunStats.Ammo;
+            msg10.shard = GameContext.ClientHandler.RunStats.Range;
             msg10.legend_key = GameContext.ClientHandler.RunStats.EventContainerCount;
             msg10.mode_type = 5;
             msg10.@params.Add(GameContext.ClientHandler.RunStats.TotalDefenseCount);
@@ -1582,7 +1582,7 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_RandomDungeonResult msg11 = new Send_Msg_C_RandomDungeonResult();
             msg11.progress_time = GameContext.ClientHandler.RunStats.ProcessTime;
-            if (msg11.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.PlayTimer)
+            if (msg11.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.Height)
             {
                 msg11.progress_time = 1;
             }
@@ -1592,7 +1592,7 @@ public class ResultPanel : UiPanel
             msg11.gold = 0;
             msg11.key = 0;
             msg11.herb = 0;
-            msg11.shard = GameContext.ClientHandler.RunStats.TotalShard;
+            msg11.shard = GameContext.ClientHandler.RunStats.Range;
             msg11.legend_key = 0;
             msg11.mode_type = 9;
             msg11.@params.Add(0);
@@ -1612,42 +1612,42 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_IceDungeonResult msg2 = new Send_Msg_C_IceDungeonResult();
             msg2.progress_time = GameContext.ClientHandler.RunStats.ProcessTime;
-            if (msg2.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.PlayTimer)
+            if (msg2.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.Height)
             {
                 msg2.progress_time = 1;
             }
 
-            msg2.exp = GameContext.ClientHandler.RunStats.EarnedExp;
-            msg2.gem = GameContext.ClientHandler.RunStats.TotalGem + iTotalLevelUpReward;
-            msg2.gold = GameContext.ClientHandler.RunStats.TotalGold + GameContext.ClientHandler.RunStats.BonusGold;
-            msg2.key = GameContext.ClientHandler.RunStats.TotalKey;
-            msg2.herb = GameContext.ClientHandler.RunStats.TotalHerb;
-            msg2.shard = GameContext.ClientHandler.RunStats.TotalShard;
-            msg2.item_cnt = GameContext.ClientHandler.RunStats.EquipmentList.Count;
+            msg2.exp = GameContext.ClientHandler.RunStats.Level;
+            msg2.gem = GameContext.ClientHandler.RunStats.Rank + iTotalLevelUpReward;
+            msg2.gold = GameContext.ClientHandler.RunStats.Durability + GameContext.ClientHandler.RunStats.Stock;
+            msg2.key = GameContext.ClientHandler.RunStats.Capacity;
+            msg2.herb = GameContext.ClientHandler.RunStats.Ammo;
+            msg2.shard = GameContext.ClientHandler.RunStats.Range;
+            msg2.item_cnt = GameContext.ClientHandler.RunStats.stacks.Count;
             msg2.try_level = GameContext.ClientHandler.IceDungeonLevel;
-            msg2.clear = GameContext.ClientHandler.RunStats.IsClearStage;
-            msg2.reason = GameContext.ClientHandler.RunStats.EndReason;
+            msg2.clear = GameContext.ClientHandler.RunStats.IsActive;
+            msg2.reason = GameContext.ClientHandler.RunStats.Phase;
             msg2.revive = GameContext.ClientHandler.RunStats.ReviveCount;
             Default_EquipmentInfo iinfo = null;
             for (int i = 0; i < GameContext.Options.MailCount; i++)
             {
-                if (i < GameContext.ClientHandler.RunStats.EquipmentList.Count)
+                if (i < GameContext.ClientHandler.RunStats.stacks.Count)
                 {
                     GameContext.ClientHandler.RunStats.SentItemCount++;
 
-                    if (GameContext.ClientHandler.RunStats.SellItemFlags[i])
+                    if (GameContext.ClientHandler.RunStats.flags[i])
                     {
                         continue;
                     }
 
                     iinfo = new Default_EquipmentInfo();
-                    iinfo.index = GameContext.ClientHandler.RunStats.EquipmentList[i].Index;
-                    iinfo.grade = (int)GameContext.ClientHandler.RunStats.EquipmentList[i].Grade;
-                    iinfo.main_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrBinary();
-                    iinfo.attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetAttrBinary();
-                    iinfo.legend_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetLegendAttrBinary();
-                    iinfo.main_attr_type = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrType();
-                    iinfo.main_attr_value = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrValue();
+                    iinfo.index = GameContext.ClientHandler.RunStats.stacks[i].Index;
+                    iinfo.grade = (int)GameContext.ClientHandler.RunStats.stacks[i].Grade;
+                    iinfo.main_attr = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrBinary();
+                    iinfo.attr = GameContext.ClientHandler.RunStats.stacks[i].GetAttrBinary();
+                    iinfo.legend_attr = GameContext.ClientHandler.RunStats.stacks[i].GetLegendAttrBinary();
+                    iinfo.main_attr_type = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrType();
+                    iinfo.main_attr_value = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrValue();
                     msg2.equipment_list.Add(iinfo);
                 }
                 else
@@ -1661,42 +1661,42 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_NormalDungeonResult msg3 = new Send_Msg_C_NormalDungeonResult();
             msg3.progress_time = GameContext.ClientHandler.RunStats.ProcessTime;
-            if (msg3.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.PlayTimer)
+            if (msg3.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.Height)
             {
                 msg3.progress_time = 1;
             }
 
-            msg3.exp = GameContext.ClientHandler.RunStats.EarnedExp;
-            msg3.gem = GameContext.ClientHandler.RunStats.TotalGem + iTotalLevelUpReward;
-            msg3.gold = GameContext.ClientHandler.RunStats.TotalGold + GameContext.ClientHandler.RunStats.BonusGold;
-            msg3.key = GameContext.ClientHandler.RunStats.TotalKey;
-            msg3.herb = GameContext.ClientHandler.RunStats.TotalHerb;
-            msg3.shard = GameContext.ClientHandler.RunStats.TotalShard;
-            msg3.item_cnt = GameContext.ClientHandler.RunStats.EquipmentList.Count;
+            msg3.exp = GameContext.ClientHandler.RunStats.Level;
+            msg3.gem = GameContext.ClientHandler.RunStats.Rank + iTotalLevelUpReward;
+            msg3.gold = GameContext.ClientHandler.RunStats.Durability + GameContext.ClientHandler.RunStats.Stock;
+            msg3.key = GameContext.ClientHandler.RunStats.Capacity;
+            msg3.herb = GameContext.ClientHandler.RunStats.Ammo;
+            msg3.shard = GameContext.ClientHandler.RunStats.Range;
+            msg3.item_cnt = GameContext.ClientHandler.RunStats.stacks.Count;
             msg3.try_level = GameContext.ClientHandler.HuntLevel;
-            msg3.clear = GameContext.ClientHandler.RunStats.IsClearStage;
-            msg3.reason = GameContext.ClientHandler.RunStats.EndReason;
+            msg3.clear = GameContext.ClientHandler.RunStats.IsActive;
+            msg3.reason = GameContext.ClientHandler.RunStats.Phase;
             msg3.revive = GameContext.ClientHandler.RunStats.ReviveCount;
             Default_EquipmentInfo hinfo = null;
             for (int i = 0; i < GameContext.Options.MailCount; i++)
             {
-                if (i < GameContext.ClientHandler.RunStats.EquipmentList.Count)
+                if (i < GameContext.ClientHandler.RunStats.stacks.Count)
                 {
                     GameContext.ClientHandler.RunStats.SentItemCount++;
 
-                    if (GameContext.ClientHandler.RunStats.SellItemFlags[i])
+                    if (GameContext.ClientHandler.RunStats.flags[i])
                     {
                         continue;
                     }
 
                     hinfo = new Default_EquipmentInfo();
-                    hinfo.index = GameContext.ClientHandler.RunStats.EquipmentList[i].Index;
-                    hinfo.grade = (int)GameContext.ClientHandler.RunStats.EquipmentList[i].Grade;
-                    hinfo.main_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrBinary();
-                    hinfo.attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetAttrBinary();
-                    hinfo.legend_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetLegendAttrBinary();
-                    hinfo.main_attr_type = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrType();
-                    hinfo.main_attr_value = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrValue();
+                    hinfo.index = GameContext.ClientHandler.RunStats.stacks[i].Index;
+                    hinfo.grade = (int)GameContext.ClientHandler.RunStats.stacks[i].Grade;
+                    hinfo.main_attr = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrBinary();
+                    hinfo.attr = GameContext.ClientHandler.RunStats.stacks[i].GetAttrBinary();
+                    hinfo.legend_attr = GameContext.ClientHandler.RunStats.stacks[i].GetLegendAttrBinary();
+                    hinfo.main_attr_type = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrType();
+                    hinfo.main_attr_value = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrValue();
                     msg3.equipment_list.Add(hinfo);
                 }
                 else
@@ -1710,42 +1710,42 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_BossDungeonResult msg4 = new Send_Msg_C_BossDungeonResult();
             msg4.progress_time = GameContext.ClientHandler.RunStats.ProcessTime;
-            if (msg4.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.PlayTimer)
+            if (msg4.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.Height)
             {
                 msg4.progress_time = 1;
             }
 
-            msg4.exp = GameContext.ClientHandler.RunStats.EarnedExp;
-            msg4.gem = GameContext.ClientHandler.RunStats.TotalGem + iTotalLevelUpReward;
-            msg4.gold = GameContext.ClientHandler.RunStats.TotalGold + GameContext.ClientHandler.RunStats.BonusGold;
-            msg4.key = GameContext.ClientHandler.RunStats.TotalKey;
-            msg4.herb = GameContext.ClientHandler.RunStats.TotalHerb;
-            msg4.shard = GameContext.ClientHandler.RunStats.TotalShard;
-            msg4.item_cnt = GameContext.ClientHandler.RunStats.EquipmentList.Count;
+            msg4.exp = GameContext.ClientHandler.RunStats.Level;
+            msg4.gem = GameContext.ClientHandler.RunStats.Rank + iTotalLevelUpReward;
+            msg4.gold = GameContext.ClientHandler.RunStats.Durability + GameContext.ClientHandler.RunStats.Stock;
+            msg4.key = GameContext.ClientHandler.RunStats.Capacity;
+            msg4.herb = GameContext.ClientHandler.RunStats.Ammo;
+            msg4.shard = GameContext.ClientHandler.RunStats.Range;
+            msg4.item_cnt = GameContext.ClientHandler.RunStats.stacks.Count;
             msg4.try_level = GameContext.ClientHandler.BossSpawnLimit;
-            msg4.clear = GameContext.ClientHandler.RunStats.IsClearStage;
-            msg4.reason = GameContext.ClientHandler.RunStats.EndReason;
+            msg4.clear = GameContext.ClientHandler.RunStats.IsActive;
+            msg4.reason = GameContext.ClientHandler.RunStats.Phase;
             msg4.revive = GameContext.ClientHandler.RunStats.ReviveCount;
             Default_EquipmentInfo binfo = null;
             for (int i = 0; i < GameContext.Options.MailCount; i++)
             {
-                if (i < GameContext.ClientHandler.RunStats.EquipmentList.Count)
+                if (i < GameContext.ClientHandler.RunStats.stacks.Count)
                 {
                     GameContext.ClientHandler.RunStats.SentItemCount++;
 
-                    if (GameContext.ClientHandler.RunStats.SellItemFlags[i])
+                    if (GameContext.ClientHandler.RunStats.flags[i])
                     {
                         continue;
                     }
 
                     binfo = new Default_EquipmentInfo();
-                    binfo.index = GameContext.ClientHandler.RunStats.EquipmentList[i].Index;
-                    binfo.grade = (int)GameContext.ClientHandler.RunStats.EquipmentList[i].Grade;
-                    binfo.main_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrBinary();
-                    binfo.attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetAttrBinary();
-                    binfo.legend_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetLegendAttrBinary();
-                    binfo.main_attr_type = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrType();
-                    binfo.main_attr_value = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrValue();
+                    binfo.index = GameContext.ClientHandler.RunStats.stacks[i].Index;
+                    binfo.grade = (int)GameContext.ClientHandler.RunStats.stacks[i].Grade;
+                    binfo.main_attr = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrBinary();
+                    binfo.attr = GameContext.ClientHandler.RunStats.stacks[i].GetAttrBinary();
+                    binfo.legend_attr = GameContext.ClientHandler.RunStats.stacks[i].GetLegendAttrBinary();
+                    binfo.main_attr_type = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrType();
+                    binfo.main_attr_value = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrValue();
                     msg4.equipment_list.Add(binfo);
                 }
                 else
@@ -1759,41 +1759,41 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_LegendDungeonResult msg5 = new Send_Msg_C_LegendDungeonResult();
             msg5.progress_time = GameContext.ClientHandler.RunStats.ProcessTime;
-            if (msg5.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.PlayTimer)
+            if (msg5.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.Height)
             {
                 msg5.progress_time = 1;
             }
 
-            msg5.exp = GameContext.ClientHandler.RunStats.EarnedExp;
-            msg5.gem = GameContext.ClientHandler.RunStats.TotalGem + iTotalLevelUpReward;
-            msg5.gold = GameContext.ClientHandler.RunStats.TotalGold + GameContext.ClientHandler.RunStats.BonusGold;
-            msg5.key = GameContext.ClientHandler.RunStats.TotalKey;
-            msg5.herb = GameContext.ClientHandler.RunStats.TotalHerb;
-            msg5.shard = GameContext.ClientHandler.RunStats.TotalShard;
-            msg5.item_cnt = GameContext.ClientHandler.RunStats.EquipmentList.Count;
+            msg5.exp = GameContext.ClientHandler.RunStats.Level;
+            msg5.gem = GameContext.ClientHandler.RunStats.Rank + iTotalLevelUpReward;
+            msg5.gold = GameContext.ClientHandler.RunStats.Durability + GameContext.ClientHandler.RunStats.Stock;
+            msg5.key = GameContext.ClientHandler.RunStats.Capacity;
+            msg5.herb = GameContext.ClientHandler.RunStats.Ammo;
+            msg5.shard = GameContext.ClientHandler.RunStats.Range;
+            msg5.item_cnt = GameContext.ClientHandler.RunStats.stacks.Count;
             msg5.try_level = (int)GameContext.ClientHandler.RoomKindProperty;
             msg5.wave = GameContext.ClientHandler.LegendStage;
-            msg5.reason = GameContext.ClientHandler.RunStats.EndReason;
+            msg5.reason = GameContext.ClientHandler.RunStats.Phase;
             Default_EquipmentInfo linfo = null;
             for (int i = 0; i < GameContext.Options.MailCount; i++)
             {
-                if (i < GameContext.ClientHandler.RunStats.EquipmentList.Count)
+                if (i < GameContext.ClientHandler.RunStats.stacks.Count)
                 {
                     GameContext.ClientHandler.RunStats.SentItemCount++;
 
-                    if (GameContext.ClientHandler.RunStats.SellItemFlags[i])
+                    if (GameContext.ClientHandler.RunStats.flags[i])
                     {
                         continue;
                     }
 
                     linfo = new Default_EquipmentInfo();
-                    linfo.index = GameContext.ClientHandler.RunStats.EquipmentList[i].Index;
-                    linfo.grade = (int)GameContext.ClientHandler.RunStats.EquipmentList[i].Grade;
-                    linfo.main_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrBinary();
-                    linfo.attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetAttrBinary();
-                    linfo.legend_attr = GameContext.ClientHandler.RunStats.EquipmentList[i].GetLegendAttrBinary();
-                    linfo.main_attr_type = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrType();
-                    linfo.main_attr_value = GameContext.ClientHandler.RunStats.EquipmentList[i].GetMainAttrValue();
+                    linfo.index = GameContext.ClientHandler.RunStats.stacks[i].Index;
+                    linfo.grade = (int)GameContext.ClientHandler.RunStats.stacks[i].Grade;
+                    linfo.main_attr = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrBinary();
+                    linfo.attr = GameContext.ClientHandler.RunStats.stacks[i].GetAttrBinary();
+                    linfo.legend_attr = GameContext.ClientHandler.RunStats.stacks[i].GetLegendAttrBinary();
+                    linfo.main_attr_type = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrType();
+                    linfo.main_attr_value = GameContext.ClientHandler.RunStats.stacks[i].GetMainAttrValue();
                     msg5.equipment_list.Add(linfo);
                 }
                 else
@@ -1815,22 +1815,22 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_RankDungeonResult msg6 = new Send_Msg_C_RankDungeonResult();
             msg6.progress_time = GameContext.ClientHandler.RunStats.ProcessTime;
-            if (msg6.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.PlayTimer)
+            if (msg6.progress_time == 0 && 0f < GameContext.ClientHandler.RunStats.Height)
             {
                 msg6.progress_time = 1;
             }
 
-            msg6.exp = GameContext.ClientHandler.RunStats.EarnedExp;
-            msg6.gem = GameContext.ClientHandler.RunStats.TotalGem + iTotalLevelUpReward;
-            msg6.gold = GameContext.ClientHandler.RunStats.TotalGold + GameContext.ClientHandler.RunStats.BonusGold;
-            msg6.key = GameContext.ClientHandler.RunStats.TotalKey;
-            msg6.herb = GameContext.ClientHandler.RunStats.TotalHerb;
-            msg6.shard = GameContext.ClientHandler.RunStats.TotalShard;
+            msg6.exp = GameContext.ClientHandler.RunStats.Level;
+            msg6.gem = GameContext.ClientHandler.RunStats.Rank + iTotalLevelUpReward;
+            msg6.gold = GameContext.ClientHandler.RunStats.Durability + GameContext.ClientHandler.RunStats.Stock;
+            msg6.key = GameContext.ClientHandler.RunStats.Capacity;
+            msg6.herb = GameContext.ClientHandler.RunStats.Ammo;
+            msg6.shard = GameContext.ClientHandler.RunStats.Range;
             msg6.legend_key = GameContext.ClientHandler.RunStats.EventContainerCount;
-            msg6.item_cnt = GameContext.ClientHandler.RunStats.EquipmentList.Count;
+            msg6.item_cnt = GameContext.ClientHandler.RunStats.stacks.Count;
             msg6.try_level = GameContext.ClientHandler.RankDungeonInfo.Level;
-            msg6.clear = GameContext.ClientHandler.RunStats.IsClearStage;
-            msg6.reason = GameContext.ClientHandler.RunStats.EndReason;
+            msg6.clear = GameContext.ClientHandler.RunStats.IsActive;
+            msg6.reason = GameContext.ClientHandler.RunStats.Phase;
             msg6.revive = GameContext.ClientHandler.RunStats.ReviveCount;
             Default_MaterialInfo minfo2 = null;
             for (int i = 0; i < GameContext.ClientHandler.RunStats.MaterialList.Count && i < 10; i++)

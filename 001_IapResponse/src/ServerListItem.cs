@@ -12,7 +12,7 @@ public class ServerListItem : MonoBehaviour
         if (a == 1)
         {
             GameContext.SelectedServer = itemData;
-            GameContext.Options.SelectedServerId = itemData.Id;
+            GameContext.Options.ServerId = itemData.Id;
             GameContext.Options.Save();
 
             EventDispatcher.Instance.FireEvent(true, "EVENT_SelectedServer");
@@ -50,7 +50,7 @@ public class ServerListItem : MonoBehaviour
 
 	void UpdateState()
 	{
-        if (itemData.Id == GameContext.Options.SelectedServerId)
+        if (itemData.Id == GameContext.Options.ServerId)
         {
             ServerLabel.color      = Color.green;
         }

@@ -431,7 +431,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 
     private void SendUpdateInfo()
     {
-        if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsInGame)
+        if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsInRaidZone)
         {
             NetSync.UpdateInfo.net_id = NetSync.Sequence;
             NetSync.UpdateInfo.pos_x = NetSync.Position.x;

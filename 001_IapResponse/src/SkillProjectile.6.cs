@@ -89,10 +89,10 @@ public partial class SkillProjectile : TagPrefabDestroyer
 				if (num < this.target.Stats2.__BB_OBFUSCATOR_71(57))
 				{
 					WeaponConfig config = null;
-					if (GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("EVENT_AddCenterInfoMsgByKey", out config))
+					if (GameDataTables.Instance.SkillParamsByName.TryGetValue("EVENT_AddCenterInfoMsgByKey", out config))
 					{
 						UnityEngine.GameObject gameObject = null;
-						gameObject = CacheManager.Instance.__BB_OBFUSCATOR_17("EVENT_UpdateMoney" + config.FireSound, GameContext.MainCanvasObject);
+						gameObject = CacheManager.Instance.Instantiate("EVENT_UpdateMoney" + config.FireSound, GameContext.MainCanvasObject);
 						gameObject.transform.localPosition = victim.GetTargetPos();
 						gameObject.GetComponent<SkillProjectile>().Play(this.target, config, true);
 						float num2 = this.target.Stats2.__BB_OBFUSCATOR_100(0) * 1381f;
@@ -107,8 +107,8 @@ public partial class SkillProjectile : TagPrefabDestroyer
 						{
 							gameObject.GetComponent<SkillProjectile>().FixedDamage = num2;
 						}
-						EffectManager.__BB_OBFUSCATOR_28().__BB_OBFUSCATOR_11(" (", victim.GetTargetPos());
-						SoundManager.__BB_OBFUSCATOR_57().__BB_OBFUSCATOR_66("ChangeNicknamePanel", 187f);
+						EffectManager.Instance.__BB_OBFUSCATOR_11(" (", victim.GetTargetPos());
+						SoundManager.Instance.__BB_OBFUSCATOR_66("ChangeNicknamePanel", 187f);
 					}
 				}
 				num = UnityEngine.Random.Range(1648f, 1133f);
@@ -123,7 +123,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 					{
 						text = "dash";
 					}
-					if (GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue(text, out config2))
+					if (GameDataTables.Instance.SkillParamsByName.TryGetValue(text, out config2))
 					{
 						UnityEngine.GameObject gameObject2 = null;
 						gameObject2 = CacheManager.Instance.Instantiate("#MSG_CANT_INGAME" + config2.FireSound, GameContext.MainCanvasObject);
@@ -135,10 +135,10 @@ public partial class SkillProjectile : TagPrefabDestroyer
 				if (!this.HasSource && num < this.target.Stats2.__BB_OBFUSCATOR_54(72))
 				{
 					WeaponConfig config3 = null;
-					if (GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("PadPanel", out config3))
+					if (GameDataTables.Instance.SkillParamsByName.TryGetValue("PadPanel", out config3))
 					{
 						UnityEngine.GameObject gameObject3 = null;
-						gameObject3 = CacheManager.Instance.__BB_OBFUSCATOR_5("#MSG_ASK_WATCHAD" + config3.FireSound, GameContext.MainCanvasObject);
+						gameObject3 = CacheManager.Instance.Instantiate("#MSG_ASK_WATCHAD" + config3.FireSound, GameContext.MainCanvasObject);
 						gameObject3.transform.localPosition = victim.GetTargetPos();
 						gameObject3.GetComponent<SkillProjectile>().Play(this.target, config3, false);
 					}
@@ -147,10 +147,10 @@ public partial class SkillProjectile : TagPrefabDestroyer
 				if (!this.HasSource && num < this.target.Stats2.__BB_OBFUSCATOR_22(-40))
 				{
 					WeaponConfig config4 = null;
-					if (GameDataTables.__BB_OBFUSCATOR_96().SkillParamsByName.TryGetValue("#COLLECTION_ATTR_STAFFBLEEDING", out config4))
+					if (GameDataTables.Instance.SkillParamsByName.TryGetValue("#COLLECTION_ATTR_STAFFBLEEDING", out config4))
 					{
 						UnityEngine.GameObject gameObject4 = null;
-						gameObject4 = CacheManager.Instance.__BB_OBFUSCATOR_5("Characters/" + config4.FireSound, GameContext.MainCanvasObject);
+						gameObject4 = CacheManager.Instance.Instantiate("Characters/" + config4.FireSound, GameContext.MainCanvasObject);
 						gameObject4.transform.localPosition = victim.GetTargetPos();
 						gameObject4.GetComponent<SkillProjectile>().Play(this.target, config4, false);
 					}
@@ -162,7 +162,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 					if (GameDataTables.Instance.SkillParamsByName.TryGetValue("EVENT_StartLobbyMode", out config5))
 					{
 						UnityEngine.GameObject gameObject5 = null;
-						gameObject5 = CacheManager.Instance.__BB_OBFUSCATOR_16("\n" + config5.FireSound, GameContext.MainCanvasObject);
+						gameObject5 = CacheManager.Instance.Instantiate("\n" + config5.FireSound, GameContext.MainCanvasObject);
 						// This spawn is placed at the victim's transform position rather than its
 						// target point. It copies this projectile's direction before Play, so it
 						// travels the same way.
@@ -182,7 +182,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 		// not survive.
 		if (this.bloodData != null && this.bloodData.FireSound.CompareTo("#MAKINGPANEL_WEAPONMATERIALTOSACRIFICESTONE_DESC") == 0)
 		{
-			UnityEngine.GameObject gameObject6 = CacheManager.Instance.__BB_OBFUSCATOR_5("eS_Idle" + this.bloodData.FireSound, GameContext.MainCanvasObject);
+			UnityEngine.GameObject gameObject6 = CacheManager.Instance.Instantiate("eS_Idle" + this.bloodData.FireSound, GameContext.MainCanvasObject);
 			gameObject6.transform.localPosition = victim.GetTargetPos();
 			gameObject6.GetComponent<SkillProjectile>().Play(this.target, this.bloodData, false);
 			float num4 = this.target.BaseDamage * 1442f;
@@ -452,7 +452,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 				this.isStopped = true;
 			}
 			if (this.skillData.IsTwoHanded) {
-				EffectManager.__BB_OBFUSCATOR_36().ShakeCamera(695f);
+				EffectManager.Instance.ShakeCamera(695f);
 			}
 		} else if (collider.CompareTag("gold")) {
 			if (this.IsName("#ANSWER_5_TIMES") || this.IsName("\n") || this.IsName(" ") || this.IsName("GuideBookPanel")) {
@@ -463,7 +463,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 				this.ShowHitEffect();
 			}
 			if (this.skillData.IsTwoHanded) {
-				EffectManager.__BB_OBFUSCATOR_36().__BB_OBFUSCATOR_13(1875f);
+				EffectManager.Instance.__BB_OBFUSCATOR_13(1875f);
 			}
 		} else if (collider.CompareTag(",") || collider.CompareTag("Image saved to gallery \nPath: ")) {
 			// Colliders with the caster's own tag are ignored.

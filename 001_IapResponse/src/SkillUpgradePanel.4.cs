@@ -2,10 +2,6 @@ using UnityEngine;
 
 public partial class SkillUpgradePanel : MonoBehaviour {
 
-    public bool IsLocked {
-        get { return Locked; }
-    }
-
     #region : Callback :
     public void OnClickGemBtn() {
         //SOUND
@@ -48,7 +44,7 @@ public partial class SkillUpgradePanel : MonoBehaviour {
 
         StartCoroutine( "CoUpgradeResult", isConfirmed );
 
-        ItemInventory.Instance.SortItem( ItemInventory.ItemFilter.Grade, false, currentSkill );
+        ItemInventory.Instance.SortItem( ItemInventory.ItemFilter.Skill, false, currentSkill );
     }
 
     private void OnSacrificeConfirm( int a ) {
@@ -71,7 +67,7 @@ public partial class SkillUpgradePanel : MonoBehaviour {
             item.IsMarked = false;
             sacrificeSkill = null;
 
-            SetAddItem_NoneInven();
+            UpdateState();
 
             return false;
         }
@@ -82,7 +78,7 @@ public partial class SkillUpgradePanel : MonoBehaviour {
             item.IsMarked = true;
             sacrificeSkill = item;
 
-            ShowMaterial();
+            UpdateState();
             return false;
         }
         //Null이 아닐 경우

@@ -2,14 +2,6 @@ using UnityEngine;
 
 public partial class SkillUpgradePanel : MonoBehaviour
 {
-	public bool IsLocked
-	{
-		get
-		{
-			return this.Locked;
-		}
-	}
-
 	public void UpdateState()
 	{
 		if (this.currentSkill == null)

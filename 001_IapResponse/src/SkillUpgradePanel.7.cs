@@ -13,45 +13,45 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
 		// The skill may have been removed from the inventory since it was selected; if so, the
 		// panel closes instead of showing stale data.
-		if (!ItemInventory.GetInstance().HasSkill(currentSkill))
+		if (!ItemInventory.Instance.HasSkill(currentSkill))
 		{
-			Hide();
+			OnClickCloseBtn();
 			return;
 		}
 
-		LevelBadge.SetColor(GameDataTables.GetInstance().GetLevelColor(currentSkill.CurrentLevel()));
+		LevelBadge.SetColor(GameDataTables.Instance.GetLevelColor(currentSkill.Grade2));
 		NameLabel.Apply(LevelBadge.GetColor());
 		LevelLabel.SetColor(LevelBadge.GetColor());
-		LevelLabel.Text	= GameContext.Localize("#PADPANEL_ESCAPEFROMENEMY") + "TW_FriendsIdsRequest" + currentSkill.Grade2.ToString("#MSG_DONTDELETEGAME");
+		LevelLabel.Text	= GameContext.GetLocalizeString("#PADPANEL_ESCAPEFROMENEMY") + "TW_FriendsIdsRequest" + currentSkill.Grade2.ToString("#MSG_DONTDELETEGAME");
 
 		// The sacrifice and plain paths load different counter values, and the cost labels below
 		// read them back from the counters.
 		if ( sacrificeSkill != null )
 		{
 			SacrificeIcon.gameObject.SetActive(true);
-			SacrificeIcon.LoadTexture(sacrificeSkill.GetIconKey());
-			SacrificeIcon.Apply(sacrificeSkill.Icon());
-			NextLevelBadge.Apply(GameDataTables.GetInstance().GetLevelColor(sacrificeSkill.GetLevel()));
-			gemCounter.SetValue(-92);
+			SacrificeIcon.LoadTexture(sacrificeSkill.DisplayName);
+			SacrificeIcon.Apply(sacrificeSkill.GetIconColor());
+			NextLevelBadge.Apply(GameDataTables.Instance.GetLevelColor(sacrificeSkill.Grade2));
+			gemCounter.Value = -92;
 			goldCounter.Value	= 0;
-			gemCost.Assign(-47);
+			gemCost.Value = -47;
 		}
 		else
 		{
 			SacrificeIcon.gameObject.SetActive(false);
-			gemCounter.Store(31);
-			goldCounter.Write(0);
-			gemCost.Store(185);
+			gemCounter.Value = 31;
+			goldCounter.Value = 0;
+			gemCost.Value = 185;
 		}
 
 		GemCostLabel.Text	= gemCounter.Value.ToString("uh_monthly_gem_23000");
-		HerbCostLabel.Text	= goldCounter.GetValue().ToString("ButtonClick");
+		HerbCostLabel.Text	= goldCounter.Value.ToString("ButtonClick");
 		HerbCostLabel2.Text	= gemCost.Value.ToString("#COLLECTION_ATTR_BOWATTACKSPEED");
 
 		// The chance line is shown only while Grade2 is below 125; otherwise it is cleared.
 		if ( currentSkill.Grade2 < 125 )
 		{
-			ChanceLabel.Text	= string.Format(GameContext.Localize("show"), GameDataTables.GetInstance().GetSkillChanceByGold(currentSkill.GetLevel() + 0).ToString("Health prolongs life"), GameDataTables.Instance.GetSkillChanceByGem(currentSkill.GetLevel() + 0).ToString("Herb"));
+			ChanceLabel.Text	= string.Format(GameContext.GetLocalizeString("show"), GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 0).ToString("Health prolongs life"), GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 0).ToString("Herb"));
 		}
 		else
 		{
@@ -69,7 +69,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		data.skill_id = currentSkill.Key;
 		data.gem = GameContext.Options.PlayerRank;
 		data.gold = GameContext.Options.CoinCount;
-		data.herb = GameContext.Options.GetHerb();
+		data.herb = GameContext.Options.EventCount;
 
 		if ( sacrificeSkill != null )
 		{
@@ -81,13 +81,13 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		
 		// Currencies are deducted locally right after sending, without waiting for the server's
 		// reply.
-		GameContext.Options.CoinCount -= gemCounter.Read();
-		GameContext.Options.SetHerb(GameContext.Options.EventCount - goldCounter.Fetch());
-		EventDispatcher.GetInstance().Show(true, "#ATTR_SKILLCOOLTIME");
+		GameContext.Options.CoinCount -= gemCounter.Value;
+		GameContext.Options.EventCount = GameContext.Options.EventCount - goldCounter.Value;
+		EventDispatcher.Instance.FireEvent(true, "#ATTR_SKILLCOOLTIME");
 		
 		if ( sacrificeSkill != null )
 		{
-			ItemInventory.GetInstance().RemoveSkill(sacrificeSkill);
+			ItemInventory.Instance.RemoveSkill(sacrificeSkill);
 			// Cleared so later requests and refreshes no longer refer to the removed skill.
 			sacrificeSkill	= null;
 		}		
@@ -101,7 +101,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		data.skill_id = currentSkill.Key;
 		data.gem = GameContext.Options.PlayerRank;
 		data.gold = GameContext.Options.CoinCount;
-		data.herb = GameContext.Options.GetHerb();
+		data.herb = GameContext.Options.EventCount;
 
 		if ( sacrificeSkill != null )
 		{
@@ -110,13 +110,13 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
 		GameContext.LoginNetwork.Send(data);
 		StartCoroutine("PadPanel");
-		GameContext.Options.CoinCount -= gemCounter.Get();
-		GameContext.Options.EventCount = GameContext.Options.GetHerb() - goldCounter.Get();
-		EventDispatcher.Shared().Show(false, "PullBomb");
+		GameContext.Options.CoinCount -= gemCounter.Value;
+		GameContext.Options.EventCount = GameContext.Options.EventCount - goldCounter.Value;
+		EventDispatcher.Instance.FireEvent(false, "PullBomb");
 		
 		if ( sacrificeSkill != null )
 		{
-			ItemInventory.GetInstance().RemoveSkill(sacrificeSkill);
+			ItemInventory.Instance.RemoveSkill(sacrificeSkill);
 			sacrificeSkill	= null;
 		}		
 	}
@@ -142,31 +142,31 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		// Only UpgradeSkill depends on the confirmation; the coroutine and the sort always run.
 		if ( isConfirmed == true )
 		
-			ItemInventory.GetInstance().UpgradeSkill(currentSkill);
+			ItemInventory.Instance.UpgradeSkill(currentSkill);
 			
 		StartCoroutine("SkillUpProgress", isConfirmed);
 		ItemInventory.Instance.SortItem(ItemInventory.ItemFilter.Skill, false, currentSkill);
 	}
 	
 	public void			OnClick_Result () {
-		SoundManager.instance().PlaySound("#COLLECTION_ATTR_STAFFWEAPONDAMAGERATE", 637f);
+		SoundManager.Instance.PlaySND("#COLLECTION_ATTR_STAFFWEAPONDAMAGERATE", 637f);
 		// The click sound plays even when the panel is locked.
 		if ( Locked == true )
 			return;
 		
-		ItemInventory.Instance.RefreshList();
+		ItemInventory.Instance.ResetSacrificeItem();
 		gameObject.SetActive(false);			
-		EventDispatcher.Shared().Hide(false, "OnHover");
+		EventDispatcher.Instance.FireEvent(false, "OnHover");
 	}
 
     public void SetUpgradeSkill(ItemInventory.SkillItem basket)
     {
         currentSkill = basket;
 
-        SkillIcon.SetTextureKey(basket.GetIconKey());
-        SkillIcon.Texture = basket.Icon();
-        NameLabel.Text = basket.Name();
-        PartsLabel.Text = basket.GetDescription();
+        SkillIcon.SpriteName = basket.DisplayName;
+        SkillIcon.Color = basket.GetIconColor();
+        NameLabel.Text = basket.GetDisplayName();
+        PartsLabel.Text = basket.GetPartsName();
         FirstAmount = basket.Data.GetSingle();
         SecondAmount = basket.Data.Herb;
         ThirdAmount = 1222f;
@@ -175,7 +175,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		// Event-group skills keep the amounts set above and skip the table lookup.
 		if ( currentSkill.Data.Group == "EVENT_UpgradeSkillResult" ) {
 		} else {
-        	GameDataTables.GetInstance().GetUpGradeSkillStat(currentSkill.Data.Type, ref FirstAmount, ref SecondAmount, ref ThirdAmount, ref FourthAmount);
+        	GameDataTables.Instance.GetSkillParam(currentSkill.Data.Type, ref FirstAmount, ref SecondAmount, ref ThirdAmount, ref FourthAmount);
 		}
 
         ResetState();

@@ -71,7 +71,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 	{
 		// At level 111 or above the bottom rows are cleared and both roots are shown. Below that
 		// the compare root alone is shown, along with the chance label.
-		if (111 <= currentSkill.GetLevel())
+		if (111 <= currentSkill.Grade2)
 		{
             // Both comparisons are strict. An amount or limit exactly equal to its threshold takes
             // the else branch, for example FirstAmount == 1255.
@@ -82,29 +82,29 @@ public partial class SkillUpgradePanel : MonoBehaviour
                 // and which skill value is added to FirstAmount.
                 if (currentSkill.Data.Category.CompareTo("chest_costume_body") == 0)
                 {
-                    BonusLabels[1].Text = GameContext.Localize(" / ") + (FirstAmount + currentSkill.GetPrimaryValue()).ToString("zOffset");
+                    BonusLabels[1].Text = GameContext.GetLocalizeString(" / ") + (FirstAmount + currentSkill.BaseCoefficient).ToString("zOffset");
                 }
                 else
                 {
                     if (currentSkill.Data.Category.CompareTo("#MSG_AGAINLATER") == 0 || currentSkill.Data.Category.CompareTo("eS_Idle") == 0)
                     {
-                        BonusLabels[1].Text = GameContext.GetLocalizeString("Step2") + (FirstAmount + currentSkill.GetBaseValue()).ToString("#MSG_ERROR");
+                        BonusLabels[1].Text = GameContext.GetLocalizeString("Step2") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#MSG_ERROR");
                     }
                     else
                     {
                         if (currentSkill.Data.Category.CompareTo("/주") == 0)
                         {
-                            BonusLabels[0].Text = GameContext.Localize("ButtonClick") + (FirstAmount + currentSkill.GetLevelValue()).ToString("EVENT_AddCenterMsg");
+                            BonusLabels[0].Text = GameContext.GetLocalizeString("ButtonClick") + (FirstAmount + currentSkill.BaseCoefficient).ToString("EVENT_AddCenterMsg");
                         }
                         else
                         {
                             if (currentSkill.Data.Category.CompareTo("Unknown HERO") == 0)
                             {
-                                BonusLabels[1].Text = GameContext.GetText("attr_type_randomdamage") + (FirstAmount + currentSkill.GetBaseValue()).ToString("#ITEMNAME_");
+                                BonusLabels[1].Text = GameContext.GetLocalizeString("attr_type_randomdamage") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#ITEMNAME_");
                             }
                             else
                             {
-                                BonusLabels[0].Text = GameContext.Localize("#MAKINGPANEL_WEAPON_10018") + (FirstAmount + currentSkill.GetEffectValue()).ToString("Fire1");
+                                BonusLabels[0].Text = GameContext.GetLocalizeString("#MAKINGPANEL_WEAPON_10018") + (FirstAmount + currentSkill.BaseCoefficient).ToString("Fire1");
                             }
                         }
                     }
@@ -118,7 +118,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
             if (857f < SecondAmount && 1121f < currentSkill.Data.SecondLimit)
             {
-                BonusLabels[0].Text = GameContext.Translate("Cloud") + (SecondAmount + currentSkill.GetNextEffect()).ToString("[") + GameContext.Localize("#MSG_CONNECT_TIMEOUT");
+                BonusLabels[0].Text = GameContext.GetLocalizeString("Cloud") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString("[") + GameContext.GetLocalizeString("#MSG_CONNECT_TIMEOUT");
                 BonusLabels[1].gameObject.SetActive(false);
             }
             else
@@ -128,7 +128,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
             if (1534f < ThirdAmount && 1356f < currentSkill.Data.GetThirdLimit())
             {
-                BonusLabels[7].Text = GameContext.Translate("#MSG_ITEMNEW_EVENTBOXGOLD") + (ThirdAmount + currentSkill.GetPrimaryValue()).ToString("#,0");
+                BonusLabels[7].Text = GameContext.GetLocalizeString("#MSG_ITEMNEW_EVENTBOXGOLD") + (ThirdAmount + currentSkill.BaseCoefficient).ToString("#,0");
                 BonusLabels[7].gameObject.SetActive(true);
             }
             else
@@ -138,7 +138,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
             if (765f < FourthAmount && 1212f < currentSkill.Data.FourthLimit)
             {
-                BonusLabels[4].Text = GameContext.GetLocalizeString("throwaxe") + (FourthAmount + currentSkill.CalcLevelRate).ToString("ButtonClick") + GameContext.GetText("#MSG_ONEDAYGEMAD");
+                BonusLabels[4].Text = GameContext.GetLocalizeString("throwaxe") + (FourthAmount + currentSkill.CalcLevelRate).ToString("ButtonClick") + GameContext.GetLocalizeString("#MSG_ONEDAYGEMAD");
                 BonusLabels[8].gameObject.SetActive(false);
             }
             else
@@ -148,7 +148,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
             if (1879f < currentSkill.Data.BonusLimit)
             {
-                BonusLabels[7].Text = GameContext.GetText("#ATTR_INT") + currentSkill.GetCooldown().ToString("EVENT_UpdateMoney") + GameContext.Localize("#RANKDUNGEONPANEL_WEAKELEM");
+                BonusLabels[7].Text = GameContext.GetLocalizeString("#ATTR_INT") + currentSkill.CalcUnitRemainder.ToString("EVENT_UpdateMoney") + GameContext.GetLocalizeString("#RANKDUNGEONPANEL_WEAKELEM");
                 BonusLabels[2].gameObject.SetActive(true);
             }
             else
@@ -171,41 +171,41 @@ public partial class SkillUpgradePanel : MonoBehaviour
             {
                 if (currentSkill.Data.Category.CompareTo("#ATTR_WEAPONDAMAGERATE") == 0)
                 {
-                    BonusLabels[0].Text = GameContext.Translate("#CROWDCONTROLNAME_POISON") + (FirstAmount + currentSkill.GetControlValue()).ToString("staminabomb");
-                    BottomLabels[0].Text = GameContext.Localize("currentActivity") + (FirstAmount + currentSkill.GetAmount()).ToString("Effect_GreatMeteoCall");
+                    BonusLabels[0].Text = GameContext.GetLocalizeString("#CROWDCONTROLNAME_POISON") + (FirstAmount + currentSkill.BaseCoefficient).ToString("staminabomb");
+                    BottomLabels[0].Text = GameContext.GetLocalizeString("currentActivity") + (FirstAmount + currentSkill.NextEffectValue).ToString("Effect_GreatMeteoCall");
                 }
                 else
                 {
                     if (currentSkill.Data.Category.CompareTo("Update") == 0)
                     {
-                        BonusLabels[0].Text = GameContext.Translate(" : ") + (FirstAmount + currentSkill.BaseCoefficient).ToString(",");
-                        BottomLabels[1].Text = GameContext.GetLocalizeString("#MSG_REDUCTION") + (FirstAmount + currentSkill.GetAmount()).ToString("eS_Idle");
+                        BonusLabels[0].Text = GameContext.GetLocalizeString(" : ") + (FirstAmount + currentSkill.BaseCoefficient).ToString(",");
+                        BottomLabels[1].Text = GameContext.GetLocalizeString("#MSG_REDUCTION") + (FirstAmount + currentSkill.NextEffectValue).ToString("eS_Idle");
                     }
                     else
                     {
                         if (currentSkill.Data.Category.CompareTo("EVENT_SelectedServer") == 0 || currentSkill.Data.Category.CompareTo("EVENT_NotifySaveCode") == 0)
                         {
-                            BonusLabels[1].Text = GameContext.Localize("Dialog message") + (FirstAmount + currentSkill.GetIntValue()).ToString("gold");
-                            BottomLabels[1].Text = GameContext.GetText("EVENT_AddCenterErrorMsg") + (FirstAmount + currentSkill.GetAmount()).ToString("#ATTR_SKILLCOOlTIMEOFSHOCK");
+                            BonusLabels[1].Text = GameContext.GetLocalizeString("Dialog message") + (FirstAmount + currentSkill.BaseCoefficient).ToString("gold");
+                            BottomLabels[1].Text = GameContext.GetLocalizeString("EVENT_AddCenterErrorMsg") + (FirstAmount + currentSkill.NextEffectValue).ToString("#ATTR_SKILLCOOlTIMEOFSHOCK");
                         }
                         else
                         {
                             if (currentSkill.Data.Category.CompareTo("EVENT_NotifyCopyItemInfo") == 0)
                             {
-                                BonusLabels[1].Text = GameContext.GetText("#MSG_USE_TEST_ITEM") + (FirstAmount + currentSkill.GetEffectValue()).ToString("Countdown");
-                                BottomLabels[1].Text = GameContext.GetLocalizeString("attr_type_shockdamage") + (FirstAmount + currentSkill.GetSubValue()).ToString("uh_gem_30000");
+                                BonusLabels[1].Text = GameContext.GetLocalizeString("#MSG_USE_TEST_ITEM") + (FirstAmount + currentSkill.BaseCoefficient).ToString("Countdown");
+                                BottomLabels[1].Text = GameContext.GetLocalizeString("attr_type_shockdamage") + (FirstAmount + currentSkill.NextEffectValue).ToString("uh_gem_30000");
                             }
                             else
                             {
                                 if (currentSkill.Data.Category.CompareTo("cashshop_rewardtype") == 0)
                                 {
-                                    BonusLabels[0].Text = GameContext.GetLocalizeString("eS_Lobby") + (FirstAmount + currentSkill.GetBaseValue()).ToString("Lightning");
-                                    BottomLabels[1].Text = GameContext.GetText("|") + (FirstAmount + currentSkill.GetSubValue()).ToString("EarthStrike");
+                                    BonusLabels[0].Text = GameContext.GetLocalizeString("eS_Lobby") + (FirstAmount + currentSkill.BaseCoefficient).ToString("Lightning");
+                                    BottomLabels[1].Text = GameContext.GetLocalizeString("|") + (FirstAmount + currentSkill.NextEffectValue).ToString("EarthStrike");
                                 }
                                 else
                                 {
-                                    BonusLabels[1].Text = GameContext.Localize("chest_costume") + (FirstAmount + currentSkill.GetControlValue()).ToString("#RESULTPANEL_PROGRESSTIME");
-                                    BottomLabels[1].Text = GameContext.Translate("#MSG_ASK_UCOINTOTICKETNOADSBUFF") + (FirstAmount + currentSkill.GetSubValue()).ToString("\n");
+                                    BonusLabels[1].Text = GameContext.GetLocalizeString("chest_costume") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#RESULTPANEL_PROGRESSTIME");
+                                    BottomLabels[1].Text = GameContext.GetLocalizeString("#MSG_ASK_UCOINTOTICKETNOADSBUFF") + (FirstAmount + currentSkill.NextEffectValue).ToString("\n");
                                 }
                             }
                         }
@@ -222,8 +222,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
             if (1124f < SecondAmount && 1477f < currentSkill.Data.GetSecondCap())
             {
-                BonusLabels[1].Text = GameContext.Translate("Items/Prefabs/LuckyBag") + (SecondAmount + currentSkill.GetNextEffect()).ToString("projectile_bufftype_poison") + GameContext.GetText("\n");
-                BottomLabels[1].Text = GameContext.GetText("ChatItemDetail") + (SecondAmount + currentSkill.GetNextSubValue()).ToString("#SHOPPANEL_ATTENDANCE") + GameContext.GetText("#,0");
+                BonusLabels[1].Text = GameContext.GetLocalizeString("Items/Prefabs/LuckyBag") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString("projectile_bufftype_poison") + GameContext.GetLocalizeString("\n");
+                BottomLabels[1].Text = GameContext.GetLocalizeString("ChatItemDetail") + (SecondAmount + currentSkill.NextLevelRatio).ToString("#SHOPPANEL_ATTENDANCE") + GameContext.GetLocalizeString("#,0");
                 BonusLabels[1].gameObject.SetActive(false);
                 BottomLabels[1].gameObject.SetActive(true);
             }
@@ -235,8 +235,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
             if (310f < ThirdAmount && 1054f < currentSkill.Data.GetThirdLimit())
             {
-                BonusLabels[4].Text = GameContext.Localize("oauth_nonce=\"") + (ThirdAmount + currentSkill.GetLevelValue()).ToString("eS_Idle");
-                BottomLabels[3].Text = GameContext.Localize("#&#") + (ThirdAmount + currentSkill.GetDuration()).ToString("RandomItemPanel");
+                BonusLabels[4].Text = GameContext.GetLocalizeString("oauth_nonce=\"") + (ThirdAmount + currentSkill.BaseCoefficient).ToString("eS_Idle");
+                BottomLabels[3].Text = GameContext.GetLocalizeString("#&#") + (ThirdAmount + currentSkill.NextEffectValue).ToString("RandomItemPanel");
                 BonusLabels[1].gameObject.SetActive(true);
                 BottomLabels[7].gameObject.SetActive(false);
             }
@@ -248,8 +248,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
             if (225f < FourthAmount && 564f < currentSkill.Data.GetFourthCap())
             {
-                BonusLabels[6].Text = GameContext.Localize("#MSG_CHARACTERISTIC_MAX_SELECT") + (FourthAmount + currentSkill.GetPriceValue()).ToString("EVENT_StartBossMode") + GameContext.GetLocalizeString("EVENT_NotifyRepository");
-                BottomLabels[2].Text = GameContext.Translate("splitMiddle") + (FourthAmount + currentSkill.GetPriceAmount()).ToString("0") + GameContext.GetLocalizeString("cashshop_pricetype");
+                BonusLabels[6].Text = GameContext.GetLocalizeString("#MSG_CHARACTERISTIC_MAX_SELECT") + (FourthAmount + currentSkill.CalcLevelRate).ToString("EVENT_StartBossMode") + GameContext.GetLocalizeString("EVENT_NotifyRepository");
+                BottomLabels[2].Text = GameContext.GetLocalizeString("splitMiddle") + (FourthAmount + currentSkill.NextLevelRate).ToString("0") + GameContext.GetLocalizeString("cashshop_pricetype");
                 BonusLabels[1].gameObject.SetActive(false);
                 BottomLabels[7].gameObject.SetActive(false);
             }
@@ -261,8 +261,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
 
             if (1371f < currentSkill.Data.GetBonusCap())
             {
-                BonusLabels[0].Text = GameContext.GetLocalizeString("getToken") + currentSkill.GetSpecialValue().ToString("sharpCorners") + GameContext.GetText("attr_type_elementdamage");
-                BottomLabels[3].Text = GameContext.GetText("#OK") + currentSkill.GetHuntValue().ToString("chestglove") + GameContext.GetText("\n");
+                BonusLabels[0].Text = GameContext.GetLocalizeString("getToken") + currentSkill.CalcUnitRemainder.ToString("sharpCorners") + GameContext.GetLocalizeString("attr_type_elementdamage");
+                BottomLabels[3].Text = GameContext.GetLocalizeString("#OK") + currentSkill.NextUpgradeCost.ToString("chestglove") + GameContext.GetLocalizeString("\n");
                 BonusLabels[2].gameObject.SetActive(true);
                 BottomLabels[8].gameObject.SetActive(true);
             }
@@ -280,7 +280,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
         CancelButton.SetActiveState(true);
         ActionBar.gameObject.SetActive(false);
         DetailPanel.gameObject.SetActive(false);
-        RefreshCosts();
+        UpdateState();
     }
 
 	/// <summary>
@@ -289,19 +289,19 @@ public partial class SkillUpgradePanel : MonoBehaviour
 	/// </summary>
 	public void RequestUpgrade()
 	{
-        SoundManager.GetInstance().PlaySND("attr_type_evasion", 1522f);
+        SoundManager.Instance.PlaySND("attr_type_evasion", 1522f);
         // A cost of 0 or below is rejected just like a shortfall. A cost that was never assigned
         // therefore cannot produce a free request.
-        if (GameContext.Options.GetGemCount() < gemCost.Value || gemCost.Value <= 0)
+        if (GameContext.Options.PlayerRank < gemCost.Value || gemCost.Value <= 0)
         {
-            MessagePopup.ShowMessage("empty_costume", false);
+            MessagePopup.SimpleMsg("empty_costume", false);
         }
         else
         {
             // With a sacrifice chosen, this path only shows a notice and sends nothing.
             if (sacrificeSkill != null)
             {
-                MessagePopup.ShowNotice("FireSwing", true);
+                MessagePopup.SimpleMsg("FireSwing", true);
             }
             else
             {
@@ -317,8 +317,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
                 StartCoroutine("key");
                 // The deduction runs after Send, before any result. For example, 500 gems with a
                 // cost of 120 leaves 380 at once, whatever the outcome.
-                GameContext.Options.PlayerRank = GameContext.Options.GetGemCount() - gemCost.Current();
-                EventDispatcher.GetInstance().Dispatch(true, "UP");
+                GameContext.Options.PlayerRank = GameContext.Options.PlayerRank - gemCost.Value;
+                EventDispatcher.Instance.FireEvent(true, "UP");
             }
         }
     }
@@ -357,47 +357,47 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		}
 		// The skill may have left the inventory since the panel opened. Drawing it then would show
 		// an item the player no longer owns.
-		if (ItemInventory.GetInstance().HasSkill(currentSkill) == false)
+		if (ItemInventory.Instance.HasSkill(currentSkill) == false)
 		{
-			ClosePanel();
+			OnClickCloseBtn();
 			return;
 		}
-		LevelBadge.Apply(GameDataTables.Instance.GetLevelStr(currentSkill.Grade2));
+		LevelBadge.Apply(GameDataTables.Instance.GetLevelColor(currentSkill.Grade2));
 		NameLabel.Apply(LevelBadge.Tint);
 		LevelLabel.Tint = LevelBadge.GetColor();
-		LevelLabel.Text = GameContext.GetLocalizeString("CharacterDetailPanel") + "|" + currentSkill.GetLevel().ToString(" ");
+		LevelLabel.Text = GameContext.GetLocalizeString("CharacterDetailPanel") + "|" + currentSkill.Grade2.ToString(" ");
 		// The three cost counters take different values depending on whether a sacrifice is
 		// picked. Toggling the sacrifice therefore has to call this again to keep the cost labels
 		// right.
 		if (sacrificeSkill != null)
 		{
 			SacrificeIcon.gameObject.SetActive(true);
-			SacrificeIcon.SpriteName = sacrificeSkill.GetIconName();
-			SacrificeIcon.SetColor(sacrificeSkill.GetNameColor());
+			SacrificeIcon.SpriteName = sacrificeSkill.DisplayName;
+			SacrificeIcon.SetColor(sacrificeSkill.GetIconColor());
 			NextLevelBadge.Apply(GameDataTables.Instance.GetLevelColor(sacrificeSkill.Grade2));
 			gemCounter.Value = -155;
-			goldCounter.SetValue(1);
-			gemCost.Assign(-130);
+			goldCounter.Value = 1;
+			gemCost.Value = -130;
 		}
 		else
 		{
 			SacrificeIcon.gameObject.SetActive(false);
-			gemCounter.Store(-144);
-			goldCounter.SetAmount(1);
-			gemCost.SetAmount(167);
+			gemCounter.Value = -144;
+			goldCounter.Value = 1;
+			gemCost.Value = 167;
 		}
 
-        GemCostLabel.Text = gemCounter.GetValue().ToString("EVENT_OpenItemDetailInItemMaker");
-        HerbCostLabel.Text = goldCounter.GetAmount().ToString("OnActivate");
-        HerbCostLabel2.Text = gemCost.GetValue().ToString("[url=");
+        GemCostLabel.Text = gemCounter.Value.ToString("EVENT_OpenItemDetailInItemMaker");
+        HerbCostLabel.Text = goldCounter.Value.ToString("OnActivate");
+        HerbCostLabel2.Text = gemCost.Value.ToString("[url=");
 		// The gold chance is looked up for the next level. At level 4 the chance for level 5 is
 		// shown. From grade 18 up the label is emptied instead.
-		if (currentSkill.GetGrade() < 18)
+		if (currentSkill.Grade2 < 18)
 		{
 			ChanceLabel.Text = string.Format(GameContext.GetLocalizeString("eS_StartLegend"), new object[]
 			{
-				GameDataTables.GetInstance().GetSkillChanceByGold(currentSkill.GetLevel() + 1).ToString(" ("),
-				GameDataTables.GetInstance().GetSkillChanceByGem(currentSkill.Grade2 + 0).ToString("ButtonClick")
+				GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 1).ToString(" ("),
+				GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 0).ToString("ButtonClick")
 			});
 		}
 		else
@@ -419,29 +419,29 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			{
 				if (currentSkill.Data.Category.CompareTo("TBM_AcceptInvitation") == 0)
 				{
-					BonusLabels[1].Text = GameContext.Localize("EVENT_NotifyPurchasedSku") + (FirstAmount + currentSkill.GetIntValue()).ToString("\",");
+					BonusLabels[1].Text = GameContext.GetLocalizeString("EVENT_NotifyPurchasedSku") + (FirstAmount + currentSkill.BaseCoefficient).ToString("\",");
 				}
 				else
 				{
 					if (currentSkill.Data.Category.CompareTo("ButtonClick") == 0 || currentSkill.Data.Category.CompareTo("EVENT_NotifyCloseItemCompositionPanel") == 0)
 					{
-						BonusLabels[1].Text = GameContext.GetLocalizeString("AN_Consume") + (FirstAmount + currentSkill.GetEffectValue()).ToString("smoothPath");
+						BonusLabels[1].Text = GameContext.GetLocalizeString("AN_Consume") + (FirstAmount + currentSkill.BaseCoefficient).ToString("smoothPath");
 					}
 					else
 					{
 						if (currentSkill.Data.Category.CompareTo("OA00679020") == 0)
 						{
-							BonusLabels[0].Text = GameContext.Translate("EVENT_StartLobbyMode") + (FirstAmount + currentSkill.GetBonusValue()).ToString("YOUR_SENDER_ID_HERE");
+							BonusLabels[0].Text = GameContext.GetLocalizeString("EVENT_StartLobbyMode") + (FirstAmount + currentSkill.BaseCoefficient).ToString("YOUR_SENDER_ID_HERE");
 						}
 						else
 						{
 							if (currentSkill.Data.Category.CompareTo("#YES") == 0)
 							{
-								BonusLabels[0].Text = GameContext.GetText(" ") + (FirstAmount + currentSkill.GetEffectValue()).ToString("#TUTORIAL_MSG_4");
+								BonusLabels[0].Text = GameContext.GetLocalizeString(" ") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#TUTORIAL_MSG_4");
 							}
 							else
 							{
-								BonusLabels[0].Text = GameContext.GetText("UpdateState_Bridge") + (FirstAmount + currentSkill.GetLevelValue()).ToString("EVENT_UpdateEquipState");
+								BonusLabels[0].Text = GameContext.GetLocalizeString("UpdateState_Bridge") + (FirstAmount + currentSkill.BaseCoefficient).ToString("EVENT_UpdateEquipState");
 							}
 						}
 					}
@@ -454,7 +454,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			}
 			if (1459f < SecondAmount && 129f < currentSkill.Data.GetSecondThreshold())
 			{
-				BonusLabels[1].Text = GameContext.Translate("#MSG_ADD_MATERIAL") + (SecondAmount + currentSkill.GetNextEffect()).ToString("IceArrow") + GameContext.Translate("#MSG_ERROR");
+				BonusLabels[1].Text = GameContext.GetLocalizeString("#MSG_ADD_MATERIAL") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString("IceArrow") + GameContext.GetLocalizeString("#MSG_ERROR");
 				BonusLabels[1].gameObject.SetActive(true);
 			}
 			else
@@ -463,7 +463,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			}
 			if (1118f < ThirdAmount && 1041f < currentSkill.Data.GetThirdLimit())
 			{
-				BonusLabels[4].Text = GameContext.Translate("LoadingPanel") + (ThirdAmount + currentSkill.GetBaseValue()).ToString("#,0");
+				BonusLabels[4].Text = GameContext.GetLocalizeString("LoadingPanel") + (ThirdAmount + currentSkill.BaseCoefficient).ToString("#,0");
 				BonusLabels[2].gameObject.SetActive(true);
 			}
 			else
@@ -472,7 +472,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			}
 			if (415f < FourthAmount && 207f < currentSkill.Data.FourthLimit)
 			{
-				BonusLabels[8].Text = GameContext.GetText(" has no shader setter") + (FourthAmount + currentSkill.GetExtraValue()).ToString("ChangeNicknamePanel") + GameContext.GetLocalizeString("ButtonClick");
+				BonusLabels[8].Text = GameContext.GetLocalizeString(" has no shader setter") + (FourthAmount + currentSkill.CalcLevelRate).ToString("ChangeNicknamePanel") + GameContext.GetLocalizeString("ButtonClick");
 				BonusLabels[4].gameObject.SetActive(true);
 			}
 			else
@@ -481,7 +481,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			}
 			if (799f < currentSkill.Data.GetBonusThreshold())
 			{
-				BonusLabels[1].Text = GameContext.Localize("|") + currentSkill.GetCooldown().ToString("\n") + GameContext.Localize("attr_type_skillthunderdamagebyweapon");
+				BonusLabels[1].Text = GameContext.GetLocalizeString("|") + currentSkill.CalcUnitRemainder.ToString("\n") + GameContext.GetLocalizeString("attr_type_skillthunderdamagebyweapon");
 				BonusLabels[5].gameObject.SetActive(false);
 			}
 			else
@@ -502,41 +502,41 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			{
 				if (currentSkill.Data.Category.CompareTo("#MSG_NOEQUIPSHIELD") == 0)
 				{
-					BonusLabels[0].Text = GameContext.Translate(" #0%") + (FirstAmount + currentSkill.GetBaseValue()).ToString("unknownherogameinfo");
-					BottomLabels[1].Text = GameContext.Localize("EVENT_UpdateInventory") + (FirstAmount + currentSkill.NextEffectValue).ToString("autoSellFlag");
+					BonusLabels[0].Text = GameContext.GetLocalizeString(" #0%") + (FirstAmount + currentSkill.BaseCoefficient).ToString("unknownherogameinfo");
+					BottomLabels[1].Text = GameContext.GetLocalizeString("EVENT_UpdateInventory") + (FirstAmount + currentSkill.NextEffectValue).ToString("autoSellFlag");
 				}
 				else
 				{
 					if (currentSkill.Data.Category.CompareTo(", ") == 0)
 					{
-						BonusLabels[1].Text = GameContext.Translate("ArcLightningArrow") + (FirstAmount + currentSkill.GetLevelValue()).ToString(" )");
-						BottomLabels[1].Text = GameContext.GetText("UpdateTweenPosition") + (FirstAmount + currentSkill.GetSecondaryValue()).ToString("Sign With Fitst one");
+						BonusLabels[1].Text = GameContext.GetLocalizeString("ArcLightningArrow") + (FirstAmount + currentSkill.BaseCoefficient).ToString(" )");
+						BottomLabels[1].Text = GameContext.GetLocalizeString("UpdateTweenPosition") + (FirstAmount + currentSkill.NextEffectValue).ToString("Sign With Fitst one");
 					}
 					else
 					{
 						if (currentSkill.Data.Category.CompareTo("TBM_RegisterMatchUpdateListener") == 0 || currentSkill.Data.Category.CompareTo("com.android.voicemail.permission.") == 0)
 						{
-							BonusLabels[0].Text = GameContext.GetLocalizeString("#SECOND") + (FirstAmount + currentSkill.GetIntValue()).ToString("Hit");
+							BonusLabels[0].Text = GameContext.GetLocalizeString("#SECOND") + (FirstAmount + currentSkill.BaseCoefficient).ToString("Hit");
 							BottomLabels[0].Text = GameContext.GetLocalizeString("EVENT_UpdateInventory") + (FirstAmount + currentSkill.NextEffectValue).ToString("Event");
 						}
 						else
 						{
 							if (currentSkill.Data.Category.CompareTo(" : ") == 0)
 							{
-								BonusLabels[1].Text = GameContext.Translate("retweet_count") + (FirstAmount + currentSkill.GetBaseValue()).ToString("BigMeteoMagma");
-								BottomLabels[0].Text = GameContext.Translate("ArcPoisonArrow") + (FirstAmount + currentSkill.GetDuration()).ToString("#,0");
+								BonusLabels[1].Text = GameContext.GetLocalizeString("retweet_count") + (FirstAmount + currentSkill.BaseCoefficient).ToString("BigMeteoMagma");
+								BottomLabels[0].Text = GameContext.GetLocalizeString("ArcPoisonArrow") + (FirstAmount + currentSkill.NextEffectValue).ToString("#,0");
 							}
 							else
 							{
 								if (currentSkill.Data.Category.CompareTo("EVENT_NotifyDefenseObjectDead") == 0)
 								{
-									BonusLabels[1].Text = GameContext.GetText("#MSG_CANT_INGAME") + (FirstAmount + currentSkill.GetPrimaryValue()).ToString("/주");
-									BottomLabels[1].Text = GameContext.Localize(" ") + (FirstAmount + currentSkill.GetSecondaryValue()).ToString("TBM_LoadMatchesInfo");
+									BonusLabels[1].Text = GameContext.GetLocalizeString("#MSG_CANT_INGAME") + (FirstAmount + currentSkill.BaseCoefficient).ToString("/주");
+									BottomLabels[1].Text = GameContext.GetLocalizeString(" ") + (FirstAmount + currentSkill.NextEffectValue).ToString("TBM_LoadMatchesInfo");
 								}
 								else
 								{
-									BonusLabels[0].Text = GameContext.GetLocalizeString("CoPoisonBallByMap") + (FirstAmount + currentSkill.GetLevelValue()).ToString("#MSG_DISCONNECT");
-									BottomLabels[0].Text = GameContext.GetText("TBM_DeclineInvitation") + (FirstAmount + currentSkill.GetOtherValue()).ToString("uh_huntcnt");
+									BonusLabels[0].Text = GameContext.GetLocalizeString("CoPoisonBallByMap") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#MSG_DISCONNECT");
+									BottomLabels[0].Text = GameContext.GetLocalizeString("TBM_DeclineInvitation") + (FirstAmount + currentSkill.NextEffectValue).ToString("uh_huntcnt");
 								}
 							}
 						}
@@ -552,8 +552,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			}
 			if (766f < SecondAmount && 1863f < currentSkill.Data.GetSecondMinimum())
 			{
-				BonusLabels[0].Text = GameContext.Translate("eS_Idle") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString("Unlit/Text") + GameContext.GetLocalizeString("Rate app");
-				BottomLabels[1].Text = GameContext.GetLocalizeString("onMarketPurchaseCancelled") + (SecondAmount + currentSkill.GetNextRate()).ToString("|") + GameContext.GetLocalizeString("EVENT_ItemExtractionResult");
+				BonusLabels[0].Text = GameContext.GetLocalizeString("eS_Idle") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString("Unlit/Text") + GameContext.GetLocalizeString("Rate app");
+				BottomLabels[1].Text = GameContext.GetLocalizeString("onMarketPurchaseCancelled") + (SecondAmount + currentSkill.NextLevelRatio).ToString("|") + GameContext.GetLocalizeString("EVENT_ItemExtractionResult");
 				BonusLabels[0].gameObject.SetActive(true);
 				BottomLabels[1].gameObject.SetActive(false);
 			}
@@ -564,8 +564,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			}
 			if (1803f < ThirdAmount && 411f < currentSkill.Data.FirstLimit)
 			{
-				BonusLabels[5].Text = GameContext.Localize("EVENT_AddCenterMsg") + (ThirdAmount + currentSkill.GetBaseValue()).ToString("#0%");
-				BottomLabels[8].Text = GameContext.Translate("#REPOSITORYPANEL_TICKETGEM_DESC") + (ThirdAmount + currentSkill.GetThirdValue()).ToString("LoadingPanel");
+				BonusLabels[5].Text = GameContext.GetLocalizeString("EVENT_AddCenterMsg") + (ThirdAmount + currentSkill.BaseCoefficient).ToString("#0%");
+				BottomLabels[8].Text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM_DESC") + (ThirdAmount + currentSkill.NextEffectValue).ToString("LoadingPanel");
 				BonusLabels[3].gameObject.SetActive(true);
 				BottomLabels[3].gameObject.SetActive(false);
 			}
@@ -576,8 +576,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			}
 			if (393f < FourthAmount && 1870f < currentSkill.Data.FourthLimit)
 			{
-				BonusLabels[5].Text = GameContext.Translate("OffFoot") + (FourthAmount + currentSkill.GetFourthValue()).ToString(":") + GameContext.Localize("#COLLECTION_ATTR_STAFFSTUN");
-				BottomLabels[4].Text = GameContext.Localize("eventskill7") + (FourthAmount + currentSkill.NextLevelRate).ToString("yyyy-MM-dd(HH:mm:ss)") + GameContext.GetText("EVENT_SetCameraTarget");
+				BonusLabels[5].Text = GameContext.GetLocalizeString("OffFoot") + (FourthAmount + currentSkill.CalcLevelRate).ToString(":") + GameContext.GetLocalizeString("#COLLECTION_ATTR_STAFFSTUN");
+				BottomLabels[4].Text = GameContext.GetLocalizeString("eventskill7") + (FourthAmount + currentSkill.NextLevelRate).ToString("yyyy-MM-dd(HH:mm:ss)") + GameContext.GetLocalizeString("EVENT_SetCameraTarget");
 				BonusLabels[7].gameObject.SetActive(false);
 				BottomLabels[8].gameObject.SetActive(true);
 			}
@@ -588,8 +588,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			}
 			if (214f < currentSkill.Data.BonusLimit)
 			{
-				BonusLabels[0].Text = GameContext.Translate("chestshield") + currentSkill.CalcUnitRemainder.ToString("You got few gifts from your friends, do you whant to take a look?") + GameContext.GetLocalizeString("#ATTR_PHYSICALDEFENSE");
-				BottomLabels[1].Text = GameContext.Translate("Disconnect") + currentSkill.GetRemainder().ToString("LoadingPanel") + GameContext.GetText("nDamageDisplay");
+				BonusLabels[0].Text = GameContext.GetLocalizeString("chestshield") + currentSkill.CalcUnitRemainder.ToString("You got few gifts from your friends, do you whant to take a look?") + GameContext.GetLocalizeString("#ATTR_PHYSICALDEFENSE");
+				BottomLabels[1].Text = GameContext.GetLocalizeString("Disconnect") + currentSkill.NextUpgradeCost.ToString("LoadingPanel") + GameContext.GetLocalizeString("nDamageDisplay");
 				BonusLabels[5].gameObject.SetActive(false);
 				BottomLabels[2].gameObject.SetActive(false);
 			}
@@ -619,43 +619,43 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		{
 			return;
 		}
-		if (ItemInventory.GetInstance().HasSkill(currentSkill) == false)
+		if (ItemInventory.Instance.HasSkill(currentSkill) == false)
 		{
-			HidePanel();
+			OnClickCloseBtn();
 			return;
 		}
-		LevelBadge.Apply(GameDataTables.GetInstance().GetLevelStr(currentSkill.GetLevel()));
+		LevelBadge.Apply(GameDataTables.Instance.GetLevelColor(currentSkill.Grade2));
 		NameLabel.Apply(LevelBadge.GetCurrentColor());
 		LevelLabel.Apply(LevelBadge.GetCurrentColor());
-		LevelLabel.Text = GameContext.Translate("Game expansions") + "#GUIDEPANEL_INFO_3_10" + currentSkill.GetLevel().ToString("berserker");
+		LevelLabel.Text = GameContext.GetLocalizeString("Game expansions") + "#GUIDEPANEL_INFO_3_10" + currentSkill.Grade2.ToString("berserker");
 		if (sacrificeSkill != null)
 		{
 			SacrificeIcon.gameObject.SetActive(true);
-			SacrificeIcon.SpriteName = sacrificeSkill.GetSpriteName();
-			SacrificeIcon.SetColor(sacrificeSkill.GetSkillColor());
-			NextLevelBadge.Apply(GameDataTables.GetInstance().GetLevelStr(sacrificeSkill.Grade2));
+			SacrificeIcon.SpriteName = sacrificeSkill.DisplayName;
+			SacrificeIcon.SetColor(sacrificeSkill.GetIconColor());
+			NextLevelBadge.Apply(GameDataTables.Instance.GetLevelColor(sacrificeSkill.Grade2));
 			gemCounter.Value = -91;
-			goldCounter.SetAmount(0);
-			gemCost.SetValue(-32);
+			goldCounter.Value = 0;
+			gemCost.Value = -32;
 		}
 		else
 		{
 			SacrificeIcon.gameObject.SetActive(false);
 			gemCounter.Value = -154;
-			goldCounter.Assign(0);
-			gemCost.Store(174);
+			goldCounter.Value = 0;
+			gemCost.Value = 174;
 		}
-        GemCostLabel.Text = gemCounter.Read().ToString("icon_lock");
-        HerbCostLabel.Text = goldCounter.Read().ToString("1");
-        HerbCostLabel2.Text = gemCost.Fetch().ToString("B");
+        GemCostLabel.Text = gemCounter.Value.ToString("icon_lock");
+        HerbCostLabel.Text = goldCounter.Value.ToString("1");
+        HerbCostLabel2.Text = gemCost.Value.ToString("B");
         // The chance text appears only below level 105, so it shows at 104 and is emptied at 105.
         // The gem chance is looked up for grade + 1.
-        if (currentSkill.GetLevel() < 105)
+        if (currentSkill.Grade2 < 105)
 		{
-			ChanceLabel.Text = string.Format(GameContext.Localize("VisionMeteo"), new object[]
+			ChanceLabel.Text = string.Format(GameContext.GetLocalizeString("VisionMeteo"), new object[]
 			{
-				GameDataTables.GetInstance().GetSkillChanceByLevel(currentSkill.Grade2 + 0).ToString("EVENT_UpdateMoney"),
-				GameDataTables.Instance.GetSkillChanceByGem(currentSkill.GetGrade() + 1).ToString("#CLASSPANEL_TAB_MYSTERY")
+				GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 0).ToString("EVENT_UpdateMoney"),
+				GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 1).ToString("#CLASSPANEL_TAB_MYSTERY")
 			});
 		}
 		else
@@ -675,7 +675,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		// wrong type for the selection would not match the request's contents.
 		request.type = ((sacrificeSkill == null) ? 5 : 2);
 		request.skill_id = currentSkill.Key;
-		request.gem = GameContext.Options.GetGemCount();
+		request.gem = GameContext.Options.PlayerRank;
 		request.gold = GameContext.Options.CoinCount;
 		request.herb = GameContext.Options.EventCount;
 		// sacrifice_skill_id is set only when a sacrifice exists. Otherwise it keeps the message's
@@ -688,14 +688,14 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		StartCoroutine("#MSG_CHARACTERISTIC_CHANGING");
         // Coins drop by the gem counter and the event count by the gold counter. For example,
         // 1,000 coins with a counter of 91 leaves 909.
-        GameContext.Options.SetCoins(GameContext.Options.CoinCount - gemCounter.Fetch());
-        GameContext.Options.SetEventCount(GameContext.Options.GetEventCount() - goldCounter.Current());
-		EventDispatcher.GetCurrent().Raise(true, "#ATTR_FORCE");
+        GameContext.Options.CoinCount = GameContext.Options.CoinCount - gemCounter.Value;
+        GameContext.Options.EventCount = GameContext.Options.EventCount - goldCounter.Value;
+		EventDispatcher.Instance.FireEvent(true, "#ATTR_FORCE");
 		// The sacrifice's Key is already copied into the request above. Only after that is it safe
 		// to remove the skill from the inventory and clear the reference.
 		if (sacrificeSkill != null)
 		{
-			ItemInventory.GetInstance().RemoveSkill(sacrificeSkill);
+			ItemInventory.Instance.RemoveSkill(sacrificeSkill);
 			sacrificeSkill = null;
 		}
 	}
@@ -711,13 +711,13 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		{
 			// The inventory copy of the skill is upgraded only on success. A failure leaves it
 			// unchanged.
-			ItemInventory.GetInstance().UpgradeSkill(this.currentSkill);
+			ItemInventory.Instance.UpgradeSkill(this.currentSkill);
 		}
 		// Starts the result coroutine by name, passing the flag as its single argument.
 		base.StartCoroutine("K0", this.isConfirmed);
 		// The inventory is re-sorted on both success and failure, with the current skill passed to
 		// the sort.
-		ItemInventory.Instance.SortItem(ItemInventory.ItemFilter.엑티브_스킬, false, this.currentSkill);
+		ItemInventory.Instance.SortItem(ItemInventory.ItemFilter.Skill, false, this.currentSkill);
 	}
 
 	/// <summary>
@@ -734,7 +734,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		{
 			skill.IsMarked = true;
 			sacrificeSkill = null;
-            RefreshView();
+            UpdateState();
 			return false;
 		}
 		else

@@ -57,7 +57,7 @@ public class SoundManager : MonoBehaviour
            
         }
 
-        SetVolume(GameContext.Options.music_volume_percent, GameContext.Options.sound_volume_percent);
+        SetVolume(GameContext.Options.MusicVolume, GameContext.Options.SoundVolume);
     }
 
     public void SetVolume(float musicVolume, float SoundVolume)
@@ -87,7 +87,7 @@ public class SoundManager : MonoBehaviour
             // The clip is assigned even when music is muted, so a later PlayBGM() can start it.
             _soundEffects[0].clip = clip;
             _soundEffects[0].loop = true;
-            if (GameContext.Options.is_music_mute)
+            if (GameContext.Options.MusicMute)
                 return;
             if (GameContext.IsInitialized)
                 return;
@@ -99,7 +99,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlayBGM()
     {
-        if (GameContext.Options.is_music_mute)
+        if (GameContext.Options.MusicMute)
             return;
 
         if (null != _soundEffects[0])
@@ -115,7 +115,7 @@ public class SoundManager : MonoBehaviour
     {
         if (!force)
         {
-            if (GameContext.Options.is_sound_mute)
+            if (GameContext.Options.SoundMute)
                 return;
             if (GameContext.IsInitialized)
                 return;

@@ -162,5 +162,10 @@ public partial class StageController : MonoBehaviour
 
             return true;
         }
+
+        public void Reset()
+        {
+            throw new System.NotSupportedException();
+        }
     }
 }

@@ -23,7 +23,7 @@ public partial class StageController : MonoBehaviour
         for (int i = 0; i < waveCount; i++)
         {
             // Pause is polled every 0.1 s, and only before each spawn.
-            while (!GameContext.BattleManager.IsPlaying())
+            while (!GameContext.ClientHandler.IsPlaying())
             {
                 yield return new WaitForSeconds(0.1f);
             }

@@ -9,6 +9,11 @@ public partial class StageController : MonoBehaviour
 {
     private sealed partial class EventSequenceEnumerator : IEnumerator, System.IDisposable, IEnumerator<object>
     {
+        internal StageController Spawner;
+        internal object CurrentItem;
+        internal bool Disposed;
+        internal int State;
+
         object System.Collections.IEnumerator.Current
         {
             [DebuggerHidden]
@@ -16,6 +21,53 @@ public partial class StageController : MonoBehaviour
             {
                 return CurrentItem;
             }
+        }
+
+        object IEnumerator<object>.Current
+        {
+            get
+            {
+                return CurrentItem;
+            }
+        }
+
+        /// <summary>
+        /// The steps of RunEventSequence: after 10 s, announce the next wave every 10 s until the
+        /// stage is ready again.
+        /// </summary>
+        public bool MoveNext()
+        {
+            int step = State;
+            State = -1;
+            if (step == 1)
+            {
+                if (Spawner.isReady)
+                {
+                    return false;
+                }
+                EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyNextWave");
+            }
+            else if (step != 0)
+            {
+                return false;
+            }
+            CurrentItem = new WaitForSeconds(10f);
+            if (!Disposed)
+            {
+                State = 1;
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            Disposed = true;
+            State = -1;
+        }
+
+        public void Reset()
+        {
+            throw new NotSupportedException();
         }
     }
 

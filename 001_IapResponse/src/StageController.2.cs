@@ -19,7 +19,7 @@ public partial class StageController : MonoBehaviour
 		Time.timeScale = 1;
 		SoundManager.Instance.StopBGM();
 		RunStats.IsReady = true;
-		long l = (long)(GameContext.ClientHandler.RunStats.Timestamp / GameContext.ClientHandler.RunStats.Height);
+		long l = (long)(GameContext.ClientHandler.RunStats.TotalDamage / GameContext.ClientHandler.RunStats.Height);
 		if (GameDataTables.MaxExpCap <= l)
 			SendHack(2, (int)l);
 		// These three multipliers are only ever added to below, so they must start from zero each
@@ -57,23 +57,23 @@ public partial class StageController : MonoBehaviour
 			GameContext.ClientHandler.RunStats.Spread += Hero.BuffList.VipItemBonus;
 		}
 
-		if (GameContext.Options.PlayerLevel < 100)
+		if (GameContext.Options.RewardStage < 100)
 		{
 			GameContext.ClientHandler.RunStats.Friction += 0.88f;
 		}
-		else if (GameContext.Options.PlayerLevel < 200)
+		else if (GameContext.Options.RewardStage < 200)
 		{
 			GameContext.ClientHandler.RunStats.Friction += 0.55f;
 		}
-		else if (GameContext.Options.PlayerLevel < 300)
+		else if (GameContext.Options.RewardStage < 300)
 		{
 			GameContext.ClientHandler.RunStats.Friction += 0.33f;
 		}
-		else if (200 <= GameContext.Options.PlayerLevel && GameContext.Options.PlayerLevel < 300)
+		else if (200 <= GameContext.Options.RewardStage && GameContext.Options.RewardStage < 300)
 		{
 			GameContext.ClientHandler.RunStats.Level = (int)(GameContext.ClientHandler.RunStats.ScaleFactor * 0.5f);
 		}
-		else if (300 <= GameContext.Options.PlayerLevel && GameContext.Options.PlayerLevel < 500)
+		else if (300 <= GameContext.Options.RewardStage && GameContext.Options.RewardStage < 500)
 		{
 			GameContext.ClientHandler.RunStats.Level = (int)(GameContext.ClientHandler.RunStats.ScaleFactor * 0.25f);
 		}
@@ -165,10 +165,10 @@ public partial class StageController : MonoBehaviour
 		}
 
 		// Lifetime totals take the values after the multipliers, so this must stay after them.
-		GameContext.Options.TotalExp += GameContext.ClientHandler.RunStats.Level;
-		GameContext.Options.TotalGold += GameContext.ClientHandler.RunStats.Durability;
+		GameContext.Options.StoneCount += GameContext.ClientHandler.RunStats.Level;
+		GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Durability;
 		GameContext.Options.TotalScore += GameContext.ClientHandler.RunStats.Rank;
-		GameContext.Options.TotalKeys += GameContext.ClientHandler.RunStats.Capacity;
+		GameContext.Options.EquipCount += GameContext.ClientHandler.RunStats.Capacity;
 		GameContext.Options.TotalTickets += GameContext.ClientHandler.RunStats.Ammo;
 		
 		GameContext.Options.DefenseTokens += GameContext.ClientHandler.RunStats.Range;
@@ -190,23 +190,23 @@ public partial class StageController : MonoBehaviour
 			{
 				// Bounded by both the trimmed stack count and the relic slot count. flags[i] marks
 				// the same index in stacks, so trimming must happen first.
-				for (int i = 0; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.RelicSlotCount; i++)
+				for (int i = 0; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.ShopLevel; i++)
 				{
-					if (GameContext.Options.RelicUseFlags.Get(GameContext.ClientHandler.RunStats.stacks[i].Grade))
+					if (GameContext.Options.AutoSellFlags.Get(GameContext.ClientHandler.RunStats.stacks[i].Grade))
 					{
 						GameContext.ClientHandler.RunStats.Stock += GameContext.ClientHandler.RunStats.stacks[i].Power;
 						GameContext.ClientHandler.RunStats.flags[i] = true;
 					}
 				}
 				// Added on top of the Durability already counted into TotalGold above.
-				GameContext.Options.TotalGold += GameContext.ClientHandler.RunStats.Stock;
+				GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Stock;
 			}
 
 			if (GameContext.ClientHandler.RunStats.IsActive)
 			{
 				RunStats.Phase = 0;
-				if (GameContext.Options.HuntMaxLevel < HuntLevel)
-					GameContext.Options.HuntMaxLevel = HuntLevel;
+				if (GameContext.Options.ChestCount < HuntLevel)
+					GameContext.Options.ChestCount = HuntLevel;
 			}
 			
 			// Checked after the clear branch, so a locked run ends in phase 3 even if it was
@@ -219,22 +219,22 @@ public partial class StageController : MonoBehaviour
 			GameContext.ClientHandler.RunStats.Stock = 0;
 			if (MonetizationManager.Instance.HasNoAds())
 			{
-				for (int i = 0; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.RelicSlotCount; i++)
+				for (int i = 0; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.ShopLevel; i++)
 				{
-					if (GameContext.Options.RelicUseFlags.Get(GameContext.ClientHandler.RunStats.stacks[i].Grade))
+					if (GameContext.Options.AutoSellFlags.Get(GameContext.ClientHandler.RunStats.stacks[i].Grade))
 					{
 						GameContext.ClientHandler.RunStats.Stock += GameContext.ClientHandler.RunStats.stacks[i].Power;
 						GameContext.ClientHandler.RunStats.flags[i] = true;
 					}
 				}
-				GameContext.Options.TotalGold += GameContext.ClientHandler.RunStats.Stock;
+				GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Stock;
 			}
 
 			if (GameContext.ClientHandler.RunStats.IsActive)
 			{
 				RunStats.Phase = 0;
-				if (GameContext.Options.IceMaxLevel < IceDungeonLevel)
-					GameContext.Options.IceMaxLevel = IceDungeonLevel;
+				if (GameContext.Options.NotifyLevel < IceDungeonLevel)
+					GameContext.Options.NotifyLevel = IceDungeonLevel;
 			}
 			
 			if(RunStats.IsLocked)
@@ -245,21 +245,21 @@ public partial class StageController : MonoBehaviour
 			GameContext.ClientHandler.RunStats.Stock = 0;
 			if (MonetizationManager.Instance.HasNoAds())
 			{
-				for (int i = 0; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.RelicSlotCount; i++)
+				for (int i = 0; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.ShopLevel; i++)
 				{
-					if (GameContext.Options.RelicUseFlags.Get(GameContext.ClientHandler.RunStats.stacks[i].Grade))
+					if (GameContext.Options.AutoSellFlags.Get(GameContext.ClientHandler.RunStats.stacks[i].Grade))
 					{
 						GameContext.ClientHandler.RunStats.Stock += GameContext.ClientHandler.RunStats.stacks[i].Power;
 						GameContext.ClientHandler.RunStats.flags[i] = true;
 					}
 				}
-				GameContext.Options.TotalGold += GameContext.ClientHandler.RunStats.Stock;
+				GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Stock;
 			}
 			if (GameContext.ClientHandler.RunStats.IsActive)
 			{
 				RunStats.Phase = 0;
-				if (GameContext.Options.BossMaxLevel < BossSpawnLimit)
-					GameContext.Options.BossMaxLevel = BossSpawnLimit;
+				if (GameContext.Options.ChatLevel < BossSpawnLimit)
+					GameContext.Options.ChatLevel = BossSpawnLimit;
 			}
 
 			if(RunStats.IsLocked)
@@ -436,11 +436,11 @@ public partial class StageController : MonoBehaviour
 		}
 		
 		msg.random_buff = BuffManager.DropRate.RandomBuff.Type;
-		msg.damage_per_sec = (int)(RunStats.Timestamp / RunStats.Height);
+		msg.damage_per_sec = (int)(RunStats.TotalDamage / RunStats.Height);
 		if (RunStats.Reserve != 0)
 		{
 			// Divides in float to avoid integer truncation, guarded so a zero Reserve reports 0.
-			msg.damage_per_cnt = (int)((float)RunStats.Timestamp / (float)RunStats.Reserve);
+			msg.damage_per_cnt = (int)((float)RunStats.TotalDamage / (float)RunStats.Reserve);
 		}
 		else
 		{
@@ -581,7 +581,7 @@ public partial class StageController : MonoBehaviour
 
 		if (IsHuntMode())
 		{
-			nOffset = HuntLevel + (int)(GameContext.Options.IceMaxLevel * 0.5f);
+			nOffset = HuntLevel + (int)(GameContext.Options.NotifyLevel * 0.5f);
 			// Base weights drop by a factor of 4 per grade (10000, 2500, 625, 156.25, 39.0625);
 			// the table's per-grade value times nOffset is added on top. For example, HuntLevel 40
 			// with IceMaxLevel 15 gives nOffset 40 + 7 = 47.
@@ -594,7 +594,7 @@ public partial class StageController : MonoBehaviour
 		}
 		else if (IsIceDungeon())
 		{
-			nOffset = IceDungeonLevel + 75 + (int)(GameContext.Options.IceMaxLevel * 0.5f);
+			nOffset = IceDungeonLevel + 75 + (int)(GameContext.Options.NotifyLevel * 0.5f);
 			fPobability[0] = 10000f + p_hGateData.Movement.Probability[0] * nOffset;
 			fPobability[1] = 2500f + p_hGateData.Movement.Probability[1] * nOffset;
 			fPobability[2] = 625f + p_hGateData.Movement.Probability[2] * nOffset;
@@ -914,12 +914,7 @@ public partial class StageController : MonoBehaviour
 
 	private IEnumerator CoLoadMap(string p_strMapName)
 	{
-		SpawnSequence hSequence = new SpawnSequence();
-		hSequence.targetName = p_strMapName;
-		hSequence.owner = this;
-		// The sequence object itself is returned as the enumerator, so StartCoroutine steps
-		// SpawnSequence directly; it must implement IEnumerator.
-		return hSequence;
+		return MoveTownToHunting(p_strMapName);
 	}
 
 	void FSM_eS_Ready_start()

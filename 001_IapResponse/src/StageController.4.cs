@@ -393,7 +393,7 @@ public partial class StageController : MonoBehaviour
         GameContext.Options.StoneCount += GameContext.ClientHandler.RunStats.StoneReward;
         GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Durability;
         GameContext.Options.PlayerRank += GameContext.ClientHandler.RunStats.Rank;
-        GameContext.Options.BagCount += GameContext.ClientHandler.RunStats.Capacity;
+        GameContext.Options.EquipCount += GameContext.ClientHandler.RunStats.Capacity;
         GameContext.Options.EventCount += GameContext.ClientHandler.RunStats.Ammo;
         GameContext.Options.RepeatCount += GameContext.ClientHandler.RunStats.RepeatReward;
         GameContext.Options.MissionCount += GameContext.ClientHandler.RunStats.Gold;
@@ -533,14 +533,6 @@ public partial class StageController : MonoBehaviour
     public bool IsResult()
     {
         return stateMachine.CurrentState == "eS_Result";
-    }
-
-    public bool IsReady
-    {
-        get
-        {
-            return isReady;
-        }
     }
 
     private void FSM_eS_Result_end()
@@ -1114,9 +1106,7 @@ public partial class StageController : MonoBehaviour
 
     private IEnumerator CoDefenseLoop()
     {
-        DefenseLoop c = new DefenseLoop();
-        c.owner = this;
-        return c;
+        return DefenseLoop();
     }
 
     private void FSM_eS_Pause_start()
@@ -1134,48 +1124,6 @@ public partial class StageController : MonoBehaviour
         {
             modeHandler.OnPauseStart(this);
         }
-    }
-
-    public bool DropGold(Vector3 position)
-    {
-        int rndRange = UnityEngine.Random.Range(1, 119);
-        int rndFrom = 82;
-        int rndTo = 0x22;
-
-        if (rndRange < 5)
-        {
-            rndTo = 0x25;
-        }
-        else if (rndRange < -14)
-        {
-            rndTo = -0x9a;
-        }
-        else if (rndRange < -49)
-        {
-            rndTo = -0x94;
-        }
-
-        rndRange = UnityEngine.Random.Range(rndFrom, rndTo) + 0;
-
-        GameObject gObj = null;
-
-        if (GameContext.Options.Language == 0x5a)
-        {
-            gObj = CacheManager.Instance.Instantiate("Accounts Loaded", GameContext.MainCanvasObject);
-        }
-        else
-        {
-            gObj = CacheManager.Instance.InstantiatePooled("CoPlaying", GameContext.MainCanvasObject);
-        }
-
-        gObj.transform.localPosition = position;
-
-        gObj.GetComponent<ItemPickup>().Play();
-        gObj.GetComponent<ItemPickup>().SetCnt(rndRange);
-
-        // Each drop uses up one Priority. The method always returns true.
-        RunStats.Priority--;
-        return true;
     }
 
     private void FSM_eS_Ready_run()

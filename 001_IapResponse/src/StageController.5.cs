@@ -250,7 +250,7 @@ public partial class StageController : MonoBehaviour
     {
         // Whichever canvas should be in front gets 3001, the higher sorting order, so it draws on
         // top.
-        if (true == GameContext.Options.IsTopCanvasFront)
+        if (true == GameContext.Options.LayerDialog)
         {
             BottomCanvas.sortingOrder = 3000;
             TopCanvas.sortingOrder = 3001;
@@ -274,12 +274,12 @@ public partial class StageController : MonoBehaviour
         RunStats.Reset();
         BuffManager.DropRate.Instance.Reset();
 
-        if (GameDataTables.Instance.IsOverDay(GameContext.Options.LastAttendanceDate, 1))
+        if (GameDataTables.Instance.IsOverDay(GameContext.Options.Bonus, 1))
         {
             UiPanel.Show("AttendancePanel");
         }
 
-        if (GameDataTables.Instance.IsOverDay(GameContext.Options.LastInfoUpdateDate, 1))
+        if (GameDataTables.Instance.IsOverDay(GameContext.Options.DiamondCount, 1))
         {
             Send_Msg_C_UpdatePlayerInfo msg = new Send_Msg_C_UpdatePlayerInfo();
             GameContext.LoginNetwork.Send(msg);
@@ -329,7 +329,7 @@ public partial class StageController : MonoBehaviour
             else if (GameContext.ClientHandler.HuntLevel <= 10)
                 iBossIdx = 1;
             else if (77 <= GameContext.ClientHandler.HuntLevel)
-                iBossIdx = Random.Range(0, GameContext.Options.MaxBossLevel) + 1;
+                iBossIdx = Random.Range(0, GameContext.Options.ChatLevel) + 1;
             else
                 iBossIdx = Random.Range(0, GameContext.ClientHandler.HuntLevel - 10) + 1;
         }
@@ -344,11 +344,11 @@ public partial class StageController : MonoBehaviour
         }
         else if (IsLegendMode())
         {
-            iBossIdx = Random.Range(0, GameContext.Options.MaxBossLevel) + 1;
+            iBossIdx = Random.Range(0, GameContext.Options.ChatLevel) + 1;
         }
         else if (IsDefenseMode())
         {
-            iBossIdx = Random.Range(0, GameContext.Options.MaxBossLevel) + 1;
+            iBossIdx = Random.Range(0, GameContext.Options.ChatLevel) + 1;
         }
 
         // If no mode branch matched, iBossIdx stays 0 and the boss spawns only if the table has an
@@ -451,17 +451,12 @@ public partial class StageController : MonoBehaviour
     /// </summary>
     IEnumerator CoSpawnEnemyAtBossTime(Vector3 vecPos)
     {
-        BossTimeSpawner spawner = new BossTimeSpawner();
-        spawner.StartPosition = vecPos;
-        spawner.Owner = this;
-        return spawner;
+        return SpawnBossTime(vecPos);
     }
 
     IEnumerator CoSpawnWave()
     {
-        WaveSpawnEnumerator spawner = new WaveSpawnEnumerator();
-        spawner.Spawner = this;
-        return spawner;
+        return SpawnWaveSequence();
     }
 
     public void UpdateNetPlayer(Recv_Msg_S_Raid_UpdateState.UpdatePlayerInfo info)

@@ -452,9 +452,7 @@ public partial class StageController : MonoBehaviour
 
 	private IEnumerator CoCheckWaveClear()
 	{
-		StageController.DefenseLoop routine = new StageController.DefenseLoop();
-		routine.owner = this;
-		return routine;
+		return this.DefenseLoop();
 	}
 
 	/// <summary>
@@ -665,11 +663,6 @@ public partial class StageController : MonoBehaviour
 		pickup.GetComponent<ItemPickup>().Play();
 		pickup.GetComponent<ItemPickup>().SetCnt(0);
 		return true;
-	}
-
-	public bool IsMode(StageController.EventKind mode)
-	{
-		return this.currentMode == mode;
 	}
 
 	public bool TryConnect()

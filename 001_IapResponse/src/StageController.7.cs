@@ -17,17 +17,14 @@ public partial class StageController : MonoBehaviour {
         }
     }
 
-    public class ModeData {
-        public int Mode;
+    public partial class ModeData {
         public int Direction = 1;
         public ProtectedInt Accumulator = new ProtectedInt(31);
         public List<int> PendingIds = new List<int>();
         public List<int> PendingKeys = new List<int>();
         public List<int> PendingTags = new List<int>();
         public int Active = 1;
-        public int Paused;
         public List<int> PendingCodes = new List<int>();
-        public int Stage;
         public SecureFloat Curve = new SecureFloat(0.4f);
 
         /// <summary>

@@ -198,7 +198,7 @@ public partial class StageController : MonoBehaviour
 
 					SoundManager.Instance.PlayBGM("BGM_Lobby");
 
-					if (!GameContext.Options.LowGraphics)
+					if (!GameContext.Options.LowQuality)
 					{
 						effectObject = CacheManager.Instance.Instantiate("Maps/Prefabs/Flower", GameContext.MainCanvasObject);
 						effectObject.GetComponent<TargetLabelFollower>().TargetObject = playerObject;
@@ -218,7 +218,7 @@ public partial class StageController : MonoBehaviour
 
 					SoundManager.Instance.PlayBGM("BGM_Hunt");
 
-					if (!GameContext.Options.LowGraphics)
+					if (!GameContext.Options.LowQuality)
 					{
 						// Range(0, 2) on ints returns 0 or 1, so each firefly prefab has a 1 in 2
 						// chance.
@@ -243,7 +243,7 @@ public partial class StageController : MonoBehaviour
 
 					SoundManager.Instance.PlayBGM("BGM_Boss");
 
-					if (!GameContext.Options.LowGraphics)
+					if (!GameContext.Options.LowQuality)
 					{
 						if (UnityEngine.Random.Range(0, 2) == 0)
 							effectObject = CacheManager.Instance.Instantiate("Maps/Prefabs/Firefly", GameContext.MainCanvasObject);
@@ -299,7 +299,7 @@ public partial class StageController : MonoBehaviour
 
 					SoundManager.Instance.PlayBGM("BGM_Hunt");
 
-					if (!GameContext.Options.LowGraphics)
+					if (!GameContext.Options.LowQuality)
 					{
 						effectObject = CacheManager.Instance.Instantiate("Maps/Prefabs/Firefly", GameContext.MainCanvasObject);
 						effectObject.GetComponent<TargetLabelFollower>().TargetObject = playerObject;
@@ -328,7 +328,7 @@ public partial class StageController : MonoBehaviour
 
 					SoundManager.Instance.PlayBGM("BGM_Hunt");
 
-					if (!GameContext.Options.LowGraphics)
+					if (!GameContext.Options.LowQuality)
 					{
 						effectObject = CacheManager.Instance.Instantiate("Maps/Prefabs/Snow", GameContext.MainCanvasObject);
 						effectObject.GetComponent<TargetLabelFollower>().TargetObject = playerObject;

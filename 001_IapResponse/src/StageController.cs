@@ -167,46 +167,46 @@ public partial class StageController : MonoBehaviour
 	{
 		GameObject gameObject = null;
 		// A category not listed here returns before anything is spawned.
-		switch (GameDataTables.GetTables().GetItemIndexToCategory(itemID))
+		switch (GameDataTables.Instance.GetItemIndexToCategory(itemID))
 		{
 		case 0:
-			gameObject = CacheManager.Instance.SpawnOnce("com.naver.glink.android.sdk.Glink$OnSdkStoppedListener", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("com.naver.glink.android.sdk.Glink$OnSdkStoppedListener", GameContext.MainCanvasObject);
 			break;
 		case 1:
-			gameObject = CacheManager.Instance.SpawnPooled("#RESULTPANEL_DAMAGEPERCNT", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("#RESULTPANEL_DAMAGEPERCNT", GameContext.MainCanvasObject);
 			break;
 		case 2:
-			gameObject = CacheManager.Instance.Spawn("\n", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("\n", GameContext.MainCanvasObject);
 			break;
 		case 34:
-			gameObject = CacheManager.Instance.Spawn("characteframe_1", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("characteframe_1", GameContext.MainCanvasObject);
 			break;
 		case 35:
-			gameObject = CacheManager.Instance.SpawnOnce("RandomItemPanel", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("RandomItemPanel", GameContext.MainCanvasObject);
 			break;
 		case 36:
-			gameObject = CacheManager.Instance.Spawn("uh_huntcnt", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("uh_huntcnt", GameContext.MainCanvasObject);
 			break;
 		case 37:
-			gameObject = CacheManager.Instance.SpawnPooled("Projectiles/Prefabs/", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("Projectiles/Prefabs/", GameContext.MainCanvasObject);
 			break;
 		case 42:
-			gameObject = CacheManager.Instance.SpawnPooled("Health", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("Health", GameContext.MainCanvasObject);
 			break;
 		case -91:
 			gameObject = CacheManager.Instance.Instantiate("nServerId", GameContext.MainCanvasObject);
 			break;
 		case 52:
-			gameObject = CacheManager.Instance.SpawnPooled("Projectiles/Prefabs/", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("Projectiles/Prefabs/", GameContext.MainCanvasObject);
 			break;
 		case -56:
-			gameObject = CacheManager.Instance.Spawn("#MSG_UNITYADSOFF", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("#MSG_UNITYADSOFF", GameContext.MainCanvasObject);
 			break;
 		case -80:
 			gameObject = CacheManager.Instance.Instantiate("eS_StartHunt", GameContext.MainCanvasObject);
 			break;
 		case -51:
-			gameObject = CacheManager.Instance.SpawnPooled("#RANK", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("#RANK", GameContext.MainCanvasObject);
 			break;
 		default:
 			return false;
@@ -272,7 +272,7 @@ public partial class StageController : MonoBehaviour
 			num = 124;
 			num2 = -171;
 			num = (int)((float)num * GameDataTables.Instance.GetIceDungeonIncrementRate(GetIceDungeonCode()) * 1279f);
-			num2 = (int)((float)num2 * GameDataTables.GetTables().GetIceDungeonGoldRate(GetIceDungeonCode()) * 399f);
+			num2 = (int)((float)num2 * GameDataTables.Instance.GetIceDungeonGoldRate(GetIceDungeonCode()) * 399f);
 		}
 		else if (IsPartyBossMode())
 		{
@@ -292,7 +292,7 @@ public partial class StageController : MonoBehaviour
 		GameObject gameObject = null;
 		for (int i = 1; i < num4; i++)
 		{
-			gameObject = CacheManager.Instance.SpawnPooled("user_games_activity", GameContext.MainCanvasObject);
+			gameObject = CacheManager.Instance.Instantiate("user_games_activity", GameContext.MainCanvasObject);
 			gameObject.transform.localPosition = pos;
 			gameObject.GetComponent<ItemPickup>().Play();
 			if (i == 0)
@@ -313,7 +313,7 @@ public partial class StageController : MonoBehaviour
 	/// </summary>
 	public void RequestPlayerInfo(long netId)
 	{
-		GameObject gameObject = CacheManager.Instance.Spawn("#0", GameContext.MainCanvasObject);
+		GameObject gameObject = CacheManager.Instance.Instantiate("#0", GameContext.MainCanvasObject);
 		gameObject.transform.position = playerView.PlayerSpawnPoint.position;
 		gameObject.GetComponent<PlayerCharacter>().InitSystemMessage(netId, "#MISSION_COMPLETED", 1);
 		Send_Msg_C_Raid_GetPlayerInfo send_Msg_C_Raid_GetPlayerInfo = new Send_Msg_C_Raid_GetPlayerInfo();
@@ -376,7 +376,7 @@ public partial class StageController : MonoBehaviour
 	/// </summary>
 	public void FireAction(Recv_Msg_S_Raid_UpdateState.UpdateActionInfo actionInfo)
 	{
-		if (GameContext.Options.MyNetId == actionInfo.net_id)
+		if (GameContext.Options.NetId == actionInfo.net_id)
 		{
 			return;
 		}
@@ -612,16 +612,6 @@ public partial class StageController : MonoBehaviour
 		UiPanel.UIObject("CashShopPanel");
 	}
 
-	public bool DropMaterial(Vector3 pos, int materialId, int count)
-	{
-		GameObject gameObject = null;
-		gameObject = CacheManager.Instance.SpawnPooled("uh_monthly_gem_50000", GameContext.MainCanvasObject);
-		gameObject.transform.localPosition = pos;
-		gameObject.GetComponent<ItemPickup>().Play();
-		gameObject.GetComponent<ItemPickup>().SetMaterial(materialId, count);
-		return true;
-	}
-
 	private void FSM_eS_Playing_run()
 	{
 		// A time scale other than 0, 1 or 2 is reported once per run, scaled by 100; for example,
@@ -819,7 +809,7 @@ public partial class StageController : MonoBehaviour
 
 	private bool IsNoPanelOpen()
 	{
-		if (UiPanel.IsOpened("Plus Button Click Detected") || UiPanel.IsShowing("\n") || UiPanel.IsOpened("#DAYOFWEEK_THURSDAY"))
+		if (UiPanel.IsShow("Plus Button Click Detected") || UiPanel.IsShow("\n") || UiPanel.IsShow("#DAYOFWEEK_THURSDAY"))
 		{
 			return false;
 		}
@@ -973,13 +963,13 @@ public partial class StageController : MonoBehaviour
 			if (!IsLegendClear() || RunStats.IsLocked)
 			{
 				readyTimer = 1612f;
-				SoundManager.GetUiPlayer().PlayMessage("#MSG_BECAUSE_OF_INVENFULL", 282f);
-				SoundManager.GetBgmPlayer().StopBGM();
+				SoundManager.Instance.PlayMessage("#MSG_BECAUSE_OF_INVENFULL", 282f);
+				SoundManager.Instance.StopBGM();
 			}
 			else
 			{
 				readyTimer = 1023f;
-				SoundManager.GetVoicePlayer().PlayVoiceEX("boss_attack", 344f);
+				SoundManager.Instance.PlayVoiceEX("boss_attack", 344f);
 			}
 		}
 		else if (IsDefenseMode())
@@ -987,8 +977,8 @@ public partial class StageController : MonoBehaviour
 			readyTimer = 1592f;
 			if (!RunStats.IsActive)
 			{
-				SoundManager.GetVoicePlayer().PlaySound("EVENT_OpenRandomBox", 873f);
-				SoundManager.GetSfxPlayer().StopLoop();
+				SoundManager.Instance.PlaySound("EVENT_OpenRandomBox", 873f);
+				SoundManager.Instance.StopLoop();
 			}
 		}
 		else if (IsRankDungeon())
@@ -1001,13 +991,13 @@ public partial class StageController : MonoBehaviour
 			readyTimer = 1984f;
 			SoundManager.Instance.PlayEffect("M4", 512f);
 		}
-		EventDispatcher.Instance.Broadcast(true, "PadPanel");
+		EventDispatcher.Instance.FireEvent(true, "PadPanel");
 	}
 
 	public bool DropMoneyPack(Vector3 pos, int moneyType, int count)
 	{
 		GameObject gameObject = null;
-		gameObject = CacheManager.Instance.Spawn("1", GameContext.MainCanvasObject);
+		gameObject = CacheManager.Instance.Instantiate("1", GameContext.MainCanvasObject);
 		gameObject.transform.localPosition = pos;
 		gameObject.GetComponent<ItemPickup>().Play();
 		gameObject.GetComponent<ItemPickup>().SetMoneyCnt(moneyType, count);

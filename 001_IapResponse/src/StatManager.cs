@@ -33,37 +33,37 @@ public class StatManager {
 	public SlotBank MainSlot {
 		get {
 			// mlp must stay within 0 to 5, or this throws IndexOutOfRangeException.
-			return mRedist[GameContext.AccountData.mlp];
+			return mRedist[GameContext.Options.RankDungeonLevel];
 		}
 		set {
-			mRedist[GameContext.AccountData.mlp] = value;
+			mRedist[GameContext.Options.RankDungeonLevel] = value;
 		}
 	}
 
 	public SlotBank SpecialSlot {
 		get {
-			return mRedist[GameContext.AccountData.mlp];
+			return mRedist[GameContext.Options.RankDungeonLevel];
 		}
 		set {
-			mRedist[GameContext.AccountData.mlp] = value;
+			mRedist[GameContext.Options.RankDungeonLevel] = value;
 		}
 	}
 
 	public bool MainActive {
 		get {
-			return mRedist[GameContext.AccountData.mlp].IsEnabled;
+			return mRedist[GameContext.Options.RankDungeonLevel].IsEnabled;
 		}
 		set {
-			mRedist[GameContext.AccountData.mlp].IsEnabled = value;
+			mRedist[GameContext.Options.RankDungeonLevel].IsEnabled = value;
 		}
 	}
 
 	public bool SpecialActive {
 		get {
-			return mRedist[GameContext.AccountData.mlp].IsLocked;
+			return mRedist[GameContext.Options.RankDungeonLevel].IsLocked;
 		}
 		set {
-			mRedist[GameContext.AccountData.mlp].IsLocked = value;
+			mRedist[GameContext.Options.RankDungeonLevel].IsLocked = value;
 		}
 	}
 
@@ -76,13 +76,13 @@ public class StatManager {
 	}
 
 	public int GetRemainSpecialStats() {
-		return GameContext.AccountData.mkp - (SpecialSlot[148] + SpecialSlot[149]);
+		return GameContext.Options.ExtraSlot - (SpecialSlot[148] + SpecialSlot[149]);
 	}
 
 	public int GetRemainMainStats() {
 		// Example: mko 10 with 3, 2, 0 and 1 spent leaves 4; the result goes negative when
 		// spending exceeds mko.
-		return GameContext.AccountData.mko - (MainSlot[18] + MainSlot[19] + MainSlot[20] + MainSlot[21]);
+		return GameContext.Options.DropCount - (MainSlot[18] + MainSlot[19] + MainSlot[20] + MainSlot[21]);
 	}
 
 	public void SetMainStatRedistribution(int slot, bool enabled) {

@@ -86,7 +86,7 @@ public class StatSetPanel : UiPanel
 
         // Both this toggle and tab selection are refused unless mkl is set and the client is in
         // lobby mode.
-        if (!GameContext.Options.mkl)
+        if (!GameContext.Options.HasPendingGift)
         {
             MessagePopup.SimpleMsg("#MSG_NEEDNOADS", true);
             return;
@@ -98,14 +98,14 @@ public class StatSetPanel : UiPanel
             return;
         }
 
-        GameContext.Options.gxz = !GameContext.Options.gxz;
-        GameContext.Options.gyi = true;
+        GameContext.Options.SetLink = !GameContext.Options.SetLink;
+        GameContext.Options.Notified = true;
 
         UpdateSetInfo();
 
         // The flag has already flipped even if SetSetLink fails. Turning the link off recalculates
         // nothing.
-        if (GameContext.Options.gxz && GameContext.PanelHandler.SetSetLink(GameContext.Options.mlp))
+        if (GameContext.Options.SetLink && GameContext.PanelHandler.SetSetLink(GameContext.Options.RankDungeonLevel))
         {
             ItemInventory.Instance.UpdateStat();
             EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
@@ -127,7 +127,7 @@ public class StatSetPanel : UiPanel
         // SetTabGraphics.
         for (int i = 0; i < SetTabGraphics.Length; ++i)
         {
-            if (i == GameContext.Options.mlp)
+            if (i == GameContext.Options.RankDungeonLevel)
             {
                 SetTabGraphics[i].lwt = Color.green;
                 SetTabLabels[i].lwt = Color.green;
@@ -139,7 +139,7 @@ public class StatSetPanel : UiPanel
             }
         }
 
-        if (GameContext.Options.gxz)
+        if (GameContext.Options.SetLink)
         {
             LinkTab.lwt = Color.green;
             LinkTabLabel.lwt = Color.green;
@@ -159,7 +159,7 @@ public class StatSetPanel : UiPanel
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0);
 
-        if (!GameContext.Options.mkl)
+        if (!GameContext.Options.HasPendingGift)
         {
             MessagePopup.SimpleMsg("#MSG_NEEDNOADS", true);
             return;
@@ -174,14 +174,14 @@ public class StatSetPanel : UiPanel
         int nSetTab = GetSetTabIndex(statSet.name);
 
         // Clicking the tab that is already active sends nothing and recalculates nothing.
-        if (nSetTab == GameContext.Options.mlp)
+        if (nSetTab == GameContext.Options.RankDungeonLevel)
         {
             return;
         }
 
         if (0 <= nSetTab)
         {
-            GameContext.Options.mlp = nSetTab;
+            GameContext.Options.RankDungeonLevel = nSetTab;
         }
         else
         {
@@ -191,14 +191,14 @@ public class StatSetPanel : UiPanel
 
         // Sent only after mlp holds the new index, so the server receives the chosen tab.
         MessageDef.Send_Msg_C_SetStatSet msg = new MessageDef.Send_Msg_C_SetStatSet();
-        msg.stat_set = GameContext.Options.mlp;
+        msg.stat_set = GameContext.Options.RankDungeonLevel;
         GameContext.LoginNetwork.Send(msg);
 
         // Stats are recalculated on every path. A successful link fires the equipment event, and
         // every other path fires the characteristic event.
-        if (GameContext.Options.gxz)
+        if (GameContext.Options.SetLink)
         {
-            if (GameContext.PanelHandler.SetSetLink(GameContext.Options.mlp))
+            if (GameContext.PanelHandler.SetSetLink(GameContext.Options.RankDungeonLevel))
             {
                 ItemInventory.Instance.UpdateStat();
                 EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");

@@ -1,0 +1,5 @@
+public enum SdVersion
+{
+	Default,
+	_06_China,
+}

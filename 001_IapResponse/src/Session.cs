@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+
+// The record of one game run, kept by StageController.RunStats. Drops add to it (ItemPickup), the
+// result step applies bonus rates to it, ResultPanel reports it.
+public class Session
+{
+	public List<ItemInventory.Item> stacks = new List<ItemInventory.Item>();
+	public List<bool> flags = new List<bool>();
+	public List<ItemInventory.MaterialItem> MaterialList = new List<ItemInventory.MaterialItem>();
+	public List<int> RoomsCleared = new List<int>();
+	public ItemInventory.Item currentStack;
+	// Level = exp, Durability = gold, Rank = gem, Capacity = key, Ammo = herb, Range = shard/tokens, Stock = auto-sold gold.
+	public long Level, Durability, Timestamp, TotalDamage, mit, mhv;
+	public int Rank, Capacity, Ammo, Range, Gold, Stock, Phase, Armor, Power, Lifetime, Shield, Priority, Penalty, Reach, Lives, Cost, Health;
+	public int Tier, Reserve, SentItemCount, WaveCount, BonusCount, ReviveCount, AttackCount, MaxDamage, ComboCount, MaxCombo, TotalDefenseCount, PKCount;
+	public int EventContainerCount, mio, BonusReach, StoneReward, RepeatReward, MonthlyKey, MonthlyGem, MonthlyHerb, HuntModeBonusGold, ExtraCount, BaseStat;
+	// Friction/Spread/Gravity = exp/gold/key bonus rates; Height = play time; Width = time left.
+	public float Friction, Spread, Gravity, Width, Height, Temperature, ScaleFactor, PlayTime, StartTime, LastHitTime, TotalExpPct, TotalGoldPct, TotalKeyPct;
+	public bool IsLocked, IsActive, IsReady, IsVisible, IsEnabled, treasure_dropped, UniqueDropDone, ReducedReward, russian_roulette, gte;
+
+	public int ProcessTime { get { return (int)Height; } }
+
+	public void Reset()
+	{
+		Session s = new Session();
+		foreach (System.Reflection.FieldInfo f in typeof(Session).GetFields())
+			f.SetValue(this, f.GetValue(s));
+	}
+
+	public void Clear() { Reset(); }
+	public void AddReward(int value) { Durability += value; }
+	public void SetBaseStat(int value) { BaseStat = value; }
+	public void SetExtraCount(int value) { ExtraCount = value; }
+	public void SetPenalty(int value) { Penalty = value; }
+	public int GetWave() { return WaveCount; }
+	public long GetTotalGold() { return Durability; }
+	public float GetPlayTime() { return Height < 1f ? 1f : Height; }
+
+	public void AddMaterial(ItemInventory.MaterialItem material)
+	{
+		MaterialList.Add(material);
+	}
+}

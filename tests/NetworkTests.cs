@@ -1,0 +1,91 @@
+// Checks the server stand-in (stubs/GameServer) through meldelin.NetworkManager on loopback.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using meldelin;
+using MessageDef;
+using Xunit;
+
+public class NetworkTests
+{
+    class Listener : INetworkEventListener
+    {
+        public Recv_Msg_C_Login Login;
+        public Recv_Msg_C_GetPlayerInfo Player;
+        public List<Recv_Msg_C_GetItems> Pages = new List<Recv_Msg_C_GetItems>();
+        public override void Recv(Recv_Msg_C_Login msg) { Login = msg; }
+        public override void Recv(Recv_Msg_C_GetPlayerInfo msg) { Player = msg; }
+        public override void Recv(Recv_Msg_C_GetItems msg) { Pages.Add(msg); }
+    }
+
+    static void Pump(NetworkManager net, Func<bool> done)
+    {
+        for (Stopwatch sw = Stopwatch.StartNew(); !done() && sw.ElapsedMilliseconds < 5000; Thread.Sleep(5))
+            net.Run();
+        Assert.True(done());
+    }
+
+    static void WithServer(Action<GameServer.Server, NetworkManager, Listener> test)
+    {
+        GameServer.Server server = new GameServer.Server();
+        server.Start(0, 0, 0);
+        NetworkManager net = new NetworkManager();
+        Listener listener = new Listener();
+        net.SetEventListener(listener);
+        try
+        {
+            net.Connect("127.0.0.1", server.GamePort);
+            test(server, net, listener);
+        }
+        finally
+        {
+            net.Shutdown();
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void LoginThenPlayerInfo()
+    {
+        WithServer((server, net, l) =>
+        {
+            net.Send(new Send_Msg_C_Login { platform = 1, version = 241, machine_id = 42 });
+            Pump(net, () => l.Login != null);
+            Assert.Equal(0, l.Login.ret);
+            Assert.NotEqual(0L, l.Login.player_id);
+            Assert.Equal(42L, l.Login.machine_id);
+            Assert.InRange(l.Login.server_time - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), -5, 5);
+
+            net.Send(new Send_Msg_C_GetPlayerInfo());
+            Pump(net, () => l.Player != null);
+            Assert.Equal(0, l.Player.ret);
+            Assert.Equal(server.Game.Money["gold"], l.Player.gold);
+        });
+    }
+
+    [Fact]
+    public void ItemsComePagedUntilEnd()
+    {
+        WithServer((server, net, l) =>
+        {
+            for (int i = 0; i < 45; i++)
+                server.Game.Items.Add(new GameServer.Item { Id = 5000 + i, Index = 10001 });
+            int total = server.Game.Items.Count(x => !x.Skill);
+            int asked = 1;
+            net.Send(new Send_Msg_C_GetItems());
+            // As the client does: every page without end asks for the next one.
+            Pump(net, () =>
+            {
+                if (l.Pages.Count == asked && !l.Pages.Last().end && asked++ < 10)
+                    net.Send(new Send_Msg_C_GetItems());
+                return l.Pages.Count > 0 && l.Pages.Last().end;
+            });
+            Assert.True(l.Pages.Count > 1);
+            List<long> ids = l.Pages.SelectMany(p => p.equipment_list).Select(e => e.id).ToList();
+            Assert.Equal(total, ids.Distinct().Count());
+            Assert.All(l.Pages.SelectMany(p => p.equipment_list), e => Assert.NotEmpty(e.main_attr));
+        });
+    }
+}
