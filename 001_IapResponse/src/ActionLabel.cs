@@ -14,7 +14,7 @@ public class ActionLabel : MonoBehaviour
         MAT_WEAPONTOMATERIAL,
         FUNC_SETITEMATTR,
         FUNC_EVENTBELT,
-        FUNC_EVENTCOSTUME,
+        EventSkull,
         EventCostume,
         EventSet,
         FUNC_SPECIALWEAPON,
@@ -182,7 +182,7 @@ public class ActionLabel : MonoBehaviour
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);
                     return;
                 }
-            case ActionMode.FUNC_EVENTCOSTUME:
+            case ActionMode.EventSkull:
                 {
                     ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.SPECIAL_WEAPON, 0);
                     EventDispatcher.Instance.FireEvent(true, "EVENT_OpenMakeMaterialPanel", this);

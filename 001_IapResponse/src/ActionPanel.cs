@@ -69,12 +69,12 @@ public class ActionPanel : UiPanel {
 			if (isSuccess == true) {
 				this.descLabel.text = string.Concat(new object[] {
 					GameContext.GetLocalizeString("#CLASSPANEL_TIER"),
-					CharacteristicManager.Instance.GetCharacteristic(this.characteristicId).tier,
+					CharacteristicManager.Instance.GetCharacteristic(this.characteristicId).Tier,
 					" ",
 					GameContext.GetLocalizeString("#MSG_UPGRADESUCCESSED")
 				});
 				// Tier minus one is passed; tier 3 looks up grade colour 2.
-				this.descLabel.color = GameDataTables.Instance.GetGradeColor(CharacteristicManager.Instance.GetCharacteristic(this.characteristicId).tier - 1);
+				this.descLabel.color = GameDataTables.Instance.GetGradeColor(CharacteristicManager.Instance.GetCharacteristic(this.characteristicId).Tier - 1);
 			} else {
 				this.descLabel.text = GameContext.GetLocalizeString("#MSG_UPGRADEFAILED");
 				this.descLabel.color = UnityEngine.Color.red;

@@ -76,40 +76,40 @@ public partial class AdRewardButton : MonoBehaviour {
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			break;
 		case 4:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox1, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)15, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 5:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox2, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)16, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 6:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox3, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)17, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 7:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox4, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)18, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 8:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox5, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)19, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 9:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox6, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)20, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 10:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox7, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)21, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 11:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox8, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)22, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 12:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox9, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)23, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 13:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox10, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)24, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 14:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox11, ChestPanel.OpenMode.Random, null);
+			UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)25, (ChestPanel.OpenMode)2, null);
 			break;
 		case 15:
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBoxSpecial, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 16:
 			GameContext.Options.RepeatCount += this.currentReward.Currency;

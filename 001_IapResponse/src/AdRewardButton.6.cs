@@ -44,8 +44,7 @@ public partial class AdRewardButton : MonoBehaviour
 
         // Send Attendance
         MessageDef.Send_Msg_C_ADReward msgADReward = new MessageDef.Send_Msg_C_ADReward();
-        // ad_type and value2 are set differently in each of the three claim handlers. value2 is 1
-        // only in OnClickAD and 0 in the other two.
+        // value2 is 1 only in OnClickAD and 0 in the other two.
         msgADReward.ad_type = 10;
         msgADReward.value = this.currentReward.RewardId;
         msgADReward.value2 = 0;
@@ -103,40 +102,40 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 4:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox1, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)15, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 5:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox2, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)16, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 6:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox3, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)17, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 7:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox4, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)18, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 8:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox5, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)19, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 9:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox6, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)20, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 10:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox7, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)21, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 11:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox8, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)22, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 12:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox9, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)23, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 13:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox10, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)24, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 14:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox11, ChestPanel.OpenMode.Random, null);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)25, (ChestPanel.OpenMode)2, null);
             break;
         case 15:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBoxSpecial, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 16:
             GameContext.Options.RepeatCount += this.currentReward.Currency;
@@ -165,8 +164,7 @@ public partial class AdRewardButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Ad claim handler. It runs the same steps as OnClickItem, but it is gated by CanWatchAd,
-    /// sends value2 as 1 and ends with RefreshAfterAd.
+    /// Ad claim handler. It runs the same steps as OnClickItem but sends value2 as 1.
     /// </summary>
     private void OnClickAD()
     {
@@ -212,8 +210,7 @@ public partial class AdRewardButton : MonoBehaviour
 
         // Increase Attendance Date and Day
         GameContext.Options.Bonus = GameContext.UniversalTimeToUnixTimeStamp();
-        // Worked example with a max day of 7: StoryStage 7 becomes 0 and StoryStage 3 becomes 4.
-        // The reset value here is 0, while OnClickItem resets to 1.
+        // Worked example with a max day of 7: StoryStage 7 becomes 1 and StoryStage 3 becomes 4.
         if (GameDataTables.Instance.GetAttendanceMaxDay() <= GameContext.Options.StoryStage)
         {
             GameContext.Options.StoryStage = 1;
@@ -251,40 +248,40 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 4:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox1, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)15, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 5:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox2, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)16, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 6:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox3, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)17, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 7:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox4, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)18, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 8:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox5, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)19, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 9:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox6, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)20, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 10:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox7, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)21, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 11:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox8, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)22, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 12:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox9, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)23, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 13:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox10, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)24, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 14:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox11, ChestPanel.OpenMode.Random, null);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)25, (ChestPanel.OpenMode)2, null);
             break;
         case 15:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBoxSpecial, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 16:
             GameContext.Options.RepeatCount += this.currentReward.Currency;
@@ -301,8 +298,7 @@ public partial class AdRewardButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Differs from ShowLockedLook only by enabling the highlight and showing details. Both tint
-    /// the icon and day label gray.
+    /// Same as ShowLockedLook: both tint the icon and day label gray and repaint.
     /// </summary>
     private void ShowUnlockedLook()
     {
@@ -335,7 +331,7 @@ public partial class AdRewardButton : MonoBehaviour
         }
         if (this.currentReward != null && this.currentReward.RewardId <= GameContext.Options.StoryStage)
         {
-            // IsOverDay gets 1 here, while RefreshState passes 0.
+            // IsOverDay gets 1 here, as in IsPossible.
             if (GameDataTables.Instance.IsOverDay(GameContext.Options.Bonus, 1) && GameDataTables.Instance.IsAttendanceMaxDay(GameContext.Options.StoryStage))
             {
                 this.LockOverlay.gameObject.SetActive(false);
@@ -363,8 +359,7 @@ public partial class AdRewardButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Third claim handler, gated by CanClaim. It sends value2 as 0 and resets the day counter to 0
-    /// at the limit, as OnClickAD does.
+    /// Third claim handler, the same steps as OnClickItem.
     /// </summary>
     private void OnClickReward()
     {
@@ -409,7 +404,7 @@ public partial class AdRewardButton : MonoBehaviour
 
         // Increase Attendance Date and Day
         GameContext.Options.Bonus = GameContext.UniversalTimeToUnixTimeStamp();
-        // Worked example with a max day of 7: a StoryStage of 7 or more is set to 0.
+        // Worked example with a max day of 7: a StoryStage of 7 or more is set to 1.
         if (GameDataTables.Instance.GetAttendanceMaxDay() <= GameContext.Options.StoryStage)
         {
             GameContext.Options.StoryStage = 1;
@@ -447,40 +442,40 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 4:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox1, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)15, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 5:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox2, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)16, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 6:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox3, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)17, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 7:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox4, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)18, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 8:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox5, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)19, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 9:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox6, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)20, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 10:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox7, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)21, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 11:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox8, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)22, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 12:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox9, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)23, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 13:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox10, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)24, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 14:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox11, ChestPanel.OpenMode.Random, null);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)25, (ChestPanel.OpenMode)2, null);
             break;
         case 15:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBoxSpecial, ChestPanel.OpenMode.Random, this.currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 16:
             GameContext.Options.RepeatCount += this.currentReward.Currency;
@@ -520,7 +515,7 @@ public partial class AdRewardButton : MonoBehaviour
         }
         if (this.currentReward != null && this.currentReward.RewardId <= GameContext.Options.StoryStage)
         {
-            // IsOverDay gets 1 here, while RefreshState passes 0.
+            // IsOverDay gets 1 here, as in IsPossible.
             if (GameDataTables.Instance.IsOverDay(GameContext.Options.Bonus, 1) && GameDataTables.Instance.IsAttendanceMaxDay(GameContext.Options.StoryStage))
             {
                 this.LockOverlay.gameObject.SetActive(false);
@@ -550,7 +545,7 @@ public partial class AdRewardButton : MonoBehaviour
     /// <summary>
     /// reward must not be null, because RewardId is read before any check. Amount picks the icon
     /// text and description. Values outside 0 to 16 leave the previous icon text and description in
-    /// place. Ends with RefreshView.
+    /// place.
     /// </summary>
     public void SetData(RewardData reward)
     {
@@ -631,9 +626,7 @@ public partial class AdRewardButton : MonoBehaviour
     }
 
     /// <summary>
-    /// A missing reward returns true. Otherwise it returns true only when the stored claim time is
-    /// past the day boundary, StoryStage is at the max day and RewardId is 0. Every other
-    /// combination returns false.
+    /// Same test as IsPossible.
     /// </summary>
     private bool CheckPossible()
     {

@@ -18,7 +18,7 @@ private void ClaimReward()
     {
         return;
     }
-    // Amounts 0, 5 and 8 skip the space check. Amount 110 checks only skill slots, and any other
+    // Amounts 0 to 3 skip the space check. Amount 14 checks only skill slots, and any other
     // amount checks the general inventory.
     if (currentReward.Amount != 0 && currentReward.Amount != 1 && currentReward.Amount != 2 && currentReward.Amount != 3)
     {
@@ -56,7 +56,7 @@ private void ClaimReward()
     // Stores the claim time as a Unix timestamp.
     GameContext.Options.Bonus = GameContext.UniversalTimeToUnixTimeStamp();
     // The attendance day wraps around. With a max day of 7, stage 6 becomes 7, and stage 7 becomes
-    // 0. So StoryStage stays between 0 and the max day.
+    // 1.
     bool should_reset_attendance = GameDataTables.Instance.GetAttendanceMaxDay() <= GameContext.Options.StoryStage;
     if(should_reset_attendance)
     {
@@ -96,40 +96,40 @@ private void ClaimReward()
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 4:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox1, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)15, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 5:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox2, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)16, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 6:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox3, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)17, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 7:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox4, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)18, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 8:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox5, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)19, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 9:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox6, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)20, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 10:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox7, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)21, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 11:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox8, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)22, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 12:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox9, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)23, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 13:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox10, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)24, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 14:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBox11, ChestPanel.OpenMode.Random, null);
+            UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)25, (ChestPanel.OpenMode)2, null);
             break;
         case 15:
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RewardBoxSpecial, ChestPanel.OpenMode.Random, currentReward.Currency);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 16:
             GameContext.Options.RepeatCount += currentReward.Currency;

@@ -90,7 +90,7 @@ public class AdRewardPanel : MonoBehaviour {
 			SoundManager.Instance.PlaySND("PickLegend", 0f);
 			this.SendPacket(9);
 			GameContext.Options.DailyCount = GameContext.UniversalTimeToUnixTimeStamp();
-			BuffManager.DropRate.SpeedUpRate = 2f;
+			BuffManager.DropRate.SpeedMultiplier = 2f;
 			this.UpdateState();
 		}
 	}
@@ -222,7 +222,7 @@ public class AdRewardPanel : MonoBehaviour {
 			SoundManager.Instance.PlaySND("PickLegend", 0f);
 			this.SendPacket(8);
 			GameContext.Options.GemCount = GameContext.UniversalTimeToUnixTimeStamp();
-			BuffManager.DropRate.SpeedUpRate = 2f;
+			BuffManager.DropRate.SpeedMultiplier = 2f;
 			this.UpdateState();
 			GameContext.Options.PlayerRank -= 1000;
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -235,7 +235,7 @@ public class AdRewardPanel : MonoBehaviour {
 			SoundManager.Instance.PlaySND("PickLegend", 0f);
 			this.SendPacket(7);
 			GameContext.Options.RuneCount = GameContext.UniversalTimeToUnixTimeStamp();
-			BuffManager.DropRate.ItemDropRate = 1f;
+			BuffManager.DropRate.KeyBonus = 1f;
 			this.UpdateState();
 			break;
 		case UnityEngine.Advertisements.ShowResult.Skipped:
@@ -401,7 +401,7 @@ public class AdRewardPanel : MonoBehaviour {
 			SoundManager.Instance.PlaySND("PickLegend", 0f);
 			this.SendPacket(5);
 			GameContext.Options.WeeklyCount = GameContext.UniversalTimeToUnixTimeStamp();
-			BuffManager.DropRate.ExpUpRate = 1f;
+			BuffManager.DropRate.ExpBonus = 1f;
 			this.UpdateState();
 			break;
 		case UnityEngine.Advertisements.ShowResult.Skipped:
@@ -729,7 +729,7 @@ public class AdRewardPanel : MonoBehaviour {
 			SoundManager.Instance.PlaySND("PickLegend", 0f);
 			this.SendPacket(6);
 			GameContext.Options.LastUpdateTime = GameContext.UniversalTimeToUnixTimeStamp();
-			BuffManager.DropRate.GoldUpRate = 1f;
+			BuffManager.DropRate.GoldBonus = 1f;
 			this.UpdateState();
 			break;
 		case UnityEngine.Advertisements.ShowResult.Skipped:

@@ -60,7 +60,7 @@ public class AdShopPanel : UiPanel
             case ShowResult.Finished:
                 SendPacket(4);
                 GameContext.Options.MonthlyGems = GameContext.UniversalTimeToUnixTimeStamp();
-                UiPanel.Show("RandomItemPanel", SlotKind.ProtectiveGearBox, OpenMode.Reward, null);
+                UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)27, (ChestPanel.OpenMode)2, null);
                 UpdateState();
                 break;
             case ShowResult.Skipped:
@@ -77,7 +77,7 @@ public class AdShopPanel : UiPanel
             case ShowResult.Finished:
                 SendPacket(7);
                 GameContext.Options.RuneCount = GameContext.UniversalTimeToUnixTimeStamp();
-                BuffManager.DropRate.KeyUpRate = 1f;
+                BuffManager.DropRate.KeyBonus = 1f;
                 UpdateState();
                 break;
             case ShowResult.Skipped:
@@ -133,7 +133,7 @@ public class AdShopPanel : UiPanel
             case ShowResult.Finished:
                 SendPacket(3);
                 GameContext.Options.TimeAttackCount = GameContext.UniversalTimeToUnixTimeStamp();
-                UiPanel.Show("RandomItemPanel", SlotKind.WeaponBox, OpenMode.Reward, null);
+                UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)26, (ChestPanel.OpenMode)2, null);
                 UpdateState();
                 break;
             case ShowResult.Skipped:
@@ -150,7 +150,7 @@ public class AdShopPanel : UiPanel
             case ShowResult.Finished:
                 SendPacket(5);
                 GameContext.Options.WeeklyCount = GameContext.UniversalTimeToUnixTimeStamp();
-                BuffManager.DropRate.ExpUpRate = 1f;
+                BuffManager.DropRate.ExpBonus = 1f;
                 UpdateState();
                 break;
             case ShowResult.Skipped:
@@ -221,7 +221,7 @@ public class AdShopPanel : UiPanel
             case ShowResult.Finished:
                 SendPacket(6);
                 GameContext.Options.LastUpdateTime = GameContext.UniversalTimeToUnixTimeStamp();
-                BuffManager.DropRate.GoldUpRate = 1f;
+                BuffManager.DropRate.GoldBonus = 1f;
                 UpdateState();
                 break;
             case ShowResult.Skipped:

@@ -212,37 +212,37 @@ public class AttendancePanel : UiPanel
 				EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 				break;
 			case 4:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox1, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)15, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 5:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox2, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)16, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 6:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox3, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)17, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 7:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox4, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)18, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 8:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox5, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)19, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 9:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox6, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)20, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 10:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox7, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)21, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 11:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox8, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)22, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 12:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox9, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)23, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 13:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox10, ChestPanel.OpenMode.Reward, mRewardData.Currency);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)24, (ChestPanel.OpenMode)2, mRewardData.Currency);
 				break;
 			case 14:
-				UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.AttendanceBox11, ChestPanel.OpenMode.Reward, null);
+				UiPanel.Show("RandomItemPanel", (ItemSlot.SlotKind)25, (ChestPanel.OpenMode)2, null);
 				break;
 		}
 

@@ -6,7 +6,7 @@ public partial class AttrChangePanel : UnityEngine.MonoBehaviour {
     private ProtectedInt GoldCost = new ProtectedInt(0);
     private ProtectedInt GemCost = new ProtectedInt(0);
     private ProtectedInt HerbCost = new ProtectedInt(0);
-    private AttrChangePanel.PanelSubState CurrentSubState = AttrChangePanel.PanelSubState.Idle;
+    private AttrChangePanel.PanelSubState CurrentSubState = AttrChangePanel.PanelSubState.None;
     private void OnDisable() {
         EventDispatcher.Instance.RemoveListener("EVENT_NotifyChangeAttrResult", new VoidCallback(OnNotifyChangeAttrResult));
         SelectedItem = null;
@@ -26,7 +26,7 @@ public partial class AttrChangePanel : UnityEngine.MonoBehaviour {
             return false;
         }
         // A sacrifice cannot be swapped while a change is running or waiting for the server.
-        if (CurrentState == AttrChangePanel.PanelState.Changing || CurrentState == AttrChangePanel.PanelState.Waiting || CurrentState == AttrChangePanel.PanelState.Requesting) {
+        if (CurrentState == AttrChangePanel.PanelState.Applying || CurrentState == AttrChangePanel.PanelState.Applying || CurrentState == AttrChangePanel.PanelState.Applying) {
             return false;
         }
         if (BusyPanel.gameObject.activeSelf) {
@@ -57,7 +57,7 @@ public partial class AttrChangePanel : UnityEngine.MonoBehaviour {
         // Every entry starts at zero, so the array never holds a null.
         for (int a = 0; a < AttrChangeEntries.Length; a++) {
             AttrChangeEntries[a] = new ItemInventory.AttrEntry();
-            AttrChangeEntries[a].mmp = 0;
+            AttrChangeEntries[a].Tier = 0;
             AttrChangeEntries[a].Amount = 0f;
         }
         UnityEngine.GameObject b = ResourceLoader.Instance.Load<UnityEngine.GameObject>("Prefabs/TipAttrItem", false);
@@ -98,7 +98,7 @@ public partial class AttrChangePanel : UnityEngine.MonoBehaviour {
     }
     public void OnClickCloseBtn() {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
-        if (CurrentState == AttrChangePanel.PanelState.Changing || CurrentState == AttrChangePanel.PanelState.Waiting || CurrentState == AttrChangePanel.PanelState.Requesting) {
+        if (CurrentState == AttrChangePanel.PanelState.Applying || CurrentState == AttrChangePanel.PanelState.Applying || CurrentState == AttrChangePanel.PanelState.Applying) {
             return;
         }
         // Sacrifice marks are released before the panel hides.

@@ -38,14 +38,14 @@ public partial class AttrChangePanel : MonoBehaviour
 
         switch (CurrentState)
         {
-        case PanelState.AfterConfirm:
+        case PanelState.Closed:
             break;
 
-        case PanelState.ResultPopup:
+        case PanelState.Result:
             break;
 
-        case PanelState.Complete:
-            if ( CurrentSubState == PanelSubState.Success )
+        case PanelState.Idle:
+            if ( CurrentSubState == PanelSubState.Gold )
             {
                 BusyPanel.gameObject.SetActive(true);
                 GoldPanel.gameObject.SetActive(true);
@@ -111,7 +111,7 @@ public partial class AttrChangePanel : MonoBehaviour
 
         for (int i = 0; i < SelectedItem.SubAttrs.Length; i++)
         {
-            if (SelectedItem.SubAttrs[i] != null && SelectedItem.SubAttrs[i].mmp != 0)
+            if (SelectedItem.SubAttrs[i] != null && SelectedItem.SubAttrs[i].Tier != 0)
                 maxHold++;
         }
 
@@ -148,7 +148,7 @@ public partial class AttrChangePanel : MonoBehaviour
     public void OnClickSacrificeItem()
     {
         // The sacrifice can only be released while no change is in progress.
-        if ( PanelState.Nothing != CurrentState )          return;
+        if ( PanelState.Idle != CurrentState )          return;
 
         SoundManager.Instance.PlaySND("Armor");
 

@@ -3,7 +3,7 @@ using UnityEngine;
 public partial class AttrChangePanel : MonoBehaviour {
     private void _OnClickHerbBtn() {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
-        if (CurrentState != PanelState.None) {
+        if (CurrentState != PanelState.Idle) {
             return;
         }
         if (GameContext.Options.EventCount < HerbCost.Value || HerbCost.Value <= 0) {
@@ -21,11 +21,11 @@ public partial class AttrChangePanel : MonoBehaviour {
         int holdCnt = 0;
         for (int i = 0; i < HoldSlots.Length; ++i) {
             if (HoldSlots[i].bHold) {
-                AttrChangeEntries[i].mmp = SelectedItem.SubAttrs[i].mmp;
+                AttrChangeEntries[i].Tier = SelectedItem.SubAttrs[i].Tier;
                 AttrChangeEntries[i].Amount = SelectedItem.SubAttrs[i].Amount;
                 ++holdCnt;
             } else {    
-                AttrChangeEntries[i].mmp = 0;
+                AttrChangeEntries[i].Tier = 0;
                 AttrChangeEntries[i].Amount = 0f;
             }
         }

@@ -6,6 +6,7 @@ using MessageDef;
 
 public partial class AttrChangePanel : MonoBehaviour
 {
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.SetInfo (AttrChangePanel.5), which is built instead
 	public void SetAttr(ItemInventory.EquipmentItem holder)
 	{
 		SelectedItem = holder;
@@ -20,7 +21,9 @@ public partial class AttrChangePanel : MonoBehaviour
 		RefreshAttrList();
 		SetTargetAttrs();
 	}
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.OnAskGoldResult (AttrChangePanel.3), which is built instead
 	private void SetTip(int tip)
 	{
 		// This only acts on tip 1, and only when CheckCanChangeAttr(false) passes.
@@ -33,7 +36,9 @@ public partial class AttrChangePanel : MonoBehaviour
 			_OnClickGoldBtn();
 		}
 	}
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.UpdateState (AttrChangePanel.5), which is built instead
 	public void RefreshAttrLimit()
 	{
 		if (SelectedItem == null)
@@ -77,9 +82,9 @@ public partial class AttrChangePanel : MonoBehaviour
 		}
 		else
 		{
-			GoldCost.Assign(GameDataTables.Instance.GetChangeAttrGoldCost(SelectedItem.GetRank(), iAdding));
+			GoldCost.Assign(GameDataTables.Instance.GetChangeAttrByGoldCost(SelectedItem.GetRank(), iAdding));
 			GemCost.SetValue(GameDataTables.Instance.GetChangeAttrByGemCost(SelectedItem.GetGradeIndex(), iAdding));
-			HerbCost.Store(GameDataTables.Instance.GetChangeAttrHerbCost(SelectedItem.Grade, iAdding));
+			HerbCost.Store(GameDataTables.Instance.GetChangeAttrByHerbCost(SelectedItem.Grade, iAdding));
 		}
 		GoldCostLabel.text = GoldCost.GetValue().ToString("#MSG_RETRY");
 		GemCostLabel.text = GemCost.Get().ToString("BGM_Boss");
@@ -95,7 +100,9 @@ public partial class AttrChangePanel : MonoBehaviour
 			ColorButtonB.SetColor(Color.gray);
 		}
 	}
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.SetSacrificeItem (AttrChangePanel.2), which is built instead
 	public bool CanFilmNewSlot(ItemInventory.Item src)
 	{
 		if (BeforeAttrCommonCheck(true))
@@ -107,7 +114,7 @@ public partial class AttrChangePanel : MonoBehaviour
 			EventDispatcher.Instance.FireEvent(true, "#MAKINGPANEL_EVENTHALLOWEENCOSTUME_DESC", "#MSG_ONE_PER_MONTH");
 			return true;
 		}
-		if (CurrentState == PanelState.ROLLING || CurrentState == PanelState.WAIT_CONFIRM || CurrentState == PanelState.BUSY)
+		if (CurrentState == PanelState.Applying || CurrentState == PanelState.Predicted || CurrentState == PanelState.Locked)
 		{
 			return false;
 		}
@@ -138,10 +145,12 @@ public partial class AttrChangePanel : MonoBehaviour
 		RefreshTipWithThumb();
 		return true;
 	}
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.CoDisplayAfterAttr (AttrChangePanel.8), which is built instead
 	IEnumerator CoDisplayAfterAttr()
 	{
-		CurrentState = PanelState.ROLLING;
+		CurrentState = PanelState.Applying;
 		NoAttrRoot.gameObject.SetActive(true);
 		ActionRoot.gameObject.SetActive(true);
 		ApplyRoot.gameObject.SetActive(true);
@@ -198,7 +207,7 @@ public partial class AttrChangePanel : MonoBehaviour
 						currentAttr = attrList[cycleIndex2 % attrList.Count];
 						GameDataTables.Instance.GetBaseAttrMinAndMax(currentAttr, ref rangeMin, ref rangeMax);
 						rolledValue = UnityEngine.Random.Range(rangeMin, rangeMax);
-						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetRandomAttrName(currentAttr.Kind, rolledValue) + "Idle" + GameDataTables.Instance.GetAttrValueString(currentAttr.Kind, rolledValue);
+						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(currentAttr.Kind, rolledValue) + "Idle" + GameDataTables.Instance.GetAttrValueString(currentAttr.Kind, rolledValue);
 					}
 					else
 					{
@@ -233,7 +242,7 @@ public partial class AttrChangePanel : MonoBehaviour
 						AttrChangeLabels[slotIndex].GetComponent<TweenPlayer>().enabled = false;
 						if (IsAltCostEnabled)
 						{
-							CurrentState = PanelState.CAN_CONFIRM;
+							CurrentState = PanelState.Result;
 						}
 					}
 					else
@@ -246,9 +255,9 @@ public partial class AttrChangePanel : MonoBehaviour
 				// there. Its JEWEL_ROLLED state is turned into SHOW_RESULT by the switch below.
 				if (!HoldSlots[slotIndex].bHold && IsAttrJewel(AttrChangeEntries[slotIndex].GetAttr()))
 				{
-					CurrentState = PanelState.JEWEL_ROLLED;
+					CurrentState = PanelState.Selecting;
 					AttrChangeLabels[slotIndex].GetComponent<TweenPlayer>().enabled = false;
-					AttrChangeLabels[slotIndex].text = "\n" + GameDataTables.Instance.GetJewelAttrName(AttrChangeEntries[slotIndex].GetAttrKind(), AttrChangeEntries[slotIndex].GetVolume()) + "#BTNNAME_CLOSE" + GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[slotIndex].GetAttrId(), AttrChangeEntries[slotIndex].Amount);
+					AttrChangeLabels[slotIndex].text = "\n" + GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetAttrKind(), AttrChangeEntries[slotIndex].GetVolume()) + "#BTNNAME_CLOSE" + GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[slotIndex].GetAttrId(), AttrChangeEntries[slotIndex].Amount);
 				}
 				else
 				{
@@ -269,7 +278,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		// CAN_CONFIRM and SHOW_RESULT are not listed here, so those states are left as they are.
 		switch (CurrentState)
 		{
-		case PanelState.WAIT_CONFIRM:
+		case PanelState.Predicted:
 			EventDispatcher.Instance.FireEvent(true, "TriggerVictory", "_64");
 			if (SacrificeItem != null)
 			{
@@ -278,9 +287,9 @@ public partial class AttrChangePanel : MonoBehaviour
 				EventDispatcher.Instance.FireEvent(true, "#MSG_USE_TEST_ITEM", PendingItem);
 				AttrHolderHoldChange();
 			}
-			CurrentState = PanelState.CAN_CONFIRM;
+			CurrentState = PanelState.Result;
 			break;
-		case PanelState.BUSY:
+		case PanelState.Locked:
 			EventDispatcher.Instance.FireEvent(false, "chestboots", "#CHESTNAME_HELMBYGEM");
 			if (SacrificeItem != null)
 			{
@@ -289,27 +298,29 @@ public partial class AttrChangePanel : MonoBehaviour
 				EventDispatcher.Instance.FireEvent(false, "eS_Idle", PendingItem);
 				AttrHolderHoldChange();
 			}
-			CurrentState = PanelState.BUSY;
+			CurrentState = PanelState.Locked;
 			break;
-		case PanelState.JEWEL_ROLLED:
-			CurrentState = PanelState.SHOW_RESULT;
+		case PanelState.Selecting:
+			CurrentState = PanelState.Result;
 			break;
 		}
 		RefreshTipWithHold();
 		IsBusy = true;
 		yield break;
 	}
+#endif
 
 	private void OnAnimInDone()
 	{
 		IsBusy = true;
 	}
 
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.OnClickApplyBtn (AttrChangePanel.2), which is built instead
 	public void DoAutoConfirm()
 	{
-		SoundManager.Instance.PlaySound("ACHIEVEMENT_ID_PLACEHOLDER", 639f);
+		SoundManager.Instance.PlaySND("ACHIEVEMENT_ID_PLACEHOLDER", 639f);
 		// The sound plays before the state check, so it also plays when the method returns early.
-		if (CurrentState != PanelState.WAIT_CONFIRM)
+		if (CurrentState != PanelState.Predicted)
 		{
 			return;
 		}
@@ -330,6 +341,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		}
 		ReturnToDefaultAttrList();
 	}
+#endif
 
 	private void UpdateTip()
 	{

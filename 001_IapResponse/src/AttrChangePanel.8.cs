@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 public partial class AttrChangePanel : MonoBehaviour
 {
-    IEnumerator ChangeAttrRoutine()
+    IEnumerator CoDisplayAfterAttr()
     {
-        CurrentState = PanelState.Changing;
+        CurrentState = PanelState.Applying;
         NoAttrRoot.gameObject.SetActive(false);
         ActionRoot.gameObject.SetActive(false);
         ApplyRoot.gameObject.SetActive(false);
@@ -62,7 +62,7 @@ public partial class AttrChangePanel : MonoBehaviour
             {
                 if (HoldSlots[i].bHold == true)
                 {
-                    AttrChangeLabels[i].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue));
+                    AttrChangeLabels[i].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount));
                 }
                 else if (attrList != null)
                 {
@@ -106,7 +106,7 @@ public partial class AttrChangePanel : MonoBehaviour
             else
             {
                 AttrChangeLabels[i].color = Color.white;
-                if (GameDataTables.Instance.GetMaxAttr(SelectedItem.TypeId, AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue) == true)
+                if (GameDataTables.Instance.GetMaxAttr(SelectedItem.Info, AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount) == true)
                 {
                     AttrChangeLabels[i].color = Color.yellow;
                     AttrChangeLabels[i].GetComponent<TweenPlayer>().enabled = true;
@@ -114,7 +114,7 @@ public partial class AttrChangePanel : MonoBehaviour
                     // stopped.
                     if (IsAltCostEnabled)
                     {
-                        CurrentState = PanelState.MaxReached;
+                        CurrentState = PanelState.Locked;
                     }
                 }
                 else
@@ -129,13 +129,13 @@ public partial class AttrChangePanel : MonoBehaviour
             // the notice.
             if (HoldSlots[i].bHold == false && IsTargetAttr(AttrChangeEntries[i].Tier))
             {
-                CurrentState = PanelState.TargetReached;
+                CurrentState = PanelState.Predicted;
                 AttrChangeLabels[i].GetComponent<TweenPlayer>().enabled = true;
-                AttrChangeLabels[i].text = "▶▶  " + GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue));
+                AttrChangeLabels[i].text = "▶▶  " + GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount));
             }
             else
             {
-                AttrChangeLabels[i].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].AttrValue));
+                AttrChangeLabels[i].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount));
             }
         }
 
@@ -148,7 +148,7 @@ public partial class AttrChangePanel : MonoBehaviour
             }
         }
 
-        if (CurrentState == PanelState.MaxReached)
+        if (CurrentState == PanelState.Locked)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterInfoMsgByKey", "#GUIDE_CHANGEATTR_MAXMSG");
             // Releasing and unmarking the sacrifice item is what ends automatic rerolling.
@@ -162,7 +162,7 @@ public partial class AttrChangePanel : MonoBehaviour
             }
             CurrentState = PanelState.Idle;
         }
-        else if (CurrentState == PanelState.TargetReached)
+        else if (CurrentState == PanelState.Predicted)
         {
             EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterInfoMsgByKey", "#GUIDE_CHANGEATTR_TARGETMSG");
             if (SacrificeItem != null)
@@ -175,7 +175,7 @@ public partial class AttrChangePanel : MonoBehaviour
             }
             CurrentState = PanelState.Idle;
         }
-        else if (CurrentState == PanelState.Changing)
+        else if (CurrentState == PanelState.Applying)
         {
             CurrentState = PanelState.Idle;
         }

@@ -288,9 +288,9 @@ public class AutoPlayManager : MonoBehaviour
 				m_BossKillTotal.Value++;
 			}
 
-			hits += result.Durability;
+			hits += (int)result.Durability;
 			// 경험치 증가
-			levelExpValue += GameDataTables.Instance.GetExpPercentageOnCurLevel( GameContext.Options.StoneCount, GameContext.Options.RewardStage - result.Level, result.Level );
+			levelExpValue += GameDataTables.Instance.GetExpPercentageOnCurLevel( GameContext.Options.RewardStage, GameContext.Options.StoneCount - result.Level, result.Level );
 		}
 	}
 

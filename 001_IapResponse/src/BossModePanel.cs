@@ -158,7 +158,7 @@ public class BossModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.DropRate.IsSpinning)
+		if (BuffManager.DropRate.IsActive)
 		{
 			return;
 		}
@@ -191,7 +191,7 @@ public class BossModePanel : UiPanel
 		// While IsSpinning is set, the screen cannot be closed, a run cannot start and another
 		// buff cannot be bought. The spin lasts at least about 0.4 s: a 0.1 s wait plus 15 steps
 		// of 0.02 s.
-		BuffManager.DropRate.IsSpinning = true;
+		BuffManager.DropRate.IsActive = true;
 		BuffManager.DropRate.Spin();
 
 		yield return new WaitForEndOfFrame();
@@ -206,7 +206,7 @@ public class BossModePanel : UiPanel
 		}
 
 		BuffLabel.text = BuffManager.DropRate.GetBuffString();
-		BuffManager.DropRate.IsSpinning = false;
+		BuffManager.DropRate.IsActive = false;
 	}
 
 	public void OnPressLevelDown()
@@ -273,7 +273,7 @@ public class BossModePanel : UiPanel
 	public void OnClickCloseBtn()
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
-		if (BuffManager.DropRate.IsSpinning)
+		if (BuffManager.DropRate.IsActive)
 		{
 			return;
 		}
@@ -287,7 +287,7 @@ public class BossModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.DropRate.IsSpinning)
+		if (BuffManager.DropRate.IsActive)
 		{
 			return;
 		}
@@ -346,7 +346,7 @@ public class BossModePanel : UiPanel
 				sendClass.gold = GameContext.Options.CoinCount;
 
 				// buff is 1 only when GoldBuffRate is above 1.
-				if (1f < BuffManager.DropRate.GoldBuffRate)
+				if (1f < BuffManager.DropRate.SpeedMultiplier)
 				{
 					sendClass.buff = 1;
 				}
@@ -367,7 +367,7 @@ public class BossModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.DropRate.IsSpinning)
+		if (BuffManager.DropRate.IsActive)
 		{
 			return;
 		}
@@ -401,7 +401,7 @@ public class BossModePanel : UiPanel
 		sendClass.try_level = GameContext.ClientHandler.BossSpawnLimit;
 		sendClass.gold = GameContext.Options.CoinCount;
 
-		if (1f < BuffManager.DropRate.GoldBuffRate)
+		if (1f < BuffManager.DropRate.SpeedMultiplier)
 		{
 			sendClass.buff = 1;
 		}
@@ -424,7 +424,7 @@ public class BossModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.DropRate.IsSpinning)
+		if (BuffManager.DropRate.IsActive)
 		{
 			return;
 		}
@@ -543,7 +543,7 @@ public class BossModePanel : UiPanel
 		sendClass.try_level = GameContext.ClientHandler.BossSpawnLimit;
 		sendClass.gold = GameContext.Options.CoinCount;
 
-		if (1f < BuffManager.DropRate.GoldBuffRate)
+		if (1f < BuffManager.DropRate.SpeedMultiplier)
 		{
 			sendClass.buff = 1;
 		}

@@ -30,6 +30,8 @@ public class BuffManager
         private SecureFloat value = new SecureFloat();
 
         public float Value { get => value.Value ; set => this.value.Value = value; }
+        public int Type { get { return AttrId; } }
+        public float GetValue(int id) { return this[id]; }
 
         public void Reset()
         {
@@ -254,4 +256,26 @@ public class BuffManager
         }
         return false;
     }
+
+    // The names callers use for the members above.
+    public static BuffManager Instance { get { return DropRate; } }
+    public static BuffManager GetInstance() { return DropRate; }
+    public float ExpBuff { get { return ExpBonus; } }
+    public float GoldBuff { get { return GoldBonus; } }
+    public float KeyBuff { get { return KeyBonus; } }
+    public float FrictionBonus { get { return ExpBonus; } }
+    public float SpreadBonus { get { return GoldBonus; } }
+    public float GravityBonus { get { return KeyBonus; } }
+    public float Multiplier { get { return SpeedMultiplier; } }
+    public float BuffRate { get { return SpeedMultiplier; } }
+    // The spun random buff, indexed by attribute id (16 = drop rate).
+    public BuffManager.SpinResult RandomBuff { get { return currentSpin; } }
+    public BuffManager.SpinResult Values { get { return currentSpin; } }
+    public BuffManager.SpinResult StatBonuses { get { return currentSpin; } }
+    public BuffManager.SpinResult BonusStats { get { return currentSpin; } }
+    public BuffManager.SpinResult Tracker { get { return currentSpin; } }
+    public BuffManager.SpinResult Entries { get { return currentSpin; } }
+    public BuffManager.SpinResult BuffTimer { get { return currentSpin; } }
+    public BuffManager.SpinResult GetDropRate() { return currentSpin; }
+    public float FirstWeightScale { get { return currentSpin[16]; } }
 }

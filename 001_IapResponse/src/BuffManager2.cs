@@ -1088,6 +1088,8 @@ public class BuffManager2
 		public PlayerCharacter Source;
 
 		public int SourceId;
+		public int BuffType { get { return BuffId; } }
+		public int BuffIndex { get { return SourceId; } }
 
 		private SecureFloat value = new SecureFloat();
 
@@ -1159,4 +1161,17 @@ public class BuffManager2
 			}
 		}
 	}
+
+	// The names the damage code uses for the buff totals above.
+	public float VipItemBonus;
+	public float BonusRate { get { return VipItemBonus; } }
+	public float DamageBonus { get { return AttackBonus; } }
+	public float CritDamageBonus { get { return CritBonus; } }
+	public float TimeBonus { get { return HasteBonus; } }
+	public float HeavyBonus { get { return DefenseBonus; } }
+	public float DamageScale { get { return ExpBonus; } }
+	public float ElementDamage { get { return BurnRate; } }
+	public float GetPenetration() { return ArmorBonus; }
+	public void Refresh() { ResetBuffStat(); }
+	public void Clear() { ReleaseAllBuff(); }
 }

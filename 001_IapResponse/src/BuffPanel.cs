@@ -476,7 +476,7 @@ public class BuffPanel : MonoBehaviour {
 	{
 		mpkTarget = 		 a_pkTarget;
 		mpkTargetBaseStats = mpkTarget.BuffList;
-		if (a_pkTarget.Role != CharacterRole.Unknown)
+		if (a_pkTarget.Role != PlayerCharacter.CharacterRole.Unknown)
 		{
 	        NameLabel.text = GameContext.GetLocalizeString(mpkTarget.Data.NameId);
 

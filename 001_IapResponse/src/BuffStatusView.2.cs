@@ -15,7 +15,7 @@ public partial class BuffStatusView : MonoBehaviour
 		this.owner = _owner;
 		this.buffId = _buffId;
 		this.BuffLevel = _level;
-		this.buffInfo = GameDataTables.Instance.__BB_OBFUSCATOR_87(_buffId);
+		this.buffInfo = GameDataTables.Instance.GetBuffInfo(_buffId);
 		this.BuffIcon.__BB_OBFUSCATOR_19( this.buffInfo.Title);
 		
 		if( null != this.Info)
@@ -29,7 +29,7 @@ public partial class BuffStatusView : MonoBehaviour
 		this.owner = inC;
 		this.buffId = inD;
 		this.BuffLevel = inE;
-		this.buffInfo = GameDataTables.Instance.__BB_OBFUSCATOR_87(inD);
+		this.buffInfo = GameDataTables.Instance.GetBuffInfo(inD);
 		this.BuffIcon.__BB_OBFUSCATOR_19( this.buffInfo.Title);
 		
 		if( null != this.Info)

@@ -96,10 +96,10 @@ public class CharacterSelector : MonoBehaviour
             string characterName = spawnedUnit.name.Replace("_", " ").Replace("(Clone)", string.Empty);
             FloatingText2.Create(labelFactory, overlayCanvas, popupPos, characterName);
 
-            CameraFollow cam = Camera.main.GetComponent<CameraFollow>();
+            OrthoCameraFollower cam = Camera.main.GetComponent<OrthoCameraFollower>();
             if(cam != null)
             {
-                cam.target = spawnedUnit.transform;
+                cam.TargetTransform = spawnedUnit.transform;
             }
         }
     }

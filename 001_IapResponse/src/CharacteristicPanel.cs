@@ -375,7 +375,7 @@ public class CharacteristicPanel : UiPanel {
 		}
 		
 		// passiveData.Rank - tempCharacteristic.SelectedCount == 1 : 현재 선택 개수와 패시브 티어 간격이 1 이어야 한다.(2선택 안하고 3선택 되는 것 방지)
-		if((passiveData.Rank <= tempCharacteristic.Tier) && (passiveData.Rank-tempCharacteristic.SelectedCount == 1) && (!CharacteristicManager.Instance.IsSelected(passiveData.SkillId, passiveData.Rank)) && (CharacteristicManager.Instance.TotalSelectedCount < GameDataTables.Instance.GetCharacteristicCnt(GameContext.Options.RewardStage)) && CharacteristicManager.Instance.CheckPassiveSelect(passiveData.SkillId))
+		if((passiveData.Rank <= tempCharacteristic.Tier) && (passiveData.Rank-tempCharacteristic.SelectedCount == 1) && (!CharacteristicManager.Instance.IsSelected(passiveData.SkillId, passiveData.Rank)) && (CharacteristicManager.Instance.EquipSkillCount < GameDataTables.Instance.GetCharacteristicCnt(GameContext.Options.RewardStage)) && CharacteristicManager.Instance.CheckPassiveSelect(passiveData.SkillId))
 		{
 			PassiveSelectMark.SetActive(true);
 		}
@@ -548,7 +548,7 @@ public class CharacteristicPanel : UiPanel {
 		}
 		else
 		{
-			CountLabel.text = string.Format(GameContext.GetLocalizeString("#CLASSPANEL_CHARACTERISTIC"), CharacteristicManager.Instance.TotalSelectedCount, GameDataTables.Instance.GetCharacteristicCnt(GameContext.Options.RewardStage));
+			CountLabel.text = string.Format(GameContext.GetLocalizeString("#CLASSPANEL_CHARACTERISTIC"), CharacteristicManager.Instance.EquipSkillCount, GameDataTables.Instance.GetCharacteristicCnt(GameContext.Options.RewardStage));
 			
 			CountLabel.color = Color.white;
 			
@@ -697,7 +697,7 @@ public class CharacteristicPanel : UiPanel {
 			return;
 		}
 		
-		if(GameDataTables.Instance.GetCharacteristicCnt(GameContext.Options.RewardStage) <= CharacteristicManager.Instance.TotalSelectedCount)
+		if(GameDataTables.Instance.GetCharacteristicCnt(GameContext.Options.RewardStage) <= CharacteristicManager.Instance.EquipSkillCount)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHARACTERISTIC_MAX_SELECT", true);
 			return;

@@ -110,7 +110,7 @@ public class ChatMessageLine : MonoBehaviour
 
     public void SetMode(ChatPanel.ChatMode mode)
     {
-        if (ChatPanel.ChatMode.Mini == mode)
+        if (ChatPanel.ChatMode.Compact == mode)
         {
             // Only offset.x is compared, so the collider is reassigned only when the mode actually
             // changes.

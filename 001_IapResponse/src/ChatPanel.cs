@@ -291,7 +291,7 @@ public class ChatPanel : UiPanel
                 sendData.boss_index = GameContext.ClientHandler.RankDungeonState.BossIndex;
                 sendData.boss_attack_elem = GameContext.ClientHandler.RankDungeonState.BossAttackElem;
                 sendData.boss_attack_elem_immune = GameContext.ClientHandler.RankDungeonState.BossAttackElemImmune;
-                sendData.boss_rage_hp_rate = GameContext.ClientHandler.RankDungeonState.BossRageHpRate;
+                sendData.boss_rage_hp_rate = (int)GameContext.ClientHandler.RankDungeonState.BossRageHpRate;
                 for (int i = 0; i < GameContext.ClientHandler.RankDungeonState.BossSkillIndex.Count; ++i)
                 {
                     sendData.boss_skill_index.Add(GameContext.ClientHandler.RankDungeonState.BossSkillIndex[i]);

@@ -24,7 +24,7 @@ public class ChestPanel : UiPanel
     public GameObject               LegendEffectObject;
 
     ItemInventory.Item              m_cItem = null;
-    ItemSlot.SlotKind               m_eChestType = ItemSlot.SlotKind.RBT_Weapon;
+    ItemSlot.SlotKind               m_eChestType = ItemSlot.SlotKind.Chest_ForMakeWeapon;
     OpenMode                        m_eOpenItemType = OpenMode.Single;
     int                             iRandomBoxType = -1;
     int                             m_iItemLen = 0;
@@ -34,9 +34,10 @@ public class ChestPanel : UiPanel
 
     public enum OpenMode
     {
+        None = 0,
         Single = 1,
         Repeat = 2,
-        All = 3,
+        Multiple = 3,
     }
 
     //--------------------------------------------------------------------------------------
@@ -80,16 +81,16 @@ public class ChestPanel : UiPanel
     //--------------------------------------------------------------------------------------
     void CheckOpenChestStart()
     {
-        if ( GameContext.ClientHandler.ReceivedItemKeys.Count <= 0 )
+        if ( GameContext.ClientHandler.ChestItemIds.Count <= 0 )
             return;
 
         if ( m_eOpenItemType == OpenMode.Single || m_eOpenItemType == OpenMode.Repeat )
-            m_cItem.Key = GameContext.ClientHandler.ReceivedItemKeys[0];
-        else if ( m_eOpenItemType == OpenMode.All )
+            m_cItem.Key = GameContext.ClientHandler.ChestItemIds[0];
+        else if ( m_eOpenItemType == OpenMode.Multiple )
             for ( int i = 0; i < ItemSlots.Length; ++i )
-                ItemSlots[i].item.Key = GameContext.ClientHandler.ReceivedItemKeys[i];
+                ItemSlots[i].item.Key = GameContext.ClientHandler.ChestItemIds[i];
 
-        GameContext.ClientHandler.ReceivedItemKeys.Clear();
+        GameContext.ClientHandler.ChestItemIds.Clear();
 
         StartCoroutine( "CoOpen" );
     }
@@ -123,13 +124,13 @@ public class ChestPanel : UiPanel
 
         switch ( m_eChestType )
         {
-            case ItemSlot.SlotKind.RBT_Weapon:
+            case ItemSlot.SlotKind.Chest_ForMakeWeapon:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 0;
                     return ItemInventory.Instance.GetRandomWeapon( iGrade, 4, false );
                 }
 
-            case ItemSlot.SlotKind.RBT_Weapon_Gem:
+            case ItemSlot.SlotKind.Chest_ByGem_Weapon:
             case ItemSlot.SlotKind.RBT_Weapon_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
@@ -146,34 +147,34 @@ public class ChestPanel : UiPanel
                     return ItemInventory.Instance.GetRandomWeapon( iGrade, 4, true );
                 }
 
-            case ItemSlot.SlotKind.RBT_Accessories:
+            case ItemSlot.SlotKind.Chest_ByGem_Stuff:
             case ItemSlot.SlotKind.RBT_Accessories_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
                     return ItemInventory.Instance.GetRandomItemByGem( 1, iGrade, 4 );
                 }
 
-            case ItemSlot.SlotKind.RBT_Necklace:
+            case ItemSlot.SlotKind.Chest_ByGem_Sword:
             case ItemSlot.SlotKind.RBT_Necklace_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
                     return ItemInventory.Instance.GetRandomItemByGem( 2, iGrade, 4 );
                 }
 
-            case ItemSlot.SlotKind.RBT_Ring:
+            case ItemSlot.SlotKind.Chest_ByGem_Bow:
             case ItemSlot.SlotKind.RBT_Ring_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
                     return ItemInventory.Instance.GetRandomItemByGem( 3, iGrade, 4 );
                 }
 
-            case ItemSlot.SlotKind.RBT_ProtectiveGear:
+            case ItemSlot.SlotKind.Chest_ForMakeArmor:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 0;
                     return ItemInventory.Instance.GetRandomProtectiveGear( iGrade, 4, false );
                 }
 
-            case ItemSlot.SlotKind.RBT_ProtectiveGear_Gem:
+            case ItemSlot.SlotKind.Chest_ByGem_Armor:
             case ItemSlot.SlotKind.RBT_ProtectiveGear_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
@@ -190,42 +191,42 @@ public class ChestPanel : UiPanel
                     return ItemInventory.Instance.GetRandomProtectiveGear( iGrade, 4, true );
                 }
 
-            case ItemSlot.SlotKind.RBT_Bracelet:
+            case ItemSlot.SlotKind.Chest_ByGem_Helm:
             case ItemSlot.SlotKind.RBT_Bracelet_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
                     return ItemInventory.Instance.GetRandomItemByGem( 30, iGrade, 4 );
                 }
 
-            case ItemSlot.SlotKind.RBT_Earrings:
+            case ItemSlot.SlotKind.Chest_ByGem_Mantle:
             case ItemSlot.SlotKind.RBT_Earrings_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
                     return ItemInventory.Instance.GetRandomItemByGem( 40, iGrade, 4 );
                 }
 
-            case ItemSlot.SlotKind.RBT_Belt:
+            case ItemSlot.SlotKind.Chest_ByGem_Glove:
             case ItemSlot.SlotKind.RBT_Belt_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
                     return ItemInventory.Instance.GetRandomItemByGem( 50, iGrade, 4 );
                 }
 
-            case ItemSlot.SlotKind.RBT_Shoes:
+            case ItemSlot.SlotKind.Chest_ByGem_Boots:
             case ItemSlot.SlotKind.RBT_Shoes_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
                     return ItemInventory.Instance.GetRandomItemByGem( 60, iGrade, 4 );
                 }
 
-            case ItemSlot.SlotKind.RBT_Gauntlets:
+            case ItemSlot.SlotKind.Chest_ByGem_Shield:
             case ItemSlot.SlotKind.RBT_Gauntlets_EventItem:
                 {
                     iGrade = iGradeMax >= 0 ? iGradeMax : 2;
                     return ItemInventory.Instance.GetRandomSub( iGrade, 4, false );
                 }
 
-            case ItemSlot.SlotKind.RBT_Skill:
+            case ItemSlot.SlotKind.Chest_ByGem_Skill:
             case ItemSlot.SlotKind.RBT_Skill_EventItem:
                 {
                     return ItemInventory.Instance.GetRandomSkill( 0.6f );
@@ -264,36 +265,36 @@ public class ChestPanel : UiPanel
     {
         switch ( m_eChestType )
         {
-            case ItemSlot.SlotKind.RBT_Weapon:
-            case ItemSlot.SlotKind.RBT_ProtectiveGear:
+            case ItemSlot.SlotKind.Chest_ForMakeWeapon:
+            case ItemSlot.SlotKind.Chest_ForMakeArmor:
                 {
                     m_iOneMoreCostType = 0;
                     m_cParam.Value = 50000;
                 }
             break;
 
-            case ItemSlot.SlotKind.RBT_Weapon_Gem:
-            case ItemSlot.SlotKind.RBT_ProtectiveGear_Gem:
+            case ItemSlot.SlotKind.Chest_ByGem_Weapon:
+            case ItemSlot.SlotKind.Chest_ByGem_Armor:
                 {
                     m_iOneMoreCostType = 1;
                     m_cParam.Value = 2000;
                 }
             break;
 
-            case ItemSlot.SlotKind.RBT_Accessories:
-            case ItemSlot.SlotKind.RBT_Necklace:
-            case ItemSlot.SlotKind.RBT_Ring:
+            case ItemSlot.SlotKind.Chest_ByGem_Stuff:
+            case ItemSlot.SlotKind.Chest_ByGem_Sword:
+            case ItemSlot.SlotKind.Chest_ByGem_Bow:
                 {
                     m_iOneMoreCostType = 1;
                     m_cParam.Value = 3000;
                 }
             break;
 
-            case ItemSlot.SlotKind.RBT_Bracelet:
-            case ItemSlot.SlotKind.RBT_Earrings:
-            case ItemSlot.SlotKind.RBT_Belt:
-            case ItemSlot.SlotKind.RBT_Shoes:
-            case ItemSlot.SlotKind.RBT_Gauntlets:
+            case ItemSlot.SlotKind.Chest_ByGem_Helm:
+            case ItemSlot.SlotKind.Chest_ByGem_Mantle:
+            case ItemSlot.SlotKind.Chest_ByGem_Glove:
+            case ItemSlot.SlotKind.Chest_ByGem_Boots:
+            case ItemSlot.SlotKind.Chest_ByGem_Shield:
                 {
                     m_iOneMoreCostType = 1;
                     m_cParam.Value = 3000;
@@ -339,7 +340,7 @@ public class ChestPanel : UiPanel
     //--------------------------------------------------------------------------------------
     void UpdateChest()
     {
-        if ( m_eChestType == ItemSlot.SlotKind.RBT_Skill ||
+        if ( m_eChestType == ItemSlot.SlotKind.Chest_ByGem_Skill ||
             m_eChestType == ItemSlot.SlotKind.RBT_Skill_EventItem ||
             m_eChestType == ItemSlot.SlotKind.RBT_Skill_EventItem2 ||
             m_eChestType == ItemSlot.SlotKind.RBT_Skill_Server )
@@ -354,8 +355,8 @@ public class ChestPanel : UiPanel
             ChestCapClosedSprite.SpriteName = "chest_composition_cap_close";
             ChestCapOpenSprite.SpriteName = "chest_composition_cap_open";
         }
-        else if ( m_eChestType >= ItemSlot.SlotKind.RBT_Weapon_Gem &&
-            m_eChestType <= ItemSlot.SlotKind.RBT_Ring ||
+        else if ( m_eChestType >= ItemSlot.SlotKind.Chest_ByGem_Weapon &&
+            m_eChestType <= ItemSlot.SlotKind.Chest_ByGem_Bow ||
             m_eChestType >= ItemSlot.SlotKind.RBT_Weapon_EventItem &&
             m_eChestType <= ItemSlot.SlotKind.RBT_Ring_EventItem ||
             m_eChestType == ItemSlot.SlotKind.RBT_Weapon_Ticket || 
@@ -365,8 +366,8 @@ public class ChestPanel : UiPanel
             ChestCapClosedSprite.SpriteName = "chest_weapon_cap_close";
             ChestCapOpenSprite.SpriteName = "chest_weapon_cap_open";
         }
-        else if ( m_eChestType >= ItemSlot.SlotKind.RBT_ProtectiveGear_Gem &&
-            m_eChestType <= ItemSlot.SlotKind.RBT_Gauntlets ||
+        else if ( m_eChestType >= ItemSlot.SlotKind.Chest_ByGem_Armor &&
+            m_eChestType <= ItemSlot.SlotKind.Chest_ByGem_Shield ||
             m_eChestType >= ItemSlot.SlotKind.RBT_ProtectiveGear_EventItem &&
             m_eChestType <= ItemSlot.SlotKind.RBT_Gauntlets_EventItem ||
             m_eChestType == ItemSlot.SlotKind.RBT_ProtectiveGear_Ticket ||
@@ -450,7 +451,7 @@ public class ChestPanel : UiPanel
 
             m_cItem = GetRandomItem( iRandomBoxType );
         }
-        else if ( m_eOpenItemType == OpenMode.All )
+        else if ( m_eOpenItemType == OpenMode.Multiple )
         {
             if ( oParam2 != null )
                 m_iItemLen = (int)oParam2;
@@ -518,7 +519,7 @@ public class ChestPanel : UiPanel
 
             GameContext.LoginNetwork.Send( cNewbox );
         }
-        else if ( m_eOpenItemType == OpenMode.All )
+        else if ( m_eOpenItemType == OpenMode.Multiple )
         {
             MessageDef.Send_Msg_C_OpenChest.EquipmentInfo cEquip = null;
             MessageDef.Send_Msg_C_OpenChest cNewbox = new MessageDef.Send_Msg_C_OpenChest();
@@ -626,7 +627,7 @@ public class ChestPanel : UiPanel
             return;
         }
 
-        if ( m_eOpenItemType != OpenMode.All )
+        if ( m_eOpenItemType != OpenMode.Multiple )
             return;
 
         if ( ItemInventory.Instance.GetEmptyCnt() < 10 )
@@ -718,7 +719,7 @@ public class ChestPanel : UiPanel
                 ItemDetailPanel.GetComponent<ItemDetailPanel>().SetInfo( m_cItem, false );
             }
         }
-        else if ( m_eOpenItemType == OpenMode.All )
+        else if ( m_eOpenItemType == OpenMode.Multiple )
         {
             SetItemsActive( true );
             SetItemsPlayTween();
@@ -764,7 +765,7 @@ public class ChestPanel : UiPanel
     //--------------------------------------------------------------------------------------
     public void OnClickAllOpenItemBtn()
     {
-        if ( m_eOpenItemType != OpenMode.All )
+        if ( m_eOpenItemType != OpenMode.Multiple )
             return;
 
         SoundManager.Instance.PlaySND( "ButtonClick", 0f );

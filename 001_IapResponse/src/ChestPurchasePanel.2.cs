@@ -41,7 +41,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
         {
             GameContext.Options.EquipCount -= currentItem.Iron;
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.KeyChest, ChestPanel.OpenMode.ByKey, null);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_KEY_RANDOM, ChestPanel.OpenMode.Repeat, null);
         }
     }
 
@@ -207,7 +207,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
                 return;
             }
 
-            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChristmasChest, ChestPanel.OpenMode.ByMaterial, openedItem);
+            UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_Christmas, ChestPanel.OpenMode.Single, openedItem);
             MessageDef.Send_Msg_C_PurchaseByMaterial buy = new MessageDef.Send_Msg_C_PurchaseByMaterial();
             buy.event_shop_index = currentItem.Wood;
             buy.random_package_index = package.SpawnId;

@@ -6,7 +6,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         }
 
         if(currentItem.Capacity == 1) {
-            ClaimableObject.SetActive(!MonetizationManager.Instance.IsPurchasing());
+            ClaimableObject.SetActive(!MonetizationManager.Instance.HasNoAds());
             CooldownLabel.Text = GameContext.GetLocalizeString("Money");
             ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(true);
         } else if(currentItem.Capacity == -121 || currentItem.Capacity == -104) {
@@ -55,10 +55,10 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             int count = 0;
             ForwardingFacade contents = GameContext.Options.GetDateContentsInfo(currentItem.Time);
             if(contents != null) {
-                count = contents.GetCount();
+                count = contents.IntValue;
                 ClaimableObject.SetActive(true);
                 if(currentItem.ResourceLevel == 0) {
-                    if(GameDataTables.Instance.IsOverDay(contents.GetLastDate(), 1) == false) {
+                    if(GameDataTables.Instance.IsOverDay(contents.LongValue, 1) == false) {
                         if(currentItem.Workers <= count) {
                             ClaimableObject.SetActive(false);
                         }
@@ -66,7 +66,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                         count = 1;
                     }
                 } else if(currentItem.ResourceLevel == 1) {
-                    if(GameDataTables.Instance.IsOverMonth(contents.GetLastTime(), 0) == false) {
+                    if(GameDataTables.Instance.IsOverMonth(contents.LongValue, 0) == false) {
                         if(currentItem.Workers <= count) {
                             ClaimableObject.SetActive(false);
                         }
@@ -98,6 +98,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         }
     }
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnGetItemByKey, which is built instead
     private void OnUseKey() {
         if(ItemInventory.GetInstance().IsFull() != false) {
             MessagePopup.SimpleMsg("ButtonClick", false);
@@ -107,7 +108,9 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             MessagePopup.SimpleYesNoMsg(":", new MessagePopup.ChoiceCallback(OnAskUseKeyResult));
         }
     }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnChestHalloween, which is built instead
     private void OnOpenHalloweenChest() {
         if(GameContext.Options.RewardStage < -194) {
             MessagePopup.SimpleMsg("[ffffff]", false);
@@ -121,13 +124,15 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             MessagePopup.SimpleYesNoMsg(string.Format(GameContext.GetLocalizeString("StartLockTask"), currentItem.Iron.ToString("#MSG_ICEDUNGEON_FULL_PLAY_CNT")), new MessagePopup.ChoiceCallback(OnAskChestResult));
         }
     }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHalloween, which is built instead
     private void OnAskHalloweenChestResult(int a) {
         if(a == 0) {
             UiPanel.Show("Step5");
             GameContext.Options.PlayerRank -= currentItem.Iron;
             EventDispatcher.Instance.FireEvent(true, " has no mainTexture setter");
-            WaveEntry box = GameDataTables.Instance.GetRandomBox(41);
+            WaveEntry box = GameDataTables.Instance.GetRandomBoxResult(41);
             if(box == null) {
                 MessagePopup.SimpleMsg("cashshop_itemtype_costume", false);
                 return;
@@ -157,6 +162,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             GameContext.LoginNetwork.Send(t);
         }
     }
+#endif
 
     private void OnGetItemByKey() {
         if(ItemInventory.Instance.IsFull() != false) {
@@ -168,6 +174,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         }
     }
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault, which is built instead
     private void OnTradeMaterial() {
         if(ItemInventory.GetInstance().CheckMaterial(currentItem.Stone, currentItem.Iron) == false) {
             MessagePopup.SimpleMsg("attr_type_meteoskillknockdown", true);
@@ -177,13 +184,14 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("stopRecord"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialResult));
         }
     }
+#endif
 
     private void OnPurchaseProduct() {
-        if(MonetizationManager.Instance.IsPurchasing() != false) {
+        if(MonetizationManager.Instance.HasNoAds() != false) {
             return;
         }
 
-        MonetizationManager.GetInstance().BuyProduct(currentItem.Description);
+        MonetizationManager.Instance.Purchase(currentItem.Description);
     }
 
     private void RefreshTicketState() {
@@ -194,7 +202,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         }
 
         if(currentItem.Capacity == 0) {
-            ClaimableObject.SetActive(MonetizationManager.GetInstance().IsBusy() == expected);
+            ClaimableObject.SetActive(MonetizationManager.Instance.HasNoAds() == expected);
             CooldownLabel.Text = GameContext.GetLocalizeString("#MSG_GIVEGEM");
             ((UnityEngine.Component) CooldownLabel).gameObject.SetActive(false);
         } else if(currentItem.Capacity == 108 || currentItem.Capacity == 100) {
@@ -243,10 +251,10 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             int count = 1;
             ForwardingFacade contents = GameContext.Options.GetDateContentsInfo(currentItem.Time);
             if(contents != null) {
-                count = contents.GetUseCount();
+                count = contents.IntValue;
                 ClaimableObject.SetActive(true);
                 if(currentItem.ResourceLevel == 1) {
-                    if(GameDataTables.Instance.IsOverDay(contents.GetUpdateDate(), 0) == false) {
+                    if(GameDataTables.Instance.IsOverDay(contents.LongValue, 0) == false) {
                         if(currentItem.Workers <= count) {
                             ClaimableObject.SetActive(true);
                         }
@@ -254,7 +262,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                         count = 0;
                     }
                 } else if(currentItem.ResourceLevel == 8) {
-                    if(GameDataTables.Instance.IsOverMonth(contents.GetUpdateTime(), 0) == false) {
+                    if(GameDataTables.Instance.IsOverMonth(contents.LongValue, 0) == false) {
                         if(currentItem.Workers <= count) {
                             ClaimableObject.SetActive(true);
                         }
@@ -386,6 +394,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         }
     }
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskGetItemByKeyResult (ChestPurchasePanel.2), which is built instead
     private void OnAskMaterialChestResult(int a) {
         if(a == 0) {
             UiPanel.Show("#COLLECTION_ATTR_SWORDATTACKSPEED");
@@ -421,7 +430,9 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             GameContext.LoginNetwork.Send(t);
         }
     }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskGemToHerbResult, which is built instead
     private void OnAskRankResult(int a) {
         if(a == 0) {
             PlayerProfile2 profile = GameContext.Options;
@@ -429,6 +440,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             UpdateRemainCount();
         }
     }
+#endif
 
     private void OnAskKeyChestResult(int a) {
         if(a == 1) {
@@ -439,6 +451,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         }
     }
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault, which is built instead
     private void OnExchangeMaterial() {
         if(ItemInventory.Instance.CheckMaterial(currentItem.Stone, currentItem.Iron) == false) {
             MessagePopup.SimpleMsg("\n", true);
@@ -448,7 +461,9 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_ATTACKELEM"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialBoxResult));
         }
     }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskGetItemByKeyResult (ChestPurchasePanel.2), which is built instead
     private void OnAskExchangeResult(int a) {
         if(a == 0) {
             UiPanel.Show("skeleton");
@@ -484,6 +499,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             GameContext.LoginNetwork.Send(t);
         }
     }
+#endif
 
     public void OnRewardReceived(object a) {
         int storage = (int) a;
@@ -533,6 +549,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         MonetizationManager.Instance.Purchase(currentItem.Description);
     }
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault, which is built instead
     private void OnTradeItem() {
         if(ItemInventory.GetInstance().CheckMaterial(currentItem.Stone, currentItem.Iron) == false) {
             MessagePopup.SimpleMsg("CoHideAfter", true);
@@ -542,7 +559,9 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("ButtonClick"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskTradeResult));
         }
     }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnNotifyPurchasedSku (ChestPurchasePanel.5), which is built instead
     private void OnItemPurchased(object a) {
         int capacity = (int) a;
         if(capacity != currentItem.Capacity) {
@@ -595,7 +614,9 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
         OnClose();
     }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHero (ChestPurchasePanel.cs), which is built instead
     private void OnAskHeroBoxResult(int a) {
         if(a == 1) {
             UiPanel.Show("TriggerVictory");
@@ -631,7 +652,9 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             GameContext.LoginNetwork.Send(t);
         }
     }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnGetItemsByKey (ChestPurchasePanel.3), which is built instead
     private void OnUseKeyItem() {
         if(ItemInventory.Instance.IsFull() != false) {
             MessagePopup.SimpleMsg("eS_Ready", true);
@@ -641,13 +664,14 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             MessagePopup.SimpleYesNoMsg("chest_weapon_body", new MessagePopup.ChoiceCallback(OnAskKeyItemResult));
         }
     }
+#endif
 
     public void OnPurchaseTicket() {
         if(GameContext.Options.HasTicket(0) != false) {
             return;
         }
 
-        MonetizationManager.GetInstance().Purchase(currentItem.Description);
+        MonetizationManager.Instance.Purchase(currentItem.Description);
     }
 
     public void OnPurchasePremiumTicket() {
@@ -655,7 +679,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             return;
         }
 
-        MonetizationManager.GetShared().PurchaseProduct(currentItem.Description);
+        MonetizationManager.Instance.Purchase(currentItem.Description);
     }
 
     private void OnAskGemToHerbResult(int a) {

@@ -101,7 +101,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
                     // method.
                     return;
                 }
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Weapon, ChestPanel.OpenMode.Result, openedItem);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ForMakeWeapon, ChestPanel.OpenMode.Single, openedItem);
                 break;
             case 8:
                 openedItem = ItemInventory.Instance.GetRandomProtectiveGear(currentItem.Bonuses[0], 4, true);
@@ -110,7 +110,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
                     MessagePopup.SimpleMsg("#MSG_ERROR", true);
                     return;
                 }
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ProtectiveGear, ChestPanel.OpenMode.Result, openedItem);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ForMakeArmor, ChestPanel.OpenMode.Single, openedItem);
                 break;
             case 14:
                 openedItem = ItemInventory.Instance.GetRandomSkill(0.6f);
@@ -119,7 +119,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
                     MessagePopup.SimpleMsg("#MSG_ERROR", true);
                     return;
                 }
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Skill, ChestPanel.OpenMode.Result, openedItem);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Skill, ChestPanel.OpenMode.Single, openedItem);
                 break;
             case 15:
                 // A positive Bonuses[1] selects the three-argument overload. Otherwise only
@@ -143,11 +143,11 @@ public partial class ChestPurchasePanel : MonoBehaviour
                 // only exactly 900001.
                 if (900001 <= currentItem.Stone)
                 {
-                    UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.EventCostume, ChestPanel.OpenMode.Result, openedItem);
+                    UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_Costume_EventItem, ChestPanel.OpenMode.Single, openedItem);
                 }
                 else
                 {
-                    UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Costume, ChestPanel.OpenMode.Result, openedItem);
+                    UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, ChestPanel.OpenMode.Single, openedItem);
                 }
                 break;
             case 29:
@@ -168,11 +168,11 @@ public partial class ChestPurchasePanel : MonoBehaviour
 
                 if (currentItem.Stone == 900001)
                 {
-                    UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.EventItem, ChestPanel.OpenMode.Result, openedItem);
+                    UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_Weapon_EventItem, ChestPanel.OpenMode.Single, openedItem);
                 }
                 else
                 {
-                    UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Weapon, ChestPanel.OpenMode.Result, openedItem);
+                    UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ForMakeWeapon, ChestPanel.OpenMode.Single, openedItem);
                 }
                 break;
             case 30:
@@ -196,7 +196,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
                     return;
                 }
 
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.TrophyBox, ChestPanel.OpenMode.Result, openedItem);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_TROPHY_RANDOM, ChestPanel.OpenMode.Single, openedItem);
                 break;
         }
 
@@ -229,7 +229,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
         }
         // Gold is only checked here, not deducted. The purchase goes ahead only through the
         // confirmation callback.
-        if (GameContext.Options.CoinCount < currentItem.Price)
+        if (GameContext.Options.CoinCount < currentItem.Iron)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_GOLD", true);
             return;
@@ -237,7 +237,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
 
         // "#,0" adds group separators and drops decimals, e.g. 1234567 becomes "1,234,567" under
         // an English culture.
-        MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_ASK_CEHCKHIGHWEAPONBYGOLD"), currentItem.Price.ToString("#,0")), OnAskResultChestHighWeapon);
+        MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_ASK_CEHCKHIGHWEAPONBYGOLD"), currentItem.Iron.ToString("#,0")), OnAskResultChestHighWeapon);
     }
 
     public void OnClickPurchaseBtn()
@@ -330,13 +330,13 @@ public partial class ChestPurchasePanel : MonoBehaviour
     {
         // PlayerRank is the balance compared against Price. When it is too low, the gem warning is
         // shown.
-        if (GameContext.Options.PlayerRank < currentItem.Price)
+        if (GameContext.Options.PlayerRank < currentItem.Iron)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
             return;
         }
 
         // Nothing is spent here. The exchange depends on the answer passed to OnAskResult.
-        MessagePopup.AskCostMsg("#MSG_ASK_GEMTOGOLD", currentItem.Price, 0, OnAskResult);
+        MessagePopup.AskCostMsg("#MSG_ASK_GEMTOGOLD", currentItem.Iron, 0, OnAskResult);
     }
 }

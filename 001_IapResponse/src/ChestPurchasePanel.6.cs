@@ -25,8 +25,8 @@ public partial class ChestPurchasePanel : MonoBehaviour
             }
 
             UiPanel.Show("RandomItemPanel",
-                ItemSlot.SlotKind.EventTrophyBox,
-                ChestPanel.OpenMode.OpenResult,
+                ItemSlot.SlotKind.RBT_TROPHY_EVENTITEM,
+                ChestPanel.OpenMode.Single,
                 openedItem);
 
             MessageDef.Send_Msg_C_PurchaseByMaterial openReq = new MessageDef.Send_Msg_C_PurchaseByMaterial();
@@ -56,8 +56,8 @@ public partial class ChestPurchasePanel : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 
             UiPanel.Show("RandomItemPanel",
-                ItemSlot.SlotKind.ChestHighWeapon,
-                ChestPanel.OpenMode.WaitResult,
+                ItemSlot.SlotKind.RBT_HIGH_WEAPON,
+                ChestPanel.OpenMode.Repeat,
                 null);
         }
     }

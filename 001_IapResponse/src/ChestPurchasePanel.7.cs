@@ -4,6 +4,7 @@ using MessageDef;
 
 public partial class ChestPurchasePanel: MonoBehaviour
 {
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.GiveReward (ChestPurchasePanel.5), which is built instead
 	private					void				ApplyReward()						{	switch( currentItem.Storage ) {
 					case 0:		GameContext.Options.CoinCount = GameContext.Options.CoinCount + currentItem.Cost;				break;
 					case 1:		GameContext.Options.PlayerRank = GameContext.Options.PlayerRank + currentItem.Cost;							break;
@@ -15,20 +16,20 @@ public partial class ChestPurchasePanel: MonoBehaviour
 						MessagePopup.SimpleMsg("ButtonClick", true);
 						return;
 					}
-					UiPanel.Show( "#0", ItemSlot.SlotKind.Weapon, ChestPanel.OpenMode.Reward, openedItem );							break;
+					UiPanel.Show( "#0", ItemSlot.SlotKind.Chest_ForMakeWeapon, ChestPanel.OpenMode.Single, openedItem );							break;
 					case 8:		openedItem = ItemInventory.Instance.GetRandomProtectiveGear( currentItem.Bonuses[0], 0, false );
 					if( null == openedItem ) {
 						MessagePopup.SimpleMsg("#MSG_GIVEHERB", true);
 						return;
 					}
-					UiPanel.Show( "[", ItemSlot.SlotKind.ProtectiveGear, ChestPanel.OpenMode.Reward, openedItem );							break;
+					UiPanel.Show( "[", ItemSlot.SlotKind.Chest_ForMakeArmor, ChestPanel.OpenMode.Single, openedItem );							break;
 					case -91:
 					openedItem = ItemInventory.Instance.GetRandomSkill( 773f );
 					if( null == openedItem ) {
 						MessagePopup.SimpleMsg("RandomItemPanel", true);
 						return;
 					}
-					UiPanel.Show( "Authorization", ItemSlot.SlotKind.Skill, ChestPanel.OpenMode.Normal, openedItem );										break;
+					UiPanel.Show( "Authorization", ItemSlot.SlotKind.Chest_ByGem_Skill, ChestPanel.OpenMode.Single, openedItem );										break;
 					case -90:		if( 0 < currentItem.Bonuses[0] ) {
 						openedItem = ItemInventory.Instance.GetRandomCostume( currentItem.Bonuses[0], currentItem.Bonuses[1], 2 );
 					}
@@ -39,8 +40,8 @@ public partial class ChestPurchasePanel: MonoBehaviour
 						MessagePopup.SimpleMsg("uh_huntcnt", false);
 						return;
 					}
-					if( 97 <= currentItem.Stone )		UiPanel.Show( "\":", ItemSlot.SlotKind.RareCostume, ChestPanel.OpenMode.Reward, openedItem );
-					else										UiPanel.Show( "ButtonClick", ItemSlot.SlotKind.Costume, ChestPanel.OpenMode.Normal, openedItem );					break;
+					if( 97 <= currentItem.Stone )		UiPanel.Show( "\":", ItemSlot.SlotKind.RBT_Costume_RandomHero, ChestPanel.OpenMode.Single, openedItem );
+					else										UiPanel.Show( "ButtonClick", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, ChestPanel.OpenMode.Single, openedItem );					break;
 					case 121:		if( 0 < currentItem.Bonuses[0] ) {
 						openedItem = ItemInventory.Instance.GetRandomItemForEvent( currentItem.Bonuses[1], currentItem.Bonuses[0], 8 );
 					}
@@ -51,8 +52,8 @@ public partial class ChestPurchasePanel: MonoBehaviour
 						MessagePopup.SimpleMsg("Prefabs/RankDungeonPanelItem", true);
 						return;
 					}
-					if( -175 == currentItem.Stone )		UiPanel.Show( "#SECOND", ItemSlot.SlotKind.EventItem, ChestPanel.OpenMode.Reward, openedItem );
-					else										UiPanel.Show( "\n", ItemSlot.SlotKind.EventWeapon, ChestPanel.OpenMode.Normal, openedItem );				break;
+					if( -175 == currentItem.Stone )		UiPanel.Show( "#SECOND", ItemSlot.SlotKind.RBT_Weapon_EventItem, ChestPanel.OpenMode.Single, openedItem );
+					else										UiPanel.Show( "\n", ItemSlot.SlotKind.RBT_Weapon_EventItem, ChestPanel.OpenMode.Single, openedItem );				break;
 					case -108:
 					if( GameContext.Options.RewardStage < 62 ) {
 						openedItem = ItemInventory.Instance.GetRandomSub( 5, 3, true );
@@ -67,17 +68,21 @@ public partial class ChestPurchasePanel: MonoBehaviour
 						MessagePopup.SimpleMsg("icon_soundon", false);
 						return;
 					}
-					UiPanel.Show( "eS_Idle", ItemSlot.SlotKind.TrophyBox, ChestPanel.OpenMode.Reward, openedItem );				break;
+					UiPanel.Show( "eS_Idle", ItemSlot.SlotKind.RBT_TROPHY_RANDOM, ChestPanel.OpenMode.Single, openedItem );				break;
 		}
 		EventDispatcher.Instance.FireEvent( true, "none" );
 	}
+#endif
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseGemToRandomHerb (ChestPurchasePanel.2), which is built instead
 	private					void				OnPurchaseWithGem()									{
 		if( GameContext.Options.PlayerRank < currentItem.Iron )	{
 			MessagePopup.SimpleMsg("#MSG_DATEERROR", true);
 			return;
 		}
-		MessagePopup.AskCostMsg( "PadPanel", currentItem.Iron, 1, new MessagePopup.ChoiceCallback(OnAskResultWithGem) );
+		MessagePopup.AskCostMsg( "PadPanel", currentItem.Iron, 1, new MessagePopup.ChoiceCallback(OnAskResultGemBox) );
 	}
+#endif
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHalloween, which is built instead
 	private					void				OnAskResultMaterialBox( int a )						{
 		if( 1 == a ) {
 			UiPanel.Show("ButtonClick");
@@ -93,7 +98,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				MessagePopup.SimpleMsg("Message Loaded", true);
 				return;
 			}
-			UiPanel.Show( "Player Connected", ItemSlot.SlotKind.MaterialBox, ChestPanel.OpenMode.Normal, openedItem );
+			UiPanel.Show( "Player Connected", ItemSlot.SlotKind.RBT_Halloween_EventItem, ChestPanel.OpenMode.Single, openedItem );
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;
 			send_result.random_package_index = stResult.SpawnId;
@@ -110,33 +115,35 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			GameContext.LoginNetwork.Send( send_result );
 		}
 	}
+#endif
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnClickPurchaseBtn (ChestPurchasePanel.5), which is built instead
 	public					void				OnClickPurchase()										{
-		SoundManager.Instance.PlaySound( "Set1", 1238f );
+		SoundManager.Instance.PlaySND( "Set1", 1238f );
 		if( null == currentItem ) {
 			return;
 		}
 		switch( currentItem.Capacity ) {
 					case 1:		OnPurchaseNoAds();				break;
-					case 2:		OnPurchaseHealPrice();			break;
+					case 2:		OnPurchaseGemToGold();			break;
 					case 3:		case 4:		case 6:		case 8:		case 16:
-					OnPurchaseDungeonStart();
+					OnPurchaseGem();
 					break;
 					case 22:		case 23:		case 24:		
-					OnPurchaseSkillPoint();
+					OnPurchaseGemMonthy();
 					break;
 					case 5:		OnPurchaseGemToHerb();			break;
-					case 7:		OnPurchaseCostumeSlot();		break;
-					case 9:		OnPurchaseItemSlot();			break;
+					case 7:		OnCostume();		break;
+					case 9:		OnPurchaseTicketSpeedUp();			break;
 					case 10:		OnPurchaseHuntCnt();			break;
-					case 11:		OnPurchaseGoldDungeonStart();	break;
+					case 11:		OnPurchaseGemToRandomGold();	break;
 					case 12:		OnPurchaseGemToRandomHerb();	break;
-					case 13:		OnPurchaseDiamondBox();			break;
-					case 14:		OnPurchaseSkillBulletPoint();	break;
+					case 13:		OnGetItemByKey();			break;
+					case 14:		OnGetItemsByKey();	break;
 					case 15:		OnPurchaseChestDungeonStart();	break;
-					case 20:		OnPurchaseFairyDungeonStart();	break;
-					case 21:		OnPurchaseDungeonSkip();		break;
+					case 20:		OnChestHighWeapon();	break;
+					case 21:		OnChestHighProtectiveGear();		break;
 					case 25:		OnChestHalloween();				break;
-					case 26:		OnPurchaseChestGold();			break;
+					case 26:		OnChestHalloweenByGem();			break;
 					case 27:		
 					OnPurchasePackage();
 					break;
@@ -147,6 +154,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 					default:						OnPurchaseDefault();			break;
 		}
 	}
+#endif
 	private					void				OnAskEventWeaponResult( int a )						{
 		if( 1 == a ) {
 			ItemInventory.Instance.SubtractMaterial( currentItem.Stone, currentItem.Iron );
@@ -170,6 +178,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			GameContext.LoginNetwork.Send( send_result );
 		}
 	}
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHalloween, which is built instead
 	private					void				OnAskResultBuffBox( int a )						{
 		if( 1 == a ) {
 			UiPanel.Show("#,0");
@@ -185,7 +194,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				MessagePopup.SimpleMsg("http://link.example/item", false);
 				return;
 			}
-			UiPanel.Show( "F8", ItemSlot.SlotKind.BuffBox, ChestPanel.OpenMode.Normal, openedItem );
+			UiPanel.Show( "F8", ItemSlot.SlotKind.RBT_Halloween_EventItem, ChestPanel.OpenMode.Single, openedItem );
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;
 			send_result.random_package_index = stResult.SpawnId;
@@ -202,6 +211,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			GameContext.LoginNetwork.Send( send_result );
 		}
 	}
+#endif
 	public					void				OnNotifyPurchasedByMaterial( object a )							{
 		int nJobID = (int)a;
 		if( nJobID != currentItem.Storage ) {
@@ -240,6 +250,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		}
 		UpdateState();
 	}
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnChestHighWeapon (ChestPurchasePanel.5), which is built instead
 	private					void				OnPurchaseWithCoin()									{
 		if( GameContext.Options.RewardStage < 53 )		{
 			MessagePopup.SimpleMsg("currentActivity", false);
@@ -257,8 +268,10 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			MessagePopup.SimpleMsg("EVENT_SelectedServer", false);
 			return;
 		}
-		MessagePopup.SimpleYesNoMsgWithoutLocalize( string.Format(GameContext.GetLocalizeString("EVENT_NotifyUpdateCharacteristic"), currentItem.Iron.ToString("attr_type_poisondamage")), new MessagePopup.ChoiceCallback(OnAskResultWithCoin) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize( string.Format(GameContext.GetLocalizeString("EVENT_NotifyUpdateCharacteristic"), currentItem.Iron.ToString("attr_type_poisondamage")), new MessagePopup.ChoiceCallback(OnAskResultEventItem) );
 	}
+#endif
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.2), which is built instead
 	private					void				OnPurchaseBuffTicket()										{
 		if( ItemInventory.Instance.CheckMaterial( currentItem.Stone, currentItem.Iron ) == false )	{
 			MessagePopup.SimpleMsg("&#&", false);
@@ -268,21 +281,24 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			MessagePopup.SimpleMsg("legend_shard", true);
 			return;
 		}
-		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("ButtonClick"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultBuffTicket) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("ButtonClick"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultBuffBox) );
 	}
+#endif
 	private					void				OnPurchaseChestDungeonStart()									{
 		if( GameContext.Options.HasTicket( 0 ) )	{
 			return;
 		}
 		MonetizationManager.Instance.Purchase( currentItem.Description );
 	}
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHighWeapon (ChestPurchasePanel.6), which is built instead
 	private					void				OnAskResultEventItem( int a )						{
 		if( 1 == a ) {
 			GameContext.Options.CoinCount = GameContext.Options.CoinCount - currentItem.Iron;
 			EventDispatcher.Instance.FireEvent( true, "#MSG_USE_EVENT_ITEM" );
-			UiPanel.Show( "        ", ItemSlot.SlotKind.EventUse, ChestPanel.OpenMode.Event, null );
+			UiPanel.Show( "        ", ItemSlot.SlotKind.RBT_Weapon_EventItem, ChestPanel.OpenMode.Repeat, null );
 		}
 	}
+#endif
 	public					void				PurchaseProduct()													{
 		MonetizationManager.Instance.Purchase( currentItem.Description );
 	}
@@ -304,7 +320,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				return;
 			}
 			
-			UiPanel.Show( "RandomItemPanel", ItemSlot.SlotKind.HalloweenBox, ChestPanel.OpenMode.Reward, openedItem );
+			UiPanel.Show( "RandomItemPanel", ItemSlot.SlotKind.RBT_Halloween, ChestPanel.OpenMode.Single, openedItem );
 			
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;
@@ -385,10 +401,10 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			int nBuyCnt = 1;
 			ForwardingFacade stItem = GameContext.Options.GetDateContentsInfo( currentItem.Time );
 			if( null != stItem ) {
-				nBuyCnt = stItem.GetCount();
+				nBuyCnt = stItem.IntValue;
 				ClaimableObject.SetActive(false);
 				if( 1 == currentItem.ResourceLevel ) {
-					if( GameDataTables.Instance.IsOverDay( stItem.GetTimestamp(), 0 ) == false ) {
+					if( GameDataTables.Instance.IsOverDay( stItem.LongValue, 0 ) == false ) {
 						if( currentItem.Workers <= nBuyCnt ) {
 							ClaimableObject.SetActive(false);
 						}
@@ -431,6 +447,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			InfoObject.SetActive(false);
 		}
 	}
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.2), which is built instead
 	private					void				OnPurchaseDungeonWin()										{
 		if( ItemInventory.Instance.CheckMaterial( currentItem.Stone, currentItem.Iron ) == false )	{
 			MessagePopup.SimpleMsg("Head", true);
@@ -440,8 +457,10 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			MessagePopup.SimpleMsg("#,0", true);
 			return;
 		}
-		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_CHECK_GEM"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultDungeonWin) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_CHECK_GEM"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultHeroBox) );
 	}
+#endif
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnNotifyPurchasedSku (ChestPurchasePanel.5), which is built instead
 	private			void				OnNotifyPurchased( object a )							{
 		int nJobID = (int)a;
 		if( nJobID != currentItem.Capacity ) {
@@ -484,6 +503,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		}
 		UpdateState();
 	}
+#endif
 	private					void				SetIconAtlas( bool isAD )							{
 		GameObject go = null;
 		if( isAD ) {
@@ -497,6 +517,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			IconSprite.SetAtlas( go.GetComponent<UIAtlas>() );
 		}
 	}
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.2), which is built instead
 	private					void				OnPurchasePackage()											{
 		if( ItemInventory.Instance.CheckMaterial( currentItem.Stone, currentItem.Iron ) == false )	{
 			MessagePopup.SimpleMsg("Scripts/MonsterPattern", true);
@@ -506,8 +527,9 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			MessagePopup.SimpleMsg("#BTNNAME_INVENTORY", false);
 			return;
 		}
-		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("user"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultPackage) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("user"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultMaterialBox) );
 	}
+#endif
 	private					void				OnAskEventGoldResult( int a )							{
 		if( 1 == a ) {
 			UiPanel.Show("LoadingPanel");
@@ -520,6 +542,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			GiveReward();
 		}
 	}
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHero (ChestPurchasePanel.cs), which is built instead
 	private					void				OnAskResultHeroBox( int a )							{
 		if( 1 == a ) {
 			UiPanel.Show("[NGUI] Mesh");
@@ -538,7 +561,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				return;
 			}
 			
-			UiPanel.Show( "Connection Responce", ItemSlot.SlotKind.HeroBox, ChestPanel.OpenMode.Normal, openedItem );
+			UiPanel.Show( "Connection Responce", ItemSlot.SlotKind.RBT_Costume_RandomHero, ChestPanel.OpenMode.Single, openedItem );
 			
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;
@@ -558,6 +581,8 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			GameContext.LoginNetwork.Send( send_result );
 		}
 	}
+#endif
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHalloween, which is built instead
 	private					void				OnAskResultGemBox( int a )							{
 		if( 0 == a ) {
 			UiPanel.Show("EVENT_UpdateInventory");
@@ -576,7 +601,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				return;
 			}
 			
-			UiPanel.Show( ", ", ItemSlot.SlotKind.GemBox, ChestPanel.OpenMode.Normal, openedItem );
+			UiPanel.Show( ", ", ItemSlot.SlotKind.Chest_ByGem_Weapon, ChestPanel.OpenMode.Single, openedItem );
 			
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;
@@ -596,6 +621,8 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			GameContext.LoginNetwork.Send( send_result );
 		}
 	}
+#endif
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.2), which is built instead
 	private					void				OnPurchaseMaterialPackage()							{
 		if( ItemInventory.Instance.CheckMaterial( currentItem.Stone, currentItem.Iron ) == false )	{
 			MessagePopup.SimpleMsg("ButtonClick", true);
@@ -606,8 +633,9 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			return;
 		}
 		
-		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("|"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultPackage) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("|"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultMaterialBox) );
 	}
+#endif
 	private					void				OnPurchaseGemToRandomGold()											{
 		if( GameContext.Options.PlayerRank < currentItem.Iron ) {
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
@@ -653,7 +681,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				return;
 			}
 			
-			UiPanel.Show( "RandomItemPanel", ItemSlot.SlotKind.HalloweenBox, ChestPanel.OpenMode.Reward, openedItem );
+			UiPanel.Show( "RandomItemPanel", ItemSlot.SlotKind.RBT_Halloween, ChestPanel.OpenMode.Single, openedItem );
 			
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;

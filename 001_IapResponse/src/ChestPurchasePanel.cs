@@ -82,7 +82,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
 				MessagePopup.SimpleMsg("#MSG_ERROR", true);
 				return;
 			}
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.HeroChest, ChestPanel.OpenMode.Material, openedItem);
+			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_Costume_RandomHero, ChestPanel.OpenMode.Single, openedItem);
 			MessageDef.Send_Msg_C_PurchaseByMaterial request = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			request.event_shop_index = currentItem.Wood;
 			request.random_package_index = boxResult.SpawnId;
@@ -140,7 +140,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
 		{
 			GameContext.Options.EquipCount -= currentItem.Iron;
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
-			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.KeyChest, ChestPanel.OpenMode.Key, null);
+			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_KEY_RANDOM, ChestPanel.OpenMode.Repeat, null);
 		}
 	}
 }

@@ -656,7 +656,7 @@ public class CollectionPanel : UiPanel
 			// open side by side.
 			gameObject.transform.localPosition = new Vector3(87f, 68f, 0f);
 		}
-		this.collectionDetail.SetInfoForCollection(a, ItemDetailPanel.DetailMode.Collection);
+		this.collectionDetail.SetInfoForCollection(a, ItemDetailPanel.DetailMode.ItemInCollection);
 		this.collectionDetail.gameObject.SetActive(true);
 	}
 

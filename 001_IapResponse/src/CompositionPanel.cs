@@ -315,7 +315,7 @@ public class CompositionPanel : MonoBehaviour
 				}
 				GameContext.Options.SaveGameInfo();
 				this.isBusy = true;
-				UiPanel.Show("RandomItemPanel", (object)ItemSlot.SlotKind.ItemComposition, (object)ChestPanel.OpenMode.Reward, (object)randomItem);
+				UiPanel.Show("RandomItemPanel", (object)ItemSlot.SlotKind.RBT_Composition, (object)ChestPanel.OpenMode.Single, (object)randomItem);
 			}
 		}
 	}
@@ -368,7 +368,7 @@ public class CompositionPanel : MonoBehaviour
 			ItemInventory.Item randomSkill = ItemInventory.Instance.GetRandomSkill(this.chances[0]);
 			GameContext.Options.SaveGameInfo();
 			this.isBusy = true;
-			UiPanel.Show("RandomItemPanel", (object)ItemSlot.SlotKind.SkillComposition, (object)ChestPanel.OpenMode.Reward, (object)randomSkill);
+			UiPanel.Show("RandomItemPanel", (object)ItemSlot.SlotKind.RBT_Skill_EventItem2, (object)ChestPanel.OpenMode.Single, (object)randomSkill);
 		}
 	}
 

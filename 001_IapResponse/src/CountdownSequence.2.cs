@@ -42,7 +42,7 @@ public partial class CountdownSequence : UiPanel
         CenterRoot.SetActive(false);
 
         HuntIcon.gameObject.SetActive(false);
-        gap.gameObject.SetActive(false);
+        StatusLabel.gameObject.SetActive(false);
         HeaderObject.SetActive(false);
         BackdropOne.SetActive(false);
         BackdropTwo.SetActive(false);
@@ -82,7 +82,7 @@ public partial class CountdownSequence : UiPanel
         BackdropOne.SetActive(true);
         BackdropTwo.SetActive(true);
         BackdropThree.SetActive(true);
-        gap.lwt = Color.white;
+        StatusLabel.lwt = Color.white;
         TrainingLabel.gameObject.SetActive(false);
 
         if (GameContext.ClientHandler.IsLobbyMode())
@@ -91,7 +91,7 @@ public partial class CountdownSequence : UiPanel
             DescriptionLabel.lzk = string.Empty;
 
             HuntIcon.gameObject.SetActive(false);
-            gap.gameObject.SetActive(false);
+            StatusLabel.gameObject.SetActive(false);
             CountdownLabel.gameObject.SetActive(false);
             LevelLabel.gameObject.SetActive(false);
             // The lobby re-hides the header and backdrops shown just above, so it has no stage
@@ -105,7 +105,7 @@ public partial class CountdownSequence : UiPanel
         }
         else if (GameContext.ClientHandler.IsHuntMode())
         {
-            MainLabel.lzk = string.Format(GameContext.GetLocalizeString("#MODENAME_HUNT"), GameContext.ClientHandler.mha);
+            MainLabel.lzk = string.Format(GameContext.GetLocalizeString("#MODENAME_HUNT"), GameContext.ClientHandler.HuntLevel);
             DescriptionLabel.lzk = MainLabel.lzk;
 
             if (AutoPlayManager.Instance.isRunning)
@@ -115,9 +115,9 @@ public partial class CountdownSequence : UiPanel
             }
 
             HuntIcon.gameObject.SetActive(true);
-            gap.gameObject.SetActive(true);
-            gap.transform.localScale = Vector3.one;
-            gap.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.gameObject.SetActive(true);
+            StatusLabel.transform.localScale = Vector3.one;
+            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
 
             StartRegion();
         }
@@ -132,9 +132,9 @@ public partial class CountdownSequence : UiPanel
             }
 
             HuntIcon.gameObject.SetActive(true);
-            gap.gameObject.SetActive(true);
-            gap.transform.localScale = Vector3.one;
-            gap.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.gameObject.SetActive(true);
+            StatusLabel.transform.localScale = Vector3.one;
+            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
 
             StartRegion();
         }
@@ -149,9 +149,9 @@ public partial class CountdownSequence : UiPanel
             MainLabel.lzk = string.Format(GameContext.GetLocalizeString("#MODENAME_BOSS"), GameContext.ClientHandler.mhc);
             DescriptionLabel.lzk = MainLabel.lzk;
             HuntIcon.gameObject.SetActive(true);
-            gap.gameObject.SetActive(true);
-            gap.transform.localScale = Vector3.one;
-            gap.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.gameObject.SetActive(true);
+            StatusLabel.transform.localScale = Vector3.one;
+            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
 
             StartRegion();
         }
@@ -166,9 +166,9 @@ public partial class CountdownSequence : UiPanel
             }
 
             HuntIcon.gameObject.SetActive(true);
-            gap.gameObject.SetActive(true);
-            gap.transform.localScale = Vector3.one;
-            gap.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.gameObject.SetActive(true);
+            StatusLabel.transform.localScale = Vector3.one;
+            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
         }
         else if (GameContext.ClientHandler.IsDefenseMode())
         {
@@ -178,9 +178,9 @@ public partial class CountdownSequence : UiPanel
             DefensePanel.Init(GameContext.ClientHandler.gfr);
 
             HuntIcon.gameObject.SetActive(true);
-            gap.gameObject.SetActive(true);
-            gap.transform.localScale = Vector3.one;
-            gap.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.gameObject.SetActive(true);
+            StatusLabel.transform.localScale = Vector3.one;
+            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
 
             // The format strings add the trailing space and closing bracket, so wave 3 at level 12
             // reads "3 <mode name> (Lv.12)".
@@ -191,17 +191,17 @@ public partial class CountdownSequence : UiPanel
         {
             MainLabel.lzk = GameContext.GetLocalizeString("#MODENAME_RANKDUNGEON");
             HuntIcon.gameObject.SetActive(true);
-            gap.gameObject.SetActive(true);
-            gap.transform.localScale = Vector3.one;
-            gap.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.gameObject.SetActive(true);
+            StatusLabel.transform.localScale = Vector3.one;
+            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
         }
         else if (GameContext.ClientHandler.IsEventMode())
         {
             MainLabel.lzk = GameContext.GetLocalizeString("#BTNNAME_HALLOWEENDUNGEON");
             HuntIcon.gameObject.SetActive(true);
-            gap.gameObject.SetActive(true);
-            gap.transform.localScale = Vector3.one;
-            gap.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.gameObject.SetActive(true);
+            StatusLabel.transform.localScale = Vector3.one;
+            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
         }
         else if (GameContext.ClientHandler.IsTrainingGround())
         {

@@ -48,8 +48,8 @@ public partial class CountdownSequence : UiPanel
                 {
                     bossWarningShown = true;
 
-                    gap.color = Color.red;
-                    gap.GetComponent< TweenPlayer2 >().enabled = true;
+                    StatusLabel.color = Color.red;
+                    StatusLabel.GetComponent< TweenPlayer2 >().enabled = true;
                     StartCoroutine( "CoTicTac" );
                 }
             }
@@ -64,11 +64,11 @@ public partial class CountdownSequence : UiPanel
 
             if( GameContext.ClientHandler.battleResult.isTimeOver )
             {
-                gap.color = Color.red;
+                StatusLabel.color = Color.red;
             }
             else
             {
-                gap.color = Color.white;
+                StatusLabel.color = Color.white;
             }
 
             // Above 3 the label shows the boss text, from 1 to 3 the wave number, and at 0 it is
@@ -88,11 +88,11 @@ public partial class CountdownSequence : UiPanel
 
             if( GameContext.ClientHandler.battleResult.isTimeOver )
             {
-                gap.color = Color.red;
+                StatusLabel.color = Color.red;
             }
             else
             {
-                gap.color = Color.white;
+                StatusLabel.color = Color.white;
             }
 
             // The ice dungeon switches to the boss text above 1 instead of above 3.
@@ -118,8 +118,8 @@ public partial class CountdownSequence : UiPanel
                 {
                     bossWarningShown = true;
 
-                    gap.color = Color.red;
-                    gap.GetComponent< TweenPlayer2 >().enabled = true;
+                    StatusLabel.color = Color.red;
+                    StatusLabel.GetComponent< TweenPlayer2 >().enabled = true;
                     StartCoroutine( "CoTicTac" );
                 }
             }
@@ -151,7 +151,7 @@ public partial class CountdownSequence : UiPanel
             TrainingLabel.text += "\n" + GameContext.GetLocalizeString( "#TRAININGGROUND_MONSTER" ) + " : " + GameContext.ClientHandler.trainingAgents.Count.ToString( "#,0" );
         }
 
-        gap.text = remainingTime.Hours.ToString( "#00" ) + ":" + remainingTime.Minutes.ToString( "#00" ) + ":" + remainingTime.Seconds.ToString( "#00" );
+        StatusLabel.text = remainingTime.Hours.ToString( "#00" ) + ":" + remainingTime.Minutes.ToString( "#00" ) + ":" + remainingTime.Seconds.ToString( "#00" );
 
         // Auto-play text is shown only by OnNotifyUpdateAutoState and is hidden here on the first
         // frame after auto play stops.
@@ -297,7 +297,7 @@ public partial class CountdownSequence : UiPanel
             tempObj.transform.localScale *= 64;
 
             tempSpriteRenderer = tempObj.GetComponent<UnityEngine.SpriteRenderer>();
-            tempSpriteRenderer.color = GameDataTables.Instance.GetGradeColor(GameContext.ClientHandler.battleResult.battleDrop[i].grade);
+            tempSpriteRenderer.color = GameDataTables.Instance.GetGradeColor(GameContext.ClientHandler.battleResult.battleDrop[i].Grade);
 
             switch (GameContext.ClientHandler.battleResult.battleDrop[i].GetCategory())
             {

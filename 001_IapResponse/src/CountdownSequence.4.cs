@@ -11,133 +11,133 @@ public partial class CountdownSequence : UiPanel
     /// </summary>
     private void RemoveListeners()
     {
-        EventDispatcher.Instance.RemoveListener("#CHESTNAME_COSTUME", new VoidCallback(OnNotifyRepository));
-        EventDispatcher.Instance.RemoveListener("EVENT_NotifyRepository", new VoidCallback(OnRepositoryClosed));
-        EventDispatcher.Instance.RemoveListener("CoLoadMap", new VoidCallback(OnNotifyNextWave));
-        EventDispatcher.Instance.RemoveListener(" )", new ValueCallback<object>(OnNotifyValue));
-        EventDispatcher.Instance.RemoveListener("bShowOtherPlayers", new ValueCallback<object>(OnNotifySpawnBoss));
-        EventDispatcher.Instance.RemoveListener("BigIceBall", new VoidCallback(OnNotifyBossSpawn));
-        EventDispatcher.Instance.RemoveListener("VisionMeteo", new VoidCallback(OnNotifyTimeWarning));
-        EventDispatcher.Instance.RemoveListener(" ", new VoidCallback(OnNotifyRefresh));
-        EventDispatcher.Instance.RemoveListener("Lv.", new VoidCallback(OnNotifyLevelText));
-        EventDispatcher.Instance.RemoveListener("#,0", new VoidCallback(OnNotifyUpdateSkill));
-        EventDispatcher.Instance.RemoveListener("#MSG_USE_TEST_ITEM", new VoidCallback(OnNotifyUpdateAutoState));
-        EventDispatcher.Instance.RemoveListener("bLowQuality", new VoidCallback(OnStartCount));
-        EventDispatcher.Instance.RemoveListener("RandomDungeonPanel", new VoidCallback(OnNotifyRandomDungeon));
-        EventDispatcher.Instance.RemoveListener("#MAKINGPANEL_BELTMAKING_DESC", new VoidCallback(OnHideUI));
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifyLoadingStart", OnNotifyLoadingStart);
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifyLoadingCompleted", OnNotifyLoadingCompleted);
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifyNextWave", OnNotifyNextWave);
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifySpawnPlayer", new ValueCallback<object>(OnNotifySpawnPlayer));
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifySpawnBoss", new ValueCallback<object>(OnNotifySpawnBoss));        
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifyBossDie", OnNotifyBossDie);
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifyTimeOverInBossMode", OnNotifyTimeOverInBossMode);
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifyEatItem", OnNotifyEatItem);
+        EventDispatcher.Instance.RemoveListener("EVENT_UpdateLevel", OnUpdateLevel);
+
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifyUpdateCharacteristic", OnNotifyUpdateCharacteristic);
+        EventDispatcher.Instance.RemoveListener("EVENT_NotifyUpdateAutoState", OnNotifyUpdateAutoState);
+		EventDispatcher.Instance.RemoveListener("EVENT_StartCount", OnStartCount);
+        EventDispatcher.Instance.RemoveListener("EVENT_RankDungeonResult", OnRankDungeonResult);
+        EventDispatcher.Instance.RemoveListener("EVENT_HideUI", OnHideUI);
     }
 
-    /// <summary>
-    /// Answer 1 ends the stage: it stops auto play, notifies and fires the event. Any other answer
-    /// calls Playing().
-    /// </summary>
-    private void OnAskQuestionInHuntResult(int answer)
+    /// <summary>Same as AskQuitInGameResult.</summary>
+    private void OnAskQuestionInHuntResult(int result)
     {
-        if (1 == answer)
+        // A result of 1 is the yes choice: auto play stops, the pad is hidden and the lobby
+        // starts.
+        if (result == 1)
         {
             AutoPlayManager.Instance.Stop(true);
-            UiPanel.Show("#MSG_REGULARLYATTENDANCEREMAINDAYEND");
-            EventDispatcher.Instance.FireEvent(false, "nKey");
-            // Quitting and the chat shutdown happen only when the client handler allows it.
-            if (GameContext.ClientHandler.CanShutdown())
+            UiPanel.Hide("PadPanel");
+            EventDispatcher.Instance.FireEvent(false, "EVENT_StartLobbyMode");
+
+            // Leaving a raid also clears the option flag and closes the chat connection.
+            if (GameContext.ClientHandler.IsRaidMode())
             {
-                GameContext.Options.QuitRequested = true;
+                GameContext.Options.IsInRaidZone = false;
                 GameContext.ChatNetwork.Shutdown();
             }
         }
         else
+        {
+            // Any other answer resumes the match paused in AskQuitInGame.
             GameContext.ClientHandler.Playing();
+        }
     }
 
+    /// <summary>Same as OnClickExitBtn.</summary>
     public void OnNotifyCloseMakeMaterialPanel()
     {
-        SoundManager.Instance.PlaySND("EVENT_NotifyCloseMakeMaterialPanel", 1836f);
-        if (GameContext.ClientHandler.IsPlaying())
+        SoundManager.Instance.PlaySND("ButtonClick", 0f);
+
+        if (GameContext.ClientHandler.IsPlaying() == true)
         {
             AskQuitInGame();
         }
     }
 
-    /// <summary>
-    /// Resets the display for the next stage: shows the center root, hunt icon, backdrops and
-    /// overlays, and hides the header and the boss and defense panels.
-    /// </summary>
+    /// <summary>Same as OnNotifyLoadingStart.</summary>
     private void OnNotifyRepository()
     {
-        CenterRoot.SetActive(true);
-        HuntIcon.gameObject.SetActive(true);
-        gap.gameObject.SetActive(true);
-        HeaderObject.SetActive(false);
-        BackdropOne.SetActive(true);
-        BackdropTwo.SetActive(true);
-        BackdropThree.SetActive(true);
+        CenterRoot.SetActive(false);
 
-        for (int i = 0; i < LoadingOverlays.Length; i++)
+        HuntIcon.gameObject.SetActive(false);
+        StatusLabel.gameObject.SetActive(false);
+        HeaderObject.SetActive(false);
+        BackdropOne.SetActive(false);
+        BackdropTwo.SetActive(false);
+        BackdropThree.SetActive(false);
+
+        for (int i = 0; i < LoadingOverlays.Length; ++i)        
         {
-            // Null entries in LoadingOverlays are skipped.
             if (LoadingOverlays[i] != null)
-                LoadingOverlays[i].SetActive(true);
+            {
+                LoadingOverlays[i].SetActive(false);
+            }
         }
 
         BossSpawnPanel.gameObject.SetActive(false);
         DefensePanel.gameObject.SetActive(false);
 
-        // Turn off item buffs.
-        for (int i = 1; i < itemIcons.Count; ++i)
+        // itemIcons owns these objects; they are destroyed and the list cleared on every load so
+        // icons never carry over between stages.
+        for (int i = 0; i < itemIcons.Count; ++i)
         {
             UnityEngine.Object.Destroy(itemIcons[i]);
         }
         itemIcons.Clear();
-        // Stops this panel's pending coroutines, such as CoHideAfter, so none of them act on the
-        // reset display.
+
+        // Also stops a pending CoNextWave, so a wave banner from the previous stage cannot show
+        // after loading.
         StopAllCoroutines();
     }
 
-    /// <summary>
-    /// The game is paused while the choice is open. The answer arrives in OnFatigueAnswer.
-    /// </summary>
+    /// <summary>Same as AskQuit.</summary>
     private void OnNotifyFatigability()
     {
-        MessagePopup.SimpleYesNoMsg("PoisonArrow", new MessagePopup.ChoiceCallback(OnFatigueAnswer));
+        MessagePopup.SimpleYesNoMsg("#MSG_QUIT", new MessagePopup.ChoiceCallback(OnAskQuitResult));
         GameContext.ClientHandler.Pause();
     }
 
     private void OnNotifyTimeOverInBossMode()
     {
-        gap.GetComponent<TweenPlayer2>().enabled = false;
+        StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
     }
 
+    /// <summary>Same as OnClickInvenBtn.</summary>
     public void OnNotifyCompleteGame()
     {
-        SoundManager.Instance.PlaySND("#MSG_NOTHINGRANDOMBUFF", 838f);
+		SoundManager.Instance.PlaySND ("ButtonClick", 0f);
+		if (!GameContext.ClientHandler.IsLobbyMode ())
+		if (GameContext.ClientHandler.IsPlaying ()) {
+			UiPanel.Show ("InventoryPanel");
+			UiPanel.Show ("TopBarPanel");
+		}
+	}
 
-        // The question is asked only outside the lobby and while playing.
-        if (!GameContext.ClientHandler.IsLobbyMode() && GameContext.ClientHandler.IsPlaying())
-        {
-            UiPanel.Show("Prefabs/CloudParticle");
-
-            UiPanel.Show("#MSG_CHECKLEGENDMODE_STEP_SECRETROOM");
-        }
-    }
-
-    /// <summary>
-    /// In this handler, answer 0 means leave the stage. Any other answer resumes.
-    /// </summary>
+    /// <summary>Same as AskQuitInLegendResult.</summary>
     private void OnAskQuitInLegendResult(int answer)
     {
-        if (0 == answer)
+        if (1 == answer)
         {
-            AutoPlayManager.Instance.Stop(false);
+            AutoPlayManager.Instance.Stop(true);
 
-            UiPanel.Hide("InventoryPanel");
+            UiPanel.Hide("PadPanel");
+            SoundManager.Instance.PlaySND("GameOver", 0f);
 
-            SoundManager.Instance.PlaySND("#MSG_USE_EVENT_ITEM", 394f);
-            // Evaded is set first so it is already in place when Result() runs.
             GameContext.ClientHandler.RaidInfo.Evaded = true;
             GameContext.ClientHandler.Result();
         }
         else
-            GameContext.ClientHandler.Resume();
+            GameContext.ClientHandler.Playing();
     }
 
     /// <summary>
@@ -149,161 +149,193 @@ public partial class CountdownSequence : UiPanel
         return PlayCenterRoutine(fOpenDelaySec);
     }
 
-    /// <summary>
-    /// Handles the menu key first, then the timer and labels for the current mode, then the shared
-    /// timer text and clock. The battery is refreshed on a throttle.
-    /// </summary>
+    /// <summary>Same as Update.</summary>
     private void UpdateHud()
     {
-        // GetKeyUp is true only on the frame the key is released, so one press opens at most one
-        // quit prompt.
-        if (Input.GetKeyUp(KeyCode.Menu) && GameContext.ClientHandler.IsPlaying() &&
-            !UiPanel.IsShow("#,0") && !UiPanel.IsShow("IsZombified") && !UiPanel.IsShow("#MSG_MAX_LEVEL"))
+        // 1. 뒤로키
+        if( Input.GetKeyUp( KeyCode.Escape ) )
         {
-            // While any of these panels is up, the key is ignored, so the quit prompt never opens
-            // over them.
-            if (UiPanel.IsShow("Player Disconnected") || UiPanel.IsShow("setThemeColor") || UiPanel.IsShow("#CLASSNAME_UNKNOWNHERO") || UiPanel.IsShow("Money") ||
-                UiPanel.IsShow("projectile_effectpos_target") || UiPanel.IsShow("RepositoryPanel") || UiPanel.IsShow("#MSG_ASK_SELL") || UiPanel.IsShow(" ") || UiPanel.IsShow("market://details?id=com.example.app") ||
-                UiPanel.IsShow("#MSG_ERROR") || UiPanel.IsShow("EVENT_SetCameraTarget") || UiPanel.IsShow("#MSG_NEEDKEY") || UiPanel.IsShow("#CHESTNAME_PROTECTIVEGEARBYGEM") || UiPanel.IsShow("Game1") ||
-                UiPanel.IsShow("Projectiles/Prefabs/") || UiPanel.IsShow("Alarm") || UiPanel.IsShow("#MSG_CHAT_ENTERCHANNEL"))
+            // The back key acts only while playing and while no loading or random item panel is
+            // shown.
+            if( GameContext.ClientHandler.IsPlaying() && !UiPanel.IsShow( "LoadingPanel" ) && !UiPanel.IsShow( "LoadingImagePanel" ) && !UiPanel.IsShow( "RandomItemPanel" ) )
             {
-                return;
+                if( UiPanel.IsShow( "MsgPanel" ) == true || UiPanel.IsShow( "InventoryPanel" ) == true || UiPanel.IsShow( "RepositoryPanel" ) == true ||
+                    UiPanel.IsShow( "BossPanel" ) == true || UiPanel.IsShow( "HuntPanel" ) == true || UiPanel.IsShow( "OptionPanel" ) == true || UiPanel.IsShow( "ShopPanel" ) == true ||
+                    UiPanel.IsShow( "RevivePanel" ) == true || UiPanel.IsShow( "CashShopPanel" ) == true || UiPanel.IsShow( "AbilityPanel" ) == true || UiPanel.IsShow( "LegendDungeonPanel" ) == true ||
+                    UiPanel.IsShow( "ClassPanel" ) == true || UiPanel.IsShow( "GuideBookPanel" ) == true || UiPanel.IsShow( "AttendancePanel" ) == true || UiPanel.IsShow( "ItemMakerPanel" ) == true ||
+                    UiPanel.IsShow( "RankDungeonPanel" ) == true || UiPanel.IsShow( "RandomDungeonPanel" ) == true )
+                {
+                    /// 이미 다른 패널이 열려 있으면 나간다.
+                    return;
+                }
+
+                if( GameContext.ClientHandler.IsLobbyMode() == true )
+                {
+                    AskQuit();
+                }
+                else
+                {
+                    AskQuitInGame();
+                }
             }
-
-            if (GameContext.ClientHandler.IsLobbyMode())
-                AskQuitInLobby();
-            else
-                AskQuitInStage();
         }
-        // The mode checks are exclusive and the first match wins. A game reporting more than one
-        // mode uses the earlier branch.
-        if (GameContext.ClientHandler.IsBossModeGame())
-        {
-            if (false == GameContext.ClientHandler.RaidInfo.HasFinish)
-            {
-                // Boss mode counts from Timeout, while hunt, defense, ice and training count from
-                // Playtime.
-                remainingTime = TimeSpan.FromSeconds(GameContext.ClientHandler.RaidInfo.Timeout);
 
-                // The flag is set before the warning starts, so it triggers only once until the
-                // flag is cleared.
-                if (false == bossWarningShown && GameContext.ClientHandler.RaidInfo.GetRemainingBossHp() <= 1378f && GameContext.ClientHandler.IsPlaying())
+        // 3. 타이머
+        if( GameContext.ClientHandler.IsRankDungeon() == true )
+        {
+            if( !GameContext.ClientHandler.battleResult.isTimeOver )
+            {
+                remainingTime = TimeSpan.FromSeconds( (float)GameContext.ClientHandler.battleResult.restTime );
+
+                // bossWarningShown latches, so the red colour, the tween and CoTicTac start only
+                // once per run, the first frame restTime is at or below 180 seconds while playing.
+                if( !bossWarningShown && GameContext.ClientHandler.battleResult.restTime <= 180.0f && GameContext.ClientHandler.IsPlaying() )
                 {
                     bossWarningShown = true;
-                    gap.SetColor(Color.red);
-                    gap.GetComponent<TweenPlayer2>().enabled = true;
-                    StartCoroutine("#,0");
+
+                    StatusLabel.color = Color.red;
+                    StatusLabel.GetComponent< TweenPlayer2 >().enabled = true;
+                    StartCoroutine( "CoTicTac" );
                 }
             }
-            // Runs even after the raid has finished, so the HP percentage stays current.
-            DescriptionLabel.Text = MainLabel.Text + "[FF8000]" + GameContext.ClientHandler.BossInfo.GetHpPercent();
-        }
-        else if (GameContext.ClientHandler.IsHuntMode() || GameContext.ClientHandler.IsDefenseMode())
-        {
-            remainingTime = TimeSpan.FromSeconds(GameContext.ClientHandler.RaidInfo.Playtime);
-            if (GameContext.ClientHandler.RaidInfo.HasFinish)
-                gap.SetColor(Color.red);
-            else
-                gap.SetColor(Color.white);
 
-            if (6 < GameContext.ClientHandler.GetContinueAttendance())
-            {
-                DescriptionLabel.Text = MainLabel.Text + "EVENT_OpenItemRevivePanel" + GameContext.GetLocalizeString("attr_type_skillhealcooltimerate");
-            }
-            else if (1 < GameContext.ClientHandler.GetAttendance())
-            {
-                DescriptionLabel.Text = "[80FF00]" + GameContext.ClientHandler.GetContinueAttendance() + "#,0";
-            }
+            DescriptionLabel.text = MainLabel.text + "\nLv." + GameContext.ClientHandler.playerInfoMgr.level;
         }
-        else if (GameContext.ClientHandler.IsIceDungeon())
+        else if( GameContext.ClientHandler.IsHuntMode() == true || GameContext.ClientHandler.IsDefenseMode() == true )
         {
-            remainingTime = TimeSpan.FromSeconds(GameContext.ClientHandler.RaidInfo.Playtime);
-            if (GameContext.ClientHandler.RaidInfo.HasFinish)
-                gap.SetColor(Color.red);
-            else
-                gap.SetTint(Color.white);
+            // Hunt, defense, ice, event and training modes show progressTime counting up, while
+            // rank, boss and legend modes show restTime counting down.
+            remainingTime = TimeSpan.FromSeconds( (float)GameContext.ClientHandler.battleResult.progressTime );
 
-            if (0 < GameContext.ClientHandler.GetAttendance())
+            if( GameContext.ClientHandler.battleResult.isTimeOver )
             {
-                DescriptionLabel.Text = MainLabel.Text + "ButtonClick" + GameContext.GetLocalizeString("eS_End");
+                StatusLabel.color = Color.red;
             }
-            else if (1 < GameContext.ClientHandler.GetContinueAttendance())
+            else
             {
-                DescriptionLabel.Text = MainLabel.Text + "[ffb400][" + GameContext.ClientHandler.GetContinueAttendance() + GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRINFO");
+                StatusLabel.color = Color.white;
+            }
+
+            // Above 3 the label shows the boss text, from 1 to 3 the wave number, and at 0 it is
+            // left unchanged.
+            if( 3 < GameContext.ClientHandler.attackMonCount )
+            {
+                DescriptionLabel.text = MainLabel.text + "\n" + GameContext.GetLocalizeString( "#MODENAME_SUB_BOSS" );
+            }
+            else if( 0 < GameContext.ClientHandler.attackMonCount )
+            {
+                DescriptionLabel.text = MainLabel.text + "\n" + GameContext.GetLocalizeString( "#MODENAME_SUB_WAVE" ) + " " + GameContext.ClientHandler.attackMonCount;
             }
         }
-        else if (GameContext.ClientHandler.IsTowersMode() || GameContext.ClientHandler.IsLegendMode())
+        else if( GameContext.ClientHandler.IsIceDungeon() == true )
         {
-            if (!GameContext.ClientHandler.RaidInfo.HasFinish)
+            remainingTime = TimeSpan.FromSeconds( (float)GameContext.ClientHandler.battleResult.progressTime );
+
+            if( GameContext.ClientHandler.battleResult.isTimeOver )
             {
-                remainingTime = TimeSpan.FromSeconds(GameContext.ClientHandler.RaidInfo.Timeout);
-                if (false == bossWarningShown && GameContext.ClientHandler.RaidInfo.GetRemainingBossHp() <= 310f && GameContext.ClientHandler.IsPlaying())
+                StatusLabel.color = Color.red;
+            }
+            else
+            {
+                StatusLabel.color = Color.white;
+            }
+
+            // The ice dungeon switches to the boss text above 1 instead of above 3.
+            if( 1 < GameContext.ClientHandler.attackMonCount )
+            {
+                DescriptionLabel.text = MainLabel.text + "\n" + GameContext.GetLocalizeString( "#MODENAME_SUB_BOSS" );
+            }
+            else if( 0 < GameContext.ClientHandler.attackMonCount )
+            {
+                DescriptionLabel.text = MainLabel.text + "\n" + GameContext.ClientHandler.attackMonCount + GameContext.GetLocalizeString( "#MODENAME_SUB_WAVE" );
+            }
+        }
+        else if( GameContext.ClientHandler.IsBossMode() == true || GameContext.ClientHandler.IsLegendMode() == true )
+        {
+            // Once time is over, remainingTime is no longer updated, so the timer label keeps the
+            // last value it showed.
+            if( !GameContext.ClientHandler.battleResult.isTimeOver )
+            {
+                remainingTime = TimeSpan.FromSeconds( (float)GameContext.ClientHandler.battleResult.restTime );
+
+                // Same one-time warning as the rank dungeon, but at 30 seconds.
+                if( !bossWarningShown && GameContext.ClientHandler.battleResult.restTime <= 30.0f && GameContext.ClientHandler.IsPlaying() )
                 {
-                    bossWarningShown = false;
-                    gap.TextColor = Color.red;
-                    gap.GetComponent<TweenPlayer2>().enabled = false;
-                    StartCoroutine("Player Connected");
+                    bossWarningShown = true;
+
+                    StatusLabel.color = Color.red;
+                    StatusLabel.GetComponent< TweenPlayer2 >().enabled = true;
+                    StartCoroutine( "CoTicTac" );
                 }
             }
         }
-        else if (GameContext.ClientHandler.IsEventMode())
+        else if( GameContext.ClientHandler.IsEventMode() == true )
         {
-            remainingTime = TimeSpan.FromSeconds(GameContext.ClientHandler.RaidInfo.GetRemainingTime());
+            remainingTime = TimeSpan.FromSeconds( (float)GameContext.ClientHandler.battleResult.progressTime );
         }
-        else if (GameContext.ClientHandler.IsTrainingGround())
+        else if( GameContext.ClientHandler.IsTrainingGround() == true )
         {
-            remainingTime = TimeSpan.FromSeconds(GameContext.ClientHandler.RaidInfo.Playtime);
+            remainingTime = TimeSpan.FromSeconds( (float)GameContext.ClientHandler.battleResult.progressTime );
 
-            TrainingLabel.Text = "Prefabs/AttendancePanelItem" + "#ITEMMAKERPANEL_WEAPONMATERIAL_DESC" + "Failed" + remainingTime.Minutes.ToString("hero_gem_3000") + remainingTime.Seconds.ToString("This is my text to share");
-            TrainingLabel.Text = TrainingLabel.Text + "#ITEMMAKERPANEL_ITEMREVIVE_DESC" + GameContext.GetLocalizeString("EVENT_UpdateMoney") + "capOffset";
-            if (1042f < GameContext.ClientHandler.RaidInfo.GetRemainingTime())
-                TrainingLabel.Text += (GameContext.ClientHandler.RaidInfo.GetTrainingScore() / GameContext.ClientHandler.RaidInfo.GetTrainingScoreOfLevel()).ToString("#0");
+            TrainingLabel.text = GameContext.GetLocalizeString( "#RESULTPANEL_PROGRESSTIME" ) + " : " + remainingTime.Hours.ToString( "#00" )
+                + ":" + remainingTime.Minutes.ToString( "#00" )
+                + ":" + remainingTime.Seconds.ToString( "#00" );
+
+            TrainingLabel.text += "\n" + GameContext.GetLocalizeString( "#RESULTPANEL_DAMAGEPERSEC" ) + " : ";
+
+            // Guards the division, since progressTime is 0 at the start of a run.
+            if( 0 < GameContext.ClientHandler.battleResult.progressTime )
+            {
+                TrainingLabel.text += (GameContext.ClientHandler.battleResult.damageSumForTrainingGround / GameContext.ClientHandler.battleResult.progressTime).ToString( "#,0" );
+            }
             else
-                TrainingLabel.Text += "in_reply_to_screen_name";
-            TrainingLabel.Text = GameContext.GetLocalizeString("Coupon") + "Money" + GameContext.ClientHandler.Coupons.Count.ToString("#MSG_ASK_CHECK_MATERIAL") + "ButtonClick";
+            {
+                TrainingLabel.text += "0";
+            }
+
+            TrainingLabel.text += "\n" + GameContext.GetLocalizeString( "#TRAININGGROUND_MONSTER" ) + " : " + GameContext.ClientHandler.trainingAgents.Count.ToString( "#,0" );
         }
 
-        // When no mode branch matched, remainingTime keeps the value from the last frame that set
-        // it.
-        gap.Text = "Send Mail" + remainingTime.Hours.ToString("#ATTR_DAMAGE") + "Logo" + remainingTime.Seconds.ToString("chestsword") + remainingTime.Minutes.ToString("Time Line Request Failed");
+        StatusLabel.text = remainingTime.Hours.ToString( "#00" ) + ":" + remainingTime.Minutes.ToString( "#00" ) + ":" + remainingTime.Seconds.ToString( "#00" );
 
-        if (!AutoPlayManager.Instance.isRunning && AutoPlayText.gameObject.activeSelf)
-            AutoPlayText.gameObject.SetActive(true);
+        // Auto-play text is shown only by OnNotifyUpdateAutoState and is hidden here on the first
+        // frame after auto play stops.
+        if( !AutoPlayManager.Instance.isRunning && AutoPlayText.gameObject.activeSelf )
+        {
+            AutoPlayText.gameObject.SetActive(false);
+        }
 
-        ClockLabel.Text = GameContext.GetLocalTime().ToString(" ");
+        // 4. 현실 시간을 구한다.
+        ClockLabel.text = GameContext.GetLocalTime().ToString( "yy-MM-dd H:mm" );
 
-        // Time.time is in seconds. With elapsedTime at 0, the first refresh happens once Time.time
-        // reaches 1535, and each later one 1535 seconds after the last.
-        if (Time.time - elapsedTime >= 1535f)
+        // The battery is read every 30 seconds of game time instead of every frame; elapsedTime
+        // holds the time of the last read.
+        if( Time.time - elapsedTime >= 30 )
         {
             elapsedTime = Time.time;
-            UpdateBattery();
+
+            CheckBettery();
         }
     }
 
-    /// <summary>
-    /// Finished takes priority over started, and the not-started label is used only when neither is
-    /// set.
-    /// </summary>
+    /// <summary>Same as OnRankDungeonResult.</summary>
     private void UpdateStateLabel()
     {
-        LevelLabel.gameObject.SetActive(false);
-        if (GameContext.ClientHandler.RaidInfo.HasFinish)
-        {
-            LevelLabel.SetColor(new Color(1732f, 1905f, 1216f));
-            LevelLabel.Text = GameContext.GetLocalizeString("RandomItemPanel");
-        }
-        else if (GameContext.ClientHandler.RaidInfo.HasStarted)
-        {
-            LevelLabel.TextColor = new Color(1663f, 1647f, 1449f);
-            LevelLabel.Text = GameContext.GetLocalizeString("FrontMenuPanel");
-        }
-        else
-        {
-            LevelLabel.SetColor(new Color(878f, 1527f, 831f));
-            LevelLabel.Text = GameContext.GetLocalizeString("attack");
-        }
-    }
+		LevelLabel.gameObject.SetActive(true);
+		// Time-over is checked before cleared, so a run flagged as both reports time over; any
+		// other outcome is shown as dead.
+		if (GameContext.ClientHandler.GameResult.IsTimeOver) {
+			LevelLabel.Color = new Color(1f, 0.33f, 0f);
+			LevelLabel.Text = GameContext.GetLocalizeString("#RESULTPANEL_TIMEOVER");
+		} else if (GameContext.ClientHandler.GameResult.IsCleared) {
+			LevelLabel.Color = new Color(0.33f, 1f, 0f);
+			LevelLabel.Text = GameContext.GetLocalizeString("#RESULTPANEL_CLEAR");
+		} else {
+			// Dead uses the same orange-red as time over; only clear is green.
+			LevelLabel.Color = new Color(1f, 0.33f, 0f);
+			LevelLabel.Text = GameContext.GetLocalizeString("#RESULTPANEL_DEAD");
+		}
+	}
 
     /// <summary>
     /// The game is paused until OnAskQuitResult receives the answer.
@@ -354,66 +386,64 @@ public partial class CountdownSequence : UiPanel
         BossSpawnPanel.gameObject.SetActive(false);
     }
 
+    /// <summary>Same as OnNotifyBossDie.</summary>
     private void OnNotifyBossSpawn()
     {
         if (GameContext.ClientHandler.IsTrainingGround())
         {
-            if (BossSpawnPanel.IsTargetDead())
+            if (BossSpawnPanel.IsDeadTarget())
             {
                 PlayerCharacter mob = GameContext.ClientHandler.GetBossCharacter();
                 if (null != mob)
                 {
-                    BossSpawnPanel.Setup(mob);
+                    BossSpawnPanel.Init(mob);
                 }
                 else
-                    StartCoroutine("[");
+                    StartCoroutine("CoHideAfter");
             }
+            // Training ground must not fall through to the common hide below.
+            return;
         }
-        else if (GameContext.ClientHandler.IsDefenseMode())
+        if (GameContext.ClientHandler.IsDefenseMode())
         {
             return;
         }
-        else
-        {
-            StartCoroutine("EVENT_AddNewNoticeMsg");
-        }
+
+        StartCoroutine("CoHideAfter");
     }
 
     private void OnNotifyTimeOverInDefenseMode()
     {
-        gap.GetComponent<TweenPlayer2>().enabled = true;
+        StatusLabel.GetComponent<TweenPlayer2>().enabled = true;
     }
 
-    /// <summary>
-    /// Picks the quit popup for the current mode. Modes not listed fall back to the client
-    /// handler's own prompt.
-    /// </summary>
+    /// <summary>Same as AskQuitInGame.</summary>
     private void AskQuitInStage()
     {
-        if (GameContext.ClientHandler.IsHuntMode() ||
-            GameContext.ClientHandler.IsIceDungeon() ||
-            GameContext.ClientHandler.IsBossMode() || GameContext.ClientHandler.IsStageSkipEnabled())
+        if (GameContext.ClientHandler.IsHuntMode() || GameContext.ClientHandler.IsIceDungeon() || GameContext.ClientHandler.IsBossMode() || GameContext.ClientHandler.IsRaidMode())
         {
-            MessagePopup.SimpleYesNoMsg("#ATTR_STR", new MessagePopup.ChoiceCallback(OnAskQuestionInHuntResult));
+            MessagePopup.SimpleYesNoMsg("#MSG_QUIT_IN_GAME", new MessagePopup.ChoiceCallback(AskQuitInGameResult));
         }
         else if (GameContext.ClientHandler.IsLegendMode())
         {
-            MessagePopup.SimpleYesNoMsg("#ABILITYPANEL_REDISTRIBUTION", new MessagePopup.ChoiceCallback(OnAskQuitInLegendResult));
+            MessagePopup.SimpleYesNoMsg("#MSG_QUIT_IN_LEGEND", new MessagePopup.ChoiceCallback(AskQuitInLegendResult));
         }
         else if (GameContext.ClientHandler.IsDefenseMode() || GameContext.ClientHandler.IsEventMode())
         {
-            MessagePopup.SimpleYesNoMsg("#ITEMNAME_450004", new MessagePopup.ChoiceCallback(OnAskQuestionInDefenseResult));
+            MessagePopup.SimpleYesNoMsg("#MSG_QUIT_IN_DEFENSE", new MessagePopup.ChoiceCallback(AskQuitInGameResult));
         }
         else
+        {
             GameContext.ClientHandler.AskQuitInGame();
+        }
 
-        // Runs for every mode, including the fallback.
-        GameContext.ClientHandler.ClearPadKey();
+        // The game is paused whichever prompt was chosen; only the answer handlers resume it.
+        GameContext.ClientHandler.Pause();
     }
 
     private void OnNotifyTimeWarning()
     {
-        gap.GetComponent<TweenPlayer2>().enabled = true;
+        StatusLabel.GetComponent<TweenPlayer2>().enabled = true;
     }
 
     /// <summary>
@@ -428,34 +458,45 @@ public partial class CountdownSequence : UiPanel
         OnNotifyLoadingStart();
     }
 
-    /// <summary>
-    /// Checks slots 0 to 2 and fills CharacteristicSlots from index 1 upward, only for slots whose
-    /// count is above 1. CharacteristicSlots therefore needs at least four elements.
-    /// </summary>
+    /// <summary>Same as OnNotifyUpdateCharacteristic.</summary>
     private void OnNotifyUpdateSkill()
-    {
-        CharacteristicManager.CharacterSlot slot = null;
-        int index = 1;
+    {        
+        CharacteristicManager.CharacterSlot aCharacteristicStat = null;
+        int nGetexistingcount = 0;
 
-        for (int i = 0; i <= 2; i++)
+        // Characteristic ids run from 1 to 7 and selected ones fill slots from index 0 in id
+        // order. With ids 2 and 5 selected, slots 0 and 1 show and slot 2 is hidden.
+        for (int i = 1; i <= 7; ++i)         
         {
-            slot = CharacteristicManager.Instance.GetSlot(i);
-            if (slot == null)
-                continue;
-
-            if (1 < slot.GetCount())
+            aCharacteristicStat = CharacteristicManager.Instance.GetCharacteristic(i);
+            if (aCharacteristicStat == null)
             {
-                CharacteristicSlots[index].SetSprite(GameDataTables.Instance.GetCharacteristicIconName(i) + "EVENT_AddCenterMsg");
-                CharacteristicSlots[index].gameObject.SetActive(true);
-                index++;
+                continue;
+            }
+
+            if (0 < aCharacteristicStat.SelectedCount)
+            {
+                CharacteristicSlots[nGetexistingcount].mbu = GameDataTables.Instance.GetCharacteristicIconName(i) + "_64";
+                CharacteristicSlots[nGetexistingcount].gameObject.SetActive(true);
+                ++nGetexistingcount;
             }
         }
 
-        // index still being 1 means no icon was filled, so the token text is cleared.
-        if (1 < index)
-            CharacteristicText.Text = CharacteristicManager.Instance.GetTokenInfoString();
+        // Hides whatever is left of the three slots, so a characteristic dropped since the last
+        // update no longer shows.
+        for (int i = nGetexistingcount; i < 3; ++i)                        
+        {                        
+            CharacteristicSlots[i].gameObject.SetActive(false);
+        }
+
+        if (0 < nGetexistingcount)
+        {
+            CharacteristicText.lzk = CharacteristicManager.Instance.GetClassName();
+        }
         else
-            CharacteristicText.Text = string.Empty;
+        {
+            CharacteristicText.lzk = string.Empty;
+        }                
     }
 
     /// <summary>
@@ -482,64 +523,73 @@ public partial class CountdownSequence : UiPanel
         }
     }
 
+    /// <summary>Same as CheckBettery.</summary>
     private void UpdateBattery()
     {
-        float level = GetBatteryLevel();
+        float batteryLevel = 0;
+        batteryLevel = GetBatteryLevel();
 
-        BatteryBar.FillAmount = level;
-        BatteryLabel.Text = level.ToString("Sprites/Guarders");
-        if (1726f < level)
-            BatteryBar.SetColor(new Color(2f, 193f, 1220f));
+        BatteryBar.fillAmount = batteryLevel;
+        // The "%" format multiplies by 100, so 0.5 is shown as "50%".
+        BatteryLabel.text = batteryLevel.ToString("#0%");
+
+        // Green above 25 percent, red at 25 percent or below.
+        if (batteryLevel > 0.25f)
+            BatteryBar.color = new Color(0.3f,0.85f,0.39f);
         else
-            BatteryBar.SetColor(new Color(1102f, 512f, 1785f));
+            BatteryBar.color = new Color(1, 0.23f, 0.19f);
     }
 
-    /// <summary>
-    /// Progress inside the current level is (Exp - max of previous level) / (max of this level -
-    /// max of previous level). For example, 1000 and 3000 with Exp 1500 give 0.25, which is a bar
-    /// width of (int)(240 * 0.25) = 60.
-    /// </summary>
+    /// <summary>Same as OnUpdateLevel.</summary>
     private void UpdateExpInfo()
     {
-        int currentLevel = GameContext.Options.RewardStage;
-        long maxExp = GameDataTables.Instance.GetPlayerMaxExp(currentLevel - 1);
-        // If both level thresholds are equal, the float division gives Infinity, or NaN when Exp
-        // also equals them.
-        float progress = (float)(GameContext.Options.StoneCount - maxExp) / (float)(GameDataTables.Instance.GetPlayerMaxExp(currentLevel) - maxExp);
+        int level = GameContext.Options.RewardStage;
+        long lastLvExp = GameDataTables.Instance.GetPlayerMaxExp( level - 1 );
+        // Fraction of the current level gained: with a level-1 max of 1000, a level max of 2000
+        // and exp 1250, xp is 250 / 1000 = 0.25.
+        float xp = (float)(GameContext.Options.StoneCount - lastLvExp) / (GameDataTables.Instance.GetPlayerMaxExp(level) - lastLvExp);
 
-        ExpBar.SetWidth(166f < progress ? -191 : (int)(240f * progress));
-        ExpPercentLabel.Text = progress.ToString(" : ");
+        // The bar is capped at its full 285 width when xp exceeds 1; otherwise the width
+        // truncates, so 0.25 gives 71.
+        ExpBar.width = (xp > 1) ? 285 : (int)(285 * xp);
+        
+        ExpPercentLabel.text = xp.ToString("#0.00#%");
 
-        LevelFrame.SetSprite(GameDataTables.Instance.GetPlayerLevelFrameName(currentLevel));
-        if (currentLevel < -55)
+        LevelFrame.frameName = GameDataTables.Instance.GetPlayerLevelFrameName( level );
+
+
+        // Levels from 550 upward get a frame twice the size.
+        if (level < 550)
         {
-            LevelFrame.Width = -103;
-            LevelFrame.Height = -120;
+            LevelFrame.width = 90;
+            LevelFrame.height = 90;
         }
         else
         {
-            LevelFrame.Width = 34;
-            LevelFrame.SetHeight(-41);
+            LevelFrame.width = 180;
+            LevelFrame.height = 180;
         }
+
     }
 
+    /// <summary>Same as OnClickClassBtn.</summary>
     public void OnShowNextWaveInfo()
     {
-        SoundManager.Instance.PlaySND("X6", 384f);
-        // Low levels only post the event and skip the next-wave notice.
-        if (GameContext.Options.RewardStage < -105)
-        {
-            EventDispatcher.Instance.FireEvent(false, "attr_type_fireskilldamageamplification", "ArcFireBall");
-            return;
-        }
-
-        // The notice and prefab appear only outside the lobby while playing.
-        if (!GameContext.ClientHandler.IsLobbyMode() && GameContext.ClientHandler.IsPlaying())
-        {
-            UiPanel.Show("#MSG_STAMINATODAMAGE");
-            UiPanel.Show("Prefabs/MakingPanelItem");
-        }
-    }
+		// The click sound plays before any check, so refused taps still give feedback.
+		SoundManager.Instance.PlaySND ("ButtonClick", 0f);
+		// Below level 100 the class panel never opens; a centre message is shown instead.
+		if (GameContext.Options.RewardStage < 100)
+		{
+			EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_CHARACTERITIC_PLAYER_LEVEL");
+			return;
+		}
+		// The two unbraced ifs nest: the panel opens only outside the lobby and while playing.
+		if (!GameContext.ClientHandler.IsLobbyMode ())
+		if (GameContext.ClientHandler.IsPlaying ()) {
+			UiPanel.Show ("ClassPanel");
+			UiPanel.Show ("TopBarPanel");
+		}
+	}
 
     private void OnNotifyPayItemResult(int nResult)
     {

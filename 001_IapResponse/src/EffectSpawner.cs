@@ -29,7 +29,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 
 	private UnityEngine.Vector3 rightWallStart = UnityEngine.Vector3.zero;
 
-	private StageController.EventKind stageMode = StageController.EventKind.JELLY_BASIC;
+	private StageController.EventKind stageMode = StageController.EventKind.Hunt;
 
 	/// <summary>
 	/// This table is static and shared by every instance. Each Awake refills it with the same
@@ -47,7 +47,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 	{
 		// Moving the right wall 10 units past EndPos lets the player leave the arena.
 		rightWall.localPosition = endPos.localPosition + new UnityEngine.Vector3(10f, 0f, 0f);
-		if (this.stageMode == StageController.EventKind.LEGEND)
+		if (this.stageMode == StageController.EventKind.Legend)
 		{
 			this.pillar.Open();
 		}
@@ -144,7 +144,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 	{
 		leftWall.localPosition = v3 + new UnityEngine.Vector3(leftMove, 0f, 0f);
 		rightWall.localPosition = v3 + new UnityEngine.Vector3(rightMove, 0f, 0f);
-		if (stageMode == StageController.EventKind.LEGEND)
+		if (stageMode == StageController.EventKind.Legend)
 		{
 			// The pillar sits 2 units inside the right wall. With the LEGEND boss offsets that is
 			// 16 units right of the trigger.
@@ -200,22 +200,22 @@ public partial class EffectSpawner : TagPrefabDestroyer
 			else if (go.tag.CompareTo("BossTrigger") == 0)
 			{
 				go.GetComponent<UnityEngine.Collider2D>().enabled = false;
-				if (stageMode == StageController.EventKind.JELLY_BASIC)
+				if (stageMode == StageController.EventKind.Hunt)
 				{
 					MoveWall(go.transform.localPosition, -17f, 7f);
 					GameContext.ClientHandler.OnBossTrigger(go);
 				}
-				else if (stageMode == StageController.EventKind.THUNDER_ICE)
+				else if (stageMode == StageController.EventKind.IceDungeon)
 				{
 					MoveWall(go.transform.localPosition, -17f, 7f);
 					GameContext.ClientHandler.OnBossTrigger(go);
 				}
-				else if (stageMode == StageController.EventKind.ICE_ICE)
+				else if (stageMode == StageController.EventKind.Boss)
 				{
 					MoveWall(go.transform.localPosition, -17f, 7f);
 					GameContext.ClientHandler.OnBossTrigger(go);
 				}
-				else if (stageMode == StageController.EventKind.LEGEND)
+				else if (stageMode == StageController.EventKind.Legend)
 				{
 					SoundManager.Instance.PlaySND("BossSpawnEvent", 0f);
 					// In LEGEND the arena is wider (-14 to +18), and the boss is placed 8 units
@@ -223,7 +223,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 					MoveWall(go.transform.localPosition, -14f, 18f);
 					GameContext.ClientHandler.OnBossTrigger(go.transform.localPosition + new UnityEngine.Vector3(8f, 0f, 0f));
 				}
-				else if (stageMode == StageController.EventKind.LEGENDSUB)
+				else if (stageMode == StageController.EventKind.RankDungeon)
 				{
 					GameContext.ClientHandler.OnBossTrigger(go);
 				}
@@ -233,12 +233,12 @@ public partial class EffectSpawner : TagPrefabDestroyer
 				go.GetComponent<UnityEngine.Collider2D>().enabled = false;
 				leftWall.gameObject.SetActive(true);
 				rightWall.gameObject.SetActive(true);
-				if (stageMode == StageController.EventKind.JELLY_BASIC || stageMode == StageController.EventKind.THUNDER_ICE)
+				if (stageMode == StageController.EventKind.Hunt || stageMode == StageController.EventKind.IceDungeon)
 				{
 					EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyNextWave");
 					GameContext.ClientHandler.Playing();
 				}
-				else if (stageMode == StageController.EventKind.ICE_ICE)
+				else if (stageMode == StageController.EventKind.Boss)
 				{
 					// ICE_ICE has no waves. The player starts straight at the boss chosen in
 					// SetMode, and the walls close 27 units left and 17 units right of it.
@@ -353,7 +353,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 		{
 			return;
 		}
-		else if (stageMode == StageController.EventKind.JELLY_BASIC)
+		else if (stageMode == StageController.EventKind.Hunt)
 		{
 			PlayStartPoint.GetComponent<UnityEngine.Collider2D>().enabled = true;
 			for (int i = 0; i < triggerPoints.Count; ++i)
@@ -376,7 +376,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 				attackChance = 0f;
 			}
 		}
-		else if (stageMode == StageController.EventKind.THUNDER_ICE)
+		else if (stageMode == StageController.EventKind.IceDungeon)
 		{
 			PlayStartPoint.GetComponent<UnityEngine.Collider2D>().enabled = true;
 			for (int i = 0; i < triggerPoints.Count; ++i)
@@ -390,7 +390,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 			attackMethod = "CoSnowBallByMap";
 			attackChance = UnityEngine.Random.Range(0.03f, 0.05f);
 		}
-		else if (stageMode == StageController.EventKind.ICE_ICE)
+		else if (stageMode == StageController.EventKind.Boss)
 		{
 			// triggerPoints must not be empty here. Range(0, 0) returns 0, and indexing an empty
 			// list throws.
@@ -416,7 +416,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 				attackChance = 0f;
 			}
 		}
-		else if (stageMode == StageController.EventKind.LEGEND)
+		else if (stageMode == StageController.EventKind.Legend)
 		{
 			PlayStartPoint.GetComponent<UnityEngine.Collider2D>().enabled = true;
 			for (int r = 0; r < triggerPoints.Count; ++r)
@@ -431,7 +431,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 			attackMethod = attackNameTable[UnityEngine.Random.Range(0, attackNameTable.Length)];
 			attackChance = UnityEngine.Random.Range(0.03f, 0.05f);
 		}
-		else if (stageMode == StageController.EventKind.DIZZY_FIRE)
+		else if (stageMode == StageController.EventKind.Defense)
 		{
 			// DIZZY_FIRE only sets up attacks. It does not reset the walls or re-enable any
 			// colliders.

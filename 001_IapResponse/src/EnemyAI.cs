@@ -35,20 +35,20 @@ public class EnemyAI : EnemyBehaviour
 		if (!isStateRegistered)
 		{
 			stateRegistry = new Registry<string, EnemyAI>();
-			stateRegistry.Add("dev_idle", EnemyDevIdleState.mgh);
-			stateRegistry.Add("idle", EnemyIdleState.mgi);
+			stateRegistry.Add("dev_idle", EnemyDevIdleState.Instance);
+			stateRegistry.Add("idle", EnemyIdleState.Instance);
 			stateRegistry.Add("search", SearchState.Instance);
 			stateRegistry.Add("dev_roam", DevRoamBehaviour.Shared);
 			stateRegistry.Add("roam", RoamBehaviour.Shared);
 			stateRegistry.Add("zombie_roam", ZombieRoamBehaviour.Shared);
-			stateRegistry.Add("boss_roam", acm.Default);
+			stateRegistry.Add("boss_roam", EnemyAI_boss_roam.Default);
 			stateRegistry.Add("trace", TraceState.Instance);
 			stateRegistry.Add("trace_jump", FullTraceState.Instance);
-			stateRegistry.Add("boss_trace", acn.Default);
+			stateRegistry.Add("boss_trace", EnemyAI_boss_trace.Default);
 			stateRegistry.Add("attack", AttackRunState.Instance);
 			stateRegistry.Add("attack_round", AttackRoundState.Instance);
-			stateRegistry.Add("boss_attack", aco.Default);
-			stateRegistry.Add("skill", acl.Default);
+			stateRegistry.Add("boss_attack", EnemyAI_boss_attack.Default);
+			stateRegistry.Add("skill", EnemyAI_skill.Default);
 			stateRegistry.Add("getout", GetOutState.Instance);
 			stateRegistry.Add("boss_getout", BossGetOutState.Instance);
 			stateRegistry.Add("wait", WaitState.Instance);
@@ -926,9 +926,9 @@ public class EnemyAI : EnemyBehaviour
 			{
 				// Only the horizontal gap to the synced position drives movement, because y is
 				// zeroed before it becomes the velocity.
-				Body.Stats.erc = Body.Stats.erb - Body.transform.localPosition;
-				Body.Stats.erc.y = 0f;
-				Velocity = Body.Stats.erc;
+				Body.Stats.netOffset = Body.Stats.Position - Body.transform.localPosition;
+				Body.Stats.netOffset.y = 0f;
+				Velocity = Body.Stats.netOffset;
 
 				if (Mathf.Abs(Velocity.x) <= 0.12f)
 				{
@@ -936,7 +936,7 @@ public class EnemyAI : EnemyBehaviour
 					// Inside the 0.12 dead zone the body is moved straight toward the synced
 					// position by 10 × deltaTime of the gap each frame. At 60 fps that is about a
 					// sixth of the remaining gap per frame, so it eases in without overshooting.
-					Body.transform.localPosition += Body.Stats.erc * Time.deltaTime * 10;
+					Body.transform.localPosition += Body.Stats.netOffset * Time.deltaTime * 10;
 				}
 				else
 				{
@@ -979,13 +979,13 @@ public class EnemyAI : EnemyBehaviour
 		base.Init(character);
 
 		// init
-		idleState = stateRegistry.Get(Body.Data.Dialogue.jpu);
-		roamState = stateRegistry.Get(Body.Data.Dialogue.jpv);
-		searchState = stateRegistry.Get(Body.Data.Dialogue.jpw);
-		traceState = stateRegistry.Get(Body.Data.Dialogue.jpx);
-		attackState = stateRegistry.Get(Body.Data.Dialogue.jpy);
-		skillState = stateRegistry.Get(Body.Data.Dialogue.jpz);
-		getoutState = stateRegistry.Get(Body.Data.Dialogue.jqa);
+		idleState = stateRegistry.Get(Body.Data.Dialogue.Idle);
+		roamState = stateRegistry.Get(Body.Data.Dialogue.Attack);
+		searchState = stateRegistry.Get(Body.Data.Dialogue.Hurt);
+		traceState = stateRegistry.Get(Body.Data.Dialogue.Death);
+		attackState = stateRegistry.Get(Body.Data.Dialogue.Victory);
+		skillState = stateRegistry.Get(Body.Data.Dialogue.Taunt);
+		getoutState = stateRegistry.Get(Body.Data.Dialogue.Farewell);
 
 		monsterData = Body.Data;
 		searchRange = character.Data.Poise;

@@ -14,6 +14,9 @@ public class EnemyBehaviour : MonoBehaviour {
 	public virtual void Run() {}
 	public virtual void OnDamage() {}
 	public virtual void StartAI() {}
+	public void Bind(PlayerCharacter aPC) { Init(aPC); }
+	public void Release(PlayerCharacter aPC) { CurrentAction = PlayerCharacter.ActionFlags.Idle; }
+	public PlayerCharacter.ActionFlags Flags { get { return CurrentAction; } set { CurrentAction = value; } }
 	
 	/// <summary>
 	/// Moves x by 10 per second (0.2 per call at a 0.02 s step), clamped to ±MaxOffsetX; with no

@@ -179,11 +179,21 @@ public class GameServicesController
 
 	public  void LoadGame()
 	{
+		// Asks first; a Yes loads the newest snapshot (OnSpanshotLoadDialogComplete).
+		if (GooglePlaySavedGamesManager.LegacyInstance.AvailableGameSaves.Count == 0)
+			return;
+		PopUpDialog.Create("Load Game", "Load the saved game?", "Yes", "No").onPressED += OnSpanshotLoadDialogComplete;
 	}
 
 	public  void SaveGame()
 	{
+		// Same payload as the iCloud save: the Base64 text of the game info JSON.
+		string encoded = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(GameContext.Options.GetGameInfoJson()));
+		GooglePlaySavedGamesManager.ActionGameSaveResult += ActionGameSaveResult;
+		GooglePlaySavedGamesManager.LegacyInstance.CreateNewSnapshot(SaveGameName, "Game info", null, System.Text.Encoding.UTF8.GetBytes(encoded), 0);
 	}
+
+	private const string SaveGameName = "gameinfo";
 
 	public  void ShowAchievementsUI()
 	{
@@ -210,7 +220,7 @@ public class GameServicesController
 			// adds exactly one subscription. AvailableGameSaves must be non-empty.
 			GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoaded;
 			SnapshotMetadata data = GooglePlaySavedGamesManager.LegacyInstance.AvailableGameSaves[0];
-			GooglePlaySavedGamesManager.LegacyInstance.LoadSpanshotByName(data.Name);
+			GooglePlaySavedGamesManager.LegacyInstance.LoadSpanshotByName(data.Title);
 		}
 		else if (SceneManager.GetActiveScene().name.CompareTo("Logo") == 0)
 		{
@@ -224,7 +234,7 @@ public class GameServicesController
 		{
 			GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoadedEx;
 			SnapshotMetadata data = GooglePlaySavedGamesManager.LegacyInstance.AvailableGameSaves[0];
-			GooglePlaySavedGamesManager.LegacyInstance.LoadSpanshotByName(data.Name);
+			GooglePlaySavedGamesManager.LegacyInstance.LoadSpanshotByName(data.Title);
 		}
 		else
 		{
@@ -236,8 +246,9 @@ public class GameServicesController
 	{
 		GooglePlaySavedGamesManager.ActionGameSaveLoaded -= ActionGameSaveLoaded;
 		// A result that is not IsEmpty shows the failure popup and quits the app when it closes.
-		// An empty result does nothing.
-		if (!result.IsEmpty)
+		if (result.IsEmpty)
+			ApplySnapshot(result);
+		else
 		{
 			Analytics.Create("Load Failed", "Check your network.").ActionClosed += new Action(OnApplicationExit);
 		}
@@ -249,6 +260,7 @@ public class GameServicesController
 		// IsEmpty is treated as a successful restore. The loading panel is hidden either way.
 		if (result.IsEmpty)
 		{
+			ApplySnapshot(result);
 			Analytics.Create("Success", "Restore Completed.");
 		}
 		else
@@ -256,6 +268,12 @@ public class GameServicesController
 			Analytics.Create("Load Failed", "Check your network.");
 		}
 		UiPanel.Hide("LoadingPanel");
+	}
+
+	private void ApplySnapshot(SnapshotHolder result)
+	{
+		if (result.Snapshot != null && result.Snapshot.Content != null)
+			GameContext.Options.SetGameInfoJson(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(System.Text.Encoding.UTF8.GetString(result.Snapshot.Content))));
 	}
 
 	private void ActionGameSaveResult(SnapshotHolder result)
@@ -411,6 +429,15 @@ public class GameServicesController
 
 	public  void RestorePurchases()
 	{
+		// Refreshing the inventory consumes every product still owned (UpdateStoreData), which
+		// reports its receipt again.
+		if (!IsInitedIAP())
+		{
+			InitIAP();
+			return;
+		}
+		AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinised;
+		AndroidInAppPurchaseManager.LegacyInstance.RetrieveProducDetails();
 	}
 
 	private void OnProductPurchased(StatusEntry result)

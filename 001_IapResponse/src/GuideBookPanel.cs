@@ -39,7 +39,7 @@ public class GuideBookPanel : UiPanel
             // the grid.
             obj.transform.parent = this.PrimaryGrid.transform;
             obj.transform.localScale = Vector3.one;
-            obj.GetComponent<ItemEntryView>().Init(ItemEntryView.EntryKind.INFO, current.Value);
+            obj.GetComponent<ItemEntryView>().Init(ItemEntryView.EntryKind.Item, current.Value);
         }
         // Every list in the table is walked, so one key can add several rows.
         foreach (System.Collections.Generic.KeyValuePair<int, System.Collections.Generic.List<ItemData>> current2 in GameDataTables.Instance.EntriesById)
@@ -53,7 +53,7 @@ public class GuideBookPanel : UiPanel
                 obj = GameObject.Instantiate<GameObject>(_obj);
                 obj.transform.parent = this.SecondaryGrid.transform;
                 obj.transform.localScale = Vector3.one;
-                obj.GetComponent<ItemEntryView>().Init(ItemEntryView.EntryKind.INFO, current2.Value[i]);
+                obj.GetComponent<ItemEntryView>().Init(ItemEntryView.EntryKind.Item, current2.Value[i]);
             }
         }
         foreach (System.Collections.Generic.KeyValuePair<int, CharacterStats> current3 in GameDataTables.Instance.EquipmentById)
@@ -65,7 +65,7 @@ public class GuideBookPanel : UiPanel
             obj = GameObject.Instantiate<GameObject>(_obj);
             obj.transform.parent = this.TertiaryGrid.transform;
             obj.transform.localScale = Vector3.one;
-            obj.GetComponent<ItemEntryView>().Init(ItemEntryView.EntryKind.SUB1, current3.Value);
+            obj.GetComponent<ItemEntryView>().Init(ItemEntryView.EntryKind.Skill, current3.Value);
         }
         // Keys are joined in this order with nothing in between, so their order is the reading
         // order. The text is built once, in Awake.

@@ -76,7 +76,7 @@ public class HuntModePanel : UiPanel
 		{
 			for (int i = 0; i < mInputKey.Count; i++)
 			{
-				if (mInputKey[i].Width == mt.ebs.x && mInputKey[i].Height == mt.ebs.y)
+				if (mInputKey[i].Width == mt.pos.x && mInputKey[i].Height == mt.pos.y)
 				{
 					mScreenTouch = true;
 					return true;
@@ -85,8 +85,8 @@ public class HuntModePanel : UiPanel
 		}
 
 		Dimensions key_info = new Dimensions();
-		key_info.Width = mt.ebs.x;
-		key_info.Height = mt.ebs.y;
+		key_info.Width = mt.pos.x;
+		key_info.Height = mt.pos.y;
 
 		mInputKey.Add(key_info);
 
@@ -112,12 +112,12 @@ public class HuntModePanel : UiPanel
 
 		// The x position spans -170 at mha 0 to +170 at mha 102. lwd is the same value as a
 		// fraction from 0 to 1.
-		levelIndicator.transform.localPosition = new Vector3(-170f + 3.3333333f * GameContext.ClientHandler.mha, -15f, 0f);
-		levelProgress.lwd = GameContext.ClientHandler.mha / 102f;
+		levelIndicator.transform.localPosition = new Vector3(-170f + 3.3333333f * GameContext.ClientHandler.HuntLevel, -15f, 0f);
+		levelProgress.lwd = GameContext.ClientHandler.HuntLevel / 102f;
 		levelIndicator.MoveSpeed(levelProgress.lwd);
 
 		statusLabel.lzk = 102.ToString("#0");
-		challengeLabel.lzk = string.Format(GameContext.GetLocalizeString("#HUNTPANEL_CHALLENGELEVEL"), GameContext.ClientHandler.mha);
+		challengeLabel.lzk = string.Format(GameContext.GetLocalizeString("#HUNTPANEL_CHALLENGELEVEL"), GameContext.ClientHandler.HuntLevel);
 		buffLabel.lzk = BuffManager.DropRate.GetBuffString();
 
 		for (int i = 0; i < 5; i++)
@@ -151,15 +151,15 @@ public class HuntModePanel : UiPanel
 
 			// Caps the level at one past the cleared count and at 102. With ChestCount 10, mha 9
 			// and repeatCnt 4, 10 < 13, so mha becomes 11.
-			if (GameContext.Options.ChestCount < GameContext.ClientHandler.mha + repeatCnt)
+			if (GameContext.Options.ChestCount < GameContext.ClientHandler.HuntLevel + repeatCnt)
 			{
-				GameContext.ClientHandler.mha = GameContext.Options.ChestCount + 1;
+				GameContext.ClientHandler.HuntLevel = GameContext.Options.ChestCount + 1;
 
-				if (GameContext.ClientHandler.mha > 102)
-					GameContext.ClientHandler.mha = 102;
+				if (GameContext.ClientHandler.HuntLevel > 102)
+					GameContext.ClientHandler.HuntLevel = 102;
 			}
 			else
-				GameContext.ClientHandler.mha += repeatCnt;
+				GameContext.ClientHandler.HuntLevel += repeatCnt;
 
 			UpdateState();
 		}
@@ -177,13 +177,13 @@ public class HuntModePanel : UiPanel
 			SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
 			// Never goes below 1. With mha 3 and repeatCnt 7 the result is 1, not -4.
-			if (GameContext.ClientHandler.mha - repeatCnt <= 0)
+			if (GameContext.ClientHandler.HuntLevel - repeatCnt <= 0)
 			{
-				GameContext.ClientHandler.mha = 1;
+				GameContext.ClientHandler.HuntLevel = 1;
 			}
 			else
 			{
-				GameContext.ClientHandler.mha -= repeatCnt;
+				GameContext.ClientHandler.HuntLevel -= repeatCnt;
 			}
 
 			UpdateState();
@@ -242,7 +242,7 @@ public class HuntModePanel : UiPanel
 
 		// mqp is true while CoSpinRandomBuff runs. Closing, playing and spinning again are all
 		// refused until it finishes.
-		if (BuffManager.DropRate.mqp)
+		if (BuffManager.DropRate.IsActive)
 			return;
 
 		UiPanel.Show("PadPanel");
@@ -260,18 +260,18 @@ public class HuntModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.DropRate.mqp)
+		if (BuffManager.DropRate.IsActive)
 			return;
 
 		if (ItemInventory.Instance.IsEquipTestItem())
 		{
-			if (GameContext.ClientHandler.mha > 90)
+			if (GameContext.ClientHandler.HuntLevel > 90)
 			{
 				MessagePopup.SimpleMsg("#MSG_USE_TEST_ITEM", true);
 				return;
 			}
 
-			if (GameContext.Options.ChestCount < GameContext.ClientHandler.mha)
+			if (GameContext.Options.ChestCount < GameContext.ClientHandler.HuntLevel)
 			{
 				MessagePopup.SimpleMsg("#MSG_USE_TEST_ITEM", true);
 				return;
@@ -280,13 +280,13 @@ public class HuntModePanel : UiPanel
 
 		if (ItemInventory.Instance.IsEquipEventItem())
 		{
-			if (GameContext.ClientHandler.mha > 90)
+			if (GameContext.ClientHandler.HuntLevel > 90)
 			{
 				MessagePopup.SimpleMsg("#MSG_USE_EVENT_ITEM", true);
 				return;
 			}
 
-			if (GameContext.Options.ChestCount < GameContext.ClientHandler.mha)
+			if (GameContext.Options.ChestCount < GameContext.ClientHandler.HuntLevel)
 			{
 				MessagePopup.SimpleMsg("#MSG_USE_EVENT_ITEM", true);
 				return;
@@ -299,7 +299,7 @@ public class HuntModePanel : UiPanel
 			return;
 		}
 
-		if (GameContext.ClientHandler.mha > 102)
+		if (GameContext.ClientHandler.HuntLevel > 102)
 		{
 			MessagePopup.SimpleMsg("#MSG_MAX_LEVEL", true);
 			return;
@@ -307,7 +307,7 @@ public class HuntModePanel : UiPanel
 
 		// Normal play allows one level past the cleared count. The AD path instead requires the
 		// level to be cleared already.
-		if (GameContext.Options.ChestCount + 1 < GameContext.ClientHandler.mha)
+		if (GameContext.Options.ChestCount + 1 < GameContext.ClientHandler.HuntLevel)
 		{
 			MessagePopup.SimpleMsg("#MSG_ERROR", true);
 			return;
@@ -315,15 +315,15 @@ public class HuntModePanel : UiPanel
 
 		// Below ChatLevel 67, the level may exceed ChatLevel by at most 10. The message shows the
 		// level needed, capped at 67: mha 35 gives 25, and mha 80 gives 67.
-		if (GameContext.Options.ChatLevel < 67 && GameContext.Options.ChatLevel + 10 < GameContext.ClientHandler.mha)
+		if (GameContext.Options.ChatLevel < 67 && GameContext.Options.ChatLevel + 10 < GameContext.ClientHandler.HuntLevel)
 		{
-			if (GameContext.ClientHandler.mha - 10 > 67)
+			if (GameContext.ClientHandler.HuntLevel - 10 > 67)
 			{
 				MessagePopup.SimpleMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_STARTAFTERHUNTLEVEL"), 67), true);
 			}
 			else
 			{
-				MessagePopup.SimpleMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_STARTAFTERHUNTLEVEL"), GameContext.ClientHandler.mha - 10), true);
+				MessagePopup.SimpleMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_STARTAFTERHUNTLEVEL"), GameContext.ClientHandler.HuntLevel - 10), true);
 			}
 			return;
 		}
@@ -352,13 +352,13 @@ public class HuntModePanel : UiPanel
 			UiPanel.Show("LoadingPanel");
 			MessageDef.Send_Msg_C_PlayHuntMode msg = new MessageDef.Send_Msg_C_PlayHuntMode();
 			msg.type = 1;
-			msg.try_level = GameContext.ClientHandler.mha;
+			msg.try_level = GameContext.ClientHandler.HuntLevel;
 			// The flag is 1 only when mqm is above 1.
-			msg.buff = 1f < BuffManager.DropRate.mqm ? 1 : 0;
+			msg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
 
 			GameContext.LoginNetwork.Send(msg);
 
-			GameContext.Options.LastHuntModeLevel = GameContext.ClientHandler.mha;
+			GameContext.Options.LastHuntModeLevel = GameContext.ClientHandler.HuntLevel;
 			GameContext.Options.SaveLastInfo();
 			break;
 		}
@@ -368,18 +368,18 @@ public class HuntModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.DropRate.mqp)
+		if (BuffManager.DropRate.IsActive)
 			return;
 
 		if (ItemInventory.Instance.IsEquipTestItem())
 		{
-			if (GameContext.ClientHandler.mha > 90)
+			if (GameContext.ClientHandler.HuntLevel > 90)
 			{
 				MessagePopup.SimpleMsg("#MSG_USE_TEST_ITEM", true);
 				return;
 			}
 
-			if (GameContext.Options.ChestCount < GameContext.ClientHandler.mha)
+			if (GameContext.Options.ChestCount < GameContext.ClientHandler.HuntLevel)
 			{
 				MessagePopup.SimpleMsg("#MSG_USE_TEST_ITEM", true);
 				return;
@@ -388,13 +388,13 @@ public class HuntModePanel : UiPanel
 
 		if (ItemInventory.Instance.IsEquipEventItem())
 		{
-			if (GameContext.ClientHandler.mha > 90)
+			if (GameContext.ClientHandler.HuntLevel > 90)
 			{
 				MessagePopup.SimpleMsg("#MSG_USE_EVENT_ITEM", true);
 				return;
 			}
 
-			if (GameContext.Options.ChestCount < GameContext.ClientHandler.mha)
+			if (GameContext.Options.ChestCount < GameContext.ClientHandler.HuntLevel)
 			{
 				MessagePopup.SimpleMsg("#MSG_USE_EVENT_ITEM", true);
 				return;
@@ -407,21 +407,21 @@ public class HuntModePanel : UiPanel
 			return;
 		}
 
-		if (GameContext.Options.ChestCount < GameContext.ClientHandler.mha)
+		if (GameContext.Options.ChestCount < GameContext.ClientHandler.HuntLevel)
 		{
 			MessagePopup.SimpleMsg("#MSG_AFTERCLEARLEVEL", true);
 			return;
 		}
 
-		if (GameContext.Options.ChatLevel < 67 && GameContext.Options.ChatLevel + 10 < GameContext.ClientHandler.mha)
+		if (GameContext.Options.ChatLevel < 67 && GameContext.Options.ChatLevel + 10 < GameContext.ClientHandler.HuntLevel)
 		{
-			if (GameContext.ClientHandler.mha - 10 > 67)
+			if (GameContext.ClientHandler.HuntLevel - 10 > 67)
 			{
 				MessagePopup.SimpleMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_STARTAFTERHUNTLEVEL"), 67), true);
 			}
 			else
 			{
-				MessagePopup.SimpleMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_STARTAFTERHUNTLEVEL"), GameContext.ClientHandler.mha - 10), true);
+				MessagePopup.SimpleMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_STARTAFTERHUNTLEVEL"), GameContext.ClientHandler.HuntLevel - 10), true);
 			}
 			return;
 		}
@@ -482,12 +482,12 @@ public class HuntModePanel : UiPanel
 			UiPanel.Show("LoadingPanel");
 			MessageDef.Send_Msg_C_PlayHuntMode msg = new MessageDef.Send_Msg_C_PlayHuntMode();
 			msg.type = 2;
-			msg.try_level = GameContext.ClientHandler.mha;
-			msg.buff = 1f < BuffManager.DropRate.mqm ? 1 : 0;
+			msg.try_level = GameContext.ClientHandler.HuntLevel;
+			msg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
 
 			GameContext.LoginNetwork.Send(msg);
 
-			GameContext.Options.LastHuntModeLevel = GameContext.ClientHandler.mha;
+			GameContext.Options.LastHuntModeLevel = GameContext.ClientHandler.HuntLevel;
 			GameContext.Options.SaveLastInfo();
 			break;
 		}
@@ -497,7 +497,7 @@ public class HuntModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		if (BuffManager.DropRate.mqp)
+		if (BuffManager.DropRate.IsActive)
 			return;
 
 		if (GameContext.Options.CoinCount < 7777L)
@@ -522,7 +522,7 @@ public class HuntModePanel : UiPanel
 	IEnumerator CoSpinRandomBuff()
 	{
 		// Set before the first yield, so the lock is already in place when StartCoroutine returns.
-		BuffManager.DropRate.mqp = true;
+		BuffManager.DropRate.IsActive = true;
 		BuffManager.DropRate.Spin();
 
 		yield return new WaitForEndOfFrame();
@@ -538,7 +538,7 @@ public class HuntModePanel : UiPanel
 		}
 
 		buffLabel.lzk = BuffManager.DropRate.GetBuffString();
-		BuffManager.DropRate.mqp = false;
+		BuffManager.DropRate.IsActive = false;
 	}
 
 	class PressRepeater

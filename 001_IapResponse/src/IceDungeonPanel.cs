@@ -145,7 +145,7 @@ public class IceDungeonPanel : UiPanel
             return;
         }
 
-        if (BuffManager.DropRate.IsBusy)
+        if (BuffManager.DropRate.IsActive)
             return;
 
         if (ItemInventory.Instance.IsFull())
@@ -186,7 +186,7 @@ public class IceDungeonPanel : UiPanel
                 msg.type = 1;
                 msg.try_level = GameContext.ClientHandler.IceDungeonLevel;
                 // The buff field is sent as 1 only when BuffRate is above 1.
-                msg.buff = 1f < BuffManager.DropRate.BuffRate ? 1 : 0;
+                msg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
                 GameContext.LoginNetwork.Send(msg);
                 GameContext.Options.IceDungeonLevel = GameContext.ClientHandler.IceDungeonLevel;
                 GameContext.Options.SaveLastInfo();
@@ -218,7 +218,7 @@ public class IceDungeonPanel : UiPanel
             return;
         }
 
-        if (BuffManager.DropRate.IsBusy)
+        if (BuffManager.DropRate.IsActive)
             return;
 
         if (ItemInventory.Instance.IsFull())
@@ -272,7 +272,7 @@ public class IceDungeonPanel : UiPanel
                 Send_Msg_C_PlayIceDungeon msg = new Send_Msg_C_PlayIceDungeon();
                 msg.type = 2;
                 msg.try_level = GameContext.ClientHandler.IceDungeonLevel;
-                msg.buff = 1f < BuffManager.DropRate.BuffRate ? 1 : 0;
+                msg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
                 GameContext.LoginNetwork.Send(msg);
                 GameContext.Options.IceDungeonLevel = GameContext.ClientHandler.IceDungeonLevel;
                 GameContext.Options.SaveLastInfo();
@@ -284,7 +284,7 @@ public class IceDungeonPanel : UiPanel
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-        if (BuffManager.DropRate.IsBusy)
+        if (BuffManager.DropRate.IsActive)
             return;
 
         UiPanel.Show("PadPanel");

@@ -126,7 +126,7 @@ public class InventoryPanel : UiPanel
             slotObject = Instantiate(prefab);
             slotObject.transform.parent = ItemGrid.transform;
             slotObject.transform.localScale = Vector3.one;
-            slotObject.GetComponent<ItemSlot>().Init(i, ItemSlot.SlotKind.Item);
+            slotObject.GetComponent<ItemSlot>().Init(i, ItemSlot.SlotKind.Chest_Default);
             itemSlots.Add(slotObject.GetComponent<ItemSlot>());
         }
 
@@ -322,7 +322,7 @@ public class InventoryPanel : UiPanel
             // after this loop. For example, at capacity 100 the loop creates slots 100 to 109, and
             // then Capacity becomes 110. The slots start inactive, and OnUpdateInventory shows
             // only as many as the sorted list has items.
-            slotObject.GetComponent<ItemSlot>().Init(i + ItemInventory.Instance.Capacity, ItemSlot.SlotKind.Item);
+            slotObject.GetComponent<ItemSlot>().Init(i + ItemInventory.Instance.Capacity, ItemSlot.SlotKind.Chest_Default);
             itemSlots.Add(slotObject.GetComponent<ItemSlot>());
             slotObject.SetActive(false);
         }
@@ -1617,22 +1617,22 @@ public class InventoryPanel : UiPanel
                 bool show = false;
                 if (currentFilter == ItemInventory.ItemFilter.Weapon)
                 {
-                    show = kind == ItemSlot.SlotKind.WeaponChestA ||
-                           kind == ItemSlot.SlotKind.WeaponChestB ||
-                           kind == ItemSlot.SlotKind.WeaponChestC ||
-                           kind == ItemSlot.SlotKind.WeaponChestD;
+                    show = kind == ItemSlot.SlotKind.Chest_ByGem_Weapon ||
+                           kind == ItemSlot.SlotKind.Chest_ByGem_Stuff ||
+                           kind == ItemSlot.SlotKind.Chest_ByGem_Sword ||
+                           kind == ItemSlot.SlotKind.Chest_ByGem_Bow;
                 }
                 else if (currentFilter == ItemInventory.ItemFilter.ProtectiveGear)
                 {
-                    show = kind == ItemSlot.SlotKind.ArmorChestA ||
-                           kind == ItemSlot.SlotKind.ArmorChestB ||
-                           kind == ItemSlot.SlotKind.ArmorChestC ||
-                           kind == ItemSlot.SlotKind.ArmorChestD ||
-                           kind == ItemSlot.SlotKind.ArmorChestE;
+                    show = kind == ItemSlot.SlotKind.Chest_ByGem_Armor ||
+                           kind == ItemSlot.SlotKind.Chest_ByGem_Helm ||
+                           kind == ItemSlot.SlotKind.Chest_ByGem_Mantle ||
+                           kind == ItemSlot.SlotKind.Chest_ByGem_Glove ||
+                           kind == ItemSlot.SlotKind.Chest_ByGem_Boots;
                 }
                 else if (currentFilter == ItemInventory.ItemFilter.Skill)
                 {
-                    show = kind == ItemSlot.SlotKind.SkillChest;
+                    show = kind == ItemSlot.SlotKind.Chest_ByGem_Skill;
                 }
 
                 chestSlots[nIndex].gameObject.SetActive(show);

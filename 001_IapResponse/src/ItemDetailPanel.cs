@@ -1682,17 +1682,17 @@ public class ItemDetailPanel : UiPanel
 			{
 				if (i < data.Effects.Count)
 				{
-					stringBuilder.Append(data.Effects[i].RequiredCount.ToString());
+					stringBuilder.Append(data.Effects[i].Duration.ToString());
 					stringBuilder.Append(GameContext.GetLocalizeString("#MSG_SET"));
 					stringBuilder.Append(": ");
-					stringBuilder.Append(GameDataTables.Instance.GetAttrName(data.Effects[i].AttrType, data.Effects[i].AttrValue));
+					stringBuilder.Append(GameDataTables.Instance.GetAttrName(data.Effects[i].Stacks, data.Effects[i].Chance));
 					stringBuilder.Append("        ");
-					stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(data.Effects[i].AttrType, data.Effects[i].AttrValue));
+					stringBuilder.Append(GameDataTables.Instance.GetAttrValueString(data.Effects[i].Stacks, data.Effects[i].Chance));
 					this.SetItemLabels[i].Text = stringBuilder.ToString();
 					stringBuilder.Remove(0, stringBuilder.Length);
 					if (this.Mode == ItemDetailPanel.DetailMode.Inventory)
 					{
-						if (data.Effects[i].RequiredCount <= num)
+						if (data.Effects[i].Duration <= num)
 						{
 							this.SetItemLabels[i].TintColor = Color.green;
 						}
@@ -1972,7 +1972,7 @@ public class ItemDetailPanel : UiPanel
 			}
 			for (int i = 0; i < 4; i++)
 			{
-				if (equipmentItem.SubAttrs[i] == null || equipmentItem.SubAttrs[i].Value <= 0)
+				if (equipmentItem.SubAttrs[i] == null || equipmentItem.SubAttrs[i].Amount <= 0)
 				{
 					this.AttrLabels[i].Text = string.Empty;
 				}
@@ -1983,7 +1983,7 @@ public class ItemDetailPanel : UiPanel
 			}
 			if (4 <= equipmentItem.Grade)
 			{
-				if (equipmentItem.LegendAttrs[0] == null || equipmentItem.LegendAttrs[0].Value <= 0)
+				if (equipmentItem.LegendAttrs[0] == null || equipmentItem.LegendAttrs[0].Amount <= 0)
 				{
 					this.AttrLabels[4].Text = string.Empty;
 				}

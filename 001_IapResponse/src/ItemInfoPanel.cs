@@ -11,14 +11,14 @@ public class ItemInfoPanel : MonoBehaviour
 	public IconView ActionButton;
 	public IconView LoadingPanel;
 	public IconView SelectedMarker;
-	private ResultPanel.TabType eSlotType = ResultPanel.TabType.eSlot;
+	private ResultPanel.TabType eSlotType = ResultPanel.TabType.Items;
 	private int _Index;
 	private ItemInventory.Item itemInfo;
 
 	public void Init(int a)
 	{
 		_Index = a;
-		SetInfo(ResultPanel.TabType.eSlot, null);
+		SetInfo(ResultPanel.TabType.Items, null);
 	}
 
 	public void SetSellItem()
@@ -71,7 +71,7 @@ public class ItemInfoPanel : MonoBehaviour
 
 	public void UpdateState()
 	{
-		if (eSlotType == ResultPanel.TabType.eSlot)
+		if (eSlotType == ResultPanel.TabType.Items)
 		{
 			// Slots with an index below mju are unlocked; the rest show the lock button instead.
 			if (_Index < GameContext.Options.MailCount)
@@ -92,7 +92,7 @@ public class ItemInfoPanel : MonoBehaviour
 				CapButton.gameObject.SetActive(value: false);
 			}
 		}
-		else if (eSlotType == ResultPanel.TabType.lock_button)
+		else if (eSlotType == ResultPanel.TabType.Materials)
 		{
 			ActionButton.gameObject.SetActive(value: false);
 			CapButton.gameObject.SetActive(value: false);
@@ -113,7 +113,7 @@ public class ItemInfoPanel : MonoBehaviour
 	{
 		if (value)
 		{
-			GameObject gameObject = ResourceLoader.Instance.Load<GameObject>("Atlas/Atlas_Items", isSystem: true);
+			GameObject gameObject = ResourceLoader.Instance.Load<GameObject>("Atlas/Atlas_Items", true);
 			// A failed load keeps the previous atlas but still resizes the icon.
 			if (null != gameObject)
 			{
@@ -124,7 +124,7 @@ public class ItemInfoPanel : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject2 = ResourceLoader.Instance.Load<GameObject>("Atlas/Atlas_Skills", isSystem: true);
+			GameObject gameObject2 = ResourceLoader.Instance.Load<GameObject>("Atlas/Atlas_Skills", true);
 			if (null != gameObject2)
 			{
 				MainIcon.mbt = gameObject2.GetComponent<UIAtlas>();
@@ -137,7 +137,7 @@ public class ItemInfoPanel : MonoBehaviour
 	public void OnClickLockBtn()
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
-		if (eSlotType == ResultPanel.TabType.lock_button)
+		if (eSlotType == ResultPanel.TabType.Materials)
 		{
 			return;
 		}

@@ -437,7 +437,7 @@ public partial class ItemInventory {
         // Returns null for an id that is not in ItemsById.
         if (GameDataTables.Instance.ItemsById.ContainsKey(index))
         {
-            return _CreateItemByIndex(index, 1);
+            return _CreateItem(index, 1);
         }
         return null;
     }

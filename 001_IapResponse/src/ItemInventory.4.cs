@@ -355,8 +355,8 @@ public partial class ItemInventory {
 			equip = item as EquipmentItem;
 			// A costume's special attribute overwrites a[77], which selects one fixed bonus set
 			// below.
-			if (equip != null && equip.Info.SpecialAttr == 77) {
-				a[77] = equip.Info.SpecialValue;
+			if (equip != null && equip.Info.Rarity == 77) {
+				a[77] = equip.Info.Cooldown;
 			}
 		}
 		if (10f <= a[77] && a[77] <= 11f) {
@@ -826,13 +826,13 @@ public partial class ItemInventory {
 		byte[] array2 = null;
 		int num2 = 0;
 		byte[] array3 = new byte[4];
-		TextParser parser = null;
+		JsonReader parser = null;
 		for (int i=0; i<array.Count; ++i) {
 			num2 = 0;
-			parser = (array[i] as TextParser);
+			parser = (array[i] as JsonReader);
 			// Each entry is base64; the first 4 bytes are an Int32 read in machine byte order, and
 			// only entries where it is positive are loaded from offset 4.
-			array2 = Convert.FromBase64String(parser.Text);
+			array2 = Convert.FromBase64String(parser.StringValue);
 			Buffer.BlockCopy(array2, num2, array3, 0, array3.Length);
 			num2 += array3.Length;
 			num = BitConverter.ToInt32(array3, 0);

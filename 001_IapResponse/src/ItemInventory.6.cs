@@ -202,7 +202,7 @@ public partial class ItemInventory
 			}
 			if (a.IsStackable)
 			{
-				mainAttrInfo = GameDataTables.Instance.GetAttrInfo(a.Info.AttrCategory, a.SubAttrs[i].Tier, 1);
+				mainAttrInfo = GameDataTables.Instance.GetAttrInfo(a.Info.SlotIndex, a.SubAttrs[i].Tier, 1);
 				if (mainAttrInfo == null)
 				{
 					continue;

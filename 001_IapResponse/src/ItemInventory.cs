@@ -553,16 +553,16 @@ public partial class ItemInventory
 
   public bool AddItem(Item target)
   {
-    if (target.IsSkillItem())
+    if (target is SkillItem)
     {
       skillItems.Add(target);
     }
-    else if (target.IsCollectionItem())
+    else if (target.IsCollectionItem)
     {
       // A second collection item with a key already held is dropped, and the first one stays. The
       // method always returns true.
-      if (!collectionItems.ContainsKey(target.GetCollectionKey()))
-        collectionItems.Add(target.GetCollectionKey(), target);
+      if (!collectionItems.ContainsKey(target.Index))
+        collectionItems.Add(target.Index, target);
     }
     else
     {

@@ -8,17 +8,28 @@ public partial class ItemMakerPanel : UiPanel
 {
     private enum CraftMode
     {
-        Opening = 1,
-        Processing,
-        Succeeded,
-        Closing
+        Revive,
+        Alchemy,
+        Quenching,
+        Touch
     }
 
     private enum PanelState
     {
-        Closed,
-        Opened,
+        Idle,
+        Selected,
+        Playing,
+        Chest,
+        Result,
         Failed
+    }
+
+    // Started by name after a failed craft; shows the failure text.
+    private IEnumerator CoFailure()
+    {
+        CoChestRoutine routine = new CoChestRoutine();
+        routine.Owner = this;
+        return routine;
     }
 
     private sealed partial class CoChestRoutine : IEnumerator, IDisposable, IEnumerator<object>

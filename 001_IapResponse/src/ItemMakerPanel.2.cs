@@ -10,7 +10,7 @@ public partial class ItemMakerPanel : UiPanel
 
 		switch (panelState)
 		{
-		case PanelState.Intro:
+		case PanelState.Idle:
             {
 				DescriptionLabel.gameObject.SetActive(true);
 				LeftPanel.SetActive(true);
@@ -28,7 +28,7 @@ public partial class ItemMakerPanel : UiPanel
 
                 break;
             }
-		case PanelState.Select:
+		case PanelState.Selected:
             {
 				DescriptionLabel.gameObject.SetActive(false);
 				LeftPanel.SetActive(false);
@@ -45,7 +45,7 @@ public partial class ItemMakerPanel : UiPanel
                 break;
             }
 		// Opening leaves MessageLabel, EmptyPanel and ExtraPanelA as the previous state set them.
-		case PanelState.Opening:
+		case PanelState.Chest:
             {
 				DescriptionLabel.gameObject.SetActive(false);
 				LeftPanel.SetActive(false);
@@ -92,9 +92,9 @@ public partial class ItemMakerPanel : UiPanel
 				{
                     // With no item picked, the text follows the inventory filter tab instead of
                     // the item type.
-                    if (currentCategory == ItemInventory.ItemFilter.Costume)
+                    if (currentCategory == ItemInventory.ItemFilter.MIX_COSTUME)
 						DescriptionLabel.Text = GameContext.GetLocalizeString("#ITEMMAKERPANEL_ITEMREVIVE_COSTUME_DESC");
-                    else if (currentCategory == ItemInventory.ItemFilter.Weapon)
+                    else if (currentCategory == ItemInventory.ItemFilter.MIX_WEAPON)
                     {
                         DescriptionLabel.Text = GameContext.GetLocalizeString("#ITEMMAKERPANEL_ITEMREVIVE_DESC");
                         DescriptionLabel.Text += GameContext.GetLocalizeString("#ITEMMAKERPANEL_WEAPONMATERIAL_DESC");
@@ -158,7 +158,7 @@ public partial class ItemMakerPanel : UiPanel
 				LeftFrame.transform.localPosition = rightPosition;
 				break;
 			}
-		case CraftMode.LegendAttr:
+		case CraftMode.Touch:
 			{
 				ModeButtonGroup.gameObject.SetActive(false);
                 TitleLabel.Text = GameContext.GetLocalizeString("#SUBTITLE_ITEMMAKER") + GameContext.GetLocalizeString("#SUBTITLE_LEGENDATTR");
@@ -204,7 +204,7 @@ public partial class ItemMakerPanel : UiPanel
 			ItemNameLabel.gameObject.SetActive(false);
 		}
 
-		if (craftMode == CraftMode.LegendAttr)
+		if (craftMode == CraftMode.Touch)
 		{
 			MaterialIcon.gameObject.SetActive(true);
 			MaterialCountLabel.gameObject.SetActive(true);
@@ -224,7 +224,7 @@ public partial class ItemMakerPanel : UiPanel
 
 				MaterialIcon.SpriteName = material.Definition.IconName;
 				MaterialIcon.Color = material.GetIconColor();
-				MaterialGradeFrame.Color = GameDataTables.Instance.GetGradeColor(material.Definition.Grade);
+				MaterialGradeFrame.Color = GameDataTables.Instance.GetGradeColor(material.Definition.Count);
 				MaterialCountLabel.Text = material.Durability.ToString("#,0");
 				// The count turns green at 50 or more, so 49 shows red.
 				if (50 <= material.Durability)
@@ -344,5 +344,38 @@ public partial class ItemMakerPanel : UiPanel
 
     void OnQuenching()
     {
+        if (SendQuenching(2))
+            GameContext.Options.RepeatCount -= 1;
+        EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
+    }
+
+    // Quenching re-rolls only the main attribute at the item's own grade. It travels as an
+    // ItemRevive request; OnItemReviveResult hands the answer on as EVENT_QuenchingResult.
+    bool SendQuenching(int costType)
+    {
+        ItemInventory.Item rolled = ItemInventory.Instance.GetRandomItemByIndex(selectedItem.Index, selectedItem.Grade);
+        if (rolled == null)
+        {
+            MessagePopup.SimpleMsg("#MSG_ERROR", true);
+            return false;
+        }
+        MessageDef.Send_Msg_C_ItemRevive msg = new MessageDef.Send_Msg_C_ItemRevive();
+        msg.cost_type = costType;
+        msg.gem = GameContext.Options.PlayerRank;
+        msg.herb = GameContext.Options.EventCount;
+        msg.shard = GameContext.Options.RepeatCount;
+        msg.item_id = selectedItem.Key;
+        msg.index = selectedItem.Index;
+        msg.grade = (int)selectedItem.Grade;
+        msg.main_attr = rolled.GetMainAttrBinary();
+        msg.main_attr_type = rolled.GetMainAttrType();
+        msg.main_attr_value = rolled.GetMainAttrValue();
+        msg.attr = msg.cur_attr = selectedItem.GetAttrBinary();
+        msg.legend_attr = msg.cur_legend_attr = selectedItem.GetLegendAttrBinary();
+        msg.cur_main_attr = selectedItem.GetMainAttrBinary();
+        msg.cur_main_attr_type = selectedItem.GetMainAttrType();
+        msg.cur_main_attr_value = selectedItem.GetMainAttrValue();
+        GameContext.LoginNetwork.Send(msg);
+        return true;
     }
 }

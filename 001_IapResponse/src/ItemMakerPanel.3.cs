@@ -7,7 +7,7 @@ using MessageDef;
 public partial class ItemMakerPanel : UiPanel
 {
 	private List<ItemSlot> itemSlots = new List<ItemSlot>();
-	private ItemInventory.ItemFilter currentCategory = ItemInventory.ItemFilter.Equipment;
+	private ItemInventory.ItemFilter currentCategory = ItemInventory.ItemFilter.MIX_WEAPON;
 	private CraftMode craftMode = CraftMode.Revive;
 	private float holdDelay = 1.5f;
 	private Vector3 leftPosition = new Vector3(140f, -237f, 0f);
@@ -131,7 +131,7 @@ public partial class ItemMakerPanel : UiPanel
 
 	private void OnOpenTouchPanel(object obj)
 	{
-		if( panelState == PanelState.Working )
+		if( panelState == PanelState.Playing )
 			return;
 
 		if( panelState == PanelState.Result )

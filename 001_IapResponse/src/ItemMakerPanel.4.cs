@@ -8,11 +8,11 @@ public partial class ItemMakerPanel : UiPanel {
 
     private void OnOpenAlchemyPanel(object a)
     {
-        if (!panelState.Equals(PanelState.MAKE))
+        if (!panelState.Equals(PanelState.Playing))
         {
-            if (panelState.Equals(PanelState.CHEST))
+            if (panelState.Equals(PanelState.Chest))
             {
-                panelState = PanelState.NONE;
+                panelState = PanelState.Idle;
                 CloseChest();
             }
             // Unmark the previous item so only one stays marked. A null argument clears the
@@ -24,7 +24,7 @@ public partial class ItemMakerPanel : UiPanel {
             selectedItem = (ItemInventory.Item) a;
             if (selectedItem != null)
             {
-                craftMode = CraftMode.ALCHEMY;
+                craftMode = CraftMode.Alchemy;
                 selectedItem.IsMarked = true;
                 UpdateState();
                 EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateInventory");
@@ -111,11 +111,11 @@ public partial class ItemMakerPanel : UiPanel {
     /// </summary>
     public void OnClickCloseBtn()
     {
-        if (panelState.Equals(PanelState.MAKE))
+        if (panelState.Equals(PanelState.Playing))
         {
             return;
         }
-        if (panelState.Equals(PanelState.CHEST))
+        if (panelState.Equals(PanelState.Chest))
         {
             OnClickOkBtn();
             return;
@@ -152,7 +152,7 @@ public partial class ItemMakerPanel : UiPanel {
         }
         if (selectedItem != null)
         {
-            if (craftMode.Equals(CraftMode.UPGRADE))
+            if (craftMode.Equals(CraftMode.Revive))
             {
                 // Required PlayerRank per mode is 1500 for upgrade, 500 for alchemy, and 100 for
                 // revive and bundle. An equal value passes.
@@ -162,7 +162,7 @@ public partial class ItemMakerPanel : UiPanel {
                     return;
                 }
             }
-            else if (craftMode.Equals(CraftMode.ALCHEMY))
+            else if (craftMode.Equals(CraftMode.Alchemy))
             {
                 if (500 > GameContext.Options.PlayerRank)
                 {
@@ -170,7 +170,7 @@ public partial class ItemMakerPanel : UiPanel {
                     return;
                 }
             }
-            else if (craftMode.Equals(CraftMode.REVIVE))
+            else if (craftMode.Equals(CraftMode.Quenching))
             {
                 if (100 > GameContext.Options.PlayerRank)
                 {
@@ -178,7 +178,7 @@ public partial class ItemMakerPanel : UiPanel {
                     return;
                 }
             }
-            else if (craftMode.Equals(CraftMode.BUNDLE))
+            else if (craftMode.Equals(CraftMode.Touch))
             {
                 // Bundle needs material index 900009 with Durability of at least 50. This is
                 // checked before the gem amount.
@@ -206,12 +206,12 @@ public partial class ItemMakerPanel : UiPanel {
     public void OnClickOkBtn()
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
-        if (craftMode.Equals(CraftMode.ALCHEMY))
+        if (craftMode.Equals(CraftMode.Alchemy))
         {
             // Only alchemy drops the selection on OK. Other modes keep it.
             selectedItem = null;
         }
-        panelState = PanelState.NONE;
+        panelState = PanelState.Idle;
         CloseChest();
         UpdateState();
         SetDontTouchObj(true);
@@ -280,12 +280,12 @@ public partial class ItemMakerPanel : UiPanel {
 
     public void OnClickMaterialSlot()
     {
-        if (panelState.Equals(PanelState.MAKE))
+        if (panelState.Equals(PanelState.Playing))
         {
             return;
         }
         // In bundle mode a tap never clears the material.
-        if (!craftMode.Equals(CraftMode.BUNDLE))
+        if (!craftMode.Equals(CraftMode.Touch))
         {
             if (materialItem != null)
             {

@@ -45,10 +45,10 @@ public partial class ItemMakerPanel : UiPanel
 
     private void OnOpenItemRevivePanel(object param)
     {
-        if (panelState == PanelState.Working)
+        if (panelState == PanelState.Playing)
             return;
 
-        if (panelState == PanelState.ChestOpened)
+        if (panelState == PanelState.Chest)
         {
             panelState = PanelState.Idle;
             CloseChest();

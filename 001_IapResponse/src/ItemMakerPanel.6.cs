@@ -12,6 +12,10 @@ public partial class ItemMakerPanel : UiPanel {
 		if(null == this.selectedItem) {
 			return;
 		}
+		if(ItemMakerPanel.CraftMode.Quenching == this.craftMode) {
+			EventDispatcher.Instance.FireEvent(false, "EVENT_QuenchingResult", param);
+			return;
+		}
 		if(1 == result.success) {
 			ItemInventory.EquipmentItem equipment = (ItemInventory.EquipmentItem)this.selectedItem;
 			if(null == equipment) {
@@ -122,7 +126,7 @@ public partial class ItemMakerPanel : UiPanel {
 		if(ItemMakerPanel.PanelState.Playing == this.panelState) {
 			return;
 		}
-		if(ItemMakerPanel.PanelState.ChestOpen == this.panelState) {
+		if(ItemMakerPanel.PanelState.Chest == this.panelState) {
 			this.panelState = ItemMakerPanel.PanelState.Idle;
 			this.CloseChest();
 		}
@@ -156,7 +160,7 @@ public partial class ItemMakerPanel : UiPanel {
 		if(ItemInventory.ItemFilter.Material == this.currentCategory) {
 			ItemInventory.Instance.SortItemByContents(this.currentCategory, 3, 4, false, false);
 		}
-		else if(ItemInventory.ItemFilter.Costume == this.currentCategory) {
+		else if(ItemInventory.ItemFilter.MIX_COSTUME == this.currentCategory) {
 			ItemInventory.Instance.SortItemByContents(this.currentCategory, 3, 3, false, false);
 		}
 		else {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public partial class ItemMakerPanel : UiPanel
 {
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickTab (ItemMakerPanel.cs), which is built instead
      /// <summary>
      /// The tab is picked by the clicked object's name, and String.CompareTo is culture-sensitive,
      /// so names must match exactly. Each branch re-sorts only when the current category is not
@@ -13,7 +14,7 @@ public partial class ItemMakerPanel : UiPanel
      public void OnClickCategory(GameObject runction)
      {
           // Tab clicks are ignored while a craft is running.
-          if (panelState == ItemMakerPanel.PanelState._busy) return;
+          if (panelState == ItemMakerPanel.PanelState.Playing) return;
           SoundManager.Instance.PlaySND("#COLLECTION_ATTR_STAFFBLEEDING", 1303f);
 
           if (runction.name.CompareTo("\n") == 0)
@@ -56,7 +57,7 @@ public partial class ItemMakerPanel : UiPanel
           {
                if (currentCategory != ItemInventory.ItemFilter._sword_all) {
                     currentCategory = ItemInventory.ItemFilter._sword;
-                    craftMode = ItemMakerPanel.CraftMode._material;
+                    craftMode = ItemMakerPanel.CraftMode.Alchemy;
                     ItemInventory.GetInstance().SortItemByContents(currentCategory, 5, 7, true, true);
                     ItemScroll.ResetPosition();
                     RefreshItemList();
@@ -76,6 +77,11 @@ public partial class ItemMakerPanel : UiPanel
 
           EventDispatcher.Instance.FireEvent(true, "Sprites/Swords");
      }
+#endif
+     public void OnClickCategory(GameObject runction)
+     {
+          OnClickTab(runction);
+     }
 
      /// <summary>
      /// Quenching starts only while the panel is open.
@@ -83,19 +89,23 @@ public partial class ItemMakerPanel : UiPanel
      private void OnQuenchingByHuman()
      {
         if(base.gameObject.activeSelf)
-            StartQuenching();
+            OnAskResult(1);
      }
 
      private void OnQuenchingByGem()
      {
+          if (SendQuenching(1))
+               GameContext.Options.PlayerRank -= 100;
+          EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
      }
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenTouchPanel (ItemMakerPanel.3), which is built instead
      private void OnSelectDetailItem(object runction)
      {
-          if (panelState == ItemMakerPanel.PanelState._busy) return;
-          if (panelState == ItemMakerPanel.PanelState._result)
+          if (panelState == ItemMakerPanel.PanelState.Playing) return;
+          if (panelState == ItemMakerPanel.PanelState.Result)
           {
-               panelState = ItemMakerPanel.PanelState._busy;
+               panelState = ItemMakerPanel.PanelState.Playing;
                ResetChest();
           }
 
@@ -108,7 +118,7 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          craftMode = ItemMakerPanel.CraftMode._item_revive;
+          craftMode = ItemMakerPanel.CraftMode.Revive;
           selectedItem.IsMarked = false;
           // A material count of 1 or less leaves no material, so at least 2 must be held.
           materialItem = ItemInventory.GetInstance().GetMaterial(-110);
@@ -117,7 +127,9 @@ public partial class ItemMakerPanel : UiPanel
 
           EventDispatcher.Instance.FireEvent(false, "OnHover");
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnItemAlchemyResult (ItemMakerPanel.4), which is built instead
      /// <summary>
      /// Success is 0 here: the server's new equipment is built from the packet, added to the
      /// inventory and selected before the result coroutine starts. Any other value runs the failure
@@ -145,14 +157,18 @@ public partial class ItemMakerPanel : UiPanel
                base.StartCoroutine("useshield");
           }
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.PlayChest (ItemMakerPanel.3), which is built instead
      private void SetChestRevivePose()
      {
           ShowChest();
           ChestBaseRenderer.transform.localPosition = new Vector3(1850, 938, 1383);
           ChestBaseRenderer.transform.localEulerAngles = new Vector3(672, 1153, 152);
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickTryBtn (ItemMakerPanel.2), which is built instead
      /// <summary>
      /// Checks run in a fixed order: stamina and level first, then a selected item, then the cost
      /// for the current craft mode, then herbs. The first failing check shows its popup and stops,
@@ -160,7 +176,7 @@ public partial class ItemMakerPanel : UiPanel
      /// </summary>
      public void OnClickMake()
      {
-          SoundManager.Instance.PlayClip("(", 1157f);
+          SoundManager.Instance.PlaySND("(", 1157f);
 
           // The stamina and level gate applies in every craft mode, before the selection is looked
           // at.
@@ -172,7 +188,7 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          if (craftMode == ItemMakerPanel.CraftMode._item_revive)
+          if (craftMode == ItemMakerPanel.CraftMode.Revive)
           {
                if (GameContext.Options.CoinCount < 5)
                {
@@ -180,7 +196,7 @@ public partial class ItemMakerPanel : UiPanel
                     return;
                }
           }
-          else if (craftMode == ItemMakerPanel.CraftMode._material)
+          else if (craftMode == ItemMakerPanel.CraftMode.Alchemy)
           {
                if (GameContext.Options.EventTicketCount < 8)
                {
@@ -188,7 +204,7 @@ public partial class ItemMakerPanel : UiPanel
                     return;
                }
           }
-          else if (craftMode == ItemMakerPanel.CraftMode._touching)
+          else if (craftMode == ItemMakerPanel.CraftMode.Touch)
           {
                if (GameContext.Options.ShopLevel < 0)
                {
@@ -210,6 +226,11 @@ public partial class ItemMakerPanel : UiPanel
 
           // OnConfirmMake runs only after the player answers this popup.
           MessagePopup.SimpleYesNoMsg("AttendancePanel", new MessagePopup.ChoiceCallback(OnConfirmMake));
+     }
+#endif
+     public void OnClickMake()
+     {
+          OnClickTryBtn();
      }
 
      /// <summary>
@@ -233,13 +254,16 @@ public partial class ItemMakerPanel : UiPanel
           return _Routine;
      }
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.PlayChest (ItemMakerPanel.3), which is built instead
      private void SetChestQuenchPose()
      {
           ShowChest();
           ChestBaseRenderer.transform.localPosition = new Vector3(1667, 366, 191);
           ChestBaseRenderer.transform.localEulerAngles = new Vector3(1976, 1256, 1694);
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.Awake (ItemMakerPanel.3), which is built instead
      public void Init()
      {
           base.Awake();
@@ -262,6 +286,7 @@ public partial class ItemMakerPanel : UiPanel
 
           ItemScroll.ResetPosition();
      }
+#endif
 
      /// <summary>
      /// Exactly one of the idle view and the base renderer is enabled, and the animator is off in
@@ -274,6 +299,7 @@ public partial class ItemMakerPanel : UiPanel
           ChestAnimator.enabled = false;
      }
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnItemReviveResult (ItemMakerPanel.6), which is built instead
      /// <summary>
      /// Success 1 writes the returned main attributes over the selected item. 8 and every other
      /// value each start their own coroutine and leave the item unchanged.
@@ -314,14 +340,16 @@ public partial class ItemMakerPanel : UiPanel
                base.StartCoroutine("getChannelCode");
           }
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenItemRevivePanel (ItemMakerPanel.5), which is built instead
      private void SelectReviveMaterial(object runction)
      {
-          if(panelState == ItemMakerPanel.PanelState._busy) return;
+          if(panelState == ItemMakerPanel.PanelState.Playing) return;
 
-          if (panelState == ItemMakerPanel.PanelState._revived)
+          if (panelState == ItemMakerPanel.PanelState.Result)
           {
-               panelState = ItemMakerPanel.PanelState._busy;
+               panelState = ItemMakerPanel.PanelState.Playing;
                ResetChestView();
           }
 
@@ -335,7 +363,7 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          craftMode = ItemMakerPanel.CraftMode._item_revive;
+          craftMode = ItemMakerPanel.CraftMode.Revive;
           selectedItem.IsMarked = true;
           if (selectedItem.IsEquipment())
           {
@@ -348,7 +376,9 @@ public partial class ItemMakerPanel : UiPanel
           
           EventDispatcher.Instance.FireEvent(false, "GCMLoadLastMessage");
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnAskResult (ItemMakerPanel.cs), which is built instead
      /// <summary>
      /// Only a choice result of 1 starts a craft. The callback is stored before the coroutine
      /// starts because the progress routine calls pendingCallback once its bar fills. Craft modes
@@ -358,23 +388,25 @@ public partial class ItemMakerPanel : UiPanel
      {
           if (nResult != 1) return;
 
-          if (craftMode == ItemMakerPanel.CraftMode._item_revive)
+          if (craftMode == ItemMakerPanel.CraftMode.Revive)
           {
                pendingCallback = ProcessRevive;
                StartCoroutine("StartLockTask");
           }
-          else if (craftMode == ItemMakerPanel.CraftMode._alchemy)
+          else if (craftMode == ItemMakerPanel.CraftMode.Alchemy)
           {
                pendingCallback = OnAlchemyByGem;
                StartCoroutine("Game");
           }
-          else if (craftMode == ItemMakerPanel.CraftMode._quenching)
+          else if (craftMode == ItemMakerPanel.CraftMode.Quenching)
           {
                pendingCallback = ProcessQuenching;
                StartCoroutine("EVENT_HideUI");
           }
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickTab (ItemMakerPanel.cs), which is built instead
      /// <summary>
      /// UpdateState runs before the sort, so the sort sees the refreshed state.
      /// </summary>
@@ -391,23 +423,27 @@ public partial class ItemMakerPanel : UiPanel
 
           EventDispatcher.Instance.FireEvent(true, "eS_Idle");
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickOkBtn (ItemMakerPanel.4), which is built instead
      /// <summary>
      /// Ignored while idle or with no selected item.
      /// </summary>
      public void OnClickResultOk()
      {
-          if (panelState == ItemMakerPanel.PanelState._idle) return;
+          if (panelState == ItemMakerPanel.PanelState.Idle) return;
           if (selectedItem == null) return;
 
-          SoundManager.Instance.PlayEffect("playerbase", 79f);
+          SoundManager.Instance.PlaySND("playerbase", 79f);
 
           RefreshItemList();
           HideItemDetail();
 
           EventDispatcher.Instance.FireEvent(true, "InGameObject/Prefabs/");
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.CloseChest (ItemMakerPanel.3), which is built instead
      /// <summary>
      /// The chest is hidden first, then its transform goes back to the origin with no rotation.
      /// </summary>
@@ -417,6 +453,7 @@ public partial class ItemMakerPanel : UiPanel
           ChestBaseRenderer.transform.localPosition = Vector3.zero;
           ChestBaseRenderer.transform.localEulerAngles = Vector3.zero;
      }
+#endif
 
      /// <summary>
      /// Same rule as ClearSacrificeSelection: with no selection, materialItem is left untouched.
@@ -456,12 +493,14 @@ public partial class ItemMakerPanel : UiPanel
           }
      }
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.CloseChest (ItemMakerPanel.3), which is built instead
      private void OpenChestPose()
      {
           OpenChestLid();
           ChestBaseRenderer.transform.localPosition = Vector3.zero;
           ChestBaseRenderer.transform.localEulerAngles = Vector3.zero;
      }
+#endif
 
      /// <summary>
      /// Every listener added here must have a matching removal in OnDisable, with the same event
@@ -485,9 +524,9 @@ public partial class ItemMakerPanel : UiPanel
           // selection.
           ItemInventory.Instance.ResetSacrificeItem();
 
-          if (currentCategory == ItemInventory.ItemFilter._accessory)
+          if (currentCategory == ItemInventory.ItemFilter.MIX_ACCESSORY)
                ItemInventory.Instance.SortItemByContents(currentCategory, 3, 4, false, false);
-          else if (currentCategory == ItemInventory.ItemFilter._costume)
+          else if (currentCategory == ItemInventory.ItemFilter.MIX_COSTUME)
                ItemInventory.Instance.SortItemByContents(currentCategory, 3, 3, false, false);
           else
                ItemInventory.Instance.SortItemByContents(currentCategory, 3, 4, false, false);
@@ -519,11 +558,11 @@ public partial class ItemMakerPanel : UiPanel
 
      private void OnOpenQuenchingPanel(object runction)
      {
-          if (panelState == ItemMakerPanel.PanelState._busy) return;
+          if (panelState == ItemMakerPanel.PanelState.Playing) return;
 
-          if (panelState == ItemMakerPanel.PanelState._chest_opened)
+          if (panelState == ItemMakerPanel.PanelState.Chest)
           {
-               panelState = ItemMakerPanel.PanelState._idle;
+               panelState = ItemMakerPanel.PanelState.Idle;
                CloseChest();
           }
 
@@ -537,7 +576,7 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          craftMode = ItemMakerPanel.CraftMode._refine;
+          craftMode = ItemMakerPanel.CraftMode.Quenching;
           selectedItem.IsMarked = true;
           if (selectedItem.IsWeapon())
           {
@@ -551,15 +590,16 @@ public partial class ItemMakerPanel : UiPanel
           EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateInventory");
      }
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenTouchPanel (ItemMakerPanel.3), which is built instead
      private void SelectTouchTarget(object runction)
      {
           // Selection is ignored while the panel is idle. The result state closes the chest and
           // returns the panel to idle first.
-          if (panelState == ItemMakerPanel.PanelState._idle) return;
+          if (panelState == ItemMakerPanel.PanelState.Idle) return;
 
-          if (panelState == ItemMakerPanel.PanelState._touched)
+          if (panelState == ItemMakerPanel.PanelState.Result)
           {
-               panelState = ItemMakerPanel.PanelState._idle;
+               panelState = ItemMakerPanel.PanelState.Idle;
                CloseChest();
           }
           
@@ -572,7 +612,7 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          craftMode = ItemMakerPanel.CraftMode._touching;
+          craftMode = ItemMakerPanel.CraftMode.Touch;
           selectedItem.IsMarked = false;
           materialItem = ItemInventory.GetInstance().GetMaterial(-106);
           // A stock of 1 or less leaves no material, so at least 2 must be held.
@@ -581,7 +621,9 @@ public partial class ItemMakerPanel : UiPanel
 
           EventDispatcher.Instance.FireEvent(false, "This is my text to share");
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnAlchemy (ItemMakerPanel.4), which is built instead
      /// <summary>
      /// Builds and sends the alchemy request, then takes the gem cost locally and removes the
      /// sacrificed item. The server's reply is applied later in HandleAlchemyResult.
@@ -644,6 +686,7 @@ public partial class ItemMakerPanel : UiPanel
           ItemInventory.GetInstance().RemoveItem(selectedItem);
           selectedItem = null;
      }
+#endif
 
      /// <summary>
      /// The parameter is assigned straight to enabled, so passing false turns the colliders off.
@@ -657,15 +700,16 @@ public partial class ItemMakerPanel : UiPanel
           }
      }
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenItemRevivePanel (ItemMakerPanel.5), which is built instead
      private void SelectReviveEquipment(object runction)
      {
           // Ignored while idle. A revived result is reset through the busy state before the new
           // equipment is taken.
-          if (panelState == ItemMakerPanel.PanelState._idle) return;
+          if (panelState == ItemMakerPanel.PanelState.Idle) return;
 
-          if (panelState == ItemMakerPanel.PanelState._revived)
+          if (panelState == ItemMakerPanel.PanelState.Result)
           {
-               panelState = ItemMakerPanel.PanelState._busy;
+               panelState = ItemMakerPanel.PanelState.Playing;
                ResetChest();
           }
 
@@ -679,7 +723,7 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          craftMode = ItemMakerPanel.CraftMode._item_revive;
+          craftMode = ItemMakerPanel.CraftMode.Revive;
           selectedItem.IsMarked = true;
           if (selectedItem.IsArmor())
           {
@@ -691,7 +735,9 @@ public partial class ItemMakerPanel : UiPanel
 
           EventDispatcher.Instance.FireEvent(false, "[Product]\n");
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnQuenchingResult (ItemMakerPanel.6), which is built instead
      /// <summary>
      /// Unlike ApplyReviveResult, success is 0 here and 6 is a separate outcome. Entries are read
      /// as a short kind then a value.
@@ -728,16 +774,18 @@ public partial class ItemMakerPanel : UiPanel
                base.StartCoroutine("#ASK_UPDATE_NEWVERSION");
           }
      }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickCloseBtn (ItemMakerPanel.4), which is built instead
      /// <summary>
      /// Back is handled in layers: ignored while idle, then it closes an open result, then an open
      /// popup. Only when neither is showing does it clear the selection and leave the panel.
      /// </summary>
      public void OnClickBack()
      {
-          if (panelState == ItemMakerPanel.PanelState._idle) return;
+          if (panelState == ItemMakerPanel.PanelState.Idle) return;
 
-          if (panelState == ItemMakerPanel.PanelState._result)
+          if (panelState == ItemMakerPanel.PanelState.Result)
           {
                CloseResult();
                return;
@@ -749,7 +797,7 @@ public partial class ItemMakerPanel : UiPanel
                return;
           }
 
-          SoundManager.Instance.PlayClose("#CROWDCONTROLNAME_ICE", 1622f);
+          SoundManager.Instance.PlaySND("#CROWDCONTROLNAME_ICE", 1622f);
 
           // The selection and material are cleared before ResetPanel and Close so the next open
           // starts with nothing marked.
@@ -767,6 +815,7 @@ public partial class ItemMakerPanel : UiPanel
           base.Hide();
           UiPanel.Show("#MSG_UNITYADSOFF");
      }
+#endif
 
      private sealed partial class ProgressRoutine : IEnumerator, IDisposable, IEnumerator<object>
      {
@@ -791,6 +840,7 @@ public partial class ItemMakerPanel : UiPanel
           {
           }
 
+#if SCRAMBLED_COPY // scrambled copy of ProgressRoutine.MoveNext (ItemMakerPanel.8), which is built instead
           public bool RunUnlock()
           {
                // The state is set to -1 before the step runs. A step that throws, or reaches the
@@ -802,7 +852,7 @@ public partial class ItemMakerPanel : UiPanel
                switch (_nStep)
                {
                     case 0:
-                         owner.panelState = ItemMakerPanel.PanelState._idle;
+                         owner.panelState = ItemMakerPanel.PanelState.Idle;
                          owner.ActionButton.Text = GameContext.GetLocalizeString("IsGrounded");
                          owner.ActionButton.SetColor(Color.white);
 
@@ -810,7 +860,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.CloseItemDetail();
                          owner.SetSlotColliders(false);
 
-                         SoundManager.Instance.PlayUi("DownMenuPanel", 1409f);
+                         SoundManager.Instance.PlaySND("DownMenuPanel", 1409f);
 
                          current = new WaitForEndOfFrame();
                          // Once disposed, the next step is not armed, so the following call
@@ -833,7 +883,7 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.ResetToBeginning();
                               owner.shardRoot.PlayForward();
                          }
-                         else if (owner.craftMode == ItemMakerPanel.CraftMode._alchemy && owner.BonusBadge.activeSelf)
+                         else if (owner.craftMode == ItemMakerPanel.CraftMode.Alchemy && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -842,7 +892,7 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.ResetToBeginning();
                               owner.shardRoot.PlayForward();
                          }
-                         else if (owner.craftMode == ItemMakerPanel.CraftMode._touching)
+                         else if (owner.craftMode == ItemMakerPanel.CraftMode.Touch)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -888,7 +938,9 @@ public partial class ItemMakerPanel : UiPanel
                state = -1;
                return false;
           }
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of ProgressRoutine.MoveNext (ItemMakerPanel.8), which is built instead
           public bool RunGem()
           {
                int _nStep = state;
@@ -897,7 +949,7 @@ public partial class ItemMakerPanel : UiPanel
                switch (_nStep)
                {
                     case 0:
-                         owner.panelState = ItemMakerPanel.PanelState._idle;
+                         owner.panelState = ItemMakerPanel.PanelState.Idle;
                          owner.ActionButton.Text = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
                          owner.ActionButton.SetTextColor(Color.white);
 
@@ -905,7 +957,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.DisableInput();
                          owner.SetDontTouchObj(true);
 
-                         SoundManager.Instance.PlaySfx("#0.0#", 1964f);
+                         SoundManager.Instance.PlaySND("#0.0#", 1964f);
 
                          current = new WaitForEndOfFrame();
                          if (!disposed) state = 1;
@@ -917,7 +969,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.gemIcon.ResetToBeginning();
                          owner.gemIcon.PlayForward();
 
-                         if (owner.craftMode == ItemMakerPanel.CraftMode._item_revive && owner.BonusBadge.activeSelf)
+                         if (owner.craftMode == ItemMakerPanel.CraftMode.Revive && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -926,7 +978,7 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.ResetToBeginning();
                               owner.shardRoot.PlayForward();
                          }
-                         else if (owner.craftMode == ItemMakerPanel.CraftMode._touching && owner.BonusBadge.activeSelf)
+                         else if (owner.craftMode == ItemMakerPanel.CraftMode.Touch && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -975,6 +1027,7 @@ public partial class ItemMakerPanel : UiPanel
                state = -1;
                return false;
           }
+#endif
 
           private object GetCurrentValue()
           {
@@ -1011,6 +1064,7 @@ public partial class ItemMakerPanel : UiPanel
                state = -1;
           }
 
+#if SCRAMBLED_COPY // scrambled copy of ProgressRoutine.MoveNext (ItemMakerPanel.8), which is built instead
           public bool RunError()
           {
                int _nStep = state;
@@ -1019,7 +1073,7 @@ public partial class ItemMakerPanel : UiPanel
                switch (_nStep)
                {
                     case 0:
-                         owner.panelState = ItemMakerPanel.PanelState._busy;
+                         owner.panelState = ItemMakerPanel.PanelState.Playing;
                          owner.ActionButton.Text = GameContext.GetLocalizeString("Error");
                          owner.ActionButton.SetTextColor(Color.white);
 
@@ -1027,7 +1081,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.DisableInput();
                          owner.SetDetailAlert(false);
 
-                         SoundManager.Instance.PlayVoice("d ", 565f);
+                         SoundManager.Instance.PlaySND("d ", 565f);
 
                          current = new WaitForEndOfFrame();
                          if (!disposed) state = 1;
@@ -1039,7 +1093,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.gemIcon.ResetToBeginning();
                          owner.gemIcon.PlayForward();
 
-                         if (owner.craftMode == ItemMakerPanel.CraftMode._item_revive && owner.BonusBadge.activeSelf)
+                         if (owner.craftMode == ItemMakerPanel.CraftMode.Revive && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -1048,7 +1102,7 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.ResetToBeginning();
                               owner.shardRoot.PlayForward();
                          }
-                         else if (owner.craftMode == ItemMakerPanel.CraftMode._quenching && owner.BonusBadge.activeSelf)
+                         else if (owner.craftMode == ItemMakerPanel.CraftMode.Quenching && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -1097,6 +1151,7 @@ public partial class ItemMakerPanel : UiPanel
                state = -1;
                return false;
           }
+#endif
 
           private object PeekCurrent()
           {

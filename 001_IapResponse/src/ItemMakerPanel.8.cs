@@ -39,7 +39,7 @@ public partial class ItemMakerPanel : UiPanel
                     owner.gemIcon.PlayForward();
                     // The three branches play the same tweens. Normal and Bonus need the badge to
                     // be active, but Special always plays them.
-                    if (owner.craftMode == CraftMode.Normal && owner.BonusBadge.activeSelf)
+                    if (owner.craftMode == CraftMode.Revive && owner.BonusBadge.activeSelf)
                     {
                         owner.sideMenuRoot.ResetToBeginning();
                         owner.sideMenuRoot.PlayForward();
@@ -50,7 +50,7 @@ public partial class ItemMakerPanel : UiPanel
                     }
                     else
                     {
-                        if (owner.craftMode == CraftMode.Bonus && owner.BonusBadge.activeSelf)
+                        if (owner.craftMode == CraftMode.Alchemy && owner.BonusBadge.activeSelf)
                         {
                             owner.sideMenuRoot.ResetToBeginning();
                             owner.sideMenuRoot.PlayForward();
@@ -61,7 +61,7 @@ public partial class ItemMakerPanel : UiPanel
                         }
                         else
                         {
-                            if (owner.craftMode == CraftMode.Special)
+                            if (owner.craftMode == CraftMode.Quenching)
                             {
                                 owner.sideMenuRoot.ResetToBeginning();
                                 owner.sideMenuRoot.PlayForward();
@@ -172,7 +172,7 @@ public partial class ItemMakerPanel : UiPanel
                     panel.OpenChest();
                     // This is set before PostUpdateState so that the refresh sees the finished
                     // state.
-                    panel.panelState = PanelState.Done;
+                    panel.panelState = PanelState.Result;
                     panel.ActionButton.text = GameContext.GetLocalizeString("#ITEMMAKERPANEL_NOTHING");
                     panel.PostUpdateState();
                     state = -1;

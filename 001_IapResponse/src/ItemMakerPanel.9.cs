@@ -73,7 +73,7 @@ public partial class ItemMakerPanel : UiPanel
             }
             return true;
         case 1u:
-            this.Owner.panelState = ItemMakerPanel.PanelState.Success;
+            this.Owner.panelState = ItemMakerPanel.PanelState.Result;
             this.Owner.EmptyPanel.SetActive(true);
             this.Owner.gemIcon.GetComponent<IconView>().alpha = 1f;
             this.Owner.herbIcon.GetComponent<IconView>().alpha = 1f;
@@ -89,7 +89,7 @@ public partial class ItemMakerPanel : UiPanel
             this.Owner.MessageLabel.gameObject.SetActive(false);
             // Make lists the main and the legendary attribute, LegendReroll lists only the
             // legendary one, and any other mode shows just the success line.
-            if (this.Owner.craftMode == ItemMakerPanel.CraftMode.Make)
+            if (this.Owner.craftMode == ItemMakerPanel.CraftMode.Alchemy)
             {
                 this.Owner.ActionButton.lzk += "\n\n";
                 this.Owner.ActionButton.lzk += GameDataTables.Instance.GetDamageElementBBCode(this.Owner.selectedItem.GetMainAttrType());
@@ -98,7 +98,7 @@ public partial class ItemMakerPanel : UiPanel
                 this.Owner.ActionButton.lzk += GameDataTables.Instance.GetGradeBBCode(4);
                 this.Owner.ActionButton.lzk += this.Owner.selectedItem.GetLegendAttrString(false) + "[-]";
             }
-            else if (this.Owner.craftMode == ItemMakerPanel.CraftMode.LegendReroll)
+            else if (this.Owner.craftMode == ItemMakerPanel.CraftMode.Touch)
             {
                 this.Owner.ActionButton.lzk += "\n\n";
                 this.Owner.ActionButton.lzk += GameDataTables.Instance.GetGradeBBCode(4);

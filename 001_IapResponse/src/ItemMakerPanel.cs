@@ -102,7 +102,7 @@ public partial class ItemMakerPanel : UiPanel
     /// </summary>
     public void OnOpenItemDetailInItemMaker(object message)
     {
-        if (this.panelState == ItemMakerPanel.PanelState.makingsuccess)
+        if (this.panelState == ItemMakerPanel.PanelState.Result)
         {
             return;
         }
@@ -204,7 +204,7 @@ public partial class ItemMakerPanel : UiPanel
 
     public void OnClickTab(GameObject a)
     {
-        if (this.panelState == ItemMakerPanel.PanelState.makingsuccess)
+        if (this.panelState == ItemMakerPanel.PanelState.Result)
         {
             return;
         }
@@ -215,9 +215,9 @@ public partial class ItemMakerPanel : UiPanel
         if (a.name.CompareTo("Weapon") == 0)
         {
             // Clicking the active tab skips the re-sort, scroll reset and slot clearing.
-            if (this.currentCategory != ItemInventory.ItemFilter.Weapon)
+            if (this.currentCategory != ItemInventory.ItemFilter.MIX_WEAPON)
             {
-                this.currentCategory = ItemInventory.ItemFilter.Weapon;
+                this.currentCategory = ItemInventory.ItemFilter.MIX_WEAPON;
                 ItemInventory.Instance.SortItemByContents(this.currentCategory, 3, 4, false, false);
                 this.ItemScroll.ResetPosition();
                 this.SetEmptySacrificeItem();
@@ -225,9 +225,9 @@ public partial class ItemMakerPanel : UiPanel
         }
         else if (a.name.CompareTo("Sub") == 0)
         {
-            if (this.currentCategory != ItemInventory.ItemFilter.Sub)
+            if (this.currentCategory != ItemInventory.ItemFilter.MIX_SUBTOOL)
             {
-                this.currentCategory = ItemInventory.ItemFilter.Sub;
+                this.currentCategory = ItemInventory.ItemFilter.MIX_SUBTOOL;
                 ItemInventory.Instance.SortItemByContents(this.currentCategory, 3, 4, false, false);
                 this.ItemScroll.ResetPosition();
                 this.SetEmptySacrificeItem();
@@ -235,9 +235,9 @@ public partial class ItemMakerPanel : UiPanel
         }
         else if (a.name.CompareTo("ProtectiveGear") == 0)
         {
-            if (this.currentCategory != ItemInventory.ItemFilter.ProtectiveGear)
+            if (this.currentCategory != ItemInventory.ItemFilter.MIX_ARMOR)
             {
-                this.currentCategory = ItemInventory.ItemFilter.ProtectiveGear;
+                this.currentCategory = ItemInventory.ItemFilter.MIX_ARMOR;
                 ItemInventory.Instance.SortItemByContents(this.currentCategory, 3, 4, false, false);
                 this.ItemScroll.ResetPosition();
                 this.SetEmptySacrificeItem();
@@ -245,9 +245,9 @@ public partial class ItemMakerPanel : UiPanel
         }
         else if (a.name.CompareTo("Accessory") == 0)
         {
-            if (this.currentCategory != ItemInventory.ItemFilter.Accessory)
+            if (this.currentCategory != ItemInventory.ItemFilter.MIX_ACCESSORY)
             {
-                this.currentCategory = ItemInventory.ItemFilter.Accessory;
+                this.currentCategory = ItemInventory.ItemFilter.MIX_ACCESSORY;
                 ItemInventory.Instance.SortItemByContents(this.currentCategory, 3, 4, false, false);
                 this.ItemScroll.ResetPosition();
                 this.SetEmptySacrificeItem();
@@ -255,9 +255,9 @@ public partial class ItemMakerPanel : UiPanel
         }
         else if (a.name.CompareTo("Costume") == 0)
         {
-            if (this.currentCategory != ItemInventory.ItemFilter.Costume)
+            if (this.currentCategory != ItemInventory.ItemFilter.MIX_COSTUME)
             {
-                this.currentCategory = ItemInventory.ItemFilter.Costume;
+                this.currentCategory = ItemInventory.ItemFilter.MIX_COSTUME;
                 // Only the Costume tab forces Alchemy mode, and it sorts with 3, 3 where the other
                 // tabs pass 3, 4.
                 this.craftMode = ItemMakerPanel.CraftMode.Alchemy;
@@ -287,7 +287,7 @@ public partial class ItemMakerPanel : UiPanel
     /// </summary>
     public void OnClickSacrificeSlot()
     {
-        if (this.panelState == ItemMakerPanel.PanelState.makingsuccess)
+        if (this.panelState == ItemMakerPanel.PanelState.Result)
         {
             return;
         }

@@ -281,6 +281,12 @@ public class ItemPickup : TagPrefabDestroyer
     /// <summary>
     /// The count goes into primaryValue; secondaryValue is cleared.
     /// </summary>
+    public void SetMoneyCnt(int moneyType, int count)
+    {
+        this.kind = (ItemPickup.ItemKind)moneyType;
+        this.SetCnt(count);
+    }
+
     public void SetCnt(int count)
     {
         this.primaryValue = count;

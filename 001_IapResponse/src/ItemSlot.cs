@@ -62,7 +62,7 @@ public class ItemSlot : MonoBehaviour
 		if (Kind != SlotKind.Chest_Making)
 		{
 			// Index 0 gets depth 60 and each later slot 3 more, keeping inventory slots above
-			// every chest depth (at most 46 * 3 = 138 only for kinds past Chest_Kind20, which Init
+			// every chest depth (at most 46 * 3 = 138 only for kinds past 20, which Init
 			// does not use as index). Chest_Making keeps the prefab depth.
 			this.GetComponent<IconView>().Depth = (nCashedIndex + 20) * 3;
 		}
@@ -205,7 +205,7 @@ public class ItemSlot : MonoBehaviour
 			TopBadge.gameObject.SetActive(mItemInfo.IsNew);
 			BottomBadge.gameObject.SetActive(mItemInfo.IsLocked);
 		}
-		else if (Kind == SlotKind.Chest_Achievement)
+		else if (Kind == SlotKind.Alchemy)
 		{
 			if (mCachedIndex < 0)
 				return;
@@ -544,7 +544,7 @@ public class ItemSlot : MonoBehaviour
 
 			EventDispatcher.Instance.FireEvent(true, "EVENT_OpenItemDetail", (object)mItemInfo);
 		}
-		else if (Kind == SlotKind.Chest_Achievement)
+		else if (Kind == SlotKind.Alchemy)
 		{
 			if (null == mItemInfo)
 			{
@@ -853,38 +853,38 @@ public class ItemSlot : MonoBehaviour
 		Chest_ByGem_Boots = 11,
 		Chest_ByGem_Shield = 12,
 		Chest_ByGem_Skill = 13,
-		Chest_Kind14 = 14,
-		Chest_Kind15 = 15,
-		Chest_Kind16 = 16,
-		Chest_Kind17 = 17,
-		Chest_Kind18 = 18,
-		Chest_Kind19 = 19,
-		Chest_Kind20 = 20,
-		Chest_Kind21 = 21,
-		Chest_Kind22 = 22,
-		Chest_Kind23 = 23,
-		Chest_Kind24 = 24,
-		Chest_Kind25 = 25,
-		Chest_Kind26 = 26,
-		Chest_Kind27 = 27,
-		Chest_Kind28 = 28,
-		Chest_Kind29 = 29,
-		Chest_Kind30 = 30,
-		Chest_Kind31 = 31,
-		Chest_Kind32 = 32,
-		Chest_Kind33 = 33,
-		Chest_Kind34 = 34,
-		Chest_Kind35 = 35,
-		Chest_Kind36 = 36,
-		Chest_Kind37 = 37,
-		Chest_Kind38 = 38,
-		Chest_Kind39 = 39,
-		Chest_Achievement = 40,
+		RBT_Composition = 14,
+		RBT_Weapon_EventItem = 15,
+		RBT_Accessories_EventItem = 16,
+		RBT_Necklace_EventItem = 17,
+		RBT_Ring_EventItem = 18,
+		RBT_ProtectiveGear_EventItem = 19,
+		RBT_Bracelet_EventItem = 20,
+		RBT_Earrings_EventItem = 21,
+		RBT_Belt_EventItem = 22,
+		RBT_Shoes_EventItem = 23,
+		RBT_Gauntlets_EventItem = 24,
+		RBT_Skill_EventItem = 25,
+		RBT_COSTUME_RANDOM = 26,
+		RBT_Costume_EventItem = 27,
+		RBT_KEY_RANDOM = 28,
+		RBT_HIGH_WEAPON = 29,
+		RBT_HIGH_PROTECTIVEGEAR = 30,
+		RBT_Weapon_Ticket = 31,
+		RBT_ProtectiveGear_Ticket = 32,
+		RBT_TROPHY_RANDOM = 33,
+		RBT_TROPHY_EVENTITEM = 34,
+		RBT_Weapon_Server = 35,
+		RBT_ProtectiveGear_Server = 36,
+		RBT_Skill_Server = 37,
+		RBT_Costume_Server = 38,
+		RBT_Halloween = 39,
+		Alchemy = 40,
 		Chest_Collection = 41,
 		Chest_Making = 42,
-		Chest_Kind43 = 43,
-		Chest_Kind44 = 44,
-		Chest_Kind45 = 45,
-		Chest_Kind46 = 46,
+		RBT_Halloween_EventItem = 43,
+		RBT_Christmas = 44,
+		RBT_Costume_RandomHero = 45,
+		RBT_Skill_EventItem2 = 46,
 	}
 }

@@ -124,7 +124,7 @@ public class ItemSlotView : MonoBehaviour
                 this.Icon.spriteName = "empty_shield";
                 break;
 
-            case ItemInventory.EquipSlot.Helmet:
+            case ItemInventory.EquipSlot.Helm:
                 this.Icon.spriteName = "empty_helm";
                 break;
 
@@ -134,7 +134,7 @@ public class ItemSlotView : MonoBehaviour
             case ItemInventory.EquipSlot.Belt:
                 this.Icon.spriteName = "empty_belt";
                 break;
-            case ItemInventory.EquipSlot.Gloves:
+            case ItemInventory.EquipSlot.Glove:
                 this.Icon.spriteName = "empty_gloves";
                 break;
 
@@ -143,9 +143,9 @@ public class ItemSlotView : MonoBehaviour
                 break;
 
             // All three skill slots share one placeholder sprite.
-            case ItemInventory.EquipSlot.ActiveSkill:
-            case ItemInventory.EquipSlot.SupportSkill:
-            case ItemInventory.EquipSlot.PassiveSkill:
+            case ItemInventory.EquipSlot.Skill1:
+            case ItemInventory.EquipSlot.Skill2:
+            case ItemInventory.EquipSlot.Skill3:
                 this.Icon.spriteName = "empty_skill";
                 break;
 

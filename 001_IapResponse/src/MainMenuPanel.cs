@@ -163,7 +163,7 @@ public class MainMenuPanel : UiPanel
             sendMsg.key = GameContext.Options.EquipCount;
             sendMsg.gem = GameContext.Options.PlayerRank;
             // Flags an active drop-rate buff: 1 only when the rate is above 1.0.
-            sendMsg.buff = (BuffManager.DropRate.Value > 1.0f) ? 1 : 0;
+            sendMsg.buff = (BuffManager.DropRate.SpeedMultiplier > 1.0f) ? 1 : 0;
 
             GameContext.LoginNetwork.Send(sendMsg);
 

@@ -7,9 +7,9 @@ public partial class MakingPanel : MonoBehaviour
 	void _OnResultGold()
 	{		
 		Send_Msg_C_MakeMaterial _MakeMassage = new Send_Msg_C_MakeMaterial();
-		if (makingMode == global::ActionLabel.ActionMode.ConfirmReductionByGem)
+		if (makingMode == global::ActionLabel.ActionMode.MAT_WEAPONTOMATERIAL)
 			_MakeMassage.script_index = 1;
-		else if (makingMode == global::ActionLabel.ActionMode.ConfirmEnhancementByGem)
+		else if (makingMode == global::ActionLabel.ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE)
 			_MakeMassage.script_index = 2;
 
 		_MakeMassage.gold = GameContext.Options.CoinCount;
@@ -36,9 +36,9 @@ public partial class MakingPanel : MonoBehaviour
 			sacrificeSlots[i] = null;
 		}
 		
-		if (makingMode == global::ActionLabel.ActionMode.ConfirmReductionByGem)
+		if (makingMode == global::ActionLabel.ActionMode.MAT_WEAPONTOMATERIAL)
 			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.WEAPON_GATHER_ITEM, 4, 4, false, false);
-		else if (makingMode == global::ActionLabel.ActionMode.ConfirmEnhancementByGem)
+		else if (makingMode == global::ActionLabel.ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE)
 			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.GEM_MATERIAL, 4, 4, false, false);
 
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
@@ -47,11 +47,11 @@ public partial class MakingPanel : MonoBehaviour
 
 	void RequestGem()
 	{				
-		currentState = MakingState.ConfirmBuyGem;
+		currentState = MakingState.Requesting;
 		CancelActions[(int)makingMode].Invoke();
 	}
 
-	IEnumerator CoAutoMake()
+	IEnumerator CoAutoMaking()
 	{
 		return AutoMakeRoutine();
 	}

@@ -4,20 +4,21 @@ using ActionMode = ActionLabel.ActionMode;
 
 public partial class MakingPanel : MonoBehaviour
 {
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel.SetSacrificeItem (MakingPanel.4), which is built instead
 	public bool OnCheckItemFromSlotOnly(ItemInventory.Item elem)
 	{
-		if (MakingState.Idle == currentState)
+		if (MakingState.None == currentState)
 			_OnClickOkBtn();
-		if (currentState != MakingState.Idle)
+		if (currentState != MakingState.None)
 			return (false);
-		if (true == elem.IsEquip() && ActionMode.RestoreAncient != makingMode
-			&& ActionMode.RelicSlot != makingMode && ActionMode.BattleEvent != makingMode)
+		if (true == elem.IsEquip() && ActionMode.MAT_SACRIFICESTONE != makingMode
+			&& ActionMode.MAT_MAGICDAMAGE != makingMode && ActionMode.MAT_PHYSICALDAMAGE != makingMode)
 		{
 			EventDispatcher.Instance.FireEvent(true, "Error", " ");
 			return (false);
 		}
 
-		if (ActionMode.LegendCreation == makingMode)
+		if (ActionMode.MAT_SACRIFICESTONE == makingMode)
 		{
 			if (elem.Grade != 2)
 				return true;
@@ -33,7 +34,7 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (ActionMode.SpellStone == makingMode)
+		else if (ActionMode.MAT_WEAPONTOMATERIAL == makingMode)
 		{
 			if (108 != elem.GetKind())
 				return false;
@@ -55,7 +56,7 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (ActionMode.SkillMaterial == makingMode)
+		else if (ActionMode.FUNC_EVENTBELT == makingMode)
 		{
 			if (elem.GetSubType() != 142 &&
 				elem.GetKind() != 128 &&
@@ -84,7 +85,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (ActionMode.RestoreAncient == makingMode)
+		else if (ActionMode.EventSkull == makingMode)
 		{
 			if (elem.GetCategory() != 116)
 				return (false);
@@ -117,7 +118,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (ActionMode.SpiritCreation == makingMode)
+		else if (ActionMode.EventCostume == makingMode)
 		{
 			if (elem.Index != 113
 				&& elem.GetKind() != 92
@@ -146,7 +147,7 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (ActionMode.SpiritMultiple == makingMode)
+		else if (ActionMode.EventSet == makingMode)
 		{
 			if (elem.GetKind() != 96
 				&& elem.GetMaterialId() != 96)
@@ -183,7 +184,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (ActionMode.SkillMaking == makingMode)
+		else if (ActionMode.FUNC_SPECIALWEAPON == makingMode)
 		{
 			if ( elem.GetItemGroup() != 8 ||
 				 true == elem.IsRegistered() ||
@@ -212,8 +213,8 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (ActionMode.Element == makingMode ||
-			ActionMode.ElementOverlapCheck == makingMode)
+		else if (ActionMode.FUNC_EVENTBELT2 == makingMode ||
+			ActionMode.FUNC_EVENTHALLOWEENCOSTUME == makingMode)
 		{
 			if (false == elem.IsItem())
 				return (true);
@@ -227,7 +228,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.BeltNormal == makingMode)
+		else if (ActionMode.MAT_MAGICDEFENCE == makingMode)
 		{
 			if (false == elem.IsBelt())
 				return (true);
@@ -247,7 +248,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.BeltEpic == makingMode)
+		else if (ActionMode.MAT_PHYSICALDEFENCE == makingMode)
 		{
 			if (false == elem.CanRefine())
 				return (true);
@@ -266,7 +267,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.SingleSkillMaking == makingMode)
+		else if (ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE == makingMode)
 		{
 			if (!elem.IsItem())
 				return true;
@@ -293,7 +294,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (true);
 			}
 		}
-		else if (ActionMode.MarkEnchant == makingMode)
+		else if (ActionMode.MAT_MAGICDAMAGE == makingMode)
 		{
 			if (2 != elem.Grade)
 				return (true);
@@ -309,7 +310,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.BeltRefine == makingMode)
+		else if (ActionMode.MAT_PHYSICALDAMAGE == makingMode)
 		{
 			if (6 != elem.Grade)
 				return (true);
@@ -325,14 +326,14 @@ public partial class MakingPanel : MonoBehaviour
 				return (true);
 			}
 		}
-		else if (ActionMode.BeltHero == makingMode ||
-			ActionMode.BeltHeroCheckAndPopup == makingMode ||
-			ActionMode.BeltHeroNotCheck == makingMode ||
-			ActionMode.BeltHeroRelic == makingMode ||
-			ActionMode.BeltHeroSpirit == makingMode ||
-			ActionMode.BeltAztecs == makingMode ||
-			ActionMode.BeltIllusion == makingMode ||
-			ActionMode.BeltSoul == makingMode)
+		else if (ActionMode.FUNC_GEMPARTS == makingMode ||
+			ActionMode.FUNC_QUIVER == makingMode ||
+			ActionMode.FUNC_BELT == makingMode ||
+			ActionMode.FUNC_PENDANT == makingMode ||
+			ActionMode.FUNC_MANTLE == makingMode ||
+			ActionMode.FUNC_RING == makingMode ||
+			ActionMode.FUNC_AMULET == makingMode ||
+			ActionMode.FUNC_PSYCHOEGG == makingMode)
 		{
 			if (GameDataTables.Instance.GetBeltMakingMaterialCnt(elem.GetMaterialId()) == 0)
 				return true;
@@ -348,8 +349,8 @@ public partial class MakingPanel : MonoBehaviour
 				return (true);
 			}
 		}
-		else if (ActionMode.BeltEphemeral == makingMode ||
-				 ActionMode.BeltEternalHero == makingMode)
+		else if (ActionMode.TestHealBelt == makingMode ||
+				 ActionMode.TestWeapon == makingMode)
 		{
 			if (false == elem.IsEphemeral())
 				return (false);
@@ -368,7 +369,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (true);
 			}
 		}
-		else if (ActionMode.BeltSylph == makingMode)
+		else if (ActionMode.TestCostume == makingMode)
 		{
 			if (elem.GetCategory() != 1)
 				return (false);
@@ -387,7 +388,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.BeltSpiritPiece == makingMode)
+		else if (ActionMode.TestHealBelt2 == makingMode)
 		{
 			if (elem.GetSpiritType() != 3)
 				return (true);
@@ -406,7 +407,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.BeltMarkAwaking == makingMode)
+		else if (ActionMode.MAT_SPEED == makingMode)
 		{
 			if (false == elem.IsStackable2)
 				return (false);
@@ -435,15 +436,17 @@ public partial class MakingPanel : MonoBehaviour
 
 		return true;
 	}
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel.OnClickGemBtn (MakingPanel.8), which is built instead
 	public void OnClickMakeBtn()
 	{
-		SoundManager.Instance.PlaySound("Helm", 882f);
-		if (MakingState.Idle == currentState)
+		SoundManager.Instance.PlaySND("Helm", 882f);
+		if (MakingState.None == currentState)
 		{
 			StopProgress();
 		}
-		else if (MakingState.Start == currentState || MakingState.Making == currentState)
+		else if (MakingState.Playing == currentState || MakingState.Playing == currentState)
 		{
 		}
 		else
@@ -451,7 +454,9 @@ public partial class MakingPanel : MonoBehaviour
 			RetryActions[(int)makingMode]();
 		}
 	}
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel.ChangeCurIconAtlas (MakingPanel.cs), which is built instead
 	private void _UpdateBeltTexAtlas(bool bIsEpic)
 	{
 		GameObject _obj = null;
@@ -464,7 +469,9 @@ public partial class MakingPanel : MonoBehaviour
 		if (null != _obj)
 			ActionLabel.atlas = _obj.GetComponent<UIAtlas>();
 	}
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel.UpdateSelectedMaterial (MakingPanel.5), which is built instead
 	private void UpdateMaterialIcon(bool bSetTitle = false)
 	{
 		ItemData info = null;
@@ -479,6 +486,7 @@ public partial class MakingPanel : MonoBehaviour
 		if (bSetTitle)
 			TitleLabel.text = GameDataTables.Instance.GetDisplayName(info);
 	}
+#endif
 
 	private int GetSacrificeCnt()
 	{
@@ -498,6 +506,7 @@ public partial class MakingPanel : MonoBehaviour
 		return (iCnt);
 	}
 
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnClickLesserBeltPieceBtn (MakingPanel.8), which is built instead
 	private bool TryStartAutoMaking()
 	{
 		int beltMakingMaterialCnt = GetMaterialCount();
@@ -519,16 +528,18 @@ public partial class MakingPanel : MonoBehaviour
 			return true;
 		}
 	}
+#endif
 
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnClickAutoSelectionBtn (MakingPanel.8), which is built instead
     private bool RegisterSortedItems()
     {
 		int iCount = ItemInventory.Instance.GetSortedItemCnt();
 		int iRegCnt = 0;
 		ItemInventory.Item tmpEquip = null;
 
-		if (ActionMode.Invalid != makingMode &&
-			ActionMode.BeltHero != makingMode &&
-			ActionMode.WeaponSlot != makingMode)
+		if (ActionMode.MAT_SACRIFICESTONE != makingMode &&
+			ActionMode.MAT_MAGICDAMAGE != makingMode &&
+			ActionMode.MAT_PHYSICALDAMAGE != makingMode)
 			return (true);
 
 		if (0 >= iCount)
@@ -563,15 +574,16 @@ public partial class MakingPanel : MonoBehaviour
 
 		return (true);
     }
+#endif
 
 	public void OnClickGoldBtn()
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
-		if (MakingState.Complete == currentState)
+		if (MakingState.Result == currentState)
 		{
 			StopProgress();
 		}
-		else if (MakingState.Start == currentState || MakingState.Create == currentState)
+		else if (MakingState.Playing == currentState || MakingState.Requesting == currentState)
 		{
 		}
 		else
@@ -580,14 +592,15 @@ public partial class MakingPanel : MonoBehaviour
 		}
 	}
 
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnResultGold (MakingPanel.10), which is built instead
 	private void _OnResultMakeMaterial()
 	{
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
-		if (ActionMode.LegendMaterial == makingMode)
+		if (ActionMode.MAT_WEAPONTOMATERIAL == makingMode)
 		{
 			msg.script_index = 1;
 		}
-		else if (ActionMode.SpiritCreation == makingMode)
+		else if (ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE == makingMode)
 		{
 			msg.script_index = 2;
 		}
@@ -620,11 +633,11 @@ public partial class MakingPanel : MonoBehaviour
 			sacrificeSlots[i] = null;
 		}
 
-		if (ActionMode.Invalid == makingMode)
+		if (ActionMode.MAT_WEAPONTOMATERIAL == makingMode)
 		{
 			ItemInventory.Instance.SortItems(ItemInventory.ItemFilter.WEAPON_GATHER_ITEM, 2, 1, false, true);
 		}
-		else if (ActionMode.SkillMaterial == makingMode)
+		else if (ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE == makingMode)
 		{
 			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.GEM_MATERIAL, 6, 3, true, false);
 		}
@@ -632,6 +645,7 @@ public partial class MakingPanel : MonoBehaviour
 		EventDispatcher.Instance.FireEvent(true, "[-]");
 		RefreshSlots();
 	}
+#endif
 
 	private bool OnNothingBool()
 	{
@@ -650,6 +664,7 @@ public partial class MakingPanel : MonoBehaviour
 		AutoMakingObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 	}
 
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnResultHeroTokenToItemDust (MakingPanel.2), which is built instead
 	private void _OnResultSingleSkillMaking()
 	{
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
@@ -680,6 +695,7 @@ public partial class MakingPanel : MonoBehaviour
 		EventDispatcher.Instance.FireEvent(true, "EVENT_AutoMaking");
 		UpdateState();
 	}
+#endif
 
 	public void OnReleseMaterialLeftBtn()
 	{
@@ -689,21 +705,21 @@ public partial class MakingPanel : MonoBehaviour
 	private void _OnResultBeltMaking()
 	{
         Send_Msg_C_MakeItem msg = new Send_Msg_C_MakeItem();
-        if (ActionMode.BeltMaking == makingMode)
+        if (ActionMode.FUNC_GEMPARTS == makingMode)
             msg.script_index = 18;
-        else if (ActionMode.EpicBeltMaking == makingMode)
+        else if (ActionMode.FUNC_QUIVER == makingMode)
             msg.script_index = 19;
-        else if (ActionMode.HeroBeltMaking == makingMode)
+        else if (ActionMode.FUNC_BELT == makingMode)
             msg.script_index = 20;
-        else if (ActionMode.AztecsBeltMaking == makingMode)
+        else if (ActionMode.FUNC_PENDANT == makingMode)
             msg.script_index = 21;
-		else if (ActionMode.HeroRelicBeltMaking == makingMode)
+		else if (ActionMode.FUNC_MANTLE == makingMode)
 			msg.script_index = 22;
-		else if (ActionMode.AwakingBeltMaking == makingMode)
+		else if (ActionMode.FUNC_RING == makingMode)
 			msg.script_index = 23;
-		else if (ActionMode.HeroSpiritBeltMaking == makingMode)
+		else if (ActionMode.FUNC_AMULET == makingMode)
 			msg.script_index = 24;
-        else if (ActionMode.BeltRefine == makingMode)
+        else if (ActionMode.FUNC_PSYCHOEGG == makingMode)
 			msg.script_index = 27;
 		else
 		{
@@ -763,6 +779,7 @@ public partial class MakingPanel : MonoBehaviour
         UpdateState();
     }
 
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel.OnNone (MakingPanel.3), which is built instead
 	private void _ShowMakingPanel()
 	{
         PlayEffect(false);
@@ -780,26 +797,26 @@ public partial class MakingPanel : MonoBehaviour
 		AutoMakingObject.SetActive(false);
 		MaterialRoot.SetActive(false);
 		ItemRoot.SetActive(false);
-		if (ActionMode.CenterMaterial == makingMode)
+		if (ActionMode.MAT_SACRIFICESTONE == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			costInfo.Set(GetSacrificeCnt() * 90);
 			CostLabel.text = costInfo.Get().ToString("        ");
 		}
-		else if (ActionMode.SpellStone == makingMode)
+		else if (ActionMode.FUNC_EVENTBELT == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			DescriptionLabel.text = GameContext.GetLocalizeString("#,0");
 			costInfo.SetRaw(-73);
 			CostLabel.text = costInfo.GetRaw().ToString("oauth_token");
 		}
-		else if (ActionMode.SkillMaterial == makingMode)
+		else if (ActionMode.EventSkull == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			AutoMakingObject.SetActive(true);
 			_UpdateStateEventSkullLbl();
 		}
-		else if (ActionMode.LegendCreation == makingMode)
+		else if (ActionMode.EventCostume == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			CountLabel.text = GameContext.Options.EventTicketCount.ToString("EVENT_AddCenterMsg");
@@ -807,7 +824,7 @@ public partial class MakingPanel : MonoBehaviour
 			CostLabel.text = costInfo.GetCurrent().ToString("#MSG_CANT_INGAME");
 			DescriptionLabel.text = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
 		}
-		else if (ActionMode.RestoreAncient == makingMode)
+		else if (ActionMode.EventSet == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			costInfo.Set(183);
@@ -817,7 +834,7 @@ public partial class MakingPanel : MonoBehaviour
 				DescriptionLabel.text = GameContext.GetLocalizeString("#MSG_ONEDAYGEMAD");
 			}
 		}
-		else if (ActionMode.HeroEquip == makingMode)
+		else if (ActionMode.FUNC_SPECIALWEAPON == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			costInfo.SetCurrent(-55);
@@ -827,14 +844,14 @@ public partial class MakingPanel : MonoBehaviour
 				DescriptionLabel.text = GameContext.GetLocalizeString("Logo");
 			}
 		}
-		else if (ActionMode.HeroNotCheck == makingMode)
+		else if (ActionMode.EventSpecialNumber == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			costInfo.SetStored(0);
 			CostLabel.text = costInfo.GetCurrent().ToString("State: ");
 			DescriptionLabel.text = GameContext.GetLocalizeString("\n");
 		}
-		else if (ActionMode.EventSystem == makingMode)
+		else if (ActionMode.FUNC_EVENTBELT2 == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			costInfo.Set(6);
@@ -842,7 +859,7 @@ public partial class MakingPanel : MonoBehaviour
 			DescriptionLabel.gameObject.SetActive(true);
 			DescriptionLabel.text = GameContext.GetLocalizeString("1");
 		}
-		else if (ActionMode.CrossCheck == makingMode)
+		else if (ActionMode.FUNC_EVENTHALLOWEENCOSTUME == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			costInfo.SetDisplay(-96);
@@ -850,8 +867,8 @@ public partial class MakingPanel : MonoBehaviour
 			DescriptionLabel.gameObject.SetActive(true);
 			DescriptionLabel.text = GameContext.GetLocalizeString("(0/");
 		}
-		else if (ActionMode.HeroRelicSlot == makingMode ||
-			ActionMode.BeltHero == makingMode)
+		else if (ActionMode.MAT_MAGICDEFENCE == makingMode ||
+			ActionMode.MAT_PHYSICALDEFENCE == makingMode)
 		{
 			MaterialRoot.SetActive(true);
 			ExtraSlotRoot.SetActive(false);
@@ -860,29 +877,29 @@ public partial class MakingPanel : MonoBehaviour
 			UpdateSelectedMaterial();
 			_UpdateAdapterBeltMaking();
 		}
-		else if (ActionMode.SingleSkillMaking == makingMode ||
-			ActionMode.LobbyPurchase == makingMode)
+		else if (ActionMode.MAT_WEAPONTOMATERIAL == makingMode ||
+			ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			_UpdateAdapterBeltMaking();
 		}
-		else if (ActionMode.HeroSpiritCnt == makingMode ||
-				 ActionMode.RefineCnt == makingMode ||
-				 ActionMode.CenterMaterial == makingMode)
+		else if (ActionMode.MAT_MAGICDAMAGE == makingMode ||
+				 ActionMode.MAT_PHYSICALDAMAGE == makingMode ||
+				 ActionMode.MAT_SPEED == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			ButtonC.SetActive(false);
 			ButtonD.SetActive(true);
 			UpdateStateMakingCnt();
 		}
-		else if (ActionMode.SoulCreation == makingMode ||
-				 ActionMode.SoulAddButton == makingMode ||
-				 ActionMode.EternalHeroSlot == makingMode ||
-				 ActionMode.EphemeralSlot == makingMode ||
-				 ActionMode.SylphSlot == makingMode ||
-				 ActionMode.BeltMaking == makingMode ||
-				 ActionMode.BeltSoul == makingMode ||
-				 ActionMode.LegendCreation == makingMode)
+		else if (ActionMode.FUNC_GEMPARTS == makingMode ||
+				 ActionMode.FUNC_QUIVER == makingMode ||
+				 ActionMode.FUNC_BELT == makingMode ||
+				 ActionMode.FUNC_PENDANT == makingMode ||
+				 ActionMode.FUNC_MANTLE == makingMode ||
+				 ActionMode.FUNC_RING == makingMode ||
+				 ActionMode.FUNC_AMULET == makingMode ||
+				 ActionMode.FUNC_PSYCHOEGG == makingMode)
 		{
 			costInfo.SetValue(-96);
 			AmountLabel.text = costInfo.GetStored().ToString("#MSG_ERROR");
@@ -890,15 +907,15 @@ public partial class MakingPanel : MonoBehaviour
 			ItemRoot.SetActive(true);
 			UpdateSelectedItem(true);
 		}
-		else if (ActionMode.AncientComposition == makingMode ||
-				 ActionMode.RelicMaterialComposition == makingMode ||
-				 ActionMode.SpiritComposition == makingMode)
+		else if (ActionMode.TestHealBelt == makingMode ||
+				 ActionMode.TestWeapon == makingMode ||
+				 ActionMode.TestHealBelt2 == makingMode)
 		{
 			costInfo.SetRaw(136);
 			CostLabel.text = costInfo.GetDisplay().ToString("BPINFO_0123");
 			ConfirmObject.SetActive(false);
 		}
-		else if (ActionMode.SingleSkillPoint == makingMode)
+		else if (ActionMode.TestCostume == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			CountLabel.text = GameContext.Options.EventTicketCount.ToString("TargetIceArrow");
@@ -906,10 +923,11 @@ public partial class MakingPanel : MonoBehaviour
 			CostLabel.text = costInfo.GetValue().ToString("EVENT_UpdateInventory");
 		}
 	}
+#endif
 
 	private void OnCancelMaking()
 	{
-		currentState = MakingState.Cancelled;
+		currentState = MakingState.None;
 		CancelActions[(int)makingMode]();
 	}
 

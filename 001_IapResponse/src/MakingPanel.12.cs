@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using ActionMode = ActionLabel.ActionMode;
 
 public partial class MakingPanel : MonoBehaviour
 {
@@ -35,7 +36,7 @@ public partial class MakingPanel : MonoBehaviour
 					SelectedItems[i].valueLbl.text = sacrificeSlots[i].Durability.ToString("#,0");
 					if (IsFail)
 					{
-						if (makingMode == ActionMode.MakeBelt1 || makingMode == ActionMode.MakeBelt2 || makingMode == ActionMode.MakeBelt3 || makingMode == ActionMode.MakeBelt4 || makingMode == ActionMode.MakeBelt5 || makingMode == ActionMode.MakeBelt6 || makingMode == ActionMode.MakeBelt7 || makingMode == ActionMode.MakeBelt8)
+						if (makingMode == ActionMode.FUNC_GEMPARTS || makingMode == ActionMode.FUNC_QUIVER || makingMode == ActionMode.FUNC_BELT || makingMode == ActionMode.FUNC_PENDANT || makingMode == ActionMode.FUNC_MANTLE || makingMode == ActionMode.FUNC_RING || makingMode == ActionMode.FUNC_AMULET || makingMode == ActionMode.FUNC_PSYCHOEGG)
 						{
 							if (sacrificeSlots[i].Durability < GameDataTables.Instance.GetBeltMakingMaterialCnt(sacrificeSlots[i].Index))
 							{
@@ -146,7 +147,7 @@ public partial class MakingPanel : MonoBehaviour
 	{
 		if (currentState == MakingState.Playing)
 		{
-			currentState = MakingState.Idle;
+			currentState = MakingState.None;
 			UpdateState();
 			StopCoroutine("CoPlaying");
 		}

@@ -6,7 +6,7 @@ public partial class MakingPanel : MonoBehaviour
     #region private members
     IEnumerator AutoMaking(bool confirmed)
     {
-        currentState = MakingState.Making;
+        currentState = MakingState.Playing;
 
         // update Beginning UI state
         UpdateState();
@@ -54,7 +54,7 @@ public partial class MakingPanel : MonoBehaviour
             RequestGold();
     }
 
-    IEnumerator ShowResultEffect()
+    IEnumerator CoResult()
     {
         currentState = MakingState.Result;
 
@@ -81,22 +81,22 @@ public partial class MakingPanel : MonoBehaviour
 
         yield return new WaitForEndOfFrame();
 
-        if (makingMode == ActionLabel.ActionMode.MakeItem) {
+        if (makingMode == global::ActionLabel.ActionMode.MAT_SHARD) {
             PlayEffect(true);
             SetTargetSlot(resultItem);
             // The inventory is sorted before the update event, so listeners refresh from the
             // sorted list.
             ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 0);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
-        } else if (makingMode == ActionLabel.ActionMode.MakeMaterial) {
+        } else if (makingMode == global::ActionLabel.ActionMode.MAT_SACRIFICESTONE) {
             PlayEffect(true);
-        } else if (makingMode == ActionLabel.ActionMode.Enhance || makingMode == ActionLabel.ActionMode.EnhanceAll) {
+        } else if (makingMode == global::ActionLabel.ActionMode.MAT_WEAPONTOMATERIAL || makingMode == global::ActionLabel.ActionMode.FUNC_SETITEMATTR) {
             SetTargetSlot(resultItem);
             PlayEffect(true);
-        } else if (makingMode == ActionLabel.ActionMode.Evolve) {
+        } else if (makingMode == global::ActionLabel.ActionMode.FUNC_EVENTBELT) {
             SetTargetSlot(resultItem);
             PlayEffect(true);
-        } else if (makingMode == ActionLabel.ActionMode.Reinforce) {
+        } else if (makingMode == global::ActionLabel.ActionMode.EventSkull) {
             if (isAutoMaking) {
                 SetTargetSlot(resultItem);
                 PlayEffect(true);
@@ -105,22 +105,22 @@ public partial class MakingPanel : MonoBehaviour
                 SetTargetSlot(null);
                 PlayFailureEffect(true);
             }
-        } else if (makingMode == ActionLabel.ActionMode.SocketInsert || makingMode == ActionLabel.ActionMode.SocketRemove) {
+        } else if (makingMode == global::ActionLabel.ActionMode.EventCostume || makingMode == global::ActionLabel.ActionMode.EventSet) {
             SetTargetSlot(resultItem);
             PlayEffect(true);
-        } else if (makingMode == ActionLabel.ActionMode.OptionChange
-            || makingMode == ActionLabel.ActionMode.OptionLock
-            || makingMode == ActionLabel.ActionMode.OptionUnlock
-            || makingMode == ActionLabel.ActionMode.OptionReset
-            || makingMode == ActionLabel.ActionMode.OptionAdd
-            || makingMode == ActionLabel.ActionMode.OptionTransfer
-            || makingMode == ActionLabel.ActionMode.OptionUpgrade
-            || makingMode == ActionLabel.ActionMode.OptionRestore) {
+        } else if (makingMode == global::ActionLabel.ActionMode.FUNC_SPECIALWEAPON
+            || makingMode == global::ActionLabel.ActionMode.EventSpecialNumber
+            || makingMode == global::ActionLabel.ActionMode.FUNC_EVENTBELT2
+            || makingMode == global::ActionLabel.ActionMode.FUNC_EVENTHALLOWEENCOSTUME
+            || makingMode == global::ActionLabel.ActionMode.MAT_MAGICDEFENCE
+            || makingMode == global::ActionLabel.ActionMode.MAT_PHYSICALDEFENCE
+            || makingMode == global::ActionLabel.ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE
+            || makingMode == global::ActionLabel.ActionMode.MAT_MAGICDAMAGE) {
             SetTargetSlot(resultItem);
             PlayEffect(true);
-        } else if (makingMode == ActionLabel.ActionMode.Awaken
-            || makingMode == ActionLabel.ActionMode.AwakenReset
-            || makingMode == ActionLabel.ActionMode.Rebirth) {
+        } else if (makingMode == global::ActionLabel.ActionMode.MAT_PHYSICALDAMAGE
+            || makingMode == global::ActionLabel.ActionMode.FUNC_GEMPARTS
+            || makingMode == global::ActionLabel.ActionMode.FUNC_QUIVER) {
             SetTargetSlot(resultItem);
             PlayEffect(true);
         }

@@ -5,11 +5,10 @@ public partial class MakingPanel : MonoBehaviour {
 	delegate void VoidCallback();
 	
 	enum MakingState {
-		Idle = 0,
-		Preparing = 1,
-		Making = 2,
-		Finishing = 3,
-		Completed = 4,
+		None = 0,
+		Playing = 1,
+		Requesting = 2,
+		Result = 3,
 	}
 
 	/// <summary>
@@ -30,7 +29,7 @@ public partial class MakingPanel : MonoBehaviour {
 
 			// Polls each second; confirming needs both Finishing state and a visible panel, so a
 			// hidden panel stalls the loop.
-			while (currentState != MakingState.Finishing || !ContentRoot.activeSelf) {
+			while (currentState != MakingState.Result || !ContentRoot.activeSelf) {
 				yield return new WaitForSeconds(1f);
 			}
 			yield return new WaitForSeconds(0.3f);

@@ -94,12 +94,12 @@ public partial class MakingPanel : MonoBehaviour
 
     public void _Effect1()
     {
-        // The sound plays even while busy; only _Effect2 is skipped.
-        SoundManager.Instance.StartButtonEvent("bossthunderbolt", 736f);
+        // The sound plays even while busy; only the auto selection is skipped.
+        SoundManager.Instance.PlaySND("ButtonClick", 0f);
         if (isBusy)
         {
             return;
         }
-        _Effect2();
+        _OnClickAutoSelectionBtn();
     }
 }

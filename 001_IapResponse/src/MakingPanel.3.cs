@@ -32,7 +32,7 @@ public partial class MakingPanel : MonoBehaviour
         MaterialRoot.SetActive(false);
         ItemRoot.SetActive(false);
 
-        if (makingMode == ActionLabel.ActionMode.Sacrifice)
+        if (makingMode == global::ActionLabel.ActionMode.MAT_SACRIFICESTONE)
         {
             ConfirmObject.SetActive(true);
             // Cost scales with the sacrifice count: 3 gives 300000, shown as "300,000" by "#,0"
@@ -40,20 +40,20 @@ public partial class MakingPanel : MonoBehaviour
             costInfo.Value = GetSacrificeCnt() * 100000;
             CostLabel.Text = costInfo.Value.ToString("#,0");
         }
-        else if (makingMode == ActionLabel.ActionMode.EventBelt)
+        else if (makingMode == global::ActionLabel.ActionMode.FUNC_EVENTBELT)
         {
             ConfirmObject.SetActive(true);
             DescriptionLabel.Text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTBELT_DESC");
             costInfo.Value = 1000;
             CostLabel.Text = costInfo.Value.ToString("#,0");
         }
-        else if (makingMode == ActionLabel.ActionMode.EventSkull)
+        else if (makingMode == global::ActionLabel.ActionMode.EventSkull)
         {
             ConfirmObject.SetActive(true);
             AutoMakingObject.SetActive(true);
             _UpdateStateEventSkullLbl();
         }
-        else if (makingMode == ActionLabel.ActionMode.EventCostume)
+        else if (makingMode == global::ActionLabel.ActionMode.EventCostume)
         {
             ConfirmObject.SetActive(true);
             CountLabel.Text = GameContext.Options.EventTicketCount.ToString("#,0");
@@ -61,7 +61,7 @@ public partial class MakingPanel : MonoBehaviour
             CostLabel.Text = costInfo.Value.ToString("#,0");
             DescriptionLabel.Text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTCOSTUME_DESC");
         }
-        else if (makingMode == ActionLabel.ActionMode.EventSet)
+        else if (makingMode == global::ActionLabel.ActionMode.EventSet)
         {
             ConfirmObject.SetActive(true);
             costInfo.Value = 200;
@@ -72,7 +72,7 @@ public partial class MakingPanel : MonoBehaviour
                 DescriptionLabel.Text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTSET_DESC");
             }
         }
-        else if (makingMode == ActionLabel.ActionMode.EventWeapon)
+        else if (makingMode == global::ActionLabel.ActionMode.FUNC_SPECIALWEAPON)
         {
             ConfirmObject.SetActive(true);
             costInfo.Value = 10;
@@ -82,7 +82,7 @@ public partial class MakingPanel : MonoBehaviour
                 DescriptionLabel.Text = GameContext.GetLocalizeString("#MAKINGPANEL_WEAPON_10018_DESC");
             }
         }
-        else if (makingMode == ActionLabel.ActionMode.EventSpecialNumber)
+        else if (makingMode == global::ActionLabel.ActionMode.EventSpecialNumber)
         {
             ConfirmObject.SetActive(true);
             // "#,0" still prints "0" for a zero cost, so the label is never blank.
@@ -90,7 +90,7 @@ public partial class MakingPanel : MonoBehaviour
             CostLabel.Text = costInfo.Value.ToString("#,0");
             DescriptionLabel.Text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTSPECIALNUMBER_DESC");
         }
-        else if (makingMode == ActionLabel.ActionMode.HalloweenBelt)
+        else if (makingMode == global::ActionLabel.ActionMode.FUNC_EVENTBELT2)
         {
             ConfirmObject.SetActive(true);
             costInfo.Value = 7;
@@ -100,7 +100,7 @@ public partial class MakingPanel : MonoBehaviour
             DescriptionLabel.gameObject.SetActive(true);
             DescriptionLabel.Text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTHALLOWEENBELT_DESC");
         }
-        else if (makingMode == ActionLabel.ActionMode.HalloweenCostume)
+        else if (makingMode == global::ActionLabel.ActionMode.FUNC_EVENTHALLOWEENCOSTUME)
         {
             ConfirmObject.SetActive(true);
             costInfo.Value = 1000;
@@ -108,7 +108,7 @@ public partial class MakingPanel : MonoBehaviour
             DescriptionLabel.gameObject.SetActive(true);
             DescriptionLabel.Text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTHALLOWEENCOSTUME_DESC");
         }
-        else if (makingMode == ActionLabel.ActionMode.MaterialMakingA || makingMode == ActionLabel.ActionMode.MaterialMakingB)
+        else if (makingMode == global::ActionLabel.ActionMode.MAT_MAGICDEFENCE || makingMode == global::ActionLabel.ActionMode.MAT_PHYSICALDEFENCE)
         {
             MaterialRoot.SetActive(true);
             // ExtraSlotRoot, IdleObjectB, ButtonC and ButtonD are not hidden at the top of this
@@ -119,23 +119,23 @@ public partial class MakingPanel : MonoBehaviour
             UpdateSelectedMaterial();
             UpdateStateMakingCnt();
         }
-        else if (makingMode == ActionLabel.ActionMode.CountMakingA || makingMode == ActionLabel.ActionMode.CountMakingB)
+        else if (makingMode == global::ActionLabel.ActionMode.MAT_WEAPONTOMATERIAL || makingMode == global::ActionLabel.ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE)
         {
             ConfirmObject.SetActive(true);
             UpdateStateMakingCnt();
         }
-        else if (makingMode == ActionLabel.ActionMode.ButtonMakingA || makingMode == ActionLabel.ActionMode.ButtonMakingB
-            || makingMode == ActionLabel.ActionMode.ButtonMakingC)
+        else if (makingMode == global::ActionLabel.ActionMode.MAT_MAGICDAMAGE || makingMode == global::ActionLabel.ActionMode.MAT_PHYSICALDAMAGE
+            || makingMode == global::ActionLabel.ActionMode.MAT_SPEED)
         {
             ConfirmObject.SetActive(true);
             ButtonC.SetActive(true);
             ButtonD.SetActive(true);
             UpdateStateMakingCnt();
         }
-        else if (makingMode == ActionLabel.ActionMode.SelectItem1 || makingMode == ActionLabel.ActionMode.SelectItem2
-            || makingMode == ActionLabel.ActionMode.SelectItem3 || makingMode == ActionLabel.ActionMode.SelectItem4
-            || makingMode == ActionLabel.ActionMode.SelectItem5 || makingMode == ActionLabel.ActionMode.SelectItem6
-            || makingMode == ActionLabel.ActionMode.SelectItem7 || makingMode == ActionLabel.ActionMode.SelectItem8)
+        else if (makingMode == global::ActionLabel.ActionMode.FUNC_GEMPARTS || makingMode == global::ActionLabel.ActionMode.FUNC_QUIVER
+            || makingMode == global::ActionLabel.ActionMode.FUNC_BELT || makingMode == global::ActionLabel.ActionMode.FUNC_PENDANT
+            || makingMode == global::ActionLabel.ActionMode.FUNC_MANTLE || makingMode == global::ActionLabel.ActionMode.FUNC_RING
+            || makingMode == global::ActionLabel.ActionMode.FUNC_AMULET || makingMode == global::ActionLabel.ActionMode.FUNC_PSYCHOEGG)
         {
             // These modes show the cost on AmountLabel instead of CostLabel and leave
             // ConfirmObject hidden.
@@ -145,14 +145,14 @@ public partial class MakingPanel : MonoBehaviour
             ItemRoot.SetActive(true);
             UpdateSelectedItem(true);
         }
-        else if (makingMode == ActionLabel.ActionMode.FixedCostA || makingMode == ActionLabel.ActionMode.FixedCostB
-            || makingMode == ActionLabel.ActionMode.FixedCostC)
+        else if (makingMode == global::ActionLabel.ActionMode.TestHealBelt || makingMode == global::ActionLabel.ActionMode.TestWeapon
+            || makingMode == global::ActionLabel.ActionMode.TestHealBelt2)
         {
             costInfo.Value = 1000;
             CostLabel.Text = costInfo.Value.ToString("#,0");
             ConfirmObject.SetActive(true);
         }
-        else if (makingMode == ActionLabel.ActionMode.EventTicket)
+        else if (makingMode == global::ActionLabel.ActionMode.TestCostume)
         {
             ConfirmObject.SetActive(true);
             CountLabel.Text = GameContext.Options.EventTicketCount.ToString("#,0");

@@ -8,22 +8,22 @@ public partial class MakingPanel : MonoBehaviour
 	{
 		// A result still shown in the center is confirmed first so a new selection can start. If
 		// the state is still not kNone afterwards, the item is refused without a message.
-		if (this.currentState == MakingPanel.MakingState.kCenter)
+		if (this.currentState == MakingPanel.MakingState.Result)
 		{
 			this._OnClickOkBtn();
 		}
-		if (this.currentState != MakingPanel.MakingState.kNone)
+		if (this.currentState != MakingPanel.MakingState.None)
 		{
 			return false;
 		}
 		// Premium items are accepted only by the three sacrifice-stone modes. Every other mode
 		// rejects them here, before its own rules run.
-		if (item.IsPremium && this.makingMode != ActionMode.kLegendEquipmentEvolution && this.makingMode != ActionMode.kRareSacrificeStoneMaking && this.makingMode != ActionMode.kAncientSacrificeStoneMaking)
+		if (item.IsPremium && this.makingMode != ActionMode.MAT_SACRIFICESTONE && this.makingMode != ActionMode.MAT_MAGICDAMAGE && this.makingMode != ActionMode.MAT_PHYSICALDAMAGE)
 		{
 			EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterMsg", "#MSG_TEST_ITEM");
 			return false;
 		}
-		if (this.makingMode == ActionMode.kLegendEquipmentEvolution)
+		if (this.makingMode == ActionMode.MAT_SACRIFICESTONE)
 		{
 			if (item.Grade != 4)
 			{
@@ -37,7 +37,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kWeaponMaterialMaking)
+		else if (this.makingMode == ActionMode.MAT_WEAPONTOMATERIAL)
 		{
 			// In this mode every slot must yield the same weapon material. A materialId of 0 means
 			// no material is fixed yet.
@@ -96,7 +96,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (this.makingMode == ActionMode.kBoneOfDevil)
+		else if (this.makingMode == ActionMode.FUNC_EVENTBELT)
 		{
 			if (item.Index != 450001)
 			{
@@ -121,7 +121,7 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (this.makingMode == ActionMode.kEventCardMaking)
+		else if (this.makingMode == ActionMode.EventSkull)
 		{
 			if (item.Index != 10011 && item.Index != 210002 && item.Index != 210005)
 			{
@@ -148,7 +148,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (this.makingMode == ActionMode.kEventPackageMaking)
+		else if (this.makingMode == ActionMode.EventCostume)
 		{
 			if (item.GetCategory() != 80)
 			{
@@ -185,7 +185,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (this.makingMode == ActionMode.kEventCreditItemMaking)
+		else if (this.makingMode == ActionMode.EventSet)
 		{
 			if (item.Index != 300008 && item.Index != 400008 && item.Index != 500008 && item.Index != 600008)
 			{
@@ -212,7 +212,7 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (this.makingMode == ActionMode.kMiracleJewelryMaking)
+		else if (this.makingMode == ActionMode.FUNC_SPECIALWEAPON)
 		{
 			if (item.Index != 910008 && item.Index != 910015)
 			{
@@ -254,7 +254,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (this.makingMode == ActionMode.kEventCreditItemEvolution)
+		else if (this.makingMode == ActionMode.EventSpecialNumber)
 		{
 			if (item.Grade != 4 || item.IsEquipped || item.IsLocked)
 			{
@@ -286,7 +286,7 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (this.makingMode == ActionMode.kChristmasUpgradeEventPiece || this.makingMode == ActionMode.kChristmasDowngradeEventPiece)
+		else if (this.makingMode == ActionMode.FUNC_EVENTBELT2 || this.makingMode == ActionMode.FUNC_EVENTHALLOWEENCOSTUME)
 		{
 			if (!item.IsStackable2)
 			{
@@ -302,7 +302,7 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (this.makingMode == ActionMode.kLesserEquipment)
+		else if (this.makingMode == ActionMode.MAT_MAGICDEFENCE)
 		{
 			if (!item.IsBelt())
 			{
@@ -320,7 +320,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kGreaterEquipment)
+		else if (this.makingMode == ActionMode.MAT_PHYSICALDEFENCE)
 		{
 			if (!item.IsBelt())
 			{
@@ -338,7 +338,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kBeltLegacyEvolution)
+		else if (this.makingMode == ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE)
 		{
 			if (!item.IsStackable2)
 			{
@@ -370,7 +370,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kRareSacrificeStoneMaking)
+		else if (this.makingMode == ActionMode.MAT_MAGICDAMAGE)
 		{
 			if (item.Grade != 2)
 			{
@@ -384,7 +384,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kAncientSacrificeStoneMaking)
+		else if (this.makingMode == ActionMode.MAT_PHYSICALDAMAGE)
 		{
 			if (item.Grade != 3)
 			{
@@ -398,7 +398,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kLevelGroupBeltA || this.makingMode == ActionMode.kLevelGroupBeltB || this.makingMode == ActionMode.kLevelGroupBeltS || this.makingMode == ActionMode.kLevelGroupBeltU || this.makingMode == ActionMode.kLevelGroupBeltX || this.makingMode == ActionMode.kLevelGroupBeltY || this.makingMode == ActionMode.kLevelGroupBeltZ || this.makingMode == ActionMode.kLevelGroupBeltH)
+		else if (this.makingMode == ActionMode.FUNC_GEMPARTS || this.makingMode == ActionMode.FUNC_QUIVER || this.makingMode == ActionMode.FUNC_BELT || this.makingMode == ActionMode.FUNC_PENDANT || this.makingMode == ActionMode.FUNC_MANTLE || this.makingMode == ActionMode.FUNC_RING || this.makingMode == ActionMode.FUNC_AMULET || this.makingMode == ActionMode.FUNC_PSYCHOEGG)
 		{
 			// Only items with a nonzero belt-making material count qualify. _OnClickBeltMakingBtn
 			// checks that same count against the inventory.
@@ -414,7 +414,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kLevelGroupGuardA || this.makingMode == ActionMode.kLevelGroupGuardB)
+		else if (this.makingMode == ActionMode.TestHealBelt || this.makingMode == ActionMode.TestWeapon)
 		{
 			if (!item.IsProtectiveGear())
 			{
@@ -432,7 +432,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kLevelGroupWeaponA)
+		else if (this.makingMode == ActionMode.TestCostume)
 		{
 			if (item.GetCategory() != 1)
 			{
@@ -450,7 +450,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kEventPackageUpgrade)
+		else if (this.makingMode == ActionMode.TestHealBelt2)
 		{
 			if (item.GetCategory() != 80)
 			{
@@ -468,7 +468,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.UpdateState();
 			return true;
 		}
-		else if (this.makingMode == ActionMode.kHalloweenUpgradeEventPiece)
+		else if (this.makingMode == ActionMode.MAT_SPEED)
 		{
 			if (!item.IsStackable2)
 			{
@@ -577,7 +577,7 @@ public partial class MakingPanel : MonoBehaviour
 		// PieceCost restarts at 0 on each call, but costInfo is not reset. A mode not listed below
 		// shows "+0" next to whatever cost was set last.
 		this.PieceCost.Value = 0;
-		if (this.makingMode == ActionMode.kLesserEquipment)
+		if (this.makingMode == ActionMode.MAT_MAGICDEFENCE)
 		{
 			for (int i = 0; i < this.sacrificeSlots.Length; i++)
 			{
@@ -590,7 +590,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			this.costInfo.Value = GameDataTables.Instance.GetLesserBeltPieceGoldCost(this.PieceCost.Value);
 		}
-		else if (this.makingMode == ActionMode.kGreaterEquipment)
+		else if (this.makingMode == ActionMode.MAT_PHYSICALDEFENCE)
 		{
 			for (int j = 0; j < this.sacrificeSlots.Length; j++)
 			{
@@ -601,7 +601,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			this.costInfo.Value = GameDataTables.Instance.GetGeaterBeltPieceGoldCost(this.PieceCost.Value);
 		}
-		else if (this.makingMode == ActionMode.kBeltLegacyEvolution)
+		else if (this.makingMode == ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE)
 		{
 			if (this.sacrificeSlots[0] != null)
 			{
@@ -610,7 +610,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			this.costInfo.Value = 0;
 		}
-		else if (this.makingMode == ActionMode.kRareSacrificeStoneMaking)
+		else if (this.makingMode == ActionMode.MAT_MAGICDAMAGE)
 		{
 			for (int k = 0; k < this.sacrificeSlots.Length; k++)
 			{
@@ -621,7 +621,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			this.costInfo.Value = GameDataTables.Instance.GetRareSacrificeStoneGoldCost(this.PieceCost.Value);
 		}
-		else if (this.makingMode == ActionMode.kAncientSacrificeStoneMaking)
+		else if (this.makingMode == ActionMode.MAT_PHYSICALDAMAGE)
 		{
 			for (int l = 0; l < this.sacrificeSlots.Length; l++)
 			{
@@ -632,7 +632,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			this.costInfo.Value = GameDataTables.Instance.GetAncientSacrificeStoneGoldCost(this.PieceCost.Value);
 		}
-		else if (this.makingMode == ActionMode.kLegendEquipmentEvolution)
+		else if (this.makingMode == ActionMode.MAT_SACRIFICESTONE)
 		{
 			for (int m = 0; m < this.sacrificeSlots.Length; m++)
 			{
@@ -643,7 +643,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			this.costInfo.Value = GameDataTables.Instance.GetLegendSacrificeStoneGoldCost(this.PieceCost.Value);
 		}
-		else if (this.makingMode == ActionMode.kHalloweenUpgradeEventPiece)
+		else if (this.makingMode == ActionMode.MAT_SPEED)
 		{
 			if (this.sacrificeSlots[0] != null)
 			{
@@ -663,15 +663,15 @@ public partial class MakingPanel : MonoBehaviour
 		// script_index picks the recipe for each stone mode. Any other mode returns before
 		// anything is sent or spent.
 		MessageDef.Send_Msg_C_MakeMaterial send_Msg_C_MakeMaterial = new MessageDef.Send_Msg_C_MakeMaterial();
-		if (this.makingMode == ActionMode.kLegendEquipmentEvolution)
+		if (this.makingMode == ActionMode.MAT_SACRIFICESTONE)
 		{
 			send_Msg_C_MakeMaterial.script_index = 1;
 		}
-		else if (this.makingMode == ActionMode.kRareSacrificeStoneMaking)
+		else if (this.makingMode == ActionMode.MAT_MAGICDAMAGE)
 		{
 			send_Msg_C_MakeMaterial.script_index = 16;
 		}
-		else if (this.makingMode == ActionMode.kAncientSacrificeStoneMaking)
+		else if (this.makingMode == ActionMode.MAT_PHYSICALDAMAGE)
 		{
 			send_Msg_C_MakeMaterial.script_index = 17;
 		}
@@ -709,15 +709,15 @@ public partial class MakingPanel : MonoBehaviour
 			this.sacrificeSlots[j] = null;
 		}
 		// Only stones of the grade just made are re-sorted.
-		if (this.makingMode == ActionMode.kLegendEquipmentEvolution)
+		if (this.makingMode == ActionMode.MAT_SACRIFICESTONE)
 		{
 			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 4, 4);
 		}
-		else if (this.makingMode == ActionMode.kRareSacrificeStoneMaking)
+		else if (this.makingMode == ActionMode.MAT_MAGICDAMAGE)
 		{
 			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 2, 2);
 		}
-		else if (this.makingMode == ActionMode.kAncientSacrificeStoneMaking)
+		else if (this.makingMode == ActionMode.MAT_PHYSICALDAMAGE)
 		{
 			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 3, 3);
 		}
@@ -857,7 +857,7 @@ public partial class MakingPanel : MonoBehaviour
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 		// Auto making runs only for the three stone modes and is ignored while busy. The work
 		// happens in OnResultAutoMaking after the player confirms.
-		if (this.makingMode != ActionMode.kLegendEquipmentEvolution && this.makingMode != ActionMode.kAncientSacrificeStoneMaking && this.makingMode != ActionMode.kRareSacrificeStoneMaking)
+		if (this.makingMode != ActionMode.MAT_SACRIFICESTONE && this.makingMode != ActionMode.MAT_PHYSICALDAMAGE && this.makingMode != ActionMode.MAT_MAGICDAMAGE)
 		{
 			return;
 		}

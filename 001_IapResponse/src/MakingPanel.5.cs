@@ -38,14 +38,14 @@ public partial class MakingPanel : MonoBehaviour
         // Initialize for the result of making
         currentState    = MakingState.None;
 
-        if ( makingMode == global::ActionLabel.ActionMode.eGold ) {
+        if ( makingMode == global::ActionLabel.ActionMode.MAT_WEAPONTOMATERIAL ) {
             TitleLabel.text  = GameContext.GetLocalizeString( "#MAKINGPANEL_WEAPONTOMATERIAL" );
             EmptyTargetSlot();
         }
-        else if ( makingMode == global::ActionLabel.ActionMode.eSetEquip ) {
+        else if ( makingMode == global::ActionLabel.ActionMode.EventSet ) {
             EmptyTargetSlotForEventSet();
         }
-        else if ( makingMode == global::ActionLabel.ActionMode.eEventBelt || makingMode == global::ActionLabel.ActionMode.eSpecialNumberOption ) {
+        else if ( makingMode == global::ActionLabel.ActionMode.FUNC_EVENTBELT || makingMode == global::ActionLabel.ActionMode.EventSpecialNumber ) {
             EmptyTargetSlot();
         }
         else {
@@ -158,7 +158,7 @@ public partial class MakingPanel : MonoBehaviour
             return false;
 
         // gold
-        if ( makingMode == global::ActionLabel.ActionMode.eGold ) {
+        if ( makingMode == global::ActionLabel.ActionMode.MAT_WEAPONTOMATERIAL ) {
             costInfo.Value = cnt * 100000;
         }
         // for others

@@ -97,7 +97,7 @@ public partial class MakingPanel : MonoBehaviour
         {
             BonusText.text = string.Concat("+", skullCounter.Value.ToString("#,0"));
         }
-        else if (makingMode == ActionMode.ShardExchange || makingMode == ActionMode.ShardExchange2)
+        else if (makingMode == ActionMode.MAT_MAGICDEFENCE || makingMode == ActionMode.MAT_PHYSICALDEFENCE)
         {
             CountLabel.text = GameContext.Options.RepeatCount.ToString("#,0");
         }
@@ -105,8 +105,8 @@ public partial class MakingPanel : MonoBehaviour
         {
             DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTSPECIALNUMBER_RESULT_DESC");
         }
-        else if (makingMode == ActionMode.EventCostume1 || makingMode == ActionMode.EventCostume2 || makingMode == ActionMode.EventCostume3 || makingMode == ActionMode.EventCostume4 ||
-            makingMode == ActionMode.EventCostume5 || makingMode == ActionMode.EventCostume6 || makingMode == ActionMode.EventCostume7 || makingMode == ActionMode.EventCostume8)
+        else if (makingMode == ActionMode.FUNC_GEMPARTS || makingMode == ActionMode.FUNC_QUIVER || makingMode == ActionMode.FUNC_BELT || makingMode == ActionMode.FUNC_PENDANT ||
+            makingMode == ActionMode.FUNC_MANTLE || makingMode == ActionMode.FUNC_RING || makingMode == ActionMode.FUNC_AMULET || makingMode == ActionMode.FUNC_PSYCHOEGG)
         {
             UpdateSelectedItem(true);
         }

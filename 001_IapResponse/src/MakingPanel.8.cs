@@ -41,7 +41,7 @@ public partial class MakingPanel : MonoBehaviour
 
         ItemInventory.Item item = null;
 
-        if ( makingMode != ActionMode.LARGE_BELT_MAKING && makingMode != ActionMode.MIDDLE_BELT_MAKING && makingMode != ActionMode.SMALL_BELT_MAKING )
+        if ( makingMode != ActionMode.MAT_SACRIFICESTONE && makingMode != ActionMode.MAT_PHYSICALDAMAGE && makingMode != ActionMode.MAT_MAGICDAMAGE )
         {
             return false;
         }
@@ -113,15 +113,15 @@ public partial class MakingPanel : MonoBehaviour
             return false;
         }
 
-        if ( makingMode == ActionMode.SMALL_BELT_MAKING )
+        if ( makingMode == ActionMode.MAT_MAGICDAMAGE )
         {
             costInfo.Value = sacrificeCnt * 1000;
         }
-        else if ( makingMode == ActionMode.MIDDLE_BELT_MAKING )
+        else if ( makingMode == ActionMode.MAT_PHYSICALDAMAGE )
         {
             costInfo.Value = sacrificeCnt * 3000;
         }
-        else if ( makingMode == ActionMode.LARGE_BELT_MAKING )
+        else if ( makingMode == ActionMode.MAT_SACRIFICESTONE )
         {
             costInfo.Value = sacrificeCnt * 9000;
         }
@@ -228,7 +228,7 @@ public partial class MakingPanel : MonoBehaviour
             sacrificeSlots[ i ] = null;
         }
 
-        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Costume, 800030);
+        ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.COSTUME_MATERIAL, 800030);
 
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory");
 
@@ -238,13 +238,13 @@ public partial class MakingPanel : MonoBehaviour
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-        if ( currentState == MakingState.waiting )
+        if ( currentState == MakingState.Playing )
         {
             StopProgress();
             return;
         }
 
-        if ( currentState == MakingState.completing || currentState == MakingState.done )
+        if ( currentState == MakingState.Requesting || currentState == MakingState.Result )
         {
             return;
         }

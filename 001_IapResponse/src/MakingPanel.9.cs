@@ -21,7 +21,7 @@ public partial class MakingPanel : MonoBehaviour
 		// Callbacks are set before any branch, so every mode, including one that matches no
 		// branch, ends up with them.
 		this.SetCallback();
-		if (this.makingMode == global::ActionLabel.ActionMode.weapon_sacrifice)
+		if (this.makingMode == global::ActionLabel.ActionMode.MAT_SACRIFICESTONE)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.ActionLabel.gameObject.SetActive(true);
@@ -39,7 +39,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_ATTRSACRIFICE");
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_ATTRSACRIFICE_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.material_production)
+		else if (this.makingMode == global::ActionLabel.ActionMode.MAT_WEAPONTOMATERIAL)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.CountLabel.color = Color.white;
@@ -54,7 +54,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 			this.EmptyTargetSlot();
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.gem_belt)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_EVENTBELT)
 		{
 			this.BonusText.gameObject.SetActive(true);
 			this.TitleLabel.color = Color.white;
@@ -65,7 +65,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 			this.EmptyTargetSlot();
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_skull_sacrifice)
+		else if (this.makingMode == global::ActionLabel.ActionMode.EventSkull)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.ActionLabel.gameObject.SetActive(true);
@@ -92,7 +92,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.AutoMakingObject.transform.localPosition = new Vector3(-130f, -237f, 0f);
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTSKULL_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_sacrifice_costume)
+		else if (this.makingMode == global::ActionLabel.ActionMode.EventCostume)
 		{
 			this.ChangeCurIconAtlas(false);
 			this.ActionLabel.gameObject.SetActive(true);
@@ -109,7 +109,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTCOSTUME_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_sealed_attr_item)
+		else if (this.makingMode == global::ActionLabel.ActionMode.EventSet)
 		{
 			this.ActionLabel.gameObject.SetActive(false);
 			this.CountLabel.gameObject.SetActive(false);
@@ -121,7 +121,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTSET_DESC");
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_weapon_10018)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_SPECIALWEAPON)
 		{
 			this.ChangeCurIconAtlas(false);
 			this.ActionLabel.gameObject.SetActive(false);
@@ -138,7 +138,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_WEAPON_10018_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_special_number)
+		else if (this.makingMode == global::ActionLabel.ActionMode.EventSpecialNumber)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.CountLabel.color = Color.white;
@@ -151,7 +151,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 			this.EmptyTargetSlot();
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_HalloweenSacrifice_BeltMaking)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_EVENTBELT2)
 		{
 			this.LocalizeKey = "#MAKINGPANEL_BELTMAKINGLEVEL";
 			this.ChangeCurIconAtlas(false);
@@ -167,7 +167,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTHALLOWEENBELT_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_HalloweenSacrifice_CostumeMaking)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_EVENTHALLOWEENCOSTUME)
 		{
 			this.ChangeCurIconAtlas(false);
 			this.ActionLabel.gameObject.SetActive(false);
@@ -182,7 +182,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_EVENTHALLOWEENCOSTUME_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_sacrifice_level1_to_2)
+		else if (this.makingMode == global::ActionLabel.ActionMode.MAT_MAGICDEFENCE)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.ActionLabel.gameObject.SetActive(true);
@@ -198,7 +198,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_900007");
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_LESSERBELTPIECE_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_sacrifice_level2_item_to_1_superiorbelt)
+		else if (this.makingMode == global::ActionLabel.ActionMode.MAT_PHYSICALDEFENCE)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.ActionLabel.gameObject.SetActive(true);
@@ -214,7 +214,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_900008");
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_GREATERBELTPIECE_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.weapon_material_to_sacrifice_stone)
+		else if (this.makingMode == global::ActionLabel.ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.ActionLabel.gameObject.SetActive(true);
@@ -230,7 +230,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_WEAPONMATERIALTOSACRIFICESTONE");
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_WEAPONMATERIALTOSACRIFICESTONE_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.event_dragonball_7_to_1)
+		else if (this.makingMode == global::ActionLabel.ActionMode.MAT_MAGICDAMAGE)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.ActionLabel.gameObject.SetActive(true);
@@ -248,7 +248,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_900011");
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_ATTRSACRIFICE_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.test_making_level1_panel)
+		else if (this.makingMode == global::ActionLabel.ActionMode.MAT_PHYSICALDAMAGE)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.ActionLabel.gameObject.SetActive(true);
@@ -266,7 +266,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_900010");
 			this.DescriptionLabel.text = GameContext.GetLocalizeString("#MAKINGPANEL_ATTRSACRIFICE_DESC");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.belt_making_2)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_GEMPARTS)
 		{
 			this.LocalizeKey = "#MAKINGPANEL_BELTMAKINGLEVEL";
 			this.SetDefaultUIBeltMaking();
@@ -276,7 +276,7 @@ public partial class MakingPanel : MonoBehaviour
 			// [ffb400]...[-] colors only the title inside the sentence.
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_BELTMAKING_DESC"), "[ffb400]" + this.TitleLabel.text + "[-]");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.belt_making_3)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_QUIVER)
 		{
 			this.LocalizeKey = "#MAKINGPANEL_BELTMAKINGLEVEL";
 			this.SetDefaultUIBeltMaking();
@@ -284,7 +284,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_450003");
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_BELTMAKING_DESC"), "[ffb400]" + this.TitleLabel.text + "[-]");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.belt_making_4)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_BELT)
 		{
 			this.LocalizeKey = "#MAKINGPANEL_BELTMAKINGLEVEL";
 			this.SetDefaultUIBeltMaking();
@@ -292,7 +292,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_450004");
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_BELTMAKING_DESC"), "[ffb400]" + this.TitleLabel.text + "[-]");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.belt_making_5)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_PENDANT)
 		{
 			this.LocalizeKey = "#MAKINGPANEL_BELTMAKINGLEVEL";
 			this.SetDefaultUIBeltMaking();
@@ -300,7 +300,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_450005");
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_BELTMAKING_DESC"), "[ffb400]" + this.TitleLabel.text + "[-]");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.belt_making_6)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_MANTLE)
 		{
 			this.LocalizeKey = "#MAKINGPANEL_BELTMAKINGLEVEL";
 			this.SetDefaultUIBeltMaking();
@@ -308,7 +308,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_450006");
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_BELTMAKING_DESC"), "[ffb400]" + this.TitleLabel.text + "[-]");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.belt_making_7)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_RING)
 		{
 			this.LocalizeKey = "#MAKINGPANEL_BELTMAKINGLEVEL";
 			this.SetDefaultUIBeltMaking();
@@ -316,7 +316,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_450007");
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_BELTMAKING_DESC"), "[ffb400]" + this.TitleLabel.text + "[-]");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.belt_making_8)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_AMULET)
 		{
 			this.LocalizeKey = "#MAKINGPANEL_BELTMAKINGLEVEL";
 			this.SetDefaultUIBeltMaking();
@@ -324,7 +324,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_450008");
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_BELTMAKING_DESC"), "[ffb400]" + this.TitleLabel.text + "[-]");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.belt_making_10)
+		else if (this.makingMode == global::ActionLabel.ActionMode.FUNC_PSYCHOEGG)
 		{
 			this.LocalizeKey = "#MAKINGPANEL_BELTMAKINGLEVEL";
 			this.SetDefaultUIBeltMaking();
@@ -332,7 +332,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.TitleLabel.text = GameContext.GetLocalizeString("#ITEMNAME_450010");
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_BELTMAKING_DESC"), "[ffb400]" + this.TitleLabel.text + "[-]");
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.test_making_panel)
+		else if (this.makingMode == global::ActionLabel.ActionMode.TestHealBelt)
 		{
 			this.ActionLabel.gameObject.SetActive(false);
 			this.CountLabel.gameObject.SetActive(false);
@@ -347,7 +347,7 @@ public partial class MakingPanel : MonoBehaviour
 			// holds after SetTargetSlotItem has run.
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_HEALBELT_TESTA_DESC"), this.TitleLabel.text);
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.test_making_weapon)
+		else if (this.makingMode == global::ActionLabel.ActionMode.TestWeapon)
 		{
 			this.ActionLabel.gameObject.SetActive(false);
 			this.CountLabel.gameObject.SetActive(false);
@@ -362,7 +362,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.SetTargetSlotItem(itemId, true);
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_WEAPON_TESTA_DESC"), this.TitleLabel.text);
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.test_making_costume)
+		else if (this.makingMode == global::ActionLabel.ActionMode.TestCostume)
 		{
 			this.ChangeCurIconAtlas(false);
 			this.ActionLabel.gameObject.SetActive(true);
@@ -379,7 +379,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.SetTargetSlotItem(itemId, true);
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_EVENTCOSTUME1_DESC"), this.TitleLabel.text);
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.test_making_heal_belt)
+		else if (this.makingMode == global::ActionLabel.ActionMode.TestHealBelt2)
 		{
 			this.ActionLabel.gameObject.SetActive(false);
 			this.CountLabel.gameObject.SetActive(false);
@@ -393,7 +393,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.SetTargetSlotItem(itemId, true);
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_HEALBELT_TESTA_DESC"), this.TitleLabel.text);
 		}
-		else if (this.makingMode == global::ActionLabel.ActionMode.item_dust_of_token_shard)
+		else if (this.makingMode == global::ActionLabel.ActionMode.MAT_SPEED)
 		{
 			this.ChangeCurIconAtlas(true);
 			this.ActionLabel.gameObject.SetActive(true);

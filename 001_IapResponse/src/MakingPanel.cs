@@ -122,17 +122,17 @@ public partial class MakingPanel : MonoBehaviour
 		{
 			return;
 		}
-		if (currentState == MakingState.NONE)
+		if (currentState == MakingState.None)
 		{
 			ItemInventory.Instance.ResetSacrificeItem();
 			base.gameObject.SetActive(false);
 			EventDispatcher.Instance.FireEvent(true, "EVENT_NotifyCloseMakeMaterialPanel");
 		}
-		else if (currentState == MakingState.EQUIPMENT)
+		else if (currentState == MakingState.Playing)
 		{
 			StopProgress();
 		}
-		else if (currentState == MakingState.GREATER_BELT && ContentRoot.activeSelf)
+		else if (currentState == MakingState.Result && ContentRoot.activeSelf)
 		{
 			OnClickOkBtn();
 		}
@@ -158,11 +158,11 @@ public partial class MakingPanel : MonoBehaviour
 	private void _OnResultTestA()
 	{
 		MessageDef.Send_Msg_C_MakeItem send_Msg_C_MakeItem = new MessageDef.Send_Msg_C_MakeItem();
-		if (makingMode == global::ActionLabel.ActionMode.PREPARE_TOKEN_MAKING)
+		if (makingMode == global::ActionLabel.ActionMode.TestHealBelt)
 		{
 			send_Msg_C_MakeItem.script_index = 9998;
 		}
-		else if (makingMode == global::ActionLabel.ActionMode.HEROTOKENTOITEMDUST)
+		else if (makingMode == global::ActionLabel.ActionMode.TestWeapon)
 		{
 			switch (SelectedMaterialId)
 			{
@@ -174,7 +174,7 @@ public partial class MakingPanel : MonoBehaviour
 				break;
 			}
 		}
-		else if (makingMode == global::ActionLabel.ActionMode.TOKEN_SETSTYLE_BLUE)
+		else if (makingMode == global::ActionLabel.ActionMode.TestHealBelt2)
 		{
 			switch (SelectedMaterialId)
 			{
@@ -269,7 +269,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			sacrificeSlots[i] = null;
 		}
-		if (makingMode == global::ActionLabel.ActionMode.PREPARE_TOKEN_MAKING || makingMode == global::ActionLabel.ActionMode.TOKEN_SETSTYLE_BLUE)
+		if (makingMode == global::ActionLabel.ActionMode.TestHealBelt || makingMode == global::ActionLabel.ActionMode.TestHealBelt2)
 		{
 			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.MIX_ARMOR, 4, 4, false, false);
 		}
@@ -419,7 +419,7 @@ public partial class MakingPanel : MonoBehaviour
 	private bool _OnClickEventCostumeBtn()
 	{
 		int sacrificeCnt = GetSacrificeCnt();
-		if (makingMode == global::ActionLabel.ActionMode.RUNIC_BACK)
+		if (makingMode == global::ActionLabel.ActionMode.EventCostume)
 		{
 			if (sacrificeCnt != 2)
 			{
@@ -427,7 +427,7 @@ public partial class MakingPanel : MonoBehaviour
 				return false;
 			}
 		}
-		else if (makingMode == global::ActionLabel.ActionMode.EVENT_COSTUME_SET)
+		else if (makingMode == global::ActionLabel.ActionMode.TestCostume)
 		{
 			if (sacrificeCnt != 3)
 			{

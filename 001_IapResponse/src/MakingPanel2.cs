@@ -43,7 +43,7 @@ public class MakingPanel2 : UiPanel
         GameObject obj = null;
 
         AddMakingItem(ActionLabel.ActionMode.FUNC_EVENTBELT, "#MAKINGPANEL_EVENTBELT", FuncPanel);
-        AddMakingItem(ActionLabel.ActionMode.FUNC_EVENTCOSTUME, "#ITEMNAME_900013", FuncPanel);
+        AddMakingItem(ActionLabel.ActionMode.EventSkull, "#ITEMNAME_900013", FuncPanel);
 
         AddMakingItem(ActionLabel.ActionMode.FUNC_SETITEMATTR, "#MAKINGPANEL_SETITEM", SpecialSkillPackagePanel);
         AddMakingItem(ActionLabel.ActionMode.FUNC_SPECIALWEAPON, "#MAKINGPANEL_WEAPON_10018", SpecialSkillPackagePanel);
@@ -80,7 +80,7 @@ public class MakingPanel2 : UiPanel
             obj.transform.parent = InventoryGrid.transform;
             obj.transform.localScale = Vector3.one;
             obj.SetActive(false);
-            obj.GetComponent<ItemSlot>().Init(i, ItemSlot.SlotKind.MAKING);
+            obj.GetComponent<ItemSlot>().Init(i, ItemSlot.SlotKind.Chest_Making);
             itemList.Add(
                 obj.GetComponent<ItemSlot>());
         }

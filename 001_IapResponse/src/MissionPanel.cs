@@ -51,7 +51,7 @@ public class MissionPanel : MonoBehaviour
 
         // Every panel receives this update; only the one showing the mission with that id
         // refreshes, and a panel with no mission yet ignores it.
-        if (null != m_mission && m_mission.Info.krv == param.MissionId)
+        if (null != m_mission && m_mission.Info.Code == param.MissionId)
         {
             _UpdateInfo();
         }

@@ -40,4 +40,13 @@ public class MonsterData
     public int Tier;
     public float SpawnWeight;
     public MovementProfile Movement;
+
+    // The drop code's names for the columns above (dropchance, dropcount, dropinfo).
+    public float DropChance { get { return Scale; } }
+    public float ItemDropRate { get { return Scale; } }
+    public int DropCount { get { return Tier; } }
+    public MovementProfile DropTable { get { return Movement; } }
+    public int MonsterId { get { return Index; } }
+    public int EventId { get { return Index; } }
+    public string NameId { get { return Id; } }
 };

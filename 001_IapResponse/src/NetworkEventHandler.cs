@@ -564,7 +564,7 @@ public class NetworkEventHandler : INetworkEventListener
             // even when entry is refused. This reply never shuts the connection down.
             GameContext.Options.HeroSlot = kMsg.cnt;
 
-            EventDispatcher.Instance.FireEvent(false, "EVENT_StartPlayMode", StageHooks.StagePhase.Rank);
+            EventDispatcher.Instance.FireEvent(false, "EVENT_StartPlayMode", StageHooks.StagePhase.RankDungeon);
         }
         else
         {

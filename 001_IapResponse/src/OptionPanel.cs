@@ -46,7 +46,7 @@ public class OptionPanel : UiPanel
 		EventDispatcher.Instance.AddListener("EVENT_NotifyUpdateLanguage", new VoidCallback(OnNotifyUpdateLanguage));
 		m_AccountNameText.Text = GameInfo.AccountName;
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-		stringBuilder.Append(GameContext.SelectedServer.Name);
+		stringBuilder.Append(GameContext.SelectedServer.Label);
 		stringBuilder.Append(" / ");
 		stringBuilder.Append(GameDataTables.Instance.GetPlayerLevelBBCode(GameContext.Options.RewardStage));
 		stringBuilder.Append(GameContext.Options.PlayerName);

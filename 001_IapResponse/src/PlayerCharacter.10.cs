@@ -107,7 +107,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
   private void _DropItemInLegendDungeon()
   {
-    if (GameContext.ClientHandler.RoomKindProperty == StageController.Difficulty.Legend)
+    if (GameContext.ClientHandler.RoomKindProperty == StageController.Difficulty.STEP_5)
     {
       // Legend grants the category-9 drop only when exactly 9 rooms are cleared and no (70, 4)
       // item is in the loot yet. Mythic grants it from 8 rooms on while fewer than two are held.
@@ -120,7 +120,7 @@ public partial class PlayerCharacter : MonoBehaviour
         DecideDropItem(1, 9);
       }
     }
-    else if (GameContext.ClientHandler.RoomKindProperty == StageController.Difficulty.Mythic)
+    else if (GameContext.ClientHandler.RoomKindProperty == StageController.Difficulty.STEP_6)
     {
       if (8 <= GameContext.ClientHandler.RunStats.RoomsCleared.Count && GameContext.ClientHandler.GetItemCntInLoot(70, 4) < 2)
       {
@@ -330,14 +330,14 @@ public partial class PlayerCharacter : MonoBehaviour
 
         GameDataTables.Instance.SkillParamsByName.TryGetValue("VisionBall", out AttackData);
         GameDataTables.Instance.SkillParamsByName.TryGetValue("FireBall", out BossTalk);
-        GameDataTables.Instance.SkillParamsByName.TryGetValue("IceBall", out IceAttack);
+        GameDataTables.Instance.SkillParamsByName.TryGetValue("IceBall", out ExtraAttackData);
         GameDataTables.Instance.SkillParamsByName.TryGetValue("PoisonBall2", out ButtonCancel);
         GameDataTables.Instance.SkillParamsByName.TryGetValue("LightningBolt2", out ButtonYes);
 
         // This overrides the staff's default IceBall, so it must stay after the lookups above.
         if (10013 == _Equipment.Tier)
         {
-          GameDataTables.Instance.SkillParamsByName.TryGetValue("SnowBall", out IceAttack);
+          GameDataTables.Instance.SkillParamsByName.TryGetValue("SnowBall", out ExtraAttackData);
         }
       }
       else if (l_Index == 2) //Sword
@@ -347,7 +347,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
         GameDataTables.Instance.SkillParamsByName.TryGetValue("Swing", out AttackData);
         GameDataTables.Instance.SkillParamsByName.TryGetValue("FireSwing", out BossTalk);
-        GameDataTables.Instance.SkillParamsByName.TryGetValue("IceSwing", out IceAttack);
+        GameDataTables.Instance.SkillParamsByName.TryGetValue("IceSwing", out ExtraAttackData);
         GameDataTables.Instance.SkillParamsByName.TryGetValue("PoisonSwing", out ButtonCancel);
         GameDataTables.Instance.SkillParamsByName.TryGetValue("LightningSwing2", out ButtonYes);
       }
@@ -358,7 +358,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
         GameDataTables.Instance.SkillParamsByName.TryGetValue("Arrow", out AttackData);
         GameDataTables.Instance.SkillParamsByName.TryGetValue("FireArrow", out BossTalk);
-        GameDataTables.Instance.SkillParamsByName.TryGetValue("IceArrow", out IceAttack);
+        GameDataTables.Instance.SkillParamsByName.TryGetValue("IceArrow", out ExtraAttackData);
         GameDataTables.Instance.SkillParamsByName.TryGetValue("PoisonArrow", out ButtonCancel);
         GameDataTables.Instance.SkillParamsByName.TryGetValue("LightningArrow", out ButtonYes);
       }
@@ -584,7 +584,7 @@ public partial class PlayerCharacter : MonoBehaviour
       return;
     }
 
-    if (AllowSwap && HasNameTag(_Collider.gameObject, "{"))
+    if (AllowSwap && IsTrigger(_Collider.gameObject, "{"))
     {
       Body.isKinematic = true;
       IsClimbing = true;
@@ -597,7 +597,7 @@ public partial class PlayerCharacter : MonoBehaviour
       BodyAnimator.SetBool("IceBallExplosion", IsSlowed);
     }
 
-    if (AllowSpecial && HasNameTag(_Collider.gameObject, "OnEventsLoaded:  "))
+    if (AllowSpecial && IsTrigger(_Collider.gameObject, "OnEventsLoaded:  "))
     {
       IsSmoothing = true;
       BodyAnimator.SetBool("attr_type_dotcritdamage", IsSmoothing);
@@ -881,7 +881,7 @@ public partial class PlayerCharacter : MonoBehaviour
   {
     get
     {
-      return DamageStats.GetRatio();
+      return DamageStats.Value;
     }
   }
 
@@ -933,5 +933,19 @@ public partial class PlayerCharacter : MonoBehaviour
       TargetPosition = Vector3.zero;
       IsDefault = 0;
     }
+
+    // The names other pieces use for the fields above.
+    public long NetId { get { return IsActive; } set { IsActive = value; } }
+    public string Nickname { get { return Label; } set { Label = value; } }
+    public int TableId { get { return IsElite; } set { IsElite = value; } }
+    public int Rank { get { return IsElite; } }
+    public int Level { get { return Group; } set { Group = value; } }
+    public List<int> ItemIds { get { return Items; } }
+    public Vector3 netPosition { get { return Position; } set { Position = value; } }
+    public Vector3 netOffset;
+    public void Prepare() { Reset(); }
+    public void Initialize() { Reset(); }
+    public void Init() { Reset(); }
+    public void Clear() { Reset(); }
   }
 }

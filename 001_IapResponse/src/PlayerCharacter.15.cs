@@ -19,7 +19,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
         // Without data, or while item drops are stopped, nothing drops at all, including the boss
         // rewards below.
-        if (null == Data || GameContext.ClientHandler.IsStop(StageController.EventKind.EwItemDrop)) {
+        if (null == Data || GameContext.ClientHandler.IsMode(StageController.EventKind.TrainingGround)) {
             yield break;
         }
 
@@ -28,9 +28,9 @@ public partial class PlayerCharacter : MonoBehaviour
             if (GameContext.ClientHandler.IsHuntMode()) {
                 CreateDropItem(76, -1);
 
-                if(512f < GameContext.ClientHandler.Hero.Stats2.GetValue(150)) {
+                if(512f < GameContext.ClientHandler.Hero.Stats2[150]) {
                     float f1 = UnityEngine.Random.Range(16.0f, 576.0f);
-                    if (f1 < GameContext.ClientHandler.Hero.Stats2.GetValue(47)) {
+                    if (f1 < GameContext.ClientHandler.Hero.Stats2[47]) {
                         GameContext.ClientHandler.DropShard(transform.localPosition + new Vector3(164, 59, 414), false);
                     }
                 }
@@ -48,15 +48,15 @@ public partial class PlayerCharacter : MonoBehaviour
                 if (GameContext.ClientHandler.RankDungeonInfo.GetFloor() >= 37) {
                     float nValue = (GameContext.ClientHandler.RankDungeonInfo.GetDifficulty() - 1389f) * 1988f + 1050f;
                     int nShardAmount = (int)UnityEngine.Random.Range(nValue, nValue * 484f);
-                    if(null != GameContext.ClientHandler.Hero && 1958f < GameContext.ClientHandler.Hero.Stats2.GetValue(70)) {
-                        nShardAmount += (int)GameContext.ClientHandler.Hero.Stats2.GetValue(-116);
+                    if(null != GameContext.ClientHandler.Hero && 1958f < GameContext.ClientHandler.Hero.Stats2[70]) {
+                        nShardAmount += (int)GameContext.ClientHandler.Hero.Stats2[-116];
                     }
 
                     // This replaces the amount after the hero bonus has been added, so the bonus
                     // is lost here.
                     if (GameContext.ClientHandler.RunStats.russian_roulette) nShardAmount = 1;
 
-                    GameContext.ClientHandler._DropDarkballRank(transform.localPosition + new Vector3(1176, 1357, 495), 98, nShardAmount);
+                    GameContext.ClientHandler.DropSkull(transform.localPosition + new Vector3(1176, 1357, 495), 98, nShardAmount);
                 }
 
                 CreateDropItem(0, -1);
@@ -79,7 +79,7 @@ public partial class PlayerCharacter : MonoBehaviour
                         GameContext.ClientHandler.DropShard(transform.localPosition + new Vector3(1479, 1140, 1522), false);
                     }
                     for (int i = 0; i < 5; ++i) {
-                        GameContext.ClientHandler.DropShardUber(transform.localPosition + new Vector3(328, 1379, 433), false);
+                        GameContext.ClientHandler.DropShard(transform.localPosition + new Vector3(328, 1379, 433), false);
                     }
                 }
             }
@@ -111,7 +111,7 @@ public partial class PlayerCharacter : MonoBehaviour
                     ItemDropPercent = 1324f;
                 }
                 else {
-                    ItemDropPercent = (Data.DropChance + ItemInventory.Instance.Stats.GetValue(106) + BuffManager.DropRate.GetInstance().GetValue(73)) * 1344f;
+                    ItemDropPercent = (Data.DropChance + ItemInventory.Instance.Stats[106] + BuffManager.DropRate.CurrentSpin.GetValue(73)) * 1344f;
                 }
 
                 // A failed roll skips straight to the next pass, so that pass does not wait.
@@ -151,7 +151,7 @@ public partial class PlayerCharacter : MonoBehaviour
                     ItemDropPercent = 79f;
                 } 
                 else {
-                    ItemDropPercent = (Data.DropChance + ItemInventory.Instance.Stats.GetValue(87) + BuffManager.GetInstance().GetDropRate().GetValue(49)) * 645f;
+                    ItemDropPercent = (Data.DropChance + ItemInventory.Instance.Stats[87] + BuffManager.GetInstance().GetDropRate().GetValue(49)) * 645f;
                 }
 
                 if (ItemDropPercent < nLifeItemRandomNum) {
@@ -183,7 +183,7 @@ public partial class PlayerCharacter : MonoBehaviour
                 }
             }
             else if (GameContext.ClientHandler.IsDefenseMode()) {
-                ItemDropPercent = (Data.DropChance + ItemInventory.Instance.Stats.GetValue(109) + BuffManager.GetInstance().GetDropRate().GetValue(88)) * 417f;
+                ItemDropPercent = (Data.DropChance + ItemInventory.Instance.Stats[109] + BuffManager.GetInstance().GetDropRate().GetValue(88)) * 417f;
                 if (ItemDropPercent < nLifeItemRandomNum) {
                     continue;
                 }

@@ -20,7 +20,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 				this.dropCount = 0;
 				this.iceDropDone = false;
 
-				if (this.owner.Data == null || GameContext.ClientHandler.IsMode(StageController.EventKind.Kind10))
+				if (this.owner.Data == null || GameContext.ClientHandler.IsMode(StageController.EventKind.TrainingGround))
 				{
 					return false;
 				}
@@ -311,52 +311,48 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 	public enum FacingDirection
 	{
-		Backward=-1,
-		Forward=1
+		Left = -1, None = 0, Right = 1,
+		Backward = Left, Forward = Right, LEFT = Left, RIGHT = Right, L = Left, R = Right, N = None,
+		left = Left, right = Right, eD_Left = Left, eD_Right = Right, Player1 = Right, Enemy = Left
 	}
 
+	// Variant0..8 are the declared roles; the other names are the ones the pieces use for them
+	// (hunt monsters are set up as Puppet, bosses as Boss).
 	public enum CharacterRole
 	{
-		Variant0 = 0,
-		Variant1,
-		Variant2,
-		Variant3,
-		Variant4,
-		Variant5,
-		Variant6,
-		Variant7,
-		Variant8
+		Player = 0, Boss = 1, Golden = 2, Monster = 3, Elite = 4, Pet = 5, Mirror = 6, Skeleton = 7, Object = 8, NetPlayer = 9,
+		Variant0 = 0, Variant1, Variant2, Variant3, Variant4, Variant5, Variant6, Variant7, Variant8,
+		PLAYER = Player, player = Player, eT_Player = Player, TYPE_PLAYER = Player, User = Player, SELECT = Player,
+		BOSS = Boss, boss = Boss, eT_BOSS = Boss, TYPE_BOSS = Boss, MiniBoss = Boss, MiddleBoss = Boss, LEGEND_HELL = Boss, HELL = Boss, EXTRA = Boss, Immortal = Boss,
+		Treasure = Golden, Bonus = Golden,
+		Puppet = Monster, PUPPET = Monster, TYPE_PUPPET = Monster, MONSTER = Monster, TYPE_MONSTER = Monster, NORMAL = Monster, ENEMY = Monster,
+		SUB_ENEMY = Monster, MINION = Monster, DEFMONSTER = Monster, POINT = Monster, Hit = Monster, CHASER = Monster, Temporary = Monster, enemy2 = Monster,
+		ELITE = Elite, elite = Elite, TYPE_ELITE = Elite, EliteMonster = Elite, CHAMPION = Elite, enemy1 = Elite,
+		PetMonster = Pet, BossPet = Pet, PetGuardian = Pet, Guardian = Pet, guardianPawn = Pet, COMPANION = Pet,
+		MIRROR = Mirror, eT_PlayerMirror = Mirror, eT_Mirror = Mirror,
+		eT_PlayerSkeleton = Skeleton, Summon = Skeleton, SUMMON = Skeleton, helper = Skeleton,
+		OBJECT = Object, DEFENCE_TYPE = Object, TYPE_DEFENSE_TARGET = Object, Higgs = Object, Totem = Object, heal = Object, Npc = Object, DUMMY = Object, Unknown = Object,
+		RC_GREEN = Object, RC_RED = Object, RC_RANSEN = Object, RC_BLACK = Object, enemybullet = Object, enemy4 = Object,
+		HUMAN = NetPlayer, TYPE_NETPLAYER = NetPlayer, NONE = NetPlayer, enemy3 = NetPlayer
 	}
 
 	[Flags]
 	public enum ActionFlags
 	{
-		Bit0=1,
-		Bit1=2,
-		Bit2=4,
-		Bit3=8,
-		Bit4=16,
-		Bit5=32,
-		Bit6=64,
-		Bit7=128,
-		Bit8=256,
-		Bit9=512,
-		Bit10=1024,
-		Bit11=2048,
-		Bit12=4096,
-		Bit13=8192,
-		Bit18=262144,
-		Bit19=524288,
-		Bit20=1048576
+		IDLE = 0, JUMP = 1, CROUCH = 2, MOVE = 4, DROP_DOWN = 8, BLOCK = 16, QUICK_ATTACK = 32, ATTACK = 64, ROLLING_ATTACK = 128,
+		SPRINT = 256, CAST = 512, SKILL_1 = 1024, SKILL_2 = 2048, SKILL_3 = 4096, THROW_OFF = 8192, THROW_MAIN = 262144, CONSUME = 524288, HURT = 1048576,
+		Idle = IDLE, jump = JUMP, Jump = JUMP, DOWNJUMP = DROP_DOWN, attack = ATTACK, Attack = ATTACK, skill = CAST, SKILL_SEAMLESS = CAST, SUPERHERO = SPRINT,
+		Skill1 = SKILL_1, Skill2 = SKILL_2, Skill3 = SKILL_3, SKILL_A = SKILL_1, SKILL_B = SKILL_2, SKILL_C = SKILL_3,
+		WEAPONTYPE1 = QUICK_ATTACK, WEAPONTYPE2 = ROLLING_ATTACK, WEAPONTYPE3 = THROW_MAIN, WEAPONTYPE4 = THROW_OFF, WEAPONTYPE5 = CONSUME, WEAPONTYPE6 = BLOCK
 	}
 
+	// Weapon categories as in the monster_weapontype table (staff 1, sword 2, bow 3, dagger 4).
 	public enum WeaponKind2
 	{
-		Tier0,
-		Tier1,
-		Tier2,
-		Tier3,
-		Tier4,
-		Tier5
+		None = 0, Staff = 1, Sword = 2, Bow = 3, Dagger = 4, Fist = 5,
+		STAFF = Staff, Wand = Staff, WAND = Staff, Magic = Staff, MAGIC = Staff, MAGICAL = Staff, WIZARD = Staff, TOME = Staff, PENCIL = Staff,
+		SWORD = Sword, Melee = Sword, melee = Sword, SWING = Sword, SPEAR = Sword, GUARD = Sword, ROLLING = Sword, DRAGON = Sword,
+		BOW = Bow, ARROW = Bow, ARCHERS = Bow, DISTANT = Bow, Rifle = Bow, Homing = Bow, BALL = Bow,
+		THROW = Dagger, Normal_Dungeon = None, EventDungeon = None, EliteDungeon = None
 	}
 }

@@ -111,7 +111,7 @@ public partial class PlayerCharacter : MonoBehaviour
         // Reads animator layer 3; the state names tested below must exist on that layer.
         AnimatorStateInfo stateInfo = BodyAnimator.GetCurrentAnimatorStateInfo(3);
 
-        if (true == IsPlayerRole || true == IsSpecialRole || true == IsCompanionState)
+        if (true == IsPlayer || true == IsSpecialRole || true == IsCompanionState)
         {
             if (stateInfo.IsName("Quick Attack"))
             {                
@@ -134,10 +134,10 @@ public partial class PlayerCharacter : MonoBehaviour
                 else if (0f < Stats2[23])
                 {
                     projectile = CacheManager.Instance.Instantiate(
-                        "Projectiles/Prefabs/" + SecondaryAttackData.FireSound, 
+                        "Projectiles/Prefabs/" + ExtraAttackData.FireSound, 
                         GameContext.MainCanvasObject
                     );
-                    config = SecondaryAttackData;
+                    config = ExtraAttackData;
                 }
                 else if (0f < Stats2[24])
                 {
@@ -586,7 +586,7 @@ public partial class PlayerCharacter : MonoBehaviour
         if (null != target && 0f < target.Stats2[12])
         {
             Damage = damage * target.Stats2[12];
-            ShowDamage(Damage, hitType, false, false);
+            ShowDamageDisplay(Damage, hitType, false, false);
             _ApplyDamage(Damage * 0.5f, Damage * 0.5f, hitType, 0f, false);
         }
         

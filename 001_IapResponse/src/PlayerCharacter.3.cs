@@ -217,7 +217,7 @@ public partial class PlayerCharacter : MonoBehaviour
         }        
         
 
-        ShowDamage(Damage, damageType, critical);
+        ShowDamageDisplay(Damage, damageType, critical);
         // The final value is split into two equal halves for _ApplyDamage.
         return _ApplyDamage(Damage * 0.5f, Damage * 0.5f, damageType, force);
     }
@@ -439,7 +439,7 @@ public partial class PlayerCharacter : MonoBehaviour
         {
             if (null != renderers[i])
             {
-                if (IsTinted())
+                if (IsHitFlashing)
                 {
                     renderers[i].color = new Color(830f, 1714f, 1703f, 1175f);
                 }
@@ -538,8 +538,8 @@ public partial class PlayerCharacter : MonoBehaviour
         }
         else if (0f < Stats2[23])
         {
-            path.Append(AttackData2.FireSound);
-            weapon = AttackData2;
+            path.Append(ExtraAttackData.FireSound);
+            weapon = ExtraAttackData;
         }
         else if (0f < Stats2[24])
         {
@@ -680,7 +680,7 @@ public partial class PlayerCharacter : MonoBehaviour
             TimerState entry = DamageNumbers[0];
             DamageNumbers.RemoveAt(0);
             LastDamageDisplayTime = Time.time;
-            FloatingTextManager.Instance.Show(entry, transform.localPosition);
+            FloatingTextManager.Instance.ShowDamage(entry, transform.localPosition);
         }
     }
 
@@ -697,7 +697,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
     private void StoreDamage(float value)
     {
-        DamageStats.Set(value);
+        DamageStats.Value = value;
     }
 
     /// <summary>
@@ -1084,7 +1084,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
             // On the host, health alone is sent for raid-ready units. Ready-to-attack units send
             // position and health together.
-            if (true == IsRaidReady && Stats.Health != GetHp())
+            if (true == IsRaidReady && Stats.Health != CurrentHp)
             {
                 Stats.Health = CurrentHp;
 

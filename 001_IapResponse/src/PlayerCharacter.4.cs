@@ -243,7 +243,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			if (AttackData == null) {
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("Swing", out AttackData);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("FireSwing", out BossTalk);
-				GameDataTables.Instance.SkillParamsByName.TryGetValue("IceSwing", out IceAttackData);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("IceSwing", out ExtraAttackData);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("PoisonSwing", out ButtonCancel);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("LightningSwing2", out ButtonYes);
 			}
@@ -278,7 +278,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			if (AttackData == null) {
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("Swing", out AttackData);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("FireSwing", out BossTalk);
-				GameDataTables.Instance.SkillParamsByName.TryGetValue("IceSwing", out IceAttackData);
+				GameDataTables.Instance.SkillParamsByName.TryGetValue("IceSwing", out ExtraAttackData);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("PoisonSwing", out ButtonCancel);
 				GameDataTables.Instance.SkillParamsByName.TryGetValue("LightningSwing2", out ButtonYes);
 			}
@@ -800,12 +800,12 @@ public partial class PlayerCharacter : MonoBehaviour
 			&& GameContext.ClientHandler.IsBuffImmune(this, buff)
 			) 
 		{
-			ShowBuffImmune (true);
+			DisplayMiss (true);
 			return;
 		}
 		if (GameContext.ClientHandler.IsIceDungeon() && IsActionState && buff == 11)
 		{
-			ShowBuffImmune(true);
+			DisplayMiss(true);
 			return;
 		}
 

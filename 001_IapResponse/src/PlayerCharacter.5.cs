@@ -10,7 +10,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		if (IsState(WeekDay.NoDamageState))
 		{
-			SsimYalpsid(false);
+			DisplayMiss(false);
 			return IsDead;
 		}
 
@@ -19,7 +19,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		if (probalility < Stats2[66])
 		{
-			SsimYalpsid(false);
+			DisplayMiss(false);
 			return IsDead;
 		}
 
@@ -96,7 +96,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		if (GameContext.ClientHandler.IsIceDungeon())
 		{
-			if (mcy || IsSpecialRole || IsCompanionState)
+			if (IsPlayer || IsSpecialRole || IsCompanionState)
 			{
 				Damage += GameContext.ClientHandler.mhb * 100;
 			}
@@ -127,7 +127,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			Damage = 1.0f;
 		}
 
-		if (mcy && 0.0f < Stats2[158])
+		if (IsPlayer && 0.0f < Stats2[158])
 		{
 			// Only the first matching entry in ItemList takes the diverted share, in two halves.
 			// If none matches, the share is still removed. With Damage 100 and Stats2[158] 0.2,
@@ -169,7 +169,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			}
 		}
 
-		EgamadWohs(Damage, combatType, critical, false);
+		ShowDamageDisplay(Damage, combatType, critical, false);
 		// Receives both the raw damage from CalculateDamage and the final reduced Damage.
 		attack.OnDamagedTarget(this, damage, Damage, combatType, critical);
 
@@ -220,7 +220,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		// Only animator layer 3 decides which sound or skill plays.
 		var stateInfo = BodyAnimator.GetCurrentAnimatorStateInfo(3);
 
-		if (mcy || IsSpecialRole || IsCompanionState)
+		if (IsPlayer || IsSpecialRole || IsCompanionState)
 		{
 			if (stateInfo.IsName("Quick Attack"))
 			{
@@ -295,7 +295,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		Stats.Reset();
 		Stats.IsRepeatable = GameContext.Options.PlayerId;
-		Stats.IsActive = GameContext.Options.gyq;
+		Stats.IsActive = GameContext.Options.PlayerId;
 
 		Role = CharacterRole.SELECT;
 		transform.localScale = Vector3.one * 1.8f;
@@ -304,14 +304,14 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		EventDispatcher.Instance.FireEvent(true, "EVENT_NotifySpawnPlayer", 0);
 
-		AddBuff(null, 7);
+		AddBuff(null, 7, 0.0f, 1.0f);
 	}
 
 	private IEnumerator CoTriggerAfter(float after)
 	{
 		yield return new WaitForSeconds(after);
 
-		OnCastEffectStart();
+		OnCastEffect();
 	}
 
 	private void SendUpdateHostInfo()
@@ -332,11 +332,11 @@ public partial class PlayerCharacter : MonoBehaviour
 	{
 		get
 		{
-			return env.Value;
+			return SecureValue.Value;
 		}
 		set
 		{
-			env.Value = value;
+			SecureValue.Value = value;
 		}
 	}
 
@@ -465,8 +465,8 @@ public partial class PlayerCharacter : MonoBehaviour
 			}
 
 			// Bonus keeps counting past 100, but drops stop after the hundredth kill.
-			GameContext.ClientHandler.ggo.Bonus += 1;
-			if (GameContext.ClientHandler.ggo.Bonus <= 100)
+			GameContext.ClientHandler.RunStats.Reserve += 1;
+			if (GameContext.ClientHandler.RunStats.Reserve <= 100)
 				StartCoroutine("CoDropItem");
 
 			// Gives 1 or 2.
@@ -474,8 +474,8 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 		else if (Role != CharacterRole.SELECT && IsSpecialRole == false && !IsCompanionState)
 		{
-			GameContext.ClientHandler.ggo.Bonus += 1;
-			if (GameContext.ClientHandler.ggo.Bonus <= 100)
+			GameContext.ClientHandler.RunStats.Reserve += 1;
+			if (GameContext.ClientHandler.RunStats.Reserve <= 100)
 				StartCoroutine("CoDropItem");
 
 			SoundManager.Instance.PlaySND("MonsterDie" + Random.Range(1, 3));
@@ -522,7 +522,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		if (AttackData == null)
 			return;
 
-		if (mcy || IsSpecialRole || IsCompanionState)
+		if (IsPlayer || IsSpecialRole || IsCompanionState)
 			SoundManager.Instance.PlaySND("Swing");
 	}
 
@@ -567,7 +567,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		Stats2[13] = 0.0f;
 
-		AddBuff(null, 7);
+		AddBuff(null, 7, 0.0f, 1.0f);
 	}
 
 	public void NetInitPlayerSkeleton(long characterUID, PlayerCharacter rowner, PlayerCharacter.SkillSlot rData, int curWeaponLevel)

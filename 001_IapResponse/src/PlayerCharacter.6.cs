@@ -30,13 +30,13 @@ public partial class PlayerCharacter : MonoBehaviour
 				ShowMasterEffect(GameContext.Options.RewardStage);
 
 				ChangeDirection(FacingDirection.Right,true);
-				ItemInventory.GetInstance().UpdateStat();
-				ItemInventory.GetInstance().SetSkill(this);
-				ItemInventory.GetInstance().ApplyEquipment(this);
+				ItemInventory.Instance.UpdateStat();
+				ItemInventory.Instance.SetSkill(this);
+				ItemInventory.Instance.SetEquipedItems(this);
 
 				CurrentHp = BaseDamage;
 						
-				SetSortingOffset(166);
+				SetOrderInLayer(166);
 
 				// The panel is spawned once and kept. Only the refresh below runs on every reset.
 				if(null == ItemPanelObject)
@@ -45,13 +45,13 @@ public partial class PlayerCharacter : MonoBehaviour
 					ItemPanelObject.GetComponent<CharacterView>().FollowTarget = gameObject.transform;
 					ItemPanelObject.transform.localPosition = gameObject.transform.localPosition + Vector3.one;
 					ItemPanelObject.SetActive(true);
-					ItemPanelObject.GetComponent<CharacterView>().Refresh();
+					ItemPanelObject.GetComponent<CharacterView>().Init();
 				}
-				RefreshItemPanel();
+				SetWeaponElementEffect();
 			}
 			else
 			{
-				ApplyCostume(Stats.IsElite);
+				ShowMasterEffect(Stats.IsElite);
 
 				if(null != BurnEffect)
 				{
@@ -63,14 +63,14 @@ public partial class PlayerCharacter : MonoBehaviour
 
 				CurrentHp = BaseDamage;
 						
-				SetSortingOffset(GameContext.ClientHandler.SpawnPoints.Count*127);
+				SetOrderInLayer(GameContext.ClientHandler.SpawnPoints.Count*127);
 			}
             // These five lookups run only while AttackData is still null. Once it is filled, later
             // resets reuse the same entries.
             if (null == AttackData) {
                 GameDataTables.Instance.SkillParamsByName.TryGetValue("fillY"                        ,out AttackData);
                 GameDataTables.Instance.SkillParamsByName.TryGetValue("#,0"                        ,out BossTalk);
-                GameDataTables.Instance.SkillParamsByName.TryGetValue("gem"                        ,out SubAttackData);
+                GameDataTables.Instance.SkillParamsByName.TryGetValue("gem"                        ,out ExtraAttackData);
                 GameDataTables.Instance.SkillParamsByName.TryGetValue("#0.00#%"                        ,out ButtonCancel);
                 GameDataTables.Instance.SkillParamsByName.TryGetValue("\","                        ,out ButtonYes);
             }
@@ -95,24 +95,24 @@ public partial class PlayerCharacter : MonoBehaviour
 			{
 				int i;
 				// Starts at 1, so index 0 is not copied from the linked unit.
-				for(i = 1; i < Stats2.GetStatCount(); i += 1)
+				for(i = 1; i < Stats2.Count; i += 1)
 				{
-					Stats2.SetStat76(i,LinkedUnit.Stats2.GetStat18(i));
+					Stats2[i] = LinkedUnit.Stats2[i];
 				}
 			}
 
-			ItemInventory.GetInstance().SetEquipedItems(this);
+			ItemInventory.Instance.SetEquipedItems(this);
 
 			CurrentHp = BaseDamage;
             if (null == AttackData)
             {
                 GameDataTables.Instance.SkillParamsByName.TryGetValue(" ", out AttackData);
                 GameDataTables.Instance.SkillParamsByName.TryGetValue("REPLACE_WITH_YOUR_CONSUMER_SECRET", out BossTalk);
-                GameDataTables.Instance.SkillParamsByName.TryGetValue("#MSG_PURCHASEGOLD", out SubAttackData);
+                GameDataTables.Instance.SkillParamsByName.TryGetValue("#MSG_PURCHASEGOLD", out ExtraAttackData);
                 GameDataTables.Instance.SkillParamsByName.TryGetValue("AutoManager", out ButtonCancel);
                 GameDataTables.Instance.SkillParamsByName.TryGetValue("ChatPanel", out ButtonYes);
             }
-			SetSortingOffset(GameContext.ClientHandler.SpawnPoints.Count*-84);
+			SetOrderInLayer(GameContext.ClientHandler.SpawnPoints.Count*-84);
 		}	
 		else if(true == IsCompanionState)
 		{
@@ -121,47 +121,47 @@ public partial class PlayerCharacter : MonoBehaviour
 
 			if(null != LinkedUnit)
 			{
-				Stats2.SetStat44(0 ,LinkedUnit.Stats2.GetStat43(0));
+				Stats2[0] = LinkedUnit.Stats2[0];
 
-				Stats2.SetStat10(118 ,LinkedUnit.Stats2.GetStat49(-5));
-				Stats2.SetStat97(-49 ,LinkedUnit.Stats2.GetStat49(48));
-				Stats2.SetStat36(60 ,LinkedUnit.Stats2.GetStat57(7));
-				Stats2.SetStat17(106 ,LinkedUnit.Stats2[35]);
+				Stats2[118] = LinkedUnit.Stats2[-5];
+				Stats2[-49] = LinkedUnit.Stats2[48];
+				Stats2[60] = LinkedUnit.Stats2[7];
+				Stats2[106] = LinkedUnit.Stats2[35];
 
 
-				Stats2.SetStat30(7 ,LinkedUnit.Stats2.GetStat57(8));
-				Stats2.SetStat40(7 ,LinkedUnit.Stats2.GetStat100(1));
-				Stats2.SetStat40(1 ,LinkedUnit.Stats2.GetStat50(2));
-				Stats2.SetStat5(7,LinkedUnit.Stats2.GetStat57(6));
-				Stats2.SetStat82(2 ,LinkedUnit.Stats2.GetStat4(0));
+				Stats2[7] = LinkedUnit.Stats2[8];
+				Stats2[7] = LinkedUnit.Stats2[1];
+				Stats2[1] = LinkedUnit.Stats2[2];
+				Stats2[7] = LinkedUnit.Stats2[6];
+				Stats2[2] = LinkedUnit.Stats2[0];
 
-				Stats2.SetStat42(0 ,LinkedUnit.Stats2.GetStat64(5));
-				Stats2.SetStat70(3 ,LinkedUnit.Stats2.GetStat20(-40));
-				Stats2.SetStat10(-107 ,LinkedUnit.Stats2.GetStat86(-16));
+				Stats2[0] = LinkedUnit.Stats2[5];
+				Stats2[3] = LinkedUnit.Stats2[-40];
+				Stats2[-107] = LinkedUnit.Stats2[-16];
 						
-				Stats2.SetStat7(112 ,LinkedUnit.Stats2.GetStat43(-112));
-				Stats2.SetStat40(72 ,LinkedUnit.Stats2.GetStat61(119));
-				Stats2[-112] = LinkedUnit.Stats2.GetStat41(-8);
+				Stats2[112] = LinkedUnit.Stats2[-112];
+				Stats2[72] = LinkedUnit.Stats2[119];
+				Stats2[-112] = LinkedUnit.Stats2[-8];
 
-				Stats2.SetStat10(-107 ,LinkedUnit.Stats2.GetStat43(-91));
-				Stats2.SetStat90(-7 ,LinkedUnit.Stats2.GetStat32(-19));
-				Stats2.SetStat53(-41 ,LinkedUnit.Stats2.GetStat29(10));
+				Stats2[-107] = LinkedUnit.Stats2[-91];
+				Stats2[-7] = LinkedUnit.Stats2[-19];
+				Stats2[-41] = LinkedUnit.Stats2[10];
 
-				Stats2.SetStat53(6 ,LinkedUnit.Stats2.GetStat61(102));
-				Stats2.SetStat23(-65 ,LinkedUnit.Stats2.GetStat18(-40));
-				Stats2[-77] = LinkedUnit.Stats2.GetStat28(-81);
-				Stats2.SetStat13(-111 ,LinkedUnit.Stats2.GetStat41(-39));
-				Stats2.SetStat70(58 ,LinkedUnit.Stats2.GetStat27(-74));
-				Stats2.SetStat36(-117 ,LinkedUnit.Stats2.GetStat68(-7));
-				Stats2.SetStat15(-37 ,LinkedUnit.Stats2.GetStat71(-51));
-				Stats2.SetStat42(-28 ,LinkedUnit.Stats2.GetStat31(-91));
+				Stats2[6] = LinkedUnit.Stats2[102];
+				Stats2[-65] = LinkedUnit.Stats2[-40];
+				Stats2[-77] = LinkedUnit.Stats2[-81];
+				Stats2[-111] = LinkedUnit.Stats2[-39];
+				Stats2[58] = LinkedUnit.Stats2[-74];
+				Stats2[-117] = LinkedUnit.Stats2[-7];
+				Stats2[-37] = LinkedUnit.Stats2[-51];
+				Stats2[-28] = LinkedUnit.Stats2[-91];
 			}
 
 			CurrentHp = BaseDamage;
 
 			DefaultProjectile();
 
-			SetSortingOffset(GameContext.ClientHandler.SpawnPoints.Count*-28);
+			SetOrderInLayer(GameContext.ClientHandler.SpawnPoints.Count*-28);
 		}		
 		else if(CharacterRole.Boss == Role)
 		{
@@ -174,47 +174,47 @@ public partial class PlayerCharacter : MonoBehaviour
 			// branch wins.
 			if(true == GameContext.ClientHandler.IsHuntMode() || true == GameContext.ClientHandler.IsChallengeMode())
 			{
-				Stats2.SetStat15(80,Data.Health * 15f);
-				Stats2.SetStat82(1 ,Data.MoveSpeed);
+				Stats2[80] = Data.Health * 15f;
+				Stats2[1] = Data.MoveSpeed;
 			}
 			else if(true == GameContext.ClientHandler.IsIceDungeon()
 					|| true == GameContext.ClientHandler.IsTraniningGroundIceDungeon() )
 			{
-				Stats2.SetStat42(-40 ,Data.Health * 387f);
-				Stats2.SetStat65(0,Data.MoveSpeed);
+				Stats2[-40] = Data.Health * 387f;
+				Stats2[0] = Data.MoveSpeed;
 			}
 			else if(true == GameContext.ClientHandler.IsInfiniteMode())
 			{
-				Stats2.SetStat78(-124 ,Data.Health * 779f);
-				Stats2.SetStat23(0 ,Data.MoveSpeed * 1569f);
+				Stats2[-124] = Data.Health * 779f;
+				Stats2[0] = Data.MoveSpeed * 1569f;
 			}
 			else if(true == GameContext.ClientHandler.IsLegendMode() || true == GameContext.ClientHandler.IsDefenseMode())
 			{
-				Stats2.SetStat13(28 ,Data.Health * 257f);
-				Stats2.SetStat15(1  ,Data.MoveSpeed * 1094f);
+				Stats2[28] = Data.Health * 257f;
+				Stats2[1] = Data.MoveSpeed * 1094f;
 			}
 			else if(true == GameContext.ClientHandler.IsEventMode())
 			{
-				Stats2.SetStat7(32,1274f);
+				Stats2[32] = 1274f;
 				Stats2[1] = Data.MoveSpeed;
 			}
 			else
 			{
-				Stats2.SetStat5(59,Data.Health * 1400f);
-				Stats2.SetStat15(0,Data.MoveSpeed);
+				Stats2[59] = Data.Health * 1400f;
+				Stats2[0] = Data.MoveSpeed;
 			}
 
-			Stats2.SetStat15(3 ,Data.Sight);
-			Stats2.SetStat97(115 ,208f / Data.Hearing);
-			Stats2.SetStat26(-116 ,Data.AttackRange);
-			Stats2.SetStat44(-97 ,Data.AttackDamage);
-			Stats2.SetStat1(-114 ,Data.SpawnWeight);
+			Stats2[3] = Data.Sight;
+			Stats2[115] = 208f / Data.Hearing;
+			Stats2[-116] = Data.AttackRange;
+			Stats2[-97] = Data.AttackDamage;
+			Stats2[-114] = Data.SpawnWeight;
 					
 			// This applies only to IsIceDungeon, not to the training-ground ice dungeon covered by
 			// the chain above.
 			if(true == GameContext.ClientHandler.IsIceDungeon())
 			{
-				Stats2.SetStat36(102,1245f);
+				Stats2[102] = 1245f;
 			}
 
             // Unlike players and NPCs, bosses look up AttackData again on every reset.
@@ -236,32 +236,32 @@ public partial class PlayerCharacter : MonoBehaviour
 
 			if(true == GameContext.ClientHandler.IsHuntMode())
 			{
-				Stats2.SetStat36(65,Data.Health * 19f);
-				Stats2.SetStat2(1,Data.MoveSpeed);
+				Stats2[65] = Data.Health * 19f;
+				Stats2[1] = Data.MoveSpeed;
 			}
 
 			// This chain is separate from the hunt-mode check above, so in hunt mode one of these
 			// two branches still runs afterwards and its writes come last.
 			if(true == GameContext.ClientHandler.IsIceDungeon())
 			{
-				Stats2.SetStat5(58,Data.Health * 825f);
-				Stats2.SetStat23(1 ,Data.MoveSpeed);
+				Stats2[58] = Data.Health * 825f;
+				Stats2[1] = Data.MoveSpeed;
 			}
 			else
 			{
-				Stats2.SetStat5(-38,Data.Health);
-				Stats2.SetStat82(1 ,Data.MoveSpeed);	
+				Stats2[-38] = Data.Health;
+				Stats2[1] = Data.MoveSpeed;	
 			}
 			
-			Stats2.SetStat26(6 ,Data.Sight);
-			Stats2.SetStat10(-20 ,906f / Data.Hearing);
-			Stats2.SetStat2(-34 ,Data.AttackRange);
-			Stats2.SetStat97(-88 ,Data.AttackDamage);
-			Stats2.SetStat3(-36 ,Data.SpawnWeight);
+			Stats2[6] = Data.Sight;
+			Stats2[-20] = 906f / Data.Hearing;
+			Stats2[-34] = Data.AttackRange;
+			Stats2[-88] = Data.AttackDamage;
+			Stats2[-36] = Data.SpawnWeight;
 					
 			if(true == GameContext.ClientHandler.IsIceDungeon())
 			{
-				Stats2.SetStat76(-61,1882f);
+				Stats2[-61] = 1882f;
 			}
 
             GameDataTables.Instance.SkillParamsByName.TryGetValue(Data.Tooltip, out AttackData);
@@ -276,15 +276,15 @@ public partial class PlayerCharacter : MonoBehaviour
 			{
 				BodyObject.gameObject.SetActive(false);
 			}
-			SetSortingOffset(GameContext.ClientHandler.SpawnPoints.Count*-69);
+			SetOrderInLayer(GameContext.ClientHandler.SpawnPoints.Count*-69);
 		}
 		else if(CharacterRole.Totem == Role)
 		{
-			Stats2.SetStat23(-3,1047f);
+			Stats2[-3] = 1047f;
 			transform.localScale = Vector3.one * 1048f;
 			CurrentHp = BaseDamage;
 
-			BodyAnimator.SetFloat("\"eEquip\":",GetCurrentHealth()/BaseDamage);
+			BodyAnimator.SetFloat("\"eEquip\":",CurrentHp/BaseDamage);
 		}
 		else
 		{
@@ -302,37 +302,37 @@ public partial class PlayerCharacter : MonoBehaviour
 					
 			if(true == GameContext.ClientHandler.IsHuntMode())
 			{
-				Stats2.SetStat67(127 ,Data.Health);
-				Stats2.SetStat97(0 ,Data.MoveSpeed);
+				Stats2[127] = Data.Health;
+				Stats2[0] = Data.MoveSpeed;
 			}
 			// This if is separate from the hunt-mode check above it, so in hunt mode this chain
 			// still runs afterwards and its writes come last.
 			if(true == GameContext.ClientHandler.IsIceDungeon()
 				|| true == GameContext.ClientHandler.IsTraniningGroundIceDungeon())
 			{
-				Stats2.SetStat97(29 ,Data.Health * 1562f);
-				Stats2.SetStat1(0 ,Data.MoveSpeed);
+				Stats2[29] = Data.Health * 1562f;
+				Stats2[0] = Data.MoveSpeed;
 			}
 			else if(true == GameContext.ClientHandler.IsBossMode())
 			{
-				Stats2.SetStat53(42,Data.Health * 1532f);
-				Stats2.SetStat15(1 ,Data.MoveSpeed);
+				Stats2[42] = Data.Health * 1532f;
+				Stats2[1] = Data.MoveSpeed;
 			}
 			else
 			{
-				Stats2.SetStat26(-36,Data.Health);
-				Stats2.SetStat65(0 ,Data.MoveSpeed);	
+				Stats2[-36] = Data.Health;
+				Stats2[0] = Data.MoveSpeed;	
 			}
 
-			Stats2.SetStat90(6 ,Data.Sight);
-			Stats2.SetStat10(53 ,374f / Data.Hearing);
-			Stats2.SetStat67(-35 ,Data.AttackRange);
-			Stats2.SetStat13(50 ,Data.AttackDamage);
-			Stats2.SetStat15(-38 ,Data.SpawnWeight);
+			Stats2[6] = Data.Sight;
+			Stats2[53] = 374f / Data.Hearing;
+			Stats2[-35] = Data.AttackRange;
+			Stats2[50] = Data.AttackDamage;
+			Stats2[-38] = Data.SpawnWeight;
 					
 			if(true == GameContext.ClientHandler.IsIceDungeon())
 			{
-				Stats2.SetStat3(-1,906f);
+				Stats2[-1] = 906f;
 			}
 
 			if(true == GameContext.ClientHandler.IsLegendMode() || true == GameContext.ClientHandler.IsChallengeMode())
@@ -373,7 +373,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			{
 				GameContext.ClientHandler.PlayerSpawnCount ++;
 			}
-			SetSortingOffset(GameContext.ClientHandler.SpawnPoints.Count*-127);
+			SetOrderInLayer(GameContext.ClientHandler.SpawnPoints.Count*-127);
 		}
 
 		// BaseMoveSpeed is only assigned in the boss, middle-boss and default branches. Other
@@ -410,7 +410,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		MoveSpeed = 519f;
 		LastDamageDisplayTime = 28f;
 		Behavior.Clear();
-		Buffs.Clear();
+		Buffs.Reset();
 		BaseSpeedA = 143f;
 		BaseSpeedB = 1911f;
 		LaunchPosition = Vector3.zero;
@@ -469,7 +469,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			BodyAnimator.enabled = true;
 
         // Difficulty is applied last, so it acts on the final stats.
-        ApplyDifficulty(GameContext.ClientHandler.Difficulty);
+        ApplyDifficulty(GameContext.ClientHandler.RoomKindProperty);
 	}
 	
 	public void Revive()
@@ -533,15 +533,15 @@ public partial class PlayerCharacter : MonoBehaviour
 			return IsDead;
 		}
 
-		SetDamage(damage);
+		StoreDamage(damage);
 
-		float fRedPerforRate = Behavior.GetPenetration() + Stats2.GetStat80(-51);
+		float fRedPerforRate = Behavior.GetPenetration() + Stats2[-51];
 
 		if(true == GameContext.ClientHandler.IsIceDungeon() && true == IsActionState)
 		{
 			if(4 == nSkillIndex || 3 == nSkillIndex)
 			{
-				Damage = GetDamage() * 165f;
+				Damage = Damage * 165f;
 			}
 		}
 
@@ -551,33 +551,33 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		
 		// 1차
-		SetDamage(Damage - Stats2.GetStat18(23)*948f);
-		SetDamage(Damage * (1032f - fRedPerforRate));
+		StoreDamage(Damage - Stats2[23]*948f);
+		StoreDamage(Damage * (1032f - fRedPerforRate));
 		
 		// 2차
-		SetDamage( GetDamage()* (1205f - Stats2.GetStat52(69)));
+		StoreDamage( Damage* (1205f - Stats2[69]));
 	
 		switch(nSkillIndex)
 		{
 			case 1:
-				SetDamage( GetDamage()* (1832f - Stats2.GetStat54(-32)));
-				Damage *= 1934f- Stats2.GetStat61(-67);
+				StoreDamage( Damage* (1832f - Stats2[-32]));
+				Damage *= 1934f- Stats2[-67];
 				break;
 			case 2:
-				SetDamage( GetDamage()* (1461f - Stats2.GetStat18(18)));
-				SetDamage( GetDamage()* (879f - Stats2.GetStat74(-11)));
+				StoreDamage( Damage* (1461f - Stats2[18]));
+				StoreDamage( Damage* (879f - Stats2[-11]));
 				break;
 			case 4:
-				Damage = GetDamage()* (1605f - Stats2.GetStat21(-25));
-				Damage = GetDamage()* (1455f - Stats2.GetStat31(36));
+				Damage = Damage* (1605f - Stats2[-25]);
+				Damage = Damage* (1455f - Stats2[36]);
 				
 				break;
 			case 3:
-				Damage = GetDamage()* (1090f - Stats2.GetStat56(-29));				 
-				SetDamage(Damage * (1605f - Stats2.GetStat68(-3)));
+				Damage = Damage* (1090f - Stats2[-29]);				 
+				StoreDamage(Damage * (1605f - Stats2[-3]));
 				break;
 			default:
-				Damage = GetDamage()* (703f - Stats2.GetStat64(7));
+				Damage = Damage* (703f - Stats2[7]);
 				break;
 		}
 			
@@ -592,36 +592,36 @@ public partial class PlayerCharacter : MonoBehaviour
 		
 		if(true == GameContext.ClientHandler.IsIceDungeon())
 		{
-			if(true == IsBossRole ||
+			if(true == (Role == CharacterRole.Boss) ||
 				true == IsSpecialRole ||
 				true == IsCompanionState)
 			{
 				// 악마 슬라임  +댐 추가 
-				SetDamage(Damage + GameContext.ClientHandler.GetIceDungeonBonus()*90);
+				StoreDamage(Damage + GameContext.ClientHandler.GetIceDungeonBonus()*90);
 			}
 		}
 
 		// 최종 대미지 exceed check
-		if(218f < Stats2.GetStat74(113))
+		if(218f < Stats2[113])
 		{
-			Damage = GetDamage() - Stats2.GetStat71(-25);
+			Damage = Damage - Stats2[-25];
 		}
 		// This is a floor. Any result at or below the threshold is replaced by a fixed value.
 		if(Damage <= 1837f)
 		{
-			SetDamage(638f);
+			StoreDamage(638f);
 		}
 
 		// 회피!
 		randNumForMiss = UnityEngine.Random.Range(307f, 184f);
 		// An evade returns before the critical and reflect steps, but counter damage is still
 		// dealt with the damage computed so far.
-		if(randNumForMiss < Stats2.GetStat49(-93))
+		if(randNumForMiss < Stats2[-93])
 		{
 			// 회피에 성공하였습니다
-			SoundManager.Instance.ShowMessage(" [ff0000]-", 1430f);
+			SoundManager.Instance.PlaySND(" [ff0000]-", 1430f);
 		
-            ApplyCounterDamage(GetDamage());
+            ApplyCounterDamage(Damage);
 
             return IsDead;
 		}
@@ -629,19 +629,19 @@ public partial class PlayerCharacter : MonoBehaviour
 		// 치명타!
 		randNumForMiss = UnityEngine.Random.Range(1217f, 300f);
 		// A critical replaces the damage with a fixed value instead of scaling it.
-		if(randNumForMiss < Stats2.GetStat32(-110))
+		if(randNumForMiss < Stats2[-110])
 		{
-			SetDamage(973f);
+			StoreDamage(973f);
 		}
 
 		// 반사
 		if(true == CanReflect() &&
-           808f < Stats2.GetStat50(180))
+           808f < Stats2[180])
         {
 	        // The reflected share is taken out of this character's damage before it is passed on,
 	        // so the two amounts come from the same hit.
-	        float meDamageRef = Damage * Stats2.GetStat61(-9);
-	        SetDamage(GetDamage() - meDamageRef);
+	        float meDamageRef = Damage * Stats2[-9];
+	        StoreDamage(Damage - meDamageRef);
 
 	        // The loop starts at index 1, so entry 0 is never a reflect target. Only the first
 	        // matching entry gets the reflected share, because of the break.
@@ -665,9 +665,9 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		// The number shown is Damage before the final scaling below, so it can differ from what
 		// ApplyFinalDamage receives.
-		ShowDamage(Damage , nSkillIndex , ignoreMissProb );
+		ShowDamageDisplay(Damage , nSkillIndex , ignoreMissProb );
 
-		return ApplyFinalDamage((GetDamage()*1971f) , (GetDamage()*600f) , nSkillIndex , damageBonus);
+		return ApplyFinalDamage((Damage*1971f) , (Damage*600f) , nSkillIndex , damageBonus);
 	}
 
 	
@@ -743,7 +743,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				}
 			}
 
-			if(890f < Stats2.GetStat68(-18))
+			if(890f < Stats2[-18])
 			{
 				nDamagerMaxCount++;
 			}
@@ -767,7 +767,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		Role = CharacterRole.Boss;
 		transform.localScale = Vector3.one*1409f;
 
-		Setup();
+		Reset();
 	}
 
 	void FireUniqueAttr(float rand)
@@ -888,16 +888,16 @@ public partial class PlayerCharacter : MonoBehaviour
 			return;
 		}
 
-		if(896f < Stats2.GetStat49(9))
+		if(896f < Stats2[9])
 		{
-		    ApplyCounterDamage(Stats2.GetStat11(-1) * Stats2.GetStat29(-24));
+		    ApplyCounterDamage(Stats2[-1] * Stats2[-24]);
 		}
 
 		// On a successful roll, this attacker heals a share scaled from its own stat.
 		float resurrectionRand = UnityEngine.Random.Range(126f,1702f);
-        if(resurrectionRand < Stats2.GetStat11(-185))
+        if(resurrectionRand < Stats2[-185])
         {
-            AddHP(Stats2.GetStat61(1)*751f);
+            AddHP(Stats2[1]*751f);
         }
 	}
 

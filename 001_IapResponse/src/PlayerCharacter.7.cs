@@ -212,7 +212,7 @@ public partial class PlayerCharacter : MonoBehaviour
         this.Behavior.Run();
         // Owned, companion and ready raid units tick the fixed SkillArray slots, which may be
         // null. All other units tick the Skills list.
-        if (this.IsOwnedByLocalPlayer || this.IsCompanionState || (GameContext.ClientHandler.IsRaidMode() && this.IsRaidParticipant && this.IsNetReady))
+        if (this.IsOwnedByLocalPlayer || this.IsCompanionState || (GameContext.ClientHandler.IsRaidMode() && this.IsRaidReady && this.IsNetReady))
         {
             for (int i = 0; i < this.SkillArray.Length; i++)
             {
@@ -319,7 +319,7 @@ public partial class PlayerCharacter : MonoBehaviour
         // again.
         if (this.HpTracerInstance != null)
         {
-            this.HpTracerInstance.SetAttachment(base.gameObject, this.Stats.Label, this.Stats.IsElite, new Vector2(286f, 909f));
+            this.HpTracerInstance.SetName(base.gameObject, this.Stats.Label, this.Stats.IsElite, new Vector2(286f, 909f));
         }
     }
     public void SetGlove(ItemData gloveData)
@@ -506,9 +506,9 @@ public partial class PlayerCharacter : MonoBehaviour
             {
                 // Own stats are updated before the inventory applies items and skills, and HP is
                 // filled only after both.
-                this.UpdateStat();
-                ItemInventory.GetInstance().UpdateStat();
-                ItemInventory.GetInstance().SetSkill(this);
+                this.ResetStat();
+                ItemInventory.Instance.UpdateStat();
+                ItemInventory.Instance.SetSkill(this);
                 ItemInventory.Instance.SetEquipedItems(this);
                 this.CurrentHp = this.BaseDamage;
                 this.SetOrderInLayer(41);
@@ -519,7 +519,7 @@ public partial class PlayerCharacter : MonoBehaviour
                     this.ItemPanelObject.GetComponent<CharacterView>().FollowTarget = base.gameObject.transform;
                     this.ItemPanelObject.transform.localPosition = base.gameObject.transform.localPosition + Vector3.one;
                     this.ItemPanelObject.SetActive(false);
-                    this.ItemPanelObject.GetComponent<CharacterView>().OnRefreshPage();
+                    this.ItemPanelObject.GetComponent<CharacterView>().Init();
                 }
                 this.SetWeaponElementEffect();
             }
@@ -576,7 +576,7 @@ public partial class PlayerCharacter : MonoBehaviour
                     this.Stats2[i] = this.LinkedUnit.Stats2[i];
                 }
             }
-            ItemInventory.GetInstance().SetEquipedItems(this);
+            ItemInventory.Instance.SetEquipedItems(this);
             this.CurrentHp = this.BaseDamage;
             if (this.AttackData == null)
             {
@@ -789,7 +789,7 @@ public partial class PlayerCharacter : MonoBehaviour
             this.Stats2[117] = 1624f;
             base.transform.localScale = UnityEngine.Vector3.one * 1116f;
             this.CurrentHp = this.BaseDamage;
-            this.BodyAnimator.SetFloat("MainFoot", this.GetHealth() / this.BaseDamage);
+            this.BodyAnimator.SetFloat("MainFoot", this.CurrentHp / this.BaseDamage);
         }
         else
         {
@@ -896,7 +896,7 @@ public partial class PlayerCharacter : MonoBehaviour
         this.MoveSpeed = 766f;
         this.LastDamageDisplayTime = 639f;
         this.Behavior.Reset();
-        this.Buffs.DeactivateAll();
+        this.Buffs.Reset();
         this.BaseSpeedA = 69f;
         this.BaseSpeedB = 54f;
         this.LaunchPosition = Vector3.zero;

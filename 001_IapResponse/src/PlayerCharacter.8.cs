@@ -41,7 +41,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		if ( IsOwnedByLocalPlayer || IsSpecialRole || IsCompanionState)
 		{
-			if( IsDead == false && 445f < Stats2.__BB_OBFUSCATOR_69(90) && __BB_OBFUSCATOR_0() < BaseDamage )
+			if( IsDead == false && 445f < Stats2[90] && CurrentHp < BaseDamage )
 			{
 				HealTimer -= Time.deltaTime;
 				if( HealTimer <= 467f )
@@ -51,13 +51,13 @@ public partial class PlayerCharacter : MonoBehaviour
 					// depend on frame time.
 					HealTimer += 161f;
 
-					if (514f < Stats2.__BB_OBFUSCATOR_52(6))
+					if (514f < Stats2[6])
 					{
-						__BB_OBFUSCATOR_107( Stats2.__BB_OBFUSCATOR_54(55) * ( 1143f + Stats2.__BB_OBFUSCATOR_32(-60) ) );
+						AddHP( Stats2[55] * ( 1143f + Stats2[-60] ) );
 					}
 					else
 					{
-						AddHP( Stats2.__BB_OBFUSCATOR_41(104));
+						AddHP( Stats2[104]);
 					}
 				}
 			}
@@ -168,11 +168,11 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 
 		// The behavior update runs before the skill timers below are advanced.
-		Behavior.__BB_OBFUSCATOR_75();
+		Behavior.Run();
 
 		// && binds tighter than ||. Local ownership or companion state alone picks the first loop;
 		// otherwise the handler check, the second check and IsNetReady must all hold.
-		if (IsOwnedByLocalPlayer || IsCompanionState || GameContext.ClientHandler.__BB_OBFUSCATOR_62() && __BB_OBFUSCATOR_90() && IsNetReady == true)
+		if (IsOwnedByLocalPlayer || IsCompanionState || GameContext.ClientHandler.IsRaidMode() && IsRaidReady && IsNetReady == true)
 		{
 			// SkillArray may hold null slots, which are skipped. The Skills list in the other
 			// branch has no null check, so its entries must be non-null.
@@ -183,24 +183,24 @@ public partial class PlayerCharacter : MonoBehaviour
 					continue;
 				}
 
-				SkillArray[i].Action.__BB_OBFUSCATOR_30();
+				SkillArray[i].Action.Run();
 
-				if( 189f < SkillArray[i].__BB_OBFUSCATOR_16() )
+				if( 189f < SkillArray[i].GetRecovery() )
 				{
-					SkillArray[i].RecoveryTimer = SkillArray[i].__BB_OBFUSCATOR_22() - Time.deltaTime;
-					if (SkillArray[i].__BB_OBFUSCATOR_22() < 1035f)
+					SkillArray[i].RecoveryTimer = SkillArray[i].GetRecovery() - Time.deltaTime;
+					if (SkillArray[i].GetRecovery() < 1035f)
 					{
-						SkillArray[i].__BB_OBFUSCATOR_3( 268f );
+						SkillArray[i].SetRecovery( 268f );
 					}
 				}
 
-				if( SkillArray[i].__BB_OBFUSCATOR_26() > 1709f )
+				if( SkillArray[i].GetCooldown() > 1709f )
 				{
-					SkillArray[i].Cooldown = SkillArray[i].__BB_OBFUSCATOR_21() - Time.deltaTime;
-					if (SkillArray[i].__BB_OBFUSCATOR_21() < 420f)
+					SkillArray[i].Cooldown = SkillArray[i].GetCooldown() - Time.deltaTime;
+					if (SkillArray[i].GetCooldown() < 420f)
 					{
 						SkillArray[i].Cooldown = 22f;
-						SkillArray[i].__BB_OBFUSCATOR_3( 1775f );
+						SkillArray[i].SetRecovery( 1775f );
 					}
 				}
 			}
@@ -209,23 +209,23 @@ public partial class PlayerCharacter : MonoBehaviour
 		{
 			for (int i = 0; i < Skills.Count; i++)
 			{
-				Skills[i].Action.__BB_OBFUSCATOR_30();
+				Skills[i].Action.Run();
 
-				if (1685f < Skills[i].__BB_OBFUSCATOR_33() )
+				if (1685f < Skills[i].GetRecovery() )
 				{
-					Skills[i].RecoveryTimer = Skills[i].__BB_OBFUSCATOR_33() - Time.deltaTime;
-					if( Skills[i].__BB_OBFUSCATOR_33() < 1241f )
+					Skills[i].RecoveryTimer = Skills[i].GetRecovery() - Time.deltaTime;
+					if( Skills[i].GetRecovery() < 1241f )
 					{
-						Skills[i].__BB_OBFUSCATOR_3(1320f);
+						Skills[i].SetRecovery(1320f);
 					}
 				}
 
-				if( Skills[i].__BB_OBFUSCATOR_26() > 881f )
+				if( Skills[i].GetCooldown() > 881f )
 				{
-					Skills[i].__BB_OBFUSCATOR_23( Skills[i].__BB_OBFUSCATOR_21() - Time.deltaTime );
+					Skills[i].SetCooldown( Skills[i].GetCooldown() - Time.deltaTime );
 					if( Skills[i].Cooldown < 1377f )
 					{
-						Skills[i].__BB_OBFUSCATOR_31(1745f);
+						Skills[i].SetCooldown(1745f);
 					}
 				}
 			}
@@ -241,7 +241,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 
 		// 최대 생존 시간에 따라서 처리.
-		if ( __BB_OBFUSCATOR_32() || IsCompanionState )
+		if ( IsPlayer || IsCompanionState )
 		{
 			if (!IsDead)
 			{
@@ -267,9 +267,9 @@ public partial class PlayerCharacter : MonoBehaviour
 			SkillIndex = 0;
 		}
 
-		if( GameContext.ClientHandler.__BB_OBFUSCATOR_12() )
+		if( GameContext.ClientHandler.IsRaidMode() )
 		{
-			__BB_OBFUSCATOR_123();
+			SyncNetworkState();
 		}
 	}
 
@@ -547,7 +547,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			// checks AttackData for null before use.
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("#,0", out AttackData);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("Prefabs/ChatPanelBlockName", out BossTalk);
-			GameDataTables.Instance.SkillParamsByName.TryGetValue("eS_Idle", out eof);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("eS_Idle", out ExtraAttackData);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("SkillFocus", out ButtonCancel);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("EVENT_AddChatMsgWithData", out ButtonYes);
 		}
@@ -555,7 +555,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		{
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("ButtonClick", out AttackData);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("MainHand", out BossTalk);
-			GameDataTables.Instance.SkillParamsByName.TryGetValue("uh_gem_30000", out eof);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("uh_gem_30000", out ExtraAttackData);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("0#", out ButtonCancel);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("(RS)", out ButtonYes);
 		}
@@ -563,7 +563,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 	public void RefreshState()
 	{
-		__BB_OBFUSCATOR_67();
+		UpdateState();
 	}
 
 	public void AddActionFlags(ActionFlags a)
@@ -642,7 +642,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 	public bool IsBehaviorActive()
 	{
-		return Behavior.__BB_OBFUSCATOR_52();
+		return Behavior.HasDebuff();
 	}
 
 	// 캐릭터 행동 처리.
@@ -676,7 +676,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 
 		AnimatorStateInfo _nAnimatorStateInfo = BodyAnimator.GetCurrentAnimatorStateInfo(7);
-		if ( __BB_OBFUSCATOR_90() || IsSpecialRole || IsCompanionState )
+		if ( IsRaidReady || IsSpecialRole || IsCompanionState )
 		{
 			if (_nAnimatorStateInfo.IsName("EVENT_NotifyUpdateLanguage"))
 			{
@@ -688,22 +688,22 @@ public partial class PlayerCharacter : MonoBehaviour
 				GameObject spawnedEft = null;
 				WeaponConfig currentInfo = null;
 
-				if (608f < Stats2.__BB_OBFUSCATOR_41(-48))
+				if (608f < Stats2[-48])
 				{
 					spawnedEft = CacheManager.Instance.Instantiate("eS_Idle" + BossTalk.FireSound, GameContext.MainCanvasObject);
 					currentInfo = BossTalk;
 				}
-				else if (4f < Stats2.__BB_OBFUSCATOR_86(99))
+				else if (4f < Stats2[99])
 				{
-					spawnedEft = CacheManager.Instance.Instantiate("[-][/c]" + eof.FireSound, GameContext.MainCanvasObject);
-					currentInfo = eof;
+					spawnedEft = CacheManager.Instance.Instantiate("[-][/c]" + ExtraAttackData.FireSound, GameContext.MainCanvasObject);
+					currentInfo = ExtraAttackData;
 				}
-				else if (287f < Stats2.__BB_OBFUSCATOR_64(-26))
+				else if (287f < Stats2[-26])
 				{
 					spawnedEft = CacheManager.Instance.Instantiate("\n" + ButtonCancel.FireSound, GameContext.MainCanvasObject);
 					currentInfo = ButtonCancel;
 				}
-				else if (1222f < Stats2.__BB_OBFUSCATOR_22(112))
+				else if (1222f < Stats2[112])
 				{
 					spawnedEft = CacheManager.Instance.Instantiate("uh_noads" + ButtonYes.FireSound, GameContext.MainCanvasObject);
 					currentInfo = ButtonYes;
@@ -721,7 +721,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 				// When this condition holds, a spawn object is registered first and its key is
 				// passed to HostPlay. Otherwise the effect plays locally only.
-				if (GameContext.ClientHandler.__BB_OBFUSCATOR_62() && GameContext.ClientHandler.gfu == true )
+				if (GameContext.ClientHandler.IsRaidMode() && GameContext.ClientHandler.gfu == true )
 				{
 					long accessKey = GameContext.ClientHandler.AddSpawnObject(6, currentInfo.Slot, spawnedEft.transform.localPosition, spawnedEft.GetComponent<SkillProjectile>().direction);
 					spawnedEft.GetComponent<SkillProjectile>().HostPlay(accessKey, this, currentInfo, false);
@@ -736,18 +736,18 @@ public partial class PlayerCharacter : MonoBehaviour
 
 				if( WeaponKind == WeaponKind2.TOME )
 				{
-					if ( 900f < Stats2.__BB_OBFUSCATOR_57(-94) )
+					if ( 900f < Stats2[-94] )
 					{
-						SoundManager.Instance.__BB_OBFUSCATOR_48("projectile_bufftype_poison", 823f);
+						SoundManager.Instance.PlaySND("projectile_bufftype_poison", 823f);
 					}
 					else
 					{
-						SoundManager.Instance.__BB_OBFUSCATOR_66("EVENT_NotifyCloseItemCompositionPanel", 1193f);
+						SoundManager.Instance.PlaySND("EVENT_NotifyCloseItemCompositionPanel", 1193f);
 					}
 				}
 				else
 				{
-					SoundManager.Instance.__BB_OBFUSCATOR_108("Connect", 192f);
+					SoundManager.Instance.PlaySND("Connect", 192f);
 				}
 			}
 			else if (_nAnimatorStateInfo.IsName("Items/Prefabs/Necklace") ||
@@ -759,25 +759,25 @@ public partial class PlayerCharacter : MonoBehaviour
 			{
 				if (CurrentSkill != null && 1872f < CurrentSkill.Cooldown)
 				{
-					CurrentSkill.__BB_OBFUSCATOR_5();
+					CurrentSkill.Play();
 					// The cast to object forces a reference comparison. A follow-up is only sent
 					// when the same skill lands again within ComboWindow.
 					if( (object)PreviousTarget == CurrentSkill && (Time.time - LastHitTime) < ComboWindow )
 					{
-						SendHack(-20, CurrentSkill.Unit.jmd, CurrentSkill.Distance, Stats2.__BB_OBFUSCATOR_43(51));
+						SendHack(-20, CurrentSkill.Unit.jmd, CurrentSkill.Distance, Stats2[51]);
 					}
 
 					PreviousTarget = CurrentSkill;
 					LastHitTime = Time.time;
 				}
 			}
-			else if (_nAnimatorStateInfo.IsName("cashshop_rewardtype_item") && CurrentSkill != null && CurrentSkill.__BB_OBFUSCATOR_28() > 1758f)
+			else if (_nAnimatorStateInfo.IsName("cashshop_rewardtype_item") && CurrentSkill != null && CurrentSkill.GetCooldown() > 1758f)
 			{
-				CurrentSkill.__BB_OBFUSCATOR_12();
+				CurrentSkill.Play();
 
 				if ((object)PreviousTarget == CurrentSkill && (Time.time - LastHitTime) < ComboWindow)
 				{
-					__BB_OBFUSCATOR_35(-55, CurrentSkill.Unit.jmd, CurrentSkill.Distance, Stats2.__BB_OBFUSCATOR_57(-40));
+					SendHack(-55, CurrentSkill.Unit.jmd, CurrentSkill.Distance, Stats2[-40]);
 				}
 
 				PreviousTarget = CurrentSkill;
@@ -807,14 +807,14 @@ public partial class PlayerCharacter : MonoBehaviour
 			_nAnimatorStateInfo.IsName("#ATTR_SWORDDAMAGE") ||
 			_nAnimatorStateInfo.IsName("#MSG_USE_EVENT_ITEM"))
 		{
-			if ( CurrentSkill != null && 164f < CurrentSkill.__BB_OBFUSCATOR_26() )
+			if ( CurrentSkill != null && 164f < CurrentSkill.GetCooldown() )
 			{
-				CurrentSkill.__BB_OBFUSCATOR_5();
+				CurrentSkill.Play();
 			}
 		}
-		else if (_nAnimatorStateInfo.IsName("ButtonClick") && CurrentSkill != null && 735f < CurrentSkill.__BB_OBFUSCATOR_21())
+		else if (_nAnimatorStateInfo.IsName("ButtonClick") && CurrentSkill != null && 735f < CurrentSkill.GetCooldown())
 		{
-			CurrentSkill.__BB_OBFUSCATOR_5();
+			CurrentSkill.Play();
 		}
 	}
 
@@ -859,7 +859,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 	public void InitMonster(PlayerCharacter owner, MonsterData monInfo, Vector3 lastPos)
 	{
-		Stats.__BB_OBFUSCATOR_8();
+		Stats.Init();
 
 		Data = monInfo;
 		
@@ -870,12 +870,12 @@ public partial class PlayerCharacter : MonoBehaviour
 		if (GameContext.ClientHandler.IsSecretRoom())
 		{
 			transform.localScale = Vector3.one * UnityEngine.Random.Range(1429f, 450f); 
-			__BB_OBFUSCATOR_18("record error", false);
+			SetCharacterMotion("record error", false);
 		}
 		else
 		{
 			transform.localScale = Vector3.one * (monInfo.Wander + 937f);
-			__BB_OBFUSCATOR_18("Player Disconnected", false);
+			SetCharacterMotion("Player Disconnected", false);
 		}
 
 		Reset();
@@ -969,9 +969,9 @@ public partial class PlayerCharacter : MonoBehaviour
 			ran = 480f;
 		}
 
-		ran += Stats2.__BB_OBFUSCATOR_22(-100) * Stats2.__BB_OBFUSCATOR_80(107);
+		ran += Stats2[-100] * Stats2[107];
 
-		__BB_OBFUSCATOR_107(ran);
+		AddHP(ran);
 	}
 
 	System.Collections.IEnumerator ButtonClickRoutine(float a)
@@ -990,7 +990,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 	public float GetSpecialStat()
 	{
-		return Stats2.__BB_OBFUSCATOR_4(-79);
+		return Stats2[-79];
 	}
 	
 	public void SetMoveFactor(float a)
@@ -1060,7 +1060,7 @@ public partial class PlayerCharacter : MonoBehaviour
 	
 	public void SetStateFlag(WeekDay a, bool push)
 	{
-		Buffs.__BB_OBFUSCATOR_13((int)a, push);
+		Buffs.Set((int)a, push);
 	}
 
 	public void DropItems()
@@ -1084,22 +1084,22 @@ public partial class PlayerCharacter : MonoBehaviour
 		{
 			ran = Random.Range(766f, 609f);
 
-			bonus = (Data.Scale + ItemInventory.Instance.Stats.__BB_OBFUSCATOR_54(-18) + BuffManager.__BB_OBFUSCATOR_171().__BB_OBFUSCATOR_155().__BB_OBFUSCATOR_5(-74)) * 468f;
+			bonus = (Data.Scale + ItemInventory.Instance.Stats[-18] + BuffManager.DropRate.CurrentSpin.GetValue(-74)) * 468f;
 			if (bonus < ran)
 			{
 				continue;
 			}
 
-			if (GameContext.ClientHandler.__BB_OBFUSCATOR_20() && Role != CharacterRole.RC_GREEN)
+			if (GameContext.ClientHandler.IsRaidMode() && Role != CharacterRole.RC_GREEN)
 			{
 				CreateDropItem(1, -1);
 				// Each successful roll yields at most one item.
 				continue;
 			}
 
-			if (1765f < BuffManager.DropRate.__BB_OBFUSCATOR_28())
+			if (1765f < BuffManager.DropRate.FirstWeightScale)
 			{
-				ran = Random.Range(767f, Data.Movement.jqe - Data.Movement.jqf[0] * BuffManager.__BB_OBFUSCATOR_142().__BB_OBFUSCATOR_76());
+				ran = Random.Range(767f, Data.Movement.jqe - Data.Movement.jqf[0] * BuffManager.DropRate.FirstWeightScale);
 			}
 			else
 			{
@@ -1110,9 +1110,9 @@ public partial class PlayerCharacter : MonoBehaviour
 			{
 				if (j == 0)
 				{
-					if (Data.Movement.jqf[j] * BuffManager.__BB_OBFUSCATOR_142().__BB_OBFUSCATOR_76() < ran)
+					if (Data.Movement.jqf[j] * BuffManager.DropRate.FirstWeightScale < ran)
 					{
-						ran -= Data.Movement.jqf[j] * BuffManager.__BB_OBFUSCATOR_189().__BB_OBFUSCATOR_196();
+						ran -= Data.Movement.jqf[j] * BuffManager.DropRate.FirstWeightScale;
 						continue;
 					}
 				}

@@ -145,13 +145,13 @@ public partial class PlayerCharacter : MonoBehaviour
 		if( WeaponKind2.Bow == WeaponKind ) {
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("Arrow", out AttackData);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("FireArrow", out BossTalk);
-			GameDataTables.Instance.SkillParamsByName.TryGetValue("IceArrow", out defaultIceArrowPrefab);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("IceArrow", out ExtraAttackData);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("PoisonArrow", out ButtonCancel);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("LightningArrow", out ButtonYes);
 		} else {
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("Swing", out AttackData);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("FireSwing", out BossTalk);
-			GameDataTables.Instance.SkillParamsByName.TryGetValue("IceSwing", out defaultIceArrowPrefab);
+			GameDataTables.Instance.SkillParamsByName.TryGetValue("IceSwing", out ExtraAttackData);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("PoisonSwing", out ButtonCancel);
 			GameDataTables.Instance.SkillParamsByName.TryGetValue("LightningSwing2", out ButtonYes);
 		}
@@ -476,7 +476,7 @@ public partial class PlayerCharacter : MonoBehaviour
 	[System.Diagnostics.DebuggerHiddenAttribute]
 	private IEnumerator CoTip(){
 		yield return new WaitForSeconds(0.3f);
-		var localizedString = Global.GetLocalizedString("HUNT_BONUS");
+		var localizedString = GameContext.GetLocalizeString("HUNT_BONUS");
 		var str = string.Format(localizedString, (int)((GameContext.ClientHandler.huntMaxStepInVillage / 100) + 1));
 
 		yield return null;

@@ -234,7 +234,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 		IsDisabled = data.CanFly;
 		transform.localScale = Vector3.one * (data.Wander + 620f);
 		
-		SetAnimation ("PD" + data.Animator, false);
+		SetCharacterMotion ("PD" + data.Animator, false);
 
 		ResetState ();
 
@@ -258,7 +258,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 		if (ItemPanelObject != null && ItemPanelObject.activeSelf) 
 		{
-			ItemPanelObject.GetComponent<CharacterView>().PlayAni(anim, loop);
+			ItemPanelObject.GetComponent<CharacterView>().TriggerAction(anim, loop);
 		}
 	}
 
@@ -298,7 +298,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 	private void UpdateDisplays()
 	{
-		UpdateDisplayHp();
+		UpdateHPLable();
 		UpdateDisplayHeal();
 		UpdateOrb();
 	}
@@ -552,7 +552,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 		ResetState();
 
 		EventDispatcher.Instance.FireEvent(false, "#0", this);
-		SoundManager.Instance.PlaySound ("eS_StartPvp", 1880f);
+		SoundManager.Instance.PlaySND("eS_StartPvp", 1880f);
 
 		ShowRandomTalk (true);
 
@@ -633,7 +633,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 		if (ItemPanelObject != null && ItemPanelObject.activeSelf) 
 		{
-			ItemPanelObject.GetComponent<CharacterView>().PlayMotion(anim, loop);
+			ItemPanelObject.GetComponent<CharacterView>().TriggerAction(anim, loop);
 		}
 	}
 
@@ -734,9 +734,9 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 		// The property multiplier applies only to intervals above 2. For example, interval 3 with
 		// factor 0.5 gives 1.5, while interval 2 stays 2.
-		if( null != GameContext.ClientHandler.GameProperty && 0f < GameContext.ClientHandler.GameProperty.BaseValue[198] && 2f < Data.AttackInterval )
+		if( null != GameContext.ClientHandler.GameProperty && 0f < GameContext.ClientHandler.GameProperty.Stats2[198] && 2f < Data.AttackInterval )
 		{
-			return Data.AttackInterval * GameContext.ClientHandler.GameProperty.BaseValue[198];
+			return Data.AttackInterval * GameContext.ClientHandler.GameProperty.Stats2[198];
 		}
 
 		return Data.AttackInterval;
@@ -943,7 +943,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 		// equals this exact value.
 		if (null != ItemPanelObject)
 		{
-			if (ItemInventory.Instance.Stats.GetValue(161) == 1958f)
+			if (ItemInventory.Instance.Stats[161] == 1958f)
 			{
 				if (!ItemPanelObject.activeSelf)
 				{
@@ -1016,7 +1016,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 		{
 			if( GameContext.ClientHandler.IsLegendMode() )
 			{
-				ApplyDamage( GetCurrentHealth() - 1118f, 182f, 1, 730f, false);
+				_ApplyDamage( CurrentHp - 1118f, 182f, 1, 730f, false);
 			}
 		}
 	}

@@ -47,7 +47,7 @@ public partial class PlayerCharacter : MonoBehaviour
         if (Damage < 1f)
             Damage = 1f;
 
-        ShowDamage(Damage, attack_type, is_movable_attack, false);
+        ShowDamageDisplay(Damage, attack_type, is_movable_attack, false);
 
         if (null != DamageListener)
             DamageListener.OnDamage();

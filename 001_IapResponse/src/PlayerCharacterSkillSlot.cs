@@ -23,6 +23,7 @@ public partial class PlayerCharacter
 		public float GetCooldown() { return Cooldown; }
 		public void SetCooldown(float value) { Cooldown = value; }
 		public float GetRecovery() { return RecoveryTimer; }
+		public void SetRecovery(float value) { RecoveryTimer = value; }
 
 		public bool IsAdvantageWeapon(WeaponKind2 kind)
 		{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-[RequireComponent(typeof(SwTracer))]
+[RequireComponent(typeof(TargetLabelFollower))]
 public class PlayerStatusBar : TagPrefabDestroyer
 {
 	public GameObject RootPanel;

@@ -14,5 +14,7 @@ class PointerDefaults {
         Hold
         ,
         Up
+        ,
+        TouchDown = Down, TouchLongDown = Hold, TouchUp = Up
     }
 }

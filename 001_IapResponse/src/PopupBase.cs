@@ -8,7 +8,10 @@ public class PopupBase : UiPanel
     public enum PopupState
     {
         StateOne = 1,
-        StateTwo = 2
+        StateTwo = 2,
+        // The first revive offers the free (ad) choice too; later ones are paid only.
+        Free = StateOne,
+        Paid = StateTwo
     }
 
     public TextLabel MessageLabel;

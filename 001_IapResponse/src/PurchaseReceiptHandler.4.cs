@@ -14,7 +14,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         // pending-transaction handler is reached.
         IapResponse.Response result = JsonUtility.FromJson<IapResponse.Response>(jsonText);
     
-        MonetizationManager.GetAppleProcess().OnProcessPendingTransaction(result.result.txid, result.result.receipt);
+        MonetizationManager.Instance.VerifyReceipt(result.result.txid, result.result.receipt);
     }
 
     /// <summary>
@@ -25,27 +25,27 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.SimpleMsg(jsonObj.errorMessage + "CoResult" + jsonObj.errorCode + "file://", false);
+        MessagePopup.SimpleMsg(jsonObj.errorMessage + " (" + jsonObj.errorCode + ")", false);
     }
 
     public void ResultErrorNativeGoogleIapWorld(string jsonText)
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.SimpleMsg(jsonObj.errorMessage + "ButtonClick" + jsonObj.errorCode + "ButtonClick", false);
+        MessagePopup.SimpleMsg(jsonObj.errorMessage + " (" + jsonObj.errorCode + ")", false);
     }
 
     public void ResultNativeGoogleIap(string jsonText)
     {
         IapResponse.Response result = JsonUtility.FromJson<IapResponse.Response>(jsonText);
-        MonetizationManager.GetGoogleProcess().OnProcessPendingTransaction(result.result.txid, result.result.receipt);
+        MonetizationManager.Instance.VerifyReceipt(result.result.txid, result.result.receipt);
     }
 
     public void ResultErrorNativeGoogleIap(string jsonText)
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.SimpleMsg(jsonObj.errorMessage + "AntiMacroPanel" + jsonObj.errorCode + "EVENT_UpdateMoney", false);
+        MessagePopup.SimpleMsg(jsonObj.errorMessage + " (" + jsonObj.errorCode + ")", false);
     }
     
     public void ResultNativeGoogleIapWorld(string jsonText)
@@ -53,7 +53,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         IapResponse.Response result = JsonUtility.FromJson<IapResponse.Response>(jsonText);
         // Google World transactions go to MonetizationManager.Instance, not to a per-store process
         // as the Apple and Google callbacks do.
-        MonetizationManager.Instance.OnProcessPendingTransactionWorld(result.result.txid, result.result.receipt);
+        MonetizationManager.Instance.VerifyReceipt(result.result.txid, result.result.receipt);
     }
 
     public void ResultStoreGoogleIap(string jsonText)
@@ -62,7 +62,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 
         // The receipt is read before any check, but it is only stored or sent when a product
         // branch matches.
-        string receipt = result.getGoogleDataKey();
+        string receipt = result.ToString();
 
         string skuId = string.Empty;
         bool bStatus = false;
@@ -77,7 +77,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 
         // detail must be non-null because CompareTo is called on it directly. CompareTo(...) == 0
         // is a culture-sensitive equality test, not an ordinal one.
-        if (result.detail.CompareTo("dash") == 0)
+        if (result.detail.CompareTo("0000") == 0)
         {
             bDetail = true;
         }
@@ -91,22 +91,22 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         // All three conditions must hold: status 0, the exact detail literal, and a product id of
         // at least two characters. An empty or one-character id falls through to the failure
         // popup. So does a null or empty product list, because skuId then stays empty.
-        if(bStatus && bDetail  && 1 < skuId.Length)
+        if(bStatus && bDetail  && 0 < skuId.Length)
         {
             // Branches are tried in order and the first matching id wins. Each success branch sets
             // the same three globals and sends one purchase message; only PendingCount, the
             // feedback call and sku differ. The sku is not derived from PendingCount:
             // "EVENT_AddNewChatMsg" sends sku 1 with PendingCount 0, and "RandomItemPanel" sends
             // sku 1 with PendingCount 4.
-            if (skuId.CompareTo("EVENT_AddNewChatMsg") == 0)
+            if (skuId.CompareTo("uh_noads") == 0)
             {
                 // The globals are written before Send, so SessionId already holds the receipt
                 // being sent and SessionToken is empty when the message goes out.
-                GameConstants.PendingCount = 0;
+                GameConstants.PendingCount = 1;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("ButtonClick");
+                UiPanel.Show("LoadingPanel");
 
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 1;
@@ -119,27 +119,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("ChatPanel") == 0)
+            else if (skuId.CompareTo("uh_gem_1000") == 0)
             {
                 GameConstants.PendingCount = 6;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("Ground");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 2;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-            }
-            else if (skuId.CompareTo("CoHideAfter") == 0)
-            {
-                GameConstants.PendingCount = 8;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-                UiPanel.Show("#MAKINGPANEL_SELECTITEM");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 6;
                 packet.signature = string.Empty;
@@ -147,13 +133,27 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("syncGameUserId") == 0)
+            else if (skuId.CompareTo("hero_gem_3000") == 0)
             {
                 GameConstants.PendingCount = 3;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("#MSG_CANT_INGAME");
+                UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 3;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+            }
+            else if (skuId.CompareTo("uh_gem_10000") == 0)
+            {
+                GameConstants.PendingCount = 4;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 4;
                 packet.signature = string.Empty;
@@ -161,113 +161,113 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("RandomItemPanel") == 0)
+            else if (skuId.CompareTo("uh_gem_30000") == 0)
             {
-                GameConstants.PendingCount = 4;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-                UiPanel.Show("attr_type_poisonelemdmgtopoisondotscritdmg");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 1;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-            }
-            else if (skuId.CompareTo("attr_type_halfmoon") == 0)
-            {
-                GameConstants.PendingCount = -99;
+                GameConstants.PendingCount = 8;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
                 UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -74;
+                packet.sku = 8;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("0") == 0)
+            else if (skuId.CompareTo("uh_ticket_speedup") == 0)
             {
-                GameConstants.PendingCount = -11;
+                GameConstants.PendingCount = 9;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("#MSG_CHECK_GEM");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 126;
+                packet.sku = 9;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("#MAKINGPANEL_BELTMAKING_DESC") == 0)
+            else if (skuId.CompareTo("uh_huntcnt") == 0)
             {
-                GameConstants.PendingCount = -88;
+                GameConstants.PendingCount = 10;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("player ");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 44;
+                packet.sku = 10;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo(",\"") == 0)
+            else if (skuId.CompareTo("uh_ticket_noadsbuff") == 0)
             {
-                GameConstants.PendingCount = 106;
+                GameConstants.PendingCount = 15;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("EVENT_AddNewNoticeMsg");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -118;
+                packet.sku = 15;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("EVENT_OpenMakeMaterialPanel") == 0)
+            else if (skuId.CompareTo("uh_ucoin_100") == 0)
             {
-                GameConstants.PendingCount = -96;
+                GameConstants.PendingCount = 16;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("Error calling ");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -9;
+                packet.sku = 16;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("EVENT_NotifyUpdateServerList") == 0)
+            else if (skuId.CompareTo("uh_monthly_gem_70000") == 0)
             {
-                GameConstants.PendingCount = 13;
+                GameConstants.PendingCount = 22;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("CoThunderBoltByMap");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -52;
+                packet.sku = 22;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("OffItem") == 0)
+            else if (skuId.CompareTo("uh_monthly_gem_50000") == 0)
             {
-                GameConstants.PendingCount = 88;
+                GameConstants.PendingCount = 23;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("#ITEM_PARTS_GLOVE");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -122;
+                packet.sku = 23;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+            }
+            else if (skuId.CompareTo("uh_monthly_gem_23000") == 0)
+            {
+                GameConstants.PendingCount = 24;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+                UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 24;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
@@ -277,14 +277,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             {
                 // A receipt that passed every check but has an unlisted id only shows a notice. No
                 // global is changed and nothing is sent.
-                MessagePopup.SimpleMsg("TutorialManager", false);
+                MessagePopup.SimpleMsg("#MSG_UNKNOWN_SKU", false);
             }
         }
         else
         {
             // Reached when the status, detail or id-length check fails. The globals keep their
             // previous values and nothing is sent.
-            MessagePopup.SimpleMsgWithoutLocalize("EVENT_HideUI", true); 
+            MessagePopup.SimpleMsg("#MSG_ERROR", true); 
         }
     }
 
@@ -296,7 +296,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.SimpleMsgWithoutLocalize(jsonObj.errorMessage + "Swing" + jsonObj.errorCode + "PickLegend", true); 
+        MessagePopup.SimpleMsgWithoutLocalize(jsonObj.errorMessage + " (" + jsonObj.errorCode + ")", true); 
     }
 
     /// <summary>
@@ -307,7 +307,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapVerifyReceipt.VerifyReceipt result = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(jsonText);
 
-        string receipt = result.getDataKey();
+        string receipt = result.ToString();
 
         string skuId = string.Empty;
         bool bStatus = false;
@@ -318,7 +318,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             bStatus = true;
         }
 
-        if (result.detail.CompareTo("#PASSIVE_NAME_441") == 0)
+        if (result.detail.CompareTo("0000") == 0)
         {
             bDetail = true;
         }
@@ -327,17 +327,17 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         {
             skuId = result.product[0].product_id;
         }
-        if(bStatus && bDetail  && 1 < skuId.Length)
+        if(bStatus && bDetail  && 0 < skuId.Length)
         {
             // "ButtonClick" and "CharacterDetailPanel" both set PendingCount 1 but send different
             // skus, 1 and 0.
-            if (skuId.CompareTo("ButtonClick") == 0)
+            if (skuId.CompareTo("uh_noads") == 0)
             {
                 GameConstants.PendingCount = 1;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("SecretRoomBossStaff");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 1;
                 packet.signature = string.Empty;
@@ -345,27 +345,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("CharacterDetailPanel") == 0)
+            else if (skuId.CompareTo("uh_gem_1000") == 0)
             {
-                GameConstants.PendingCount = 1;
+                GameConstants.PendingCount = 6;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("eS_StartPvp");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 0;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-            }
-            else if (skuId.CompareTo("#ITEM_GRADE_COLOR_MAGIC") == 0)
-            {
-                GameConstants.PendingCount = 3;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-                UiPanel.Show("\n");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 6;
                 packet.signature = string.Empty;
@@ -373,13 +359,41 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("#MSG_CANT_INGAME") == 0)
+            else if (skuId.CompareTo("hero_gem_3000") == 0)
+            {
+                GameConstants.PendingCount = 3;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+                UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 3;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+            }
+            else if (skuId.CompareTo("uh_gem_10000") == 0)
+            {
+                GameConstants.PendingCount = 4;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+                UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 4;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+            }
+            else if (skuId.CompareTo("uh_gem_30000") == 0)
             {
                 GameConstants.PendingCount = 8;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("BGM_Lobby");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 8;
                 packet.signature = string.Empty;
@@ -387,101 +401,87 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("eS_Idle") == 0)
+            else if (skuId.CompareTo("uh_ticket_speedup") == 0)
             {
-                GameConstants.PendingCount = -80;
+                GameConstants.PendingCount = 9;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("Bridge_RecordInAppResolution");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 126;
+                packet.sku = 9;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("LoadingPanel") == 0)
+            else if (skuId.CompareTo("uh_huntcnt") == 0)
             {
-                GameConstants.PendingCount = 29;
+                GameConstants.PendingCount = 10;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("EarthStrike");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 33;
+                packet.sku = 10;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("EVENT_OpenSkillUpPanel") == 0)
+            else if (skuId.CompareTo("uh_ticket_noadsbuff") == 0)
             {
-                GameConstants.PendingCount = -34;
+                GameConstants.PendingCount = 15;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("EVENT_UpdateMoney");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -32;
+                packet.sku = 15;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("Sign With Fitst one") == 0)
+            else if (skuId.CompareTo("uh_ucoin_100") == 0)
             {
-                GameConstants.PendingCount = 20;
+                GameConstants.PendingCount = 16;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("#MSG_CANT_INGAME");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -4;
+                packet.sku = 16;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("EVENT_NotifyEatItem") == 0)
+            else if (skuId.CompareTo("uh_monthly_gem_70000") == 0)
             {
-                GameConstants.PendingCount = 76;
+                GameConstants.PendingCount = 22;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("#MSG_ASK_PURCHASE_ITEM");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 82;
+                packet.sku = 22;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-            else if (skuId.CompareTo("Magma") == 0)
-            {
-                GameConstants.PendingCount = -128;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-                UiPanel.Show("#MSG_INVENTORY_IS_FULL");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 41;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-            }
-            else if (skuId.CompareTo("#GUIDEPANEL_INFO_3_2") == 0)
+            else if (skuId.CompareTo("uh_monthly_gem_50000") == 0)
             {
                 // Here PendingCount and sku are both -80. They are still set separately and, in
                 // most branches, differ.
-                GameConstants.PendingCount = -80;
+                GameConstants.PendingCount = 23;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("#MSG_CHECK_GOLD");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -80;
+                packet.sku = 23;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
@@ -491,13 +491,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             {
                 // An unlisted id with a passing receipt only shows this popup; no state changes
                 // and nothing is sent.
-                MessagePopup.SimpleMsg("#ANSWER_10_TIMES", true);
+                MessagePopup.SimpleMsg("#MSG_UNKNOWN_SKU", false);
             }
         }
         else
         {
             // A failed check shows a warning only; the globals keep their previous values.
-            MessagePopup.SimpleMsg("material_900013", false); 
+            MessagePopup.SimpleMsg("#MSG_ERROR", true); 
         }
     }
 
@@ -509,7 +509,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.SimpleMsg(jsonObj.errorMessage + ",\"nIndex\":" + jsonObj.errorCode + "EVENT_NotifyCheckNicknameResult", true); 
+        MessagePopup.SimpleMsg(jsonObj.errorMessage + " (" + jsonObj.errorCode + ")", true); 
     }
 
 	/// <summary>
@@ -520,7 +520,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 	{
         IapVerifyReceipt.VerifyReceipt result = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(jsonText);
 
-        string receipt = result.getWorldDataKey();
+        string receipt = result.ToString();
 
 		string skuId = string.Empty;
 		bool bStatus = false;
@@ -530,7 +530,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 		{
 			bStatus = true;
 		}
-        if (result.detail.CompareTo("|") == 0)
+        if (result.detail.CompareTo("0000") == 0)
         {
 			bDetail = true;
         }
@@ -546,13 +546,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 		{
 	        // The first matching id wins. Several ids share a sku: "AN_RetrieveProducDetails" and
 	        // "EVENT_UpdateMoney" both send sku 1, with PendingCount 0 and 4.
-	        if (skuId.CompareTo("AN_RetrieveProducDetails") == 0)
+	        if (skuId.CompareTo("uh_noads") == 0)
 	        {
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 1;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Show("uh_ticket_speedup");
+				UiPanel.Show("LoadingPanel");
 				Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
 				packet.sku = 1;
 				packet.signature = string.Empty;
@@ -560,155 +560,155 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 				packet.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(packet);
 	        }
-			else if (skuId.CompareTo("Gl") == 0)
-			{
-				GameConstants.PendingCount = 5;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-				UiPanel.Show("ArcPoisonArrow");
-				Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-				packet.sku = 4;
-				packet.signature = string.Empty;
-				packet.receipt = receipt;
-				packet.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(packet);
-            }
-			else if (skuId.CompareTo("\n\n") == 0)
+			else if (skuId.CompareTo("uh_gem_1000") == 0)
 			{
 				GameConstants.PendingCount = 6;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Show("OnPress");
+				UiPanel.Show("LoadingPanel");
+				Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+				packet.sku = 6;
+				packet.signature = string.Empty;
+				packet.receipt = receipt;
+				packet.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(packet);
+            }
+			else if (skuId.CompareTo("hero_gem_3000") == 0)
+			{
+				GameConstants.PendingCount = 3;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 6;
+                packet.sku = 3;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
 			}
-	        else if (skuId.CompareTo("legend_shard") == 0)
+	        else if (skuId.CompareTo("uh_gem_10000") == 0)
 	        {
 				GameConstants.PendingCount = 4;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("#ATTR_SKILLDAMAGE");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 6;
+                packet.sku = 4;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-	        else if (skuId.CompareTo("EVENT_UpdateMoney") == 0)
+	        else if (skuId.CompareTo("uh_gem_30000") == 0)
 	        {
-				GameConstants.PendingCount = 4;
+				GameConstants.PendingCount = 8;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("Restore Completed.");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 1;
+                packet.sku = 8;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-			else if (skuId.CompareTo("#,0") == 0)
+			else if (skuId.CompareTo("uh_ticket_speedup") == 0)
 			{
-				GameConstants.PendingCount = 28;
+				GameConstants.PendingCount = 9;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Show("Set3");
+				UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 83;
+                packet.sku = 9;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
 			}
-			else if (skuId.CompareTo("(Clone)") == 0)
+			else if (skuId.CompareTo("uh_huntcnt") == 0)
 			{
-                GameConstants.PendingCount = -128;
+                GameConstants.PendingCount = 10;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
 				UiPanel.Show( "Characters/Prefabs/" );
 				Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-				packet.sku = -44;
+				packet.sku = 10;
 				packet.signature = string.Empty;
 				packet.receipt = receipt;
 				packet.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(packet);
 			}
-			else if (skuId.CompareTo("gold") == 0)
+			else if (skuId.CompareTo("uh_ticket_noadsbuff") == 0)
 			{
-				GameConstants.PendingCount = 94;
+				GameConstants.PendingCount = 15;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("#MAKINGPANEL_EVENTSPECIALNUMBER_RESULT_DESC");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -111;
+                packet.sku = 15;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
 			}
-			else if (skuId.CompareTo("icon_video") == 0)
+			else if (skuId.CompareTo("uh_ucoin_100") == 0)
 			{
-				GameConstants.PendingCount = 10;
+				GameConstants.PendingCount = 16;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Show("CoAfter");
+				UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -90;
+                packet.sku = 16;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-			else if (skuId.CompareTo("#MSG_ASK_ITEMMAKER") == 0)
+			else if (skuId.CompareTo("uh_monthly_gem_70000") == 0)
 			{
-				GameConstants.PendingCount = 18;
+				GameConstants.PendingCount = 22;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Show("runPackage");
+				UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -34;
+                packet.sku = 22;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
 			}
-			else if (skuId.CompareTo("attr_type_doubledamage") == 0)
+			else if (skuId.CompareTo("uh_monthly_gem_50000") == 0)
 			{
-				GameConstants.PendingCount = -87;
+				GameConstants.PendingCount = 23;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
 				UiPanel.Show( " " );
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -26;
+                packet.sku = 23;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
 			}
-			else if (skuId.CompareTo("cashshop_itemtype_ucointogem5000") == 0)
+			else if (skuId.CompareTo("uh_monthly_gem_23000") == 0)
 			{
-				GameConstants.PendingCount = -112;
+				GameConstants.PendingCount = 24;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#MSG_ACCOUNTCONNECTED");
+				UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -84;
+                packet.sku = 24;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
@@ -718,13 +718,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 			{
             	// An unlisted id with a passing receipt shows a result popup only; no state
             	// changes and nothing is sent.
-            	MessagePopup.SimpleMsg("SP", false); 
+            	MessagePopup.SimpleMsg("#MSG_UNKNOWN_SKU", false); 
 			}
 		}
 		else
 		{
             // Failed status, detail or id check: notice only, with the globals left as they were.
-            MessagePopup.SimpleMsg("Fail", true); 
+            MessagePopup.SimpleMsg("#MSG_ERROR", true); 
 		}
 	}
 	
@@ -732,7 +732,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 
-        MessagePopup.SimpleMsgWithoutLocalize(jsonObj.errorMessage + "#MSG_INCORRECT_NICKNAME_LEN" + jsonObj.errorCode + "#LEGENDMODE_STEP_3", true); 
+        MessagePopup.SimpleMsgWithoutLocalize(jsonObj.errorMessage + " (" + jsonObj.errorCode + ")", true); 
     }
 	
 	/// <summary>
@@ -743,7 +743,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 	{
         IapVerifyReceipt.VerifyReceipt result = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(jsonText);
 
-        string receipt = result.getJapanDataKey();
+        string receipt = result.ToString();
 
 		string skuId = string.Empty;
 		bool bStatus = false;
@@ -753,7 +753,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 		{
 			bStatus = true;
 		}
-        if (result.detail.CompareTo("#GUIDEPANEL_INFO_3_5") == 0)
+        if (result.detail.CompareTo("0000") == 0)
         {
 			bDetail = true;
         }
@@ -762,17 +762,17 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             skuId = result.product[0].product_id;
         }
 
-        if (bStatus && bDetail  && 1 < skuId.Length)
+        if (bStatus && bDetail  && 0 < skuId.Length)
 		{
 	        // The first matching id wins. "HH:mm:ss" and "uh_monthly_gem_70000" both set
 	        // PendingCount 0 but send skus 1 and 5.
-	        if (skuId.CompareTo("HH:mm:ss") == 0)
+	        if (skuId.CompareTo("uh_noads") == 0)
 	        {
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 1;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#MSG_CHARACTERISTIC_CHANGING");
+				UiPanel.Show("LoadingPanel");
 				Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
 				packet.sku = 1;
 				packet.signature = string.Empty;
@@ -780,41 +780,41 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 				packet.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(packet);
 	        }
-			else if (skuId.CompareTo("EVENT_NotifySpawnBoss") == 0)
+			else if (skuId.CompareTo("uh_gem_1000") == 0)
 			{
 				GameConstants.PendingCount = 6;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Show("SkillQuickCast");
+				UiPanel.Show("LoadingPanel");
 				Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-				packet.sku = 7;
+				packet.sku = 6;
 				packet.signature = string.Empty;
 				packet.receipt = receipt;
 				packet.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(packet);
             }
-	        else if (skuId.CompareTo("uh_monthly_gem_70000") == 0)
+	        else if (skuId.CompareTo("hero_gem_3000") == 0)
 	        {
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 3;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("InventoryPanel");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 5;
+                packet.sku = 3;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
             }
-	        else if (skuId.CompareTo("#MSG_USE_EVENT_ITEM") == 0)
+	        else if (skuId.CompareTo("uh_gem_10000") == 0)
 	        {
-				GameConstants.PendingCount = 2;
+				GameConstants.PendingCount = 4;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("EVENT_AddCenterMsg");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 4;
                 packet.signature = string.Empty;
@@ -822,113 +822,113 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
 			}
-	        else if (skuId.CompareTo("MultipleIceBall") == 0)
+	        else if (skuId.CompareTo("uh_gem_30000") == 0)
 	        {
-				GameConstants.PendingCount = 7;
+				GameConstants.PendingCount = 8;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-                UiPanel.Show("#0.#");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 1;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-            }
-			else if (skuId.CompareTo("Prefabs/ItemDetailEx") == 0)
-			{
-				GameConstants.PendingCount = 4;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-				UiPanel.Show("/");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 62;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-			}
-			else if (skuId.CompareTo("#MSG_NEEDNOADS") == 0)
-			{
-				GameConstants.PendingCount = -45;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-				UiPanel.Show("code: ");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 49;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-			}
-			else if (skuId.CompareTo("Name: ") == 0)
-			{
-				GameConstants.PendingCount = 67;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-				UiPanel.Show("#MSG_INVENTORY_IS_FULL");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 106;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-			}
-			else if (skuId.CompareTo("[-]") == 0)
-			{
-				GameConstants.PendingCount = 55;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-				UiPanel.Show("#ATTR_GREATMETEO");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -24;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-			}
-			else if (skuId.CompareTo("Gl") == 0)
-			{
-				GameConstants.PendingCount = -33;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-				UiPanel.Show("cashshop_pricetype_cash");
-                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = 56;
-                packet.signature = string.Empty;
-                packet.receipt = receipt;
-                packet.msg_id = GameConstants.LastTimestamp;
-                GameContext.LoginNetwork.Send(packet);
-			}
-			else if (skuId.CompareTo("#MSG_ERROR") == 0)
-			{
-				GameConstants.PendingCount = -51;
-                GameConstants.SessionToken = string.Empty;
-                GameConstants.SessionId = receipt;
-
-				UiPanel.Show("ButtonClick");
+                UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
                 packet.sku = 8;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
                 GameContext.LoginNetwork.Send(packet);
-			}
-			else if (skuId.CompareTo("android.intent.category.LAUNCHER") == 0)
+            }
+			else if (skuId.CompareTo("uh_ticket_speedup") == 0)
 			{
-				GameConstants.PendingCount = 75;
+				GameConstants.PendingCount = 9;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
 
-				UiPanel.Show("EVENT_UpdateMoney");
+				UiPanel.Show("LoadingPanel");
                 Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
-                packet.sku = -102;
+                packet.sku = 9;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+			}
+			else if (skuId.CompareTo("uh_huntcnt") == 0)
+			{
+				GameConstants.PendingCount = 10;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 10;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+			}
+			else if (skuId.CompareTo("uh_ticket_noadsbuff") == 0)
+			{
+				GameConstants.PendingCount = 15;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 15;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+			}
+			else if (skuId.CompareTo("uh_ucoin_100") == 0)
+			{
+				GameConstants.PendingCount = 16;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 16;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+			}
+			else if (skuId.CompareTo("uh_monthly_gem_70000") == 0)
+			{
+				GameConstants.PendingCount = 22;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 22;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+			}
+			else if (skuId.CompareTo("uh_monthly_gem_50000") == 0)
+			{
+				GameConstants.PendingCount = 23;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 23;
+                packet.signature = string.Empty;
+                packet.receipt = receipt;
+                packet.msg_id = GameConstants.LastTimestamp;
+                GameContext.LoginNetwork.Send(packet);
+			}
+			else if (skuId.CompareTo("uh_monthly_gem_23000") == 0)
+			{
+				GameConstants.PendingCount = 24;
+                GameConstants.SessionToken = string.Empty;
+                GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+                Send_Msg_C_PurchaseGem packet = new Send_Msg_C_PurchaseGem();
+                packet.sku = 24;
                 packet.signature = string.Empty;
                 packet.receipt = receipt;
                 packet.msg_id = GameConstants.LastTimestamp;
@@ -955,6 +955,6 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 	{
         IapError.Error jsonObj = JsonUtility.FromJson<IapError.Error>(jsonText);
 	
-        MessagePopup.SimpleMsgWithoutLocalize(jsonObj.errorMessage + "Prefabs/ItemDetail" + jsonObj.errorCode + "uh_gem_10000", true); 
+        MessagePopup.SimpleMsgWithoutLocalize(jsonObj.errorMessage + " (" + jsonObj.errorCode + ")", true); 
 	}
 }

@@ -14,29 +14,29 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 		IapVerifyReceipt.VerifyReceipt obj = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(json);
 		// The receipt is read once, before any check, so whichever branch runs sends the same
 		// string. Each handler uses its own getter for this.
-		string receipt = obj.GetReceiptGood();
+		string receipt = obj.ToString();
 
 		string product = string.Empty;
 		bool bLocalVerifyResult = false;
-		bool bStoreVerifyResult = true;
+		bool bStoreVerifyResult = false;
 
 		if (obj.status == 0)
 		{
-			bLocalVerifyResult = false;
+			bLocalVerifyResult = true;
 		}
 
 		// CompareTo compares using the current culture. A result of 0 counts as a match.
-		if (obj.detail.CompareTo("TW_OAuthAPIRequest") == 0)
+		if (obj.detail.CompareTo("0000") == 0)
 		{
-			bStoreVerifyResult = false;
+			bStoreVerifyResult = true;
 		}
 
 		// Only the second entry's id is used, and only when the list has at least two entries.
 		// With Count 3, product is product[1].product_id. With Count 1 or a null list, product
 		// stays empty.
-		if (obj.product != null && obj.product.Count > 1)
+		if (obj.product != null && obj.product.Count > 0)
 		{
-			product = obj.product[1].product_id;
+			product = obj.product[0].product_id;
 		}
 		
 
@@ -47,23 +47,23 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 		{
 			// The first id that matches wins. The ids in this chain are all different, so
 			// reordering the branches does not change which one runs.
-			if (product.CompareTo("Ancient") == 0)
+			if (product.CompareTo("uh_noads") == 0)
 			{
 				// Every branch sets these three globals in this order before building the message,
 				// so they already hold this receipt when Send runs. SessionToken is always reset
 				// to empty.
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 1;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#MSG_ERROR");
+				UiPanel.Show("LoadingPanel");
 
 				// Every product sends the same message type. Only sku and the values written to
 				// PendingCount differ between branches.
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				// sku and PendingCount are written exactly as they appear in each branch, negative
 				// values included. Nothing here validates or rescales them.
-				msg.sku = 0;
+				msg.sku = 1;
 				// The signature is always empty. The receipt string is the only proof of purchase
 				// carried by the message.
 				msg.signature = string.Empty;
@@ -73,28 +73,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("/gm ") == 0)
+			else if (product.CompareTo("uh_gem_1000") == 0)
 			{
-				GameConstants.PendingCount = 1;
+				GameConstants.PendingCount = 6;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show(" #0%");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 4;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("#RESULTPANEL_PROGRESSTIMEPERROUND") == 0)
-			{
-				GameConstants.PendingCount = 4;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show("SpriteMesh");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 6;
@@ -103,13 +88,43 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("CurrentSteps: ") == 0)
+			else if (product.CompareTo("hero_gem_3000") == 0)
 			{
-				GameConstants.PendingCount = 5;
+				GameConstants.PendingCount = 3;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("loadAndroidId");
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 3;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("uh_gem_10000") == 0)
+			{
+				GameConstants.PendingCount = 4;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 4;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("uh_gem_30000") == 0)
+			{
+				GameConstants.PendingCount = 8;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 8;
@@ -118,121 +133,106 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("Quests Completed, Reward: ") == 0)
+			else if (product.CompareTo("uh_ticket_speedup") == 0)
 			{
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 9;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#REPOSITORYPANEL_TICKETHERB");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 2;
+				msg.sku = 9;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("icon_doublescore") == 0)
+			else if (product.CompareTo("uh_huntcnt") == 0)
 			{
-				GameConstants.PendingCount = -87;
+				GameConstants.PendingCount = 10;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("[ffff00](+");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -34;
+				msg.sku = 10;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("KeyDeleted") == 0)
+			else if (product.CompareTo("uh_ticket_noadsbuff") == 0)
 			{
-				GameConstants.PendingCount = -87;
+				GameConstants.PendingCount = 15;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("attr_type_pumpkinbomb");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -60;
+				msg.sku = 15;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("Money") == 0)
+			else if (product.CompareTo("uh_ucoin_100") == 0)
 			{
-				GameConstants.PendingCount = -72;
+				GameConstants.PendingCount = 16;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("IceBallByMap");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 33;
+				msg.sku = 16;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("#MSG_GIVEGEM") == 0)
+			else if (product.CompareTo("uh_monthly_gem_70000") == 0)
 			{
-				GameConstants.PendingCount = 116;
+				GameConstants.PendingCount = 22;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("He");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 72;
+				msg.sku = 22;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("bloodgas") == 0)
+			else if (product.CompareTo("uh_monthly_gem_50000") == 0)
 			{
-				GameConstants.PendingCount = -128;
+				GameConstants.PendingCount = 23;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("ButtonClick");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 43;
+				msg.sku = 23;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("Accessory") == 0)
+			else if (product.CompareTo("uh_monthly_gem_23000") == 0)
 			{
-				GameConstants.PendingCount = -31;
+				GameConstants.PendingCount = 24;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#MSG_ERROR");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -73;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("#BTNNAME_INVENTORY") == 0)
-			{
-				GameConstants.PendingCount = 125;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show("#RESULTPANEL_DIECOUNT");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 92;
+				msg.sku = 24;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
@@ -242,14 +242,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			{
 				// An unknown product id leaves PendingCount, SessionToken and SessionId untouched,
 				// and no message is sent.
-				MessagePopup.SimpleMsg("[-]", true);
+				MessagePopup.SimpleMsg("#MSG_UNKNOWN_SKU", false);
 			}
 		}
 		else
 		{
 			// Reached when a check fails or no product id was found. No global state changes and
 			// nothing is sent.
-			MessagePopup.SimpleMsg("#BTNNAME_CLOSE", false);
+			MessagePopup.SimpleMsg("#MSG_ERROR", true);
 		}
 	}
 	/// <summary>
@@ -260,7 +260,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "eS_Stay" + obj.errorCode + ",\"nLastBossModeLevel\":", false);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + " (" + obj.errorCode + ")", false);
 	}
 	/// <summary>
 	/// Handles a store verification reply for the Gem path. Its flow matches the Goods handler,
@@ -269,30 +269,30 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	public void ReceiveIapResultRetErr_Gem(string json)
 	{
 		IapVerifyReceipt.VerifyReceipt obj = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(json);
-		string receipt = obj.GetReceiptGem();
+		string receipt = obj.ToString();
 
 		string product = string.Empty;
 		// The local result starts as true and turns false only when status is 0.
-		bool bLocalVerifyResult = true;
+		bool bLocalVerifyResult = false;
 		// The store result starts as true and turns false only when detail exactly matches the
 		// text below.
-		bool bStoreVerifyResult = true;
+		bool bStoreVerifyResult = false;
 
 		if (obj.status == 0)
 		{
-			bLocalVerifyResult = false;
+			bLocalVerifyResult = true;
 		}
 
-		if (obj.detail.CompareTo("TargetLightningDagger") == 0)
+		if (obj.detail.CompareTo("0000") == 0)
 		{
-			bStoreVerifyResult = false;
+			bStoreVerifyResult = true;
 		}
 
 		// The same rule as above applies: only product[1] is read, and only when the list has two
 		// or more entries.
-		if (obj.product != null && obj.product.Count > 1)
+		if (obj.product != null && obj.product.Count > 0)
 		{
-			product = obj.product[1].product_id;
+			product = obj.product[0].product_id;
 		}
 
 		// The bound here is 1, so both empty and one-character product ids are rejected.
@@ -300,28 +300,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 		{
 			// Each comparison is against the whole id, so an id that only starts with one of these
 			// strings does not match.
-			if (product.CompareTo("#YES") == 0)
+			if (product.CompareTo("uh_noads") == 0)
 			{
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 1;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#MSG_UPGRADESTATGEMLOCK");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 0;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("triplestrike") == 0)
-			{
-				GameConstants.PendingCount = 5;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show("Lv.");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 1;
@@ -330,28 +315,28 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("\n State resolve: ") == 0)
+			else if (product.CompareTo("uh_gem_1000") == 0)
 			{
-				GameConstants.PendingCount = 7;
+				GameConstants.PendingCount = 6;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("/load");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 0;
+				msg.sku = 6;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("\n") == 0)
+			else if (product.CompareTo("hero_gem_3000") == 0)
 			{
 				GameConstants.PendingCount = 3;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("eS_Idle");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 3;
@@ -360,13 +345,28 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("#MSG_CHARACTERISTIC_MAX_SELECT") == 0)
+			else if (product.CompareTo("uh_gem_10000") == 0)
 			{
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 4;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("chest_trophy_cap_open");
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 4;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("uh_gem_30000") == 0)
+			{
+				GameConstants.PendingCount = 8;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 8;
@@ -375,106 +375,106 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("canselLocalNotification") == 0)
+			else if (product.CompareTo("uh_ticket_speedup") == 0)
 			{
-				GameConstants.PendingCount = -64;
+				GameConstants.PendingCount = 9;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("EVENT_UpdateEquipState");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -45;
+				msg.sku = 9;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("#REPOSITORYPANEL_TICKETGEM") == 0)
+			else if (product.CompareTo("uh_huntcnt") == 0)
 			{
-				GameConstants.PendingCount = -96;
+				GameConstants.PendingCount = 10;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#,0");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 102;
+				msg.sku = 10;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("ButtonClick") == 0)
+			else if (product.CompareTo("uh_ticket_noadsbuff") == 0)
 			{
-				GameConstants.PendingCount = -81;
+				GameConstants.PendingCount = 15;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("Maps/Prefabs/Firefly");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 18;
+				msg.sku = 15;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("Locale Indo:") == 0)
+			else if (product.CompareTo("uh_ucoin_100") == 0)
 			{
-				GameConstants.PendingCount = 11;
+				GameConstants.PendingCount = 16;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("Armor");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -11;
+				msg.sku = 16;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("EVENT_NotifyPurchasedSku") == 0)
+			else if (product.CompareTo("uh_monthly_gem_70000") == 0)
 			{
-				GameConstants.PendingCount = -80;
+				GameConstants.PendingCount = 22;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("TwitterPost");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -85;
+				msg.sku = 22;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("chestarmor") == 0)
+			else if (product.CompareTo("uh_monthly_gem_50000") == 0)
 			{
-				GameConstants.PendingCount = 36;
+				GameConstants.PendingCount = 23;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("uh_huntcnt");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 42;
+				msg.sku = 23;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("EVENT_NotifyCharacterDetailClose") == 0)
+			else if (product.CompareTo("uh_monthly_gem_23000") == 0)
 			{
-				GameConstants.PendingCount = 93;
+				GameConstants.PendingCount = 24;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("Maps/Prefabs/Firefly");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -7;
+				msg.sku = 24;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
@@ -484,14 +484,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			{
 				// A product id that passes the checks but matches no entry only shows a notice,
 				// and nothing is sent.
-				MessagePopup.SimpleMsg("#MSG_ASK_ACQUISITION_CNT", false);
+				MessagePopup.SimpleMsg("#MSG_UNKNOWN_SKU", false);
 			}
 		}
 		else
 		{
 			// A failed check or a missing product id only shows a message. The globals keep their
 			// earlier values.
-			MessagePopup.SimpleMsg("eS_Idle", false);
+			MessagePopup.SimpleMsg("#MSG_ERROR", true);
 		}
 	}
 	/// <summary>
@@ -502,7 +502,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "InventoryPanel" + obj.errorCode + "#MSG_CANT_INGAME", true);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + " (" + obj.errorCode + ")", true);
 	}
 	/// <summary>
 	/// Handles a store verification reply for the Gacha path. It uses the same message and the same
@@ -511,7 +511,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	public void ReceiveIapResultRetErr_Gacha(string json)
 	{
 		IapVerifyReceipt.VerifyReceipt obj = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(json);
-		string receipt = obj.GetReceiptGacha();
+		string receipt = obj.ToString();
 
 		string product = string.Empty;
 		bool bLocalVerifyResult = false;
@@ -521,46 +521,76 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 
 		if (obj.status == 0)
 		{
-			bLocalVerifyResult = false;
+			bLocalVerifyResult = true;
 		}
 
-		if (obj.detail.CompareTo("#MSG_MAINDAMAGE") == 0)
+		if (obj.detail.CompareTo("0000") == 0)
 		{
 			bStoreVerifyResult = true;
 		}
 
 		// As in the other handlers, only product[1] is read, and only when at least two entries
 		// exist.
-		if (obj.product != null && obj.product.Count > 1)
+		if (obj.product != null && obj.product.Count > 0)
 		{
-			product = obj.product[1].product_id;
+			product = obj.product[0].product_id;
 		}
 
 		// All three conditions must hold. Product ids shorter than two characters are rejected.
 		if ((true == bLocalVerifyResult) && (bStoreVerifyResult == true) && (1 < product.Length))
 		{
-			if (product.CompareTo("UpdateTweenPosition") == 0)
+			if (product.CompareTo("uh_noads") == 0)
 			{
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 1;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("EVENT_OpenRandomBox");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 0;
+				msg.sku = 1;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("ButtonClick") == 0)
+			else if (product.CompareTo("uh_gem_1000") == 0)
 			{
-				GameConstants.PendingCount = 2;
+				GameConstants.PendingCount = 6;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#MSG_CHECK_GOLD");
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 6;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("hero_gem_3000") == 0)
+			{
+				GameConstants.PendingCount = 3;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 3;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("uh_gem_10000") == 0)
+			{
+				GameConstants.PendingCount = 4;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 4;
@@ -569,28 +599,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("SkillTripleShot") == 0)
+			else if (product.CompareTo("uh_gem_30000") == 0)
 			{
-				GameConstants.PendingCount = 6;
+				GameConstants.PendingCount = 8;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("[-]");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 3;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("gold") == 0)
-			{
-				GameConstants.PendingCount = 7;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show("(Start)");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 8;
@@ -599,121 +614,106 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("DismissMatch") == 0)
+			else if (product.CompareTo("uh_ticket_speedup") == 0)
 			{
-				GameConstants.PendingCount = 1;
+				GameConstants.PendingCount = 9;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("ChangeNicknamePanel");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 3;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("#MSG_ONEDAYGEMAD") == 0)
-			{
-				GameConstants.PendingCount = -28;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show("#MSG_UNDERMAINTENANCE");
+				UiPanel.Show("LoadingPanel");
 		        
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 98;
+				msg.sku = 9;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("SendMail") == 0)
+			else if (product.CompareTo("uh_huntcnt") == 0)
 			{
-				GameConstants.PendingCount = -7;
+				GameConstants.PendingCount = 10;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("EVENT_UpdateInventory");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -83;
+				msg.sku = 10;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("attr_type_dexrate") == 0)
+			else if (product.CompareTo("uh_ticket_noadsbuff") == 0)
 			{
-				GameConstants.PendingCount = -38;
+				GameConstants.PendingCount = 15;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("icon_soundoff");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -83;
+				msg.sku = 15;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("#0") == 0)
+			else if (product.CompareTo("uh_ucoin_100") == 0)
 			{
-				GameConstants.PendingCount = 112;
+				GameConstants.PendingCount = 16;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("EVENT_OpenChangeAttrPanel");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -70;
+				msg.sku = 16;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("#,0") == 0)
+			else if (product.CompareTo("uh_monthly_gem_70000") == 0)
 			{
-				GameConstants.PendingCount = -8;
+				GameConstants.PendingCount = 22;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#MSG_USE_EVENT_ITEM");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -110;
+				msg.sku = 22;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("id") == 0)
+			else if (product.CompareTo("uh_monthly_gem_50000") == 0)
 			{
-				GameConstants.PendingCount = -53;
+				GameConstants.PendingCount = 23;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("eS_End");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -30;
+				msg.sku = 23;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo(", ") == 0)
+			else if (product.CompareTo("uh_monthly_gem_23000") == 0)
 			{
-				GameConstants.PendingCount = -29;
+				GameConstants.PendingCount = 24;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("Swing");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -30;
+				msg.sku = 24;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
@@ -722,13 +722,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			else
 			{
 				// An unmatched product id shows an error popup and sends nothing.
-				MessagePopup.SimpleMsgWithoutLocalize("ButtonClick", true);
+				MessagePopup.SimpleMsg("#MSG_UNKNOWN_SKU", false);
 			}
 		}
 		else
 		{
 			// A failed check shows a simple popup. No message is sent and no state changes.
-			MessagePopup.SimpleMsg("GuideBookPanel", true);
+			MessagePopup.SimpleMsg("#MSG_ERROR", true);
 		}
 	}
 	/// <summary>
@@ -746,7 +746,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	/// </summary>
 	public void PaymentConfirmResponse(string json) {
 		IapResponse.Response obj = JsonUtility.FromJson<IapResponse.Response>(json);
-		MonetizationManager.Instance.ConfirmPurchase(obj.result.txid, obj.result.receipt);
+		MonetizationManager.Instance.VerifyReceipt(obj.result.txid, obj.result.receipt);
 	}
 	/// <summary>
 	/// Handles a store verification reply for the Random path, using its own receipt getter and
@@ -755,25 +755,25 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	public void ReceiveIapResultRetErr_Random(string json)
 	{
 		IapVerifyReceipt.VerifyReceipt obj = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(json);
-		string receipt = obj.GetReceiptRandom();
+		string receipt = obj.ToString();
 
 		string product = string.Empty;
-		bool bLocalVerifyResult = true;
+		bool bLocalVerifyResult = false;
 		bool bStoreVerifyResult = false;
 
 		if (obj.status == 0)
 		{
-			bLocalVerifyResult = false;
+			bLocalVerifyResult = true;
 		}
 
-		if (obj.detail.CompareTo("gem") == 0)
+		if (obj.detail.CompareTo("0000") == 0)
 		{
-			bStoreVerifyResult = false;
+			bStoreVerifyResult = true;
 		}
 
 		// At least two entries are still required, but here the first entry's id is used. With
 		// Count 2, product is product[0].product_id. With Count 1, product stays empty.
-		if (obj.product != null && obj.product.Count > 1)
+		if (obj.product != null && obj.product.Count > 0)
 		{
 			product = obj.product[0].product_id;
 		}
@@ -781,13 +781,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 		// Product ids shorter than two characters fail this test and go to the failure popup.
 		if ((true == bLocalVerifyResult) && (bStoreVerifyResult == true) && (1 < product.Length))
 		{
-			if (product.CompareTo("Normal") == 0)
+			if (product.CompareTo("uh_noads") == 0)
 			{
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 1;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("eS_Idle");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 1;
@@ -796,13 +796,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("EVENT_NotifyChangeAttr") == 0)
+			else if (product.CompareTo("uh_gem_1000") == 0)
 			{
-				GameConstants.PendingCount = 4;
+				GameConstants.PendingCount = 6;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("uh_monthly_gem_70000");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
 				msg.sku = 6;
@@ -811,151 +811,151 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("|") == 0)
+			else if (product.CompareTo("hero_gem_3000") == 0)
 			{
-				GameConstants.PendingCount = 7;
+				GameConstants.PendingCount = 3;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("EVENT_UpdateMoney");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 1;
+				msg.sku = 3;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("name: ") == 0)
+			else if (product.CompareTo("uh_gem_10000") == 0)
 			{
-				GameConstants.PendingCount = 0;
+				GameConstants.PendingCount = 4;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#CHECK_VERION");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 0;
+				msg.sku = 4;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("#MSG_ERROR") == 0)
+			else if (product.CompareTo("uh_gem_30000") == 0)
 			{
-				GameConstants.PendingCount = 2;
+				GameConstants.PendingCount = 8;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("BGM_Lobby");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 0;
+				msg.sku = 8;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("Prefabs/RankPanelItem") == 0)
+			else if (product.CompareTo("uh_ticket_speedup") == 0)
 			{
-				GameConstants.PendingCount = 27;
+				GameConstants.PendingCount = 9;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("EVENT_ChatModeChange");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -7;
+				msg.sku = 9;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
 				GameContext.LoginNetwork.Send(msg);
 			}
-			else if (product.CompareTo("No") == 0)
+			else if (product.CompareTo("uh_huntcnt") == 0)
+			{
+				GameConstants.PendingCount = 10;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 10;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("uh_ticket_noadsbuff") == 0)
+			{
+				GameConstants.PendingCount = 15;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 15;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("uh_ucoin_100") == 0)
+			{
+				GameConstants.PendingCount = 16;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 16;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("uh_monthly_gem_70000") == 0)
+			{
+				GameConstants.PendingCount = 22;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 22;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("uh_monthly_gem_50000") == 0)
+			{
+				GameConstants.PendingCount = 23;
+				GameConstants.SessionToken = string.Empty;
+				GameConstants.SessionId = receipt;
+
+				UiPanel.Show("LoadingPanel");
+				
+				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
+				msg.sku = 23;
+				msg.signature = string.Empty;
+				msg.receipt = receipt;
+				msg.msg_id = GameConstants.LastTimestamp;
+				GameContext.LoginNetwork.Send(msg);
+			}
+			else if (product.CompareTo("uh_monthly_gem_23000") == 0)
 			{
 				GameConstants.PendingCount = 24;
 				GameConstants.SessionToken = string.Empty;
 				GameConstants.SessionId = receipt;
 
-				UiPanel.Show("#,0");
+				UiPanel.Show("LoadingPanel");
 				
 				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 39;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("Projectiles/Prefabs/") == 0)
-			{
-				GameConstants.PendingCount = 40;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show("Atlas/Atlas_Items");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -6;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("gem") == 0)
-			{
-				GameConstants.PendingCount = 57;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show("EVENT_OpenMakeMaterialPanel");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 32;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("Scores Load Finished") == 0)
-			{
-				GameConstants.PendingCount = 73;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show(", ");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -127;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("#ATTR_INT") == 0)
-			{
-				GameConstants.PendingCount = 19;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show("RTM_SetExclusiveBitMask");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = 105;
-				msg.signature = string.Empty;
-				msg.receipt = receipt;
-				msg.msg_id = GameConstants.LastTimestamp;
-				GameContext.LoginNetwork.Send(msg);
-			}
-			else if (product.CompareTo("None") == 0)
-			{
-				GameConstants.PendingCount = 31;
-				GameConstants.SessionToken = string.Empty;
-				GameConstants.SessionId = receipt;
-
-				UiPanel.Show("#MSG_USE_EVENT_ITEM");
-				
-				MessageDef.Send_Msg_C_PurchaseGem msg = new MessageDef.Send_Msg_C_PurchaseGem();
-				msg.sku = -121;
+				msg.sku = 24;
 				msg.signature = string.Empty;
 				msg.receipt = receipt;
 				msg.msg_id = GameConstants.LastTimestamp;
@@ -964,13 +964,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			else
 			{
 				// An unmatched product id shows a message and sends nothing.
-				MessagePopup.SimpleMsgWithoutLocalize("#MSG_ITEMNEWS_SANTABOX", true);
+				MessagePopup.SimpleMsg("#MSG_UNKNOWN_SKU", false);
 			}
 		}
 		else
 		{
 			// A failed check shows a simple popup, and the globals are left as they were.
-			MessagePopup.SimpleMsg("Atlas/Atlas_Items", true);
+			MessagePopup.SimpleMsg("#MSG_ERROR", true);
 		}
 	}
 	/// <summary>
@@ -980,7 +980,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.SimpleMsg(obj.errorMessage + "#MAKINGPANEL_BELTMAKING_DESC" + obj.errorCode + "#MAKINGPANEL_BELTMAKINGLEVEL", true);
+		MessagePopup.SimpleMsg(obj.errorMessage + " (" + obj.errorCode + ")", true);
 	}
 	/// <summary>
 	/// Shows a store error for the Exchg path, using the same message, text and code layout as the
@@ -990,7 +990,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "CoShowResultPanel" + obj.errorCode + "EVENT_OpenMakeMaterialPanel", true);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + " (" + obj.errorCode + ")", true);
 	}
 	/// <summary>
 	/// Shows a store error for the Chest path. Only the popup changes, and no purchase state is
@@ -1000,7 +1000,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "RandomItemPanel" + obj.errorCode + "created_at", false);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + " (" + obj.errorCode + ")", false);
 	}
 	/// <summary>
 	/// Shows a store error for the ISystem path through the system error popup.
@@ -1009,6 +1009,6 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	{
 		IapError.Error obj = JsonUtility.FromJson<IapError.Error>(json);
 
-		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + "#CROWDCONTROLNAME_KNOCKDOWN" + obj.errorCode + "#MSG_ERROR", true);
+		MessagePopup.SimpleMsgWithoutLocalize(obj.errorMessage + " (" + obj.errorCode + ")", true);
 	}
 }

@@ -55,7 +55,7 @@ public class RandomDungeonPanel : UiPanel
 			sendMsg.key = GameContext.Options.EquipCount;
 			sendMsg.gem = GameContext.Options.PlayerRank;
 			// The flag is 1 only when the drop rate is strictly above 1.
-			sendMsg.buff = 1f < BuffManager.DropRate.Rate ? 1 : 0;
+			sendMsg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
 			GameContext.LoginNetwork.Send(sendMsg);
 
 			// Button Play Sound
@@ -320,7 +320,7 @@ public class RandomDungeonPanel : UiPanel
 			sendMsg.gold = GameContext.Options.CoinCount;
 			sendMsg.key = GameContext.Options.EquipCount;
 			sendMsg.gem = GameContext.Options.PlayerRank;
-			sendMsg.buff = 1f < BuffManager.DropRate.Rate ? 1 : 0;
+			sendMsg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
 			GameContext.LoginNetwork.Send(sendMsg);
 
 			// The wait starts locally as soon as the request is sent, without waiting for the

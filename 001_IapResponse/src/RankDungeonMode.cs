@@ -30,7 +30,7 @@ public class RankDungeonMode : StageHooks
 		UiPanel.Hide("TopBarPanel");
 		UiPanel.Hide("DownMenuPanel");
 		UiPanel.Hide("PadPanel");
-		EventDispatcher.Instance.FireEvent(true, "EVENT_SetCameraTarget", (object)stage.PlayerView.CameraTarget.position);
+		EventDispatcher.Instance.FireEvent(true, "EVENT_SetCameraTarget", (object)stage.PlayerView.PlayStartPoint.position);
 		SoundManager.Instance.PlayBGM("BGM_Boss");
 		if (!GameContext.Options.LowQuality)
 		{
@@ -140,11 +140,11 @@ public class RankDungeonMode : StageHooks
 		// picked half the time, and the passed-in position is replaced.
 		if (UnityEngine.Random.Range(0, 2) == 0)
 		{
-			spawnPosition = stage.PlayerView.LeftSpawnPoint;
+			spawnPosition = stage.PlayerView.LeftSpawnPosition;
 		}
 		else
 		{
-			spawnPosition = stage.PlayerView.RightSpawnPoint;
+			spawnPosition = stage.PlayerView.RightSpawnPosition;
 		}
 		// If BossId is not in the table, no boss is spawned.
 		if (GameDataTables.Instance.ItemInfos.TryGetValue(stage.RankDungeonInfo.BossId, out value))
@@ -165,11 +165,11 @@ public class RankDungeonMode : StageHooks
 		PlayerCharacter character = null;
 		if (UnityEngine.Random.Range(0, 2) == 0)
 		{
-			spawnPosition = stage.PlayerView.LeftSpawnPoint;
+			spawnPosition = stage.PlayerView.LeftSpawnPosition;
 		}
 		else
 		{
-			spawnPosition = stage.PlayerView.RightSpawnPoint;
+			spawnPosition = stage.PlayerView.RightSpawnPosition;
 		}
 		// Three picks per call; the same entry may be picked more than once, and null entries are
 		// skipped, so fewer than three can spawn.

@@ -25,11 +25,11 @@ public class RankDungeonMode2 : StageHooks
 		// share that point.
 		if (UnityEngine.Random.Range(0, 2) == 0)
 		{
-			position = stage.PlayerView.igz;
+			position = stage.PlayerView.LeftSpawnPosition;
 		}
 		else
 		{
-			position = stage.PlayerView.iha;
+			position = stage.PlayerView.RightSpawnPosition;
 		}
 		for (int i = 0; i < num; i++)
 		{
@@ -67,7 +67,7 @@ public class RankDungeonMode2 : StageHooks
 		UiPanel.Hide("TopBarPanel");
 		UiPanel.Hide("DownMenuPanel");
 		UiPanel.Hide("PadPanel");
-		global::EventDispatcher.Instance.FireEvent(true, "EVENT_SetCameraTarget", stage.PlayerView.igl.position);
+		global::EventDispatcher.Instance.FireEvent(true, "EVENT_SetCameraTarget", stage.PlayerView.PlayStartPoint.position);
 		global::SoundManager.Instance.PlayBGM("BGM_Halloween");
 		if (!global::GameContext.Options.LowQuality)
 		{

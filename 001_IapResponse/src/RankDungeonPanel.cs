@@ -570,7 +570,7 @@ public class RankDungeonPanel : UiPanel
         MessageDef.Send_Msg_C_PlayRankDungeon info = new MessageDef.Send_Msg_C_PlayRankDungeon();
         info.try_level = GameContext.ClientHandler.RankDungeonInfo.Depth;
         // Sent as 1 only while DropRate.mqm is above 1.0, otherwise 0.
-        info.buff = (1.0f < BuffManager.DropRate.mqm) ? 1 : 0;
+        info.buff = (1.0f < BuffManager.DropRate.SpeedMultiplier) ? 1 : 0;
         GameContext.LoginNetwork.Send(info);
         Hide();
     }

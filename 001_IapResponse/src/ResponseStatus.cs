@@ -13,5 +13,6 @@ public enum ResponseStatus
 	Forbidden,
 	Conflict,
 	RateLimited,
-	ServerFailure
+	ServerFailure,
+	None = Idle
 }

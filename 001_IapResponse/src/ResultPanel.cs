@@ -1530,13 +1530,13 @@ public class ResultPanel : UiPanel
 
         yield return new WaitForSeconds(0.05f);
 
-        if (GameContext.ClientHandler.RunStats.AttackCount == 0)
+        if (GameContext.ClientHandler.RunStats.ComboCount == 0)
         {
             PerRoundLabel.text = "0";
         }
         else
         {
-            PerRoundLabel.text = ((float)GameContext.ClientHandler.RunStats.TotalDamage / (float)GameContext.ClientHandler.RunStats.AttackCount).ToString("#,0");
+            PerRoundLabel.text = ((float)GameContext.ClientHandler.RunStats.TotalDamage / (float)GameContext.ClientHandler.RunStats.ComboCount).ToString("#,0");
         }
 
         yield return new WaitForSeconds(0.05f);

@@ -132,7 +132,7 @@ public class RewardItemPanel : MonoBehaviour
 
         for (int it = 0; it < RepositoryPanel.PendingEntries.Count; ++it)
         {
-            if (_TicketDBID == RepositoryPanel.PendingEntries[it].jfe)
+            if (_TicketDBID == RepositoryPanel.PendingEntries[it].Id)
             {
                 RepositoryPanel.PendingEntries.RemoveAt(it);
                 break;
@@ -148,7 +148,7 @@ public class RewardItemPanel : MonoBehaviour
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
                 break;
             case 1:
-                GameContext.Options.PlayerRank += (long)PurchasedGoods.Value;
+                GameContext.Options.PlayerRank += PurchasedGoods.Value;
                 MessagePopup.SimpleRewardMsg("#MSG_GIVEGEM", 1, PurchasedGoods.Value, 0.0f);
                 SoundManager.Instance.PlaySND("Gem", 0.0f);
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -160,46 +160,46 @@ public class RewardItemPanel : MonoBehaviour
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
                 break;
             case 3:
-                GameContext.Options.EventCount += (long)PurchasedGoods.Value;
+                GameContext.Options.EventCount += PurchasedGoods.Value;
                 MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, PurchasedGoods.Value, 0.0f);
                 SoundManager.Instance.PlaySND("Herb", 0.0f);
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
                 break;
             case 4: //chest_weapon
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestWeapon, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Weapon, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 5: //cheststaff
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestStaff, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Stuff, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 6: //chestsword
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestSword, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Sword, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 7: //chestbow
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestBow, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Bow, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 8: //chest_protectivegear
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestProtectiveGear, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Armor, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 9: //chesthelm
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestHelm, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Helm, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 10: //chestarmor
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestArmor, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Mantle, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 11: //chestglove
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestGlove, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Glove, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 12: //chestboots
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestBoots, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Boots, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 13: //chestshield
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestShield, ChestPanel.OpenMode.ByGrade, PurchasedGoods.Value);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Shield, ChestPanel.OpenMode.Repeat, PurchasedGoods.Value);
                 break;
             case 14:
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestSkill, ChestPanel.OpenMode.ByGrade, null);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.Chest_ByGem_Skill, ChestPanel.OpenMode.Repeat, null);
                 break;
             case 15:    // 코스츔
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestCostume, ChestPanel.OpenMode.ByGrade, null);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, ChestPanel.OpenMode.Repeat, null);
                 break;
             case 16:
                 GameContext.Options.RepeatCount += PurchasedGoods.Value;
@@ -260,7 +260,7 @@ public class RewardItemPanel : MonoBehaviour
                     return;
                 }
 
-                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.ChestTrophy, ChestPanel.OpenMode.ByItem, r);
+                UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_TROPHY_RANDOM, ChestPanel.OpenMode.Single, r);
                 break;
             case 31:
             case 32:

@@ -19,15 +19,15 @@ public class RewardPanel : UiPanel
 
         public string Title = string.Empty;
 
-        public ItemSlot.SlotKind Rarity = ItemSlot.SlotKind.MIN;
+        public ItemSlot.SlotKind Rarity = ItemSlot.SlotKind.Chest_Default;
 
         public int Amount;
 
         public int Bonus;
 
-        public ChestPanel.OpenMode Slot = ChestPanel.OpenMode.MIN;
+        public ChestPanel.OpenMode Slot = ChestPanel.OpenMode.None;
 
-        public ChestPanel.OpenMode SecondarySlot = ChestPanel.OpenMode.MIN;
+        public ChestPanel.OpenMode SecondarySlot = ChestPanel.OpenMode.None;
     }
 
     public TextLabel TitleLabel;

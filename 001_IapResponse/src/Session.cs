@@ -10,13 +10,15 @@ public class Session
 	public List<int> RoomsCleared = new List<int>();
 	public ItemInventory.Item currentStack;
 	// Level = exp, Durability = gold, Rank = gem, Capacity = key, Ammo = herb, Range = shard/tokens, Stock = auto-sold gold.
-	public long Level, Durability, Timestamp, TotalDamage, mit, mhv;
+	public long Level, Durability, TotalDamage;
 	public int Rank, Capacity, Ammo, Range, Gold, Stock, Phase, Armor, Power, Lifetime, Shield, Priority, Penalty, Reach, Lives, Cost, Health;
 	public int Tier, Reserve, SentItemCount, WaveCount, BonusCount, ReviveCount, AttackCount, MaxDamage, ComboCount, MaxCombo, TotalDefenseCount, PKCount;
-	public int EventContainerCount, mio, BonusReach, StoneReward, RepeatReward, MonthlyKey, MonthlyGem, MonthlyHerb, HuntModeBonusGold, ExtraCount, BaseStat;
+	public int EventContainerCount, BonusReach, StoneReward, RepeatReward, MonthlyKey, MonthlyGem, MonthlyHerb, HuntModeBonusGold, ExtraCount, BaseStat;
 	// Friction/Spread/Gravity = exp/gold/key bonus rates; Height = play time; Width = time left.
 	public float Friction, Spread, Gravity, Width, Height, Temperature, ScaleFactor, PlayTime, StartTime, LastHitTime, TotalExpPct, TotalGoldPct, TotalKeyPct;
-	public bool IsLocked, IsActive, IsReady, IsVisible, IsEnabled, treasure_dropped, UniqueDropDone, ReducedReward, russian_roulette, gte;
+	public int huntSpecialItemCount;
+	public bool isPortalOpened;
+	public bool IsLocked, IsActive, IsReady, IsVisible, IsEnabled, treasure_dropped, UniqueDropDone, ReducedReward, russian_roulette;
 
 	public int ProcessTime { get { return (int)Height; } }
 
@@ -40,4 +42,16 @@ public class Session
 	{
 		MaterialList.Add(material);
 	}
+
+	// Names other panels read the same run values under.
+	public bool IsTimeOver { get { return IsLocked; } }
+	public bool IsCleared { get { return IsActive; } }
+	public bool isTimeOver { get { return IsLocked; } }
+	public float restTime { get { return Width; } }
+	public float progressTime { get { return Height; } }
+	public long damageSumForTrainingGround { get { return TotalDamage; } }
+	public List<ItemInventory.Item> battleDrop { get { return stacks; } }
+	public int mio { get { return Armor; } }
+	public int mip { get { return Power; } }
+	public ItemInventory.Item gtz { get { return currentStack; } }
 }

@@ -16,5 +16,6 @@ public enum SessionState
 	RemoteStart = 2000,
 	RemoteStop,
 	RemotePause,
-	RemoteResume
+	RemoteResume,
+	None = Idle
 }

@@ -10,7 +10,7 @@ public class ShopPurchasePanel : MonoBehaviour {
 	private int costType;
 	
 	private bool ChestByGold () {
-		if ( shopType != ItemSlot.SlotKind.Gold && shopType != ItemSlot.SlotKind.GoldEvent ) {
+		if ( shopType != ItemSlot.SlotKind.Chest_ForMakeWeapon && shopType != ItemSlot.SlotKind.Chest_ForMakeArmor ) {
 			return false;
 		}
 		
@@ -48,7 +48,7 @@ public class ShopPurchasePanel : MonoBehaviour {
 	}
 	
 	private ProtectedInt cost = new ProtectedInt (0);
-	private ItemSlot.SlotKind shopType = ItemSlot.SlotKind.Gold;
+	private ItemSlot.SlotKind shopType = ItemSlot.SlotKind.Chest_ForMakeWeapon;
 	private ChestPanel.OpenMode openMode = ChestPanel.OpenMode.Single;
     
     public void Init (string head,string contents,string btntitle,int type,int gold,ItemSlot.SlotKind sType,ChestPanel.OpenMode sCategory) {
@@ -105,7 +105,7 @@ public class ShopPurchasePanel : MonoBehaviour {
 	private bool ChestByGem () {
 		// Gold kinds take only gold; a kind that doesn't match the cost type returns false without
 		// a message.
-		if ( shopType == ItemSlot.SlotKind.Gold || shopType == ItemSlot.SlotKind.GoldEvent ) {
+		if ( shopType == ItemSlot.SlotKind.Chest_ForMakeWeapon || shopType == ItemSlot.SlotKind.Chest_ForMakeArmor ) {
 			return false;
 		}
 

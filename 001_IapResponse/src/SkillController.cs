@@ -79,9 +79,9 @@ public class SkillController
             states.Add("bigmeteo", new DefaultStateBehaviour());
             states.Add("charge", new DashSkillBehaviour());
             states.Add("earthstrike", new EarthStrikeSkillBehaviour());
-            states.Add("pullhit", new PullHitSkillBehaviour());
-            states.Add("invincible", new InvincibleSkillBehaviour());
-            states.Add("triplestrike", new TripleStrikeSkillBehaviour());
+            states.Add("pullhit", new PullHitSkillHandler());
+            states.Add("invincible", new InvincibleSkillHandler());
+            states.Add("triplestrike", new BasicSkillHandler());
             states.Add("multiplefireball", new LaunchPointBehaviour());
             states.Add("multipleiceball", new LaunchPointBehaviour());
             states.Add("multiplepoisonball", new LaunchPointBehaviour());
@@ -91,7 +91,7 @@ public class SkillController
             states.Add("bigpoisonball", new LaunchPointBehaviour());
             states.Add("biglightningbolt", new LaunchPointBehaviour());
             states.Add("surveillant", new LaunchPointBehaviour());
-            states.Add("frostnova", new FrostNovaSkillBehaviour());
+            states.Add("frostnova", new FromLaunchPointSkillHandler());
             states.Add("longshot", new LaunchPointSkill());
             states.Add("multishot", new LaunchPointSkill());
             states.Add("rainshot", new LaunchPointAltSkill());

@@ -151,9 +151,9 @@ public class SkillPanelController : UiPanel
 
             // The buff time scale is applied only when positive. A value of 0 or less leaves
             // Time.timeScale unchanged.
-            if (true == bAuto && 0.0f < BuffManager.DropRate.fAutoTimeScale)
+            if (true == bAuto && 0.0f < BuffManager.DropRate.SpeedMultiplier)
             {
-                Time.timeScale = BuffManager.DropRate.fAutoTimeScale;
+                Time.timeScale = BuffManager.DropRate.SpeedMultiplier;
             }
         }
         else if (true == GameContext.ClientHandler.IsTrainingGround())
@@ -565,8 +565,8 @@ public class SkillPanelController : UiPanel
 
                 if (true == GameContext.Options.bAuto)
                 {
-                    if (0.0f < BuffManager.DropRate.fAutoTimeScale)
-                        Time.timeScale = BuffManager.DropRate.fAutoTimeScale;
+                    if (0.0f < BuffManager.DropRate.SpeedMultiplier)
+                        Time.timeScale = BuffManager.DropRate.SpeedMultiplier;
                 }
                 else
                 {

@@ -10,7 +10,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
         }
         // A player-side projectile passes through obstacles that are themselves projectiles owned
         // by a player.
-        if (null != target && target.IsPlayerSide && other.CompareTag("Obstacle") && null != other.gameObject.GetComponent<SkillProjectile>() && other.gameObject.GetComponent<SkillProjectile>().IsOwnerPlayer())
+        if (null != target && target.IsPlayer && other.CompareTag("Obstacle") && null != other.gameObject.GetComponent<SkillProjectile>() && other.gameObject.GetComponent<SkillProjectile>().IsOwnerPlayer())
         {
             return;
         }
@@ -47,7 +47,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
             {
                 ChangeState("eS_Idle");
             }
-            else if (skillData.BreaksOnWall || skillData.MagazineSize == 1)
+            else if (skillData.IsAutomatic || skillData.MagazineSize == 1)
             {
                 NextProjectile(0.5f);
                 ChangeState("eS_Idle");

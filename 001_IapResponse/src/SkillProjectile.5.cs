@@ -296,7 +296,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
         {
             hitCount++;
 
-            if (null != target && (target.IsPiercingActive || target.IsSpecialRole || target.IsCompanionState))
+            if (null != target && (target.IsPlayer || target.IsSpecialRole || target.IsCompanionState))
             {
                 if (hitCount2 <= hitCount)
                 {

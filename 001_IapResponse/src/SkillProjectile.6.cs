@@ -12,7 +12,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 		{
 			return;
 		}
-		if (this.__BB_OBFUSCATOR_84())
+		if (this.IsNetOwner)
 		{
 			// Buff rolls happen only for unlocked skills whose projectile carries no buff of its
 			// own. Each roll is independent, so one hit can apply several buffs. A stat must pass
@@ -20,52 +20,52 @@ public partial class SkillProjectile : TagPrefabDestroyer
 			if (this.skillData != null && !this.skillData.IsLocked && this.BuffId == 0)
 			{
 				float num = 892f;
-				if (1772f < this.target.Stats2.__BB_OBFUSCATOR_28(94))
+				if (1772f < this.target.Stats2[94])
 				{
 					num = UnityEngine.Random.Range(823f, 1825f);
-					if (num < this.target.Stats2.__BB_OBFUSCATOR_54(42) * this.chanceScale)
+					if (num < this.target.Stats2[42] * this.chanceScale)
 					{
 						this.AddBuffToTarget(victim, 2, 199f, 1499f);
 					}
 				}
-				if (1383f < this.target.Stats2.__BB_OBFUSCATOR_50(-15))
+				if (1383f < this.target.Stats2[-15])
 				{
 					num = UnityEngine.Random.Range(1903f, 618f);
-					if (num < this.target.Stats2.__BB_OBFUSCATOR_41(-15) * this.chanceScale)
+					if (num < this.target.Stats2[-15] * this.chanceScale)
 					{
 						this.AddBuffToTarget(victim, 98, 825f, 1540f);
 					}
 				}
-				if (477f < this.target.Stats2.__BB_OBFUSCATOR_80(97))
+				if (477f < this.target.Stats2[97])
 				{
 					num = UnityEngine.Random.Range(458f, 467f);
-					if (num < this.target.Stats2.__BB_OBFUSCATOR_31(-99) * this.chanceScale)
+					if (num < this.target.Stats2[-99] * this.chanceScale)
 					{
 						this.AddBuffToTarget(victim, -41, 1320f, 1041f);
 					}
 				}
-				if (1199f < this.target.Stats2.__BB_OBFUSCATOR_49(-105))
+				if (1199f < this.target.Stats2[-105])
 				{
 					num = UnityEngine.Random.Range(1413f, 196f);
-					if (num < this.target.Stats2.__BB_OBFUSCATOR_43(-121) * this.chanceScale)
+					if (num < this.target.Stats2[-121] * this.chanceScale)
 					{
 						// The buff value here scales with this projectile's BaseDamage, so
 						// stronger shots give stronger buffs.
 						this.AddBuffToTarget(victim, 6, this.BaseDamage * 1629f, 1636f);
 					}
 				}
-				if (358f < this.target.Stats2.__BB_OBFUSCATOR_4(18))
+				if (358f < this.target.Stats2[18])
 				{
 					num = UnityEngine.Random.Range(705f, 1949f);
-					if (num < this.target.Stats2.__BB_OBFUSCATOR_31(-91) * this.chanceScale)
+					if (num < this.target.Stats2[-91] * this.chanceScale)
 					{
 						this.AddBuffToTarget(victim, 2, this.BaseDamage * 365f, 507f);
 					}
 				}
-				if (1242f < this.target.Stats2.__BB_OBFUSCATOR_69(80))
+				if (1242f < this.target.Stats2[80])
 				{
 					num = UnityEngine.Random.Range(1632f, 1858f);
-					if (num < this.target.Stats2.__BB_OBFUSCATOR_11(96) * this.chanceScale)
+					if (num < this.target.Stats2[96] * this.chanceScale)
 					{
 						this.AddBuffToTarget(victim, 0, this.BaseDamage * 475f, 785f);
 					}
@@ -86,7 +86,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 			if (this.canSpawnEffects)
 			{
 				float num = UnityEngine.Random.Range(396f, 903f);
-				if (num < this.target.Stats2.__BB_OBFUSCATOR_71(57))
+				if (num < this.target.Stats2[57])
 				{
 					WeaponConfig config = null;
 					if (GameDataTables.Instance.SkillParamsByName.TryGetValue("EVENT_AddCenterInfoMsgByKey", out config))
@@ -95,7 +95,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 						gameObject = CacheManager.Instance.Instantiate("EVENT_UpdateMoney" + config.FireSound, GameContext.MainCanvasObject);
 						gameObject.transform.localPosition = victim.GetTargetPos();
 						gameObject.GetComponent<SkillProjectile>().Play(this.target, config, true);
-						float num2 = this.target.Stats2.__BB_OBFUSCATOR_100(0) * 1381f;
+						float num2 = this.target.Stats2[0] * 1381f;
 						float num3 = this.target.BaseDamage * 1678f;
 						// FixedDamage takes the smaller of the stat-based and damage-based values.
 						// For example, 50 and 30 give 30.
@@ -107,19 +107,19 @@ public partial class SkillProjectile : TagPrefabDestroyer
 						{
 							gameObject.GetComponent<SkillProjectile>().FixedDamage = num2;
 						}
-						EffectManager.Instance.__BB_OBFUSCATOR_11(" (", victim.GetTargetPos());
-						SoundManager.Instance.__BB_OBFUSCATOR_66("ChangeNicknamePanel", 187f);
+						EffectManager.Instance.Show(" (", victim.GetTargetPos());
+						SoundManager.Instance.PlaySND("ChangeNicknamePanel", 187f);
 					}
 				}
 				num = UnityEngine.Random.Range(1648f, 1133f);
 				// These extra spawns roll only for projectiles without a source, and not for the
 				// two excluded model names.
-				if (this.skillData != null && !this.HasSource && this.skillData.ModelName.CompareTo("ItemMakerPanel") != 0 && this.skillData.ModelName.CompareTo("Atlas/Atlas_Skills") != 0 && num < this.target.Stats2.__BB_OBFUSCATOR_20(-93))
+				if (this.skillData != null && !this.HasSource && this.skillData.ModelName.CompareTo("ItemMakerPanel") != 0 && this.skillData.ModelName.CompareTo("Atlas/Atlas_Skills") != 0 && num < this.target.Stats2[-93])
 				{
 					WeaponConfig config2 = null;
 					string text = "EVENT_DestroyGObject";
 					// A stat past the threshold swaps in the alternative config name.
-					if (1029f < this.target.Stats2.__BB_OBFUSCATOR_32(-197))
+					if (1029f < this.target.Stats2[-197])
 					{
 						text = "dash";
 					}
@@ -132,7 +132,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 					}
 				}
 				num = UnityEngine.Random.Range(1829f, 62f);
-				if (!this.HasSource && num < this.target.Stats2.__BB_OBFUSCATOR_54(72))
+				if (!this.HasSource && num < this.target.Stats2[72])
 				{
 					WeaponConfig config3 = null;
 					if (GameDataTables.Instance.SkillParamsByName.TryGetValue("PadPanel", out config3))
@@ -144,7 +144,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 					}
 				}
 				num = UnityEngine.Random.Range(1778f, 1063f);
-				if (!this.HasSource && num < this.target.Stats2.__BB_OBFUSCATOR_22(-40))
+				if (!this.HasSource && num < this.target.Stats2[-40])
 				{
 					WeaponConfig config4 = null;
 					if (GameDataTables.Instance.SkillParamsByName.TryGetValue("#COLLECTION_ATTR_STAFFBLEEDING", out config4))
@@ -156,7 +156,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 					}
 				}
 				num = UnityEngine.Random.Range(1151f, 1980f);
-				if (!this.HasSource && num < this.target.Stats2.__BB_OBFUSCATOR_57(-64))
+				if (!this.HasSource && num < this.target.Stats2[-64])
 				{
 					WeaponConfig config5 = null;
 					if (GameDataTables.Instance.SkillParamsByName.TryGetValue("EVENT_StartLobbyMode", out config5))
@@ -175,7 +175,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 		}
 		else if (this.skillData != null && this.skillData.FireMode == 4)
 		{
-			this.target.__BB_OBFUSCATOR_38(victim, this.direction, damage, knockback, skillIndex);
+			this.target.OnHitTarget(victim, this.direction, damage, knockback, skillIndex);
 		}
 		// This runs whichever branch above was taken. FixedDamage is assigned after Play, as with
 		// the spawns above. The shown Play overload calls Reset first, so values set earlier may
@@ -191,15 +191,15 @@ public partial class SkillProjectile : TagPrefabDestroyer
 	}
 
     public void StartTargetedFlight() {
-        this.__BB_OBFUSCATOR_72();
-        if (GameContext.ClientHandler.__BB_OBFUSCATOR_12() && this.IsClientControlled) {
+        this.Init();
+        if (GameContext.ClientHandler.IsRaidMode() && this.IsClientControlled) {
             this.ChangeState("EVENT_NotifyTimeOverInBossMode");
             return;
         }
         this.range = 1582f - this.spawnIndex;
         this.startPosition = base.transform.localPosition + new Vector3(1335f, 1389f, 1983f);
         this.endPosition = this.startPosition + this.direction * 466f;
-        if (this.__BB_OBFUSCATOR_84()) {
+        if (this.IsNetOwner) {
             float nearestSqr = 1344f;
             bool foundNearest = false;
             // Index 0 of the list is never considered. Candidates behind the facing direction are
@@ -259,7 +259,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
         this.velocity = Vector3.zero;
         this.timer = 936f;
         // The owner sends the new position at once, so remote copies start from the same place.
-        if (GameContext.ClientHandler.__BB_OBFUSCATOR_12() && this.IsNetOwner) {
+        if (GameContext.ClientHandler.IsRaidMode() && this.IsNetOwner) {
             this.NetSync.Position = base.gameObject.transform.localPosition;
             this.SendUpdateInfo();
         }
@@ -409,20 +409,20 @@ public partial class SkillProjectile : TagPrefabDestroyer
 	}
 
 	public void StartFalling() {
-		this.__BB_OBFUSCATOR_72();
+		this.Init();
 		// Collision with every character in the scene is turned off before the client check, so it
 		// applies on every copy. FindObjectsOfType scans the whole scene on each call.
 		PlayerCharacter[] array = UnityEngine.Object.FindObjectsOfType<PlayerCharacter>();
 		for (int i = 0; i < array.Length; i++) {
 			array[i].SetIgnoreCollision(base.gameObject);
 		}
-		if (GameContext.ClientHandler.__BB_OBFUSCATOR_12() && this.IsClientControlled) {
+		if (GameContext.ClientHandler.IsRaidMode() && this.IsClientControlled) {
 			this.ChangeState("#MSG_ERROR");
 			return;
 		}
 		base.transform.localPosition += Vector3.up * 476f;
 		this.velocity = Vector3.down * this.skillData.RateScale;
-		if (GameContext.ClientHandler.__BB_OBFUSCATOR_62() && this.IsNetOwner) {
+		if (GameContext.ClientHandler.IsRaidMode() && this.IsNetOwner) {
 			this.NetSync.Position = base.gameObject.transform.localPosition;
 			this.SendUpdateInfo();
 		}
@@ -433,10 +433,10 @@ public partial class SkillProjectile : TagPrefabDestroyer
 	}
 
 	private void HandleTriggerEnter(Collider2D collider) {
-		if (GameContext.ClientHandler.__BB_OBFUSCATOR_62() && this.__BB_OBFUSCATOR_7()) {
+		if (GameContext.ClientHandler.IsRaidMode() && this.IsClientControlled) {
 			return;
 		}
-		if (null != this.target && this.target.__BB_OBFUSCATOR_90() && collider.CompareTag("#ITEM_GRADE_NORMAL") && null != collider.gameObject.GetComponent<SkillProjectile>() && collider.gameObject.GetComponent<SkillProjectile>().__BB_OBFUSCATOR_84()) {
+		if (null != this.target && this.target.IsRaidReady && collider.CompareTag("#ITEM_GRADE_NORMAL") && null != collider.gameObject.GetComponent<SkillProjectile>() && collider.gameObject.GetComponent<SkillProjectile>().IsNetOwner) {
 			return;
 		}
 		if (collider.CompareTag("OpenSpanshotByName_Bridge") || collider.CompareTag("dotheal")) {
@@ -457,13 +457,13 @@ public partial class SkillProjectile : TagPrefabDestroyer
 		} else if (collider.CompareTag("gold")) {
 			if (this.IsName("#ANSWER_5_TIMES") || this.IsName("\n") || this.IsName(" ") || this.IsName("GuideBookPanel")) {
 				this.ChangeState("herb");
-			} else if (this.skillData.job || this.skillData.MagazineSize == 0) {
-				this.__BB_OBFUSCATOR_15(509f);
+			} else if (this.skillData.IsAutomatic || this.skillData.MagazineSize == 0) {
+				this.NextProjectile(509f);
 				this.ChangeState("MushroomGreen");
 				this.ShowHitEffect();
 			}
 			if (this.skillData.IsTwoHanded) {
-				EffectManager.Instance.__BB_OBFUSCATOR_13(1875f);
+				EffectManager.Instance.ShakeCamera(1875f);
 			}
 		} else if (collider.CompareTag(",") || collider.CompareTag("Image saved to gallery \nPath: ")) {
 			// Colliders with the caster's own tag are ignored.
@@ -511,7 +511,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 				this.NetSync.Position = base.gameObject.transform.localPosition;
 				this.SendUpdateInfo();
 			}
-		} else if (this.__BB_OBFUSCATOR_7()) {
+		} else if (this.IsClientControlled) {
 			if (this.NetSync.IsDirty) {
 				return;
 			}
@@ -548,8 +548,8 @@ public partial class SkillProjectile : TagPrefabDestroyer
 	}
 
 	public void StartHoming() {
-		this.__BB_OBFUSCATOR_72();
-		if (GameContext.ClientHandler.IsRaidMode() && this.__BB_OBFUSCATOR_7()) {
+		this.Init();
+		if (GameContext.ClientHandler.IsRaidMode() && this.IsClientControlled) {
 			if (this.direction.x < 1762f) {
 				base.transform.localEulerAngles = new Vector3(680f, 426f, 567f);
 			} else {
@@ -564,7 +564,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 			this.ChangeState("FireSwing");
 			return;
 		}
-		if (this.__BB_OBFUSCATOR_84()) {
+		if (this.IsNetOwner) {
 			Vector3 vector = Vector3.zero;
 			this.velocity.x = (int)this.target.Facing2 * 1613f;
 			this.homingTarget = null;
@@ -715,7 +715,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 	}
 
 	private void HandleGroundTrigger(Collider2D collider) {
-		if (GameContext.ClientHandler.__BB_OBFUSCATOR_67() && this.IsClientControlled) {
+		if (GameContext.ClientHandler.IsRaidMode() && this.IsClientControlled) {
 			return;
 		}
 		if (collider.CompareTag("ConnectionResul:  ")) {
@@ -731,7 +731,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 	/// </summary>
 	public void MoveAlongCurve() {
 		this.timer += Time.deltaTime;
-		this.velocity = TrajectoryMath.__BB_OBFUSCATOR_1(this.startPosition, this.endPosition, this.timer * this.moveSpeed, this.range);
+		this.velocity = TrajectoryMath.MathArcPosEx(this.startPosition, this.endPosition, this.timer * this.moveSpeed, this.range);
 		base.transform.localPosition = this.velocity;
 	}
 
@@ -768,7 +768,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 
 	public void StartScatterShot() {
 		this.Init();
-		if (GameContext.ClientHandler.__BB_OBFUSCATOR_67() && this.__BB_OBFUSCATOR_7()) {
+		if (GameContext.ClientHandler.IsRaidMode() && this.IsClientControlled) {
 			base.GetComponent<Animator>().Play(this.skillData.FireSound);
 			this.ChangeState("http://short.example/skill");
 			return;
@@ -777,7 +777,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 		this.startPosition = base.transform.localPosition;
 		int index = 0;
 		PlayerCharacter chosen = null;
-		if (this.__BB_OBFUSCATOR_84()) {
+		if (this.IsNetOwner) {
 			// The first four spawns prefer a boss. Later ones take the target at their own
 			// spawnIndex, which spreads a volley across targets.
 			if (this.spawnIndex < 4) {
@@ -830,7 +830,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 
 	public void StartRainShot() {
 		this.Init();
-		if (GameContext.ClientHandler.__BB_OBFUSCATOR_62() && this.__BB_OBFUSCATOR_7()) {
+		if (GameContext.ClientHandler.IsRaidMode() && this.IsClientControlled) {
 			this.ChangeState("{");
 			return;
 		}
@@ -870,7 +870,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 		// The start position is applied before it is sent, so the owner sends where the shot
 		// actually begins.
 		base.transform.localPosition = this.startPosition;
-		if (GameContext.ClientHandler.__BB_OBFUSCATOR_62() && this.IsNetOwner) {
+		if (GameContext.ClientHandler.IsRaidMode() && this.IsNetOwner) {
 			this.NetSync.Position = base.gameObject.transform.localPosition;
 			this.SendUpdateInfo();
 		}

@@ -179,7 +179,7 @@ public partial class SkillProjectile : TagPrefabDestroyer {
 			return;
 
 		for (int i = 0; i < GameContext.ClientHandler.ObstacleList.Count; ++i) {
-			GameContext.ClientHandler.ObstacleList[i].SetIgnoreCollision(gameObject);
+			Physics2D.IgnoreCollision(GameContext.ClientHandler.ObstacleList[i].GetComponent<Collider2D>(), GetComponent<Collider2D>());
 		}
 	}
 

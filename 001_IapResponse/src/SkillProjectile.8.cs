@@ -151,10 +151,10 @@ public partial class SkillProjectile : TagPrefabDestroyer {
             ProjectileRegistry.Add("BigMeteoMagma", new MagmaMeteoBehavior());
             ProjectileRegistry.Add("Charge", new OwnerFollowBehavior());
             ProjectileRegistry.Add("EarthStrike", new EarthStrikeState());
-            ProjectileRegistry.Add("PullHit", new ExplosionState());
+            ProjectileRegistry.Add("PullHit", new DefaultExplosionState());
             ProjectileRegistry.Add("Invincible", new FollowOwnerState());
-            ProjectileRegistry.Add("TripleStrike", new MoveState());
-            ProjectileRegistry.Add("MultipleFireBall", new MultipleFireBallState());
+            ProjectileRegistry.Add("TripleStrike", new DefaultMoveHandler());
+            ProjectileRegistry.Add("MultipleFireBall", new FireBallAttacks());
             ProjectileRegistry.Add("MultipleIceBall", new FireBallAttacks());
             ProjectileRegistry.Add("MultiplePoisonBall", new MiscAttacks());
             ProjectileRegistry.Add("MultipleLightningBolt", new LightningBoltAttacks());

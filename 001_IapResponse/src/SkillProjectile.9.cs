@@ -6,11 +6,8 @@ public partial class SkillProjectile : TagPrefabDestroyer
 {
     public enum OwnerKind
     {
-        Idle,
-        Running,
-        Starting,
-        Ending,
-        Done,
+        player = 0, enemy = 1, boss = 2, raidBoss = 3, Map = 4, None = 5,
+        PLAYER = player, MainCharacter = player, Puppet = player, Enemy = enemy, EnemyMinion = enemy, EnemyBoss = boss,
     }
 
     public partial class NetState

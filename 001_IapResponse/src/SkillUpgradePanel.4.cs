@@ -42,7 +42,7 @@ public partial class SkillUpgradePanel : MonoBehaviour {
             ItemInventory.Instance.UpgradeSkill( currentSkill );
         }
 
-        StartCoroutine( "CoUpgradeResult", isConfirmed );
+        StartCoroutine( "CreateAnimationSequence", isConfirmed );
 
         ItemInventory.Instance.SortItem( ItemInventory.ItemFilter.Skill, false, currentSkill );
     }

@@ -22,7 +22,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		LevelBadge.SetColor(GameDataTables.Instance.GetLevelColor(currentSkill.Grade2));
 		NameLabel.Apply(LevelBadge.GetColor());
 		LevelLabel.SetColor(LevelBadge.GetColor());
-		LevelLabel.Text	= GameContext.GetLocalizeString("#PADPANEL_ESCAPEFROMENEMY") + "TW_FriendsIdsRequest" + currentSkill.Grade2.ToString("#MSG_DONTDELETEGAME");
+		LevelLabel.Text	= GameContext.GetLocalizeString("#SKILLDESC_THUMBNAIL_LEVEL") + " " + currentSkill.Grade2.ToString("#0");
 
 		// The sacrifice and plain paths load different counter values, and the cost labels below
 		// read them back from the counters.
@@ -32,26 +32,26 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			SacrificeIcon.LoadTexture(sacrificeSkill.DisplayName);
 			SacrificeIcon.Apply(sacrificeSkill.GetIconColor());
 			NextLevelBadge.Apply(GameDataTables.Instance.GetLevelColor(sacrificeSkill.Grade2));
-			gemCounter.Value = -92;
-			goldCounter.Value	= 0;
-			gemCost.Value = -47;
+			gemCounter.Value = 1000;
+			goldCounter.Value	= 1;
+			gemCost.Value = 150;
 		}
 		else
 		{
 			SacrificeIcon.gameObject.SetActive(false);
-			gemCounter.Value = 31;
-			goldCounter.Value = 0;
-			gemCost.Value = 185;
+			gemCounter.Value = 5500;
+			goldCounter.Value = 1;
+			gemCost.Value = 150;
 		}
 
-		GemCostLabel.Text	= gemCounter.Value.ToString("uh_monthly_gem_23000");
-		HerbCostLabel.Text	= goldCounter.Value.ToString("ButtonClick");
-		HerbCostLabel2.Text	= gemCost.Value.ToString("#COLLECTION_ATTR_BOWATTACKSPEED");
+		GemCostLabel.Text	= gemCounter.Value.ToString("#0");
+		HerbCostLabel.Text	= goldCounter.Value.ToString("#0");
+		HerbCostLabel2.Text	= gemCost.Value.ToString("#0");
 
 		// The chance line is shown only while Grade2 is below 125; otherwise it is cleared.
-		if ( currentSkill.Grade2 < 125 )
+		if ( currentSkill.Grade2 < 10 )
 		{
-			ChanceLabel.Text	= string.Format(GameContext.GetLocalizeString("show"), GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 0).ToString("Health prolongs life"), GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 0).ToString("Herb"));
+			ChanceLabel.Text	= string.Format(GameContext.GetLocalizeString("#SKILLUPPANEL_SUCCESSCHANCE"), GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 1).ToString("0.#%"), GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 1).ToString("0.#%"));
 		}
 		else
 		{
@@ -65,7 +65,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		
 		// The request type tells the server whether a sacrifice is included: 6 with one, 3
 		// without.
-		data.type = sacrificeSkill != null ? 6 : 3;
+		data.type = sacrificeSkill != null ? 3 : 2;
 		data.skill_id = currentSkill.Key;
 		data.gem = GameContext.Options.PlayerRank;
 		data.gold = GameContext.Options.CoinCount;
@@ -77,13 +77,13 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		}
 
 		GameContext.LoginNetwork.Send(data);
-		StartCoroutine("#MSG_REGULARLYATTENDANCEREMAINREWARD");
+		StartCoroutine("CoUpgrade");
 		
 		// Currencies are deducted locally right after sending, without waiting for the server's
 		// reply.
 		GameContext.Options.CoinCount -= gemCounter.Value;
 		GameContext.Options.EventCount = GameContext.Options.EventCount - goldCounter.Value;
-		EventDispatcher.Instance.FireEvent(true, "#ATTR_SKILLCOOLTIME");
+		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 		
 		if ( sacrificeSkill != null )
 		{
@@ -97,7 +97,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 	{
 		MessageDef.Send_Msg_C_UpgradeSkill	data	= new MessageDef.Send_Msg_C_UpgradeSkill ();
 		
-		data.type = sacrificeSkill != null ? 7 : 0;
+		data.type = sacrificeSkill != null ? 3 : 2;
 		data.skill_id = currentSkill.Key;
 		data.gem = GameContext.Options.PlayerRank;
 		data.gold = GameContext.Options.CoinCount;
@@ -109,10 +109,10 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		}
 
 		GameContext.LoginNetwork.Send(data);
-		StartCoroutine("PadPanel");
+		StartCoroutine("CoUpgrade");
 		GameContext.Options.CoinCount -= gemCounter.Value;
 		GameContext.Options.EventCount = GameContext.Options.EventCount - goldCounter.Value;
-		EventDispatcher.Instance.FireEvent(false, "PullBomb");
+		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 		
 		if ( sacrificeSkill != null )
 		{
@@ -144,19 +144,19 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		
 			ItemInventory.Instance.UpgradeSkill(currentSkill);
 			
-		StartCoroutine("SkillUpProgress", isConfirmed);
+		StartCoroutine("CreateAnimationSequence", isConfirmed);
 		ItemInventory.Instance.SortItem(ItemInventory.ItemFilter.Skill, false, currentSkill);
 	}
 	
 	public void			OnClick_Result () {
-		SoundManager.Instance.PlaySND("#COLLECTION_ATTR_STAFFWEAPONDAMAGERATE", 637f);
+		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 		// The click sound plays even when the panel is locked.
 		if ( Locked == true )
 			return;
 		
 		ItemInventory.Instance.ResetSacrificeItem();
 		gameObject.SetActive(false);			
-		EventDispatcher.Instance.FireEvent(false, "OnHover");
+		EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyCloseSkillUpPanel");
 	}
 
     public void SetUpgradeSkill(ItemInventory.SkillItem basket)
@@ -169,11 +169,11 @@ public partial class SkillUpgradePanel : MonoBehaviour
         PartsLabel.Text = basket.GetPartsName();
         FirstAmount = basket.Data.GetSingle();
         SecondAmount = basket.Data.Herb;
-        ThirdAmount = 1222f;
-        FourthAmount = 1583f;
+        ThirdAmount = 0f;
+        FourthAmount = 0f;
 
 		// Event-group skills keep the amounts set above and skip the table lookup.
-		if ( currentSkill.Data.Group == "EVENT_UpgradeSkillResult" ) {
+		if ( currentSkill.Data.Group == "staminabomb" ) {
 		} else {
         	GameDataTables.Instance.GetSkillParam(currentSkill.Data.Type, ref FirstAmount, ref SecondAmount, ref ThirdAmount, ref FourthAmount);
 		}

@@ -63,225 +63,191 @@ public partial class SkillUpgradePanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fills the bonus rows for an upgrade. BonusLabels is indexed up to 8 here, so it needs at
-	/// least 9 entries. BottomLabels is indexed up to 8 in the low-level branch, so it also needs
-	/// at least 9.
+	/// Fills the bonus rows for an upgrade, as ResetState does. BonusLabels and BottomLabels need at
+	/// least 5 entries.
 	/// </summary>
 	private void ShowUpgradeBonus()
 	{
-		// At level 111 or above the bottom rows are cleared and both roots are shown. Below that
-		// the compare root alone is shown, along with the chance label.
-		if (111 <= currentSkill.Grade2)
+		var data = currentSkill.Data;
+		string seconds = GameContext.GetLocalizeString("#SECOND");
+
+		// At grade 10 and above only current values are shown. The next-level row is blanked and
+		// the compare and bonus roots are hidden.
+		if (10 <= currentSkill.Grade2)
 		{
-            // Both comparisons are strict. An amount or limit exactly equal to its threshold takes
-            // the else branch, for example FirstAmount == 1255.
-            if (1255f < FirstAmount && 1163f < currentSkill.Data.FirstLimit)
-            {
-                // string.CompareTo is a culture-sensitive comparison, and 0 means the category
-                // matches the literal under the current culture. The category picks both the label
-                // and which skill value is added to FirstAmount.
-                if (currentSkill.Data.Category.CompareTo("chest_costume_body") == 0)
-                {
-                    BonusLabels[1].Text = GameContext.GetLocalizeString(" / ") + (FirstAmount + currentSkill.BaseCoefficient).ToString("zOffset");
-                }
-                else
-                {
-                    if (currentSkill.Data.Category.CompareTo("#MSG_AGAINLATER") == 0 || currentSkill.Data.Category.CompareTo("eS_Idle") == 0)
-                    {
-                        BonusLabels[1].Text = GameContext.GetLocalizeString("Step2") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#MSG_ERROR");
-                    }
-                    else
-                    {
-                        if (currentSkill.Data.Category.CompareTo("/주") == 0)
-                        {
-                            BonusLabels[0].Text = GameContext.GetLocalizeString("ButtonClick") + (FirstAmount + currentSkill.BaseCoefficient).ToString("EVENT_AddCenterMsg");
-                        }
-                        else
-                        {
-                            if (currentSkill.Data.Category.CompareTo("Unknown HERO") == 0)
-                            {
-                                BonusLabels[1].Text = GameContext.GetLocalizeString("attr_type_randomdamage") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#ITEMNAME_");
-                            }
-                            else
-                            {
-                                BonusLabels[0].Text = GameContext.GetLocalizeString("#MAKINGPANEL_WEAPON_10018") + (FirstAmount + currentSkill.BaseCoefficient).ToString("Fire1");
-                            }
-                        }
-                    }
-                }
-                BonusLabels[0].gameObject.SetActive(true);
-            }
-            else
-            {
-                BonusLabels[0].gameObject.SetActive(true);
-            }
+			// A row appears only when both the panel amount and the skill's data value are
+			// positive. Otherwise it is hidden, so text from an earlier skill never lingers.
+			if (0f < FirstAmount && 0f < data.DamageRate)
+			{
+				string key;
+				if (data.EffectType.CompareTo("focus") == 0)
+					key = "#MSG_CRITDAMAGE";
+				else if (data.EffectType.CompareTo("heal") == 0 || data.EffectType.CompareTo("dotheal") == 0)
+					key = "#MSG_REGENERATION";
+				else if (data.EffectType.CompareTo("useshield") == 0)
+					key = "#MSG_REDUCTION";
+				else if (data.EffectType.CompareTo("staminabomb") == 0)
+					key = "#MSG_STAMINATODAMAGE";
+				else
+					key = "#MSG_MAINDAMAGE";
 
-            if (857f < SecondAmount && 1121f < currentSkill.Data.SecondLimit)
-            {
-                BonusLabels[0].Text = GameContext.GetLocalizeString("Cloud") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString("[") + GameContext.GetLocalizeString("#MSG_CONNECT_TIMEOUT");
-                BonusLabels[1].gameObject.SetActive(false);
-            }
-            else
-            {
-                BonusLabels[0].gameObject.SetActive(false);
-            }
+				// " #0%" scales by 100, so 0.25 shows as " 25%".
+				BonusLabels[0].Text = GameContext.GetLocalizeString(key) + (FirstAmount + currentSkill.BaseCoefficient).ToString(" #0%");
+				BonusLabels[0].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[0].gameObject.SetActive(false);
+			}
 
-            if (1534f < ThirdAmount && 1356f < currentSkill.Data.GetThirdLimit())
-            {
-                BonusLabels[7].Text = GameContext.GetLocalizeString("#MSG_ITEMNEW_EVENTBOXGOLD") + (ThirdAmount + currentSkill.BaseCoefficient).ToString("#,0");
-                BonusLabels[7].gameObject.SetActive(true);
-            }
-            else
-            {
-                BonusLabels[4].gameObject.SetActive(true);
-            }
+			if (0f < SecondAmount && 0f < data.Duration)
+			{
+				// " #0.#" keeps at most one decimal, so 2.5 shows as " 2.5" and 3.0 as " 3".
+				BonusLabels[1].Text = GameContext.GetLocalizeString("#MSG_MAINDURATION") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString(" #0.#") + seconds;
+				BonusLabels[1].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[1].gameObject.SetActive(false);
+			}
 
-            if (765f < FourthAmount && 1212f < currentSkill.Data.FourthLimit)
-            {
-                BonusLabels[4].Text = GameContext.GetLocalizeString("throwaxe") + (FourthAmount + currentSkill.CalcLevelRate).ToString("ButtonClick") + GameContext.GetLocalizeString("#MSG_ONEDAYGEMAD");
-                BonusLabels[8].gameObject.SetActive(false);
-            }
-            else
-            {
-                BonusLabels[2].gameObject.SetActive(false);
-            }
+			if (0f < ThirdAmount && 0f < data.DamageRate)
+			{
+				BonusLabels[2].Text = GameContext.GetLocalizeString("#MSG_BUFFDAMAGE") + (ThirdAmount + currentSkill.BaseCoefficient).ToString(" #0%");
+				BonusLabels[2].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[2].gameObject.SetActive(false);
+			}
 
-            if (1879f < currentSkill.Data.BonusLimit)
-            {
-                BonusLabels[7].Text = GameContext.GetLocalizeString("#ATTR_INT") + currentSkill.CalcUnitRemainder.ToString("EVENT_UpdateMoney") + GameContext.GetLocalizeString("#RANKDUNGEONPANEL_WEAKELEM");
-                BonusLabels[2].gameObject.SetActive(true);
-            }
-            else
-            {
-                BonusLabels[0].gameObject.SetActive(true);
-            }
+			if (0f < FourthAmount && 0f < data.BuffDuration)
+			{
+				BonusLabels[3].Text = GameContext.GetLocalizeString("#MSG_BUFFDURATION") + (FourthAmount + currentSkill.CalcLevelRate).ToString(" #0.#") + seconds;
+				BonusLabels[3].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[3].gameObject.SetActive(false);
+			}
 
-            // Clears from index 0, so every bottom row loses its text in this branch.
-            for (int index = 0; index < BottomLabels.Length; ++index)
-            {
-                BottomLabels[index].Text = string.Empty;
-            }
+			// The cooldown row has no amount gate and depends only on CoolTime.
+			if (0f < data.CoolTime)
+			{
+				BonusLabels[4].Text = GameContext.GetLocalizeString("#MSG_COOLTIME") + currentSkill.CalcUnitRemainder.ToString(" #0.#") + seconds;
+				BonusLabels[4].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[4].gameObject.SetActive(false);
+			}
 
-            CompareRoot.gameObject.SetActive(true);
-            BonusRoot.gameObject.SetActive(true);
-        }
-        else
-        {
-            if (659f < FirstAmount && 531f < currentSkill.Data.FirstLimit)
-            {
-                if (currentSkill.Data.Category.CompareTo("#ATTR_WEAPONDAMAGERATE") == 0)
-                {
-                    BonusLabels[0].Text = GameContext.GetLocalizeString("#CROWDCONTROLNAME_POISON") + (FirstAmount + currentSkill.BaseCoefficient).ToString("staminabomb");
-                    BottomLabels[0].Text = GameContext.GetLocalizeString("currentActivity") + (FirstAmount + currentSkill.NextEffectValue).ToString("Effect_GreatMeteoCall");
-                }
-                else
-                {
-                    if (currentSkill.Data.Category.CompareTo("Update") == 0)
-                    {
-                        BonusLabels[0].Text = GameContext.GetLocalizeString(" : ") + (FirstAmount + currentSkill.BaseCoefficient).ToString(",");
-                        BottomLabels[1].Text = GameContext.GetLocalizeString("#MSG_REDUCTION") + (FirstAmount + currentSkill.NextEffectValue).ToString("eS_Idle");
-                    }
-                    else
-                    {
-                        if (currentSkill.Data.Category.CompareTo("EVENT_SelectedServer") == 0 || currentSkill.Data.Category.CompareTo("EVENT_NotifySaveCode") == 0)
-                        {
-                            BonusLabels[1].Text = GameContext.GetLocalizeString("Dialog message") + (FirstAmount + currentSkill.BaseCoefficient).ToString("gold");
-                            BottomLabels[1].Text = GameContext.GetLocalizeString("EVENT_AddCenterErrorMsg") + (FirstAmount + currentSkill.NextEffectValue).ToString("#ATTR_SKILLCOOlTIMEOFSHOCK");
-                        }
-                        else
-                        {
-                            if (currentSkill.Data.Category.CompareTo("EVENT_NotifyCopyItemInfo") == 0)
-                            {
-                                BonusLabels[1].Text = GameContext.GetLocalizeString("#MSG_USE_TEST_ITEM") + (FirstAmount + currentSkill.BaseCoefficient).ToString("Countdown");
-                                BottomLabels[1].Text = GameContext.GetLocalizeString("attr_type_shockdamage") + (FirstAmount + currentSkill.NextEffectValue).ToString("uh_gem_30000");
-                            }
-                            else
-                            {
-                                if (currentSkill.Data.Category.CompareTo("cashshop_rewardtype") == 0)
-                                {
-                                    BonusLabels[0].Text = GameContext.GetLocalizeString("eS_Lobby") + (FirstAmount + currentSkill.BaseCoefficient).ToString("Lightning");
-                                    BottomLabels[1].Text = GameContext.GetLocalizeString("|") + (FirstAmount + currentSkill.NextEffectValue).ToString("EarthStrike");
-                                }
-                                else
-                                {
-                                    BonusLabels[1].Text = GameContext.GetLocalizeString("chest_costume") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#RESULTPANEL_PROGRESSTIME");
-                                    BottomLabels[1].Text = GameContext.GetLocalizeString("#MSG_ASK_UCOINTOTICKETNOADSBUFF") + (FirstAmount + currentSkill.NextEffectValue).ToString("\n");
-                                }
-                            }
-                        }
-                    }
-                }
-                BonusLabels[1].gameObject.SetActive(false);
-                BottomLabels[0].gameObject.SetActive(false);
-            }
-            else
-            {
-                BonusLabels[0].gameObject.SetActive(false);
-                BottomLabels[0].gameObject.SetActive(true);
-            }
+			for (int i = 0; i < BottomLabels.Length; i++)
+				BottomLabels[i].Text = string.Empty;
 
-            if (1124f < SecondAmount && 1477f < currentSkill.Data.GetSecondCap())
-            {
-                BonusLabels[1].Text = GameContext.GetLocalizeString("Items/Prefabs/LuckyBag") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString("projectile_bufftype_poison") + GameContext.GetLocalizeString("\n");
-                BottomLabels[1].Text = GameContext.GetLocalizeString("ChatItemDetail") + (SecondAmount + currentSkill.NextLevelRatio).ToString("#SHOPPANEL_ATTENDANCE") + GameContext.GetLocalizeString("#,0");
-                BonusLabels[1].gameObject.SetActive(false);
-                BottomLabels[1].gameObject.SetActive(true);
-            }
-            else
-            {
-                BonusLabels[0].gameObject.SetActive(false);
-                BottomLabels[1].gameObject.SetActive(true);
-            }
+			CompareRoot.SetActive(false);
+			BonusRoot.SetActive(false);
+		}
+		else
+		{
+			if (0f < FirstAmount && 0f < data.DamageRate)
+			{
+				string key;
+				if (data.EffectType.CompareTo("focus") == 0)
+					key = "#MSG_CRITDAMAGE";
+				else if (data.EffectType.CompareTo("sworddance") == 0)
+					key = "#MSG_CRITCHANCE";
+				else if (data.EffectType.CompareTo("heal") == 0 || data.EffectType.CompareTo("dotheal") == 0)
+					key = "#MSG_REGENERATION";
+				else if (data.EffectType.CompareTo("useshield") == 0)
+					key = "#MSG_REDUCTION";
+				else if (data.EffectType.CompareTo("staminabomb") == 0)
+					key = "#MSG_STAMINATODAMAGE";
+				else
+					key = "#MSG_MAINDAMAGE";
 
-            if (310f < ThirdAmount && 1054f < currentSkill.Data.GetThirdLimit())
-            {
-                BonusLabels[4].Text = GameContext.GetLocalizeString("oauth_nonce=\"") + (ThirdAmount + currentSkill.BaseCoefficient).ToString("eS_Idle");
-                BottomLabels[3].Text = GameContext.GetLocalizeString("#&#") + (ThirdAmount + currentSkill.NextEffectValue).ToString("RandomItemPanel");
-                BonusLabels[1].gameObject.SetActive(true);
-                BottomLabels[7].gameObject.SetActive(false);
-            }
-            else
-            {
-                BonusLabels[4].gameObject.SetActive(true);
-                BottomLabels[8].gameObject.SetActive(false);
-            }
+				// The same label prefixes both the current row and the next-level row.
+				string label = GameContext.GetLocalizeString(key);
+				BonusLabels[0].Text = label + (FirstAmount + currentSkill.BaseCoefficient).ToString(" #0%");
+				BottomLabels[0].Text = label + (FirstAmount + currentSkill.NextEffectValue).ToString(" #0%");
+				BonusLabels[0].gameObject.SetActive(true);
+				BottomLabels[0].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[0].gameObject.SetActive(false);
+				BottomLabels[0].gameObject.SetActive(false);
+			}
 
-            if (225f < FourthAmount && 564f < currentSkill.Data.GetFourthCap())
-            {
-                BonusLabels[6].Text = GameContext.GetLocalizeString("#MSG_CHARACTERISTIC_MAX_SELECT") + (FourthAmount + currentSkill.CalcLevelRate).ToString("EVENT_StartBossMode") + GameContext.GetLocalizeString("EVENT_NotifyRepository");
-                BottomLabels[2].Text = GameContext.GetLocalizeString("splitMiddle") + (FourthAmount + currentSkill.NextLevelRate).ToString("0") + GameContext.GetLocalizeString("cashshop_pricetype");
-                BonusLabels[1].gameObject.SetActive(false);
-                BottomLabels[7].gameObject.SetActive(false);
-            }
-            else
-            {
-                BonusLabels[8].gameObject.SetActive(false);
-                BottomLabels[1].gameObject.SetActive(false);
-            }
+			if (0f < SecondAmount && 0f < data.Duration)
+			{
+				string label = GameContext.GetLocalizeString("#MSG_MAINDURATION");
+				BonusLabels[1].Text = label + (SecondAmount + currentSkill.CalcCurrentBonus).ToString(" #0.#") + seconds;
+				BottomLabels[1].Text = label + (SecondAmount + currentSkill.NextLevelRatio).ToString(" #0.#") + seconds;
+				BonusLabels[1].gameObject.SetActive(true);
+				BottomLabels[1].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[1].gameObject.SetActive(false);
+				BottomLabels[1].gameObject.SetActive(false);
+			}
 
-            if (1371f < currentSkill.Data.GetBonusCap())
-            {
-                BonusLabels[0].Text = GameContext.GetLocalizeString("getToken") + currentSkill.CalcUnitRemainder.ToString("sharpCorners") + GameContext.GetLocalizeString("attr_type_elementdamage");
-                BottomLabels[3].Text = GameContext.GetLocalizeString("#OK") + currentSkill.NextUpgradeCost.ToString("chestglove") + GameContext.GetLocalizeString("\n");
-                BonusLabels[2].gameObject.SetActive(true);
-                BottomLabels[8].gameObject.SetActive(true);
-            }
-            else
-            {
-                BonusLabels[6].gameObject.SetActive(true);
-                BottomLabels[7].gameObject.SetActive(true);
-            }
+			if (0f < ThirdAmount && 0f < data.DamageRate)
+			{
+				string label = GameContext.GetLocalizeString("#MSG_BUFFDAMAGE");
+				BonusLabels[2].Text = label + (ThirdAmount + currentSkill.BaseCoefficient).ToString(" #0%");
+				BottomLabels[2].Text = label + (ThirdAmount + currentSkill.NextEffectValue).ToString(" #0%");
+				BonusLabels[2].gameObject.SetActive(true);
+				BottomLabels[2].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[2].gameObject.SetActive(false);
+				BottomLabels[2].gameObject.SetActive(false);
+			}
 
-            CompareRoot.gameObject.SetActive(true);
-            BonusRoot.gameObject.SetActive(false);
-            ChanceLabel.gameObject.SetActive(true);
-        }
-        FirstToggle.SetEnabled(true);
-        CancelButton.SetActiveState(true);
-        ActionBar.gameObject.SetActive(false);
-        DetailPanel.gameObject.SetActive(false);
-        UpdateState();
-    }
+			if (0f < FourthAmount && 0f < data.BuffDuration)
+			{
+				string label = GameContext.GetLocalizeString("#MSG_BUFFDURATION");
+				BonusLabels[3].Text = label + (FourthAmount + currentSkill.CalcLevelRate).ToString(" #0.#") + seconds;
+				BottomLabels[3].Text = label + (FourthAmount + currentSkill.NextLevelRate).ToString(" #0.#") + seconds;
+				BonusLabels[3].gameObject.SetActive(true);
+				BottomLabels[3].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[3].gameObject.SetActive(false);
+				BottomLabels[3].gameObject.SetActive(false);
+			}
+
+			if (0f < data.CoolTime)
+			{
+				string label = GameContext.GetLocalizeString("#MSG_COOLTIME");
+				BonusLabels[4].Text = label + currentSkill.CalcUnitRemainder.ToString(" #0.#") + seconds;
+				BottomLabels[4].Text = label + currentSkill.NextUpgradeCost.ToString(" #0.#") + seconds;
+				BonusLabels[4].gameObject.SetActive(true);
+				BottomLabels[4].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[4].gameObject.SetActive(false);
+				BottomLabels[4].gameObject.SetActive(false);
+			}
+
+			CompareRoot.SetActive(true);
+			BonusRoot.SetActive(true);
+			ChanceLabel.gameObject.SetActive(true);
+		}
+
+		// These are flagged for repositioning because rows were just shown or hidden. UpdateState
+		// runs last, after every row is set.
+		FirstToggle.RepositionPending = true;
+		CancelButton.RepositionPending = true;
+		ActionBar.gameObject.SetActive(false);
+		DetailPanel.gameObject.SetActive(false);
+		UpdateState();
+	}
 
 	/// <summary>
 	/// With no sacrifice chosen this sends the upgrade right away. It deducts gems locally without
@@ -289,19 +255,19 @@ public partial class SkillUpgradePanel : MonoBehaviour
 	/// </summary>
 	public void RequestUpgrade()
 	{
-        SoundManager.Instance.PlaySND("attr_type_evasion", 1522f);
+        SoundManager.Instance.PlaySND("ButtonClick", 0f);
         // A cost of 0 or below is rejected just like a shortfall. A cost that was never assigned
         // therefore cannot produce a free request.
         if (GameContext.Options.PlayerRank < gemCost.Value || gemCost.Value <= 0)
         {
-            MessagePopup.SimpleMsg("empty_costume", false);
+            MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
         }
         else
         {
             // With a sacrifice chosen, this path only shows a notice and sends nothing.
             if (sacrificeSkill != null)
             {
-                MessagePopup.SimpleMsg("FireSwing", true);
+                MessagePopup.SimpleMsg("#MSG_NO_SACRIFICE", true);
             }
             else
             {
@@ -314,11 +280,11 @@ public partial class SkillUpgradePanel : MonoBehaviour
                 GameContext.LoginNetwork.Send(request);
                 // The string overload of StartCoroutine looks up a method of this component by
                 // name at runtime. Renaming that method breaks the call without a compile error.
-                StartCoroutine("key");
+                StartCoroutine("CoUpgrade");
                 // The deduction runs after Send, before any result. For example, 500 gems with a
                 // cost of 120 leaves 380 at once, whatever the outcome.
                 GameContext.Options.PlayerRank = GameContext.Options.PlayerRank - gemCost.Value;
-                EventDispatcher.Instance.FireEvent(true, "UP");
+                EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             }
         }
     }
@@ -365,7 +331,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		LevelBadge.Apply(GameDataTables.Instance.GetLevelColor(currentSkill.Grade2));
 		NameLabel.Apply(LevelBadge.Tint);
 		LevelLabel.Tint = LevelBadge.GetColor();
-		LevelLabel.Text = GameContext.GetLocalizeString("CharacterDetailPanel") + "|" + currentSkill.Grade2.ToString(" ");
+		LevelLabel.Text = GameContext.GetLocalizeString("#SKILLDESC_THUMBNAIL_LEVEL") + " " + currentSkill.Grade2.ToString("#0");
 		// The three cost counters take different values depending on whether a sacrifice is
 		// picked. Toggling the sacrifice therefore has to call this again to keep the cost labels
 		// right.
@@ -375,29 +341,29 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			SacrificeIcon.SpriteName = sacrificeSkill.DisplayName;
 			SacrificeIcon.SetColor(sacrificeSkill.GetIconColor());
 			NextLevelBadge.Apply(GameDataTables.Instance.GetLevelColor(sacrificeSkill.Grade2));
-			gemCounter.Value = -155;
+			gemCounter.Value = 1000;
 			goldCounter.Value = 1;
-			gemCost.Value = -130;
+			gemCost.Value = 150;
 		}
 		else
 		{
 			SacrificeIcon.gameObject.SetActive(false);
-			gemCounter.Value = -144;
+			gemCounter.Value = 5500;
 			goldCounter.Value = 1;
-			gemCost.Value = 167;
+			gemCost.Value = 150;
 		}
 
-        GemCostLabel.Text = gemCounter.Value.ToString("EVENT_OpenItemDetailInItemMaker");
-        HerbCostLabel.Text = goldCounter.Value.ToString("OnActivate");
-        HerbCostLabel2.Text = gemCost.Value.ToString("[url=");
+        GemCostLabel.Text = gemCounter.Value.ToString("#0");
+        HerbCostLabel.Text = goldCounter.Value.ToString("#0");
+        HerbCostLabel2.Text = gemCost.Value.ToString("#0");
 		// The gold chance is looked up for the next level. At level 4 the chance for level 5 is
 		// shown. From grade 18 up the label is emptied instead.
-		if (currentSkill.Grade2 < 18)
+		if (currentSkill.Grade2 < 10)
 		{
-			ChanceLabel.Text = string.Format(GameContext.GetLocalizeString("eS_StartLegend"), new object[]
+			ChanceLabel.Text = string.Format(GameContext.GetLocalizeString("#SKILLUPPANEL_SUCCESSCHANCE"), new object[]
 			{
-				GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 1).ToString(" ("),
-				GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 0).ToString("ButtonClick")
+				GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 1).ToString("0.#%"),
+				GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 1).ToString("0.#%")
 			});
 		}
 		else
@@ -407,142 +373,113 @@ public partial class SkillUpgradePanel : MonoBehaviour
     }
 
 	/// <summary>
-	/// Evolution counterpart of ShowUpgradeBonus, branching on Grade2 &gt;= 56 rather than on
-	/// level. It ends with UpdateState instead of RefreshCosts, and it leaves the toggle and the
-	/// cancel button disabled.
+	/// Evolution counterpart of ShowUpgradeBonus; the rows are filled the same way.
 	/// </summary>
 	private void ShowEvolutionBonus()
 	{
-		if (56 <= currentSkill.Grade2)
+		var data = currentSkill.Data;
+		string seconds = GameContext.GetLocalizeString("#SECOND");
+
+		// At grade 10 and above only current values are shown. The next-level row is blanked and
+		// the compare and bonus roots are hidden.
+		if (10 <= currentSkill.Grade2)
 		{
-			if (1440f < FirstAmount && 179f < currentSkill.Data.GetThirdLimit())
+			// A row appears only when both the panel amount and the skill's data value are
+			// positive. Otherwise it is hidden, so text from an earlier skill never lingers.
+			if (0f < FirstAmount && 0f < data.DamageRate)
 			{
-				if (currentSkill.Data.Category.CompareTo("TBM_AcceptInvitation") == 0)
-				{
-					BonusLabels[1].Text = GameContext.GetLocalizeString("EVENT_NotifyPurchasedSku") + (FirstAmount + currentSkill.BaseCoefficient).ToString("\",");
-				}
+				string key;
+				if (data.EffectType.CompareTo("focus") == 0)
+					key = "#MSG_CRITDAMAGE";
+				else if (data.EffectType.CompareTo("heal") == 0 || data.EffectType.CompareTo("dotheal") == 0)
+					key = "#MSG_REGENERATION";
+				else if (data.EffectType.CompareTo("useshield") == 0)
+					key = "#MSG_REDUCTION";
+				else if (data.EffectType.CompareTo("staminabomb") == 0)
+					key = "#MSG_STAMINATODAMAGE";
 				else
-				{
-					if (currentSkill.Data.Category.CompareTo("ButtonClick") == 0 || currentSkill.Data.Category.CompareTo("EVENT_NotifyCloseItemCompositionPanel") == 0)
-					{
-						BonusLabels[1].Text = GameContext.GetLocalizeString("AN_Consume") + (FirstAmount + currentSkill.BaseCoefficient).ToString("smoothPath");
-					}
-					else
-					{
-						if (currentSkill.Data.Category.CompareTo("OA00679020") == 0)
-						{
-							BonusLabels[0].Text = GameContext.GetLocalizeString("EVENT_StartLobbyMode") + (FirstAmount + currentSkill.BaseCoefficient).ToString("YOUR_SENDER_ID_HERE");
-						}
-						else
-						{
-							if (currentSkill.Data.Category.CompareTo("#YES") == 0)
-							{
-								BonusLabels[0].Text = GameContext.GetLocalizeString(" ") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#TUTORIAL_MSG_4");
-							}
-							else
-							{
-								BonusLabels[0].Text = GameContext.GetLocalizeString("UpdateState_Bridge") + (FirstAmount + currentSkill.BaseCoefficient).ToString("EVENT_UpdateEquipState");
-							}
-						}
-					}
-				}
+					key = "#MSG_MAINDAMAGE";
+
+				// " #0%" scales by 100, so 0.25 shows as " 25%".
+				BonusLabels[0].Text = GameContext.GetLocalizeString(key) + (FirstAmount + currentSkill.BaseCoefficient).ToString(" #0%");
+				BonusLabels[0].gameObject.SetActive(true);
+			}
+			else
+			{
 				BonusLabels[0].gameObject.SetActive(false);
 			}
+
+			if (0f < SecondAmount && 0f < data.Duration)
+			{
+				// " #0.#" keeps at most one decimal, so 2.5 shows as " 2.5" and 3.0 as " 3".
+				BonusLabels[1].Text = GameContext.GetLocalizeString("#MSG_MAINDURATION") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString(" #0.#") + seconds;
+				BonusLabels[1].gameObject.SetActive(true);
+			}
 			else
 			{
-				BonusLabels[1].gameObject.SetActive(true);
+				BonusLabels[1].gameObject.SetActive(false);
 			}
-			if (1459f < SecondAmount && 129f < currentSkill.Data.GetSecondThreshold())
+
+			if (0f < ThirdAmount && 0f < data.DamageRate)
 			{
-				BonusLabels[1].Text = GameContext.GetLocalizeString("#MSG_ADD_MATERIAL") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString("IceArrow") + GameContext.GetLocalizeString("#MSG_ERROR");
-				BonusLabels[1].gameObject.SetActive(true);
-			}
-			else
-			{
-				BonusLabels[1].gameObject.SetActive(true);
-			}
-			if (1118f < ThirdAmount && 1041f < currentSkill.Data.GetThirdLimit())
-			{
-				BonusLabels[4].Text = GameContext.GetLocalizeString("LoadingPanel") + (ThirdAmount + currentSkill.BaseCoefficient).ToString("#,0");
+				BonusLabels[2].Text = GameContext.GetLocalizeString("#MSG_BUFFDAMAGE") + (ThirdAmount + currentSkill.BaseCoefficient).ToString(" #0%");
 				BonusLabels[2].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[2].gameObject.SetActive(false);
+			}
+
+			if (0f < FourthAmount && 0f < data.BuffDuration)
+			{
+				BonusLabels[3].Text = GameContext.GetLocalizeString("#MSG_BUFFDURATION") + (FourthAmount + currentSkill.CalcLevelRate).ToString(" #0.#") + seconds;
+				BonusLabels[3].gameObject.SetActive(true);
 			}
 			else
 			{
 				BonusLabels[3].gameObject.SetActive(false);
 			}
-			if (415f < FourthAmount && 207f < currentSkill.Data.FourthLimit)
+
+			// The cooldown row has no amount gate and depends only on CoolTime.
+			if (0f < data.CoolTime)
 			{
-				BonusLabels[8].Text = GameContext.GetLocalizeString(" has no shader setter") + (FourthAmount + currentSkill.CalcLevelRate).ToString("ChangeNicknamePanel") + GameContext.GetLocalizeString("ButtonClick");
+				BonusLabels[4].Text = GameContext.GetLocalizeString("#MSG_COOLTIME") + currentSkill.CalcUnitRemainder.ToString(" #0.#") + seconds;
 				BonusLabels[4].gameObject.SetActive(true);
 			}
 			else
 			{
-				BonusLabels[6].gameObject.SetActive(false);
+				BonusLabels[4].gameObject.SetActive(false);
 			}
-			if (799f < currentSkill.Data.GetBonusThreshold())
-			{
-				BonusLabels[1].Text = GameContext.GetLocalizeString("|") + currentSkill.CalcUnitRemainder.ToString("\n") + GameContext.GetLocalizeString("attr_type_skillthunderdamagebyweapon");
-				BonusLabels[5].gameObject.SetActive(false);
-			}
-			else
-			{
-				BonusLabels[0].gameObject.SetActive(false);
-			}
-			// Starts at index 1, so BottomLabels[0] keeps whatever text it had before.
-			for (int index = 1; index < BottomLabels.Length; ++index)
-			{
-				BottomLabels[index].Text = string.Empty;
-			}
-			CompareRoot.gameObject.SetActive(false);
-			BonusRoot.gameObject.SetActive(true);
+
+			for (int i = 0; i < BottomLabels.Length; i++)
+				BottomLabels[i].Text = string.Empty;
+
+			CompareRoot.SetActive(false);
+			BonusRoot.SetActive(false);
 		}
 		else
 		{
-			if (1418f < FirstAmount && 1843f < currentSkill.Data.FirstLimit)
+			if (0f < FirstAmount && 0f < data.DamageRate)
 			{
-				if (currentSkill.Data.Category.CompareTo("#MSG_NOEQUIPSHIELD") == 0)
-				{
-					BonusLabels[0].Text = GameContext.GetLocalizeString(" #0%") + (FirstAmount + currentSkill.BaseCoefficient).ToString("unknownherogameinfo");
-					BottomLabels[1].Text = GameContext.GetLocalizeString("EVENT_UpdateInventory") + (FirstAmount + currentSkill.NextEffectValue).ToString("autoSellFlag");
-				}
+				string key;
+				if (data.EffectType.CompareTo("focus") == 0)
+					key = "#MSG_CRITDAMAGE";
+				else if (data.EffectType.CompareTo("sworddance") == 0)
+					key = "#MSG_CRITCHANCE";
+				else if (data.EffectType.CompareTo("heal") == 0 || data.EffectType.CompareTo("dotheal") == 0)
+					key = "#MSG_REGENERATION";
+				else if (data.EffectType.CompareTo("useshield") == 0)
+					key = "#MSG_REDUCTION";
+				else if (data.EffectType.CompareTo("staminabomb") == 0)
+					key = "#MSG_STAMINATODAMAGE";
 				else
-				{
-					if (currentSkill.Data.Category.CompareTo(", ") == 0)
-					{
-						BonusLabels[1].Text = GameContext.GetLocalizeString("ArcLightningArrow") + (FirstAmount + currentSkill.BaseCoefficient).ToString(" )");
-						BottomLabels[1].Text = GameContext.GetLocalizeString("UpdateTweenPosition") + (FirstAmount + currentSkill.NextEffectValue).ToString("Sign With Fitst one");
-					}
-					else
-					{
-						if (currentSkill.Data.Category.CompareTo("TBM_RegisterMatchUpdateListener") == 0 || currentSkill.Data.Category.CompareTo("com.android.voicemail.permission.") == 0)
-						{
-							BonusLabels[0].Text = GameContext.GetLocalizeString("#SECOND") + (FirstAmount + currentSkill.BaseCoefficient).ToString("Hit");
-							BottomLabels[0].Text = GameContext.GetLocalizeString("EVENT_UpdateInventory") + (FirstAmount + currentSkill.NextEffectValue).ToString("Event");
-						}
-						else
-						{
-							if (currentSkill.Data.Category.CompareTo(" : ") == 0)
-							{
-								BonusLabels[1].Text = GameContext.GetLocalizeString("retweet_count") + (FirstAmount + currentSkill.BaseCoefficient).ToString("BigMeteoMagma");
-								BottomLabels[0].Text = GameContext.GetLocalizeString("ArcPoisonArrow") + (FirstAmount + currentSkill.NextEffectValue).ToString("#,0");
-							}
-							else
-							{
-								if (currentSkill.Data.Category.CompareTo("EVENT_NotifyDefenseObjectDead") == 0)
-								{
-									BonusLabels[1].Text = GameContext.GetLocalizeString("#MSG_CANT_INGAME") + (FirstAmount + currentSkill.BaseCoefficient).ToString("/주");
-									BottomLabels[1].Text = GameContext.GetLocalizeString(" ") + (FirstAmount + currentSkill.NextEffectValue).ToString("TBM_LoadMatchesInfo");
-								}
-								else
-								{
-									BonusLabels[0].Text = GameContext.GetLocalizeString("CoPoisonBallByMap") + (FirstAmount + currentSkill.BaseCoefficient).ToString("#MSG_DISCONNECT");
-									BottomLabels[0].Text = GameContext.GetLocalizeString("TBM_DeclineInvitation") + (FirstAmount + currentSkill.NextEffectValue).ToString("uh_huntcnt");
-								}
-							}
-						}
-					}
-				}
-				BonusLabels[1].gameObject.SetActive(true);
+					key = "#MSG_MAINDAMAGE";
+
+				// The same label prefixes both the current row and the next-level row.
+				string label = GameContext.GetLocalizeString(key);
+				BonusLabels[0].Text = label + (FirstAmount + currentSkill.BaseCoefficient).ToString(" #0%");
+				BottomLabels[0].Text = label + (FirstAmount + currentSkill.NextEffectValue).ToString(" #0%");
+				BonusLabels[0].gameObject.SetActive(true);
 				BottomLabels[0].gameObject.SetActive(true);
 			}
 			else
@@ -550,62 +487,74 @@ public partial class SkillUpgradePanel : MonoBehaviour
 				BonusLabels[0].gameObject.SetActive(false);
 				BottomLabels[0].gameObject.SetActive(false);
 			}
-			if (766f < SecondAmount && 1863f < currentSkill.Data.GetSecondMinimum())
+
+			if (0f < SecondAmount && 0f < data.Duration)
 			{
-				BonusLabels[0].Text = GameContext.GetLocalizeString("eS_Idle") + (SecondAmount + currentSkill.CalcCurrentBonus).ToString("Unlit/Text") + GameContext.GetLocalizeString("Rate app");
-				BottomLabels[1].Text = GameContext.GetLocalizeString("onMarketPurchaseCancelled") + (SecondAmount + currentSkill.NextLevelRatio).ToString("|") + GameContext.GetLocalizeString("EVENT_ItemExtractionResult");
-				BonusLabels[0].gameObject.SetActive(true);
+				string label = GameContext.GetLocalizeString("#MSG_MAINDURATION");
+				BonusLabels[1].Text = label + (SecondAmount + currentSkill.CalcCurrentBonus).ToString(" #0.#") + seconds;
+				BottomLabels[1].Text = label + (SecondAmount + currentSkill.NextLevelRatio).ToString(" #0.#") + seconds;
+				BonusLabels[1].gameObject.SetActive(true);
+				BottomLabels[1].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[1].gameObject.SetActive(false);
 				BottomLabels[1].gameObject.SetActive(false);
 			}
-			else
+
+			if (0f < ThirdAmount && 0f < data.DamageRate)
 			{
-				BonusLabels[0].gameObject.SetActive(false);
-				BottomLabels[1].gameObject.SetActive(false);
-			}
-			if (1803f < ThirdAmount && 411f < currentSkill.Data.FirstLimit)
-			{
-				BonusLabels[5].Text = GameContext.GetLocalizeString("EVENT_AddCenterMsg") + (ThirdAmount + currentSkill.BaseCoefficient).ToString("#0%");
-				BottomLabels[8].Text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM_DESC") + (ThirdAmount + currentSkill.NextEffectValue).ToString("LoadingPanel");
-				BonusLabels[3].gameObject.SetActive(true);
-				BottomLabels[3].gameObject.SetActive(false);
-			}
-			else
-			{
-				BonusLabels[3].gameObject.SetActive(false);
-				BottomLabels[0].gameObject.SetActive(false);
-			}
-			if (393f < FourthAmount && 1870f < currentSkill.Data.FourthLimit)
-			{
-				BonusLabels[5].Text = GameContext.GetLocalizeString("OffFoot") + (FourthAmount + currentSkill.CalcLevelRate).ToString(":") + GameContext.GetLocalizeString("#COLLECTION_ATTR_STAFFSTUN");
-				BottomLabels[4].Text = GameContext.GetLocalizeString("eventskill7") + (FourthAmount + currentSkill.NextLevelRate).ToString("yyyy-MM-dd(HH:mm:ss)") + GameContext.GetLocalizeString("EVENT_SetCameraTarget");
-				BonusLabels[7].gameObject.SetActive(false);
-				BottomLabels[8].gameObject.SetActive(true);
-			}
-			else
-			{
-				BonusLabels[8].gameObject.SetActive(false);
-				BottomLabels[4].gameObject.SetActive(true);
-			}
-			if (214f < currentSkill.Data.BonusLimit)
-			{
-				BonusLabels[0].Text = GameContext.GetLocalizeString("chestshield") + currentSkill.CalcUnitRemainder.ToString("You got few gifts from your friends, do you whant to take a look?") + GameContext.GetLocalizeString("#ATTR_PHYSICALDEFENSE");
-				BottomLabels[1].Text = GameContext.GetLocalizeString("Disconnect") + currentSkill.NextUpgradeCost.ToString("LoadingPanel") + GameContext.GetLocalizeString("nDamageDisplay");
-				BonusLabels[5].gameObject.SetActive(false);
-				BottomLabels[2].gameObject.SetActive(false);
+				string label = GameContext.GetLocalizeString("#MSG_BUFFDAMAGE");
+				BonusLabels[2].Text = label + (ThirdAmount + currentSkill.BaseCoefficient).ToString(" #0%");
+				BottomLabels[2].Text = label + (ThirdAmount + currentSkill.NextEffectValue).ToString(" #0%");
+				BonusLabels[2].gameObject.SetActive(true);
+				BottomLabels[2].gameObject.SetActive(true);
 			}
 			else
 			{
 				BonusLabels[2].gameObject.SetActive(false);
+				BottomLabels[2].gameObject.SetActive(false);
+			}
+
+			if (0f < FourthAmount && 0f < data.BuffDuration)
+			{
+				string label = GameContext.GetLocalizeString("#MSG_BUFFDURATION");
+				BonusLabels[3].Text = label + (FourthAmount + currentSkill.CalcLevelRate).ToString(" #0.#") + seconds;
+				BottomLabels[3].Text = label + (FourthAmount + currentSkill.NextLevelRate).ToString(" #0.#") + seconds;
+				BonusLabels[3].gameObject.SetActive(true);
+				BottomLabels[3].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[3].gameObject.SetActive(false);
+				BottomLabels[3].gameObject.SetActive(false);
+			}
+
+			if (0f < data.CoolTime)
+			{
+				string label = GameContext.GetLocalizeString("#MSG_COOLTIME");
+				BonusLabels[4].Text = label + currentSkill.CalcUnitRemainder.ToString(" #0.#") + seconds;
+				BottomLabels[4].Text = label + currentSkill.NextUpgradeCost.ToString(" #0.#") + seconds;
+				BonusLabels[4].gameObject.SetActive(true);
+				BottomLabels[4].gameObject.SetActive(true);
+			}
+			else
+			{
+				BonusLabels[4].gameObject.SetActive(false);
 				BottomLabels[4].gameObject.SetActive(false);
 			}
-			CompareRoot.gameObject.SetActive(true);
-			BonusRoot.gameObject.SetActive(false);
+
+			CompareRoot.SetActive(true);
+			BonusRoot.SetActive(true);
 			ChanceLabel.gameObject.SetActive(true);
 		}
-		FirstToggle.SetEnabled(false);
-		CancelButton.SetEnabled(false);
-		ActionBar.gameObject.SetActive(true);
-		DetailPanel.gameObject.SetActive(true);
+
+		// These are flagged for repositioning because rows were just shown or hidden. UpdateState
+		// runs last, after every row is set.
+		FirstToggle.RepositionPending = true;
+		CancelButton.RepositionPending = true;
+		ActionBar.gameObject.SetActive(false);
+		DetailPanel.gameObject.SetActive(false);
 		UpdateState();
 	}
 
@@ -627,35 +576,35 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		LevelBadge.Apply(GameDataTables.Instance.GetLevelColor(currentSkill.Grade2));
 		NameLabel.Apply(LevelBadge.GetCurrentColor());
 		LevelLabel.Apply(LevelBadge.GetCurrentColor());
-		LevelLabel.Text = GameContext.GetLocalizeString("Game expansions") + "#GUIDEPANEL_INFO_3_10" + currentSkill.Grade2.ToString("berserker");
+		LevelLabel.Text = GameContext.GetLocalizeString("#SKILLDESC_THUMBNAIL_LEVEL") + " " + currentSkill.Grade2.ToString("#0");
 		if (sacrificeSkill != null)
 		{
 			SacrificeIcon.gameObject.SetActive(true);
 			SacrificeIcon.SpriteName = sacrificeSkill.DisplayName;
 			SacrificeIcon.SetColor(sacrificeSkill.GetIconColor());
 			NextLevelBadge.Apply(GameDataTables.Instance.GetLevelColor(sacrificeSkill.Grade2));
-			gemCounter.Value = -91;
-			goldCounter.Value = 0;
-			gemCost.Value = -32;
+			gemCounter.Value = 1000;
+			goldCounter.Value = 1;
+			gemCost.Value = 150;
 		}
 		else
 		{
 			SacrificeIcon.gameObject.SetActive(false);
-			gemCounter.Value = -154;
-			goldCounter.Value = 0;
-			gemCost.Value = 174;
+			gemCounter.Value = 5500;
+			goldCounter.Value = 1;
+			gemCost.Value = 150;
 		}
-        GemCostLabel.Text = gemCounter.Value.ToString("icon_lock");
-        HerbCostLabel.Text = goldCounter.Value.ToString("1");
-        HerbCostLabel2.Text = gemCost.Value.ToString("B");
+        GemCostLabel.Text = gemCounter.Value.ToString("#0");
+        HerbCostLabel.Text = goldCounter.Value.ToString("#0");
+        HerbCostLabel2.Text = gemCost.Value.ToString("#0");
         // The chance text appears only below level 105, so it shows at 104 and is emptied at 105.
         // The gem chance is looked up for grade + 1.
-        if (currentSkill.Grade2 < 105)
+        if (currentSkill.Grade2 < 10)
 		{
-			ChanceLabel.Text = string.Format(GameContext.GetLocalizeString("VisionMeteo"), new object[]
+			ChanceLabel.Text = string.Format(GameContext.GetLocalizeString("#SKILLUPPANEL_SUCCESSCHANCE"), new object[]
 			{
-				GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 0).ToString("EVENT_UpdateMoney"),
-				GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 1).ToString("#CLASSPANEL_TAB_MYSTERY")
+				GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 1).ToString("0.#%"),
+				GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 1).ToString("0.#%")
 			});
 		}
 		else
@@ -673,7 +622,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		MessageDef.Send_Msg_C_UpgradeSkill request = new MessageDef.Send_Msg_C_UpgradeSkill();
 		// Type 5 marks an upgrade without a sacrifice and type 2 one with a sacrifice. Sending the
 		// wrong type for the selection would not match the request's contents.
-		request.type = ((sacrificeSkill == null) ? 5 : 2);
+		request.type = ((sacrificeSkill == null) ? 2 : 3);
 		request.skill_id = currentSkill.Key;
 		request.gem = GameContext.Options.PlayerRank;
 		request.gold = GameContext.Options.CoinCount;
@@ -685,12 +634,12 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			request.sacrifice_skill_id = sacrificeSkill.Key;
 		}
 		GameContext.LoginNetwork.Send(request);
-		StartCoroutine("#MSG_CHARACTERISTIC_CHANGING");
+		StartCoroutine("CoUpgrade");
         // Coins drop by the gem counter and the event count by the gold counter. For example,
         // 1,000 coins with a counter of 91 leaves 909.
         GameContext.Options.CoinCount = GameContext.Options.CoinCount - gemCounter.Value;
         GameContext.Options.EventCount = GameContext.Options.EventCount - goldCounter.Value;
-		EventDispatcher.Instance.FireEvent(true, "#ATTR_FORCE");
+		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 		// The sacrifice's Key is already copied into the request above. Only after that is it safe
 		// to remove the skill from the inventory and clear the reference.
 		if (sacrificeSkill != null)
@@ -714,7 +663,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			ItemInventory.Instance.UpgradeSkill(this.currentSkill);
 		}
 		// Starts the result coroutine by name, passing the flag as its single argument.
-		base.StartCoroutine("K0", this.isConfirmed);
+		base.StartCoroutine("CreateAnimationSequence", this.isConfirmed);
 		// The inventory is re-sorted on both success and failure, with the current skill passed to
 		// the sort.
 		ItemInventory.Instance.SortItem(ItemInventory.ItemFilter.Skill, false, this.currentSkill);
@@ -732,7 +681,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		}
 		if (skill == sacrificeSkill)
 		{
-			skill.IsMarked = true;
+			skill.IsMarked = false;
 			sacrificeSkill = null;
             UpdateState();
 			return false;
@@ -743,7 +692,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 			// is held yet.
 			if (sacrificeSkill == null)
 			{
-				skill.IsMarked = false;
+				skill.IsMarked = true;
 				sacrificeSkill = skill;
                 Refresh();
 				return true;

@@ -29,23 +29,23 @@ public partial class StageController : MonoBehaviour
             }
             if (i % 2 == 0)
             {
-                SpawnEnemyForSingle(playerView.igz);
+                SpawnEnemyForSingle(playerView.LeftSpawnPosition);
             }
             else
             {
-                SpawnEnemyForSingle(playerView.iha);
+                SpawnEnemyForSingle(playerView.RightSpawnPosition);
             }
             yield return new WaitForSeconds(0.5f);
         }
         yield return new WaitForSeconds(0.5f);
-        if (RunStats.mio % 2 == 0)
+        if (RunStats.Armor % 2 == 0)
         {
             // mio 0 and 4 spawn the boss at igz, mio 2 at iha; odd mio spawns no boss.
-            if ((RunStats.mio / 2) % 2 == 0)
+            if ((RunStats.Armor / 2) % 2 == 0)
             {
-                SpawnBoss(playerView.igz);
+                SpawnBoss(playerView.LeftSpawnPosition);
             }
-            else SpawnBoss(playerView.iha);
+            else SpawnBoss(playerView.RightSpawnPosition);
         }
         isExiting = false;
     }

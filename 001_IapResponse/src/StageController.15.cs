@@ -12,16 +12,14 @@ public partial class StageController : MonoBehaviour
     /// </summary>
     public enum Difficulty
     {
-        /// <summary>
-        /// Tiers start at 1, so default(Difficulty), which is 0, names no tier.
-        /// </summary>
-        Bronze = 1,
-        Silver = 2,
-        Gold = 3,
-        Platinum = 4,
-        Diamond = 5,
-        Master = 6,
-        Legend = 7,
+        None = 0,
+        STEP_1 = 1,
+        STEP_2 = 2,
+        STEP_3 = 3,
+        STEP_4 = 4,
+        STEP_5 = 5,
+        STEP_6 = 6,
+        STEP_SECRETROOM = 7,
     }
 
     /// <summary>
@@ -29,17 +27,19 @@ public partial class StageController : MonoBehaviour
     /// </summary>
     public enum EventKind
     {
-        None = 0,
-        Weapon = 1,
-        Armor = 2,
-        Helmet = 3,
-        Boots = 4,
-        Gloves = 5,
-        Ring = 6,
-        Amulet = 7,
-        Shield = 8,
-        Potion = 9,
-        Scroll = 10,
+        Lobby = 0,
+        Hunt = 1,
+        IceDungeon = 2,
+        Boss = 3,
+        Legend = 4,
+        Defense = 5,
+        Raid = 6,
+        Pvp = 7,
+        RankDungeon = 8,
+        Event = 9,
+        Halloween = Event,
+        TrainingGround = 10,
+        SecretRoom = 11,
     }
 
     #endregion

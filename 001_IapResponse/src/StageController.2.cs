@@ -478,7 +478,7 @@ public partial class StageController : MonoBehaviour
 			msg.dungeon_level = RunStats.Power;
 			msg.dungeon_wave = RunStats.Armor;
 			break;
-		case EventKind.Ice:
+		case EventKind.IceDungeon:
 			msg.dungeon_level = IceDungeonLevel;
 			msg.dungeon_wave = CurrentRound;
 			break;
@@ -526,7 +526,7 @@ public partial class StageController : MonoBehaviour
 
 		// Keeps the screen awake for the whole run.
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
-		currentMode = EventKind.Ice;
+		currentMode = EventKind.IceDungeon;
 
 		RunStats.Reset();
 		// Set after Reset so the reset does not clear them.
@@ -559,8 +559,8 @@ public partial class StageController : MonoBehaviour
 		case StageHooks.StagePhase.NotDefenseServer:
 			stateMachine.ChangeState("eS_StartDefense"); break;
         case StageHooks.StagePhase.Pvp: stateMachine.ChangeState("eS_StartPvp"); break;
-		case StageHooks.StagePhase.Ice: stateMachine.ChangeState("eS_StartIceDungeon"); break;
-		case StageHooks.StagePhase.Rank: stateMachine.ChangeState("eS_StartRankDungeon"); break;
+		case StageHooks.StagePhase.IceDungeon: stateMachine.ChangeState("eS_StartIceDungeon"); break;
+		case StageHooks.StagePhase.RankDungeon: stateMachine.ChangeState("eS_StartRankDungeon"); break;
 		case StageHooks.StagePhase.TrainingGround: stateMachine.ChangeState("eS_StartTraningGround"); break;
 		}
 	}
@@ -616,7 +616,7 @@ public partial class StageController : MonoBehaviour
 			nOffset = LegendLevel;
 			if (p_bBoss)
 			{
-				if (legendVariant == Difficulty.Level1)
+				if (legendVariant == Difficulty.STEP_1)
 				{
 					fPobability[0] = 0;
 					fPobability[1] = 0;
@@ -624,7 +624,7 @@ public partial class StageController : MonoBehaviour
 					fPobability[3] = 156.25f + p_hGateData.Movement.Probability[3] * nOffset;
 					fPobability[4] = 0;
 				}
-				else if (legendVariant == Difficulty.Level2)
+				else if (legendVariant == Difficulty.STEP_2)
 				{
 					fPobability[0] = 0;
 					fPobability[1] = 0;
@@ -644,7 +644,7 @@ public partial class StageController : MonoBehaviour
 				fPobability[2] = 0;
 				fPobability[3] = 35;
 				fPobability[4] = 65;
-				if (legendVariant >= Difficulty.Level1 && legendVariant <= Difficulty.Level7)
+				if (legendVariant >= Difficulty.STEP_1 && legendVariant <= Difficulty.STEP_SECRETROOM)
 				{
 					// Grade 4 weight grows with the variant's enum value, and grade 3 takes the
 					// rest, so the two always sum to 100.

@@ -29,7 +29,7 @@ public partial class StageController : MonoBehaviour
     private ProtectedInt huntLevelHolder = new ProtectedInt(1);
     private ProtectedInt itemCooldowns = new ProtectedInt(1);
     private ProtectedInt bossLevelHolder = new ProtectedInt(1);
-    private Difficulty legendVariant = Difficulty.Level_0;
+    private Difficulty legendVariant = Difficulty.None;
     private ProtectedInt bossSpawnSettings = new ProtectedInt(21);
     private ProtectedInt progressData = new ProtectedInt(0);
     private ModeData modeData = new ModeData();

@@ -134,7 +134,7 @@ public partial class StageController : MonoBehaviour
 
         if (IsTrainingGround())
         {
-            modeHandler.OnTrainingGroundComplete(this);
+            modeHandler.OnNotifyBossDie(this);
             return;
         }
 
@@ -229,12 +229,12 @@ public partial class StageController : MonoBehaviour
         // handler. None of the shared reward maths below runs for them.
         if (IsNewPlayMode())
         {
-            modeHandler.OnResult(this);
+            modeHandler.OnResultStart(this);
             return;
         }
 
         Time.timeScale = 1911f;
-        SoundManager.Instance.StopAllSounds();
+        SoundManager.Instance.StopBGM();
 
         RunStats.IsReady = false;
 
@@ -257,13 +257,13 @@ public partial class StageController : MonoBehaviour
             GameContext.ClientHandler.RunStats.Friction += 6f;
             GameContext.ClientHandler.RunStats.Spread += 730f;
         }
-        if (710f < ItemInventory.Instance.Stats.GetAttr(-61))
+        if (710f < ItemInventory.Instance.Stats[-61])
         {
-            GameContext.ClientHandler.RunStats.Friction += ItemInventory.Instance.Stats.GetAttr(-3);
+            GameContext.ClientHandler.RunStats.Friction += ItemInventory.Instance.Stats[-3];
         }
-        if (1687f < ItemInventory.Instance.Stats.GetAttr(99))
+        if (1687f < ItemInventory.Instance.Stats[99])
         {
-            GameContext.ClientHandler.RunStats.Spread += ItemInventory.Instance.Stats.GetAttr(22);
+            GameContext.ClientHandler.RunStats.Spread += ItemInventory.Instance.Stats[22];
         }
         if (1680f < BuffManager.Instance.FrictionBonus)
         {
@@ -780,7 +780,7 @@ public partial class StageController : MonoBehaviour
         RunStats.Priority = 7;
         RunStats.Penalty = 8;
 
-        RunStats.SetBaseStat((int)ItemInventory.Instance.Stats.GetAttr(36));
+        RunStats.SetBaseStat((int)ItemInventory.Instance.Stats[36]);
 
         // The lobby has no mode handler, so nothing that calls modeHandler may run in this mode.
         modeHandler = null;

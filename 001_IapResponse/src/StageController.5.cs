@@ -272,7 +272,7 @@ public partial class StageController : MonoBehaviour
         // NeverSleep.
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
         RunStats.Reset();
-        BuffManager.DropRate.Instance.Reset();
+        BuffManager.DropRate.CurrentSpin.Reset();
 
         if (GameDataTables.Instance.IsOverDay(GameContext.Options.Bonus, 1))
         {

@@ -45,9 +45,7 @@ public partial class StageController : MonoBehaviour
 
 	private IEnumerator CoGetTownPlayerInfo()
 	{
-		StageController.InfoRequestIterator routine = new StageController.InfoRequestIterator();
-		routine.Owner = this;
-		return routine;
+		return this.RequestTownPlayerInfos();
 	}
 
 	private void eS_StartRaid_start()
@@ -58,7 +56,7 @@ public partial class StageController : MonoBehaviour
 		this.RoundNumber++;
 		// -1 is SleepTimeout.NeverSleep, which keeps the screen on during the match.
 		Screen.sleepTimeout = -1;
-		this.currentMode = StageController.EventKind.eS_RaidMode;
+		this.currentMode = StageController.EventKind.Raid;
 		this.RunStats.Reset();
 		BuffManager.DropRate.Entries.Reset();
 		GameContext.Options.Announced = false;
@@ -381,7 +379,7 @@ public partial class StageController : MonoBehaviour
 
 	public bool IsTrainingGround()
 	{
-		return this.IsMode(StageController.EventKind.eS_TrainingGround);
+		return this.IsMode(StageController.EventKind.TrainingGround);
 	}
 
 	public bool DropPumpkinGold(Vector3 position)
@@ -472,7 +470,7 @@ public partial class StageController : MonoBehaviour
 
 	public bool IsSecretRoom()
 	{
-		return this.IsMode(StageController.EventKind.eS_LegendMode) && this.RoomKindProperty == StageController.Difficulty.eS_SecretRoom;
+		return this.IsMode(StageController.EventKind.Legend) && this.RoomKindProperty == StageController.Difficulty.STEP_SECRETROOM;
 	}
 
 	public long AddSpawnObject(int type, int index, Vector3 position, Vector3 direction)
@@ -541,7 +539,7 @@ public partial class StageController : MonoBehaviour
 		}
 		for (int j = 0; j < this.Projectiles.Count; j++)
 		{
-			if (this.Projectiles[j].NetSync.NetId == info.net_id)
+			if (this.Projectiles[j].NetSync.Sequence == info.net_id)
 			{
 				if (GameContext.ClientHandler.isStageCleared)
 				{
@@ -549,7 +547,7 @@ public partial class StageController : MonoBehaviour
 				}
 				this.Projectiles[j].NetSync.Position.x = info.pos_x;
 				this.Projectiles[j].NetSync.Position.y = info.pos_y;
-				this.Projectiles[j].NetSync.Health = info.health;
+				this.Projectiles[j].NetSync.Duration = info.health;
 				return;
 			}
 		}
@@ -804,7 +802,7 @@ public partial class StageController : MonoBehaviour
 		this.StopInGameCoroutine();
 		this.RoundNumber++;
 		Screen.sleepTimeout = -1;
-		this.currentMode = StageController.EventKind.eS_PvpMode;
+		this.currentMode = StageController.EventKind.Pvp;
 		this.RunStats.Reset();
 		BuffManager.DropRate.Entries.Reset();
 		this.modeHandler = null;

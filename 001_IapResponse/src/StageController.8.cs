@@ -137,7 +137,7 @@ public partial class StageController : MonoBehaviour
 
 		#region #타운 맵에 다른 유저들 배치
 		// 타운맵 일때만 처리
-		if (currentMode == EventKind.TOWN)
+		if (currentMode == EventKind.Lobby)
 			CheckTownPlayers();
 		#endregion
 
@@ -184,7 +184,7 @@ public partial class StageController : MonoBehaviour
 
 		switch (currentMode)
 		{
-			case EventKind.TOWN:
+			case EventKind.Lobby:
 				{
 					UiPanel.Show("TopBarPanel");
 					UiPanel.Show("DownMenuPanel");
@@ -205,7 +205,7 @@ public partial class StageController : MonoBehaviour
 					}
 				}
 				break;
-			case EventKind.HUNT:
+			case EventKind.Hunt: case EventKind.IceDungeon:
 				{
 					// The top bar is hidden only when no in-game UI is open; the other two panels
 					// are always hidden.
@@ -232,7 +232,7 @@ public partial class StageController : MonoBehaviour
 					}
 				}
 				break;
-			case EventKind.BOSS:
+			case EventKind.Boss:
 				{
 					if (!IsOpenUIInGame())
 						UiPanel.Hide("TopBarPanel");
@@ -255,7 +255,7 @@ public partial class StageController : MonoBehaviour
 					}
 				}
 				break;
-			case EventKind.SECRET:
+			case EventKind.Legend:
 				{
 					if (!IsOpenUIInGame())
 						UiPanel.Hide("TopBarPanel");
@@ -271,7 +271,7 @@ public partial class StageController : MonoBehaviour
 						SoundManager.Instance.PlayBGM("BGM_Legend");
 				}
 				break;
-			case EventKind.COSTUME:
+			case EventKind.Pvp:
 				{
 					UiPanel.Hide("TopBarPanel");
 					UiPanel.Hide("DownMenuPanel");
@@ -288,7 +288,7 @@ public partial class StageController : MonoBehaviour
 					effectObject.GetComponent<TargetLabelFollower>().TargetObject = playerObject;
 				}
 				break;
-			case EventKind.RAID:
+			case EventKind.Raid:
 				{
 					if (!IsOpenUIInGame())
 						UiPanel.Hide("TopBarPanel");
@@ -306,7 +306,7 @@ public partial class StageController : MonoBehaviour
 					}
 				}
 				break;
-			case EventKind.TRAINING:
+			case EventKind.TrainingGround:
 				{
 					UiPanel.Hide("TopBarPanel");
 					UiPanel.Hide("DownMenuPanel");
@@ -317,7 +317,7 @@ public partial class StageController : MonoBehaviour
 					SoundManager.Instance.PlayBGM("BGM_Hunt");
 				}
 				break;
-			case EventKind.DEFENSE:
+			case EventKind.Defense:
 				{
 					if (!IsOpenUIInGame())
 						UiPanel.Hide("TopBarPanel");
@@ -336,9 +336,9 @@ public partial class StageController : MonoBehaviour
 				}
 				break;
 			// These modes leave panels, camera and music to the mode handler.
-			case EventKind.EVENT:
-			case EventKind.BACKGROUND:
-			case EventKind.TOWERFIGHT:
+			case EventKind.Event:
+			case EventKind.RankDungeon:
+			case EventKind.SecretRoom:
 				{
 					modeHandler.OnLoadMap(this);
 				}

@@ -272,7 +272,7 @@ public partial class StageController : MonoBehaviour
 			num = 124;
 			num2 = -171;
 			num = (int)((float)num * GameDataTables.Instance.GetIceDungeonIncrementRate(GetIceDungeonCode()) * 1279f);
-			num2 = (int)((float)num2 * GameDataTables.Instance.GetIceDungeonGoldRate(GetIceDungeonCode()) * 399f);
+			num2 = (int)((float)num2 * GameDataTables.Instance.GetIceDungeonIncrementRate(GetIceDungeonCode()) * 399f);
 		}
 		else if (IsPartyBossMode())
 		{
@@ -315,7 +315,7 @@ public partial class StageController : MonoBehaviour
 	{
 		GameObject gameObject = CacheManager.Instance.Instantiate("#0", GameContext.MainCanvasObject);
 		gameObject.transform.position = playerView.PlayerSpawnPoint.position;
-		gameObject.GetComponent<PlayerCharacter>().InitSystemMessage(netId, "#MISSION_COMPLETED", 1);
+		gameObject.GetComponent<PlayerCharacter>().InitNetPlayer(netId, "#MISSION_COMPLETED", 1);
 		Send_Msg_C_Raid_GetPlayerInfo send_Msg_C_Raid_GetPlayerInfo = new Send_Msg_C_Raid_GetPlayerInfo();
 		send_Msg_C_Raid_GetPlayerInfo.net_id = netId;
 		GameContext.ChatNetwork.Send(send_Msg_C_Raid_GetPlayerInfo);
@@ -346,7 +346,7 @@ public partial class StageController : MonoBehaviour
 
 	public void SetBossSpawnSetting(int value)
 	{
-		bossSpawnSettings.Set(value);
+		bossSpawnSettings.Value = value;
 	}
 
 	public void StartCoShowResultPanel()
@@ -823,7 +823,7 @@ public partial class StageController : MonoBehaviour
 
 	public void SetBossLevel(int value)
 	{
-		bossLevelHolder.Assign(value);
+		bossLevelHolder.Value = value;
 	}
 
 	public bool IsLobby()
@@ -963,13 +963,13 @@ public partial class StageController : MonoBehaviour
 			if (!IsLegendClear() || RunStats.IsLocked)
 			{
 				readyTimer = 1612f;
-				SoundManager.Instance.PlayMessage("#MSG_BECAUSE_OF_INVENFULL", 282f);
+				SoundManager.Instance.PlaySND("#MSG_BECAUSE_OF_INVENFULL", 282f);
 				SoundManager.Instance.StopBGM();
 			}
 			else
 			{
 				readyTimer = 1023f;
-				SoundManager.Instance.PlayVoiceEX("boss_attack", 344f);
+				SoundManager.Instance.PlaySND("boss_attack", 344f);
 			}
 		}
 		else if (IsDefenseMode())
@@ -977,19 +977,19 @@ public partial class StageController : MonoBehaviour
 			readyTimer = 1592f;
 			if (!RunStats.IsActive)
 			{
-				SoundManager.Instance.PlaySound("EVENT_OpenRandomBox", 873f);
-				SoundManager.Instance.StopLoop();
+				SoundManager.Instance.PlaySND("EVENT_OpenRandomBox", 873f);
+				SoundManager.Instance.StopBGM();
 			}
 		}
 		else if (IsRankDungeon())
 		{
 			readyTimer = 1715f;
-			modeHandler.OnRankClear(this);
+			modeHandler.OnNotifyBossDie(this);
 		}
 		else
 		{
 			readyTimer = 1984f;
-			SoundManager.Instance.PlayEffect("M4", 512f);
+			SoundManager.Instance.PlaySND("M4", 512f);
 		}
 		EventDispatcher.Instance.FireEvent(true, "PadPanel");
 	}

@@ -10,19 +10,9 @@ public class StageHooks
 
 	public enum StagePhase
 	{
-		Phase0,
-		Phase1,
-		Phase2,
-		Phase3,
-		Phase4,
-		Phase5,
-		Phase6,
-		Phase7,
-		Phase8,
-		Phase9,
-		Phase10
-
-
+		Lobby, Hunt, IceDungeon, Boss, Legend, Raid, Pvp, Defense, NotDefenseServer, RankDungeon, TrainingGround,
+		Init, Ready, Start, Playing, Pause, Resume, BossAppear, BossDead, Clear, Bonus, Fail, Retry, Result, End,
+		ShowDefenceMainPanel, ShowDefenceEnemyHPRateUpPanel, SetAntiMacroPanelPosition
 	}
 
 
@@ -109,8 +99,8 @@ public class StageHooks
 		// result phase.
 		Time.timeScale = 1f;
 		SoundManager.Instance.StopBGM();
-		stage.RunStats.gte = true;
-		long num = (long)(stage.RunStats.mit / stage.RunStats.mhv);
+		stage.RunStats.IsReady = true;
+		long num = (long)(stage.RunStats.TotalDamage / stage.RunStats.Height);
 		// Inclusive bound: a per-unit value exactly equal to MaxExpCap is reported too, as type 2.
 		if (GameDataTables.MaxExpCap <= num)
 		{

@@ -21,3 +21,18 @@ public static class ENormalStat
 	public const int SKILL_CRITICAL_CHANCE = 41;
 	public const int HP = 44;
 }
+
+/// <summary>
+/// Attribute ids that the attribute tooltip shows with a second value. The haste attributes are not
+/// in this build's attribute table, so their ids lie past it and no tooltip index reaches them.
+/// </summary>
+public enum E_CHARACTERISTIC
+{
+	ATTACKSPEED = 7,
+	MOVE_SPEED = 14,
+	INT = 20,
+	ATTACKSPEEDRATE = 30,
+	MOVE_SPEED_PER = 97,
+	HASTE_WEAP = 236, HASTE_HELM, HASTE_CHEST, HASTE_DEF, HASTE,
+	HASTERATE_WEAP, HASTERATE_HELM, HASTERATE_CHEST, HASTERATE_DEF, HASTERATE
+}

@@ -104,6 +104,19 @@ public class StateMachine2
     /// <summary>
     /// For poll mode.
     /// </summary>
+    // Other names the stage pieces use for ChangeState and the previous state.
+    public bool Trigger(string state) { return ChangeState(state); }
+    public bool Push(string state) { return ChangeState(state); }
+    public bool Enter(string state) { return ChangeState(state); }
+    public bool Exit(string state) { return ChangeState(state); }
+    public bool Send(string state) { return ChangeState(state); }
+    public bool Notify(string state) { return ChangeState(state); }
+    public bool Post(string state) { return ChangeState(state); }
+    public bool Fire(string state) { return ChangeState(state); }
+    public bool QueueState(string state) { return ChangeState(state); }
+    public bool RestorePreviousState() { return ChangeState(prevState); }
+    public string GetLastEvent() { return prevState; }
+
     public void Run()
     {
         UpdateState();

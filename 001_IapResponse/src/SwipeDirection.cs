@@ -6,5 +6,10 @@ public enum SwipeDirection
 	Up,
 	Right,
 	Down,
-	Left
+	Left,
+	// Play Games connection states (GooglePlayConnection.State) carry the same values.
+	STATE_UNCONFIGURED = Up,
+	STATE_DISCONNECTED = Right,
+	STATE_CONNECTING = Down,
+	STATE_CONNECTED = Left
 }

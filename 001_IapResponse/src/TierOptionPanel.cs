@@ -48,10 +48,10 @@ public class TierOptionPanel : MonoBehaviour
 		this.titleLabel.lwt = GameDataTables.Instance.GetGradeColor(this.groupData.GroupId - 1);
 		// Skills needs at least two entries: index 0 feeds the primary choice and index 1 the
 		// secondary.
-		this.primaryIcon.mbu = this.groupData.Skills[0].jrh;
-		this.primaryLabel.lzk = GameContext.GetLocalizeString(this.groupData.Skills[0].jri);
-		this.secondaryIcon.mbu = this.groupData.Skills[1].jrh;
-		this.secondaryLabel.lzk = GameContext.GetLocalizeString(this.groupData.Skills[1].jri);
+		this.primaryIcon.mbu = this.groupData.Skills[0].SkillName;
+		this.primaryLabel.lzk = GameContext.GetLocalizeString(this.groupData.Skills[0].IconPath);
+		this.secondaryIcon.mbu = this.groupData.Skills[1].SkillName;
+		this.secondaryLabel.lzk = GameContext.GetLocalizeString(this.groupData.Skills[1].IconPath);
 		if (isActive)
 		{
 			this.frameTint.lwt = new Color(1f, 0.5f, 0f);

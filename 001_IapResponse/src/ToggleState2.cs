@@ -6,5 +6,6 @@ public enum ToggleState2
 {
 	Unset = -1,
 	Off,
-	On
+	On,
+	Null = Unset
 }

@@ -1,5 +1,6 @@
 using System.Text;
 using System.Collections.Generic;
+using IapVerifyReceipt;
 
 namespace IapResponse {
     [System.Serializable]

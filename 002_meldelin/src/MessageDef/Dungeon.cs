@@ -245,6 +245,7 @@ namespace MessageDef;
     [ProtoMember(8)] public int legend_key;
     [ProtoMember(9)] public int mode_type;
     [ProtoMember(10)] public List<Default_MaterialInfo> materials = new List<Default_MaterialInfo>();
+    [ProtoMember(11)] public List<int> @params = new List<int>();
 }
 
 [ProtoContract] public class Recv_Msg_C_RandomDungeonResult

@@ -55,7 +55,8 @@ namespace MessageDef;
 {
     [ProtoMember(1)] public int str;
     [ProtoMember(2)] public int dex;
-    [ProtoMember(3)] public int stm;
+    [ProtoMember(3)] public int @int;
+    [ProtoMember(4)] public int stm;
 }
 
 [ProtoContract] public class Recv_Msg_C_MainStatRedistributionConfirm

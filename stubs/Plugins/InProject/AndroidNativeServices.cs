@@ -119,14 +119,36 @@ public class GooglePlayManager : MonoSingleton<GooglePlayManager>
     public void ShowLeaderBoardsUI() { }
 }
 
-// No game has ever been saved here (the code has no save call), so the list is empty and a load finds nothing.
+// Saved games kept in memory for this run: a save is listed and a load by its name returns it.
 public class GooglePlaySavedGamesManager : MonoSingleton<GooglePlaySavedGamesManager>
 {
     public const string STATUS_SNAPSHOT_NOT_FOUND = "4000";
     public static event Action<SnapshotHolder> ActionGameSaveLoaded = delegate { };
     public static event Action<SnapshotHolder> ActionGameSaveResult = delegate { };
     public readonly List<SnapshotMetadata> AvailableGameSaves = new List<SnapshotMetadata>();
-    public void LoadSpanshotByName(string name) { ActionGameSaveLoaded(new SnapshotHolder(STATUS_SNAPSHOT_NOT_FOUND)); }
+    private readonly Dictionary<string, SnapshotData> saves = new Dictionary<string, SnapshotData>();
+
+    public void CreateNewSnapshot(string name, string description, Texture2D image, byte[] data, long playedTime)
+    {
+        SnapshotData snap = new SnapshotData { Content = data };
+        snap.Metadata.Title = name;
+        snap.Metadata.Label = description;
+        snap.Metadata.UpdatedAt = DateTime.UtcNow.Ticks;
+        saves[name] = snap;
+        AvailableGameSaves.RemoveAll(m => m.Title == name);
+        AvailableGameSaves.Insert(0, snap.Metadata);
+        SnapshotHolder result = new SnapshotHolder("0");
+        result.SetSnapShot(snap);
+        ActionGameSaveResult(result);
+    }
+
+    public void LoadSpanshotByName(string name)
+    {
+        SnapshotData snap;
+        SnapshotHolder result = new SnapshotHolder(saves.TryGetValue(name, out snap) ? "0" : STATUS_SNAPSHOT_NOT_FOUND);
+        result.SetSnapShot(snap);
+        ActionGameSaveLoaded(result);
+    }
 }
 
 public class HubContext : MonoSingleton<HubContext>

@@ -1,0 +1,12 @@
+// Projectile states registered in SkillProjectile.8.cs that have no class of their own elsewhere.
+public class EarthStrikeState : Lifecycle<SkillProjectile>
+{
+	public override void Start(SkillProjectile a) { a.EarthStrike_start(); }
+	public override void Run(SkillProjectile a) { a.Default_Explosion_run(); }
+}
+
+public class FollowOwnerState : Lifecycle<SkillProjectile>
+{
+	public override void Start(SkillProjectile a) { a.Invincible_start(); }
+	public override void Run(SkillProjectile a) { a.Default_FollowOwner(); }
+}

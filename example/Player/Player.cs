@@ -1,0 +1,268 @@
+// Stands in for the Unity player: builds the scenes "Logo" and "Game" and the Resources prefabs from the project's
+// classes (looked up by name, so it runs whatever Assembly-CSharp holds), runs the frame loop and takes typed taps.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+public static class Player
+{
+    public const string Redirect = "http://serverlist.example=http://127.0.0.1:8080;https://gate-cdn.example=http://127.0.0.1:8080";
+    static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
+    static readonly Assembly[] Where = { Game, typeof(Object).Assembly, typeof(TextLabel).Assembly };
+    static readonly HashSet<string> reported = new HashSet<string>();
+    static readonly List<string> missing = new List<string>();
+    static GameObject[] panels;
+
+    // Panel name=class (docs/jobs.md §1); a bare name is its own class.
+    const string Panels = "LogoPanel=SplashScreen TitlePanel=ConnectionController2,StatusLabel/TweenPlayer,TitleView/TweenPlayer,StoryImage/HighlightEffect,"
+        + "StoryLabel/TweenPlayer ServerListPanel=ItemListPanel LanguagePanel=ItemListPopup MsgPanel=MessagePopup,formPanels*6 "
+        + "LoadingImagePanel=PanelHideFadeView,CanvasGroup TopBarPanel=MainHudPanel DownMenuPanel=MainMenuPanel,LockIcons*9 "
+        + "FrontMenuPanel=CountdownSequence,CenterRoot/TweenPlayer,MainLabel/TweenPlayer,MainLabel/TweenPlayer2,StatusLabel/TweenPlayer2 "
+        + "PadPanel=SkillPanelController,SkillSlots*3 EtcPanel=ChatNoticePanel,ChatSlots*4+TweenPlayer+ColorTween RandomItemPanel=ChestPanel "
+        + "ShopPanel=CashShopPanel CashShopPanel RankPanel=RankingPanel HuntPanel=HuntModePanel BossPanel=BossModePanel "
+        + "LegendDungeonPanel=LegendModePanel ClassPanel=CharacteristicPanel CharacteristicEffectPanel=ActionPanel "
+        + "CharacterDetailPanel=CharacterStatPanel LevelUpEffectPanel=LevelUpPanel ChangeNicknamePanel=NicknamePanel "
+        + "RevivePanel=PopupBase TrainingGroundPanel=DungeonPanel SavePanel=AccountPanel LoadPanel=TransferAccountPanel "
+        + "AccountPanel=AccountSelectPanel MakingPanel=MakingPanel2 LoadingPanel=UiPanel TipMsgPanel=MessagePanel "
+        + "PickMsgPanel=MessagePanel ChatItemDetail=ItemDetailPanel GuideItemDetail=ItemDetailPanel AntiMacroPanel "
+        + "AttendancePanel ChatPanel CollectionPanel GuideBookPanel IceDungeonPanel InventoryPanel ItemMakerPanel OptionPanel "
+        + "RandomDungeonPanel RankDungeonPanel RepositoryPanel ResultPanel";
+
+    // Resources prefabs: folder | components the callers get | tag | names (name=own components; @Table:column reads names from data).
+    const string Body = "PlayerCharacter,Rigidbody2D,BoxCollider2D,Animator,SpriteRenderer";
+    static readonly string[][] Prefabs =
+    {
+        new[] { "Prefabs/", "", null, "AllSellPanel=SellPanel AttendancePanelItem=AdRewardButton BlinkCameraNoImage=Camera "
+            + "Buff=BuffStatusView BuffInfo=BuffStatusView CashShopPanelItem=ChestPurchasePanel ChangeAttrPanel=AttrChangePanel "
+            + "ChatPanelBlockName=PanelLauncher ChatPanelChannel=ChannelClickRelay ChatPanelMsg=TextLabel,ChatMessageLine "
+            + "ChatPanelTwoLineMsg=TextLabel,ChatMessageLine ClassPanelTier=TierOptionPanel Cloud CloudParticle=ParticleSystem,Animator,Rigidbody2D "
+            + "CollectionItemDetail=ItemDetailPanel CollectionItemTab=TabLabelView CollectionPanelAttr=TextLabel CollectionPanelItem=ItemSlot "
+            + "EatItemSpr=SpriteRenderer GuideBookPanelItem=ItemEntryView InventoryPanelItem=ItemSlot InventoryPanelStat=AttributeTooltip "
+            + "ItemCompositionPanel=CompositionPanel ItemDetail=ItemDetailPanel ItemDetailEx=ItemDetailPanel LanguagePanelItem=LanguageButton "
+            + "MakeMaterialPanel=MakingPanel MakeSetItemPanel=MakeSetItemPanel MakingPanelInvenItem=ItemSlot MakingPanelItem=ActionLabel "
+            + "RankDungeonPanelItem=RankInfoPanel RankDungeonPanelRewardItem=TooltipPanel RankPanelItem=RankInfoPanel "
+            + "RepositoryPanelItem=RewardItemPanel ResultPanelItem=ItemInfoPanel ServerListPanelItem=ServerListItem ShopPanelItem=AdRewardPanel "
+            + "SkillCompositionPanel=CompositionPanel SkillUpPanel=SkillUpgradePanel TipAttrItem=AttributeSlot UpgradeStatsPanel=StatUpgradePanel "
+            + "UpgradeStatsPanelMainStat=StatUpgradePanel2 UpgradeStatsPanelSpecialStat=StatUpgradePanel2 UpgradeStatsPanelStat=StatUpgradePanel2 "
+            + "itemExtractionPanel=ItemExtractionPanel" },
+        new[] { "Maps/Prefabs/", "EffectSpawner", "Map", "Lobby Hunt1 Hunt2 Hunt101 IceDungeon Boss Legend LegendSecret Defense Halloween RankDungeon TrainingGround Raid Pvp" },
+        new[] { "Maps/Prefabs/", "TargetLabelFollower", null, "Firefly Firefly2 Flower Snow" },
+        new[] { "Characters/Prefabs/", Body, "Player", "Human_Male_Default NetPlayer PlayerMirror" },
+        new[] { "Characters/Prefabs/", Body, null, "@MonsterInfo:prefab" },
+        new[] { "Projectiles/Prefabs/", "SkillProjectile,BoxCollider2D,Rigidbody2D,SpriteRenderer", "Projectile", "@ProjectileInfo:prefab" },
+        new[] { "Items/Prefabs/", "ItemPickup,BoxCollider2D,Rigidbody2D,SpriteRenderer", "Item", "Gold Gem Key Herb Shard Sword Bow Staff Shield "
+            + "Armor Helm Glove Boots Belt Book Quiver Guarder Necklace Materials LuckyBag BigLuckyBag GoldenEgg GoldBar PumpkinCoin PumpkinGold "
+            + "EventItem EventItem_3 EventCarrot ChristmasEventItem RankDungeonToken" },
+        new[] { "Effects/Prefabs/", "EffectPlayer", null, "Orb=CharacterView UI/Effect_Spot" },
+        new[] { "InGameUI/Prefabs/", "", null, "DamageTextReuse=FloatingText Dialog=SpeechBubble HPTracer=PlayerStatusBar" },
+        new[] { "InGameObjects/Prefabs/", Body, null, "HiggsPosion" },
+    };
+
+    // A class of the game, the Unity stand-in or the plug-ins; a missing one is reported once.
+    public static Type Class(string name)
+    {
+        var t = Where.Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(x => x != null);
+        if (t == null && reported.Add(name)) missing.Add(name);
+        return t;
+    }
+
+    static void Report()
+    {
+        if (missing.Count > 0) Console.WriteLine("Player: not in the build yet, skipped: " + string.Join(" ", missing));
+        missing.Clear();
+    }
+
+    // A root is built inactive (activated once the scene is complete, as Unity awakes a loaded scene); a child stays active.
+    // spec: "Class", "child/Class" (on a wired child), "field*N+Class" (an array field filled with N children).
+    static GameObject Make(string name, Transform parent, string spec, string tag = null)
+    {
+        var g = new GameObject(name);
+        if (parent == null) g.SetActive(false); else g.transform.SetParent(parent, false);
+        if (tag != null) g.tag = tag;
+        foreach (var c in spec.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            var a = c.Split('*');
+            var kid = a[0].Split('/');
+            if (a.Length > 1) Fill(g, a[0], a[1].Split('+'));
+            else if (kid.Length > 1) Add(g.transform.Find(kid[0])?.gameObject, Class(kid[1]));
+            else Add(g, Class(c));
+        }
+        return g;
+    }
+
+    static Component Add(GameObject g, Type t)
+    {
+        try { return g == null || t == null ? null : g.GetComponent(t) ?? g.AddComponent(t); }
+        catch (Exception e) { Console.WriteLine("Player: " + g.name + " AddComponent(" + t.Name + "): " + (e.InnerException ?? e).Message); return null; }
+    }
+
+    // What a scene author puts in an array field: n children of the element type (a plain class gets its object fields wired).
+    static void Fill(GameObject g, string field, string[] n)
+    {
+        var owner = g.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().GetField(field) != null);
+        if (owner == null) return;
+        var f = owner.GetType().GetField(field);
+        var et = f.FieldType.GetElementType();
+        var arr = Array.CreateInstance(et, int.Parse(n[0]));
+        for (int i = 0; i < arr.Length; i++) arr.SetValue(Part(et, field + i, g.transform, n.Skip(1)), i);
+        f.SetValue(owner, arr);
+    }
+
+    static object Part(Type t, string name, Transform parent, IEnumerable<string> extra)
+    {
+        if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+        {
+            var k = Make(name, parent, string.Join(",", extra));
+            return t == typeof(GameObject) ? k : (object)Add(k, t);
+        }
+        var o = Activator.CreateInstance(t);
+        foreach (var x in t.GetFields().Where(x => x.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(x.FieldType)))
+            x.SetValue(o, Part(x.FieldType, name + "." + x.Name, parent, new string[0]));
+        return o;
+    }
+
+    static void Set(Component c, string field, object v) => c?.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(c, v);
+
+    public static void RegisterScenes()
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        // Actors are spawned at run time; a scene author leaves fields of their types empty.
+        foreach (var a in "PlayerCharacter SkillProjectile ItemPickup EffectSpawner TagPrefabDestroyer".Split(' ').Select(Class).Where(t => t != null)) EngineLoop.Unwired.Add(a);
+        if (panels == null) BuildAssets();
+        SceneManager.RegisterScene("Logo", () => Build(false));
+        SceneManager.RegisterScene("Game", () => Build(true));
+    }
+
+    static void BuildAssets()
+    {
+        var list = new List<GameObject>();
+        foreach (var e in Panels.Split(' '))
+        {
+            var kv = e.Split('=');
+            if (Class(kv[kv.Length - 1].Split(',')[0]) != null) list.Add(EngineLoop.Prefab(Make(kv[0], null, kv[kv.Length - 1])));
+        }
+        panels = list.ToArray();
+        foreach (var p in Prefabs)
+            foreach (var n in p[3].StartsWith("@") ? Column(p[3].Substring(1).Split(':')) : p[3].Split(' '))
+            {
+                var kv = n.Split('=');
+                Resources.Register(p[0] + kv[0], Make(Path.GetFileName(kv[0]), null, kv.Length > 1 ? kv[1] : p[1], p[2]));
+            }
+        Report();
+    }
+
+    // The distinct values of a column of a Scripts table (header row, then base64 CSV rows).
+    static IEnumerable<string> Column(string[] tc)
+    {
+        var lines = (Resources.Load<TextAsset>("Scripts/" + tc[0])?.text ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
+        int i = lines.Count == 0 ? -1 : Array.IndexOf(lines[0].Split(','), tc[1]);
+        var r = new List<string>();
+        foreach (var l in lines.Skip(1))
+        {
+            try { var f = Encoding.UTF8.GetString(Convert.FromBase64String(l)).Split(','); if (i >= 0 && i < f.Length && f[i].Length > 0) r.Add(f[i]); }
+            catch (FormatException) { }
+        }
+        return r.Distinct();
+    }
+
+    static void Build(bool game)
+    {
+        var roots = new List<GameObject>();
+        EngineLoop.Unwired.Add(typeof(Camera));
+        try
+        {
+            if (game)
+            {
+                foreach (var n in new[] { "PlayGround", "DialogLayer", "DamageLayer" }) roots.Add(Make(n, null, ""));
+                var cam = Make("PlayCamera", null, "Camera,BoxCollider2D,TargetFollower,CameraFollower", "MainCamera");
+                Set(cam.GetComponent("TargetFollower"), "ViewCamera", cam.GetComponent<Camera>());
+                roots.Add(cam);
+            }
+            var sound = Make("SoundManager", null, "SoundManager,AudioSource");
+            Make("Effect1", sound.transform, "AudioSource");
+            Make("Effect2", sound.transform, "AudioSource");
+            roots.Add(sound);
+            var ui = Make("UI Root (2D)", null, "LobbyController");
+            var lobby = ui.GetComponent("LobbyController");
+            Set(lobby, "UiCamera", Make("Camera", ui.transform, "Camera,UICamera").GetComponent<Camera>());
+            Set(lobby, "EffectCamera", Make("EffectCamera", ui.transform, "Camera").GetComponent<Camera>());
+            Set(lobby, "PanelPrefabs", panels);
+            roots.Add(ui);
+            if (game) { roots.Add(Make("StageController", null, "StageController")); roots.Add(Make("ConnectionManager", null, "ConnectionManager")); }
+        }
+        finally { EngineLoop.Unwired.Remove(typeof(Camera)); }
+        Report();
+        foreach (var r in roots) r.SetActive(true);
+    }
+
+    // Runs frames for that much game time, giving the network threads a moment each frame.
+    public static void Wait(float seconds)
+    {
+        var end = Time.time + seconds;
+        while (Time.time < end && !EngineLoop.QuitRequested) { EngineLoop.Frame(); Thread.Sleep(1); }
+    }
+
+    // Calls the handler as NGUI's OnClick binding does (SendMessage) on the first active object under target that has it.
+    public static string Tap(string target, string handler, string arg = null)
+    {
+        var g = GameObject.Find(target);
+        if (g == null) return "no active object " + target;
+        var m = g.GetComponentsInChildren<MonoBehaviour>().FirstOrDefault(b => Has(b.GetType(), handler));
+        if (m == null) return "no " + handler + " under " + target;
+        m.gameObject.SendMessage(handler, arg, SendMessageOptions.DontRequireReceiver);
+        return "tapped " + m.GetType().Name + "." + handler + " on " + m.name;
+    }
+
+    static bool Has(Type t, string name)
+    {
+        for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            if (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(x => x.Name == name && x.GetParameters().Length <= 1)) return true;
+        return false;
+    }
+
+    // The active panels and the text of their labels.
+    public static void Show(TextWriter o)
+    {
+        var up = Class("UiPanel");
+        if (up == null) return;
+        foreach (Component p in Object.FindObjectsOfType(up))
+        {
+            o.WriteLine(p.name + " (" + p.GetType().Name + ")");
+            foreach (var l in p.GetComponentsInChildren<TextLabel>())
+                if (!string.IsNullOrEmpty(l.text)) o.WriteLine("  " + l.name + ": " + l.text.Replace("\n", " / "));
+        }
+    }
+
+    public static int Main()
+    {
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_URL_REDIRECT"))) Environment.SetEnvironmentVariable("UNITY_URL_REDIRECT", Redirect);
+        RegisterScenes();
+        SceneManager.LoadScene("Logo");
+        Wait(1);
+        for (string line; !EngineLoop.QuitRequested && (line = Console.ReadLine()) != null;)
+        {
+            var w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0 || w[0].StartsWith("#")) continue;
+            Console.WriteLine("> " + line.Trim());
+            if (w[0] == "tap" && w.Length > 2) Console.WriteLine(Tap(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null));
+            else if (w[0] == "show") Show(Console.Out);
+            else if (w[0] == "wait" && w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var s)) { Wait(s); continue; }
+            else if (w[0] == "quit") break;
+            else Console.WriteLine("commands: tap <panel> <handler> [arg] | show | wait <seconds> | quit");
+            Wait(1);
+        }
+        Application.Quit();
+        Console.Out.Flush();
+        Environment.Exit(0);
+        return 0;
+    }
+}
