@@ -12,9 +12,19 @@ public static class GameInfo
 	private static Dictionary<string, string[]> table;
 	private static string current;
 
-	public static Dictionary<string, string[]> strbyid
+	/// <summary>Every key with its text in the current language.</summary>
+	public static Dictionary<string, string> strbyid
 	{
-		get { Load(); return table; }
+		get
+		{
+			Load();
+			Dictionary<string, string> texts = new Dictionary<string, string>();
+			foreach (string key in table.Keys)
+			{
+				texts[key] = Get(key);
+			}
+			return texts;
+		}
 	}
 
 	public static string[] Languages

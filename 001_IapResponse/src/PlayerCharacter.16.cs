@@ -320,11 +320,12 @@ public partial class PlayerCharacter : MonoBehaviour {
 	// (hunt monsters are set up as Puppet, bosses as Boss).
 	public enum CharacterRole
 	{
-		Player = 0, Boss = 1, Golden = 2, Monster = 3, Elite = 4, Pet = 5, Mirror = 6, Skeleton = 7, Object = 8, NetPlayer = 9,
+		Player = 0, Boss = 1, Golden = 2, Monster = 3, Elite = 4, Pet = 5, Mirror = 6, Skeleton = 7, Object = 8,
 		Variant0 = 0, Variant1, Variant2, Variant3, Variant4, Variant5, Variant6, Variant7, Variant8,
 		PLAYER = Player, player = Player, eT_Player = Player, TYPE_PLAYER = Player, User = Player, SELECT = Player,
+		HUMAN = Player, TYPE_NETPLAYER = Player, NONE = Player,
 		BOSS = Boss, boss = Boss, eT_BOSS = Boss, TYPE_BOSS = Boss, MiniBoss = Boss, MiddleBoss = Boss, LEGEND_HELL = Boss, HELL = Boss, EXTRA = Boss, Immortal = Boss,
-		Treasure = Golden, Bonus = Golden,
+		Treasure = Golden, Bonus = Golden, enemy3 = Golden,
 		Puppet = Monster, PUPPET = Monster, TYPE_PUPPET = Monster, MONSTER = Monster, TYPE_MONSTER = Monster, NORMAL = Monster, ENEMY = Monster,
 		SUB_ENEMY = Monster, MINION = Monster, DEFMONSTER = Monster, POINT = Monster, Hit = Monster, CHASER = Monster, Temporary = Monster, enemy2 = Monster,
 		ELITE = Elite, elite = Elite, TYPE_ELITE = Elite, EliteMonster = Elite, CHAMPION = Elite, enemy1 = Elite,
@@ -332,8 +333,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 		MIRROR = Mirror, eT_PlayerMirror = Mirror, eT_Mirror = Mirror,
 		eT_PlayerSkeleton = Skeleton, Summon = Skeleton, SUMMON = Skeleton, helper = Skeleton,
 		OBJECT = Object, DEFENCE_TYPE = Object, TYPE_DEFENSE_TARGET = Object, Higgs = Object, Totem = Object, heal = Object, Npc = Object, DUMMY = Object, Unknown = Object,
-		RC_GREEN = Object, RC_RED = Object, RC_RANSEN = Object, RC_BLACK = Object, enemybullet = Object, enemy4 = Object,
-		HUMAN = NetPlayer, TYPE_NETPLAYER = NetPlayer, NONE = NetPlayer, enemy3 = NetPlayer
+		RC_GREEN = Object, RC_RED = Object, RC_RANSEN = Object, RC_BLACK = Object, enemybullet = Object, enemy4 = Object
 	}
 
 	[Flags]

@@ -1342,9 +1342,9 @@ public class ResultPanel : UiPanel
 
         yield return new WaitForSeconds(0.05f);
 
-        if (0f < GameContext.ClientHandler.RunStats.TotalExpPct)
+        if (0f < GameContext.ClientHandler.RunStats.Friction)
         {
-            ExpBonusLabel.text = "EXP\n+" + GameContext.ClientHandler.RunStats.TotalExpPct.ToString("#0.#%");
+            ExpBonusLabel.text = "EXP\n+" + GameContext.ClientHandler.RunStats.Friction.ToString("#0.#%");
             ExpBonusLabel.gameObject.SetActive(true);
         }
 
@@ -1487,12 +1487,12 @@ public class ResultPanel : UiPanel
 
         yield return new WaitForSeconds(0.1f);
 
-        if (0f < GameContext.ClientHandler.RunStats.TotalGoldPct)
+        if (0f < GameContext.ClientHandler.RunStats.Spread)
         {
-            GoldBonusLabel.text = "GOLD\n+" + GameContext.ClientHandler.RunStats.TotalGoldPct.ToString("#0.#%");
+            GoldBonusLabel.text = "GOLD\n+" + GameContext.ClientHandler.RunStats.Spread.ToString("#0.#%");
             if (GameContext.ClientHandler.IsHuntMode())
             {
-                GoldBonusLabel.text = GoldBonusLabel.text + "\n+" + GameContext.ClientHandler.RunStats.HuntModeBonusGold.ToString("#,0");
+                GoldBonusLabel.text = GoldBonusLabel.text + "\n+" + GameContext.ClientHandler.RunStats.Reach.ToString("#,0");
             }
             GoldBonusLabel.gameObject.SetActive(true);
         }
@@ -1501,9 +1501,9 @@ public class ResultPanel : UiPanel
 
         yield return new WaitForSeconds(0.05f);
 
-        if (0f < GameContext.ClientHandler.RunStats.TotalKeyPct)
+        if (0f < GameContext.ClientHandler.RunStats.Gravity)
         {
-            KeyBonusLabel.text = "KEY\n+" + GameContext.ClientHandler.RunStats.TotalKeyPct.ToString("#0.#%");
+            KeyBonusLabel.text = "KEY\n+" + GameContext.ClientHandler.RunStats.Gravity.ToString("#0.#%");
             KeyBonusLabel.gameObject.SetActive(true);
         }
 

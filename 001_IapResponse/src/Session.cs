@@ -12,10 +12,10 @@ public class Session
 	// Level = exp, Durability = gold, Rank = gem, Capacity = key, Ammo = herb, Range = shard/tokens, Stock = auto-sold gold.
 	public long Level, Durability, TotalDamage;
 	public int Rank, Capacity, Ammo, Range, Gold, Stock, Phase, Armor, Power, Lifetime, Shield, Priority, Penalty, Reach, Lives, Cost, Health;
-	public int Tier, Reserve, SentItemCount, WaveCount, BonusCount, ReviveCount, AttackCount, MaxDamage, ComboCount, MaxCombo, TotalDefenseCount, PKCount;
-	public int EventContainerCount, BonusReach, StoneReward, RepeatReward, MonthlyKey, MonthlyGem, MonthlyHerb, HuntModeBonusGold, ExtraCount, BaseStat;
+	public int Tier, Reserve, SentItemCount, BonusCount, ReviveCount, MaxDamage, ComboCount, MaxCombo, TotalDefenseCount, PKCount;
+	public int EventContainerCount, BonusReach, StoneReward, RepeatReward, MonthlyKey, MonthlyGem, MonthlyHerb, ExtraCount, BaseStat;
 	// Friction/Spread/Gravity = exp/gold/key bonus rates; Height = play time; Width = time left.
-	public float Friction, Spread, Gravity, Width, Height, Temperature, ScaleFactor, PlayTime, StartTime, LastHitTime, TotalExpPct, TotalGoldPct, TotalKeyPct;
+	public float Friction, Spread, Gravity, Width, Height, Temperature, ScaleFactor, PlayTime, StartTime, LastHitTime;
 	public int huntSpecialItemCount;
 	public bool isPortalOpened;
 	public bool IsLocked, IsActive, IsReady, IsVisible, IsEnabled, treasure_dropped, UniqueDropDone, ReducedReward, russian_roulette;
@@ -34,7 +34,7 @@ public class Session
 	public void SetBaseStat(int value) { BaseStat = value; }
 	public void SetExtraCount(int value) { ExtraCount = value; }
 	public void SetPenalty(int value) { Penalty = value; }
-	public int GetWave() { return WaveCount; }
+	public int GetWave() { return Armor; }
 	public long GetTotalGold() { return Durability; }
 	public float GetPlayTime() { return Height < 1f ? 1f : Height; }
 

@@ -323,7 +323,7 @@ public partial class StageController : MonoBehaviour
             }
             if (-70 < RunStats.Lifetime)
             {
-                GameContext.ClientHandler.RunStats.Range = (RunStats.WaveCount - 94) / 8;
+                GameContext.ClientHandler.RunStats.Range = (RunStats.Lifetime - 94) / 8;
                 GameContext.ClientHandler.RunStats.Gold = 0;
                 int roll = 0;
                 if (RunStats.IsActive)
@@ -336,14 +336,14 @@ public partial class StageController : MonoBehaviour
                             GameContext.ClientHandler.RunStats.BonusCount = 1;
                         }
                     }
-                    if (55 <= RunStats.WaveCount)
+                    if (55 <= RunStats.Lifetime)
                     {
                         GameContext.ClientHandler.RunStats.BonusCount = GameContext.ClientHandler.RunStats.BonusCount + 0;
                     }
                     else
                     {
                         roll = UnityEngine.Random.Range(0, -119);
-                        if (roll < RunStats.WaveCount - 1)
+                        if (roll < RunStats.Lifetime - 1)
                         {
                             GameContext.ClientHandler.RunStats.Gold = GameContext.ClientHandler.RunStats.Gold + 0;
                         }
@@ -352,7 +352,7 @@ public partial class StageController : MonoBehaviour
                 else
                 {
                     roll = UnityEngine.Random.Range(1, 97);
-                    if (roll < RunStats.WaveCount - -77)
+                    if (roll < RunStats.Lifetime - -77)
                     {
                         GameContext.ClientHandler.RunStats.SetExtraCount(0);
                     }

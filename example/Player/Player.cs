@@ -40,7 +40,7 @@ public static class Player
     const string Body = "PlayerCharacter,Rigidbody2D,BoxCollider2D,Animator,SpriteRenderer";
     static readonly string[][] Prefabs =
     {
-        new[] { "Prefabs/", "", null, "AllSellPanel=SellPanel AttendancePanelItem=AdRewardButton BlinkCameraNoImage=Camera "
+        new[] { "Prefabs/", "", null, "AllSellPanel=SellPanel AttendancePanelItem=AdRewardButton,rewardIcon/HighlightEffect BlinkCameraNoImage=Camera "
             + "Buff=BuffStatusView BuffInfo=BuffStatusView CashShopPanelItem=ChestPurchasePanel ChangeAttrPanel=AttrChangePanel "
             + "ChatPanelBlockName=PanelLauncher ChatPanelChannel=ChannelClickRelay ChatPanelMsg=TextLabel,ChatMessageLine "
             + "ChatPanelTwoLineMsg=TextLabel,ChatMessageLine ClassPanelTier=TierOptionPanel Cloud CloudParticle=ParticleSystem,Animator,Rigidbody2D "
@@ -53,7 +53,7 @@ public static class Player
             + "SkillCompositionPanel=CompositionPanel SkillUpPanel=SkillUpgradePanel TipAttrItem=AttributeSlot UpgradeStatsPanel=StatUpgradePanel "
             + "UpgradeStatsPanelMainStat=StatUpgradePanel2 UpgradeStatsPanelSpecialStat=StatUpgradePanel2 UpgradeStatsPanelStat=StatUpgradePanel2 "
             + "itemExtractionPanel=ItemExtractionPanel" },
-        new[] { "Maps/Prefabs/", "EffectSpawner", "Map", "Lobby Hunt1 Hunt2 Hunt101 IceDungeon Boss Legend LegendSecret Defense Halloween RankDungeon TrainingGround Raid Pvp" },
+        new[] { "Maps/Prefabs/", "EffectSpawner,PlayerSpawnPos/,PlayStartPos/,LeftWall/,RightWall/,StartPos/,EndPos/,LeftSpawnPos/,RightSpawnPos/,Pillar/PositionEffectPlayer", "Map", "Lobby Hunt1 Hunt2 Hunt101 IceDungeon Boss Legend LegendSecret Defense Halloween RankDungeon TrainingGround Raid Pvp" },
         new[] { "Maps/Prefabs/", "TargetLabelFollower", null, "Firefly Firefly2 Flower Snow" },
         new[] { "Characters/Prefabs/", Body, "Player", "Human_Male_Default NetPlayer PlayerMirror" },
         new[] { "Characters/Prefabs/", Body, null, "@MonsterInfo:prefab" },
@@ -81,7 +81,7 @@ public static class Player
     }
 
     // A root is built inactive (activated once the scene is complete, as Unity awakes a loaded scene); a child stays active.
-    // spec: "Class", "child/Class" (on a wired child), "field*N+Class" (an array field filled with N children).
+    // spec: "Class", "child/Class" (on a wired or new child), "field*N+Class" (an array field filled with N children).
     static GameObject Make(string name, Transform parent, string spec, string tag = null)
     {
         var g = new GameObject(name);
@@ -92,7 +92,7 @@ public static class Player
             var a = c.Split('*');
             var kid = a[0].Split('/');
             if (a.Length > 1) Fill(g, a[0], a[1].Split('+'));
-            else if (kid.Length > 1) Add(g.transform.Find(kid[0])?.gameObject, Class(kid[1]));
+            else if (kid.Length > 1) Add(g.transform.Find(kid[0])?.gameObject ?? Make(kid[0], g.transform, ""), kid[1].Length > 0 ? Class(kid[1]) : null);
             else Add(g, Class(c));
         }
         return g;
@@ -142,20 +142,27 @@ public static class Player
         SceneManager.RegisterScene("Game", () => Build(true));
     }
 
+    // An asset as the author saved it: its labels carry the game's font.
+    static GameObject Asset(GameObject g)
+    {
+        foreach (var l in g.GetComponentsInChildren<TextLabel>(true)) if (l.font == null) l.font = Resources.Load<Font>("Fonts/NanumBarunGothicBold");
+        return EngineLoop.Prefab(g);
+    }
+
     static void BuildAssets()
     {
         var list = new List<GameObject>();
         foreach (var e in Panels.Split(' '))
         {
             var kv = e.Split('=');
-            if (Class(kv[kv.Length - 1].Split(',')[0]) != null) list.Add(EngineLoop.Prefab(Make(kv[0], null, kv[kv.Length - 1])));
+            if (Class(kv[kv.Length - 1].Split(',')[0]) != null) list.Add(Asset(Make(kv[0], null, kv[kv.Length - 1])));
         }
         panels = list.ToArray();
         foreach (var p in Prefabs)
             foreach (var n in p[3].StartsWith("@") ? Column(p[3].Substring(1).Split(':')) : p[3].Split(' '))
             {
                 var kv = n.Split('=');
-                Resources.Register(p[0] + kv[0], Make(Path.GetFileName(kv[0]), null, kv.Length > 1 ? kv[1] : p[1], p[2]));
+                Resources.Register(p[0] + kv[0], Asset(Make(Path.GetFileName(kv[0]), null, kv.Length > 1 ? kv[1] : p[1], p[2])));
             }
         Report();
     }
