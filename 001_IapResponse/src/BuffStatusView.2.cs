@@ -16,10 +16,10 @@ public partial class BuffStatusView : MonoBehaviour
 		this.buffId = _buffId;
 		this.BuffLevel = _level;
 		this.buffInfo = GameDataTables.Instance.GetBuffInfo(_buffId);
-		this.BuffIcon.__BB_OBFUSCATOR_19( this.buffInfo.Title);
+		this.BuffIcon.mbu = this.buffInfo.Title;
 		
 		if( null != this.Info)
-			__BB_OBFUSCATOR_19();
+			SetText();
 
 		this.IsActive = true;
 	}
@@ -30,10 +30,10 @@ public partial class BuffStatusView : MonoBehaviour
 		this.buffId = inD;
 		this.BuffLevel = inE;
 		this.buffInfo = GameDataTables.Instance.GetBuffInfo(inD);
-		this.BuffIcon.__BB_OBFUSCATOR_19( this.buffInfo.Title);
+		this.BuffIcon.mbu = this.buffInfo.Title;
 		
 		if( null != this.Info)
-			__BB_OBFUSCATOR_19();
+			SetText();
 		
 		this.IsActive = false;
 	}
