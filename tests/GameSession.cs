@@ -1,0 +1,61 @@
+// Runs the game as the player does: the server stand-in on loopback ports, the scenes of example/Player,
+// the start chain tapped through to the Game scene. Tests that run frames share the engine's static state,
+// so they all belong to the collection "EngineLoop".
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[CollectionDefinition("EngineLoop", DisableParallelization = true)]
+public class EngineLoopCollection { }
+
+public sealed class GameSession : IDisposable
+{
+    public readonly GameServer.Server Server = new GameServer.Server();
+
+    public GameSession()
+    {
+        Server.Start(0, 0, 0);
+        string url = "http://127.0.0.1:" + Server.HttpPort;
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N")));
+        Environment.SetEnvironmentVariable("UNITY_URL_REDIRECT", "http://serverlist.example=" + url + ";https://gate-cdn.example=" + url);
+        EngineLoop.Reset();
+        Player.RegisterScenes();
+        SceneManager.LoadScene("Logo");
+    }
+
+    /// <summary>From the logo through the title, server list, gate, login and loading to the Game scene.</summary>
+    public GameSession ToGame()
+    {
+        Wait(6);
+        Tap("TitlePanel", "OnClickSkipBtn");
+        Tap("TitlePanel", "OnClickPlayBtn");
+        Wait(12);
+        return this;
+    }
+
+    public void Wait(float seconds) { Player.Wait(seconds); }
+
+    public string Tap(string panel, string handler, string arg = null)
+    {
+        string result = Player.Tap(panel, handler, arg);
+        Wait(1);
+        return result;
+    }
+
+    public string Show()
+    {
+        StringWriter o = new StringWriter();
+        Player.Show(o);
+        return o.ToString();
+    }
+
+    public void Dispose()
+    {
+        GameContext.LoginNetwork.Shutdown();
+        GameContext.GameNetwork.Shutdown();
+        Server.Stop();
+        Environment.SetEnvironmentVariable("UNITY_URL_REDIRECT", null);
+    }
+}
