@@ -35,6 +35,15 @@ public sealed class GameSession : IDisposable
         return this;
     }
 
+    /// <summary>ToGame, then the lobby: waits for its top bar and closes the attendance panel shown once a day.</summary>
+    public GameSession ToLobby()
+    {
+        ToGame();
+        for (int i = 0; i < 10 && !UiPanel.IsShow("TopBarPanel"); i++) Wait(1);
+        if (UiPanel.IsShow("AttendancePanel")) Tap("AttendancePanel", "OnClickCloseBtn");
+        return this;
+    }
+
     public void Wait(float seconds) { Player.Wait(seconds); }
 
     public string Tap(string panel, string handler, string arg = null)

@@ -81,7 +81,7 @@ public class DefenseStageMode : StageHooks
             gameObject = CacheManager.Instance.Instantiate("Characters/Prefabs/" + monster.Sound, GameContext.MainCanvasObject);
             // Range(-15, 15) yields -15..14, so the offset runs from -1.5 to 1.4.
             gameObject.transform.localPosition = position + new Vector3((float)UnityEngine.Random.Range(-15, 15) * 0.1f, 0f, 0f);
-            if (CurrentDifficulty == StageHooks.StagePhase.ShowDefenceEnemyHPRateUpPanel)
+            if (CurrentDifficulty == StageHooks.StagePhase.IceDungeon)
             {
                 // The offset of 75 matches the level of 76 that GiveStageBuff uses on this
                 // difficulty at stage 1.
@@ -140,7 +140,7 @@ public class DefenseStageMode : StageHooks
     {
         int level = StageNumber;
         int rateLevel = StageNumber;
-        if (CurrentDifficulty == StageHooks.StagePhase.ShowDefenceEnemyHPRateUpPanel)
+        if (CurrentDifficulty == StageHooks.StagePhase.IceDungeon)
         {
             level = 76;
             // Worked example with base value x: level 1 gives x·0 + x·1 = x, and level 2 gives x +
@@ -182,7 +182,7 @@ public class DefenseStageMode : StageHooks
     {
         if (isRunning)
         {
-            stage.RunStats.PlayTime += UnityEngine.Time.deltaTime;
+            stage.RunStats.Height += UnityEngine.Time.deltaTime;
             // The round ends as soon as no bosses are left or the stage reports busy.
             if (stage.bossList.Count == 0 || stage.IsBusy)
             {
@@ -230,7 +230,7 @@ public class DefenseStageMode : StageHooks
             {
                 if (0 < stage.bossList.Count)
                 {
-                    stage.RunStats.PlayTime += UnityEngine.Time.deltaTime;
+                    stage.RunStats.Height += UnityEngine.Time.deltaTime;
                 }
                 else if (10f < UnityEngine.Time.time - stage.RunStats.StartTime)
                 {

@@ -72,11 +72,12 @@ public class EventDispatcher {
 	}
 
 	/// <summary>
-	/// A UnityEngine.Object argument binds here rather than the object overload.
+	/// A UnityEngine.Object argument binds here rather than the object overload; the value
+	/// listeners hear it (nothing registers on objectEvents).
 	/// </summary>
 	public void FireEvent(bool a, string b, Object c) {
 		if (a) {
-			objectEvents.Fire(b, c);
+			valueEvents.Fire(b, c);
 		} else {
 			Trigger trigger = new Trigger();
 			trigger.Label = b;
@@ -127,7 +128,7 @@ public class EventDispatcher {
 	}
 
 	private void FireObj(Trigger a) {
-		objectEvents.Fire(a.Label, a.Target);
+		valueEvents.Fire(a.Label, a.Target);
 	}
 
 	private void FireVoid(Trigger a) {

@@ -308,8 +308,8 @@ public class ItemDetailPanel : UiPanel
 			GameContext.LoginNetwork.Send(sellRequest);
 			ItemInventory.Instance.SortItem();
 			GameContext.Options.CoinCount += this.item.Power;
-			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney", null);
-			EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateInventory", null);
+			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
+			EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateInventory");
 			base.gameObject.SetActive(false);
 		}
 	}
@@ -948,7 +948,7 @@ public class ItemDetailPanel : UiPanel
 		{
 			GameContext.Loader = this.item;
 		}
-		EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyCopyItemInfo", null);
+		EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyCopyItemInfo");
 		this.UpdateState();
 	}
 
@@ -1076,7 +1076,7 @@ public class ItemDetailPanel : UiPanel
 		this.isChanged = true;
 		this.item.IsNew = false;
 		this.item.IsLocked = !this.item.IsLocked;
-		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState", null);
+		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
 		Send_Msg_C_SetLock send_Msg_C_SetLock = new Send_Msg_C_SetLock();
 		send_Msg_C_SetLock.item_id = this.item.Key;
 		send_Msg_C_SetLock.item_lock = this.item.IsLocked;
@@ -1273,7 +1273,7 @@ public class ItemDetailPanel : UiPanel
 			GameContext.LoginNetwork.Send(request);
 			ItemInventory.Instance.SortItem();
 			GameContext.Options.CoinCount -= 100000L;
-			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney", null);
+			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			this.Hide();
 			UiPanel.Show("LoadingPanel");
 		}
@@ -1358,7 +1358,7 @@ public class ItemDetailPanel : UiPanel
 					send_Msg_C_SetEquip.main_attr_value = this.item.GetMainAttrValue();
 					GameContext.LoginNetwork.Send(send_Msg_C_SetEquip);
 					ItemInventory.Instance.SortItem();
-					EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState", null);
+					EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
 					base.gameObject.SetActive(false);
 				}
 			}
@@ -1378,7 +1378,7 @@ public class ItemDetailPanel : UiPanel
 					send_Msg_C_SetEquip2.main_attr_value = this.item.GetMainAttrValue();
 					GameContext.LoginNetwork.Send(send_Msg_C_SetEquip2);
 					ItemInventory.Instance.SortItem();
-					EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState", null);
+					EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
 					base.gameObject.SetActive(false);
 				}
 				else if (this.item.GetCategory() == 20 || this.item.GetCategory() == 21 || this.item.GetCategory() == 22 || this.item.GetCategory() == 23)
@@ -1406,8 +1406,8 @@ public class ItemDetailPanel : UiPanel
 			GameContext.LoginNetwork.Send(send_Msg_C_SellSkills);
 			ItemInventory.Instance.SortItem();
 			GameContext.Options.CoinCount += 50000L;
-			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney", null);
-			EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateInventory", null);
+			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
+			EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateInventory");
 			base.gameObject.SetActive(false);
 		}
 	}
@@ -1766,7 +1766,7 @@ public class ItemDetailPanel : UiPanel
 				send_Msg_C_SetEquip.main_attr_value = this.item.GetMainAttrValue();
 				GameContext.LoginNetwork.Send(send_Msg_C_SetEquip);
 				ItemInventory.Instance.SortItem();
-				EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState", null);
+				EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
 				base.gameObject.SetActive(false);
 				GameContext.Options.SaveGameInfo();
 			}
@@ -1780,7 +1780,7 @@ public class ItemDetailPanel : UiPanel
 			send_Msg_C_SetEquip2.main_attr_value = this.item.GetMainAttrValue();
 			GameContext.LoginNetwork.Send(send_Msg_C_SetEquip2);
 			ItemInventory.Instance.SortItem();
-			EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState", null);
+			EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
 			base.gameObject.SetActive(false);
 			GameContext.Options.SaveGameInfo();
 		}
@@ -2109,7 +2109,7 @@ public class ItemDetailPanel : UiPanel
 			}
 			if (this.Mode == ItemDetailPanel.DetailMode.Inventory && this.isChanged)
 			{
-				EventDispatcher.Instance.FireEvent(true, "EVENT_NotifyCloseItemDetail", null);
+				EventDispatcher.Instance.FireEvent(true, "EVENT_NotifyCloseItemDetail");
 			}
 		}
 	}

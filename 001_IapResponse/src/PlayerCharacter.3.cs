@@ -46,7 +46,8 @@ public partial class PlayerCharacter : MonoBehaviour
     [HideInInspector]
     public PresetData Stats = new PresetData();
     private Vector2 KnockbackDirection = Vector2.zero;
-    private BitField Buffs = new BitField(1);
+    // One bit per state: WeekDay values run to 14, so two bytes.
+    private BitField Buffs = new BitField(2);
     private BuffManager2 Behavior = new BuffManager2();
     private ItemInventory.StatTable Inventory = new ItemInventory.StatTable();
     [HideInInspector]

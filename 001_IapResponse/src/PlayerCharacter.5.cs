@@ -328,6 +328,13 @@ public partial class PlayerCharacter : MonoBehaviour
 		StartCoroutine("CoKillAfter");
 	}
 
+	// Started by name from Kill (the training ground's all-kill): the character dies on the next frame.
+	private IEnumerator CoKillAfter()
+	{
+		yield return null;
+		ImmediatelyKill();
+	}
+
 	public float CurrentHp
 	{
 		get

@@ -32,7 +32,7 @@ public partial class StageController
 	public PlayerCharacter LocalPlayer { get { return Hero; } }
 	public PlayerCharacter heroPlayer { get { return Hero; } }
 	public PlayerCharacter Player { get { return Hero; } }
-	public PlayerCharacter gfr { get { return Hero; } }
+	public PlayerCharacter gfr { get { return primaryUnit; } }
 	public PlayerCharacter gfs { get { return Hero; } }
 	public PlayerCharacter GameProperty { get { return Hero; } }
 	public bool isExistHero { get { return Hero != null; } }
@@ -80,8 +80,10 @@ public partial class StageController
 	public bool IsPaused { get { return IsPause(); } }
 	public bool mho { get { return IsLegendClear(); } }
 	public bool mhm { get { return !RunStats.IsLocked; } }
-	public bool IsTutorialMode;
-	public bool mission_with_objective;
+	// Read by the auto hero (PlayerAI idle): it walks on while neither a wave (isReady, set by the spawner until the
+	// wave is cleared) nor a boss is up; otherwise it stops and searches for a target.
+	public bool IsTutorialMode { get { return isReady; } }
+	public bool mission_with_objective { get { return BossSpawned; } }
 	public bool isEnableDefenseMode { get { return IsDefenseMode(); } }
 
 	public int MonsterCount, EliteCount, BossCount, PlayerSpawnCount, HuntCount, PuppetCount, IceStack, MonsterSize, Stage;
@@ -150,9 +152,9 @@ public partial class StageController
 	public partial class ModeData
 	{
 		public int Seq { get { return Mode; } set { Mode = value; } }
-		public int ConditionId { get { return Direction; } set { Direction = value; } }
-		public int BossIndex { get { return Stage; } set { Stage = value; } }
-		public int BossId { get { return Stage; } }
+		public int ConditionId { get { return mapIndex; } set { mapIndex = value; } }
+		public int BossIndex { get { return Direction; } set { Direction = value; } }
+		public int BossId { get { return Direction; } }
 		public int BossAttackElem { get { return Active; } set { Active = value; } }
 		public int ElementType { get { return Active; } }
 		public int BossAttackElemImmune { get { return Paused; } set { Paused = value; } }

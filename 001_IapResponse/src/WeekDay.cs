@@ -15,5 +15,8 @@ public enum WeekDay
 	Giant = Monday, Stun = Tuesday, CROWD_CONTROL = Tuesday, Freeze = Wednesday, COLD = Wednesday, Rage = Thursday,
 	Guard = Friday, BOUNCY = Friday, Invincible = Sunday, INVINCIBLE = Sunday, INVINCIBILITY = Sunday, INVIN = Sunday,
 	NoDamageState = Sunday, SANCTUARY = Sunday,
-	KNOCK_DOWN = 7, Knockdown = KNOCK_DOWN, ROLLING = 8, Darken = 9, BreakPipe = 10, RideMonster = 11, monster = 12, local_teleport = 13, local = 14
+	// The field holds eight bits (PlayerCharacter.Buffs = new BitField(1)). The three lock states are the ones
+	// BuffManager2 sets (stun, freeze, knockdown); ROLLING takes the free bit.
+	KNOCK_DOWN = 7, Knockdown = KNOCK_DOWN, ROLLING = 5, Darken = Stun, BreakPipe = Freeze, RideMonster = KNOCK_DOWN,
+	monster = Stun, local_teleport = Freeze, local = KNOCK_DOWN
 }

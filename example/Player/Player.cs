@@ -25,44 +25,46 @@ public static class Player
     const string Panels = "LogoPanel=SplashScreen TitlePanel=ConnectionController2,StatusLabel/TweenPlayer,TitleView/TweenPlayer,StoryImage/HighlightEffect,"
         + "StoryLabel/TweenPlayer ServerListPanel=ItemListPanel LanguagePanel=ItemListPopup MsgPanel=MessagePopup,formPanels*6 "
         + "LoadingImagePanel=PanelHideFadeView,CanvasGroup TopBarPanel=MainHudPanel DownMenuPanel=MainMenuPanel,LockIcons*9 "
-        + "FrontMenuPanel=CountdownSequence,CenterRoot/TweenPlayer,MainLabel/TweenPlayer,MainLabel/TweenPlayer2,StatusLabel/TweenPlayer2 "
-        + "PadPanel=SkillPanelController,SkillSlots*3 EtcPanel=ChatNoticePanel,ChatSlots*4+TweenPlayer+ColorTween RandomItemPanel=ChestPanel "
-        + "ShopPanel=CashShopPanel CashShopPanel RankPanel=RankingPanel HuntPanel=HuntModePanel BossPanel=BossModePanel "
-        + "LegendDungeonPanel=LegendModePanel ClassPanel=CharacteristicPanel CharacteristicEffectPanel=ActionPanel "
+        + "FrontMenuPanel=CountdownSequence,CharacteristicSlots*3,LoadingOverlays*1+BuffPanel,CenterRoot/TweenPlayer,MainLabel/TweenPlayer,MainLabel/TweenPlayer2,StatusLabel/TweenPlayer2 "
+        + "PadPanel=SkillPanelController,SkillSlots*3 EtcPanel=ChatNoticePanel,ChatSlots*4+TweenPlayer+ColorTween RandomItemPanel=ChestPanel,OpenedChestObject/UIPlayTween,ItemDetailPanel/ItemDetailPanel "
+        + "ShopPanel=AdShopPanel CashShopPanel RankPanel=RankingPanel HuntPanel=HuntModePanel,categoryObjects*5 BossPanel=BossModePanel,SlotObjects*5 "
+        + "LegendDungeonPanel=LegendModePanel,TitleLabel/UILocalize,DescriptionLabel/UILocalize ClassPanel=CharacteristicPanel,Emblems*3,TierMarks*7,SetButtonSprites*6,SetNameLabels*6,UpgradeGainLabel/TweenPlayer,UpgradeGainLabel/TweenPlayer2,UpgradeGainLabel/ColorTween CharacteristicEffectPanel=ActionPanel "
         + "CharacterDetailPanel=CharacterStatPanel LevelUpEffectPanel=LevelUpPanel ChangeNicknamePanel=NicknamePanel "
         + "RevivePanel=PopupBase TrainingGroundPanel=DungeonPanel SavePanel=AccountPanel LoadPanel=TransferAccountPanel "
-        + "AccountPanel=AccountSelectPanel MakingPanel=MakingPanel2 LoadingPanel=UiPanel TipMsgPanel=MessagePanel "
-        + "PickMsgPanel=MessagePanel ChatItemDetail=ItemDetailPanel GuideItemDetail=ItemDetailPanel AntiMacroPanel "
-        + "AttendancePanel ChatPanel CollectionPanel GuideBookPanel IceDungeonPanel InventoryPanel ItemMakerPanel OptionPanel "
-        + "RandomDungeonPanel RankDungeonPanel RepositoryPanel ResultPanel";
+        + "AccountPanel=AccountSelectPanel,Slots*2 MakingPanel=MakingPanel2 LoadingPanel=UiPanel TipMsgPanel=MessagePanel "
+        + "PickMsgPanel=MessagePanel ChatItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 GuideItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 AntiMacroPanel "
+        + "AbilityPanel=StatSetPanel,MainStat/StatUpgradePanel,SpecialStat/StatUpgradePanel,SetTabGraphics*6,SetTabLabels*6 AttendancePanel ChatPanel=ChatPanel,PanelRoots*3 CollectionPanel GuideBookPanel=GuideBookPanel,TabObjects*5 IceDungeonPanel=IceDungeonPanel,TabButtons*5 InventoryPanel=InventoryPanel,ShowTabButtons*5+ButtonToggle,ShowTabLabels*5,SetTabLabels*6,SetTabValueLabels*6 ItemMakerPanel OptionPanel "
+        + "RandomDungeonPanel RankDungeonPanel RepositoryPanel ResultPanel=ResultPanel,TitleLabel/TweenPlayer2,ClearLabel/TweenPlayer2";
 
     // Resources prefabs: folder | components the callers get | tag | names (name=own components; @Table:column reads names from data).
-    const string Body = "PlayerCharacter,Rigidbody2D,BoxCollider2D,Animator,SpriteRenderer";
+    const string Body = "PlayerCharacter,Rigidbody2D,BoxCollider2D,Animator,SpriteRenderer,BackLayer/SpriteRenderer,AuraEffect2/SpriteRenderer,DeepestObject/SpriteRenderer,BurnEffect/SpriteRenderer";
     static readonly string[][] Prefabs =
     {
         new[] { "Prefabs/", "", null, "AllSellPanel=SellPanel AttendancePanelItem=AdRewardButton,rewardIcon/HighlightEffect BlinkCameraNoImage=Camera "
             + "Buff=BuffStatusView BuffInfo=BuffStatusView CashShopPanelItem=ChestPurchasePanel ChangeAttrPanel=AttrChangePanel "
-            + "ChatPanelBlockName=PanelLauncher ChatPanelChannel=ChannelClickRelay ChatPanelMsg=TextLabel,ChatMessageLine "
+            + "ChatPanelBlockName=PanelLauncher ChatPanelChannel=ChannelClickRelay,TextLabel,ButtonToggle ChatPanelMsg=TextLabel,ChatMessageLine "
             + "ChatPanelTwoLineMsg=TextLabel,ChatMessageLine ClassPanelTier=TierOptionPanel Cloud CloudParticle=ParticleSystem,Animator,Rigidbody2D "
-            + "CollectionItemDetail=ItemDetailPanel CollectionItemTab=TabLabelView CollectionPanelAttr=TextLabel CollectionPanelItem=ItemSlot "
-            + "EatItemSpr=SpriteRenderer GuideBookPanelItem=ItemEntryView InventoryPanelItem=ItemSlot InventoryPanelStat=AttributeTooltip "
-            + "ItemCompositionPanel=CompositionPanel ItemDetail=ItemDetailPanel ItemDetailEx=ItemDetailPanel LanguagePanelItem=LanguageButton "
-            + "MakeMaterialPanel=MakingPanel MakeSetItemPanel=MakeSetItemPanel MakingPanelInvenItem=ItemSlot MakingPanelItem=ActionLabel "
+            + "CollectionItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 CollectionItemTab=TabLabelView CollectionPanelAttr=TextLabel CollectionPanelItem=ItemSlot,IconView "
+            + "EatItemSpr=SpriteRenderer GuideBookPanelItem=ItemEntryView InventoryPanelItem=ItemSlot,IconView InventoryPanelStat=AttributeTooltip "
+            + "ItemCompositionPanel=CompositionPanel,labelTexts*5,itemIcons*5,itemFrames*5 ItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 ItemDetailEx=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 LanguagePanelItem=LanguageButton "
+            + "MakeMaterialPanel=MakingPanel,titleLabel/TweenPlayer,titleLabel/UILocalize,ResultHint/TweenPlayer,HintLabel/TweenPlayer "
+            + "MakeSetItemPanel=MakeSetItemPanel,MainActionLabel/TweenPlayer,MainActionLabel/UILocalize,SuccessEffect/TweenPlayer MakingPanelInvenItem=ItemSlot MakingPanelItem=ActionLabel "
             + "RankDungeonPanelItem=RankInfoPanel RankDungeonPanelRewardItem=TooltipPanel RankPanelItem=RankInfoPanel "
             + "RepositoryPanelItem=RewardItemPanel ResultPanelItem=ItemInfoPanel ServerListPanelItem=ServerListItem ShopPanelItem=AdRewardPanel "
-            + "SkillCompositionPanel=CompositionPanel SkillUpPanel=SkillUpgradePanel TipAttrItem=AttributeSlot UpgradeStatsPanel=StatUpgradePanel "
+            + "SkillCompositionPanel=CompositionPanel,labelTexts*5,itemIcons*5,itemFrames*5 SkillUpPanel=SkillUpgradePanel,BonusLabels*5,BottomLabels*5,DetailButtonA/TweenPlayer,DetailButtonB/TweenPlayer,SkillIcon/TweenPlayer TipAttrItem=AttributeSlot UpgradeStatsPanel=StatUpgradePanel "
             + "UpgradeStatsPanelMainStat=StatUpgradePanel2 UpgradeStatsPanelSpecialStat=StatUpgradePanel2 UpgradeStatsPanelStat=StatUpgradePanel2 "
-            + "itemExtractionPanel=ItemExtractionPanel" },
+            + "itemExtractionPanel=ItemExtractionPanel,slotViews*9" },
         new[] { "Maps/Prefabs/", "EffectSpawner,PlayerSpawnPos/,PlayStartPos/,LeftWall/,RightWall/,StartPos/,EndPos/,LeftSpawnPos/,RightSpawnPos/,Pillar/PositionEffectPlayer", "Map", "Lobby Hunt1 Hunt2 Hunt101 IceDungeon Boss Legend LegendSecret Defense Halloween RankDungeon TrainingGround Raid Pvp" },
         new[] { "Maps/Prefabs/", "TargetLabelFollower", null, "Firefly Firefly2 Flower Snow" },
-        new[] { "Characters/Prefabs/", Body, "Player", "Human_Male_Default NetPlayer PlayerMirror" },
-        new[] { "Characters/Prefabs/", Body, null, "@MonsterInfo:prefab" },
+        new[] { "Characters/Prefabs/", Body + ",PlayerAI", "Player", "Human_Male_Default NetPlayer PlayerMirror" },
+        new[] { "Characters/Prefabs/", Body + ",EnemyAI", null, "@MonsterInfo:prefab" },
         new[] { "Projectiles/Prefabs/", "SkillProjectile,BoxCollider2D,Rigidbody2D,SpriteRenderer", "Projectile", "@ProjectileInfo:prefab" },
         new[] { "Items/Prefabs/", "ItemPickup,BoxCollider2D,Rigidbody2D,SpriteRenderer", "Item", "Gold Gem Key Herb Shard Sword Bow Staff Shield "
             + "Armor Helm Glove Boots Belt Book Quiver Guarder Necklace Materials LuckyBag BigLuckyBag GoldenEgg GoldBar PumpkinCoin PumpkinGold "
             + "EventItem EventItem_3 EventCarrot ChristmasEventItem RankDungeonToken" },
         new[] { "Effects/Prefabs/", "EffectPlayer", null, "Orb=CharacterView UI/Effect_Spot" },
-        new[] { "InGameUI/Prefabs/", "", null, "DamageTextReuse=FloatingText Dialog=SpeechBubble HPTracer=PlayerStatusBar" },
+        new[] { "Atlas/", "UIAtlas", null, "Atlas_Icons Atlas_Items Atlas_Skills" },
+        new[] { "InGameUI/Prefabs/", "", null, "DamageTextReuse=FloatingText Dialog=SpeechBubble,TargetLabelFollower HPTracer=PlayerStatusBar" },
         new[] { "InGameObjects/Prefabs/", Body, null, "HiggsPosion" },
     };
 
@@ -136,7 +138,7 @@ public static class Player
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         // Actors are spawned at run time; a scene author leaves fields of their types empty.
-        foreach (var a in "PlayerCharacter SkillProjectile ItemPickup EffectSpawner TagPrefabDestroyer".Split(' ').Select(Class).Where(t => t != null)) EngineLoop.Unwired.Add(a);
+        foreach (var a in "PlayerCharacter SkillProjectile ItemPickup EffectSpawner TagPrefabDestroyer SkillUpgradePanel".Split(' ').Select(Class).Where(t => t != null)) EngineLoop.Unwired.Add(a);
         if (panels == null) BuildAssets();
         SceneManager.RegisterScene("Logo", () => Build(false));
         SceneManager.RegisterScene("Game", () => Build(true));
@@ -158,13 +160,69 @@ public static class Player
             if (Class(kv[kv.Length - 1].Split(',')[0]) != null) list.Add(Asset(Make(kv[0], null, kv[kv.Length - 1])));
         }
         panels = list.ToArray();
+        // The scene author's mode of the chat's item detail (ItemDetailPanel defaults to Inventory).
+        Set(panels.FirstOrDefault(p => p.name == "ChatItemDetail")?.GetComponent("ItemDetailPanel"), "Mode", Enum.Parse(Class("ItemDetailPanel+DetailMode"), "Chat"));
+        // The guide book's item detail is in GuideBook mode.
+        var guideDetail = panels.FirstOrDefault(p => p.name == "GuideItemDetail")?.GetComponent("ItemDetailPanel");
+        Set(guideDetail, "Mode", guideDetail == null ? null : Enum.Parse(Class("ItemDetailPanel+DetailMode"), "GuideBook"));
         foreach (var p in Prefabs)
             foreach (var n in p[3].StartsWith("@") ? Column(p[3].Substring(1).Split(':')) : p[3].Split(' '))
             {
                 var kv = n.Split('=');
-                Resources.Register(p[0] + kv[0], Asset(Make(Path.GetFileName(kv[0]), null, kv.Length > 1 ? kv[1] : p[1], p[2])));
+                Resources.Register(p[0] + kv[0], Asset(Author(Make(Path.GetFileName(kv[0]), null, kv.Length > 1 ? kv[1] : p[1], p[2]))));
             }
+        // The chest's open clip ends with the animation event OnOpenChest, which the relay beside the animator hands to the panel.
+        var chest = panels.FirstOrDefault(p => p.name == "RandomItemPanel")?.GetComponent("ChestPanel");
+        var chestClip = chest?.GetType().GetField("ChestAnimator").GetValue(chest) as Animator;
+        if (chestClip != null) { Set(Add(chestClip.gameObject, Class("ChestInteractionRelay")), "Chest", chest); chestClip.AddClip("OpenTrigger", 1f, "1:OnOpenChest"); }
+        var chestDetail = chest?.GetType().GetField("ItemDetailPanel").GetValue(chest) as GameObject;
+        if (chestDetail != null) { Fill(chestDetail, "AttrLabels", new[] { "5" }); Fill(chestDetail, "SetItemLabels", new[] { "6" }); }
+        // The collection panel's slots are saved as collection slots.
+        Set(Resources.Load<GameObject>("Prefabs/CollectionPanelItem")?.GetComponent("ItemSlot"), "Kind", Enum.Parse(Class("ItemSlot+SlotKind"), "Chest_Collection"));
+        // The defense statue is saved with the object role.
+        var statue = Resources.Load<GameObject>("InGameObjects/Prefabs/HiggsPosion")?.GetComponent("PlayerCharacter");
+        Set(statue, "Role", statue == null ? null : Enum.Parse(Class("PlayerCharacter+CharacterRole"), "Object"));
+        // The ability panel's special-stat part and the stat rows are saved in their modes (main stats are the default).
+        Set(panels.FirstOrDefault(p => p.name == "AbilityPanel")?.transform.Find("SpecialStat")?.GetComponent("StatUpgradePanel"), "mode", Enum.Parse(Class("StatUpgradePanel+UpgradeMode"), "SpecialStat"));
+        Set(Resources.Load<GameObject>("Prefabs/UpgradeStatsPanelStat")?.GetComponent("StatUpgradePanel2"), "Mode", Enum.Parse(Class("StatUpgradePanel2+PanelMode"), "Misc"));
+        Set(Resources.Load<GameObject>("Prefabs/UpgradeStatsPanelSpecialStat")?.GetComponent("StatUpgradePanel2"), "Mode", Enum.Parse(Class("StatUpgradePanel2+PanelMode"), "Special"));
         Report();
+    }
+
+    // What the author set beyond the components: projectiles and items move themselves through trigger boxes; characters
+    // stand on the Ground layer with the pivot at their feet, and their clips send the animation events the scripts name; a map has its ground, walls
+    // and, along x, the spawn point, the play start, two enemy triggers, the boss trigger and the end, each trigger
+    // relayed to the map's EffectSpawner.
+    static GameObject Author(GameObject g)
+    {
+        int ground = LayerMask.NameToLayer("Ground"), wall = LayerMask.NameToLayer("Wall");
+        if (g.tag == "Projectile" || g.tag == "Item") { g.GetComponent<Collider2D>().isTrigger = true; g.GetComponent<Rigidbody2D>().isKinematic = true; }
+        var pc = g.GetComponent("PlayerCharacter");
+        if (pc != null)
+        {
+            Set(pc, "GroundLayer", (LayerMask)(1 << ground));
+            g.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
+            var a = g.GetComponent<Animator>();
+            foreach (var t in new[] { "TriggerAttack", "TriggerQuickAttack", "TriggerRollingAttack" }) a.AddClip(t, 0.4f, "0.2:OnSwing");
+            a.AddClip("TriggerCast", 0.8f, "0.3:OnCastEffect 0.7:OnCastComplete");
+            a.AddClip("TriggerThrowMain", 0.5f, "0.4:OnThrowMainComplete");
+            a.AddClip("TriggerThrowOff", 0.5f, "0.4:OnThrowOffComplete");
+        }
+        if (g.tag != "Map") return g;
+        var spawner = g.GetComponent("EffectSpawner");
+        foreach (var e in "PlayerSpawnPos -10 1,PlayStartPos -5 0,EnemyTrigger1 20 0,EnemyTrigger2 50 0,BossTrigger 80 0,EndPos 100 0,LeftWall -20 0,RightWall 110 0,LeftSpawnPos -8 0,RightSpawnPos 8 0,Ground 40 -0.5".Split(','))
+        {
+            var w = e.Split(' ');
+            var k = g.transform.Find(w[0])?.gameObject ?? Make(w[0], g.transform, "");
+            k.transform.localPosition = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0);
+            if (w[0].EndsWith("Wall") || w[0] == "Ground") { k.layer = w[0] == "Ground" ? ground : wall; k.tag = w[0] == "Ground" ? "Ground" : "Wall"; k.AddComponent<BoxCollider2D>().size = w[0] == "Ground" ? new Vector2(400, 1) : new Vector2(1, 20); }
+            if (!w[0].StartsWith("PlayStart") && !w[0].Contains("Trigger")) continue;
+            if (w[0] != "PlayStartPos") k.tag = w[0].TrimEnd('1', '2');
+            k.AddComponent<BoxCollider2D>().size = new Vector2(1, 20);
+            k.GetComponent<BoxCollider2D>().isTrigger = true;
+            Set(Add(k, Class("TriggerRelay")), "Handler", spawner);
+        }
+        return g;
     }
 
     // The distinct values of a column of a Scripts table (header row, then base64 CSV rows).
@@ -192,6 +250,7 @@ public static class Player
                 foreach (var n in new[] { "PlayGround", "DialogLayer", "DamageLayer" }) roots.Add(Make(n, null, ""));
                 var cam = Make("PlayCamera", null, "Camera,BoxCollider2D,TargetFollower,CameraFollower", "MainCamera");
                 Set(cam.GetComponent("TargetFollower"), "ViewCamera", cam.GetComponent<Camera>());
+                cam.GetComponent<BoxCollider2D>().isTrigger = true;
                 roots.Add(cam);
             }
             var sound = Make("SoundManager", null, "SoundManager,AudioSource");
@@ -225,8 +284,17 @@ public static class Player
         if (g == null) return "no active object " + target;
         var m = g.GetComponentsInChildren<MonoBehaviour>().FirstOrDefault(b => Has(b.GetType(), handler));
         if (m == null) return "no " + handler + " under " + target;
-        m.gameObject.SendMessage(handler, arg, SendMessageOptions.DontRequireReceiver);
+        m.gameObject.SendMessage(handler, Button(m, handler, arg), SendMessageOptions.DontRequireReceiver);
         return "tapped " + m.GetType().Name + "." + handler + " on " + m.name;
+    }
+
+    // NGUI's button message hands a GameObject parameter the button itself: arg names that button on the panel.
+    static object Button(MonoBehaviour m, string handler, string arg)
+    {
+        bool wants = false;
+        for (var t = m.GetType(); arg != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            wants |= t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(x => x.Name == handler && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(GameObject));
+        return !wants ? arg : m.transform.Find(arg)?.gameObject ?? Make(arg, m.transform, "");
     }
 
     static bool Has(Type t, string name)

@@ -28,9 +28,12 @@ namespace GameServer
         public static readonly string[] Coupons = { "WELCOME" };
 
         public long PlayerId, MachineId, SessionId, Exp;
+        // Heartbeats heard from the client (eMI_C_KeepAlive, unanswered).
+        public int KeepAlives;
         public string Nickname = "";
         public int Level = 1, InvenCnt = 50, TrophyCnt = 5, HuntLevel, BossLevel, IceLevel, HuntCnt, NoAds;
         public int EquipSetNo, ClassSet, StatSet, AttendanceDay, RegularDay, RandomCnt, IceCnt, RankCnt;
+        public int RegularRewardDay;
         public long AttendanceTime, RegularTime, RandomTime, IceTime, RankTime;
         public Dictionary<string, long> Money = new Dictionary<string, long> { { "gold", 5000 }, { "gem", 300 }, { "key", 5 }, { "herb", 10 }, { "shard", 0 }, { "legend_key", 0 } };
         public List<Item> Items = new List<Item>();
@@ -42,6 +45,10 @@ namespace GameServer
         public List<Recv_Msg_C_GetRepository.RepositoryMsgInfo> Mail = new List<Recv_Msg_C_GetRepository.RepositoryMsgInfo>();
         public HashSet<string> UsedCoupons = new HashSet<string>();
         public Dictionary<long, long[]> Transfers = new Dictionary<long, long[]>();
+        // Other players standing in town: GetTownPlayers lists their ids, GetOtherPlayerInfo/State answer for them.
+        public List<Recv_Msg_C_GetOtherPlayerInfo> TownPlayers = new List<Recv_Msg_C_GetOtherPlayerInfo>();
+        // This week's rank dungeon condition: boss 501 of MonsterInfo, no restrictions.
+        public Recv_Msg_C_GetRankDungeonCondition RankCondition = new Recv_Msg_C_GetRankDungeonCondition { seq = 1, condition_id = 1, boss_index = 501, start_time = Now - 86400, end_time = Now + 6 * 86400 };
         private long nextId = 1000;
         private int itemPage;
         private readonly Random random = new Random();
@@ -49,12 +56,11 @@ namespace GameServer
         public Game()
         {
             foreach (int index in StartItems)
-                Items.Add(new Item { Id = ++nextId, Index = index, New = true });
+                Items.Add(new Item { Id = ++nextId, Index = index, New = true, Main = DefaultAttr(index) });
             foreach (int index in StartSkills)
                 Items.Add(new Item { Id = ++nextId, Index = index, New = true, Skill = true });
             for (int i = 0; i < StartMaterials.Length; i += 2)
                 Materials[StartMaterials[i]] = StartMaterials[i + 1];
-            Classes[1] = NewClass(1);
             Mail.Add(new Recv_Msg_C_GetRepository.RepositoryMsgInfo { id = ++nextId, desc = "Welcome", attach_type = 1, attach_value = 100, expire_time = Now + 7 * 86400 });
         }
 
@@ -77,6 +83,8 @@ namespace GameServer
                     Money[f.Name] = v;
             }
             object reply = Answer(server, s, msg);
+            if (result)
+                LevelUp();
             if (reply != null)
                 s.Send(reply);
         }
@@ -97,6 +105,9 @@ namespace GameServer
                     return new Recv_Msg_C_Login { player_id = PlayerId, machine_id = MachineId, session_id = SessionId, server_time = Now };
                 case Send_Msg_C_RestoreSession m:
                     return new Recv_Msg_C_RestoreSession { ret = m.player_id == PlayerId && m.session_id == SessionId ? 0 : 1 };
+                case Send_eMI_C_KeepAlive _:
+                    KeepAlives++;
+                    return null;
                 case Send_Msg_C_GetPlayerInfo _:
                     return PlayerInfo();
                 case Send_Msg_C_GetUpgradeStats _:
@@ -147,20 +158,45 @@ namespace GameServer
                 // Game modes and results.
                 case Send_Msg_C_PlayHuntMode _:
                     return new Recv_Msg_C_PlayHuntMode();
-                case Send_Msg_C_PlayBossMode _:
+                // Entry costs as the panels check them; the replies carry the totals after paying.
+                case Send_Msg_C_PlayBossMode m:
+                    // 5 keys a run; the ad run (type 2) is free.
+                    if (m.type != 2) Pay("key", 5);
                     return new Recv_Msg_C_PlayBossMode { key = (int)Money["key"], gold = Gold };
-                case Send_Msg_C_PlayLegendMode _:
+                case Send_Msg_C_PlayLegendMode m:
+                    // Steps 1..6: 20 keys and 250,000 gold; the secret room (step 7): 5 legend keys.
+                    if (m.try_level == 7) Pay("legend_key", 5);
+                    else { Pay("key", 20); Pay("gold", 250000); }
                     return new Recv_Msg_C_PlayLegendMode { key = (int)Money["key"], gold = Gold, legend_key = (int)Money["legend_key"] };
+                // Daily counts start again each day (KST), as the client's IsOverDay counts days.
                 case Send_Msg_C_PlayIceDungeon _:
+                    if (Kst(IceTime) != Kst(Now)) IceCnt = 0;
                     IceTime = Now;
                     return new Recv_Msg_C_PlayIceDungeon { start_time = IceTime, cnt = ++IceCnt };
                 case Send_Msg_C_PlayRankDungeon _:
+                    if (Kst(RankTime) != Kst(Now)) RankCnt = 0;
                     RankTime = Now;
                     return new Recv_Msg_C_PlayRankDungeon { start_time = RankTime, cnt = ++RankCnt };
                 case Send_Msg_C_PlayRandomDungeon m:
-                    RandomTime = Now;
-                    RandomCnt++;
-                    return new Recv_Msg_C_PlayRandomDungeon { key = (int)Money["key"], gold = Gold, gem = Gem, mode_type = m.mode_type };
+                    Recv_Msg_C_PlayRandomDungeon rd = new Recv_Msg_C_PlayRandomDungeon { mode_type = m.mode_type };
+                    if (m.type == 2)
+                    {
+                        // The chosen mode for 1,000 gems, three times a day (date contents type 5); no cool time.
+                        Pay("gem", 1000);
+                        rd.date_contents = CountToday(5);
+                    }
+                    else
+                    {
+                        // A random mode for 250,000 gold and 20 keys, then 5 hours of cool time from random_dungeon_time.
+                        Pay("gold", 250000);
+                        Pay("key", 20);
+                        RandomTime = Now;
+                        RandomCnt++;
+                    }
+                    rd.key = (int)Money["key"];
+                    rd.gold = Gold;
+                    rd.gem = Gem;
+                    return rd;
                 case Send_Msg_C_NormalDungeonResult m:
                     Exp += m.exp;
                     if (m.clear) HuntLevel = Math.Max(HuntLevel, m.try_level);
@@ -232,7 +268,10 @@ namespace GameServer
                 case Send_Msg_C_ChangeItemToToMaterial m:
                     RemoveItems(m.items.Select(x => x.item_id));
                     Recv_Msg_C_ChangeItemToToMaterial cm = new Recv_Msg_C_ChangeItemToToMaterial();
-                    cm.materials.AddRange(AddMaterials(new[] { new Default_MaterialInfo { index = BasicMaterial, count = m.items.Count } }, 1));
+                    // The request carries the gold before the cost of 100000 an item; each item becomes one of its
+                    // own material, index + 900000 (ItemDetailPanel.OnClickToMaterialBtn's cost and limit check).
+                    Pay("gold", 100000L * m.items.Count);
+                    cm.materials.AddRange(AddMaterials(m.items.Select(x => new Default_MaterialInfo { index = x.index + 900000, count = 1 }), 1));
                     return cm;
                 case Send_Msg_C_ItemRevive m:
                     if (m.material != null) AddMaterials(new[] { m.material }, -1);
@@ -269,17 +308,18 @@ namespace GameServer
                     int shard = RemoveItems(m.del_items.Select(x => x.id));
                     Money["shard"] += shard;
                     return new Recv_Msg_C_ItemExtraction { add_shard = shard };
+                // Sales: the request carries the gold before the sale; the price is the client's (SellPrice, 50,000 a skill).
                 case Send_Msg_C_SellItems m:
-                    RemoveItems(m.items.Select(x => x.item_id));
+                    Sell(Items.FindAll(x => m.items.Any(i => i.item_id == x.Id)));
                     return new Recv_Msg_C_SellItems();
                 case Send_Msg_C_SellItems_3_0_39 m:
                     if (m.item_id != 0)
-                        RemoveItems(new[] { m.item_id });
+                        Sell(Items.FindAll(x => x.Id == m.item_id));
                     else
-                        Items.RemoveAll(x => !x.Skill && !x.Lock && x.EquipSet.All(p => p == 0) && SellGrade(m, x.Grade) && SellCategory(m, x.Index / 10000));
+                        Sell(Items.FindAll(x => !x.Skill && !x.Lock && x.EquipSet.All(p => p == 0) && SellGrade(m, x.Grade) && SellCategory(m, x.Index / 10000)));
                     return new Recv_Msg_C_SellItems();
                 case Send_Msg_C_SellSkills m:
-                    RemoveItems(m.skills);
+                    Money["gold"] += 50000L * RemoveItems(m.skills);
                     return null;
                 case Send_Msg_C_SetNew _:
                     Items.ForEach(x => x.New = false);
@@ -303,6 +343,8 @@ namespace GameServer
                     if (col != null) col.Collection = m.collection;
                     return new Recv_Msg_C_SetCollectionItem { item_id = m.item_id, collection = m.collection };
                 case Send_Msg_C_InventoryCnt _:
+                    // The request carries the gems before the cost, InventoryPanel.OnClickCapacityBtn's price.
+                    Pay("gem", 200 * (InvenCnt < 100 ? 1 : (InvenCnt - 100) / 10 + 1));
                     InvenCnt += 10;
                     return new Recv_Msg_C_InventoryCnt();
                 case Send_Msg_C_SetEquipSet m:
@@ -318,10 +360,11 @@ namespace GameServer
                 // Stats, characteristics, skills.
                 case Send_Msg_C_UpgradeStats m:
                     var st = Stat(StatSet);
+                    // Levels bought (with currencies) are kept in set 0, where the client reads them.
                     if (m.type == 18 && (m.gold != 0 || m.gem != 0))
-                        st.main_stat_level += m.cnt;
+                        Stat(0).main_stat_level += m.cnt;
                     else if (m.type == 148 && (m.gold != 0 || m.gem != 0))
-                        st.us_special_stat_level += m.cnt;
+                        Stat(0).us_special_stat_level += m.cnt;
                     else
                         AddStat(st, m.type, m.cnt);
                     return new Recv_Msg_C_UpgradeStats();
@@ -335,6 +378,7 @@ namespace GameServer
                     mc.redistribution = 0;
                     mc.us_str = m.str;
                     mc.us_dex = m.dex;
+                    mc.us_int = m.@int;
                     mc.us_stm = m.stm;
                     return new Recv_Msg_C_MainStatRedistributionConfirm();
                 case Send_Msg_C_SpecialStatRedistribution _:
@@ -357,9 +401,17 @@ namespace GameServer
                 case Send_Msg_C_AddCharacteristic m:
                     Class(m.characteristic);
                     return new Recv_Msg_C_AddCharacteristic { characteristic = m.characteristic };
-                case Send_Msg_C_SetCharacteristic _:
+                case Send_Msg_C_SetCharacteristic m:
+                    // The change done: tier and exp move to the new characteristic, the old one is released.
+                    var from = Class(m.characteristic);
+                    var to = Class(m.new_characteristic);
+                    to.tier = from.tier;
+                    to.exp = from.exp;
+                    Classes.Remove(m.characteristic);
                     return new Recv_Msg_C_SetCharacteristic();
                 case Send_Msg_C_ChangeCharacteristic m:
+                    // The request carries the gems before the cost, CharacteristicPanel's 1000.
+                    Pay("gem", 1000);
                     if (Classes.ContainsKey(m.characteristic))
                         Classes[m.characteristic].change++;
                     return new Recv_Msg_C_ChangeCharacteristic { gem = Gem };
@@ -375,13 +427,13 @@ namespace GameServer
                     return new Recv_Msg_C_UpgradeCharacteristic { characteristic = m.characteristic, tier_up = m.tier_up, success = true, tier = uc.tier };
                 case Send_Msg_C_SelectPassive m:
                     var sp = Class(m.characteristic);
-                    sp.selected_cnt[sp.tier] = m.selected_cnt;
-                    sp.passive[sp.tier] = m.passive;
+                    // Passives are kept per class set, as CharacterSlot's groups.
+                    sp.selected_cnt[ClassSet] = m.selected_cnt;
+                    sp.passive[ClassSet] = m.passive;
                     return new Recv_Msg_C_SelectPassive();
                 case Send_Msg_C_ResetPassive m:
                     var rp = Class(m.characteristic);
-                    for (int i = 0; i < rp.passive.Count; i++)
-                        rp.passive[i] = rp.selected_cnt[i] = 0;
+                    rp.passive[ClassSet] = rp.selected_cnt[ClassSet] = 0;
                     return new Recv_Msg_C_ResetPassive();
                 case Send_Msg_C_UpgradeSkill m:
                     RemoveItems(new[] { m.sacrifice_skill_id });
@@ -393,10 +445,25 @@ namespace GameServer
                 case Send_Msg_C_CheckNickname m:
                     return new Recv_Msg_C_CheckNickname { ret = string.IsNullOrEmpty(m.nickname) ? 1 : 0 };
                 case Send_Msg_C_ChangeNickname m:
+                    // The request carries the gems before the cost: the first name is free, a change costs NicknamePanel's 3,000.
+                    if (Nickname.Length > 0)
+                        Money["gem"] -= 3000;
                     Nickname = m.nickname ?? "";
                     return new Recv_Msg_C_ChangeNickname { nickname = Nickname, gem = Gem };
                 case Send_Msg_C_PurchaseGem m:
                     Recv_Msg_C_PurchaseGem pg = new Recv_Msg_C_PurchaseGem { sku = m.sku };
+                    string gemShop;
+                    if (GemShop.TryGetValue(m.sku, out gemShop))
+                    {
+                        // Gems for gold or herbs, priced and sized by the CashShopInfo row of that item type.
+                        var product = Table("CashShopInfo").Find(x => x["itemtype"] == gemShop);
+                        int amount = int.Parse(product["amount"]);
+                        if (m.sku >= 11) amount = random.Next(1, amount + 1);
+                        Pay("gem", int.Parse(product["price"]));
+                        Money[product["rewardtype"]] += amount;
+                        if (m.sku == 11) pg.random_gold = amount;
+                        if (m.sku == 12) pg.random_herb = amount;
+                    }
                     if (m.sku == 1) NoAds = 1;
                     if (m.sku == 10) HuntCnt++;
                     if (m.sku == 9 || m.sku == 15)
@@ -408,14 +475,25 @@ namespace GameServer
                     return pg;
                 case Send_Msg_C_PurchaseByMaterial m:
                     Recv_Msg_C_PurchaseByMaterial pm = new Recv_Msg_C_PurchaseByMaterial { random_package_index = m.random_package_index };
+                    // The EventShopInfo row prices the purchase (a material) and names the reward.
+                    var es = Table("EventShopInfo").Find(x => x["id"] == m.event_shop_index.ToString());
+                    if (es != null)
+                    {
+                        AddMaterials(new[] { new Default_MaterialInfo { index = int.Parse(es["pricetype"]), count = int.Parse(es["price"]) } }, -1);
+                        pm.reward_type = RewardTypes[es["rewardtype"]];
+                        if (Money.ContainsKey(es["rewardtype"]))
+                            Money[es["rewardtype"]] += int.Parse(es["amount"]);
+                        else if (pm.reward_type == 33 || pm.reward_type == 34)
+                            Tickets.Add(pm.ticket = new Default_TicketInfo { type = pm.reward_type == 34 ? 1 : 2, start_time = Now, expire_time = Now + int.Parse(es["amount"]) * 86400 });
+                    }
                     if (m.item != null)
                     {
-                        pm.reward_type = 4;
+                        if (es == null) pm.reward_type = 4;
                         pm.item = AddItem(m.item);
                     }
                     else if (m.skill != null)
                     {
-                        pm.reward_type = 14;
+                        if (es == null) pm.reward_type = 14;
                         pm.skill = new Default_SkillInfo { item_id = NewSkill(m.skill.index, Math.Max(1, m.skill.level)).Id, index = m.skill.index, level = Math.Max(1, m.skill.level) };
                     }
                     pm.gold = Gold;
@@ -424,7 +502,15 @@ namespace GameServer
                     pm.herb = (int)Money["herb"];
                     pm.shard = (int)Money["shard"];
                     return pm;
-                case Send_Msg_C_ADReward _:
+                case Send_Msg_C_ADReward m:
+                    // Attendance (10): value is the day claimed; regular attendance (11): value2 is the reward day claimed.
+                    if (m.ad_type == 10)
+                    {
+                        AttendanceDay = m.value;
+                        AttendanceTime = Now;
+                    }
+                    if (m.ad_type == 11)
+                        RegularRewardDay = m.value2;
                     return new Recv_Msg_C_ADReward();
                 case Send_Msg_C_GetRepository _:
                     Mail.RemoveAll(x => x.expire_time < Now);
@@ -435,8 +521,13 @@ namespace GameServer
                     var mail = Mail.Find(x => x.id == m.id);
                     Mail.Remove(mail);
                     Recv_Msg_C_DelMsg del = new Recv_Msg_C_DelMsg();
-                    if (mail != null && mail.attach_type >= 90000)
-                        del.materials.AddRange(AddMaterials(new[] { new Default_MaterialInfo { index = mail.attach_type, count = mail.attach_value } }, 1));
+                    // The request carries the balances before the attachment. RewardItemPanel's types: 0-3 and 16
+                    // currencies, 31 and 32 the materials 900002 and 900003.
+                    string money = mail == null ? null : new[] { "gold", "gem", "key", "herb" }.ElementAtOrDefault(mail.attach_type) ?? (mail.attach_type == 16 ? "shard" : null);
+                    if (money != null)
+                        Money[money] += mail.attach_value;
+                    if (mail != null && (mail.attach_type == 31 || mail.attach_type == 32))
+                        del.materials.AddRange(AddMaterials(new[] { new Default_MaterialInfo { index = mail.attach_type == 31 ? 900002 : 900003, count = mail.attach_value } }, 1));
                     return del;
                 case Send_Msg_C_CouponReward m:
                     string code = (m.coupon ?? "").Trim().ToUpperInvariant();
@@ -459,15 +550,36 @@ namespace GameServer
                 case Send_Msg_C_GetRankList m:
                     Recv_Msg_C_GetRankList rl = new Recv_Msg_C_GetRankList { type = m.type, my_info = new Recv_Msg_C_GetRankList.MyRankInfo { rank = 1, dungeon_level = HuntLevel } };
                     rl.level_list.Add(new Recv_Msg_C_GetRankList.LevelInfo { player_id = PlayerId, name = Nickname, level = Level, exp = Exp });
-                    rl.normal_dungeon_list.Add(new Recv_Msg_C_GetRankList.NormalDungeonInfo { player_id = PlayerId, name = Nickname, level = Level, dungeon_level = HuntLevel });
-                    Item best = Items.Where(x => !x.Skill).OrderByDescending(x => x.Grade).FirstOrDefault();
+                    // Dungeon tabs: normal (2, 6 weekly), ice (9, 10 weekly).
+                    rl.normal_dungeon_list.Add(new Recv_Msg_C_GetRankList.NormalDungeonInfo { player_id = PlayerId, name = Nickname, level = Level, dungeon_level = m.type >= 9 ? IceLevel : HuntLevel });
+                    // Item tabs: staff/sword/bow (types 3..5 = weapon categories 1..3), any weapon (7), the equipped weapon (8).
+                    Item best = Items.Where(x => !x.Skill && x.Index / 10000 >= 1 && x.Index / 10000 <= 3 && (m.type < 3 || m.type > 5 || x.Index / 10000 == m.type - 2) && (m.type != 8 || Slot(x) != 0))
+                        .OrderByDescending(x => x.Grade).FirstOrDefault();
                     if (best != null)
-                        rl.item_list.Add(new Recv_Msg_C_GetRankList.ItemInfo { player_id = PlayerId, name = Nickname, level = Level, item_id = best.Id, item_index = best.Index, grade = best.Grade });
+                        rl.item_list.Add(new Recv_Msg_C_GetRankList.ItemInfo { player_id = PlayerId, name = Nickname, level = Level, item_id = best.Id, item_index = best.Index, grade = best.Grade,
+                            main_attr_type = best.Main.Length >= 7 ? BitConverter.ToInt16(best.Main, 1) : 0, main_attr_value = best.Main.Length >= 7 ? BitConverter.ToSingle(best.Main, 3) : 0 });
                     return rl;
                 case Send_Msg_C_GetRankDungeonCondition _:
-                    return new Recv_Msg_C_GetRankDungeonCondition { seq = 1, condition_id = 1, start_time = Now - 86400, end_time = Now + 6 * 86400 };
+                    return RankCondition;
+                case Send_Msg_C_AddRankDungeonCondition m:
+                    // A GM's new weekly condition (chat "/condition") replaces the current one from now on.
+                    RankCondition = new Recv_Msg_C_GetRankDungeonCondition
+                    {
+                        seq = RankCondition.seq + 1, condition_id = RankCondition.condition_id + 1, start_time = Now, end_time = Now + 7 * 86400,
+                        boss_index = m.boss_index, boss_attack_elem = m.boss_attack_elem, boss_attack_elem_immune = m.boss_attack_elem_immune, boss_rage_hp_rate = m.boss_rage_hp_rate,
+                        boss_skill_index = m.boss_skill_index, boss_crowd_controll_immune = m.boss_crowd_controll_immune,
+                        restriction_item_index = m.restriction_item_index, restriction_skill_index = m.restriction_skill_index
+                    };
+                    return null;
                 case Send_Msg_C_GetTownPlayers _:
-                    return new Recv_Msg_C_GetTownPlayers();
+                    Recv_Msg_C_GetTownPlayers town = new Recv_Msg_C_GetTownPlayers();
+                    town.players.AddRange(TownPlayers.Select(x => x.id));
+                    return town;
+                case Send_Msg_C_GetOtherPlayerInfo m when TownPlayers.Exists(x => x.id == m.id):
+                    return TownPlayers.Find(x => x.id == m.id);
+                case Send_Msg_C_GetOtherPlayerState m when TownPlayers.Exists(x => x.id == m.id):
+                    Recv_Msg_C_GetOtherPlayerInfo neighbour = TownPlayers.Find(x => x.id == m.id);
+                    return new Recv_Msg_C_GetOtherPlayerState { id = m.id, level = neighbour.level };
                 case Send_Msg_C_GetOtherPlayerInfo m:
                     Recv_Msg_C_GetOtherPlayerInfo op = new Recv_Msg_C_GetOtherPlayerInfo { ret = m.id == PlayerId ? 0 : 1, id = m.id, nickname = Nickname, level = Level };
                     op.items.AddRange(Items.Where(x => !x.Skill && Slot(x) != 0).Select(x => x.Index));
@@ -509,7 +621,7 @@ namespace GameServer
                 nickname = Nickname, first_nickname = Nickname.Length > 0 ? 1 : 0, level = Level, exp = Exp, gold = Gold, gem = Gem,
                 key = (int)Money["key"], herb = (int)Money["herb"], shard = (int)Money["shard"], legend_key = (int)Money["legend_key"],
                 inven_cnt = InvenCnt, trophy_cnt = TrophyCnt, boss_mode_level = BossLevel, hunt_mode_level = HuntLevel, noads = NoAds, hunt_cnt = HuntCnt,
-                attendance_time = AttendanceTime, attendance_day = AttendanceDay, regularly_attendance_time = RegularTime, regularly_attendance_day = RegularDay,
+                attendance_time = AttendanceTime, attendance_day = AttendanceDay, regularly_attendance_time = RegularTime, regularly_attendance_day = RegularDay, regularly_attendance_reward_day = RegularRewardDay,
                 random_dungeon_time = RandomTime, random_dungeon_cnt = RandomCnt, equip_set = EquipSetNo, class_set = ClassSet, stat_set = StatSet,
                 ice_dungeon_time = IceTime, ice_dungeon_cnt = IceCnt, ice_dungeon_level = IceLevel, rank_dungeon_time = RankTime, rank_dungeon_cnt = RankCnt
             };
@@ -529,14 +641,83 @@ namespace GameServer
             return r;
         }
 
+        // Item types of the gems-for-currency products by sku (GameDataTables' cashshop_itemtype names).
+        private static readonly Dictionary<int, string> GemShop = new Dictionary<int, string> { { 2, "gemtogold" }, { 5, "gemtoherb" }, { 11, "gemtorandomgold" }, { 12, "gemtorandomherb" } };
+
+        // The reward types of the shop tables as the client numbers them (GameDataTables' cashshop_rewardtype names).
+        private static readonly Dictionary<string, int> RewardTypes = new Dictionary<string, int>
+        {
+            { "gold", 0 }, { "gem", 1 }, { "key", 2 }, { "herb", 3 }, { "shard", 16 }, { "weaponbox", 4 }, { "protectivegearbox", 8 }, { "skillbox", 14 },
+            { "costumebox", 15 }, { "item", 29 }, { "trophybox", 30 }, { "ticketnoadsbuff", 33 }, { "ticketspeedup", 34 }, { "halloweenbox", 35 },
+            { "christmasbox", 36 }, { "herobox", 37 }, { "eventtrophybox", 38 }
+        };
+
+        // A table of the game's data, Resources/Scripts/NAME.txt (a header row, then base64 CSV rows): rows by column name.
+        public static List<Dictionary<string, string>> Table(string name)
+        {
+            string folder = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
+            foreach (string start in new[] { System.IO.Directory.GetCurrentDirectory(), AppDomain.CurrentDomain.BaseDirectory })
+                for (var d = new System.IO.DirectoryInfo(start); string.IsNullOrEmpty(folder) && d != null; d = d.Parent)
+                    if (System.IO.Directory.Exists(System.IO.Path.Combine(d.FullName, "001_IapResponse", "Resources")))
+                        folder = System.IO.Path.Combine(d.FullName, "001_IapResponse", "Resources");
+            string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(folder, "Scripts", name + ".txt")).Where(x => x.Trim().Length > 0).ToArray();
+            string[] head = lines[0].Split(',');
+            return lines.Skip(1).Select(x => System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(x.Trim())).Split(','))
+                .Select(f => head.Select((h, i) => new { h, v = i < f.Length ? f[i] : "" }).ToDictionary(x => x.h, x => x.v)).ToList();
+        }
+
+        // The level the experience reaches: ExpTable gives the total exp that ends each level (as ResultPanel counts).
+        private void LevelUp()
+        {
+            Dictionary<string, long> ends = Table("ExpTable").ToDictionary(x => x["level"], x => long.Parse(x["exp"]));
+            long end;
+            while (Level < 650 && ends.TryGetValue(Level.ToString(), out end) && end <= Exp)
+                Level++;
+        }
+
+        private void Pay(string money, long cost)
+        {
+            Money[money] = Math.Max(0, Money[money] - cost);
+        }
+
+        // One more use today of a date content (the count starts again on a new KST day).
+        private Default_DateContentsInfo CountToday(int type)
+        {
+            Default_DateContentsInfo d = DateContents.Find(x => x.type == type);
+            if (d == null)
+                DateContents.Add(d = new Default_DateContentsInfo { type = type });
+            if (Kst(d.last_time) != Kst(Now))
+                d.count = 0;
+            d.count++;
+            d.last_time = Now;
+            return d;
+        }
+
         private static string Kst(long unix)
         {
             return DateTimeOffset.FromUnixTimeSeconds(unix).ToOffset(TimeSpan.FromHours(9)).ToString("yyyyMMdd");
         }
 
+        // A starting item's main attribute as the client's ItemInventory.GetDefaultAttr gives it:
+        // weapons (category 1-3) kind 1 = 50, the others kind 10 = 30 (count byte, Int16 kind, Single value).
+        private static byte[] DefaultAttr(int index)
+        {
+            bool weapon = index / 10000 <= 3;
+            return new byte[] { 1 }.Concat(BitConverter.GetBytes((short)(weapon ? 1 : 10))).Concat(BitConverter.GetBytes(weapon ? 50f : 30f)).ToArray();
+        }
+
         private static byte[] Blob(byte[] b)
         {
             return b == null || b.Length == 0 ? Item.Empty : b;
+        }
+
+        // What an item sells for, as the client's EquipmentItem.Power counts it: ItemInfo's power times 3 to the grade.
+        private void Sell(List<Item> sold)
+        {
+            Dictionary<string, string> power = Table("ItemInfo").ToDictionary(r => r["id"], r => r["power"]);
+            string p;
+            Money["gold"] += sold.Sum(x => power.TryGetValue(x.Index.ToString(), out p) && p.Length > 0 ? (long)(int.Parse(p) * Math.Pow(3, x.Grade)) : 0);
+            RemoveItems(sold.Select(x => x.Id));
         }
 
         private Item Find(long id)

@@ -136,6 +136,8 @@ public class UIInput : MonoBehaviour
     public TextLabel label;
     public int characterLimit;
     string mValue = "";
+    // The label the typed text shows in, as a scene author wires it.
+    void Awake() { if (label == null) label = GetComponentInChildren<TextLabel>() ?? gameObject.AddComponent<TextLabel>(); }
     public string value
     {
         get { return mValue; }

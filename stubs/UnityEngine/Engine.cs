@@ -77,8 +77,10 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, string> data;
+        static string dataPath;
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-        static Dictionary<string, string> D => data ?? (data = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>());
+        // Read again when the data path changes (another install of the app).
+        static Dictionary<string, string> D => data != null && dataPath == FilePath ? data : (data = File.Exists(dataPath = FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>());
         static string Get(string key, char kind) => D.TryGetValue(key, out var v) && v.Length > 0 && v[0] == kind ? v.Substring(2) : null;
         static void Set(string key, char kind, string v) { D[key] = kind + ":" + v; Save(); }
         public static bool HasKey(string key) => D.ContainsKey(key);
@@ -104,6 +106,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
         static readonly Dictionary<string, Object> blanks = new Dictionary<string, Object>();
+        const int SheetSize = 100;
         static readonly Type[] art = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Font), typeof(Material), typeof(AnimationClip) };
 
         // The player registers the objects a scene author would have put under Resources.
@@ -181,6 +184,9 @@ namespace UnityEngine
             if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && dir != null && Directory.Exists(dir))
                 foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
                     if (new[] { ".txt", ".bytes", ".json" }.Contains(Path.GetExtension(f))) r.Add(ReadText(f, Path.GetFileNameWithoutExtension(f)));
+            // A sprite sheet whose art is missing: blank sprites named as Unity names a sheet's slices, enough for the indexes callers use.
+            if (r.Count == 0 && systemTypeInstance.IsAssignableFrom(typeof(Sprite)) && systemTypeInstance != typeof(Object))
+                r.AddRange(Enumerable.Range(0, SheetSize).Select(i => Load(p + "_" + i, typeof(Sprite))));
             return r.ToArray();
         }
     }

@@ -126,10 +126,12 @@ namespace UnityEngine
                 Time.fixedTime += Time.fixedDeltaTime;
                 Time.inFixed = true;
                 foreach (var b in behaviours.ToArray()) if (b.live && b.started) b.Message("FixedUpdate");
+                Physics2D.Step(Time.fixedDeltaTime);
                 RunRoutines(4);
                 Time.inFixed = false;
             }
             foreach (var b in behaviours.ToArray()) if (b.live && b.started) b.Message("Update");
+            Animator.Step();
             foreach (var c in invokes.ToArray())
             {
                 if (c.at > Time.time || !invokes.Contains(c)) continue;
@@ -246,6 +248,8 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); Exceptions.Clear();
             Time.time = Time.fixedTime = 0; Time.frameCount = 0; Time.timeScale = 1;
             QuitRequested = false;
+            Physics2D.Reset();
+            Animator.Reset();
         }
 
         // What the OS does when the app goes to the background and back.
