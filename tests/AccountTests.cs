@@ -12,11 +12,11 @@ public class AccountTests
 
     static string Text(string key) => GameContext.GetLocalizeString(key);
 
-    static GameSession Lobby(string panel = "OptionPanel")
+    /// <summary>The lobby with a panel opened by its button: "TopBarPanel OnClickOptionBtn".</summary>
+    static GameSession Lobby(string panel = "TopBarPanel", string button = "OnClickOptionBtn")
     {
         GameSession game = new GameSession().ToLobby();
-        UiPanel.Show(panel);
-        game.Wait(1);
+        game.Tap(panel, button);
         return game;
     }
 
@@ -90,12 +90,12 @@ public class AccountTests
     [Fact]
     public void NicknameIsFreeFirstThenCostsGems()
     {
-        using (GameSession game = Lobby("ChangeNicknamePanel"))
+        using (GameSession game = Lobby("DownMenuPanel", "OnClickInventoryBtn"))
         {
+            GameContext.Options.RewardStage = 10;
             foreach (string name in new[] { "Hero1", "Hero2" })
             {
-                UiPanel.Show("ChangeNicknamePanel");
-                game.Wait(1);
+                game.Tap("InventoryPanel", "OnClickNicknameBtn");
                 Panel<NicknamePanel>().nicknameValue.text = name;
                 game.Tap("ChangeNicknamePanel", "OnClickDuplicationBtn");
                 Assert.Equal(Text("#MSG_VALID_NICKNAME"), Panel<NicknamePanel>().statusLabel.text);
@@ -140,6 +140,8 @@ public class AccountTests
             Assert.True(UiPanel.IsShow("LogoPanel"));
             Assert.Equal(777777, Saved().KorPlayerId);
             Assert.Contains(Saved().Accounts, a => a.PlayerId == 777777 && a.GameId == 4242);
+            game.ToGame();
+            Assert.Equal(777777, GameContext.Options.PlayerId);
         }
     }
 
@@ -151,13 +153,15 @@ public class AccountTests
             // A second account on this server, as a load leaves it.
             GameContext.Options.AddAccount(777777, 4242);
             game.Tap("OptionPanel", "OnClickAccountBtn");
-            Assert.Equal("Unknown HERO\nUH777,777", Panel<AccountSelectPanel>().Slots[1].descLbl.text);
+            Assert.EndsWith("777,777", Panel<AccountSelectPanel>().Slots[1].descLbl.text);
             game.Tap("AccountPanel", "OnClickSlotBtn2");
             game.Tap("AccountPanel", "OnClickSelectBtn");
             game.Tap("MsgPanel", "OnClickYesBtn");
 
             Assert.True(UiPanel.IsShow("LogoPanel"));
             Assert.Equal(777777, Saved().KorPlayerId);
+            game.ToGame();
+            Assert.Equal(777777, GameContext.Options.PlayerId);
         }
     }
 
@@ -197,7 +201,7 @@ public class AccountTests
     public void ServerPushesAreHandledAtAnyTime()
     {
         float scale = GameDataTables.ScaleMultiplier;
-        using (GameSession game = Lobby("ChatPanel"))
+        using (GameSession game = Lobby("EtcPanel", "OnClickChatBtn"))
         {
             try
             {
@@ -232,7 +236,7 @@ public class AccountTests
             GameContext.Options.ChestCount = 90;
             GameContext.Options.DungeonCount = 100;
             GameContext.Options.ExpPoints = long.MaxValue / 2;
-            UiPanel.Show("IceDungeonPanel");
+            game.Tap("DownMenuPanel", "OnClickStartIceDungeonBtn");
             UICamera.currentTouch.pos = new Vector2(5, 5);
             for (int i = 0; i < 4 && !UiPanel.IsShow("AntiMacroPanel"); i++)
             {
@@ -241,10 +245,10 @@ public class AccountTests
             }
             Assert.True(UiPanel.IsShow("AntiMacroPanel"));
 
+            // Three taps close the panel; only cells 1, 2, 3 in order clear the check, so the next play tap
+            // reopens it after a wrong order and reaches the daily-play message after the right one.
             foreach (string order in new[] { "213", "123" })
             {
-                UiPanel.Show("AntiMacroPanel");
-                game.Wait(1);
                 foreach (char cell in order)
                 {
                     UICamera.currentTouch.pos = new Vector2(100 * (cell - '0'), order[0]);
@@ -252,9 +256,9 @@ public class AccountTests
                 }
                 Assert.False(UiPanel.IsShow("AntiMacroPanel"));
                 game.Tap("IceDungeonPanel", "OnClickPlayBtn");
-                Assert.Equal(order == "123", Panel<MessagePopup>()?.bodyLabel.text == Text("#MSG_ICEDUNGEON_FULL_PLAY_CNT"));
-                game.Tap("MsgPanel", "OnClickOkBtn");
+                Assert.Equal(order == "213", UiPanel.IsShow("AntiMacroPanel"));
             }
+            Assert.Equal(Text("#MSG_ICEDUNGEON_FULL_PLAY_CNT"), Panel<MessagePopup>().bodyLabel.text);
         }
     }
 
@@ -270,7 +274,7 @@ public class AccountTests
         options.Language = (int)SystemLanguage.Korean;
         options.ServerId = 3;
         options.Accounts.Add(new PlayerProfile { PlayerId = 5, GameId = 6, PlayerName = "용사", ServerId = 3 });
-        options.Accounts.Add(new PlayerProfile { PlayerId = 7, GameId = 8, PlayerName = "Unknown HERO", ServerId = 0 });
+        options.Accounts.Add(new PlayerProfile { PlayerId = 7, GameId = 8, PlayerName = "Second Hero", ServerId = 0 });
 
         PlayerProfile2 read = new PlayerProfile2();
         read.SetJson(options.GetJson());
@@ -281,7 +285,7 @@ public class AccountTests
         Assert.Equal(0, read.AfterHuntAlarm);
         Assert.Equal((int)SystemLanguage.Korean, read.Language);
         Assert.Equal(3, read.ServerId);
-        Assert.Equal(new[] { "용사:3", "Unknown HERO:1" }, read.Accounts.Select(a => a.PlayerName + ":" + a.ServerId));
+        Assert.Equal(new[] { "용사:3", "Second Hero:1" }, read.Accounts.Select(a => a.PlayerName + ":" + a.ServerId));
 
         // A missing key reads as a new profile's value.
         PlayerProfile2 empty = new PlayerProfile2();

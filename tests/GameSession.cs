@@ -31,6 +31,11 @@ public sealed class GameSession : IDisposable
         Wait(6);
         Tap("TitlePanel", "OnClickSkipBtn");
         Tap("TitlePanel", "OnClickPlayBtn");
+        if (UiPanel.IsShow("ServerListPanel"))
+        {
+            Tap("ServerListPanel", "OnClick");
+            Tap("MsgPanel", "OnClickYesBtn");
+        }
         Wait(12);
         return this;
     }

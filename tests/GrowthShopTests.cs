@@ -178,6 +178,8 @@ public class GrowthShopTests
             try
             {
                 game.Tap("CashShopPanel", "OnClickPurchaseBtn");
+                game.Tap("MsgPanel", "OnClickYesBtn");
+                Tap(game, GameObject.Find("CashShopPanel").GetComponentsInChildren<ChestPurchasePanel>()[1], "OnClickPurchaseBtn");
             }
             finally
             {
@@ -185,6 +187,8 @@ public class GrowthShopTests
             }
             Assert.True(GameContext.Options.HasPendingGift);
             Assert.Equal(1, game.Server.Game.NoAds);
+            // Bought gems wait in the repository.
+            Assert.Contains(game.Server.Game.Mail, x => x.attach_type == 1 && x.attach_value == 1000);
         }
     }
 
@@ -234,6 +238,25 @@ public class GrowthShopTests
             game.Tap("MsgPanel", "OnClickYesBtn");
             game.Tap("ShopPanel", "OnClickGemBtn");
             Assert.Equal(10000 + 200, GameContext.Options.PlayerRank);
+        }
+    }
+
+    [Fact]
+    public void InterstitialAdShowsAtTenPointsAndHandsBackFinished()
+    {
+        using (GameSession game = Lobby())
+        {
+            UnityEngine.Advertisements.ShowResult? result = null;
+            // What a replay button calls: nine points pass straight on, the tenth shows the ad.
+            MonetizationManager.Instance.AdPoints = 0;
+            MonetizationManager.Instance.CheckShowAd(r => result = r, 9);
+            Assert.Equal(9, MonetizationManager.Instance.AdPoints);
+            MonetizationManager.Instance.CheckShowAd(r => result = r);
+            game.Wait(1);
+
+            Assert.Equal(UnityEngine.Advertisements.ShowResult.Finished, result);
+            Assert.Equal(0, MonetizationManager.Instance.AdPoints);
+            Assert.False(UiPanel.IsShow("LoadingPanel"));
         }
     }
 

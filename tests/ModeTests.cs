@@ -2,7 +2,6 @@
 // from the panel through the Play message and its reply, the map and the run, to the result message. Combat is
 // not driven here: a run is ended by the event the code itself fires when the boss or the defended statue dies.
 using System;
-using MessageDef;
 using Xunit;
 
 [Collection("EngineLoop")]
@@ -29,12 +28,25 @@ public class ModeTests
         Assert.True(done());
     }
 
-    // Ends the run with the event the game fires (boss died, statue died), waits for the result panel,
-    // then leaves it: the Out button only works once the server has answered the result message.
+    // The hero reaches a trigger of the map (his walk and the fights on the way are combat's part).
+    static void Arrive(GameSession game, string trigger)
+    {
+        StageController stage = (StageController)GameContext.ClientHandler;
+        WaitFor(game, () => UiPanel.IsShow("FrontMenuPanel"));
+        stage.Hero.transform.position = stage.PlayerView.transform.Find(trigger).position;
+    }
+
+    // Ends the run with the event the game fires (a boss died, the statue died) while playing, waits for the
+    // result panel, then leaves it: the Out button only works once the server has answered the result message.
     static string EndRun(GameSession game, string endEvent)
     {
         WaitFor(game, () => GameContext.ClientHandler.IsPlaying());
-        EventDispatcher.Instance.FireEvent(false, endEvent);
+        for (int i = 0; i < 15 && !UiPanel.IsShow("ResultPanel"); i++)
+        {
+            if (GameContext.ClientHandler.IsPlaying())
+                EventDispatcher.Instance.FireEvent(false, endEvent);
+            game.Wait(1);
+        }
         WaitFor(game, () => UiPanel.IsShow("ResultPanel"));
         game.Wait(3);
         string result = game.Show();
@@ -59,6 +71,71 @@ public class ModeTests
             string result = EndRun(game, "EVENT_NotifyBossDie");
             Assert.Contains("TitleLabel: CLEAR", result);
             Assert.Equal(1, game.Server.Game.RankCnt);
+        }
+    }
+
+    [Fact]
+    public void IceDungeonFromPanelToResult()
+    {
+        using (GameSession game = Veteran())
+        {
+            game.Tap("DownMenuPanel", "OnClickStartIceDungeonBtn");
+            Assert.Contains("FooterLabel: Ice dungeon(0/100)", game.Show());
+            game.Tap("IceDungeonPanel", "OnClickPlayBtn");
+            Assert.True(GameContext.ClientHandler.IsIceDungeon());
+            Assert.Equal(1, GameContext.Options.DungeonCount);
+
+            Arrive(game, "PlayStartPos");
+            Assert.Contains("TitleLabel: CLEAR", EndRun(game, "EVENT_NotifyBossDie"));
+            // Level 1 cleared: the next one opens, on the client and on the server.
+            Assert.Equal(1, GameContext.Options.NotifyLevel);
+            Assert.Equal(1, game.Server.Game.IceLevel);
+        }
+    }
+
+    [Fact]
+    public void BossModeFromPanelToResult()
+    {
+        using (GameSession game = Veteran())
+        {
+            game.Tap("DownMenuPanel", "OnClickStartBossModeBtn");
+            // Level 1 is fought within 20 s a level plus 240 s.
+            Assert.Contains("TimerLabel: 04:20", game.Show());
+            game.Tap("BossPanel", "OnClickPlayBtn");
+            Assert.True(GameContext.ClientHandler.IsBossMode());
+            Assert.Equal(195, GameContext.Options.EquipCount);
+
+            Arrive(game, "PlayStartPos");
+            Assert.Contains("TitleLabel: CLEAR", EndRun(game, "EVENT_NotifyBossDie"));
+            Assert.Equal(1, GameContext.Options.ChatLevel);
+            Assert.Equal(1, game.Server.Game.BossLevel);
+        }
+    }
+
+    [Fact]
+    public void LegendStepToResultThenSecretRoom()
+    {
+        using (GameSession game = Veteran())
+        {
+            game.Tap("DownMenuPanel", "OnClickStartLegendModeBtn");
+            game.Tap("LegendDungeonPanel", "OnClickStep", "Step1");
+            game.Tap("MsgPanel", "OnClickYesBtn");
+            Assert.True(GameContext.ClientHandler.IsLegendMode());
+            Assert.Equal(180, GameContext.Options.EquipCount);
+            Assert.Equal(650000, GameContext.Options.CoinCount);
+
+            // Ten bosses, one after the other, clear a legend run.
+            Arrive(game, "BossTrigger");
+            Assert.Contains("TitleLabel: CLEAR", EndRun(game, "EVENT_NotifyBossDie"));
+
+            // The secret room costs 5 of the 10 legend keys.
+            game.Tap("DownMenuPanel", "OnClickStartLegendModeBtn");
+            game.Tap("LegendDungeonPanel", "OnClickStep", "StepSecretRoom");
+            game.Tap("MsgPanel", "OnClickNoBtn");
+            game.Tap("LegendDungeonPanel", "OnClickSecretPlayBtn");
+            game.Tap("MsgPanel", "OnClickYesBtn");
+            Assert.True(GameContext.ClientHandler.IsSecretRoom());
+            Assert.Equal(5, GameContext.Options.MissionCount);
         }
     }
 

@@ -21,6 +21,9 @@ public class StartTests
             Assert.True(UiPanel.IsShow("TitlePanel"));
             game.Tap("TitlePanel", "OnClickSkipBtn");
             game.Tap("TitlePanel", "OnClickPlayBtn");
+            Assert.True(UiPanel.IsShow("ServerListPanel"));
+            game.Tap("ServerListPanel", "OnClick");
+            game.Tap("MsgPanel", "OnClickYesBtn");
             game.Wait(12);
 
             Assert.NotEqual(0L, GameContext.Options.PlayerId);
@@ -37,9 +40,10 @@ public class StartTests
         {
             game.Server.Game.Money["gold"] = 12345;
             game.Server.Game.Money["gem"] = 678;
-            // Level 4 runs from 660 to 1155 exp (ExpTable), so 759 is 20% of the way.
-            game.Server.Game.Level = 4;
-            game.Server.Game.Exp = 759;
+            // Level 100 runs from 1,228,578 to 1,256,043 exp (ExpTable), so 1,234,071 is 20% of the way.
+            game.Server.Game.Level = 100;
+            game.Server.Game.Exp = 1234071;
+            game.Server.Game.HuntLevel = 51;
             game.ToLobby();
 
             Assert.True(UiPanel.IsShow("TopBarPanel"));
@@ -52,6 +56,10 @@ public class StartTests
             Assert.Contains("MainLabel: Lobby", show);
             Assert.Contains("ExpPercentLabel: 20.00%", show);
             Assert.True(GameContext.ClientHandler.LocalPlayer.gameObject.activeInHierarchy);
+            // The menu's locks open by level: legend 80, ability 50, class 100; random dungeon 300,
+            // ice dungeon 500, collection 250, upgrade and making 140 (with hunt level 51) stay locked.
+            GameObject[] locks = GameObject.Find("DownMenuPanel").GetComponent<MainMenuPanel>().LockIcons;
+            Assert.Equal(new[] { false, true, true, false, false, false, true, true, true }, locks.Select(l => l.activeSelf));
         }
     }
 
@@ -60,6 +68,7 @@ public class StartTests
     {
         using (GameSession game = new GameSession())
         {
+            // UpdateTownPlayerInfo drops a record whose stored (still empty) name equals ours, so we need a name.
             game.Server.Game.Nickname = "Me";
             game.Server.Game.TownPlayers.Add(new Recv_Msg_C_GetOtherPlayerInfo { id = 4242, nickname = "Neighbour", level = 30 });
             game.ToLobby();
@@ -91,4 +100,24 @@ public class StartTests
             Assert.True(game.Server.Game.KeepAlives > beats);
         }
     }
+
+    [Fact]
+    public void HeroWearsTheEquipmentTheServerKeeps()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Server.Game.Level = 500;
+            game.Server.Game.Items.Find(x => x.Index == 10001).EquipSet.Add((int)ItemInventory.EquipSlot.Weapon);
+            game.Server.Game.Items.Find(x => x.Index == 300001).EquipSet.Add((int)ItemInventory.EquipSlot.Helm);
+            game.ToLobby();
+
+            PlayerCharacter hero = GameContext.ClientHandler.LocalPlayer;
+            // An item's last four digits pick its sprite: 10001 (category 1, staff) is staff 1, 300001 helm 1.
+            Assert.Equal("Staffs_1", hero.ItemIconRenderer.sprite.name);
+            Assert.Equal("Helms_1", hero.BackRenderer.sprite.name);
+            // From level 500 the bare parts come from the master body sheet.
+            Assert.Equal("Human_Male_Master_6", hero.CapeRenderer.sprite.name);
+        }
+    }
 }
+

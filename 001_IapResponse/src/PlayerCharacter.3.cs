@@ -46,8 +46,7 @@ public partial class PlayerCharacter : MonoBehaviour
     [HideInInspector]
     public PresetData Stats = new PresetData();
     private Vector2 KnockbackDirection = Vector2.zero;
-    // One bit per state: WeekDay values run to 14, so two bytes.
-    private BitField Buffs = new BitField(2);
+    private BitField Buffs = new BitField(1);
     private BuffManager2 Behavior = new BuffManager2();
     private ItemInventory.StatTable Inventory = new ItemInventory.StatTable();
     [HideInInspector]

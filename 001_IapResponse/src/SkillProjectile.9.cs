@@ -7,7 +7,8 @@ public partial class SkillProjectile : TagPrefabDestroyer
     public enum OwnerKind
     {
         player = 0, enemy = 1, boss = 2, raidBoss = 3, Map = 4, None = 5,
-        PLAYER = player, MainCharacter = player, Puppet = player, Enemy = enemy, EnemyMinion = enemy, EnemyBoss = boss,
+        // Puppet is the monsters' side (their prefabs carry the tag "Puppet"): their shots spare other puppets.
+        PLAYER = player, MainCharacter = player, Puppet = enemy, Enemy = enemy, EnemyMinion = enemy, EnemyBoss = boss,
     }
 
     public partial class NetState

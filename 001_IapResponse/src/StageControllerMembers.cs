@@ -71,7 +71,8 @@ public partial class StageController
 	public bool gfu { get { return IsHost; } }
 	public bool _is_raid_auto { get { return IsHost; } }
 	public bool UseRealTimeNetwork { get { return IsRaidMode(); } }
-	public bool NoFriendlyDamage { get { return !IsRaidMode(); } }
+	// Read by SkillProjectile.Clash: in town no swing hurts anyone (only a projectile aimed at its own target does).
+	public bool NoFriendlyDamage { get { return IsLobbyMode(); } }
 	public bool IsRaidActive { get { return IsRaidMode() && RaidInfo.HasStarted; } }
 	public bool IsRaidStarted { get { return RaidInfo.HasStarted; } }
 	public bool bossStarted { get { return BossSpawned; } }

@@ -32,8 +32,8 @@ public static class Player
         + "CharacterDetailPanel=CharacterStatPanel LevelUpEffectPanel=LevelUpPanel ChangeNicknamePanel=NicknamePanel "
         + "RevivePanel=PopupBase TrainingGroundPanel=DungeonPanel SavePanel=AccountPanel LoadPanel=TransferAccountPanel "
         + "AccountPanel=AccountSelectPanel,Slots*2 MakingPanel=MakingPanel2 LoadingPanel=UiPanel TipMsgPanel=MessagePanel "
-        + "PickMsgPanel=MessagePanel ChatItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 GuideItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 AntiMacroPanel "
-        + "AbilityPanel=StatSetPanel,MainStat/StatUpgradePanel,SpecialStat/StatUpgradePanel,SetTabGraphics*6,SetTabLabels*6 AttendancePanel ChatPanel=ChatPanel,PanelRoots*3 CollectionPanel GuideBookPanel=GuideBookPanel,TabObjects*5 IceDungeonPanel=IceDungeonPanel,TabButtons*5 InventoryPanel=InventoryPanel,ShowTabButtons*5+ButtonToggle,ShowTabLabels*5,SetTabLabels*6,SetTabValueLabels*6 ItemMakerPanel OptionPanel "
+        + "PickMsgPanel=RewardPanel,ItemSlots*2 ChatItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 GuideItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 AntiMacroPanel "
+        + "AbilityPanel=StatSetPanel,MainStat/StatUpgradePanel,SpecialStat/StatUpgradePanel,SetTabGraphics*6,SetTabLabels*6 AttendancePanel ChatPanel=ChatPanel,PanelRoots*3 CollectionPanel GuideBookPanel=GuideBookPanel,TabObjects*5 IceDungeonPanel=IceDungeonPanel,TabButtons*5 InventoryPanel=InventoryPanel,ShowTabButtons*5+ButtonToggle,ShowTabLabels*5,SetTabLabels*6,SetTabValueLabels*6 ItemMakerPanel=ItemMakerPanel,ActionButton/TweenPlayer,gemIcon/IconView,herbIcon/IconView OptionPanel "
         + "RandomDungeonPanel RankDungeonPanel RepositoryPanel ResultPanel=ResultPanel,TitleLabel/TweenPlayer2,ClearLabel/TweenPlayer2";
 
     // Resources prefabs: folder | components the callers get | tag | names (name=own components; @Table:column reads names from data).
@@ -41,7 +41,7 @@ public static class Player
     static readonly string[][] Prefabs =
     {
         new[] { "Prefabs/", "", null, "AllSellPanel=SellPanel AttendancePanelItem=AdRewardButton,rewardIcon/HighlightEffect BlinkCameraNoImage=Camera "
-            + "Buff=BuffStatusView BuffInfo=BuffStatusView CashShopPanelItem=ChestPurchasePanel ChangeAttrPanel=AttrChangePanel "
+            + "Buff=BuffStatusView BuffInfo=BuffStatusView CashShopPanelItem=ChestPurchasePanel ChangeAttrPanel=AttrChangePanel,AttrValueLabels*6,AttrChangeLabels*6+TweenPlayer,HoldSlots*6 "
             + "ChatPanelBlockName=PanelLauncher ChatPanelChannel=ChannelClickRelay,TextLabel,ButtonToggle ChatPanelMsg=TextLabel,ChatMessageLine "
             + "ChatPanelTwoLineMsg=TextLabel,ChatMessageLine ClassPanelTier=TierOptionPanel Cloud CloudParticle=ParticleSystem,Animator,Rigidbody2D "
             + "CollectionItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 CollectionItemTab=TabLabelView CollectionPanelAttr=TextLabel CollectionPanelItem=ItemSlot,IconView "
@@ -57,8 +57,8 @@ public static class Player
         new[] { "Maps/Prefabs/", "EffectSpawner,PlayerSpawnPos/,PlayStartPos/,LeftWall/,RightWall/,StartPos/,EndPos/,LeftSpawnPos/,RightSpawnPos/,Pillar/PositionEffectPlayer", "Map", "Lobby Hunt1 Hunt2 Hunt101 IceDungeon Boss Legend LegendSecret Defense Halloween RankDungeon TrainingGround Raid Pvp" },
         new[] { "Maps/Prefabs/", "TargetLabelFollower", null, "Firefly Firefly2 Flower Snow" },
         new[] { "Characters/Prefabs/", Body + ",PlayerAI", "Player", "Human_Male_Default NetPlayer PlayerMirror" },
-        new[] { "Characters/Prefabs/", Body + ",EnemyAI", null, "@MonsterInfo:prefab" },
-        new[] { "Projectiles/Prefabs/", "SkillProjectile,BoxCollider2D,Rigidbody2D,SpriteRenderer", "Projectile", "@ProjectileInfo:prefab" },
+        new[] { "Characters/Prefabs/", Body + ",EnemyAI", "Puppet", "@MonsterInfo:prefab" },
+        new[] { "Projectiles/Prefabs/", "SkillProjectile,BoxCollider2D,Rigidbody2D,SpriteRenderer,ResourceTimer", "Projectile", "@ProjectileInfo:prefab" },
         new[] { "Items/Prefabs/", "ItemPickup,BoxCollider2D,Rigidbody2D,SpriteRenderer", "Item", "Gold Gem Key Herb Shard Sword Bow Staff Shield "
             + "Armor Helm Glove Boots Belt Book Quiver Guarder Necklace Materials LuckyBag BigLuckyBag GoldenEgg GoldBar PumpkinCoin PumpkinGold "
             + "EventItem EventItem_3 EventCarrot ChristmasEventItem RankDungeonToken" },
@@ -137,7 +137,7 @@ public static class Player
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-        // Actors are spawned at run time; a scene author leaves fields of their types empty.
+        // Actors are spawned at run time (and the skill-up panel loaded from its prefab); a scene author leaves fields of their types empty.
         foreach (var a in "PlayerCharacter SkillProjectile ItemPickup EffectSpawner TagPrefabDestroyer SkillUpgradePanel".Split(' ').Select(Class).Where(t => t != null)) EngineLoop.Unwired.Add(a);
         if (panels == null) BuildAssets();
         SceneManager.RegisterScene("Logo", () => Build(false));
@@ -177,6 +177,8 @@ public static class Player
         if (chestClip != null) { Set(Add(chestClip.gameObject, Class("ChestInteractionRelay")), "Chest", chest); chestClip.AddClip("OpenTrigger", 1f, "1:OnOpenChest"); }
         var chestDetail = chest?.GetType().GetField("ItemDetailPanel").GetValue(chest) as GameObject;
         if (chestDetail != null) { Fill(chestDetail, "AttrLabels", new[] { "5" }); Fill(chestDetail, "SetItemLabels", new[] { "6" }); }
+        // The skill composition panel is saved in skill mode.
+        Set(Resources.Load<GameObject>("Prefabs/SkillCompositionPanel")?.GetComponent("CompositionPanel"), "panelMode", Enum.Parse(Class("CompositionPanel+PanelMode"), "Skill"));
         // The collection panel's slots are saved as collection slots.
         Set(Resources.Load<GameObject>("Prefabs/CollectionPanelItem")?.GetComponent("ItemSlot"), "Kind", Enum.Parse(Class("ItemSlot+SlotKind"), "Chest_Collection"));
         // The defense statue is saved with the object role.
@@ -189,20 +191,26 @@ public static class Player
         Report();
     }
 
-    // What the author set beyond the components: projectiles and items move themselves through trigger boxes; characters
-    // stand on the Ground layer with the pivot at their feet, and their clips send the animation events the scripts name; a map has its ground, walls
+    // What the author set beyond the components: projectiles and items move themselves through trigger boxes (a
+    // projectile's hit box is its own); characters
+    // stand on the Ground layer with the pivot at their feet and strike from mid-body, and their body's clips send the animation events the scripts name; a map has its ground, walls
     // and, along x, the spawn point, the play start, two enemy triggers, the boss trigger and the end, each trigger
     // relayed to the map's EffectSpawner.
     static GameObject Author(GameObject g)
     {
         int ground = LayerMask.NameToLayer("Ground"), wall = LayerMask.NameToLayer("Wall");
-        if (g.tag == "Projectile" || g.tag == "Item") { g.GetComponent<Collider2D>().isTrigger = true; g.GetComponent<Rigidbody2D>().isKinematic = true; }
+        if (g.tag == "Projectile" || g.tag == "Item") { g.GetComponent<BoxCollider2D>().isTrigger = true; g.GetComponent<Rigidbody2D>().isKinematic = true; }
+        var sp = g.GetComponent("SkillProjectile");
+        if (sp != null) { g.transform.Find("HitCollider").GetComponent<Collider2D>().enabled = false; Set(sp, "HitCollider", g.GetComponent<BoxCollider2D>()); }
         var pc = g.GetComponent("PlayerCharacter");
         if (pc != null)
         {
             Set(pc, "GroundLayer", (LayerMask)(1 << ground));
             g.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
-            var a = g.GetComponent<Animator>();
+            g.transform.Find("AttackPoint").localPosition = new Vector3(0, 0.5f, 0);
+            // The body's animator sits on its own child; its clips' events reach the character through the relay there.
+            var a = (Animator)pc.GetType().GetField("BodyAnimator").GetValue(pc) ?? g.GetComponent<Animator>();
+            if (a.gameObject != g) Set(Add(a.gameObject, Class("AnimationEventRelay")), "Wielder", pc);
             foreach (var t in new[] { "TriggerAttack", "TriggerQuickAttack", "TriggerRollingAttack" }) a.AddClip(t, 0.4f, "0.2:OnSwing");
             a.AddClip("TriggerCast", 0.8f, "0.3:OnCastEffect 0.7:OnCastComplete");
             a.AddClip("TriggerThrowMain", 0.5f, "0.4:OnThrowMainComplete");

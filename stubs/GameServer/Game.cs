@@ -260,10 +260,12 @@ namespace GameServer
                     AddMaterials(m.del_materials, -1);
                     return new Recv_Msg_C_MakeItem { add_item = m.add_item == null ? new Default_EquipmentInfo { main_attr = Item.Empty, attr = Item.Empty, legend_attr = Item.Empty } : AddItem(m.add_item) };
                 case Send_Msg_C_MakeMaterial m:
+                    // Weapons to material (script 1) give the weapon's own material, 900000 + its index (GetWeaponMaterial).
+                    Item melted = m.script_index == 1 && m.del_items.Count > 0 ? Find(m.del_items[0].id) : null;
                     RemoveItems(m.del_items.Select(x => x.id));
                     AddMaterials(m.del_materials, -1);
                     Recv_Msg_C_MakeMaterial mm = new Recv_Msg_C_MakeMaterial();
-                    mm.materials.AddRange(AddMaterials(new[] { new Default_MaterialInfo { index = BasicMaterial, count = Math.Max(1, m.del_items.Count) } }, 1));
+                    mm.materials.AddRange(AddMaterials(new[] { new Default_MaterialInfo { index = melted != null ? 900000 + melted.Index : BasicMaterial, count = Math.Max(1, m.del_items.Count) } }, 1));
                     return mm;
                 case Send_Msg_C_ChangeItemToToMaterial m:
                     RemoveItems(m.items.Select(x => x.item_id));
@@ -453,10 +455,15 @@ namespace GameServer
                 case Send_Msg_C_PurchaseGem m:
                     Recv_Msg_C_PurchaseGem pg = new Recv_Msg_C_PurchaseGem { sku = m.sku };
                     string gemShop;
-                    if (GemShop.TryGetValue(m.sku, out gemShop))
+                    var product = GemShop.TryGetValue(m.sku, out gemShop) ? Table("CashShopInfo").Find(x => x["itemtype"] == gemShop) : null;
+                    if (product != null && product["pricetype"] == "cash")
+                    {
+                        // Bought gems (and their bonus) wait in the repository as a gem mail (attach type 1).
+                        Mail.Add(new Recv_Msg_C_GetRepository.RepositoryMsgInfo { id = ++nextId, desc = product["namekey"], attach_type = 1, attach_value = int.Parse(product["amount"]) + int.Parse(product["bonus"]), expire_time = Now + 30 * 86400 });
+                    }
+                    else if (product != null)
                     {
                         // Gems for gold or herbs, priced and sized by the CashShopInfo row of that item type.
-                        var product = Table("CashShopInfo").Find(x => x["itemtype"] == gemShop);
                         int amount = int.Parse(product["amount"]);
                         if (m.sku >= 11) amount = random.Next(1, amount + 1);
                         Pay("gem", int.Parse(product["price"]));
@@ -641,8 +648,11 @@ namespace GameServer
             return r;
         }
 
-        // Item types of the gems-for-currency products by sku (GameDataTables' cashshop_itemtype names).
-        private static readonly Dictionary<int, string> GemShop = new Dictionary<int, string> { { 2, "gemtogold" }, { 5, "gemtoherb" }, { 11, "gemtorandomgold" }, { 12, "gemtorandomherb" } };
+        // Item types of the gem products by sku (GameDataTables' cashshop_itemtype names).
+        private static readonly Dictionary<int, string> GemShop = new Dictionary<int, string>
+        {
+            { 2, "gemtogold" }, { 5, "gemtoherb" }, { 11, "gemtorandomgold" }, { 12, "gemtorandomherb" }, { 3, "gem3000" }, { 4, "gem10000" }, { 6, "gem1000" }, { 8, "gem30000" }
+        };
 
         // The reward types of the shop tables as the client numbers them (GameDataTables' cashshop_rewardtype names).
         private static readonly Dictionary<string, int> RewardTypes = new Dictionary<string, int>

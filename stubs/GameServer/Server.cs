@@ -134,7 +134,7 @@ namespace GameServer
                     string path = request.Length > 1 ? request[1].Split('?')[0] : "";
                     string body = null;
                     if (path.EndsWith("/serverlist.txt") || path.EndsWith("/serverlist_jpn.txt"))
-                        body = "{\"sl\":[{\"i\":0,\"n\":\"Local\",\"d\":\"local\",\"m\":0}]}";
+                        body = "{\"sl\":[{\"i\":1,\"n\":\"Local\",\"d\":\"local\",\"m\":0}]}";
                     else if (path.EndsWith("/gateforgoogle.txt"))
                         body = "{\"maintenance\":0,\"version\":241,\"new_version\":241,\"port\":" + GamePort + ",\"new_port\":" + GamePort
                             + ",\"chat_port\":" + ChatPort + ",\"new_chat_port\":" + ChatPort + ",\"domain\":\"127.0.0.1\",\"chat_domain\":\"127.0.0.1\"}";

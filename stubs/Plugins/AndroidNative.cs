@@ -19,7 +19,8 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
             if (_instance == null)
             {
                 _instance = FindObjectOfType<T>();
-                if (_instance == null) _instance = new GameObject(typeof(T).Name).AddComponent<T>();
+                // Stan's singletons live on across scene loads (DontDestroyOnLoad), keeping their subscribers.
+                if (_instance == null) { _instance = new GameObject(typeof(T).Name).AddComponent<T>(); DontDestroyOnLoad(_instance.gameObject); }
             }
             return _instance;
         }

@@ -269,7 +269,7 @@ namespace UnityEngine
 
         static List<Collider2D> Active(int layerMask = -1) => EngineLoop.objects.Where(g => !g.destroyed && g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
             .SelectMany(g => g.comps.OfType<Collider2D>()).Where(c => c.enabled && !c.destroyed).ToList();
-        static bool Overlap(Bounds a, Bounds b) => a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y;
+        static bool Overlap(Bounds a, Bounds b) => a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y;
         static KeyValuePair<Collider2D, Collider2D> Pair(Collider2D a, Collider2D b) => a.GetHashCode() < b.GetHashCode() ? new KeyValuePair<Collider2D, Collider2D>(a, b) : new KeyValuePair<Collider2D, Collider2D>(b, a);
 
         public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true) { if (ignore) ignored.Add(Pair(a, b)); else ignored.Remove(Pair(a, b)); }
