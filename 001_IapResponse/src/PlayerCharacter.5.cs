@@ -114,7 +114,6 @@ public partial class PlayerCharacter : MonoBehaviour
 		// This roll is shared with the Stats2[82] check below. A roll under Stats2[68] heals by
 		// Damage and returns before any damage is shown. So the cap to 1 only fires for rolls
 		// between Stats2[68] and Stats2[82]: with 0.1 and 0.25 that is a 15% chance.
-		System.Console.WriteLine("DMGDBG pre " + name + " dmg=" + Damage + " p=" + probalility + " s68=" + Stats2[68]);
 		if (probalility < Stats2[68])
 		{
 			SoundManager.Instance.PlaySND("Potion");
@@ -179,7 +178,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		// The final amount is split into two equal halves for _ApplyDamage; a final Damage of 40
 		// goes in as 20 and 20.
-		System.Console.WriteLine("DMGDBG " + name + " dmg=" + Damage + " hp=" + CurrentHp); var dbgr = _ApplyDamage(Damage * 0.5f, Damage * 0.5f, combatType, delay, false); System.Console.WriteLine("DMGDBG after hp=" + CurrentHp); return dbgr;
+		return _ApplyDamage(Damage * 0.5f, Damage * 0.5f, combatType, delay, false);
 	}
 
 	public float ElapsedTime

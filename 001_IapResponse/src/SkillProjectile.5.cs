@@ -248,7 +248,6 @@ public partial class SkillProjectile : TagPrefabDestroyer
 
     public void Clash(PlayerCharacter player)
     {
-        System.Console.WriteLine("CLASHDBG " + player.name + " fm=" + skillData.FireMode + " rt=" + skillData.ReloadTime + " hl=" + hitLimit + " dodge=" + player.Stats2[66] + " pot=" + player.Stats2[68] + " isdead=" + player.IsDead + " nd=" + player.IsState(WeekDay.NoDamageState) + " st=" + stateMachine.StateName);
         if( GameContext.ClientHandler.IsRaidMode() )
         {
             if ( GameContext.ClientHandler.IsRaidStarted == false )

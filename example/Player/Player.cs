@@ -26,7 +26,7 @@ public static class Player
         + "StoryLabel/TweenPlayer ServerListPanel=ItemListPanel LanguagePanel=ItemListPopup MsgPanel=MessagePopup,formPanels*6 "
         + "LoadingImagePanel=PanelHideFadeView,CanvasGroup TopBarPanel=MainHudPanel DownMenuPanel=MainMenuPanel,LockIcons*9 "
         + "FrontMenuPanel=CountdownSequence,CharacteristicSlots*3,LoadingOverlays*1+BuffPanel,CenterRoot/TweenPlayer,MainLabel/TweenPlayer,MainLabel/TweenPlayer2,StatusLabel/TweenPlayer2 "
-        + "PadPanel=SkillPanelController,SkillSlots*3 EtcPanel=ChatNoticePanel,ChatSlots*4+TweenPlayer+ColorTween RandomItemPanel=ChestPanel,OpenedChestObject/UIPlayTween,ItemDetailPanel/ItemDetailPanel "
+        + "PadPanel=SkillPanelController,SkillSlots*3 EtcPanel=ChatNoticePanel,ChatSlots*4+TweenPlayer+ColorTween RandomItemPanel=ChestPanel,OpenedChestObject/UIPlayTween,ItemDetailPanel/ItemDetailPanel,ItemSlots*10+UIPlayTween "
         + "ShopPanel=AdShopPanel CashShopPanel RankPanel=RankingPanel HuntPanel=HuntModePanel,categoryObjects*5 BossPanel=BossModePanel,SlotObjects*5 "
         + "LegendDungeonPanel=LegendModePanel,TitleLabel/UILocalize,DescriptionLabel/UILocalize ClassPanel=CharacteristicPanel,Emblems*3,TierMarks*7,SetButtonSprites*6,SetNameLabels*6,UpgradeGainLabel/TweenPlayer,UpgradeGainLabel/TweenPlayer2,UpgradeGainLabel/ColorTween CharacteristicEffectPanel=ActionPanel "
         + "CharacterDetailPanel=CharacterStatPanel LevelUpEffectPanel=LevelUpPanel ChangeNicknamePanel=NicknamePanel "
@@ -325,6 +325,15 @@ public static class Player
         }
     }
 
+    // Types text into the first input field under the panel, as a player types before tapping send.
+    public static string Enter(string target, string text)
+    {
+        var input = GameObject.Find(target)?.GetComponentInChildren<UIInput>();
+        if (input == null) return "no input under " + target;
+        input.value = text;
+        return "typed into " + input.name;
+    }
+
     public static int Main()
     {
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_URL_REDIRECT"))) Environment.SetEnvironmentVariable("UNITY_URL_REDIRECT", Redirect);
@@ -337,10 +346,11 @@ public static class Player
             if (w.Length == 0 || w[0].StartsWith("#")) continue;
             Console.WriteLine("> " + line.Trim());
             if (w[0] == "tap" && w.Length > 2) Console.WriteLine(Tap(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null));
+            else if (w[0] == "type" && w.Length > 2) Console.WriteLine(Enter(w[1], string.Join(" ", w.Skip(2))));
             else if (w[0] == "show") Show(Console.Out);
             else if (w[0] == "wait" && w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var s)) { Wait(s); continue; }
             else if (w[0] == "quit") break;
-            else Console.WriteLine("commands: tap <panel> <handler> [arg] | show | wait <seconds> | quit");
+            else Console.WriteLine("commands: tap <panel> <handler> [arg] | type <panel> <text> | show | wait <seconds> | quit");
             Wait(1);
         }
         Application.Quit();

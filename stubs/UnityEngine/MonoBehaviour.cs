@@ -31,6 +31,7 @@ namespace UnityEngine
             object r;
             try { r = mi.Invoke(this, Args(mi, arg)); }
             catch (TargetInvocationException e) { EngineLoop.Fail(e.InnerException); return true; }
+            catch (ArgumentException) { Debug.LogError("Failed to call function " + name + " of class " + GetType().Name + ": wrong argument"); return true; }
             if (r is IEnumerator ie) StartRoutine(ie, name);
             return true;
         }
