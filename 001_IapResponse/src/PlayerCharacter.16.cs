@@ -324,11 +324,12 @@ public partial class PlayerCharacter : MonoBehaviour {
 		Variant0 = 0, Variant1, Variant2, Variant3, Variant4, Variant5, Variant6, Variant7, Variant8,
 		PLAYER = Player, player = Player, eT_Player = Player, TYPE_PLAYER = Player, User = Player, SELECT = Player,
 		HUMAN = Player, NONE = Player,
-		BOSS = Boss, boss = Boss, eT_BOSS = Boss, TYPE_BOSS = Boss, MiniBoss = Boss, MiddleBoss = Boss, LEGEND_HELL = Boss, HELL = Boss, EXTRA = Boss, Immortal = Boss,
+		// ENEMY is the boss whose death _Kill reports with EVENT_NotifyBossDie.
+		BOSS = Boss, ENEMY = Boss, boss = Boss, eT_BOSS = Boss, TYPE_BOSS = Boss, MiniBoss = Boss, MiddleBoss = Boss, LEGEND_HELL = Boss, HELL = Boss, EXTRA = Boss, Immortal = Boss,
 		// The spawner's enemies (InitPuppet: Puppet) are monsters; the gold puppet and summons (InitPuppetGold,
 		// InitSummon: PUPPET) are the treasure role the auto hero leaves alone.
 		Treasure = Golden, Bonus = Golden, enemy3 = Golden, PUPPET = Golden, TYPE_PUPPET = Golden,
-		Puppet = Monster, MONSTER = Monster, TYPE_MONSTER = Monster, NORMAL = Monster, ENEMY = Monster,
+		Puppet = Monster, MONSTER = Monster, TYPE_MONSTER = Monster, NORMAL = Monster,
 		SUB_ENEMY = Monster, MINION = Monster, DEFMONSTER = Monster, POINT = Monster, Hit = Monster, CHASER = Monster, Temporary = Monster, enemy2 = Monster,
 		ELITE = Elite, elite = Elite, TYPE_ELITE = Elite, EliteMonster = Elite, CHAMPION = Elite, enemy1 = Elite,
 		PetMonster = Pet, BossPet = Pet, PetGuardian = Pet, Guardian = Pet, guardianPawn = Pet, COMPANION = Pet,

@@ -201,7 +201,7 @@ public static class Player
         int ground = LayerMask.NameToLayer("Ground"), wall = LayerMask.NameToLayer("Wall");
         if (g.tag == "Projectile" || g.tag == "Item") { g.GetComponent<BoxCollider2D>().isTrigger = true; g.GetComponent<Rigidbody2D>().isKinematic = true; }
         var sp = g.GetComponent("SkillProjectile");
-        if (sp != null) { g.transform.Find("HitCollider").GetComponent<Collider2D>().enabled = false; Set(sp, "HitCollider", g.GetComponent<BoxCollider2D>()); }
+        if (sp != null) { g.transform.Find("HitCollider").GetComponent<Collider2D>().enabled = false; Set(sp, "HitCollider", g.GetComponent<BoxCollider2D>()); g.GetComponent<BoxCollider2D>().size = new Vector2(2, 2); }
         var pc = g.GetComponent("PlayerCharacter");
         if (pc != null)
         {
