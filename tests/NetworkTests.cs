@@ -14,10 +14,8 @@ public class NetworkTests
     {
         public Recv_Msg_C_Login Login;
         public Recv_Msg_C_GetPlayerInfo Player;
-        public List<Recv_Msg_C_GetItems> Pages = new List<Recv_Msg_C_GetItems>();
         public override void Recv(Recv_Msg_C_Login msg) { Login = msg; }
         public override void Recv(Recv_Msg_C_GetPlayerInfo msg) { Player = msg; }
-        public override void Recv(Recv_Msg_C_GetItems msg) { Pages.Add(msg); }
     }
 
     static void Pump(NetworkManager net, Func<bool> done)
@@ -62,30 +60,6 @@ public class NetworkTests
             Pump(net, () => l.Player != null);
             Assert.Equal(0, l.Player.ret);
             Assert.Equal(server.Game.Money["gold"], l.Player.gold);
-        });
-    }
-
-    [Fact]
-    public void ItemsComePagedUntilEnd()
-    {
-        WithServer((server, net, l) =>
-        {
-            for (int i = 0; i < 45; i++)
-                server.Game.Items.Add(new GameServer.Item { Id = 5000 + i, Index = 10001 });
-            int total = server.Game.Items.Count(x => !x.Skill);
-            int asked = 1;
-            net.Send(new Send_Msg_C_GetItems());
-            // As the client does: every page without end asks for the next one.
-            Pump(net, () =>
-            {
-                if (l.Pages.Count == asked && !l.Pages.Last().end && asked++ < 10)
-                    net.Send(new Send_Msg_C_GetItems());
-                return l.Pages.Count > 0 && l.Pages.Last().end;
-            });
-            Assert.True(l.Pages.Count > 1);
-            List<long> ids = l.Pages.SelectMany(p => p.equipment_list).Select(e => e.id).ToList();
-            Assert.Equal(total, ids.Distinct().Count());
-            Assert.All(l.Pages.SelectMany(p => p.equipment_list), e => Assert.NotEmpty(e.main_attr));
         });
     }
 }

@@ -34,6 +34,19 @@ public class StartTests
     }
 
     [Fact]
+    public void LoginLoadsEveryPageOfItems()
+    {
+        using (GameSession game = new GameSession())
+        {
+            for (int i = 0; i < 45; i++)
+                game.Server.Game.Items.Add(new GameServer.Item { Id = 5000 + i, Index = 10001, Main = new byte[] { 0 } });
+            int items = game.Server.Game.Items.Count(x => !x.Skill);
+            game.ToGame();
+            Assert.Equal(items, ItemInventory.Instance.GetItemCount());
+        }
+    }
+
+    [Fact]
     public void LobbyShowsThePlayerFromTheServer()
     {
         using (GameSession game = new GameSession())
