@@ -59,7 +59,7 @@ public static class Player
         new[] { "Characters/Prefabs/", Body + ",PlayerAI", "Player", "Human_Male_Default NetPlayer PlayerMirror" },
         new[] { "Characters/Prefabs/", Body + ",EnemyAI", "Puppet", "@MonsterInfo:prefab" },
         new[] { "Projectiles/Prefabs/", "SkillProjectile,BoxCollider2D,Rigidbody2D,SpriteRenderer,ResourceTimer", "Projectile", "@ProjectileInfo:prefab" },
-        new[] { "Items/Prefabs/", "ItemPickup,BoxCollider2D,Rigidbody2D,SpriteRenderer", "Item", "Gold Gem Key Herb Shard Sword Bow Staff Shield "
+        new[] { "Items/Prefabs/", "ItemPickup,BoxCollider2D,Rigidbody2D,SpriteRenderer,Animator,ResourceTimer", "Item", "Gold Gem Key Herb Shard Sword Bow Staff Shield "
             + "Armor Helm Glove Boots Belt Book Quiver Guarder Necklace Materials LuckyBag BigLuckyBag GoldenEgg GoldBar PumpkinCoin PumpkinGold "
             + "EventItem EventItem_3 EventCarrot ChristmasEventItem RankDungeonToken" },
         new[] { "Effects/Prefabs/", "EffectPlayer", null, "Orb=CharacterView UI/Effect_Spot" },
