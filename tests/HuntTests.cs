@@ -24,18 +24,28 @@ public class HuntTests
         return stage;
     }
 
-    // The hero walks from the spawn point through the play start into the first enemy trigger; with Auto on
-    // he picks a target of the wave and his swings land (the run's damage counter is the one the result reads).
+    // The whole run with Auto on: the hero walks through both enemy triggers, his swings clear the waves,
+    // the gold they drop lands and is picked up, the boss trigger brings the boss, and its death ends the run
+    // in ResultPanel, whose NormalDungeonResult gives the server the run's gold and the cleared hunt level.
     [Fact]
-    public void HuntFightsTheFirstWave()
+    public void HuntRunsToTheResult()
     {
         using (GameSession game = new GameSession())
         {
             StageController stage = StartHunt(game);
+            GameServer.Game server = game.Server.Game;
+            long gold = server.Money["gold"];
+            int level = server.HuntLevel;
             Assert.Contains("tapped", game.Tap("PadPanel", "OnClickAutoBtn"));
-            Assert.True(GameContext.Options.bAuto);
-            WaitFor(game, () => 0 < stage.RunStats.TotalDamage);
-            Assert.True(stage.Hero.transform.position.x > stage.PlayerView.transform.Find("EnemyTrigger1").position.x - 3f);
+            float bossTrigger = stage.PlayerView.transform.Find("BossTrigger").position.x;
+            WaitFor(game, () => stage.Hero.transform.position.x > bossTrigger - 3f && stage.bossList.Any(e => e.name.StartsWith("Boss")), 60);
+            Assert.True(0 < stage.RunStats.Durability);
+            // The boss has 6000 HP against the hero's 30 a swing; a nearly beaten boss keeps the test short.
+            PlayerCharacter boss = stage.bossList.First(e => e.name.StartsWith("Boss"));
+            boss.CurrentHp = 30;
+            WaitFor(game, () => boss.IsDead);
+            WaitFor(game, () => UiPanel.IsShow("ResultPanel") && server.HuntLevel > level);
+            Assert.True(server.Money["gold"] > gold);
             Assert.False(stage.Hero.IsDead);
         }
     }

@@ -321,11 +321,13 @@ public partial class PlayerCharacter : MonoBehaviour {
 	public enum CharacterRole
 	{
 		Player = 0, Boss = 1, Golden = 2, Monster = 3, Elite = 4, Pet = 5, Mirror = 6, Skeleton = 7, Object = 8,
+		// The role _ApplyDamage leaves at full HP; no spawner gives it.
+		Immortal = 9,
 		Variant0 = 0, Variant1, Variant2, Variant3, Variant4, Variant5, Variant6, Variant7, Variant8,
 		PLAYER = Player, player = Player, eT_Player = Player, TYPE_PLAYER = Player, User = Player, SELECT = Player,
 		HUMAN = Player, NONE = Player,
 		// ENEMY is the boss whose death _Kill reports with EVENT_NotifyBossDie.
-		BOSS = Boss, ENEMY = Boss, boss = Boss, eT_BOSS = Boss, TYPE_BOSS = Boss, MiniBoss = Boss, MiddleBoss = Boss, LEGEND_HELL = Boss, HELL = Boss, EXTRA = Boss, Immortal = Boss,
+		BOSS = Boss, ENEMY = Boss, boss = Boss, eT_BOSS = Boss, TYPE_BOSS = Boss, MiniBoss = Boss, MiddleBoss = Boss, LEGEND_HELL = Boss, HELL = Boss, EXTRA = Boss,
 		// The spawner's enemies (InitPuppet: Puppet) are monsters; the gold puppet and summons (InitPuppetGold,
 		// InitSummon: PUPPET) are the treasure role the auto hero leaves alone.
 		Treasure = Golden, Bonus = Golden, enemy3 = Golden, PUPPET = Golden, TYPE_PUPPET = Golden,

@@ -62,9 +62,10 @@ public static class Player
         new[] { "Items/Prefabs/", "ItemPickup,BoxCollider2D,Rigidbody2D,SpriteRenderer,Animator,ResourceTimer", "Item", "Gold Gem Key Herb Shard Sword Bow Staff Shield "
             + "Armor Helm Glove Boots Belt Book Quiver Guarder Necklace Materials LuckyBag BigLuckyBag GoldenEgg GoldBar PumpkinCoin PumpkinGold "
             + "EventItem EventItem_3 EventCarrot ChristmasEventItem RankDungeonToken" },
-        new[] { "Effects/Prefabs/", "EffectPlayer", null, "Orb=CharacterView UI/Effect_Spot" },
+        new[] { "Effects/Prefabs/", "EffectPlayer,FollowTarget", null, "Orb=CharacterView UI/Effect_Spot Effect_Avatar Effect_Berserker Effect_BloodHit Effect_DefaultSkill Effect_DotHeal Effect_DustCloud Effect_EatItem Effect_Focus "
+            + "Effect_GreatMeteoCall Effect_Heal Effect_HealDamage Effect_HealExplosion Effect_HiggsPoisonExplosion Effect_Invincible Effect_InvincibleForBoss Effect_Revive Effect_Shield Effect_SwordDance Effect_Teleport" },
         new[] { "Atlas/", "UIAtlas", null, "Atlas_Icons Atlas_Items Atlas_Skills" },
-        new[] { "InGameUI/Prefabs/", "", null, "DamageTextReuse=FloatingText Dialog=SpeechBubble,TargetLabelFollower HPTracer=PlayerStatusBar" },
+        new[] { "InGameUI/Prefabs/", "", null, "DamageTextReuse=FloatingText,UIPlayTween Dialog=SpeechBubble,TargetLabelFollower HPTracer=PlayerStatusBar" },
         new[] { "InGameObjects/Prefabs/", Body, null, "HiggsPosion" },
     };
 
@@ -192,7 +193,7 @@ public static class Player
     }
 
     // What the author set beyond the components: projectiles and items move themselves through trigger boxes (a
-    // projectile's hit box is its own); characters
+    // projectile's hit box is its own; a swing's reaches the 7 units a hero without a sword or rolling weapon attacks from, and stays above the ground, which ends a swing); characters
     // stand on the Ground layer with the pivot at their feet and strike from mid-body, and their body's clips send the animation events the scripts name; a map has its ground, walls
     // and, along x, the spawn point, the play start, two enemy triggers, the boss trigger and the end, each trigger
     // relayed to the map's EffectSpawner.
@@ -200,8 +201,13 @@ public static class Player
     {
         int ground = LayerMask.NameToLayer("Ground"), wall = LayerMask.NameToLayer("Wall");
         if (g.tag == "Projectile" || g.tag == "Item") { g.GetComponent<BoxCollider2D>().isTrigger = true; g.GetComponent<Rigidbody2D>().isKinematic = true; }
+        // An item prefab is saved with its pickup kind: weapons, sub-weapons (shield, book, guarder, quiver), armor pieces, gold piles, event items, materials.
+        var ip = g.GetComponent("ItemPickup");
+        if (ip != null) Set(ip, "kind", Enum.Parse(Class("ItemPickup+ItemKind"), new[] { "Gold", "Gem", "Key", "Herb", "Shard" }.Contains(g.name) ? g.name
+            : "Sword Bow Staff".Contains(g.name) ? "Weapon" : "Shield Book Guarder Quiver".Contains(g.name) ? "SubWeapon" : "Armor Helm Glove Boots Belt Necklace".Contains(g.name) ? "Armor"
+            : "LuckyBag BigLuckyBag GoldenEgg GoldBar PumpkinGold".Contains(g.name) ? "GoldPile" : g.name == "Materials" ? "Material" : "EventItem"));
         var sp = g.GetComponent("SkillProjectile");
-        if (sp != null) { g.transform.Find("HitCollider").GetComponent<Collider2D>().enabled = false; Set(sp, "HitCollider", g.GetComponent<BoxCollider2D>()); g.GetComponent<BoxCollider2D>().size = new Vector2(2, 2); }
+        if (sp != null) { g.transform.Find("HitCollider").GetComponent<Collider2D>().enabled = false; Set(sp, "HitCollider", g.GetComponent<BoxCollider2D>()); g.GetComponent<BoxCollider2D>().size = g.name.Contains("Swing") ? new Vector2(14, 0.9f) : new Vector2(2, 2); }
         var pc = g.GetComponent("PlayerCharacter");
         if (pc != null)
         {
@@ -211,6 +217,8 @@ public static class Player
             // The body's animator sits on its own child; its clips' events reach the character through the relay there.
             var a = (Animator)pc.GetType().GetField("BodyAnimator").GetValue(pc) ?? g.GetComponent<Animator>();
             if (a.gameObject != g) Set(Add(a.gameObject, Class("AnimationEventRelay")), "Wielder", pc);
+            // The body's parts hang under the animator's Skeleton.
+            if (a.transform.Find("Skeleton") == null) Make("Skeleton", a.transform, "");
             foreach (var t in new[] { "TriggerAttack", "TriggerQuickAttack", "TriggerRollingAttack" }) a.AddClip(t, 0.4f, "0.2:OnSwing");
             a.AddClip("TriggerCast", 0.8f, "0.3:OnCastEffect 0.7:OnCastComplete");
             a.AddClip("TriggerThrowMain", 0.5f, "0.4:OnThrowMainComplete");
