@@ -24,21 +24,32 @@ public class HuntTests
         return stage;
     }
 
-    // The whole run with Auto on: the hero walks through both enemy triggers, his swings clear the waves,
-    // the gold they drop lands and is picked up, the boss trigger brings the boss, and its death ends the run
-    // in ResultPanel, whose NormalDungeonResult gives the server the run's gold and the cleared hunt level.
+    // The whole run with Auto on: the hero walks through both enemy triggers, his swings and his two equipped
+    // skills (slots 7 and 8) clear the waves while the monsters hit back, the gold they drop lands and is picked
+    // up, the boss trigger brings the boss, and its death ends the run in ResultPanel, whose NormalDungeonResult
+    // gives the server the run's gold, the kills' exp and the cleared hunt level.
     [Fact]
     public void HuntRunsToTheResult()
     {
         using (GameSession game = new GameSession())
         {
-            StageController stage = StartHunt(game);
             GameServer.Game server = game.Server.Game;
-            long gold = server.Money["gold"];
+            foreach (GameServer.Item skill in server.Items.Where(x => x.Skill))
+                skill.EquipSet.Add(skill.Index == 1 ? 7 : 8);
+            StageController stage = StartHunt(game);
+            long gold = server.Money["gold"], exp = server.Exp;
             int level = server.HuntLevel;
             Assert.Contains("tapped", game.Tap("PadPanel", "OnClickAutoBtn"));
-            float bossTrigger = stage.PlayerView.transform.Find("BossTrigger").position.x;
-            WaitFor(game, () => stage.Hero.transform.position.x > bossTrigger - 3f && stage.bossList.Any(e => e.name.StartsWith("Boss")), 60);
+            float bossTrigger = stage.PlayerView.transform.Find("BossTrigger").position.x, hp = stage.Hero.CurrentHp;
+            bool hurt = false, skill1 = false, skill2 = false;
+            WaitFor(game, () =>
+            {
+                hurt |= stage.Hero.CurrentHp < hp;
+                skill1 |= 0f < stage.Hero.Skills2[0].RecoveryTimer;
+                skill2 |= 0f < stage.Hero.Skills2[1].RecoveryTimer;
+                return stage.Hero.transform.position.x > bossTrigger - 3f && stage.bossList.Any(e => e.name.StartsWith("Boss"));
+            }, 90);
+            Assert.True(hurt && skill1 && skill2);
             Assert.True(0 < stage.RunStats.Durability);
             // The boss has 6000 HP against the hero's 30 a swing; a nearly beaten boss keeps the test short.
             PlayerCharacter boss = stage.bossList.First(e => e.name.StartsWith("Boss"));
@@ -46,6 +57,7 @@ public class HuntTests
             WaitFor(game, () => boss.IsDead);
             WaitFor(game, () => UiPanel.IsShow("ResultPanel") && server.HuntLevel > level);
             Assert.True(server.Money["gold"] > gold);
+            Assert.True(server.Exp > exp);
             Assert.False(stage.Hero.IsDead);
         }
     }

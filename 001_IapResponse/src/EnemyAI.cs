@@ -393,7 +393,7 @@ public class EnemyAI : EnemyBehaviour
 
 	public void EnemyAI_search_run()
 	{
-		stateMachine.ChangeState(searchState);
+		stateMachine.ChangeState(roamState);
 	}
 
 	public void EnemyAI_trace_run(bool canJump = false)
@@ -831,7 +831,7 @@ public class EnemyAI : EnemyBehaviour
 
 		if (stateTime <= 0)
 		{
-			stateMachine.ChangeState(roamState);
+			stateMachine.ChangeState(searchState);
 		}
 	}
 

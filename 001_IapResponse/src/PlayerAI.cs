@@ -213,7 +213,7 @@ public class PlayerAI : EnemyBehaviour
 			}
 		}
 
-		if (GameContext.Options.OnePadSkill)
+		if (0.0f <= GameContext.Options.fSkillManual)
 		{
 			FireSkill(Offset);
 		}
@@ -252,7 +252,7 @@ public class PlayerAI : EnemyBehaviour
 		idleTime -= Time.deltaTime;
 		if (idleTime <= 0f)
 		{
-			if (GameContext.Options.OnePadSkill)
+			if (0.0f <= GameContext.Options.fSkillManual)
 			{
 				FireSkill();
 			}
@@ -353,7 +353,7 @@ public class PlayerAI : EnemyBehaviour
 			very_near_ = 0.01f;
 		}
 
-		if (GameContext.Options.OnePadSkill)
+		if (0.0f <= GameContext.Options.fSkillManual)
 		{
 			FireSkill();
 		}
@@ -373,7 +373,7 @@ public class PlayerAI : EnemyBehaviour
 			{
 				fsm.ChangeState(getoutState);
 			}
-			else if (GameContext.Options.OnePadSkill && FireSkill())
+			else if (0.0f <= GameContext.Options.fSkillManual && FireSkill())
 			{
 
 			}
@@ -524,7 +524,7 @@ public class PlayerAI : EnemyBehaviour
 			return false;
 		}
 
-		if (GameContext.Options.OnePadSkill && getSkill != Body.GetReadiedSkill())
+		if (GameContext.Options.bSkillOrder && getSkill != Body.GetReadiedSkill())
 		{
 			return false;
 		}

@@ -397,7 +397,7 @@ public partial class PlayerCharacter : MonoBehaviour
     {
       // Treats MoveSpeed as a timestamp. With MoveSpeed 10 and AutoDelay 0.5, skills stay blocked
       // until Time.time reaches 11.5.
-      if (0.0f < GameContext.Options.AutoDelay && (Time.time - (MoveSpeed + GameContext.Options.AutoDelay)) < 1.0f)
+      if (0.0f < GameContext.Options.fSkillManual && (Time.time - (MoveSpeed + GameContext.Options.fSkillManual)) < 1.0f)
         return true;
     }
 

@@ -272,7 +272,7 @@ public class SkillPanelController : UiPanel
             EscapeLabel.text = GameContext.GetLocalizeString("#PADPANEL_ESCAPEFROMENEMY");
         }
 
-        if (true == GameContext.Options.bSkillManual)
+        if (0.0f <= GameContext.Options.fSkillManual)
         {
             // fSkillManual fills the {0} placeholder of the localized text.
             SkillModeLabel.text = string.Format(GameContext.GetLocalizeString("#PADPANEL_SKILLAUTO"), GameContext.Options.fSkillManual);

@@ -219,6 +219,9 @@ public static class Player
             if (a.gameObject != g) Set(Add(a.gameObject, Class("AnimationEventRelay")), "Wielder", pc);
             // The body's parts hang under the animator's Skeleton.
             if (a.transform.Find("Skeleton") == null) Make("Skeleton", a.transform, "");
+            // Skill clips (SkillInfo's trigger column) play the states OnCastComplete fires a skill in; they last the cast time GameDataTables gives them (Mass),
+            // and, added first, win over a swing's trigger set at the same time.
+            foreach (var t in "QuickCast 0.8,ImmediatelyCast 0.3,Throw 0.8,Buff 1".Split(',')) a.AddClip("TriggerSkill" + t.Split(' ')[0], float.Parse(t.Split(' ')[1], CultureInfo.InvariantCulture), "0.2:OnCastComplete", t.StartsWith("Buff") ? "SkillCast" : "Skill" + t.Split(' ')[0]);
             foreach (var t in new[] { "TriggerAttack", "TriggerQuickAttack", "TriggerRollingAttack" }) a.AddClip(t, 0.4f, "0.2:OnSwing");
             a.AddClip("TriggerCast", 0.8f, "0.3:OnCastEffect 0.7:OnCastComplete");
             a.AddClip("TriggerThrowMain", 0.5f, "0.4:OnThrowMainComplete");

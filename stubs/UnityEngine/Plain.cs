@@ -112,7 +112,9 @@ namespace UnityEngine
         float clipStart;
         int sent;
         static readonly List<Animator> playing = new List<Animator>();
-        public void AddClip(string trigger, float length, string events) => clips.Add(trigger + " " + length.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + events);
+        // A clip may name the state it plays (GetCurrentAnimatorStateInfo's name); by default the state is named as the trigger.
+        readonly List<string> states = new List<string>();
+        public void AddClip(string trigger, float length, string events, string stateName = null) { clips.Add(trigger + " " + length.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + events); states.Add(trigger + " " + (stateName ?? trigger)); }
         string[] Clip(string trigger) => clips.Select(c => c.Split(' ')).FirstOrDefault(w => w[0] == trigger);
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
@@ -147,7 +149,7 @@ namespace UnityEngine
                 a.clip = a.clips.Select(c => c.Split(' ')[0]).FirstOrDefault(k => a.GetBool(k));
                 if (a.clip == null) { playing.Remove(a); continue; }
                 a.values.Remove(a.clip);
-                a.state = a.clip;
+                a.state = a.states.Select(n => n.Split(' ')).First(n => n[0] == a.clip)[1];
                 a.clipStart = Time.time;
                 a.sent = 0;
             }
