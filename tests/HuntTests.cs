@@ -24,6 +24,22 @@ public class HuntTests
         return stage;
     }
 
+    // Auto on from the boss trigger (the walk through the waves is HuntRunsToTheResult's), a nearly beaten boss;
+    // dropRate sets the chance of each of the boss's drops for this run.
+    static void AutoToResult(GameSession game, StageController stage, float dropRate = -1f)
+    {
+        game.Tap("PadPanel", "OnClickAutoBtn");
+        stage.Hero.transform.position = new Vector3(stage.PlayerView.transform.Find("BossTrigger").position.x - 2f, stage.Hero.transform.position.y, 0f);
+        WaitFor(game, () => stage.bossList.Any(e => e.name.StartsWith("Boss")), 20);
+        PlayerCharacter boss = stage.bossList.First(e => e.name.StartsWith("Boss"));
+        float rate = boss.Data.Scale;
+        boss.Data.Scale = dropRate < 0f ? rate : dropRate;
+        boss.CurrentHp = 30;
+        WaitFor(game, () => UiPanel.IsShow("ResultPanel"), 30);
+        boss.Data.Scale = rate;
+        GameContext.Options.bAuto = false; // the Auto choice outlives the session; the next test taps it on again
+    }
+
     // The whole run with Auto on: the hero walks through both enemy triggers, his swings and his two equipped
     // skills (slots 7 and 8) clear the waves while the monsters hit back, the gold they drop lands and is picked
     // up, the boss trigger brings the boss, and its death ends the run in ResultPanel, whose NormalDungeonResult
@@ -78,6 +94,102 @@ public class HuntTests
             Assert.Equal(100f * Mathf.Pow(1.108f, 10), stage.GiveStageBuffDamage(100f), 2);
             stage.HuntLevel = 95;
             Assert.Equal(100f * Mathf.Pow(1.105f, 94), stage.GiveStageBuffDamage(100f), 0);
+        }
+    }
+
+    // The hero's death in a hunt opens RevivePanel: the first revive of the run is the free (ad) one, the
+    // next is paid with 50 gems; each sends Revive and brings the hero back to life (with 3 s of invincibility).
+    [Fact]
+    public void DeadHeroRevivesFreeThenForGems()
+    {
+        using (GameSession game = new GameSession())
+        {
+            StageController stage = StartHunt(game);
+            GameContext.Options.PlayerRank = 120;
+            foreach (string handler in new[] { "OnClickADBtn", "OnClickGemBtn" })
+            {
+                stage.Hero.ApplyDamageForCalculatedDamage(0, stage.Hero.CurrentHp * 4, 0, false);
+                WaitFor(game, () => UiPanel.IsShow("RevivePanel"), 10);
+                Assert.Contains("tapped", game.Tap("RevivePanel", handler));
+                WaitFor(game, () => !stage.Hero.IsDead && stage.IsPlaying(), 10);
+                game.Wait(4); // the revive's 3 s of invincibility
+            }
+            Assert.Equal(70, GameContext.Options.PlayerRank);
+        }
+    }
+
+    // Successive play: HuntPanel's AD play (a cleared level) starts AutoPlayManager's series; the result of the
+    // first run is counted in the series' log and, after the server's result, ResultPanel's Replay starts run 2.
+    [Fact]
+    public void SuccessivePlayStartsTheNextRunAfterTheResult()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.Server.Game.HuntLevel = 1;
+            game.ToLobby();
+            game.Tap("DownMenuPanel", "OnClickStartHuntModeBtn");
+            GameContext.ClientHandler.HuntLevel = 1; // the level-down button's press, from the challenge level 2
+            game.Tap("HuntPanel", "OnClickADPlayBtn");
+            game.Tap("MsgPanel", "OnClickYesBtn");
+            StageController stage = GameContext.ClientHandler;
+            WaitFor(game, () => stage.IsHuntMode() && stage.IsPlaying());
+            Assert.True(AutoPlayManager.Instance.isRunning);
+            Assert.Equal(1, AutoPlayManager.Instance.round);
+            AutoToResult(game, stage);
+            WaitFor(game, () => AutoPlayManager.Instance.round == 2 && stage.IsPlaying() && !UiPanel.IsShow("ResultPanel"), 20);
+            // Run 1's result in the series' log: its play time, its gold, its cleared level.
+            Assert.True(AutoPlayManager.Instance.huntExpValue > 0f && AutoPlayManager.Instance.totalGoldValue > 0);
+            Assert.Equal(1, AutoPlayManager.Instance.savedRound);
+            AutoPlayManager.Instance.Stop(true); // the manager outlives the session: end the series as AskStop's yes does
+        }
+    }
+
+    // Trophies: the equipment picked up in the run goes with ResultPanel's Out in TrophyItems; the server gives
+    // each item its id and the reply puts them in the inventory.
+    [Fact]
+    public void TrophiesReachTheInventoryWithServerIds()
+    {
+        using (GameSession game = new GameSession())
+        {
+            GameServer.Game server = game.Server.Game;
+            StageController stage = StartHunt(game);
+            AutoToResult(game, stage, 1f);
+            int picked = stage.RunStats.stacks.Count, items = server.Items.Count;
+            game.Wait(3); // Out waits for the server's result
+            game.Tap("ResultPanel", "OnClickOutBtn");
+            Assert.True(0 < picked);
+            Assert.Equal(items + Math.Min(picked, GameContext.Options.MailCount), server.Items.Count);
+            foreach (GameServer.Item item in server.Items.Skip(items))
+                Assert.True(ItemInventory.Instance.HasUniqueKey(item.Id));
+        }
+    }
+
+    // PadPanel: the skill buttons cast the skills equipped in slots 7 and 8 (their cooldowns start), the jump
+    // button lifts the hero, the right arrow walks him right.
+    [Fact]
+    public void PadButtonsCastSkillsJumpAndMove()
+    {
+        using (GameSession game = new GameSession())
+        {
+            foreach (GameServer.Item skill in game.Server.Game.Items.Where(x => x.Skill))
+                skill.EquipSet.Add(skill.Index == 1 ? 7 : 8);
+            StageController stage = StartHunt(game);
+            PlayerCharacter hero = stage.Hero;
+            Player.Tap("PadPanel", "OnPressSkill1Btn");
+            Assert.True(0f < hero.Skills2[0].RecoveryTimer && hero.Skills2[1].RecoveryTimer <= 0f);
+            game.Wait(2);
+            Player.Tap("PadPanel", "OnPressSkill2Btn");
+            Assert.True(0f < hero.Skills2[1].RecoveryTimer);
+            game.Wait(1);
+            float y = hero.transform.position.y, top = y;
+            Player.Tap("PadPanel", "OnClickJumpBtn");
+            for (int i = 0; i < 20; i++) { game.Wait(0.05f); top = Math.Max(top, hero.transform.position.y); }
+            Assert.True(top > y + 0.5f);
+            float x = hero.transform.position.x;
+            Player.Tap("PadPanel", "OnPressRightBtn");
+            game.Wait(1);
+            Player.Tap("PadPanel", "OnReleaseRightBtn");
+            Assert.True(hero.transform.position.x > x + 1f);
         }
     }
 }

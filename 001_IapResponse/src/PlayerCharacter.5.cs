@@ -441,6 +441,8 @@ public partial class PlayerCharacter : MonoBehaviour
 			EventDispatcher.Instance.FireEvent(true, "EVENT_NotifyDefenseObjectDead");
 			StartCoroutine(DestroyAfter(0.1f));
 		}
+		else if (Role == CharacterRole.Player)
+			StartCoroutine(DieAfter());
 		else
 			StartCoroutine(CoDieAfter());
 
