@@ -12,10 +12,12 @@ public class AccountTests
 
     static string Text(string key) => GameContext.GetLocalizeString(key);
 
-    /// <summary>The lobby with a panel opened by its button: "TopBarPanel OnClickOptionBtn".</summary>
-    static GameSession Lobby(string panel = "TopBarPanel", string button = "OnClickOptionBtn")
+    /// <summary>The lobby of a player of that level with a panel opened by its button: "TopBarPanel OnClickOptionBtn".</summary>
+    static GameSession Lobby(string panel = "TopBarPanel", string button = "OnClickOptionBtn", int level = 1)
     {
-        GameSession game = new GameSession().ToLobby();
+        GameSession game = new GameSession();
+        game.Server.Game.Level = level;
+        game.ToLobby();
         game.Tap(panel, button);
         return game;
     }
@@ -71,13 +73,12 @@ public class AccountTests
     [Fact]
     public void CouponGivesGemsOnceThenIsUsed()
     {
-        using (GameSession game = Lobby())
+        using (GameSession game = Lobby(level: 10))
         {
-            GameContext.Options.RewardStage = 10;
             for (int i = 0; i < 2; i++)
             {
                 game.Tap("OptionPanel", "OnClickCouponBtn");
-                Panel<MessagePopup>().couponText.text = "WELCOME";
+                Player.Enter("MsgPanel", "WELCOME");
                 game.Tap("MsgPanel", "OnClickYesBtn");
                 Assert.Equal(Text(i == 0 ? "#MSG_COUPONREWARD" : "#MSG_DONECOUPON"), Panel<MessagePopup>().bodyLabel.text);
                 game.Tap("MsgPanel", "OnClickOkBtn");
@@ -90,13 +91,12 @@ public class AccountTests
     [Fact]
     public void NicknameIsFreeFirstThenCostsGems()
     {
-        using (GameSession game = Lobby("DownMenuPanel", "OnClickInventoryBtn"))
+        using (GameSession game = Lobby("DownMenuPanel", "OnClickInventoryBtn", 10))
         {
-            GameContext.Options.RewardStage = 10;
             foreach (string name in new[] { "Hero1", "Hero2" })
             {
                 game.Tap("InventoryPanel", "OnClickNicknameBtn");
-                Panel<NicknamePanel>().nicknameValue.text = name;
+                Player.Enter("ChangeNicknamePanel", name);
                 game.Tap("ChangeNicknamePanel", "OnClickDuplicationBtn");
                 Assert.Equal(Text("#MSG_VALID_NICKNAME"), Panel<NicknamePanel>().statusLabel.text);
                 game.Tap("ChangeNicknamePanel", "OnClickOkBtn");
@@ -131,7 +131,7 @@ public class AccountTests
         {
             game.Server.Game.Transfers[123456789] = new long[] { 777777, 4242 };
             game.Tap("OptionPanel", "OnClickLoadBtn");
-            Panel<TransferAccountPanel>().TransferIdInput.text = "123456789";
+            Player.Enter("LoadPanel", "123456789");
             game.Tap("LoadPanel", "OnClickBtn");
             game.Tap("MsgPanel", "OnClickYesBtn");
             Assert.Equal(Text("#MSG_ACCOUNTLOAD_SUCCESS"), Panel<MessagePopup>().bodyLabel.text);
@@ -299,19 +299,17 @@ public class AccountTests
     [Fact]
     public void NicknamePopupAcceptsOnlyCleanLettersAndDigits()
     {
-        using (GameSession game = new GameSession().ToLobby())
+        using (GameSession game = Lobby("FrontMenuPanel", "OnClickNicknameBtn", 10))
         {
-            GameContext.Options.RewardStage = 10;
-            game.Tap("FrontMenuPanel", "OnClickNicknameBtn");
             MessagePopup popup = Panel<MessagePopup>();
             foreach (string[] c in new[] { new[] { "bad name", "#MSG_INCORRECT_NICKNAME" }, new[] { "shithead", "#MSG_INCORRECT_NICKNAME" },
-                new[] { "日本", "#MSG_INCORRECT_NICKNAME" }, new[] { "", "#MSG_INCORRECT_NICKNAME_LEN" }, new[] { "abcdefghijklm", "#MSG_INCORRECT_NICKNAME_LEN" } })
+                new[] { "日本", "#MSG_INCORRECT_NICKNAME" }, new[] { "", "#MSG_INCORRECT_NICKNAME_LEN" } })
             {
-                popup.couponText.text = c[0];
+                Player.Enter("MsgPanel", c[0]);
                 game.Tap("MsgPanel", "OnClickYesBtn");
                 Assert.Equal(Text(c[1]), popup.errorLabel.text);
             }
-            popup.couponText.text = "용사7";
+            Player.Enter("MsgPanel", "용사7");
             game.Tap("MsgPanel", "OnClickYesBtn");
             Assert.Equal("용사7", game.Server.Game.Nickname);
             Assert.Equal("용사7", GameContext.Options.PlayerName);

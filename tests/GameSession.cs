@@ -3,6 +3,7 @@
 // so they all belong to the collection "EngineLoop".
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -63,6 +64,12 @@ public sealed class GameSession : IDisposable
         StringWriter o = new StringWriter();
         Player.Show(o);
         return o.ToString();
+    }
+
+    /// <summary>The Name#N that show lists a text under: the row a player reads before tapping it.</summary>
+    public string Row(string text)
+    {
+        return Show().Split('\n').First(l => l.Contains(text)).Trim().Split(' ')[0];
     }
 
     public void Dispose()

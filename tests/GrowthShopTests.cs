@@ -179,7 +179,7 @@ public class GrowthShopTests
             {
                 game.Tap("CashShopPanel", "OnClickPurchaseBtn");
                 game.Tap("MsgPanel", "OnClickYesBtn");
-                Tap(game, GameObject.Find("CashShopPanel").GetComponentsInChildren<ChestPurchasePanel>()[1], "OnClickPurchaseBtn");
+                game.Tap(game.Row("TitleLabel: 1000 Gems"), "OnClickPurchaseBtn");
             }
             finally
             {

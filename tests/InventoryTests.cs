@@ -82,14 +82,14 @@ public class InventoryTests
     [Fact]
     public void EquipItemAndSkillFromTheDetail()
     {
-        using (GameSession game = Lobby())
+        using (GameSession game = Lobby(g => g.Level = 10))
         {
             Inventory(game);
-            TapItem(game, 1001);
-            Assert.Contains("MainAttrValueLabel: 68", game.Show());
+            game.Tap(game.Row("NameLabel: [ffffff]A 76[-]"), "OnClickItem");
+            Assert.Contains("MainAttrValueLabel: 76", game.Show());
             game.Tap("ItemDetail(Clone)", "OnClickEquipBtn");
-            Assert.Contains("EquipStatLabelOne: 69", game.Show());
-            Assert.Equal(1, Item(game, 1001).EquipSet[0]);
+            Assert.Contains("EquipStatLabelOne: 78", game.Show());
+            Assert.Equal(1, Item(game, 1002).EquipSet[0]);
             game.Tap("InventoryPanel", "OnClickTab", "Skill");
             TapItem(game, 1006);
             game.Tap("ItemDetail(Clone)", "OnClickSkill1");

@@ -8,10 +8,11 @@ using Xunit;
 public class ModeTests
 {
     // A player far enough on for every mode, with enough to pay every entry.
-    static GameSession Veteran()
+    static GameSession Veteran(string nickname = "")
     {
         GameSession game = new GameSession();
         GameServer.Game g = game.Server.Game;
+        g.Nickname = nickname;
         g.Level = 500;
         g.HuntLevel = 90;
         g.Money["gold"] = 900000;
@@ -254,7 +255,7 @@ public class ModeTests
     [Fact]
     public void RankConditionPostedByGmComesBackFromServer()
     {
-        using (GameSession game = Veteran())
+        using (GameSession game = Veteran("Gm"))
         {
             StageController.ModeData info = GameContext.ClientHandler.RankDungeonInfo;
             game.Tap("DownMenuPanel", "OnClickRankDungeonBtn");
@@ -263,13 +264,9 @@ public class ModeTests
             int[] skills = info.PendingIds.ToArray(), items = info.PendingKeys.ToArray(), cc = info.PendingCodes.ToArray();
             game.Tap("RankDungeonPanel", "OnClickCloseBtn");
 
-            game.Server.Game.Nickname = "Gm";
-            GameContext.Options.PlayerName = "Gm";
             game.Tap("EtcPanel", "OnClickChatBtn");
-            ChatPanel chat = (ChatPanel)UiPanel.Manager.GetPanel("ChatPanel");
-            chat.ChatInput.label.Text = "/condition";
-            chat.OnSubmit(chat.ChatInput.gameObject);
-            game.Wait(1);
+            Player.Enter("ChatPanel", "/condition");
+            game.Tap("ChatPanel", "OnSubmit", "ChatInput");
             Assert.Equal(2, game.Server.Game.RankCondition.seq);
 
             info.Reset();

@@ -18,15 +18,14 @@ public class SocialTests
         game.Server.Game.Nickname = "Hero";
         game.ToGame();
         game.Tap("EtcPanel", "OnClickChatBtn");
-        Chat.OnClickChannel(Chat.ChannelGrid.transform.Find("2").gameObject);
-        game.Wait(1);
+        game.Tap("2", "OnClick");
         return game;
     }
 
     static void Say(GameSession game, string text, float wait = 1)
     {
-        Chat.ChatInput.label.Text = text;
-        Chat.OnSubmit(Chat.ChatInput.gameObject);
+        Player.Enter("ChatPanel", text);
+        Player.Tap("ChatPanel", "OnSubmit", "ChatInput");
         game.Wait(wait);
     }
 

@@ -30,7 +30,7 @@ public static class Player
         + "ShopPanel=AdShopPanel CashShopPanel RankPanel=RankingPanel HuntPanel=HuntModePanel,categoryObjects*5 BossPanel=BossModePanel,SlotObjects*5 "
         + "LegendDungeonPanel=LegendModePanel,TitleLabel/UILocalize,DescriptionLabel/UILocalize ClassPanel=CharacteristicPanel,Emblems*3,TierMarks*7,SetButtonSprites*6,SetNameLabels*6,UpgradeGainLabel/TweenPlayer,UpgradeGainLabel/TweenPlayer2,UpgradeGainLabel/ColorTween CharacteristicEffectPanel=ActionPanel "
         + "CharacterDetailPanel=CharacterStatPanel LevelUpEffectPanel=LevelUpPanel ChangeNicknamePanel=NicknamePanel "
-        + "RevivePanel=PopupBase TrainingGroundPanel=DungeonPanel SavePanel=AccountPanel LoadPanel=TransferAccountPanel "
+        + "RevivePanel=PopupBase TrainingGroundPanel=DungeonPanel SavePanel=AccountPanel LoadPanel=TransferAccountPanel,TransferIdInput/UIInput "
         + "AccountPanel=AccountSelectPanel,Slots*2 MakingPanel=MakingPanel2 LoadingPanel=UiPanel TipMsgPanel=MessagePanel "
         + "PickMsgPanel=RewardPanel,ItemSlots*2 ChatItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 GuideItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 AntiMacroPanel "
         + "AbilityPanel=StatSetPanel,MainStat/StatUpgradePanel,SpecialStat/StatUpgradePanel,SetTabGraphics*6,SetTabLabels*6 AttendancePanel ChatPanel=ChatPanel,PanelRoots*3 CollectionPanel GuideBookPanel=GuideBookPanel,TabObjects*5 IceDungeonPanel=IceDungeonPanel,TabButtons*5 InventoryPanel=InventoryPanel,ShowTabButtons*5+ButtonToggle,ShowTabLabels*5,SetTabLabels*6,SetTabValueLabels*6 ItemMakerPanel=ItemMakerPanel,ActionButton/TweenPlayer,gemIcon/IconView,herbIcon/IconView OptionPanel "
@@ -166,6 +166,12 @@ public static class Player
         // The guide book's item detail is in GuideBook mode.
         var guideDetail = panels.FirstOrDefault(p => p.name == "GuideItemDetail")?.GetComponent("ItemDetailPanel");
         Set(guideDetail, "Mode", guideDetail == null ? null : Enum.Parse(Class("ItemDetailPanel+DetailMode"), "GuideBook"));
+        // Each input field writes into the label that the code reads the typed text from.
+        foreach (var w in new[] { "MsgPanel inputField couponText", "ChangeNicknamePanel nicknameInput nicknameValue" }.Select(x => x.Split(' ')))
+        {
+            var m = panels.FirstOrDefault(p => p.name == w[0])?.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetField(w[1]) != null);
+            if (m != null) ((UIInput)m.GetType().GetField(w[1]).GetValue(m)).label = (TextLabel)m.GetType().GetField(w[2]).GetValue(m);
+        }
         foreach (var p in Prefabs)
             foreach (var n in p[3].StartsWith("@") ? Column(p[3].Substring(1).Split(':')) : p[3].Split(' '))
             {
@@ -296,10 +302,19 @@ public static class Player
         while (Time.time < end && !EngineLoop.QuitRequested) { EngineLoop.Frame(); Thread.Sleep(1); }
     }
 
+    // The active objects under the shown panels, in the order that show lists them.
+    static List<GameObject> Shown()
+    {
+        var up = Class("UiPanel");
+        return up == null ? new List<GameObject>() : Object.FindObjectsOfType(up).SelectMany(p => ((Component)p).GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Distinct().ToList();
+    }
+
     // Calls the handler as NGUI's OnClick binding does (SendMessage) on the first active object under target that has it.
+    // Target "Name#N" is the Nth active object of that name, counted as show lists them.
     public static string Tap(string target, string handler, string arg = null)
     {
-        var g = GameObject.Find(target);
+        int at = target.LastIndexOf('#');
+        var g = at > 0 && int.TryParse(target.Substring(at + 1), out var n) ? Shown().Where(x => x.name == target.Substring(0, at)).ElementAtOrDefault(n - 1) : GameObject.Find(target);
         if (g == null) return "no active object " + target;
         var m = g.GetComponentsInChildren<MonoBehaviour>().FirstOrDefault(b => Has(b.GetType(), handler));
         if (m == null) return "no " + handler + " under " + target;
@@ -323,16 +338,25 @@ public static class Player
         return false;
     }
 
-    // The active panels and the text of their labels.
+    // The active panels and the text of their labels; a label inside a game object (one with a game's component) whose name
+    // repeats on the panel is listed under that object's Name#N, the target that tap takes.
     public static void Show(TextWriter o)
     {
         var up = Class("UiPanel");
         if (up == null) return;
+        var all = Shown();
         foreach (Component p in Object.FindObjectsOfType(up))
         {
             o.WriteLine(p.name + " (" + p.GetType().Name + ")");
+            var names = p.GetComponentsInChildren<Transform>().Select(t => t.name).ToList();
             foreach (var l in p.GetComponentsInChildren<TextLabel>())
-                if (!string.IsNullOrEmpty(l.text)) o.WriteLine("  " + l.name + ": " + l.text.Replace("\n", " / "));
+            {
+                if (string.IsNullOrEmpty(l.text)) continue;
+                string row = "";
+                for (var t = l.transform; t != null && t != p.transform; t = t.parent)
+                    if (names.Count(x => x == t.name) > 1 && t.GetComponents<MonoBehaviour>().Any(b => b.GetType().Assembly == Game)) row = t.name + "#" + (all.Where(x => x.name == t.name).ToList().IndexOf(t.gameObject) + 1) + " ";
+                o.WriteLine("  " + row + l.name + ": " + l.text.Replace("\n", " / "));
+            }
         }
     }
 
