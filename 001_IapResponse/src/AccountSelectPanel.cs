@@ -218,7 +218,7 @@ public class AccountSelectPanel : UiPanel
             {
                 selectedIndex = i;
                 // PlayerProfile is a reference type (the property set on a list element compiles),
-                // so this renames the shared profile in Options.Profiles; it is persisted by the
+                // so this renames the shared profile in Options.Accounts; it is persisted by the
                 // next Save.
                 accounts[i].PlayerName = GameContext.Options.PlayerName;
                 break;

@@ -152,8 +152,9 @@ public partial class AdRewardButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Greys the icon and day label, turns off the highlight and hides details. The icon's object
-    /// must carry a HighlightEffect, or GetComponent returns null and the enabled access throws.
+    /// Greys the icon and day label, turns off the highlight and repaints through UpdateState. The
+    /// icon's object must carry a HighlightEffect, or GetComponent returns null and the enabled
+    /// access throws.
     /// </summary>
     private void ShowLockedLook()
     {
@@ -626,7 +627,8 @@ public partial class AdRewardButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Same test as IsPossible.
+    /// Unlike IsPossible: a null reward returns true, 0 stands for 1, and the StoryStage match
+    /// returns false.
     /// </summary>
     private bool CheckPossible()
     {
@@ -649,8 +651,8 @@ public partial class AdRewardButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Same as SetData, with the same non-null precondition on reward, but it ends with UpdateState
-    /// instead of RefreshView.
+    /// Same as SetData, with the same non-null precondition on reward, and it too ends with
+    /// UpdateState.
     /// </summary>
     public void SetItem(RewardData reward)
     {

@@ -39,7 +39,7 @@ public partial class ConnectionController : MonoBehaviour
                     this.LoginMessage.version = 241;
                     this.LoginMessage.player_id = GameContext.Options.PlayerId;
                     // A player id of 0 means no stored id, so a new key is sent instead of the
-                    // stored MachineId.
+                    // stored GameId.
                     if (GameContext.Options.PlayerId == 0L)
                         this.LoginMessage.machine_id = GameContext.GenerateUniqueKey();
                     else

@@ -124,7 +124,7 @@ public partial class AttrChangePanel : MonoBehaviour
                 }
             }
 
-            // Checked after the max test, so a targeted attribute shows TargetReached. Later
+            // Checked after the max test, so a targeted attribute shows Predicted. Later
             // labels overwrite CurrentState, so the last label that reached max or target decides
             // the notice.
             if (HoldSlots[i].bHold == false && IsTargetAttr(AttrChangeEntries[i].Tier))

@@ -157,7 +157,7 @@ public class AutoPlayManager : MonoBehaviour
 
 	IEnumerator CoVibrate()
 	{
-		// Any alarmType other than 1 or 2 gives no alarm. Otherwise there are four pulses, one
+		// Any AfterHuntAlarm other than 1 or 2 gives no alarm. Otherwise there are four pulses, one
 		// second apart.
 		if( GameContext.Options.AfterHuntAlarm == 1 )
 		{

@@ -188,9 +188,9 @@ public class BossModePanel : UiPanel
 
 	private IEnumerator CoSpinRandomBuff()
 	{
-		// While IsSpinning is set, the screen cannot be closed, a run cannot start and another
-		// buff cannot be bought. The spin lasts at least about 0.4 s: a 0.1 s wait plus 15 steps
-		// of 0.02 s.
+		// While DropRate.IsActive is set, the screen cannot be closed, a run cannot start and
+		// another buff cannot be bought. The spin lasts at least about 0.4 s: a 0.1 s wait plus 15
+		// steps of 0.02 s.
 		BuffManager.DropRate.IsActive = true;
 		BuffManager.DropRate.Spin();
 
@@ -345,7 +345,7 @@ public class BossModePanel : UiPanel
 				sendClass.try_level = GameContext.ClientHandler.BossSpawnLimit;
 				sendClass.gold = GameContext.Options.CoinCount;
 
-				// buff is 1 only when GoldBuffRate is above 1.
+				// buff is 1 only when SpeedMultiplier is above 1.
 				if (1f < BuffManager.DropRate.SpeedMultiplier)
 				{
 					sendClass.buff = 1;

@@ -102,8 +102,8 @@ public partial class BuffStatusView : MonoBehaviour
 				}
 			}
 			this.descriptionText = "\n" + this.Info.lzk + "\n\n";
-			// The same mjr value is shown for all four attributes. "#,0" drops decimals and groups
-			// thousands, so 1234 shows as "1,234".
+			// The same RewardStage value is shown for all four attributes. "#,0" drops decimals and
+			// groups thousands, so 1234 shows as "1,234".
 			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_STR") + " +" + GameContext.Options.RewardStage.ToString("#,0") + "\n";
 			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_DEX") + " +" + GameContext.Options.RewardStage.ToString("#,0") + "\n";
 			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_INT") + " +" + GameContext.Options.RewardStage.ToString("#,0") + "\n";

@@ -122,5 +122,5 @@ public partial class BuffStatusView : MonoBehaviour
             } // else
             yield return new WaitForSeconds(0.1f);
         } // while
-    } // IEUIUpdate
+    } // CoUpdate
 }

@@ -354,7 +354,7 @@ public class CharacteristicManager
 		}
 
 		/// <summary>
-		/// Both SelectedCount and CurrentLevels follow the current PresetIndex, which must be
+		/// Both SelectedCount and CurrentLevels follow the current FieldLevel, which must be
 		/// within 0 to 5.
 		/// </summary>
 		public int SelectedCount

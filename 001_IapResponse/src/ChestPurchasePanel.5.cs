@@ -328,7 +328,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
 
     void OnPurchaseGemToGold()
     {
-        // PlayerRank is the balance compared against Price. When it is too low, the gem warning is
+        // PlayerRank is the balance compared against Iron. When it is too low, the gem warning is
         // shown.
         if (GameContext.Options.PlayerRank < currentItem.Iron)
         {

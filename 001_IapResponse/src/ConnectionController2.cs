@@ -469,7 +469,7 @@ public partial class ConnectionController2 : UiPanel
         if (isReady && ConnectionController.Instance.CurrentStep == 0)
         {
             GameContext.IsServerSelectionOpen = true;
-            // Saving StorySeen here makes the next OnEnable skip the story and go straight to the
+            // Saving SkipStory here makes the next OnEnable skip the story and go straight to the
             // title.
             GameContext.Options.SkipStory = true;
             GameContext.Options.Save();

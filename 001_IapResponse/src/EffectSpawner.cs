@@ -240,7 +240,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 				}
 				else if (stageMode == StageController.EventKind.Boss)
 				{
-					// ICE_ICE has no waves. The player starts straight at the boss chosen in
+					// Boss has no waves. The player starts straight at the boss chosen in
 					// SetMode, and the walls close 27 units left and 17 units right of it.
 					GameContext.ClientHandler.OnBossMode(bossPosition);
 					MoveWall(bossPosition, -27f, 17f);
@@ -433,7 +433,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 		}
 		else if (stageMode == StageController.EventKind.Defense)
 		{
-			// DIZZY_FIRE only sets up attacks. It does not reset the walls or re-enable any
+			// Defense only sets up attacks. It does not reset the walls or re-enable any
 			// colliders.
 			attackMethod = "CoFireRock";
 			attackChance = 0.25f;

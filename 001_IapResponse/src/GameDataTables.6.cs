@@ -398,8 +398,8 @@ public partial class GameDataTables
     }
 
     /// <summary>
-    /// Hell counts as step 6, and other difficulties use their enum value. Example: Hell needs 25 +
-    /// 60 = 85.
+    /// STEP_SECRETROOM counts as step 6, and other difficulties use their enum value. Example:
+    /// STEP_SECRETROOM needs 25 + 60 = 85.
     /// </summary>
     public int GetNeedHuntLevel(StageController.Difficulty a)
     {
@@ -907,8 +907,8 @@ public partial class GameDataTables
 
     /// <summary>
     /// Returns the highest value attribute kind a.Kind can roll, from e scaled by a per-kind
-    /// multiplier. Within the mjv checks only the highest matching threshold applies, because they
-    /// are chained with else-if. Kinds not handled here return 0.
+    /// multiplier. Within the ChestCount checks only the highest matching threshold applies,
+    /// because they are chained with else-if. Kinds not handled here return 0.
     /// </summary>
     public float GetMainAttrMax(ItemModifier a, int b, int c, int e)
     {
@@ -935,8 +935,8 @@ public partial class GameDataTables
             }
             if (GameContext.Options.RewardStage >= 550)
             {
-                // Kind 1 example: mjv = 101, mjw = 5 and mjr = 600 give 20 + 0.96 + 0.05 + 0.9 =
-                // 21.91.
+                // Kind 1 example: ChestCount = 101, ChatLevel = 5 and RewardStage = 600 give
+                // 20 + 0.96 + 0.05 + 0.9 = 21.91.
                 num2 += ((float)(GameContext.Options.RewardStage - 550) * 0.018f);
             }
 

@@ -837,8 +837,8 @@ public partial class GameDataTables{
 	}
 
 	/// <summary>
-	/// The step numbers run one ahead of the enum names: LEGEND_ALL is step 1 and LEGEND_5 is step
-	/// 6. Any other value returns an empty string.
+	/// The step numbers match the enum names: STEP_1 is step 1 and STEP_6 is step 6. Any other
+	/// value returns an empty string.
 	/// </summary>
 	public string GetLegendModeString(StageController.Difficulty eTeype){
 		switch(eTeype){

@@ -228,8 +228,8 @@ public partial class GameDataTables {
     }
 
     /// <summary>
-    /// Bosses and elites use GetLocalizeName with DebugTag appended; everyone else uses
-    /// GetLocalizeString.
+    /// Bosses and elites use GetLocalizeString with DebugTag appended; everyone else uses
+    /// GetLocalizeString alone.
     /// </summary>
     public string GetCharacterDisplayName ( CharacterStats stats ) {
         if ( stats.IsBoss || stats.IsElite ) {
@@ -747,7 +747,7 @@ public partial class GameDataTables {
     }
 
     /// <summary>
-    /// Chaos scores as 2, the same as whichever difficulty casts to 2; the others use their enum
+    /// STEP_6 scores as 2, the same as whichever difficulty casts to 2; the others use their enum
     /// value. Example: value 2 gives -109 + 2 * -126 = -361.
     /// </summary>
     public int GetDifficultyScore ( StageController.Difficulty difficulty ) {

@@ -131,8 +131,8 @@ public partial class GameDataTables
 			}
 		}
 		float num4 = 0f;
-		// For example, mjr 520 gives 0.06*3 + 0.064 + 20*0.0018 = 0.28. Above 600 the flat 0.18
-		// applies, so mjr 601 gives 0.424 + 61*0.0016 = 0.5216.
+		// For example, RewardStage 520 gives 0.06*3 + 0.064 + 20*0.0018 = 0.28. Above 600 the flat
+		// 0.18 applies, so RewardStage 601 gives 0.424 + 61*0.0016 = 0.5216.
 		if (200 <= GameContext.Options.RewardStage)
 		{
 			num4 += 0.06f;

@@ -110,8 +110,8 @@ public class HuntModePanel : UiPanel
 			levelLabel.lzk = string.Empty;
 		}
 
-		// The x position spans -170 at mha 0 to +170 at mha 102. lwd is the same value as a
-		// fraction from 0 to 1.
+		// The x position spans -170 at HuntLevel 0 to +170 at HuntLevel 102. lwd is the same
+		// value as a fraction from 0 to 1.
 		levelIndicator.transform.localPosition = new Vector3(-170f + 3.3333333f * GameContext.ClientHandler.HuntLevel, -15f, 0f);
 		levelProgress.lwd = GameContext.ClientHandler.HuntLevel / 102f;
 		levelIndicator.MoveSpeed(levelProgress.lwd);
@@ -149,8 +149,8 @@ public class HuntModePanel : UiPanel
 
 			SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-			// Caps the level at one past the cleared count and at 102. With ChestCount 10, mha 9
-			// and repeatCnt 4, 10 < 13, so mha becomes 11.
+			// Caps the level at one past the cleared count and at 102. With ChestCount 10,
+			// HuntLevel 9 and repeatCnt 4, 10 < 13, so HuntLevel becomes 11.
 			if (GameContext.Options.ChestCount < GameContext.ClientHandler.HuntLevel + repeatCnt)
 			{
 				GameContext.ClientHandler.HuntLevel = GameContext.Options.ChestCount + 1;
@@ -240,7 +240,7 @@ public class HuntModePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-		// mqp is true while CoSpinRandomBuff runs. Closing, playing and spinning again are all
+		// IsActive is true while CoSpinRandomBuff runs. Closing, playing and spinning again are all
 		// refused until it finishes.
 		if (BuffManager.DropRate.IsActive)
 			return;
@@ -314,7 +314,7 @@ public class HuntModePanel : UiPanel
 		}
 
 		// Below ChatLevel 67, the level may exceed ChatLevel by at most 10. The message shows the
-		// level needed, capped at 67: mha 35 gives 25, and mha 80 gives 67.
+		// level needed, capped at 67: HuntLevel 35 gives 25, and HuntLevel 80 gives 67.
 		if (GameContext.Options.ChatLevel < 67 && GameContext.Options.ChatLevel + 10 < GameContext.ClientHandler.HuntLevel)
 		{
 			if (GameContext.ClientHandler.HuntLevel - 10 > 67)
@@ -353,7 +353,7 @@ public class HuntModePanel : UiPanel
 			MessageDef.Send_Msg_C_PlayHuntMode msg = new MessageDef.Send_Msg_C_PlayHuntMode();
 			msg.type = 1;
 			msg.try_level = GameContext.ClientHandler.HuntLevel;
-			// The flag is 1 only when mqm is above 1.
+			// The flag is 1 only when SpeedMultiplier is above 1.
 			msg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
 
 			GameContext.LoginNetwork.Send(msg);

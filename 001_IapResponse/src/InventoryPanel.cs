@@ -426,7 +426,7 @@ public class InventoryPanel : UiPanel
         // The tab names "1" to "5" become type codes for each filter. The fifth ProtectiveGear tab
         // maps to 45, not to the next code in the sequence. Keep this mapping in step with the
         // label order set in UpdateShowTabs. For any other filter, nothing is sorted and the
-        // scroll stays put, but the display mode is still set to ByType.
+        // scroll stays put, but the display mode is still set to Category.
         switch (currentFilter)
         {
             case ItemInventory.ItemFilter.Weapon:

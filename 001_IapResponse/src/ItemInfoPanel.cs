@@ -73,7 +73,8 @@ public class ItemInfoPanel : MonoBehaviour
 	{
 		if (eSlotType == ResultPanel.TabType.Items)
 		{
-			// Slots with an index below mju are unlocked; the rest show the lock button instead.
+			// Slots with an index below MailCount are unlocked; the rest show the lock button
+			// instead.
 			if (_Index < GameContext.Options.MailCount)
 			{
 				ActionButton.gameObject.SetActive(value: false);

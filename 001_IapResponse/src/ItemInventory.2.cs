@@ -852,7 +852,7 @@ public partial class ItemInventory
                 if (10013 == kind) value[0].Tier = 23;
                 else if (20017 == kind) value[0].Tier = 1;
 
-                // Example of the multiplier: war level 101 adds 0.96, BonusLevel 5 adds 0.05 and
+                // Example of the multiplier: war level 101 adds 0.96, ChatLevel 5 adds 0.05 and
                 // combat power 600 adds (600 - 550) * 0.015 = 0.75. That gives 21.76, and grade 50
                 // is then passed as 50 * 21.76 = 1088.
                 fMultiple = 20.0f;
@@ -943,7 +943,7 @@ public partial class ItemInventory
 
             // The table list was copied above, so removals here leave the shared table data
             // unchanged. Options in the same group as an attribute the item already carries are
-            // dropped, so the re-roll does not repeat a group. Null entries and Type 0 entries are
+            // dropped, so the re-roll does not repeat a group. Null entries and Tier 0 entries are
             // treated as empty.
             for (int dummy = attrInfo.Count - 1; dummy > 0; dummy--)
             {

@@ -310,7 +310,7 @@ public partial class ItemInventory
   {
     if (sortFilter == ItemFilter.Skill)
     {
-      // With the skill filter, SetItem sorts the same as Normal.
+      // With the skill filter, SetItem sorts the same as Grade.
       switch (sortField)
       {
       case SortOrder.SetItem:
@@ -443,8 +443,8 @@ public partial class ItemInventory
 
   private bool _CheckCondition(ItemData attrTable)
   {
-    // Durability acts as the required threshold here. Each flag compares it with a different
-    // avatar or character value, and the first flag whose check passes accepts the item.
+    // Durability acts as the required threshold here. Each flag compares it with the same
+    // RewardStage, and the first flag whose check passes accepts the item.
     if (attrTable.IsQuest)
     {
       if (attrTable.Durability <= GameContext.Options.RewardStage)
@@ -471,8 +471,8 @@ public partial class ItemInventory
 
     if (attrTable.IsHidden)
     {
-      // Hidden items pass only at character level 500 or above, with a grade above 0, and when
-      // Durability is above 75 and at most CharGrade * 75. For example, CharGrade 2 admits
+      // Hidden items pass only at RewardStage 500 or above, with a ChatLevel above 0, and when
+      // Durability is above 75 and at most ChatLevel * 75. For example, ChatLevel 2 admits
       // Durability 76 to 150.
       if (500 <= GameContext.Options.RewardStage && 75 < attrTable.Durability && 0 < GameContext.Options.ChatLevel && attrTable.Durability <= GameContext.Options.ChatLevel * 75)
         return true;

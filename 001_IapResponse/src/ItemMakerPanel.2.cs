@@ -44,7 +44,7 @@ public partial class ItemMakerPanel : UiPanel
 
                 break;
             }
-		// Opening leaves MessageLabel, EmptyPanel and ExtraPanelA as the previous state set them.
+		// Chest leaves MessageLabel, EmptyPanel and ExtraPanelA as the previous state set them.
 		case PanelState.Chest:
             {
 				DescriptionLabel.gameObject.SetActive(false);

@@ -154,8 +154,8 @@ public partial class ItemMakerPanel : UiPanel {
         {
             if (craftMode.Equals(CraftMode.Revive))
             {
-                // Required PlayerRank per mode is 1500 for upgrade, 500 for alchemy, and 100 for
-                // revive and bundle. An equal value passes.
+                // Required PlayerRank per mode is 1500 for revive, 500 for alchemy, and 100 for
+                // quenching and touch. An equal value passes.
                 if (1500 > GameContext.Options.PlayerRank)
                 {
                     MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
@@ -180,7 +180,7 @@ public partial class ItemMakerPanel : UiPanel {
             }
             else if (craftMode.Equals(CraftMode.Touch))
             {
-                // Bundle needs material index 900009 with Durability of at least 50. This is
+                // Touch needs material index 900009 with Durability of at least 50. This is
                 // checked before the gem amount.
                 if (((materialItem == null) || (900009 != materialItem.Index)) || (50 > materialItem.Durability))
                 {
@@ -284,7 +284,7 @@ public partial class ItemMakerPanel : UiPanel {
         {
             return;
         }
-        // In bundle mode a tap never clears the material.
+        // In touch mode a tap never clears the material.
         if (!craftMode.Equals(CraftMode.Touch))
         {
             if (materialItem != null)

@@ -37,8 +37,8 @@ public partial class ItemMakerPanel : UiPanel
                     owner.PlayChest();
                     owner.gemIcon.ResetToBeginning();
                     owner.gemIcon.PlayForward();
-                    // The three branches play the same tweens. Normal and Bonus need the badge to
-                    // be active, but Special always plays them.
+                    // The three branches play the same tweens. Revive and Alchemy need the badge to
+                    // be active, but Quenching always plays them.
                     if (owner.craftMode == CraftMode.Revive && owner.BonusBadge.activeSelf)
                     {
                         owner.sideMenuRoot.ResetToBeginning();

@@ -87,7 +87,7 @@ public partial class ItemMakerPanel : UiPanel
             this.Owner.ActionButton.lzk = string.Concat("[00ff00]", GameContext.GetLocalizeString("#ITEMMAKERPANEL_SUCCESS"), "[-]");
             this.Owner.ActionButton.lwt = UnityEngine.Color.white;
             this.Owner.MessageLabel.gameObject.SetActive(false);
-            // Make lists the main and the legendary attribute, LegendReroll lists only the
+            // Alchemy lists the main and the legendary attribute, Touch lists only the
             // legendary one, and any other mode shows just the success line.
             if (this.Owner.craftMode == ItemMakerPanel.CraftMode.Alchemy)
             {

@@ -97,7 +97,7 @@ public partial class ItemMakerPanel : UiPanel
     }
 
     /// <summary>
-    /// Ignored while the panel is in makingsuccess, so the detail popup cannot open over the
+    /// Ignored while the panel is in Result, so the detail popup cannot open over the
     /// result.
     /// </summary>
     public void OnOpenItemDetailInItemMaker(object message)
@@ -282,7 +282,7 @@ public partial class ItemMakerPanel : UiPanel
     }
 
     /// <summary>
-    /// Clicking a filled sacrifice slot empties it. An empty slot, or the makingsuccess state,
+    /// Clicking a filled sacrifice slot empties it. An empty slot, or the Result state,
     /// ignores the click.
     /// </summary>
     public void OnClickSacrificeSlot()

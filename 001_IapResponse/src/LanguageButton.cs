@@ -35,7 +35,7 @@ public class LanguageButton: MonoBehaviour
 	}
 	
 	private void OnClick() {
-		// Must run before gye is overwritten, so gyf keeps the previous language.
+		// Must run before Language is overwritten, so FallbackLanguage keeps the previous language.
 		GameContext.Options.FallbackLanguage = GameContext.Options.Language;
 		GameContext.Options.Language = GameContext.GetStringToSystemLanguage(View.lzk);
 		GameContext.SetDefaultLanguage();

@@ -320,7 +320,7 @@ public class LegendModePanel : UiPanel
 		msg.key = GameContext.Options.EquipCount;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.legend_key = GameContext.Options.MissionCount;
-        // Reports 1 only when the experience buff rate is above 1.0.
+        // Reports 1 only when the speed buff rate is above 1.0.
         msg.buff = (BuffManager.DropRate.SpeedMultiplier <= 1.0f) ? (0) : (1);
 
 		GameContext.LoginNetwork.Send(msg);

@@ -162,7 +162,7 @@ public class MainMenuPanel : UiPanel
             sendMsg.gold = GameContext.Options.CoinCount;
             sendMsg.key = GameContext.Options.EquipCount;
             sendMsg.gem = GameContext.Options.PlayerRank;
-            // Flags an active drop-rate buff: 1 only when the rate is above 1.0.
+            // Flags an active speed buff: 1 only when the rate is above 1.0.
             sendMsg.buff = (BuffManager.DropRate.SpeedMultiplier > 1.0f) ? 1 : 0;
 
             GameContext.LoginNetwork.Send(sendMsg);
@@ -343,7 +343,7 @@ public class MainMenuPanel : UiPanel
                 AlertIcon.gameObject.SetActive(false);
             }
 
-            // Cooldown is 18000 s (5 h) from the RandomDungeonTime stamp. Example: stamped 3725 s
+            // Cooldown is 18000 s (5 h) from the ArenaPoints stamp. Example: stamped 3725 s
             // ago gives 14275 s left, a bar of 14275/18000 ≈ 0.79 and the label "(3h 57m)".
             lefTimeTick = GameContext.Options.ArenaPoints + 18000L - GameContext.UniversalTimeToUnixTimeStamp();
 			if (0 < lefTimeTick)

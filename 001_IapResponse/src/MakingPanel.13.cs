@@ -101,7 +101,7 @@ public partial class MakingPanel : MonoBehaviour
                 SetTargetSlot(resultItem);
                 PlayEffect(true);
             } else {
-                // A failed Reinforce clears the target slot instead of showing the result item.
+                // A failed EventSkull clears the target slot instead of showing the result item.
                 SetTargetSlot(null);
                 PlayFailureEffect(true);
             }

@@ -27,7 +27,7 @@ public partial class MakingPanel : MonoBehaviour {
 				yield break;
 			}
 
-			// Polls each second; confirming needs both Finishing state and a visible panel, so a
+			// Polls each second; confirming needs both Result state and a visible panel, so a
 			// hidden panel stalls the loop.
 			while (currentState != MakingState.Result || !ContentRoot.activeSelf) {
 				yield return new WaitForSeconds(1f);

@@ -7,7 +7,7 @@ public partial class MakingPanel : MonoBehaviour
 	public bool SetSacrificeItem(ItemInventory.Item item)
 	{
 		// A result still shown in the center is confirmed first so a new selection can start. If
-		// the state is still not kNone afterwards, the item is refused without a message.
+		// the state is still not None afterwards, the item is refused without a message.
 		if (this.currentState == MakingPanel.MakingState.Result)
 		{
 			this._OnClickOkBtn();
@@ -708,7 +708,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			this.sacrificeSlots[j] = null;
 		}
-		// Only stones of the grade just made are re-sorted.
+		// Only items of the grade just made are re-sorted.
 		if (this.makingMode == ActionMode.MAT_SACRIFICESTONE)
 		{
 			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.All, 4, 4);

@@ -375,7 +375,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.CostIcon.spriteName = "legend_shard";
 			this.CostLabel.color = GameDataTables.OrangeColor;
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
-			// The target comes from the itemId argument, the same as test_making_weapon.
+			// The target comes from the itemId argument, the same as TestWeapon.
 			this.SetTargetSlotItem(itemId, true);
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_EVENTCOSTUME1_DESC"), this.TitleLabel.text);
 		}
@@ -389,7 +389,7 @@ public partial class MakingPanel : MonoBehaviour
 			this.CostIcon.spriteName = "gold";
 			this.CostLabel.color = GameDataTables.GoldColor;
 			this.ConfirmObject.transform.localPosition = new Vector3(0f, -237f, 0f);
-			// The target comes from the itemId argument, the same as test_making_weapon.
+			// The target comes from the itemId argument, the same as TestWeapon.
 			this.SetTargetSlotItem(itemId, true);
 			this.DescriptionLabel.text = string.Format(GameContext.GetLocalizeString("#MAKINGPANEL_HEALBELT_TESTA_DESC"), this.TitleLabel.text);
 		}

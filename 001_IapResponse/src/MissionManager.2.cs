@@ -57,8 +57,8 @@ public partial class MissionManager : MonoBehaviour
             case 17: b = new MissionKind17(); break;
             case 18:
                 {
-                    // With the mkk option set, code 18 produces no mission, so callers get null.
-                    // UpdateMission already tolerates a null currentMission.
+                    // With the IsKind18Disabled option set, code 18 produces no mission, so callers
+                    // get null. UpdateMission already tolerates a null currentMission.
                     if (GameContext.Options.IsKind18Disabled == true ) return null;
 
                     b = new MissionKind18();

@@ -156,7 +156,7 @@ public class MonetizationManager
     private void onRatePopUpClose (Season a)
     {
         // Touch input is turned back on whichever button was pressed; only Yes also sets the
-        // screenshot message ban and opens the store page.
+        // review flag and opens the store page.
         if (a == Season.YES) {
             GameContext.Options.Review = true;
             GameContext.IsTouchActive = true;

@@ -263,7 +263,7 @@ public class NetworkEventHandler : INetworkEventListener
             }
 
             // Items arrive in pages. Each reply that is not the last asks for the next page, and
-            // the GET_ITEM step completes only on the page marked end.
+            // the GetItems step completes only on the page marked end.
             if (kMsg.end)
             {
                 ConnectionController.Instance.CompletedStep(ConnectionController.ProgressStep.GetItems);
@@ -1260,8 +1260,8 @@ public class NetworkEventHandler : INetworkEventListener
 
             GameContext.Options.RankDungeonLevel = kMsg.stat_set;
 
-            // Both managers are initialised after the player fields are set and before GET_PLAYER
-            // completes.
+            // Both managers are initialised after the player fields are set and before
+            // GetPlayerInfo completes.
             ItemInventory.Instance.Init();
             CharacteristicManager.Instance.Init();
 

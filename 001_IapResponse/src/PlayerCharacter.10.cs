@@ -109,8 +109,8 @@ public partial class PlayerCharacter : MonoBehaviour
   {
     if (GameContext.ClientHandler.RoomKindProperty == StageController.Difficulty.STEP_5)
     {
-      // Legend grants the category-9 drop only when exactly 9 rooms are cleared and no (70, 4)
-      // item is in the loot yet. Mythic grants it from 8 rooms on while fewer than two are held.
+      // STEP_5 grants the category-9 drop only when exactly 9 rooms are cleared and no (70, 4)
+      // item is in the loot yet. STEP_6 grants it from 8 rooms on while fewer than two are held.
       if (GameContext.ClientHandler.RunStats.RoomsCleared.Count == 9 && GameContext.ClientHandler.GetItemCntInLoot(70, 4) == 0)
       {
         CreateDropItem(9, -1);
@@ -395,8 +395,8 @@ public partial class PlayerCharacter : MonoBehaviour
 
     if (_Forced == false && IsPaused2 == true)
     {
-      // Treats MoveSpeed as a timestamp. With MoveSpeed 10 and AutoDelay 0.5, skills stay blocked
-      // until Time.time reaches 11.5.
+      // Treats MoveSpeed as a timestamp. With MoveSpeed 10 and fSkillManual 0.5, skills stay
+      // blocked until Time.time reaches 11.5.
       if (0.0f < GameContext.Options.fSkillManual && (Time.time - (MoveSpeed + GameContext.Options.fSkillManual)) < 1.0f)
         return true;
     }

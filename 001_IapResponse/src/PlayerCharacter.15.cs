@@ -17,7 +17,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
         bool is_open = false;
 
-        // Without data, or while item drops are stopped, nothing drops at all, including the boss
+        // Without data, or in the training ground, nothing drops at all, including the boss
         // rewards below.
         if (null == Data || GameContext.ClientHandler.IsMode(StageController.EventKind.TrainingGround)) {
             yield break;

@@ -473,7 +473,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				}
 			}
 
-			// Bonus keeps counting past 100, but drops stop after the hundredth kill.
+			// Reserve keeps counting past 100, but drops stop after the hundredth kill.
 			GameContext.ClientHandler.RunStats.Reserve += 1;
 			if (GameContext.ClientHandler.RunStats.Reserve <= 100)
 				StartCoroutine("CoDropItem");

@@ -38,7 +38,8 @@ public partial class PlayerCharacter : MonoBehaviour
 						
 				SetOrderInLayer(166);
 
-				// The panel is spawned once and kept. Only the refresh below runs on every reset.
+				// The panel is spawned once and kept. Only SetWeaponElementEffect below runs on
+				// every reset.
 				if(null == ItemPanelObject)
 				{
 					ItemPanelObject = CacheManager.Instance.Instantiate("#DAYOFWEEK_FRIDAY" ,GameContext.MainCanvasObject);

@@ -551,7 +551,7 @@ public partial class PlayerCharacter : MonoBehaviour
         }
         else if (this.Role == CharacterRole.Boss)
         {
-            // Boss sprites come from a different loader at level 53 and above.
+            // Boss sprites come from the same loader below and above level 53.
             if (53 <= GameContext.Options.RewardStage)
             {
                 this.CostumeSprites = ResourceLoader.Instance.LoadAll<UnityEngine.Sprite>("Sprites/Monsters_Boss");

@@ -275,7 +275,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 
 	private void SendUpdatePlayerInfo()
 	{
-		// Position is sent only while connected and with sync enabled.
+		// Position is sent only while connected and in the raid zone.
 		if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsInRaidZone)
 		{
 			Stats.PlayerInfoMessage.pos_x = Stats.Position.x;

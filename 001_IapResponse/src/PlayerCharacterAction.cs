@@ -775,7 +775,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
     private void SendUpdateObjectInfo()
     {
-        // Sent only while connected and logged in. Otherwise the update is dropped.
+        // Sent only while connected and in the raid zone. Otherwise the update is dropped.
         if (GameContext.ChatNetwork.IsConnected() && GameContext.Options.IsInRaidZone)
         {
             Stats.ObjectInfoMessage.net_id = (int)Stats.IsActive;
