@@ -62,8 +62,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 // at send time.
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
                 // The numeric sku sent to the server is set per branch, separately from
-                // PendingCount. Here both are 1, but elsewhere they differ, for example -116 and
-                // -106 below.
+                // PendingCount. Here both are 1, and every other branch also sends its own
+                // PendingCount, for example 9 and 9 below.
                 tmp_msg_purchase_gem.sku = 1;
                 tmp_msg_purchase_gem.signature = String.Empty;
                 tmp_msg_purchase_gem.receipt = receipt_data;
@@ -132,7 +132,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             }
             else if (sku.CompareTo("uh_ticket_speedup") == 0)
             {
-                // PendingCount and the sent sku may be negative. Nothing in this handler
+                // PendingCount and the sent sku are both 9 here. Nothing in this handler
                 // range-checks them before they are stored or sent.
                 GameConstants.PendingCount = 9;
                 GameConstants.SessionToken = String.Empty;
@@ -263,7 +263,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
 
         IapVerifyReceipt.VerifyReceipt receipt = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(_message);
-        // The non-consumable variant of the receipt text is used here, and every branch of this
+        // The plain receipt text from ToString() is used here, and every branch of this
         // method sends that text.
         string receipt_data = receipt.ToString();
         string sku = String.Empty;
@@ -273,7 +273,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         if (receipt.status == 0) { status = true; }
         if (receipt.detail.CompareTo("0000") == 0) { is_mine_data = true; }
 
-        // Unlike the automatic-consumable path, the product id comes from the first entry. A null
+        // As in the automatic-consumable path, the product id comes from the first entry. A null
         // or empty list leaves sku as "".
         if (receipt.product != null)
         {
@@ -283,8 +283,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             }
         }
 
-        // An sku of length 1 passes here, whereas the automatic-consumable and subscription paths
-        // need at least 2.
+        // An sku of length 1 passes here, as it does in the automatic-consumable and subscription
+        // paths.
         if (status && is_mine_data && 0 < sku.Length)
         {
             // This is a first-match-wins chain with culture-sensitive CompareTo. Each branch
@@ -403,8 +403,6 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
                 UiPanel.Show("LoadingPanel");
 
                 Send_Msg_C_PurchaseGem tmp_msg_purchase_gem = new Send_Msg_C_PurchaseGem();
-                // This branch sends sku 1, the same code as the "#,0" branch at the top of the
-                // chain, while storing a different PendingCount.
                 tmp_msg_purchase_gem.sku = 15;
                 tmp_msg_purchase_gem.signature = String.Empty;
                 tmp_msg_purchase_gem.receipt = receipt_data;
@@ -496,8 +494,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// The error fields are concatenated around fixed text with no separator logic. For example,
-    /// errorMessage "Timeout" and errorCode 3 give "Timeout]3Set5".
+    /// The error fields are concatenated around " (" and ")", as in ReceiptVerificationError. For
+    /// example, errorMessage "Timeout" and errorCode 3 give "Timeout (3)".
     /// </summary>
     public void OnAutomaticConsumableVerificationError(string _message)
     {
@@ -513,7 +511,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     public void OnConsumableVerified(string _message)
     {
         IapVerifyReceipt.VerifyReceipt receipt = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(_message);
-        // The consumable variant of the receipt text is used here, and it is what every branch
+        // The plain receipt text from ToString() is used here, and it is what every branch
         // stores as SessionId and sends.
         string receipt_data = receipt.ToString();
         string sku = String.Empty;
@@ -536,7 +534,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         if (status && is_mine_data && 0 < sku.Length)
         {
             // This is a first-match-wins chain using culture-sensitive CompareTo. The first branch
-            // stores 0 as PendingCount and sends 0 as the sku code.
+            // stores 1 as PendingCount and sends 1 as the sku code.
             if (sku.CompareTo("uh_noads") == 0)
             {
                 GameConstants.PendingCount = 1;
@@ -739,7 +737,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     {
         IapError.Error error = JsonUtility.FromJson<IapError.Error>(_message);
         // errorCode is joined by string concatenation, so it appears in its default ToString form.
-        // For example, message "Busy" and code 7 give "BusyCacheManager7#MSG_EVENTBUFFACTIVE".
+        // For example, message "Busy" and code 7 give "Busy (7)".
         MessagePopup.SimpleMsg(error.errorMessage + " (" + error.errorCode + ")", true);
     }
 
@@ -768,7 +766,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     public void OnSubscriptionVerified(string _message)
     {
         IapVerifyReceipt.VerifyReceipt receipt = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(_message);
-        // The subscription variant of the receipt text is what gets passed on to the dispatcher.
+        // The plain receipt text from ToString() is what gets passed on to the dispatcher.
         string receipt_data = receipt.ToString();
         string sku = String.Empty;
         bool status = false;
@@ -778,7 +776,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         if (receipt.detail.CompareTo("0000") == 0) { is_mine_data = true; }
 
         // The product id comes from the first entry. A null or empty list leaves sku as "", which
-        // fails the two-character minimum below.
+        // fails the one-character minimum below.
         if (receipt.product != null)
         {
             if (0 < receipt.product.Count)
@@ -787,7 +785,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             }
         }
 
-        // At least two characters are needed before dispatch. That keeps an empty sku away from
+        // At least one character is needed before dispatch. That keeps an empty sku away from
         // SetResponsePurchaseData.
         if (status && is_mine_data && 0 < sku.Length)
         {
@@ -808,8 +806,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     void SetResponsePurchaseData(String sku, string receipt_data)
     {
         // This is an else-if chain with culture-sensitive CompareTo, where only the first matching
-        // branch runs. Two branches test "#,0", so only the earlier one (PendingCount 127, sku
-        // 116) is ever taken for that id.
+        // branch runs. Each id is tested by one branch only, so every branch can be taken for
+        // its id.
         if (sku.CompareTo("uh_noads") == 0)
         {
             // Pending state is written before the notice and the send, in the same order as in the
@@ -1023,8 +1021,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// After the consume response, the same txid and receipt pair is passed to ConfirmPurchase, not
-    /// VerifyReceipt. result must be non-null here as well.
+    /// After the consume response, the same txid and receipt pair is passed to VerifyReceipt, as
+    /// after the purchase response. result must be non-null here as well.
     /// </summary>
     public void OnConsumeResponse(string _message)
     {
@@ -1036,7 +1034,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 
     /// <summary>
     /// errorCode is shown in its default text form. For example, message "Fail" and code 2 give
-    /// "Fail#ATTR_SHOCKDAMAGE2 ".
+    /// "Fail (2)".
     /// </summary>
     public void OnConsumeError(string _message)
     {
@@ -1060,9 +1058,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// The literal "License Check Result: " sits between errorMessage and errorCode. For example,
-    /// "Denied" with code 1 gives "Denied" + "License Check Result: " + "1", followed by the
-    /// trailing text.
+    /// The literal " (" sits between errorMessage and errorCode. For example, "Denied" with
+    /// code 1 gives "Denied" + " (" + "1", followed by the closing ")", i.e. "Denied (1)".
     /// </summary>
     public void OnLicenseCheckError(string _message)
     {

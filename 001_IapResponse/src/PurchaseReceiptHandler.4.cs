@@ -5,21 +5,22 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 {
     /// <summary>
     /// Each public method takes one JSON string, so it can be the target of a Unity SendMessage
-    /// call. Native Apple success passes txid and receipt straight to the Apple process's
-    /// pending-transaction handler without checking either; result.result must be present.
+    /// call. Native Apple success passes txid and receipt straight to
+    /// MonetizationManager.Instance.VerifyReceipt without checking either; result.result must be
+    /// present.
     /// </summary>
     public void ResultNativeAppleIap(string jsonText)
     {
-        // JsonUtility.FromJson throws on malformed JSON, so a bad payload stops here before the
-        // pending-transaction handler is reached.
+        // JsonUtility.FromJson throws on malformed JSON, so a bad payload stops here before
+        // VerifyReceipt is reached.
         IapResponse.Response result = JsonUtility.FromJson<IapResponse.Response>(jsonText);
     
         MonetizationManager.Instance.VerifyReceipt(result.result.txid, result.result.receipt);
     }
 
     /// <summary>
-    /// Every error callback builds its popup text as errorMessage, a fixed literal, errorCode, then
-    /// another literal. Each one uses its own popup call and flag.
+    /// Every error callback builds its popup text as errorMessage, " (", errorCode, then ")".
+    /// The native ones below all show it through SimpleMsg with the false flag.
     /// </summary>
     public void ResultErrorNativeAppleIap(string jsonText)
     {
@@ -51,8 +52,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     public void ResultNativeGoogleIapWorld(string jsonText)
     {
         IapResponse.Response result = JsonUtility.FromJson<IapResponse.Response>(jsonText);
-        // Google World transactions go to MonetizationManager.Instance, not to a per-store process
-        // as the Apple and Google callbacks do.
+        // Google World transactions go to MonetizationManager.Instance.VerifyReceipt, as the Apple
+        // and Google callbacks do.
         MonetizationManager.Instance.VerifyReceipt(result.result.txid, result.result.receipt);
     }
 
@@ -89,15 +90,15 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             skuId = result.product[0].product_id;
         }
         // All three conditions must hold: status 0, the exact detail literal, and a product id of
-        // at least two characters. An empty or one-character id falls through to the failure
+        // at least one character. An empty id falls through to the failure
         // popup. So does a null or empty product list, because skuId then stays empty.
         if(bStatus && bDetail  && 0 < skuId.Length)
         {
             // Branches are tried in order and the first matching id wins. Each success branch sets
-            // the same three globals and sends one purchase message; only PendingCount, the
-            // feedback call and sku differ. The sku is not derived from PendingCount:
-            // "EVENT_AddNewChatMsg" sends sku 1 with PendingCount 0, and "RandomItemPanel" sends
-            // sku 1 with PendingCount 4.
+            // the same three globals and sends one purchase message; only PendingCount and sku
+            // differ. The sku is set apart from PendingCount, yet always equals it:
+            // "uh_noads" sends sku 1 with PendingCount 1, and "uh_gem_10000" sends
+            // sku 4 with PendingCount 4.
             if (skuId.CompareTo("uh_noads") == 0)
             {
                 // The globals are written before Send, so SessionId already holds the receipt
@@ -289,8 +290,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Store errors go through OnVerifyStoreReceiptFail, the same call used when verification
-    /// fails, but with the error text instead of a fixed message.
+    /// Store errors go through SimpleMsgWithoutLocalize, not the SimpleMsg call used when
+    /// verification fails, and with the error text instead of a fixed message.
     /// </summary>
     public void ResultErrorStoreGoogleIap(string jsonText)
     {
@@ -300,8 +301,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Same flow as ResultStoreGoogleIap, with its own receipt getter, detail literal, id list and
-    /// popups. Ids must have at least two characters.
+    /// Same flow as ResultStoreGoogleIap, with the same ToString() receipt, "0000" detail literal
+    /// and popups, but its own id list. Ids must have at least one character.
     /// </summary>
     public void ResultStoreIap(string jsonText)
     {
@@ -329,8 +330,6 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         }
         if(bStatus && bDetail  && 0 < skuId.Length)
         {
-            // "ButtonClick" and "CharacterDetailPanel" both set PendingCount 1 but send different
-            // skus, 1 and 0.
             if (skuId.CompareTo("uh_noads") == 0)
             {
                 GameConstants.PendingCount = 1;
@@ -473,8 +472,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             }
             else if (skuId.CompareTo("uh_monthly_gem_50000") == 0)
             {
-                // Here PendingCount and sku are both -80. They are still set separately and, in
-                // most branches, differ.
+                // Here PendingCount and sku are both 23. They are still set separately and, in
+                // every branch, match.
                 GameConstants.PendingCount = 23;
                 GameConstants.SessionToken = string.Empty;
                 GameConstants.SessionId = receipt;
@@ -513,8 +512,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
 	/// <summary>
-	/// Same flow as the other store handlers, using getWorldDataKey and its own detail literal. It
-	/// is the only one that accepts one-character ids.
+	/// Same flow as the other store handlers, using ToString() and the shared "0000" detail literal.
+	/// Like them, it accepts one-character ids.
 	/// </summary>
 	public void ResultStoreIapWorld(string jsonText)
 	{
@@ -539,13 +538,13 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             skuId = result.product[0].product_id;
         }
 
-        // Unlike the Google, default and Japan handlers, this one accepts a one-character product
-        // id. For "A" the length is 1, so 0 < 1 holds here, while 1 < 1 rejects it elsewhere. An
+        // Like the Google, default and Japan handlers, this one accepts a one-character product
+        // id. For "A" the length is 1, so 0 < 1 holds here, as it does elsewhere. An
         // empty id still fails.
         if (bStatus && bDetail  && 0 < skuId.Length)
 		{
-	        // The first matching id wins. Several ids share a sku: "AN_RetrieveProducDetails" and
-	        // "EVENT_UpdateMoney" both send sku 1, with PendingCount 0 and 4.
+	        // The first matching id wins. No two ids share a sku: "uh_noads" and
+	        // "uh_gem_10000" send sku 1 and 4, with PendingCount 1 and 4.
 	        if (skuId.CompareTo("uh_noads") == 0)
 	        {
 				GameConstants.PendingCount = 1;
@@ -736,8 +735,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 	
 	/// <summary>
-	/// Japan store handler: same checks and branch shape, using getJapanDataKey and its own detail
-	/// literal. Ids need at least two characters.
+	/// Japan store handler: same checks and branch shape, using ToString() and the shared "0000"
+	/// detail literal. Ids need at least one character.
 	/// </summary>
 	public void ResultStoreIapJapan(string jsonText)
 	{
@@ -764,8 +763,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 
         if (bStatus && bDetail  && 0 < skuId.Length)
 		{
-	        // The first matching id wins. "HH:mm:ss" and "uh_monthly_gem_70000" both set
-	        // PendingCount 0 but send skus 1 and 5.
+	        // The first matching id wins. "uh_noads" and "uh_monthly_gem_70000" set
+	        // PendingCount 1 and 22 and send the same skus, 1 and 22.
 	        if (skuId.CompareTo("uh_noads") == 0)
 	        {
 				GameConstants.PendingCount = 1;
@@ -948,7 +947,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Japan store errors share OnVerifyStoreReceiptFail with the Google store path, carrying the
+	/// Japan store errors share SimpleMsgWithoutLocalize with the Google store path, carrying the
 	/// error text.
 	/// </summary>
 	public void ResultErrorStoreIapJapan(string jsonText)

@@ -36,8 +36,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             bDetail = true;
         }
 
-        // Only a list of two or more entries sets product. A null list, an empty one or a single
-        // entry leaves product empty, and an empty id fails the length check below.
+        // Any list of one or more entries sets product. A null list or an empty one
+        // leaves product empty, and an empty id fails the length check below.
         if(res.product != null && res.product.Count > 0 )
         {
             product = res.product[0].product_id;
@@ -264,7 +264,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the store receipt and the second product entry, product[1], instead of the first.
+    /// Uses the same receipt text and the first product entry, product[0], as fireFingerRelease.
     /// </summary>
     public void fireFingerDrag(string eventData)
     {
@@ -285,14 +285,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             bDetail = true;
         }
 
-        // Count > 1 is what keeps index 1 in range. A single-entry list leaves product empty.
+        // Count > 0 is what keeps index 0 in range. A single-entry list sets product.
         if(res.product != null && res.product.Count > 0 )
         {
             product = res.product[0].product_id;
         }
 
-        // Here one character is enough, so the "-" and "3" branches below can match: "-".Length is
-        // 1, which passes > 0.
+        // Here one character is enough, so a one-character id reaches the branches below:
+        // "A".Length is 1, which passes > 0.
         if (bResult == true && bDetail == true && product.Length > 0)
         {
             if (product.CompareTo("uh_noads") == 0)
@@ -489,7 +489,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Error callback like ReceiptError, shown through ShowError instead of ShowMessage.
+    /// Error callback like ReceiptError, shown through the same SimpleMsg call.
     /// </summary>
     public void fireFingerDown(string data)
     {
@@ -499,8 +499,9 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Passes the transaction id and receipt straight to the store's ConfirmTransaction. res.result
-    /// is read without a null check, so a response lacking it throws here.
+    /// Passes the transaction id and receipt straight to MonetizationManager.Instance's
+    /// VerifyReceipt. res.result is read without a null check, so a response lacking it throws
+    /// here.
     /// </summary>
     public void fireFingerScroll(string eventData)
     {
@@ -521,7 +522,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Same shape as PaymentError, but joined with other literals and passing false instead of true
+    /// Same shape as PaymentError, joined with the same literals but passing false instead of true
     /// as the second argument.
     /// </summary>
     public void deactivatingFingerDown(string data)
@@ -532,9 +533,9 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the market receipt and the first product entry. bResult stays true whatever the status.
-    /// Only a detail equal to the literal below clears bDetail and sends the result to the final
-    /// ShowError.
+    /// Uses the market receipt and the first product entry. bResult becomes true only for status 0.
+    /// Only a detail equal to the literal below sets bDetail; any other detail sends the result to
+    /// the final SimpleMsg.
     /// </summary>
     public void fireFingerUp(string eventData)
     {
@@ -555,14 +556,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             bDetail = true;
         }
 
-        // As in fireFingerRelease, two or more entries are required, yet only the first is read.
+        // As in fireFingerRelease, one entry is enough, and only the first is read.
         if(res.product != null && res.product.Count > 0 )
         {
             product = res.product[0].product_id;
         }
 
         // Ids must be at least two characters long. An empty product always falls through to the
-        // ShowError below.
+        // SimpleMsg below.
         if (bResult == true && bDetail == true && product.Length > 1)
         {
             // First equal id wins, as in the other handlers. Each branch writes the pending state
@@ -779,7 +780,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Completes the transaction on the store returned by GetActiveStore(), not on Instance.
+    /// Completes the transaction through VerifyReceipt on Instance, as circuitFire does.
     /// res.result must be present.
     /// </summary>
     public void compositionFire(string eventData)
@@ -790,8 +791,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends the transaction status through GetActiveStore(), whereas fireFingerInput and
-    /// circuitFire go through Instance.
+    /// Sends the transaction through VerifyReceipt on Instance, as fireFingerInput and
+    /// circuitFire do.
     /// </summary>
     public void fireFingerEnter(string eventData)
     {
@@ -802,7 +803,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 
     /// <summary>
     /// Error callback. The popup text is the error message and error code joined by fixed literals,
-    /// shown through ShowError.
+    /// shown through SimpleMsg.
     /// </summary>
     public void restingCircuit(string data)
     {
@@ -812,8 +813,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Uses the purchase receipt and the first product entry. A status of 0 rejects the result, and
-    /// any other status keeps it.
+    /// Uses the purchase receipt and the first product entry. A status of 0 keeps the result, and
+    /// any other status rejects it.
     /// </summary>
     public void fireFingerUpdate(string eventData)
     {
@@ -834,14 +835,14 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
             bDetail = true;
         }
 
-        // One entry is enough here, unlike the other receipt handlers, which need two.
+        // One entry is enough here, as in the other receipt handlers.
         if(res.product != null && res.product.Count > 0 )
         {
             product = res.product[0].product_id;
         }
 
         // A one-character id passes. An empty or missing list gives length 0 and leads to the
-        // ShowNotice at the end.
+        // SimpleMsg at the end.
         if (bResult == true && bDetail == true && product.Length > 0)
         {
             // Matching stops at the first equal id, so adding a branch for an id already listed
@@ -1037,7 +1038,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         }
         else
         {
-            // A status of 0, or no product id, ends here with no state written.
+            // A non-zero status, or no product id, ends here with no state written.
             MessagePopup.SimpleMsg("#MSG_ERROR", true);
         }
     }

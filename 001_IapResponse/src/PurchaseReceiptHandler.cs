@@ -13,7 +13,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 		// keep their default values.
 		IapVerifyReceipt.VerifyReceipt obj = JsonUtility.FromJson<IapVerifyReceipt.VerifyReceipt>(json);
 		// The receipt is read once, before any check, so whichever branch runs sends the same
-		// string. Each handler uses its own getter for this.
+		// string. Every handler uses ToString() for this.
 		string receipt = obj.ToString();
 
 		string product = string.Empty;
@@ -31,8 +31,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			bStoreVerifyResult = true;
 		}
 
-		// Only the second entry's id is used, and only when the list has at least two entries.
-		// With Count 3, product is product[1].product_id. With Count 1 or a null list, product
+		// Only the first entry's id is used, and only when the list has at least one entry.
+		// With Count 3, product is product[0].product_id. With Count 0 or a null list, product
 		// stays empty.
 		if (obj.product != null && obj.product.Count > 0)
 		{
@@ -264,7 +264,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	}
 	/// <summary>
 	/// Handles a store verification reply for the Gem path. Its flow matches the Goods handler,
-	/// with its own receipt getter, detail text and product ids.
+	/// with the same ToString() receipt, detail text and product ids.
 	/// </summary>
 	public void ReceiveIapResultRetErr_Gem(string json)
 	{
@@ -272,9 +272,9 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 		string receipt = obj.ToString();
 
 		string product = string.Empty;
-		// The local result starts as true and turns false only when status is 0.
+		// The local result starts as false and turns true only when status is 0.
 		bool bLocalVerifyResult = false;
-		// The store result starts as true and turns false only when detail exactly matches the
+		// The store result starts as false and turns true only when detail exactly matches the
 		// text below.
 		bool bStoreVerifyResult = false;
 
@@ -288,7 +288,7 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			bStoreVerifyResult = true;
 		}
 
-		// The same rule as above applies: only product[1] is read, and only when the list has two
+		// The same rule as above applies: only product[0] is read, and only when the list has one
 		// or more entries.
 		if (obj.product != null && obj.product.Count > 0)
 		{
@@ -529,8 +529,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			bStoreVerifyResult = true;
 		}
 
-		// As in the other handlers, only product[1] is read, and only when at least two entries
-		// exist.
+		// As in the other handlers, only product[0] is read, and only when at least one entry
+		// exists.
 		if (obj.product != null && obj.product.Count > 0)
 		{
 			product = obj.product[0].product_id;
@@ -742,15 +742,15 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 	}
 	/// <summary>
 	/// Passes a confirmation reply on. It uses the same two fields as PaymentResponse, in the same
-	/// order, but calls ConfirmPurchase instead of VerifyReceipt.
+	/// order, and calls VerifyReceipt as well.
 	/// </summary>
 	public void PaymentConfirmResponse(string json) {
 		IapResponse.Response obj = JsonUtility.FromJson<IapResponse.Response>(json);
 		MonetizationManager.Instance.VerifyReceipt(obj.result.txid, obj.result.receipt);
 	}
 	/// <summary>
-	/// Handles a store verification reply for the Random path, using its own receipt getter and
-	/// product ids.
+	/// Handles a store verification reply for the Random path, using the same ToString() receipt
+	/// and product ids as the other handlers.
 	/// </summary>
 	public void ReceiveIapResultRetErr_Random(string json)
 	{
@@ -771,8 +771,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour {
 			bStoreVerifyResult = true;
 		}
 
-		// At least two entries are still required, but here the first entry's id is used. With
-		// Count 2, product is product[0].product_id. With Count 1, product stays empty.
+		// At least one entry is required, and here too the first entry's id is used. With
+		// Count 1, product is product[0].product_id. With Count 0, product stays empty.
 		if (obj.product != null && obj.product.Count > 0)
 		{
 			product = obj.product[0].product_id;

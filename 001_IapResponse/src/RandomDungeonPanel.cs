@@ -324,7 +324,7 @@ public class RandomDungeonPanel : UiPanel
 			GameContext.LoginNetwork.Send(sendMsg);
 
 			// The wait starts locally as soon as the request is sent, without waiting for the
-			// server. Only this gold-and-key path sets CoolTime; the gem path neither checks nor
+			// server. Only this gold-and-key path sets ArenaPoints; the gem path neither checks nor
 			// sets it.
 			GameContext.Options.ArenaPoints = GameContext.UniversalTimeToUnixTimeStamp();
 			GameContext.Options.GuideStep = 0;

@@ -408,7 +408,7 @@ public class RankDungeonPanel : UiPanel
             // Sharpness is a fraction shown as a percentage, e.g. 0.35 becomes "35%".
             RageLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RAGEHEALTHRATE") + " : " + string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RAGEHEALTHRATE_VALUE"), GameContext.ClientHandler.RankDungeonInfo.Sharpness.ToString("#0%"));
             // After a day change the counter shows 0/10 before CheckRankDungeon has reset it.
-            // Otherwise the formats combine as "(" + mlj + "/" + "10)", e.g. "(3/10)".
+            // Otherwise the formats combine as "(" + HeroSlot + "/" + "10)", e.g. "(3/10)".
             if (GameDataTables.Instance.IsOverDay(GameContext.Options.TicketExpire, 1))
             {
                 TitleLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_TITLE") + "(0/" + 10.ToString("#0)");
@@ -475,10 +475,10 @@ public class RankDungeonPanel : UiPanel
     }
 
     /// <summary>
-    /// Daily play counter: mlj is the count and mli is checked for a day change. This returns false
-    /// only when the count is 10 or more and no day has passed. Otherwise it changes the count as a
-    /// side effect, so call it only when a run is really starting. Example: 9 on the same day
-    /// becomes 10 and returns true; the next call returns false.
+    /// Daily play counter: HeroSlot is the count and TicketExpire is checked for a day change. This
+    /// returns false only when the count is 10 or more and no day has passed. Otherwise it changes
+    /// the count as a side effect, so call it only when a run is really starting. Example: 9 on the
+    /// same day becomes 10 and returns true; the next call returns false.
     /// </summary>
     public static bool CheckRankDungeon()
     {
@@ -504,7 +504,7 @@ public class RankDungeonPanel : UiPanel
 
     public void OnClickPlayBtn()
     {
-        // Starting is refused while the chosen depth is above GameContext.Options.mjv.
+        // Starting is refused while the chosen depth is above GameContext.Options.ChestCount.
         if (GameContext.Options.ChestCount < GameContext.ClientHandler.RankDungeonInfo.Depth)
         {
             MessagePopup.SimpleMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_STARTRANKDUNGEONAFTERHUNTLEVEL"), GameContext.ClientHandler.RankDungeonInfo.Depth), true);
@@ -569,7 +569,7 @@ public class RankDungeonPanel : UiPanel
         UiPanel.Show("LoadingPanel");
         MessageDef.Send_Msg_C_PlayRankDungeon info = new MessageDef.Send_Msg_C_PlayRankDungeon();
         info.try_level = GameContext.ClientHandler.RankDungeonInfo.Depth;
-        // Sent as 1 only while DropRate.mqm is above 1.0, otherwise 0.
+        // Sent as 1 only while DropRate.SpeedMultiplier is above 1.0, otherwise 0.
         info.buff = (1.0f < BuffManager.DropRate.SpeedMultiplier) ? 1 : 0;
         GameContext.LoginNetwork.Send(info);
         Hide();

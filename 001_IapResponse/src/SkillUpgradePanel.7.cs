@@ -48,7 +48,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		HerbCostLabel.Text	= goldCounter.Value.ToString("#0");
 		HerbCostLabel2.Text	= gemCost.Value.ToString("#0");
 
-		// The chance line is shown only while Grade2 is below 125; otherwise it is cleared.
+		// The chance line is shown only while Grade2 is below 10; otherwise it is cleared.
 		if ( currentSkill.Grade2 < 10 )
 		{
 			ChanceLabel.Text	= string.Format(GameContext.GetLocalizeString("#SKILLUPPANEL_SUCCESSCHANCE"), GameDataTables.Instance.GetSkillChanceByGold(currentSkill.Grade2 + 1).ToString("0.#%"), GameDataTables.Instance.GetSkillChanceByGem(currentSkill.Grade2 + 1).ToString("0.#%"));
@@ -63,7 +63,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 	{
 		MessageDef.Send_Msg_C_UpgradeSkill	data	= new MessageDef.Send_Msg_C_UpgradeSkill ();
 		
-		// The request type tells the server whether a sacrifice is included: 6 with one, 3
+		// The request type tells the server whether a sacrifice is included: 3 with one, 2
 		// without.
 		data.type = sacrificeSkill != null ? 3 : 2;
 		data.skill_id = currentSkill.Key;

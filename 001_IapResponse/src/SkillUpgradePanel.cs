@@ -680,7 +680,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 	public void ConfirmUpgrade()
 	{
 		MessageDef.Send_Msg_C_UpgradeSkill request = new MessageDef.Send_Msg_C_UpgradeSkill();
-		// Type 5 marks an upgrade without a sacrifice and type 2 one with a sacrifice. Sending the
+		// Type 2 marks an upgrade without a sacrifice and type 3 one with a sacrifice. Sending the
 		// wrong type for the selection would not match the request's contents.
 		request.type = ((sacrificeSkill == null) ? 2 : 3);
 		request.skill_id = currentSkill.Key;

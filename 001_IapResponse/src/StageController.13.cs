@@ -40,7 +40,8 @@ public partial class StageController : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         if (RunStats.Armor % 2 == 0)
         {
-            // mio 0 and 4 spawn the boss at igz, mio 2 at iha; odd mio spawns no boss.
+            // Armor 0 and 4 spawn the boss at LeftSpawnPosition, Armor 2 at RightSpawnPosition; odd
+            // Armor spawns no boss.
             if ((RunStats.Armor / 2) % 2 == 0)
             {
                 SpawnBoss(playerView.LeftSpawnPosition);

@@ -188,7 +188,7 @@ public partial class StageController : MonoBehaviour
 			GameContext.ClientHandler.RunStats.Stock = 0;
 			if (MonetizationManager.Instance.HasNoAds())
 			{
-				// Bounded by both the trimmed stack count and the relic slot count. flags[i] marks
+				// Bounded by both the trimmed stack count and the ShopLevel slot count. flags[i] marks
 				// the same index in stacks, so trimming must happen first.
 				for (int i = 0; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.ShopLevel; i++)
 				{
@@ -198,7 +198,7 @@ public partial class StageController : MonoBehaviour
 						GameContext.ClientHandler.RunStats.flags[i] = true;
 					}
 				}
-				// Added on top of the Durability already counted into TotalGold above.
+				// Added on top of the Durability already counted into CoinCount above.
 				GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Stock;
 			}
 
@@ -584,7 +584,7 @@ public partial class StageController : MonoBehaviour
 			nOffset = HuntLevel + (int)(GameContext.Options.NotifyLevel * 0.5f);
 			// Base weights drop by a factor of 4 per grade (10000, 2500, 625, 156.25, 39.0625);
 			// the table's per-grade value times nOffset is added on top. For example, HuntLevel 40
-			// with IceMaxLevel 15 gives nOffset 40 + 7 = 47.
+			// with NotifyLevel 15 gives nOffset 40 + 7 = 47.
 			fPobability[0] = 10000f + p_hGateData.Movement.Probability[0] * nOffset;
 			fPobability[1] = 2500f + p_hGateData.Movement.Probability[1] * nOffset;
 			fPobability[2] = 625f + p_hGateData.Movement.Probability[2] * nOffset;

@@ -446,7 +446,7 @@ public partial class StageController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the spawner object itself as the enumerator. Unity steps it each frame like any
+    /// Returns the SpawnBossTime iterator as the enumerator. Unity steps it each frame like any
     /// coroutine.
     /// </summary>
     IEnumerator CoSpawnEnemyAtBossTime(Vector3 vecPos)

@@ -1,8 +1,8 @@
 public class StatManager {
 	private static StatManager instance;
 	/// <summary>
-	/// Six banks; index 0 doubles as BaseSlot, and the account's mlp picks the bank used by the
-	/// Main and Special members.
+	/// Six banks; index 0 doubles as BaseSlot, and the account's RankDungeonLevel picks the bank
+	/// used by the Main and Special members.
 	/// </summary>
 	private SlotBank[] mRedist = new SlotBank[6];
 
@@ -32,7 +32,7 @@ public class StatManager {
 
 	public SlotBank MainSlot {
 		get {
-			// mlp must stay within 0 to 5, or this throws IndexOutOfRangeException.
+			// RankDungeonLevel must stay within 0 to 5, or this throws IndexOutOfRangeException.
 			return mRedist[GameContext.Options.RankDungeonLevel];
 		}
 		set {
@@ -80,8 +80,8 @@ public class StatManager {
 	}
 
 	public int GetRemainMainStats() {
-		// Example: mko 10 with 3, 2, 0 and 1 spent leaves 4; the result goes negative when
-		// spending exceeds mko.
+		// Example: DropCount 10 with 3, 2, 0 and 1 spent leaves 4; the result goes negative when
+		// spending exceeds DropCount.
 		return GameContext.Options.DropCount - (MainSlot[18] + MainSlot[19] + MainSlot[20] + MainSlot[21]);
 	}
 

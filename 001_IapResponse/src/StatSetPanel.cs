@@ -84,8 +84,8 @@ public class StatSetPanel : UiPanel
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0.0f);
 
-        // Both this toggle and tab selection are refused unless mkl is set and the client is in
-        // lobby mode.
+        // Both this toggle and tab selection are refused unless HasPendingGift is set and the
+        // client is in lobby mode.
         if (!GameContext.Options.HasPendingGift)
         {
             MessagePopup.SimpleMsg("#MSG_NEEDNOADS", true);
@@ -189,7 +189,8 @@ public class StatSetPanel : UiPanel
             return;
         }
 
-        // Sent only after mlp holds the new index, so the server receives the chosen tab.
+        // Sent only after RankDungeonLevel holds the new index, so the server receives the chosen
+        // tab.
         MessageDef.Send_Msg_C_SetStatSet msg = new MessageDef.Send_Msg_C_SetStatSet();
         msg.stat_set = GameContext.Options.RankDungeonLevel;
         GameContext.LoginNetwork.Send(msg);
