@@ -15,7 +15,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		NameLabel.text = holder.GetShowName();
 		PartsLabel.text = holder.GetPartsName();
 		GradeLabel.text = GameDataTables.Instance.GetGradeName(holder.Grade);
-		GradeBadge.SetTint(GameDataTables.Instance.GetGradeColor(holder.GetGradeIndex()));
+		GradeBadge.SetTint(GameDataTables.GetInstance().GetGradeColor(holder.GetGradeIndex()));
 		NameLabel.SetColor(GradeBadge.color);
 		GradeLabel.SetTint(GradeBadge.color);
 		RefreshAttrList();
@@ -56,7 +56,7 @@ public partial class AttrChangePanel : MonoBehaviour
 			SacrificeIcon.gameObject.SetActive(false);
 			SacrificeIcon.SetIconByID(SacrificeItem.GetIconName());
 			SacrificeIcon.SetTint(SacrificeItem.GetFrameColor());
-			GradeColorLabel.color = GameDataTables.Instance.GetGradeColor(SacrificeItem.GetGradeLevel());
+			GradeColorLabel.color = GameDataTables.GetInstance().GetGradeColor(SacrificeItem.GetGradeLevel());
 			SacrificeNameLabel.text = SacrificeItem.GetColoredName();
 		}
 		else
@@ -82,9 +82,9 @@ public partial class AttrChangePanel : MonoBehaviour
 		}
 		else
 		{
-			GoldCost.Assign(GameDataTables.Instance.GetChangeAttrByGoldCost(SelectedItem.GetRank(), iAdding));
+			GoldCost.Assign(GameDataTables.GetInstance().GetChangeAttrGoldCost(SelectedItem.GetRank(), iAdding));
 			GemCost.SetValue(GameDataTables.Instance.GetChangeAttrByGemCost(SelectedItem.GetGradeIndex(), iAdding));
-			HerbCost.Store(GameDataTables.Instance.GetChangeAttrByHerbCost(SelectedItem.Grade, iAdding));
+			HerbCost.Store(GameDataTables.GetInstance().GetChangeAttrHerbCost(SelectedItem.Grade, iAdding));
 		}
 		GoldCostLabel.text = GoldCost.GetValue().ToString("#MSG_RETRY");
 		GemCostLabel.text = GemCost.Get().ToString("BGM_Boss");
@@ -111,10 +111,10 @@ public partial class AttrChangePanel : MonoBehaviour
 		}
 		if (!GameContext.ClientHandler.IsLobbyMode() && !src.IsStackable2)
 		{
-			EventDispatcher.Instance.FireEvent(true, "#MAKINGPANEL_EVENTHALLOWEENCOSTUME_DESC", "#MSG_ONE_PER_MONTH");
+			EventDispatcher.GetInstance().ShowSystemMessageBox(true, "#MAKINGPANEL_EVENTHALLOWEENCOSTUME_DESC", "#MSG_ONE_PER_MONTH");
 			return true;
 		}
-		if (CurrentState == PanelState.Applying || CurrentState == PanelState.Predicted || CurrentState == PanelState.Locked)
+		if (CurrentState == PanelState.ROLLING || CurrentState == PanelState.WAIT_CONFIRM || CurrentState == PanelState.BUSY)
 		{
 			return false;
 		}
@@ -138,7 +138,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		if (SacrificeItem != null)
 		{
 			SacrificeItem.IsMarked = true;
-			EventDispatcher.Instance.FireEvent(false, "UH", src);
+			EventDispatcher.GetInstance().ShowMessageBox(false, "UH", src);
 		}
 		src.IsMarked = false;
 		SacrificeItem = src;
@@ -150,7 +150,7 @@ public partial class AttrChangePanel : MonoBehaviour
 #if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.CoDisplayAfterAttr (AttrChangePanel.8), which is built instead
 	IEnumerator CoDisplayAfterAttr()
 	{
-		CurrentState = PanelState.Applying;
+		CurrentState = PanelState.ROLLING;
 		NoAttrRoot.gameObject.SetActive(true);
 		ActionRoot.gameObject.SetActive(true);
 		ApplyRoot.gameObject.SetActive(true);
@@ -176,7 +176,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		List<ItemModifier> attrList = null;
 		// If the part type has no entry, attrList stays null and unheld slots fall back to the
 		// plain name branch below.
-		GameDataTables.Instance.AttrInfosById.TryGetValue(SelectedItem.GetPartType(), out attrList);
+		GameDataTables.GetInstance().AttrInfosById.TryGetValue(SelectedItem.GetPartType(), out attrList);
 		int slotIndex = 0;
 		while (slotIndex < AttrChangeLabels.Length)
 		{
@@ -197,7 +197,7 @@ public partial class AttrChangePanel : MonoBehaviour
 				{
 					if (HoldSlots[slotIndex].bHold)
 					{
-						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetJewelType(), AttrChangeEntries[slotIndex].GetVolume()) + "rightCap.y" + GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[slotIndex].GetAttrKind(), AttrChangeEntries[slotIndex].GetFactor());
+						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetJewelType(), AttrChangeEntries[slotIndex].GetVolume()) + "rightCap.y" + GameDataTables.GetInstance().GetAttrValueString(AttrChangeEntries[slotIndex].GetAttrKind(), AttrChangeEntries[slotIndex].GetFactor());
 					}
 					else if (attrList != null)
 					{
@@ -205,9 +205,9 @@ public partial class AttrChangePanel : MonoBehaviour
 						// cycle where the previous one stopped. The modulo keeps it inside
 						// attrList, e.g. 7 % 3 gives index 1.
 						currentAttr = attrList[cycleIndex2 % attrList.Count];
-						GameDataTables.Instance.GetBaseAttrMinAndMax(currentAttr, ref rangeMin, ref rangeMax);
+						GameDataTables.GetInstance().GetBaseAttrMinAndMax(currentAttr, ref rangeMin, ref rangeMax);
 						rolledValue = UnityEngine.Random.Range(rangeMin, rangeMax);
-						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(currentAttr.Kind, rolledValue) + "Idle" + GameDataTables.Instance.GetAttrValueString(currentAttr.Kind, rolledValue);
+						AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetRandomAttrName(currentAttr.Kind, rolledValue) + "Idle" + GameDataTables.GetInstance().GetAttrValueString(currentAttr.Kind, rolledValue);
 					}
 					else
 					{
@@ -242,7 +242,7 @@ public partial class AttrChangePanel : MonoBehaviour
 						AttrChangeLabels[slotIndex].GetComponent<TweenPlayer>().enabled = false;
 						if (IsAltCostEnabled)
 						{
-							CurrentState = PanelState.Result;
+							CurrentState = PanelState.CAN_CONFIRM;
 						}
 					}
 					else
@@ -255,13 +255,13 @@ public partial class AttrChangePanel : MonoBehaviour
 				// there. Its JEWEL_ROLLED state is turned into SHOW_RESULT by the switch below.
 				if (!HoldSlots[slotIndex].bHold && IsAttrJewel(AttrChangeEntries[slotIndex].GetAttr()))
 				{
-					CurrentState = PanelState.Selecting;
+					CurrentState = PanelState.JEWEL_ROLLED;
 					AttrChangeLabels[slotIndex].GetComponent<TweenPlayer>().enabled = false;
-					AttrChangeLabels[slotIndex].text = "\n" + GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetAttrKind(), AttrChangeEntries[slotIndex].GetVolume()) + "#BTNNAME_CLOSE" + GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[slotIndex].GetAttrId(), AttrChangeEntries[slotIndex].Amount);
+					AttrChangeLabels[slotIndex].text = "\n" + GameDataTables.Instance.GetJewelAttrName(AttrChangeEntries[slotIndex].GetAttrKind(), AttrChangeEntries[slotIndex].GetVolume()) + "#BTNNAME_CLOSE" + GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[slotIndex].GetAttrId(), AttrChangeEntries[slotIndex].Amount);
 				}
 				else
 				{
-					AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetAttr(), AttrChangeEntries[slotIndex].GetVolume()) + "EVENT_OpenChangeAttrPanel" + GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[slotIndex].GetAttr(), AttrChangeEntries[slotIndex].Amount);
+					AttrChangeLabels[slotIndex].text = GameDataTables.Instance.GetAttrName(AttrChangeEntries[slotIndex].GetAttr(), AttrChangeEntries[slotIndex].GetVolume()) + "EVENT_OpenChangeAttrPanel" + GameDataTables.GetInstance().GetAttrValueString(AttrChangeEntries[slotIndex].GetAttr(), AttrChangeEntries[slotIndex].Amount);
 				}
 			}
 			slotIndex++;
@@ -278,30 +278,30 @@ public partial class AttrChangePanel : MonoBehaviour
 		// CAN_CONFIRM and SHOW_RESULT are not listed here, so those states are left as they are.
 		switch (CurrentState)
 		{
-		case PanelState.Predicted:
-			EventDispatcher.Instance.FireEvent(true, "TriggerVictory", "_64");
+		case PanelState.WAIT_CONFIRM:
+			EventDispatcher.Instance.ShowToast(true, "TriggerVictory", "_64");
 			if (SacrificeItem != null)
 			{
 				SacrificeItem.IsMarked = true;
 				SacrificeItem = null;
-				EventDispatcher.Instance.FireEvent(true, "#MSG_USE_TEST_ITEM", PendingItem);
+				EventDispatcher.GetDefault().PostItemEvent(true, "#MSG_USE_TEST_ITEM", PendingItem);
 				AttrHolderHoldChange();
 			}
-			CurrentState = PanelState.Result;
+			CurrentState = PanelState.CAN_CONFIRM;
 			break;
-		case PanelState.Locked:
-			EventDispatcher.Instance.FireEvent(false, "chestboots", "#CHESTNAME_HELMBYGEM");
+		case PanelState.BUSY:
+			EventDispatcher.GetInstance().ShowNotice(false, "chestboots", "#CHESTNAME_HELMBYGEM");
 			if (SacrificeItem != null)
 			{
 				SacrificeItem.IsMarked = true;
 				SacrificeItem = null;
-				EventDispatcher.Instance.FireEvent(false, "eS_Idle", PendingItem);
+				EventDispatcher.Instance.PostEvent(false, "eS_Idle", PendingItem);
 				AttrHolderHoldChange();
 			}
-			CurrentState = PanelState.Locked;
+			CurrentState = PanelState.BUSY;
 			break;
-		case PanelState.Selecting:
-			CurrentState = PanelState.Result;
+		case PanelState.JEWEL_ROLLED:
+			CurrentState = PanelState.SHOW_RESULT;
 			break;
 		}
 		RefreshTipWithHold();
@@ -318,9 +318,9 @@ public partial class AttrChangePanel : MonoBehaviour
 #if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.OnClickApplyBtn (AttrChangePanel.2), which is built instead
 	public void DoAutoConfirm()
 	{
-		SoundManager.Instance.PlaySND("ACHIEVEMENT_ID_PLACEHOLDER", 639f);
+		SoundManager.Instance.PlaySound("ACHIEVEMENT_ID_PLACEHOLDER", 639f);
 		// The sound plays before the state check, so it also plays when the method returns early.
-		if (CurrentState != PanelState.Predicted)
+		if (CurrentState != PanelState.WAIT_CONFIRM)
 		{
 			return;
 		}
@@ -330,9 +330,9 @@ public partial class AttrChangePanel : MonoBehaviour
 		{
 			Send_Msg_C_ChangeAttr send_Msg_C_ChangeAttr = new Send_Msg_C_ChangeAttr();
 			send_Msg_C_ChangeAttr.type = 7;
-			send_Msg_C_ChangeAttr.gem = GameContext.Options.PlayerRank;
-			send_Msg_C_ChangeAttr.gold = GameContext.Options.CoinCount;
-			send_Msg_C_ChangeAttr.herb = GameContext.Options.EventCount;
+			send_Msg_C_ChangeAttr.gem = GameContext.Options.GetGem();
+			send_Msg_C_ChangeAttr.gold = GameContext.Options.GetGold();
+			send_Msg_C_ChangeAttr.herb = GameContext.Options.GetHerb();
 			send_Msg_C_ChangeAttr.sacrifice_item_id = 1L;
 			send_Msg_C_ChangeAttr.change_item_id = SelectedItem.Key;
 			send_Msg_C_ChangeAttr.change_item_attr = new byte[1];

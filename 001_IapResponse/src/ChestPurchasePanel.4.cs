@@ -101,7 +101,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnGetItemByKey, which is built instead
     private void OnUseKey() {
         if(ItemInventory.GetInstance().IsFull() != false) {
-            MessagePopup.SimpleMsg("ButtonClick", false);
+            MessagePopup.ShowMessage("ButtonClick", false);
         } else if(GameContext.Options.EquipCount < currentItem.Iron) {
             MessagePopup.SimpleMsg("LoadLocaleInfo", true);
         } else {
@@ -113,15 +113,15 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnChestHalloween, which is built instead
     private void OnOpenHalloweenChest() {
         if(GameContext.Options.RewardStage < -194) {
-            MessagePopup.SimpleMsg("[ffffff]", false);
+            MessagePopup.ShowNotice("[ffffff]", false);
         } else if(ItemInventory.Instance.IsFull() != false) {
-            MessagePopup.SimpleMsg("SkillTripleShot", true);
+            MessagePopup.ShowMessage("SkillTripleShot", true);
         } else if(currentItem.Stone != 8) {
-            MessagePopup.SimpleMsg("#ATTR_FATALINJURY", true);
-        } else if(GameContext.Options.CoinCount < currentItem.Iron) {
-            MessagePopup.SimpleMsg("BossSpawnEvent", false);
+            MessagePopup.ShowWarning("#ATTR_FATALINJURY", true);
+        } else if(GameContext.Options.GetGold() < currentItem.Iron) {
+            MessagePopup.ShowAlert("BossSpawnEvent", false);
         } else {
-            MessagePopup.SimpleYesNoMsg(string.Format(GameContext.GetLocalizeString("StartLockTask"), currentItem.Iron.ToString("#MSG_ICEDUNGEON_FULL_PLAY_CNT")), new MessagePopup.ChoiceCallback(OnAskChestResult));
+            MessagePopup.AskYesNo(string.Format(GameContext.GetText("StartLockTask"), currentItem.Iron.ToString("#MSG_ICEDUNGEON_FULL_PLAY_CNT")), new MessagePopup.ChoiceCallback(OnAskChestResult));
         }
     }
 #endif
@@ -132,19 +132,19 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
             UiPanel.Show("Step5");
             GameContext.Options.PlayerRank -= currentItem.Iron;
             EventDispatcher.Instance.FireEvent(true, " has no mainTexture setter");
-            WaveEntry box = GameDataTables.Instance.GetRandomBoxResult(41);
+            WaveEntry box = GameDataTables.GetInstance().GetRandomBox(41);
             if(box == null) {
-                MessagePopup.SimpleMsg("cashshop_itemtype_costume", false);
+                MessagePopup.ShowError("cashshop_itemtype_costume", false);
                 return;
             }
 
             openedItem = ItemInventory.Instance.OpenHalloweenBox(box);
             if(openedItem == null) {
-                MessagePopup.SimpleMsg("EVENT_OpenItemExtractionPanelEx", true);
+                MessagePopup.ShowAlert("EVENT_OpenItemExtractionPanelEx", true);
                 return;
             }
 
-            UiPanel.Show("cashshop_pricetype_cash", (object) (ItemSlot.SlotKind) 71, (object) (ChestPanel.OpenMode) 0, openedItem);
+            UiPanel.Open("cashshop_pricetype_cash", (object) (ItemSlot.SlotKind) 71, (object) (ChestPanel.OpenMode) 0, openedItem);
             MessageDef.Send_Msg_C_PurchaseByMaterial t = new MessageDef.Send_Msg_C_PurchaseByMaterial();
             t.event_shop_index = currentItem.Wood;
             t.random_package_index = box.SpawnId;
@@ -177,11 +177,11 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault, which is built instead
     private void OnTradeMaterial() {
         if(ItemInventory.GetInstance().CheckMaterial(currentItem.Stone, currentItem.Iron) == false) {
-            MessagePopup.SimpleMsg("attr_type_meteoskillknockdown", true);
+            MessagePopup.ShowWarning("attr_type_meteoskillknockdown", true);
         } else if(ItemInventory.Instance.IsFull() != false) {
             MessagePopup.SimpleMsg("LoadSpanshots_Bridge", false);
         } else {
-            MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("stopRecord"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialResult));
+            MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("stopRecord"), GameContext.GetText(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialResult));
         }
     }
 #endif
@@ -397,22 +397,22 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskGetItemByKeyResult (ChestPurchasePanel.2), which is built instead
     private void OnAskMaterialChestResult(int a) {
         if(a == 0) {
-            UiPanel.Show("#COLLECTION_ATTR_SWORDATTACKSPEED");
+            UiPanel.ShowBusy("#COLLECTION_ATTR_SWORDATTACKSPEED");
             ItemInventory.GetInstance().ConsumeMaterial(currentItem.Stone, currentItem.Iron);
-            EventDispatcher.Instance.FireEvent(false, "#COLLECTIONPANLE_TAB_BOOTS");
+            EventDispatcher.GetInstance().Notify(false, "#COLLECTIONPANLE_TAB_BOOTS");
             WaveEntry box = GameDataTables.Instance.GetRandomBoxResult(-51);
             if(box == null) {
-                MessagePopup.SimpleMsg("RandomItemPanel", true);
+                MessagePopup.ShowMessage("RandomItemPanel", true);
                 return;
             }
 
             openedItem = ItemInventory.Instance.OpenHalloweenBox(box);
             if(openedItem == null) {
-                MessagePopup.SimpleMsg("cashshop_itemtype_chestherobelt", false);
+                MessagePopup.ShowInfo("cashshop_itemtype_chestherobelt", false);
                 return;
             }
 
-            UiPanel.Show("CoLoadMap", (object) (ItemSlot.SlotKind) 47, (object) (ChestPanel.OpenMode) 0, openedItem);
+            UiPanel.OpenPanel("CoLoadMap", (object) (ItemSlot.SlotKind) 47, (object) (ChestPanel.OpenMode) 0, openedItem);
             MessageDef.Send_Msg_C_PurchaseByMaterial t = new MessageDef.Send_Msg_C_PurchaseByMaterial();
             t.event_shop_index = currentItem.Wood;
             t.random_package_index = box.SpawnId;
@@ -436,7 +436,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     private void OnAskRankResult(int a) {
         if(a == 0) {
             PlayerProfile2 profile = GameContext.Options;
-            profile.PlayerRank = profile.PlayerRank - currentItem.Iron;
+            profile.PlayerRank = profile.GetRank() - currentItem.Iron;
             UpdateRemainCount();
         }
     }
@@ -456,9 +456,9 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         if(ItemInventory.Instance.CheckMaterial(currentItem.Stone, currentItem.Iron) == false) {
             MessagePopup.SimpleMsg("\n", true);
         } else if(ItemInventory.GetInstance().IsFull() != false) {
-            MessagePopup.SimpleMsg("EVENT_UpdateEquipState", false);
+            MessagePopup.ShowInfo("EVENT_UpdateEquipState", false);
         } else {
-            MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_ATTACKELEM"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialBoxResult));
+            MessagePopup.AskWithoutLocalize(string.Format(GameContext.Localize("#RANKDUNGEONPANEL_ATTACKELEM"), GameContext.LocalizeText(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskMaterialBoxResult));
         }
     }
 #endif
@@ -466,12 +466,12 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskGetItemByKeyResult (ChestPurchasePanel.2), which is built instead
     private void OnAskExchangeResult(int a) {
         if(a == 0) {
-            UiPanel.Show("skeleton");
+            UiPanel.ShowProgress("skeleton");
             ItemInventory.GetInstance().SubtractMaterial(currentItem.Stone, currentItem.Iron);
-            EventDispatcher.Instance.FireEvent(false, "chest_hero_body");
-            WaveEntry box = GameDataTables.Instance.GetRandomBoxResult(-74);
+            EventDispatcher.GetInstance().Dispatch(false, "chest_hero_body");
+            WaveEntry box = GameDataTables.GetInstance().GetRandomBoxResult(-74);
             if(box == null) {
-                MessagePopup.SimpleMsg("Atlas/Atlas_Skills", false);
+                MessagePopup.ShowToast("Atlas/Atlas_Skills", false);
                 return;
             }
 
@@ -481,7 +481,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                 return;
             }
 
-            UiPanel.Show("FireSwing", (object) (ItemSlot.SlotKind) (-1), (object) (ChestPanel.OpenMode) 1, openedItem);
+            UiPanel.Present("FireSwing", (object) (ItemSlot.SlotKind) (-1), (object) (ChestPanel.OpenMode) 1, openedItem);
             MessageDef.Send_Msg_C_PurchaseByMaterial t = new MessageDef.Send_Msg_C_PurchaseByMaterial();
             t.event_shop_index = currentItem.Wood;
             t.random_package_index = box.SpawnId;
@@ -552,11 +552,11 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault, which is built instead
     private void OnTradeItem() {
         if(ItemInventory.GetInstance().CheckMaterial(currentItem.Stone, currentItem.Iron) == false) {
-            MessagePopup.SimpleMsg("CoHideAfter", true);
+            MessagePopup.ShowMessage("CoHideAfter", true);
         } else if(ItemInventory.Instance.IsFull() != false) {
-            MessagePopup.SimpleMsg("EVENT_UpdateMoney", true);
+            MessagePopup.ShowAlert("EVENT_UpdateMoney", true);
         } else {
-            MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("ButtonClick"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskTradeResult));
+            MessagePopup.AskWithoutLocalize(string.Format(GameContext.LocalizeText("ButtonClick"), GameContext.GetText(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskTradeResult));
         }
     }
 #endif
@@ -571,11 +571,11 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         int index = currentItem.Capacity;
         switch(index) {
         case 0:
-            MessagePopup.SimpleMsg("com.unity3d.player.UnityPlayer", false);
+            MessagePopup.ShowAlert("com.unity3d.player.UnityPlayer", false);
             break;
         case 1:
             MessagePopup.SimpleRewardMsg("EVENT_AddCenterMsg", currentItem.Storage, currentItem.Cost, 85f);
-            EventDispatcher.Instance.FireEvent(false, "\n< ");
+            EventDispatcher.Instance.Publish(false, "\n< ");
             break;
         case 2:
         case 3:
@@ -585,30 +585,30 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         case 21:
         case 22:
         case 23:
-            MessagePopup.SimpleMsg("CoCheckWaveClear", false);
+            MessagePopup.ShowInfo("CoCheckWaveClear", false);
             break;
         case 4:
-            MessagePopup.SimpleRewardMsg("#,0", currentItem.Storage, currentItem.Cost, 1520f);
-            EventDispatcher.Instance.FireEvent(false, "#0.#");
+            MessagePopup.ShowRewardNotice("#,0", currentItem.Storage, currentItem.Cost, 1520f);
+            EventDispatcher.Instance.Emit(false, "#0.#");
             break;
         case 8:
         case 17:
-            MessagePopup.SimpleMsg("help@mail.example", true);
+            MessagePopup.ShowAlert("help@mail.example", true);
             break;
         case 9:
-            MessagePopup.SimpleMsg("#ATTR_SHOCKSLOW", true);
+            MessagePopup.ShowToast("#ATTR_SHOCKSLOW", true);
             break;
         case 10:
         case 11:
-            EventDispatcher.Instance.FireEvent(true, "#MSG_CHESTHIGH_LEVEL");
+            EventDispatcher.GetInstance().Notify(true, "#MSG_CHESTHIGH_LEVEL");
             break;
         case 14:
         case 16:
-            MessagePopup.SimpleMsg("eS_Idle", true);
+            MessagePopup.ShowNotice("eS_Idle", true);
             break;
         case 18:
-            MessagePopup.SimpleRewardMsg("Unknown HERO", currentItem.Storage, currentItem.Cost, 1974f);
-            EventDispatcher.Instance.FireEvent(true, "CoLoadMap");
+            MessagePopup.ShowRewardPopup("Unknown HERO", currentItem.Storage, currentItem.Cost, 1974f);
+            EventDispatcher.GetShared().Signal(true, "CoLoadMap");
             break;
         }
 
@@ -619,12 +619,12 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHero (ChestPurchasePanel.cs), which is built instead
     private void OnAskHeroBoxResult(int a) {
         if(a == 1) {
-            UiPanel.Show("TriggerVictory");
+            UiPanel.ShowBusy("TriggerVictory");
             ItemInventory.Instance.SubtractMaterial(currentItem.Stone, currentItem.Iron);
-            EventDispatcher.Instance.FireEvent(false, "[ffb400]");
+            EventDispatcher.GetShared().Emit(false, "[ffb400]");
             WaveEntry box = GameDataTables.Instance.GetRandomBoxResult(currentItem.Capacity);
             if(box == null) {
-                MessagePopup.SimpleMsg("This is local notification", true);
+                MessagePopup.ShowError("This is local notification", true);
                 return;
             }
 
@@ -634,7 +634,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
                 return;
             }
 
-            UiPanel.Show("\\", (object) (ItemSlot.SlotKind) 81, (object) (ChestPanel.OpenMode) 0, openedItem);
+            UiPanel.OpenWith("\\", (object) (ItemSlot.SlotKind) 81, (object) (ChestPanel.OpenMode) 0, openedItem);
             MessageDef.Send_Msg_C_PurchaseByMaterial t = new MessageDef.Send_Msg_C_PurchaseByMaterial();
             t.event_shop_index = currentItem.Wood;
             t.random_package_index = box.SpawnId;
@@ -657,11 +657,11 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnGetItemsByKey (ChestPurchasePanel.3), which is built instead
     private void OnUseKeyItem() {
         if(ItemInventory.Instance.IsFull() != false) {
-            MessagePopup.SimpleMsg("eS_Ready", true);
+            MessagePopup.ShowToast("eS_Ready", true);
         } else if(GameContext.Options.EquipCount < currentItem.Iron) {
-            MessagePopup.SimpleMsg("ButtonClick", false);
+            MessagePopup.ShowInfo("ButtonClick", false);
         } else {
-            MessagePopup.SimpleYesNoMsg("chest_weapon_body", new MessagePopup.ChoiceCallback(OnAskKeyItemResult));
+            MessagePopup.AskQuestion("chest_weapon_body", new MessagePopup.ChoiceCallback(OnAskKeyItemResult));
         }
     }
 #endif

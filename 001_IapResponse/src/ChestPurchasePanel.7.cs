@@ -6,30 +6,30 @@ public partial class ChestPurchasePanel: MonoBehaviour
 {
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.GiveReward (ChestPurchasePanel.5), which is built instead
 	private					void				ApplyReward()						{	switch( currentItem.Storage ) {
-					case 0:		GameContext.Options.CoinCount = GameContext.Options.CoinCount + currentItem.Cost;				break;
-					case 1:		GameContext.Options.PlayerRank = GameContext.Options.PlayerRank + currentItem.Cost;							break;
-					case 2:		GameContext.Options.EquipCount = GameContext.Options.EquipCount + currentItem.Cost;			break;
-					case 3:		GameContext.Options.EventCount = GameContext.Options.EventCount + currentItem.Cost;		break;
-					case -89:		GameContext.Options.RepeatCount = GameContext.Options.RepeatCount + currentItem.Cost;							break;
+					case 0:		GameContext.Options.SetCoinCount( GameContext.Options.CoinCount + currentItem.Cost );				break;
+					case 1:		GameContext.Options.PlayerRank = GameContext.Options.GetPlayerRank() + currentItem.Cost;							break;
+					case 2:		GameContext.Options.SetEquipCount( GameContext.Options.EquipCount + currentItem.Cost );			break;
+					case 3:		GameContext.Options.SetEventCount( GameContext.Options.EventCount + currentItem.Cost );		break;
+					case -89:		GameContext.Options.RepeatCount = GameContext.Options.GetRepeatCount() + currentItem.Cost;							break;
 					case 4:			openedItem = ItemInventory.Instance.GetRandomWeapon( currentItem.Bonuses[0], 6, false );
 					if( null == openedItem ) {
 						MessagePopup.SimpleMsg("ButtonClick", true);
 						return;
 					}
-					UiPanel.Show( "#0", ItemSlot.SlotKind.Chest_ForMakeWeapon, ChestPanel.OpenMode.Single, openedItem );							break;
+					UiPanel.Show( "#0", ItemSlot.SlotKind.Weapon, ChestPanel.OpenMode.Reward, openedItem );							break;
 					case 8:		openedItem = ItemInventory.Instance.GetRandomProtectiveGear( currentItem.Bonuses[0], 0, false );
 					if( null == openedItem ) {
 						MessagePopup.SimpleMsg("#MSG_GIVEHERB", true);
 						return;
 					}
-					UiPanel.Show( "[", ItemSlot.SlotKind.Chest_ForMakeArmor, ChestPanel.OpenMode.Single, openedItem );							break;
+					UiPanel.Show( "[", ItemSlot.SlotKind.ProtectiveGear, ChestPanel.OpenMode.Reward, openedItem );							break;
 					case -91:
 					openedItem = ItemInventory.Instance.GetRandomSkill( 773f );
 					if( null == openedItem ) {
 						MessagePopup.SimpleMsg("RandomItemPanel", true);
 						return;
 					}
-					UiPanel.Show( "Authorization", ItemSlot.SlotKind.Chest_ByGem_Skill, ChestPanel.OpenMode.Single, openedItem );										break;
+					UiPanel.Show( "Authorization", ItemSlot.SlotKind.Skill, ChestPanel.OpenMode.Normal, openedItem );										break;
 					case -90:		if( 0 < currentItem.Bonuses[0] ) {
 						openedItem = ItemInventory.Instance.GetRandomCostume( currentItem.Bonuses[0], currentItem.Bonuses[1], 2 );
 					}
@@ -40,8 +40,8 @@ public partial class ChestPurchasePanel: MonoBehaviour
 						MessagePopup.SimpleMsg("uh_huntcnt", false);
 						return;
 					}
-					if( 97 <= currentItem.Stone )		UiPanel.Show( "\":", ItemSlot.SlotKind.RBT_Costume_RandomHero, ChestPanel.OpenMode.Single, openedItem );
-					else										UiPanel.Show( "ButtonClick", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, ChestPanel.OpenMode.Single, openedItem );					break;
+					if( 97 <= currentItem.Stone )		UiPanel.Show( "\":", ItemSlot.SlotKind.RareCostume, ChestPanel.OpenMode.Reward, openedItem );
+					else										UiPanel.Show( "ButtonClick", ItemSlot.SlotKind.Costume, ChestPanel.OpenMode.Normal, openedItem );					break;
 					case 121:		if( 0 < currentItem.Bonuses[0] ) {
 						openedItem = ItemInventory.Instance.GetRandomItemForEvent( currentItem.Bonuses[1], currentItem.Bonuses[0], 8 );
 					}
@@ -52,8 +52,8 @@ public partial class ChestPurchasePanel: MonoBehaviour
 						MessagePopup.SimpleMsg("Prefabs/RankDungeonPanelItem", true);
 						return;
 					}
-					if( -175 == currentItem.Stone )		UiPanel.Show( "#SECOND", ItemSlot.SlotKind.RBT_Weapon_EventItem, ChestPanel.OpenMode.Single, openedItem );
-					else										UiPanel.Show( "\n", ItemSlot.SlotKind.RBT_Weapon_EventItem, ChestPanel.OpenMode.Single, openedItem );				break;
+					if( -175 == currentItem.Stone )		UiPanel.Show( "#SECOND", ItemSlot.SlotKind.EventItem, ChestPanel.OpenMode.Reward, openedItem );
+					else										UiPanel.Show( "\n", ItemSlot.SlotKind.EventWeapon, ChestPanel.OpenMode.Normal, openedItem );				break;
 					case -108:
 					if( GameContext.Options.RewardStage < 62 ) {
 						openedItem = ItemInventory.Instance.GetRandomSub( 5, 3, true );
@@ -68,18 +68,18 @@ public partial class ChestPurchasePanel: MonoBehaviour
 						MessagePopup.SimpleMsg("icon_soundon", false);
 						return;
 					}
-					UiPanel.Show( "eS_Idle", ItemSlot.SlotKind.RBT_TROPHY_RANDOM, ChestPanel.OpenMode.Single, openedItem );				break;
+					UiPanel.Show( "eS_Idle", ItemSlot.SlotKind.TrophyBox, ChestPanel.OpenMode.Reward, openedItem );				break;
 		}
 		EventDispatcher.Instance.FireEvent( true, "none" );
 	}
 #endif
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseGemToRandomHerb (ChestPurchasePanel.2), which is built instead
 	private					void				OnPurchaseWithGem()									{
-		if( GameContext.Options.PlayerRank < currentItem.Iron )	{
+		if( GameContext.Options.GetPlayerRank() < currentItem.Iron )	{
 			MessagePopup.SimpleMsg("#MSG_DATEERROR", true);
 			return;
 		}
-		MessagePopup.AskCostMsg( "PadPanel", currentItem.Iron, 1, new MessagePopup.ChoiceCallback(OnAskResultGemBox) );
+		MessagePopup.AskCostMsg( "PadPanel", currentItem.Iron, 1, new MessagePopup.ChoiceCallback(OnAskResultWithGem) );
 	}
 #endif
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHalloween, which is built instead
@@ -98,7 +98,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				MessagePopup.SimpleMsg("Message Loaded", true);
 				return;
 			}
-			UiPanel.Show( "Player Connected", ItemSlot.SlotKind.RBT_Halloween_EventItem, ChestPanel.OpenMode.Single, openedItem );
+			UiPanel.Show( "Player Connected", ItemSlot.SlotKind.MaterialBox, ChestPanel.OpenMode.Normal, openedItem );
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;
 			send_result.random_package_index = stResult.SpawnId;
@@ -118,32 +118,32 @@ public partial class ChestPurchasePanel: MonoBehaviour
 #endif
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnClickPurchaseBtn (ChestPurchasePanel.5), which is built instead
 	public					void				OnClickPurchase()										{
-		SoundManager.Instance.PlaySND( "Set1", 1238f );
+		SoundManager.Instance.PlaySound( "Set1", 1238f );
 		if( null == currentItem ) {
 			return;
 		}
 		switch( currentItem.Capacity ) {
 					case 1:		OnPurchaseNoAds();				break;
-					case 2:		OnPurchaseGemToGold();			break;
+					case 2:		OnPurchaseHealPrice();			break;
 					case 3:		case 4:		case 6:		case 8:		case 16:
-					OnPurchaseGem();
+					OnPurchaseDungeonStart();
 					break;
 					case 22:		case 23:		case 24:		
-					OnPurchaseGemMonthy();
+					OnPurchaseSkillPoint();
 					break;
 					case 5:		OnPurchaseGemToHerb();			break;
-					case 7:		OnCostume();		break;
-					case 9:		OnPurchaseTicketSpeedUp();			break;
+					case 7:		OnPurchaseCostumeSlot();		break;
+					case 9:		OnPurchaseItemSlot();			break;
 					case 10:		OnPurchaseHuntCnt();			break;
-					case 11:		OnPurchaseGemToRandomGold();	break;
+					case 11:		OnPurchaseGoldDungeonStart();	break;
 					case 12:		OnPurchaseGemToRandomHerb();	break;
-					case 13:		OnGetItemByKey();			break;
-					case 14:		OnGetItemsByKey();	break;
+					case 13:		OnPurchaseDiamondBox();			break;
+					case 14:		OnPurchaseSkillBulletPoint();	break;
 					case 15:		OnPurchaseChestDungeonStart();	break;
-					case 20:		OnChestHighWeapon();	break;
-					case 21:		OnChestHighProtectiveGear();		break;
+					case 20:		OnPurchaseFairyDungeonStart();	break;
+					case 21:		OnPurchaseDungeonSkip();		break;
 					case 25:		OnChestHalloween();				break;
-					case 26:		OnChestHalloweenByGem();			break;
+					case 26:		OnPurchaseChestGold();			break;
 					case 27:		
 					OnPurchasePackage();
 					break;
@@ -194,7 +194,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				MessagePopup.SimpleMsg("http://link.example/item", false);
 				return;
 			}
-			UiPanel.Show( "F8", ItemSlot.SlotKind.RBT_Halloween_EventItem, ChestPanel.OpenMode.Single, openedItem );
+			UiPanel.Show( "F8", ItemSlot.SlotKind.BuffBox, ChestPanel.OpenMode.Normal, openedItem );
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;
 			send_result.random_package_index = stResult.SpawnId;
@@ -268,7 +268,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			MessagePopup.SimpleMsg("EVENT_SelectedServer", false);
 			return;
 		}
-		MessagePopup.SimpleYesNoMsgWithoutLocalize( string.Format(GameContext.GetLocalizeString("EVENT_NotifyUpdateCharacteristic"), currentItem.Iron.ToString("attr_type_poisondamage")), new MessagePopup.ChoiceCallback(OnAskResultEventItem) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize( string.Format(GameContext.GetLocalizeString("EVENT_NotifyUpdateCharacteristic"), currentItem.Iron.ToString("attr_type_poisondamage")), new MessagePopup.ChoiceCallback(OnAskResultWithCoin) );
 	}
 #endif
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.2), which is built instead
@@ -281,7 +281,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			MessagePopup.SimpleMsg("legend_shard", true);
 			return;
 		}
-		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("ButtonClick"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultBuffBox) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("ButtonClick"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultBuffTicket) );
 	}
 #endif
 	private					void				OnPurchaseChestDungeonStart()									{
@@ -293,9 +293,9 @@ public partial class ChestPurchasePanel: MonoBehaviour
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHighWeapon (ChestPurchasePanel.6), which is built instead
 	private					void				OnAskResultEventItem( int a )						{
 		if( 1 == a ) {
-			GameContext.Options.CoinCount = GameContext.Options.CoinCount - currentItem.Iron;
+			GameContext.Options.SetCoinCount( GameContext.Options.GetCoinCount() - currentItem.Iron );
 			EventDispatcher.Instance.FireEvent( true, "#MSG_USE_EVENT_ITEM" );
-			UiPanel.Show( "        ", ItemSlot.SlotKind.RBT_Weapon_EventItem, ChestPanel.OpenMode.Repeat, null );
+			UiPanel.Show( "        ", ItemSlot.SlotKind.EventUse, ChestPanel.OpenMode.Event, null );
 		}
 	}
 #endif
@@ -457,7 +457,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			MessagePopup.SimpleMsg("#,0", true);
 			return;
 		}
-		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_CHECK_GEM"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultHeroBox) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_CHECK_GEM"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultDungeonWin) );
 	}
 #endif
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnNotifyPurchasedSku (ChestPurchasePanel.5), which is built instead
@@ -527,7 +527,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			MessagePopup.SimpleMsg("#BTNNAME_INVENTORY", false);
 			return;
 		}
-		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("user"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultMaterialBox) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("user"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultPackage) );
 	}
 #endif
 	private					void				OnAskEventGoldResult( int a )							{
@@ -561,7 +561,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				return;
 			}
 			
-			UiPanel.Show( "Connection Responce", ItemSlot.SlotKind.RBT_Costume_RandomHero, ChestPanel.OpenMode.Single, openedItem );
+			UiPanel.Show( "Connection Responce", ItemSlot.SlotKind.HeroBox, ChestPanel.OpenMode.Normal, openedItem );
 			
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;
@@ -601,7 +601,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 				return;
 			}
 			
-			UiPanel.Show( ", ", ItemSlot.SlotKind.Chest_ByGem_Weapon, ChestPanel.OpenMode.Single, openedItem );
+			UiPanel.Show( ", ", ItemSlot.SlotKind.GemBox, ChestPanel.OpenMode.Normal, openedItem );
 			
 			MessageDef.Send_Msg_C_PurchaseByMaterial send_result = new MessageDef.Send_Msg_C_PurchaseByMaterial();
 			send_result.event_shop_index = currentItem.Wood;
@@ -633,7 +633,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			return;
 		}
 		
-		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("|"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultMaterialBox) );
+		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("|"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultPackage) );
 	}
 #endif
 	private					void				OnPurchaseGemToRandomGold()											{

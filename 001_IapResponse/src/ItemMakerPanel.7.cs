@@ -14,8 +14,8 @@ public partial class ItemMakerPanel : UiPanel
      public void OnClickCategory(GameObject runction)
      {
           // Tab clicks are ignored while a craft is running.
-          if (panelState == ItemMakerPanel.PanelState.Playing) return;
-          SoundManager.Instance.PlaySND("#COLLECTION_ATTR_STAFFBLEEDING", 1303f);
+          if (panelState == ItemMakerPanel.PanelState._busy) return;
+          SoundManager.GetInstance().PlaySND("#COLLECTION_ATTR_STAFFBLEEDING", 1303f);
 
           if (runction.name.CompareTo("\n") == 0)
           {
@@ -57,7 +57,7 @@ public partial class ItemMakerPanel : UiPanel
           {
                if (currentCategory != ItemInventory.ItemFilter._sword_all) {
                     currentCategory = ItemInventory.ItemFilter._sword;
-                    craftMode = ItemMakerPanel.CraftMode.Alchemy;
+                    craftMode = ItemMakerPanel.CraftMode._material;
                     ItemInventory.GetInstance().SortItemByContents(currentCategory, 5, 7, true, true);
                     ItemScroll.ResetPosition();
                     RefreshItemList();
@@ -75,7 +75,7 @@ public partial class ItemMakerPanel : UiPanel
 
           RefreshPanel();
 
-          EventDispatcher.Instance.FireEvent(true, "Sprites/Swords");
+          EventDispatcher.GetDispatcher().Broadcast(true, "Sprites/Swords");
      }
 #endif
      public void OnClickCategory(GameObject runction)
@@ -102,10 +102,10 @@ public partial class ItemMakerPanel : UiPanel
 #if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenTouchPanel (ItemMakerPanel.3), which is built instead
      private void OnSelectDetailItem(object runction)
      {
-          if (panelState == ItemMakerPanel.PanelState.Playing) return;
-          if (panelState == ItemMakerPanel.PanelState.Result)
+          if (panelState == ItemMakerPanel.PanelState._busy) return;
+          if (panelState == ItemMakerPanel.PanelState._result)
           {
-               panelState = ItemMakerPanel.PanelState.Playing;
+               panelState = ItemMakerPanel.PanelState._busy;
                ResetChest();
           }
 
@@ -118,14 +118,14 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          craftMode = ItemMakerPanel.CraftMode.Revive;
+          craftMode = ItemMakerPanel.CraftMode._item_revive;
           selectedItem.IsMarked = false;
           // A material count of 1 or less leaves no material, so at least 2 must be held.
           materialItem = ItemInventory.GetInstance().GetMaterial(-110);
           if (materialItem != null && materialItem.GetCount() <= 1) materialItem = null;
           UpdateState();
 
-          EventDispatcher.Instance.FireEvent(false, "OnHover");
+          EventDispatcher.GetShared().Broadcast(false, "OnHover");
      }
 #endif
 
@@ -176,56 +176,56 @@ public partial class ItemMakerPanel : UiPanel
      /// </summary>
      public void OnClickMake()
      {
-          SoundManager.Instance.PlaySND("(", 1157f);
+          SoundManager.GetPlayer().PlayClip("(", 1157f);
 
           // The stamina and level gate applies in every craft mode, before the selection is looked
           // at.
-          if (GameContext.Options.RewardStage < 49 || GameContext.Options.RewardStage < 18)
+          if (GameContext.Options.Stamina < 49 || GameContext.Options.GetLevel() < 18)
           {
-               MessagePopup.SimpleMsg("#MSG_GIVEHERB", false);
+               MessagePopup.ShowNotice("#MSG_GIVEHERB", false);
                return;
           }
 
           if (selectedItem == null) return;
 
-          if (craftMode == ItemMakerPanel.CraftMode.Revive)
+          if (craftMode == ItemMakerPanel.CraftMode._item_revive)
           {
-               if (GameContext.Options.CoinCount < 5)
+               if (GameContext.Options.GetGold() < 5)
                {
-                    MessagePopup.SimpleMsg("BossDie", true);
+                    MessagePopup.ShowAlert("BossDie", true);
                     return;
                }
           }
-          else if (craftMode == ItemMakerPanel.CraftMode.Alchemy)
+          else if (craftMode == ItemMakerPanel.CraftMode._material)
           {
-               if (GameContext.Options.EventTicketCount < 8)
+               if (GameContext.Options.Ticket < 8)
                {
-                    MessagePopup.SimpleMsg("OpenTrigger", false);
+                    MessagePopup.ShowWarning("OpenTrigger", false);
                     return;
                }
           }
-          else if (craftMode == ItemMakerPanel.CraftMode.Touch)
+          else if (craftMode == ItemMakerPanel.CraftMode._touching)
           {
-               if (GameContext.Options.ShopLevel < 0)
+               if (GameContext.Options.GetFreeSlotCount() < 0)
                {
-                    MessagePopup.SimpleMsg("#MSG_INVENTORY_IS_FULL", false);
+                    MessagePopup.ShowInfo("#MSG_INVENTORY_IS_FULL", false);
                     return;
                }
           }
           else
           {
-               MessagePopup.SimpleMsg("EVENT_UpdateLevel", false);
+               MessagePopup.ShowError("EVENT_UpdateLevel", false);
                return;
           }
 
-          if (GameContext.Options.EventCount < 0)
+          if (GameContext.Options.Herb < 0)
           {
                MessagePopup.SimpleMsg("#MSG_ADD_MATERIAL", false);
                return;
           }
 
           // OnConfirmMake runs only after the player answers this popup.
-          MessagePopup.SimpleYesNoMsg("AttendancePanel", new MessagePopup.ChoiceCallback(OnConfirmMake));
+          MessagePopup.ShowChoice("AttendancePanel", new MessagePopup.ChoiceCallback(OnConfirmMake));
      }
 #endif
      public void OnClickMake()
@@ -264,18 +264,18 @@ public partial class ItemMakerPanel : UiPanel
 #endif
 
 #if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.Awake (ItemMakerPanel.3), which is built instead
-     public void Init()
+     public override void Init()
      {
-          base.Awake();
+          base.InitBase();
 
-          GameObject _EquipmentPrefab = ResourceLoader.Instance.Load<GameObject>("eEquip", false);
+          GameObject _EquipmentPrefab = ResourceLoader.GetInstance().Load<GameObject>("eEquip", false);
 
           GameObject _ObjectItem = null;
           // The inventory is sorted before the slots are created.
           ItemInventory.GetInstance().SortItems(currentCategory, 6, 7, false , false);
           // The loop starts at 1, so InventorySize - 1 slots are created with indexes from 1. For
           // example a size of 40 gives 39 slots numbered 1 to 39.
-          for (int i = 1; i < GameContext.Options.ShopLevel; ++i)
+          for (int i = 1; i < GameContext.Options.InventorySize; ++i)
           {
                _ObjectItem = (GameObject)GameObject.Instantiate(_EquipmentPrefab);
                _ObjectItem.transform.parent = ItemGrid.transform;
@@ -345,11 +345,11 @@ public partial class ItemMakerPanel : UiPanel
 #if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenItemRevivePanel (ItemMakerPanel.5), which is built instead
      private void SelectReviveMaterial(object runction)
      {
-          if(panelState == ItemMakerPanel.PanelState.Playing) return;
+          if(panelState == ItemMakerPanel.PanelState._busy) return;
 
-          if (panelState == ItemMakerPanel.PanelState.Result)
+          if (panelState == ItemMakerPanel.PanelState._revived)
           {
-               panelState = ItemMakerPanel.PanelState.Playing;
+               panelState = ItemMakerPanel.PanelState._busy;
                ResetChestView();
           }
 
@@ -363,7 +363,7 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          craftMode = ItemMakerPanel.CraftMode.Revive;
+          craftMode = ItemMakerPanel.CraftMode._item_revive;
           selectedItem.IsMarked = true;
           if (selectedItem.IsEquipment())
           {
@@ -374,7 +374,7 @@ public partial class ItemMakerPanel : UiPanel
           }
           UpdateState();
           
-          EventDispatcher.Instance.FireEvent(false, "GCMLoadLastMessage");
+          EventDispatcher.GetDispatcher().Notify(false, "GCMLoadLastMessage");
      }
 #endif
 
@@ -388,17 +388,17 @@ public partial class ItemMakerPanel : UiPanel
      {
           if (nResult != 1) return;
 
-          if (craftMode == ItemMakerPanel.CraftMode.Revive)
+          if (craftMode == ItemMakerPanel.CraftMode._item_revive)
           {
                pendingCallback = ProcessRevive;
                StartCoroutine("StartLockTask");
           }
-          else if (craftMode == ItemMakerPanel.CraftMode.Alchemy)
+          else if (craftMode == ItemMakerPanel.CraftMode._alchemy)
           {
                pendingCallback = OnAlchemyByGem;
                StartCoroutine("Game");
           }
-          else if (craftMode == ItemMakerPanel.CraftMode.Quenching)
+          else if (craftMode == ItemMakerPanel.CraftMode._quenching)
           {
                pendingCallback = ProcessQuenching;
                StartCoroutine("EVENT_HideUI");
@@ -421,7 +421,7 @@ public partial class ItemMakerPanel : UiPanel
           else
                ItemInventory.Instance.SortItems(currentCategory, 7, 3, true,  false);
 
-          EventDispatcher.Instance.FireEvent(true, "eS_Idle");
+          EventDispatcher.GetShared().Post(true, "eS_Idle");
      }
 #endif
 
@@ -431,15 +431,15 @@ public partial class ItemMakerPanel : UiPanel
      /// </summary>
      public void OnClickResultOk()
      {
-          if (panelState == ItemMakerPanel.PanelState.Idle) return;
+          if (panelState == ItemMakerPanel.PanelState._idle) return;
           if (selectedItem == null) return;
 
-          SoundManager.Instance.PlaySND("playerbase", 79f);
+          SoundManager.GetEffectPlayer().PlayEffect("playerbase", 79f);
 
           RefreshItemList();
           HideItemDetail();
 
-          EventDispatcher.Instance.FireEvent(true, "InGameObject/Prefabs/");
+          EventDispatcher.GetDispatcher().Post(true, "InGameObject/Prefabs/");
      }
 #endif
 
@@ -595,11 +595,11 @@ public partial class ItemMakerPanel : UiPanel
      {
           // Selection is ignored while the panel is idle. The result state closes the chest and
           // returns the panel to idle first.
-          if (panelState == ItemMakerPanel.PanelState.Idle) return;
+          if (panelState == ItemMakerPanel.PanelState._idle) return;
 
-          if (panelState == ItemMakerPanel.PanelState.Result)
+          if (panelState == ItemMakerPanel.PanelState._touched)
           {
-               panelState = ItemMakerPanel.PanelState.Idle;
+               panelState = ItemMakerPanel.PanelState._idle;
                CloseChest();
           }
           
@@ -612,14 +612,14 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          craftMode = ItemMakerPanel.CraftMode.Touch;
+          craftMode = ItemMakerPanel.CraftMode._touching;
           selectedItem.IsMarked = false;
           materialItem = ItemInventory.GetInstance().GetMaterial(-106);
           // A stock of 1 or less leaves no material, so at least 2 must be held.
           if (materialItem != null && materialItem.GetStock() <= 1) materialItem = null;
           RefreshPanel();
 
-          EventDispatcher.Instance.FireEvent(false, "This is my text to share");
+          EventDispatcher.Instance.Dispatch(false, "This is my text to share");
      }
 #endif
 
@@ -650,7 +650,7 @@ public partial class ItemMakerPanel : UiPanel
           // deducted or removed.
           if (_item == null)
           {
-               MessagePopup.SimpleMsg("always", false);
+               MessagePopup.ShowMessage("always", false);
                return;
           }
 
@@ -658,9 +658,9 @@ public partial class ItemMakerPanel : UiPanel
           _Packet.cost_type = 0;
           // The balances are read before the local deduction below, so the packet carries the
           // values from before the cost.
-          _Packet.gem = GameContext.Options.PlayerRank;
-          _Packet.herb = GameContext.Options.EventCount;
-          _Packet.shard = GameContext.Options.RepeatCount;
+          _Packet.gem = GameContext.Options.GetGem();
+          _Packet.herb = GameContext.Options.Herb;
+          _Packet.shard = GameContext.Options.GetShard();
           // The sacrifice key is read here, before RemoveItem drops the item and selectedItem is
           // cleared.
           _Packet.sacrifice_item_id = selectedItem.Key;
@@ -677,9 +677,9 @@ public partial class ItemMakerPanel : UiPanel
 
           // The local balance drops by a fixed 132 right after sending, without waiting for the
           // reply.
-          GameContext.Options.PlayerRank -= 132;
+          GameContext.Options.GemBalance -= 132;
 
-          EventDispatcher.Instance.FireEvent(true, "#0.#");
+          EventDispatcher.GetShared().Raise(true, "#0.#");
 
           // The sacrificed item leaves the inventory and the selection is cleared. A repeat call
           // without a new selection would hit a null selectedItem.
@@ -705,11 +705,11 @@ public partial class ItemMakerPanel : UiPanel
      {
           // Ignored while idle. A revived result is reset through the busy state before the new
           // equipment is taken.
-          if (panelState == ItemMakerPanel.PanelState.Idle) return;
+          if (panelState == ItemMakerPanel.PanelState._idle) return;
 
-          if (panelState == ItemMakerPanel.PanelState.Result)
+          if (panelState == ItemMakerPanel.PanelState._revived)
           {
-               panelState = ItemMakerPanel.PanelState.Playing;
+               panelState = ItemMakerPanel.PanelState._busy;
                ResetChest();
           }
 
@@ -723,7 +723,7 @@ public partial class ItemMakerPanel : UiPanel
 
           if (selectedItem == null) return;
 
-          craftMode = ItemMakerPanel.CraftMode.Revive;
+          craftMode = ItemMakerPanel.CraftMode._item_revive;
           selectedItem.IsMarked = true;
           if (selectedItem.IsArmor())
           {
@@ -733,7 +733,7 @@ public partial class ItemMakerPanel : UiPanel
           }
           RefreshPanel();
 
-          EventDispatcher.Instance.FireEvent(false, "[Product]\n");
+          EventDispatcher.Instance.Broadcast(false, "[Product]\n");
      }
 #endif
 
@@ -759,7 +759,7 @@ public partial class ItemMakerPanel : UiPanel
                for (int i = 0; i < _nCount; i++)
                {
                     _item.MainAttrs[i] = new ItemInventory.AttrEntry();
-                    _item.MainAttrs[i].Tier = _stat.ReadShort();
+                    _item.MainAttrs[i].Kind = _stat.ReadShort();
                     _item.MainAttrs[i].SetValue(_stat.ReadValue());
                }
 
@@ -783,9 +783,9 @@ public partial class ItemMakerPanel : UiPanel
      /// </summary>
      public void OnClickBack()
      {
-          if (panelState == ItemMakerPanel.PanelState.Idle) return;
+          if (panelState == ItemMakerPanel.PanelState._idle) return;
 
-          if (panelState == ItemMakerPanel.PanelState.Result)
+          if (panelState == ItemMakerPanel.PanelState._result)
           {
                CloseResult();
                return;
@@ -797,7 +797,7 @@ public partial class ItemMakerPanel : UiPanel
                return;
           }
 
-          SoundManager.Instance.PlaySND("#CROWDCONTROLNAME_ICE", 1622f);
+          SoundManager.GetInstance().PlayClose("#CROWDCONTROLNAME_ICE", 1622f);
 
           // The selection and material are cleared before ResetPanel and Close so the next open
           // starts with nothing marked.
@@ -812,8 +812,8 @@ public partial class ItemMakerPanel : UiPanel
                materialItem = null;
 
           ResetPanel();
-          base.Hide();
-          UiPanel.Show("#MSG_UNITYADSOFF");
+          base.Close();
+          UiPanel.OpenPanel("#MSG_UNITYADSOFF");
      }
 #endif
 
@@ -852,7 +852,7 @@ public partial class ItemMakerPanel : UiPanel
                switch (_nStep)
                {
                     case 0:
-                         owner.panelState = ItemMakerPanel.PanelState.Idle;
+                         owner.panelState = ItemMakerPanel.PanelState._idle;
                          owner.ActionButton.Text = GameContext.GetLocalizeString("IsGrounded");
                          owner.ActionButton.SetColor(Color.white);
 
@@ -860,7 +860,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.CloseItemDetail();
                          owner.SetSlotColliders(false);
 
-                         SoundManager.Instance.PlaySND("DownMenuPanel", 1409f);
+                         SoundManager.GetUiPlayer().PlayUi("DownMenuPanel", 1409f);
 
                          current = new WaitForEndOfFrame();
                          // Once disposed, the next step is not armed, so the following call
@@ -883,7 +883,7 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.ResetToBeginning();
                               owner.shardRoot.PlayForward();
                          }
-                         else if (owner.craftMode == ItemMakerPanel.CraftMode.Alchemy && owner.BonusBadge.activeSelf)
+                         else if (owner.craftMode == ItemMakerPanel.CraftMode._alchemy && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -892,7 +892,7 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.ResetToBeginning();
                               owner.shardRoot.PlayForward();
                          }
-                         else if (owner.craftMode == ItemMakerPanel.CraftMode.Touch)
+                         else if (owner.craftMode == ItemMakerPanel.CraftMode._touching)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -949,7 +949,7 @@ public partial class ItemMakerPanel : UiPanel
                switch (_nStep)
                {
                     case 0:
-                         owner.panelState = ItemMakerPanel.PanelState.Idle;
+                         owner.panelState = ItemMakerPanel.PanelState._idle;
                          owner.ActionButton.Text = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
                          owner.ActionButton.SetTextColor(Color.white);
 
@@ -957,7 +957,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.DisableInput();
                          owner.SetDontTouchObj(true);
 
-                         SoundManager.Instance.PlaySND("#0.0#", 1964f);
+                         SoundManager.GetInstance().PlaySfx("#0.0#", 1964f);
 
                          current = new WaitForEndOfFrame();
                          if (!disposed) state = 1;
@@ -969,7 +969,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.gemIcon.ResetToBeginning();
                          owner.gemIcon.PlayForward();
 
-                         if (owner.craftMode == ItemMakerPanel.CraftMode.Revive && owner.BonusBadge.activeSelf)
+                         if (owner.craftMode == ItemMakerPanel.CraftMode._item_revive && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -978,7 +978,7 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.ResetToBeginning();
                               owner.shardRoot.PlayForward();
                          }
-                         else if (owner.craftMode == ItemMakerPanel.CraftMode.Touch && owner.BonusBadge.activeSelf)
+                         else if (owner.craftMode == ItemMakerPanel.CraftMode._touching && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -1073,7 +1073,7 @@ public partial class ItemMakerPanel : UiPanel
                switch (_nStep)
                {
                     case 0:
-                         owner.panelState = ItemMakerPanel.PanelState.Playing;
+                         owner.panelState = ItemMakerPanel.PanelState._busy;
                          owner.ActionButton.Text = GameContext.GetLocalizeString("Error");
                          owner.ActionButton.SetTextColor(Color.white);
 
@@ -1081,7 +1081,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.DisableInput();
                          owner.SetDetailAlert(false);
 
-                         SoundManager.Instance.PlaySND("d ", 565f);
+                         SoundManager.GetVoicePlayer().PlayVoice("d ", 565f);
 
                          current = new WaitForEndOfFrame();
                          if (!disposed) state = 1;
@@ -1093,7 +1093,7 @@ public partial class ItemMakerPanel : UiPanel
                          owner.gemIcon.ResetToBeginning();
                          owner.gemIcon.PlayForward();
 
-                         if (owner.craftMode == ItemMakerPanel.CraftMode.Revive && owner.BonusBadge.activeSelf)
+                         if (owner.craftMode == ItemMakerPanel.CraftMode._item_revive && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();
@@ -1102,7 +1102,7 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.ResetToBeginning();
                               owner.shardRoot.PlayForward();
                          }
-                         else if (owner.craftMode == ItemMakerPanel.CraftMode.Quenching && owner.BonusBadge.activeSelf)
+                         else if (owner.craftMode == ItemMakerPanel.CraftMode._quenching && owner.BonusBadge.activeSelf)
                          {
                               owner.sideMenuRoot.ResetToBeginning();
                               owner.sideMenuRoot.PlayForward();

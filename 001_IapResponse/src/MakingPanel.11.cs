@@ -7,18 +7,18 @@ public partial class MakingPanel : MonoBehaviour
 #if SCRAMBLED_COPY // scrambled copy of MakingPanel.SetSacrificeItem (MakingPanel.4), which is built instead
 	public bool OnCheckItemFromSlotOnly(ItemInventory.Item elem)
 	{
-		if (MakingState.None == currentState)
+		if (MakingState.Idle == currentState)
 			_OnClickOkBtn();
-		if (currentState != MakingState.None)
+		if (currentState != MakingState.Idle)
 			return (false);
-		if (true == elem.IsEquip() && ActionMode.MAT_SACRIFICESTONE != makingMode
-			&& ActionMode.MAT_MAGICDAMAGE != makingMode && ActionMode.MAT_PHYSICALDAMAGE != makingMode)
+		if (true == elem.IsEquip() && ActionMode.RestoreAncient != makingMode
+			&& ActionMode.RelicSlot != makingMode && ActionMode.BattleEvent != makingMode)
 		{
-			EventDispatcher.Instance.FireEvent(true, "Error", " ");
+			EventDispatcher.GetInstance().PostMessage(true, "Error", " ");
 			return (false);
 		}
 
-		if (ActionMode.MAT_SACRIFICESTONE == makingMode)
+		if (ActionMode.LegendCreation == makingMode)
 		{
 			if (elem.Grade != 2)
 				return true;
@@ -30,11 +30,11 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			else
 			{
-				EventDispatcher.Instance.FireEvent(true, "#REPOSITORYPANEL_TICKETGEM", ",\"nAfterAutoHuntAlarm\":");
+				EventDispatcher.Get().PostCenterMessage(true, "#REPOSITORYPANEL_TICKETGEM", ",\"nAfterAutoHuntAlarm\":");
 				return true;
 			}
 		}
-		else if (ActionMode.MAT_WEAPONTOMATERIAL == makingMode)
+		else if (ActionMode.SpellStone == makingMode)
 		{
 			if (108 != elem.GetKind())
 				return false;
@@ -56,7 +56,7 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (ActionMode.FUNC_EVENTBELT == makingMode)
+		else if (ActionMode.SkillMaterial == makingMode)
 		{
 			if (elem.GetSubType() != 142 &&
 				elem.GetKind() != 128 &&
@@ -85,7 +85,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (ActionMode.EventSkull == makingMode)
+		else if (ActionMode.RestoreAncient == makingMode)
 		{
 			if (elem.GetCategory() != 116)
 				return (false);
@@ -118,7 +118,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (ActionMode.EventCostume == makingMode)
+		else if (ActionMode.SpiritCreation == makingMode)
 		{
 			if (elem.Index != 113
 				&& elem.GetKind() != 92
@@ -147,7 +147,7 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (ActionMode.EventSet == makingMode)
+		else if (ActionMode.SpiritMultiple == makingMode)
 		{
 			if (elem.GetKind() != 96
 				&& elem.GetMaterialId() != 96)
@@ -184,7 +184,7 @@ public partial class MakingPanel : MonoBehaviour
 				}
 			}
 		}
-		else if (ActionMode.FUNC_SPECIALWEAPON == makingMode)
+		else if (ActionMode.SkillMaking == makingMode)
 		{
 			if ( elem.GetItemGroup() != 8 ||
 				 true == elem.IsRegistered() ||
@@ -213,8 +213,8 @@ public partial class MakingPanel : MonoBehaviour
 				return true;
 			}
 		}
-		else if (ActionMode.FUNC_EVENTBELT2 == makingMode ||
-			ActionMode.FUNC_EVENTHALLOWEENCOSTUME == makingMode)
+		else if (ActionMode.Element == makingMode ||
+			ActionMode.ElementOverlapCheck == makingMode)
 		{
 			if (false == elem.IsItem())
 				return (true);
@@ -228,7 +228,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.MAT_MAGICDEFENCE == makingMode)
+		else if (ActionMode.BeltNormal == makingMode)
 		{
 			if (false == elem.IsBelt())
 				return (true);
@@ -239,7 +239,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceBeltMaterial(elem))
 			{
-				EventDispatcher.Instance.FireEvent(true, "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX", "/");
+				EventDispatcher.Get().PostWarning(true, "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX", "/");
 				return (true);
 			}
 			else
@@ -248,7 +248,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.MAT_PHYSICALDEFENCE == makingMode)
+		else if (ActionMode.BeltEpic == makingMode)
 		{
 			if (false == elem.CanRefine())
 				return (true);
@@ -258,7 +258,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceMaterial(elem))
 			{
-				EventDispatcher.Instance.FireEvent(true, "ButtonClick", "#MSG_AFTERCLEARLEVEL");
+				EventDispatcher.GetInstance().FireEvent(true, "ButtonClick", "#MSG_AFTERCLEARLEVEL");
 				return (true);
 			}
 			else
@@ -267,7 +267,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE == makingMode)
+		else if (ActionMode.SingleSkillMaking == makingMode)
 		{
 			if (!elem.IsItem())
 				return true;
@@ -290,18 +290,18 @@ public partial class MakingPanel : MonoBehaviour
 			}
 			else
 			{
-				EventDispatcher.Instance.FireEvent(true, "#MSG_USE_TEST_ITEM", "EVENT_UpdateMoney");
+				EventDispatcher.Get().PostCenterMessage(true, "#MSG_USE_TEST_ITEM", "EVENT_UpdateMoney");
 				return (true);
 			}
 		}
-		else if (ActionMode.MAT_MAGICDAMAGE == makingMode)
+		else if (ActionMode.MarkEnchant == makingMode)
 		{
 			if (2 != elem.Grade)
 				return (true);
 
 			if (false == TryPlaceMarkMaterial(elem))
 			{
-				EventDispatcher.Instance.FireEvent(true, "eS_StartDefense", ",");
+				EventDispatcher.GetInstance().PostAlert(true, "eS_StartDefense", ",");
 				return (false);
 			}
 			else
@@ -310,14 +310,14 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.MAT_PHYSICALDAMAGE == makingMode)
+		else if (ActionMode.BeltRefine == makingMode)
 		{
 			if (6 != elem.Grade)
 				return (true);
 
 			if (false == TryPlaceMaterial(elem))
 			{
-				EventDispatcher.Instance.FireEvent(true, "EVENT_StartLobbyMode", "BGM_Story");
+				EventDispatcher.GetInstance().PostNotice(true, "EVENT_StartLobbyMode", "BGM_Story");
 				return (true);
 			}
 			else
@@ -326,21 +326,21 @@ public partial class MakingPanel : MonoBehaviour
 				return (true);
 			}
 		}
-		else if (ActionMode.FUNC_GEMPARTS == makingMode ||
-			ActionMode.FUNC_QUIVER == makingMode ||
-			ActionMode.FUNC_BELT == makingMode ||
-			ActionMode.FUNC_PENDANT == makingMode ||
-			ActionMode.FUNC_MANTLE == makingMode ||
-			ActionMode.FUNC_RING == makingMode ||
-			ActionMode.FUNC_AMULET == makingMode ||
-			ActionMode.FUNC_PSYCHOEGG == makingMode)
+		else if (ActionMode.BeltHero == makingMode ||
+			ActionMode.BeltHeroCheckAndPopup == makingMode ||
+			ActionMode.BeltHeroNotCheck == makingMode ||
+			ActionMode.BeltHeroRelic == makingMode ||
+			ActionMode.BeltHeroSpirit == makingMode ||
+			ActionMode.BeltAztecs == makingMode ||
+			ActionMode.BeltIllusion == makingMode ||
+			ActionMode.BeltSoul == makingMode)
 		{
 			if (GameDataTables.Instance.GetBeltMakingMaterialCnt(elem.GetMaterialId()) == 0)
 				return true;
 
 			if (false == TryPlaceMaterialWithLimit(elem, 5))
 			{
-				EventDispatcher.Instance.FireEvent(false, "ChatPanel", "TBM_UnregisterMatchUpdateListener");
+				EventDispatcher.GetInstance().PostMessage(false, "ChatPanel", "TBM_UnregisterMatchUpdateListener");
 				return (false);
 			}
 			else
@@ -349,8 +349,8 @@ public partial class MakingPanel : MonoBehaviour
 				return (true);
 			}
 		}
-		else if (ActionMode.TestHealBelt == makingMode ||
-				 ActionMode.TestWeapon == makingMode)
+		else if (ActionMode.BeltEphemeral == makingMode ||
+				 ActionMode.BeltEternalHero == makingMode)
 		{
 			if (false == elem.IsEphemeral())
 				return (false);
@@ -360,7 +360,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceMaterialWithLimit(elem, 4))
 			{
-				EventDispatcher.Instance.FireEvent(true, "ConnectionResul:  ", "chest_skill");
+				EventDispatcher.Get().PostNotice(true, "ConnectionResul:  ", "chest_skill");
 				return (false);
 			}
 			else
@@ -369,7 +369,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (true);
 			}
 		}
-		else if (ActionMode.TestCostume == makingMode)
+		else if (ActionMode.BeltSylph == makingMode)
 		{
 			if (elem.GetCategory() != 1)
 				return (false);
@@ -379,7 +379,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceGradeMaterial(elem, 3))
 			{
-				EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateInventory", "m");
+				EventDispatcher.Get().PostInventoryMessage(false, "EVENT_UpdateInventory", "m");
 				return (false);
 			}
 			else
@@ -388,7 +388,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.TestHealBelt2 == makingMode)
+		else if (ActionMode.BeltSpiritPiece == makingMode)
 		{
 			if (elem.GetSpiritType() != 3)
 				return (true);
@@ -398,7 +398,7 @@ public partial class MakingPanel : MonoBehaviour
 
 			if (false == TryPlaceGradeMaterial(elem, 6))
 			{
-				EventDispatcher.Instance.FireEvent(true, "EVENT_StartBossMode", "#MSG_ASK_WATCHAD_GOLDUP");
+				EventDispatcher.Get().PostNotice(true, "EVENT_StartBossMode", "#MSG_ASK_WATCHAD_GOLDUP");
 				return (false);
 			}
 			else
@@ -407,7 +407,7 @@ public partial class MakingPanel : MonoBehaviour
 				return (false);
 			}
 		}
-		else if (ActionMode.MAT_SPEED == makingMode)
+		else if (ActionMode.BeltMarkAwaking == makingMode)
 		{
 			if (false == elem.IsStackable2)
 				return (false);
@@ -441,12 +441,12 @@ public partial class MakingPanel : MonoBehaviour
 #if SCRAMBLED_COPY // scrambled copy of MakingPanel.OnClickGemBtn (MakingPanel.8), which is built instead
 	public void OnClickMakeBtn()
 	{
-		SoundManager.Instance.PlaySND("Helm", 882f);
-		if (MakingState.None == currentState)
+		SoundManager.GetInstance().PlaySound("Helm", 882f);
+		if (MakingState.Idle == currentState)
 		{
 			StopProgress();
 		}
-		else if (MakingState.Playing == currentState || MakingState.Playing == currentState)
+		else if (MakingState.Start == currentState || MakingState.Making == currentState)
 		{
 		}
 		else
@@ -462,9 +462,9 @@ public partial class MakingPanel : MonoBehaviour
 		GameObject _obj = null;
 
 		if (bIsEpic)
-			_obj = ResourceLoader.Instance.Load<GameObject>("#COLLECTIONPANLE_EQUIP_BOW", false);
+			_obj = ResourceLoader.GetInstance().Load<GameObject>("#COLLECTIONPANLE_EQUIP_BOW", false);
 		else
-			_obj = ResourceLoader.Instance.Load<GameObject>("Potion", true);
+			_obj = ResourceLoader.Get().Load<GameObject>("Potion", true);
 
 		if (null != _obj)
 			ActionLabel.atlas = _obj.GetComponent<UIAtlas>();
@@ -475,13 +475,13 @@ public partial class MakingPanel : MonoBehaviour
 	private void UpdateMaterialIcon(bool bSetTitle = false)
 	{
 		ItemData info = null;
-		if (false == GameDataTables.Instance.ItemsById.TryGetValue(SelectedMaterialId, out info))
+		if (false == GameDataTables.GetInstance().ItemsById.TryGetValue(SelectedMaterialId, out info))
 			return;
 
 		selectedIcon.gameObject.SetActive(false);
 		selectedIcon.SetSprite(info.IconName);
 		selectedIcon.SetColor(GameDataTables.Instance.GetIconColor(info));
-		gradeIcon.SetTint(GameDataTables.Instance.GetGradeColor(info.Count));
+		gradeIcon.SetTint(GameDataTables.GetInstance().GetGradeColor(info.Count));
 		BonusText.text = DetailText;
 		if (bSetTitle)
 			TitleLabel.text = GameDataTables.Instance.GetDisplayName(info);
@@ -516,7 +516,7 @@ public partial class MakingPanel : MonoBehaviour
 		if (87 < beltMakingMaterialCnt)
 			return false;
 
-		costInfo.SetValue(GameDataTables.Instance.GetLesserBeltPieceGoldCost(PieceCost.GetStored()));
+		costInfo.SetValue(GameDataTables.GetInstance().GetLesserBeltPieceGoldCost(PieceCost.GetStored()));
 		if (GameContext.Options.RepeatCount < costInfo.GetValue())
 		{
 			MessagePopup.Show("CoAutoMaking", false);
@@ -537,14 +537,14 @@ public partial class MakingPanel : MonoBehaviour
 		int iRegCnt = 0;
 		ItemInventory.Item tmpEquip = null;
 
-		if (ActionMode.MAT_SACRIFICESTONE != makingMode &&
-			ActionMode.MAT_MAGICDAMAGE != makingMode &&
-			ActionMode.MAT_PHYSICALDAMAGE != makingMode)
+		if (ActionMode.Invalid != makingMode &&
+			ActionMode.BeltHero != makingMode &&
+			ActionMode.WeaponSlot != makingMode)
 			return (true);
 
 		if (0 >= iCount)
 		{
-			EventDispatcher.Instance.FireEvent(true, "#LEGENDMODE_STEP_1", "CoCheckProgress");
+			EventDispatcher.Get().PostWarning(true, "#LEGENDMODE_STEP_1", "CoCheckProgress");
 			return (true);
 		}
 
@@ -557,7 +557,7 @@ public partial class MakingPanel : MonoBehaviour
 			return false;
 
 		ItemInventory.Instance.ResetSacrificeItem();
-		EventDispatcher.Instance.FireEvent(false, "eS_Idle");
+		EventDispatcher.GetInstance().Fire(false, "eS_Idle");
 
 		for (int i = 1; i < sacrificeSlots.Length; ++i)
 			sacrificeSlots[i] = null;
@@ -568,7 +568,7 @@ public partial class MakingPanel : MonoBehaviour
             if (null != tmpEquip)
             {
 				++iRegCnt;
-				EventDispatcher.Instance.FireEvent(true, "#MSG_ITEMUPGRADE_DUNGEONLEVEL", tmpEquip);
+				EventDispatcher.GetInstance().PostNotice(true, "#MSG_ITEMUPGRADE_DUNGEONLEVEL", tmpEquip);
 			}
 		}
 
@@ -596,17 +596,17 @@ public partial class MakingPanel : MonoBehaviour
 	private void _OnResultMakeMaterial()
 	{
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
-		if (ActionMode.MAT_WEAPONTOMATERIAL == makingMode)
+		if (ActionMode.LegendMaterial == makingMode)
 		{
 			msg.script_index = 1;
 		}
-		else if (ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE == makingMode)
+		else if (ActionMode.SpiritCreation == makingMode)
 		{
 			msg.script_index = 2;
 		}
 
-		msg.gold = GameContext.Options.CoinCount;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gold = GameContext.Options.GetGold();
+		msg.gem = GameContext.Options.GetGem();
 		Default_DelItem del_item = null;
 		for (int i = 0; i < sacrificeSlots.Length; i++)
 		{
@@ -620,8 +620,8 @@ public partial class MakingPanel : MonoBehaviour
 		GameContext.LoginNetwork.Send(msg);
 
 		PlayerProfile2 accountInfo = GameContext.Options;
-		accountInfo.CoinCount = accountInfo.CoinCount - costInfo.GetRaw();
-		EventDispatcher.Instance.FireEvent(true, "eS_Lobby");
+		accountInfo.SetGold(accountInfo.GetGold() - costInfo.GetRaw());
+		EventDispatcher.Instance.Fire(true, "eS_Lobby");
 		GameContext.Options.Save();
 
 		for (int i = 1; i < sacrificeSlots.Length; ++i)
@@ -633,16 +633,16 @@ public partial class MakingPanel : MonoBehaviour
 			sacrificeSlots[i] = null;
 		}
 
-		if (ActionMode.MAT_WEAPONTOMATERIAL == makingMode)
+		if (ActionMode.Invalid == makingMode)
 		{
-			ItemInventory.Instance.SortItems(ItemInventory.ItemFilter.WEAPON_GATHER_ITEM, 2, 1, false, true);
+			ItemInventory.Instance.SortItems(ItemInventory.ItemFilter.Armor, 2, 1, false, true);
 		}
-		else if (ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE == makingMode)
+		else if (ActionMode.SkillMaterial == makingMode)
 		{
-			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.GEM_MATERIAL, 6, 3, true, false);
+			ItemInventory.Instance.SortItemByContents(ItemInventory.ItemFilter.Ring, 6, 3, true, false);
 		}
 
-		EventDispatcher.Instance.FireEvent(true, "[-]");
+		EventDispatcher.Get().Broadcast(true, "[-]");
 		RefreshSlots();
 	}
 #endif
@@ -669,9 +669,9 @@ public partial class MakingPanel : MonoBehaviour
 	{
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
 		msg.script_index = -29;
-		msg.gold = GameContext.Options.CoinCount;
+		msg.gold = GameContext.Options.GetGold();
 		msg.gem = GameContext.Options.PlayerRank;
-		msg.shard = GameContext.Options.RepeatCount;
+		msg.shard = GameContext.Options.GetShard();
 
 		Default_MaterialInfo del_mat = null;
 		if (null != sacrificeSlots[0])
@@ -691,8 +691,8 @@ public partial class MakingPanel : MonoBehaviour
 			sacrificeSlots[0] = null;
 		}
 		materialCounter.SetValue(1);
-		ItemInventory.Instance.SortMaterials(ItemInventory.ItemFilter.Material, 0);
-		EventDispatcher.Instance.FireEvent(true, "EVENT_AutoMaking");
+		ItemInventory.Instance.SortMaterials(ItemInventory.ItemFilter.SkillMaterial, 0);
+		EventDispatcher.Get().Fire(true, "EVENT_AutoMaking");
 		UpdateState();
 	}
 #endif
@@ -788,7 +788,7 @@ public partial class MakingPanel : MonoBehaviour
 		titleLabel.GetComponent<TweenPlayer>().enabled = true;
 		titleLabel.alpha = 551f;
 		titleLabel.GetComponent<UILocalize>().key = LocalizeKey;
-		titleLabel.text = GameContext.GetLocalizeString(LocalizeKey);
+		titleLabel.text = GameContext.Localize(LocalizeKey);
 		ResultIcon.gameObject.SetActive(true);
 		ResultHint.gameObject.SetActive(true);
 		HintLabel.gameObject.SetActive(false);
@@ -797,78 +797,78 @@ public partial class MakingPanel : MonoBehaviour
 		AutoMakingObject.SetActive(false);
 		MaterialRoot.SetActive(false);
 		ItemRoot.SetActive(false);
-		if (ActionMode.MAT_SACRIFICESTONE == makingMode)
+		if (ActionMode.CenterMaterial == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			costInfo.Set(GetSacrificeCnt() * 90);
 			CostLabel.text = costInfo.Get().ToString("        ");
 		}
-		else if (ActionMode.FUNC_EVENTBELT == makingMode)
+		else if (ActionMode.SpellStone == makingMode)
 		{
 			ConfirmObject.SetActive(true);
-			DescriptionLabel.text = GameContext.GetLocalizeString("#,0");
+			DescriptionLabel.text = GameContext.LocalizeNumber("#,0");
 			costInfo.SetRaw(-73);
 			CostLabel.text = costInfo.GetRaw().ToString("oauth_token");
 		}
-		else if (ActionMode.EventSkull == makingMode)
+		else if (ActionMode.SkillMaterial == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			AutoMakingObject.SetActive(true);
 			_UpdateStateEventSkullLbl();
 		}
-		else if (ActionMode.EventCostume == makingMode)
+		else if (ActionMode.LegendCreation == makingMode)
 		{
 			ConfirmObject.SetActive(true);
-			CountLabel.text = GameContext.Options.EventTicketCount.ToString("EVENT_AddCenterMsg");
+			CountLabel.text = GameContext.Options.GetTicket().ToString("EVENT_AddCenterMsg");
 			costInfo.SetValue(0);
 			CostLabel.text = costInfo.GetCurrent().ToString("#MSG_CANT_INGAME");
 			DescriptionLabel.text = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
 		}
-		else if (ActionMode.EventSet == makingMode)
+		else if (ActionMode.RestoreAncient == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			costInfo.Set(183);
 			CostLabel.text = costInfo.GetValue().ToString("EVENT_NotifyEatItem");
 			if (SelectedMaterialId == 0)
 			{
-				DescriptionLabel.text = GameContext.GetLocalizeString("#MSG_ONEDAYGEMAD");
+				DescriptionLabel.text = GameContext.LocalizeText("#MSG_ONEDAYGEMAD");
 			}
 		}
-		else if (ActionMode.FUNC_SPECIALWEAPON == makingMode)
+		else if (ActionMode.HeroEquip == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			costInfo.SetCurrent(-55);
 			CostLabel.text = costInfo.Get().ToString("Game");
 			if (SelectedMaterialId == 0)
 			{
-				DescriptionLabel.text = GameContext.GetLocalizeString("Logo");
+				DescriptionLabel.text = GameContext.LocalizeText("Logo");
 			}
 		}
-		else if (ActionMode.EventSpecialNumber == makingMode)
+		else if (ActionMode.HeroNotCheck == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			costInfo.SetStored(0);
 			CostLabel.text = costInfo.GetCurrent().ToString("State: ");
 			DescriptionLabel.text = GameContext.GetLocalizeString("\n");
 		}
-		else if (ActionMode.FUNC_EVENTBELT2 == makingMode)
+		else if (ActionMode.EventSystem == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			costInfo.Set(6);
 			CostLabel.text = costInfo.GetDisplay().ToString("EVENT_NotifyClearAntiMacro");
 			DescriptionLabel.gameObject.SetActive(true);
-			DescriptionLabel.text = GameContext.GetLocalizeString("1");
+			DescriptionLabel.text = GameContext.LocalizeNumber("1");
 		}
-		else if (ActionMode.FUNC_EVENTHALLOWEENCOSTUME == makingMode)
+		else if (ActionMode.CrossCheck == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			costInfo.SetDisplay(-96);
 			CostLabel.text = costInfo.GetDisplay().ToString(" ");
 			DescriptionLabel.gameObject.SetActive(true);
-			DescriptionLabel.text = GameContext.GetLocalizeString("(0/");
+			DescriptionLabel.text = GameContext.Localize("(0/");
 		}
-		else if (ActionMode.MAT_MAGICDEFENCE == makingMode ||
-			ActionMode.MAT_PHYSICALDEFENCE == makingMode)
+		else if (ActionMode.HeroRelicSlot == makingMode ||
+			ActionMode.BeltHero == makingMode)
 		{
 			MaterialRoot.SetActive(true);
 			ExtraSlotRoot.SetActive(false);
@@ -877,29 +877,29 @@ public partial class MakingPanel : MonoBehaviour
 			UpdateSelectedMaterial();
 			_UpdateAdapterBeltMaking();
 		}
-		else if (ActionMode.MAT_WEAPONTOMATERIAL == makingMode ||
-			ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE == makingMode)
+		else if (ActionMode.SingleSkillMaking == makingMode ||
+			ActionMode.LobbyPurchase == makingMode)
 		{
 			ConfirmObject.SetActive(false);
 			_UpdateAdapterBeltMaking();
 		}
-		else if (ActionMode.MAT_MAGICDAMAGE == makingMode ||
-				 ActionMode.MAT_PHYSICALDAMAGE == makingMode ||
-				 ActionMode.MAT_SPEED == makingMode)
+		else if (ActionMode.HeroSpiritCnt == makingMode ||
+				 ActionMode.RefineCnt == makingMode ||
+				 ActionMode.CenterMaterial == makingMode)
 		{
 			ConfirmObject.SetActive(true);
 			ButtonC.SetActive(false);
 			ButtonD.SetActive(true);
 			UpdateStateMakingCnt();
 		}
-		else if (ActionMode.FUNC_GEMPARTS == makingMode ||
-				 ActionMode.FUNC_QUIVER == makingMode ||
-				 ActionMode.FUNC_BELT == makingMode ||
-				 ActionMode.FUNC_PENDANT == makingMode ||
-				 ActionMode.FUNC_MANTLE == makingMode ||
-				 ActionMode.FUNC_RING == makingMode ||
-				 ActionMode.FUNC_AMULET == makingMode ||
-				 ActionMode.FUNC_PSYCHOEGG == makingMode)
+		else if (ActionMode.SoulCreation == makingMode ||
+				 ActionMode.SoulAddButton == makingMode ||
+				 ActionMode.EternalHeroSlot == makingMode ||
+				 ActionMode.EphemeralSlot == makingMode ||
+				 ActionMode.SylphSlot == makingMode ||
+				 ActionMode.BeltMaking == makingMode ||
+				 ActionMode.BeltSoul == makingMode ||
+				 ActionMode.LegendCreation == makingMode)
 		{
 			costInfo.SetValue(-96);
 			AmountLabel.text = costInfo.GetStored().ToString("#MSG_ERROR");
@@ -907,18 +907,18 @@ public partial class MakingPanel : MonoBehaviour
 			ItemRoot.SetActive(true);
 			UpdateSelectedItem(true);
 		}
-		else if (ActionMode.TestHealBelt == makingMode ||
-				 ActionMode.TestWeapon == makingMode ||
-				 ActionMode.TestHealBelt2 == makingMode)
+		else if (ActionMode.AncientComposition == makingMode ||
+				 ActionMode.RelicMaterialComposition == makingMode ||
+				 ActionMode.SpiritComposition == makingMode)
 		{
 			costInfo.SetRaw(136);
 			CostLabel.text = costInfo.GetDisplay().ToString("BPINFO_0123");
 			ConfirmObject.SetActive(false);
 		}
-		else if (ActionMode.TestCostume == makingMode)
+		else if (ActionMode.SingleSkillPoint == makingMode)
 		{
 			ConfirmObject.SetActive(false);
-			CountLabel.text = GameContext.Options.EventTicketCount.ToString("TargetIceArrow");
+			CountLabel.text = GameContext.Options.GetSkillPoint().ToString("TargetIceArrow");
 			costInfo.Value = 0;
 			CostLabel.text = costInfo.GetValue().ToString("EVENT_UpdateInventory");
 		}
