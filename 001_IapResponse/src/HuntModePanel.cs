@@ -176,7 +176,7 @@ public class HuntModePanel : UiPanel
 
 			SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-			// Never goes below 1. With mha 3 and repeatCnt 7 the result is 1, not -4.
+			// Never goes below 1. With HuntLevel 3 and repeatCnt 7 the result is 1, not -4.
 			if (GameContext.ClientHandler.HuntLevel - repeatCnt <= 0)
 			{
 				GameContext.ClientHandler.HuntLevel = 1;

@@ -256,8 +256,8 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
 
 
     /// <summary>
-    /// This handles a verified non-consumable receipt. Its layout mirrors the consumable handler,
-    /// but it reads the first product entry and accepts a one-character sku.
+    /// This handles a verified non-consumable receipt. Its layout mirrors the consumable handler:
+    /// it reads the first product entry and accepts a one-character sku.
     /// </summary>
     public void OnNonConsumableVerified(string _message)
     {
