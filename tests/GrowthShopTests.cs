@@ -90,8 +90,8 @@ public class GrowthShopTests
             game.Tap("AbilityPanel", "OnClickCharacterDetailBtn");
 
             string[] lines = game.Show().Split('\n').Select(x => x.Trim()).ToArray();
-            int str = Array.IndexOf(lines, "NameLabel: Str", Array.IndexOf(lines, "CharacterDetailPanel (CharacterStatPanel)"));
-            Assert.Equal("DescriptionLabel: 110", lines[str + 1]);
+            int str = Array.FindIndex(lines, Array.IndexOf(lines, "CharacterDetailPanel (CharacterStatPanel)"), x => x.EndsWith("NameLabel: Str"));
+            Assert.EndsWith("DescriptionLabel: 110", lines[str + 1]);
         }
     }
 
