@@ -164,8 +164,9 @@ public class HuntTests
         }
     }
 
-    // PadPanel: the skill buttons cast the skills equipped in slots 7 and 8 (their cooldowns start), the jump
-    // button lifts the hero, the right arrow walks him right.
+    // PadPanel: the skill buttons cast the skills equipped in slots 7 and 8 (their cooldowns start and still run
+    // after the cast's one second), the jump button lifts the hero, the right arrow walks him right, the escape
+    // button steps through its three modes and back.
     [Fact]
     public void PadButtonsCastSkillsJumpAndMove()
     {
@@ -178,6 +179,7 @@ public class HuntTests
             Player.Tap("PadPanel", "OnPressSkill1Btn");
             Assert.True(0f < hero.Skills2[0].RecoveryTimer && hero.Skills2[1].RecoveryTimer <= 0f);
             game.Wait(2);
+            Assert.True(0f < hero.Skills2[0].RecoveryTimer);
             Player.Tap("PadPanel", "OnPressSkill2Btn");
             Assert.True(0f < hero.Skills2[1].RecoveryTimer);
             game.Wait(1);
@@ -190,6 +192,12 @@ public class HuntTests
             game.Wait(1);
             Player.Tap("PadPanel", "OnReleaseRightBtn");
             Assert.True(hero.transform.position.x > x + 1f);
+            Assert.Contains("EscapeLabel: Not escape from enemy", game.Show());
+            foreach (string label in new[] { "Veteran", "Escape from enemy", "Not escape from enemy" })
+            {
+                Player.Tap("PadPanel", "OnClickEscapeBtn");
+                Assert.Contains("EscapeLabel: " + label + Environment.NewLine, game.Show());
+            }
         }
     }
 }

@@ -2,6 +2,8 @@
 // from the panel through the Play message and its reply, the map and the run, to the result message. Combat is
 // not driven here: a run is ended by the event the code itself fires when the boss or the defended statue dies.
 using System;
+using System.Linq;
+using System.Reflection;
 using Xunit;
 
 [Collection("EngineLoop")]
@@ -282,6 +284,25 @@ public class ModeTests
             Assert.Equal(items, info.RestrictionItemIndex.ToArray());
             Assert.Equal(cc, info.ImmuneBuffIds.ToArray());
             Assert.Equal(2, info.Seq);
+        }
+    }
+
+    // Rules: the boss level's remainder mod 5 gives k (0 gives 5), and the boss groups draw on the grades k, k+5,
+    // k+10 and k+15, the last group all of k+15.
+    [Fact]
+    public void BossLevelPicksFourGradeBands()
+    {
+        using (GameSession game = new GameSession().ToGame())
+        {
+            StageController stage = GameContext.ClientHandler;
+            MethodInfo setBossEnemyGroup = typeof(StageController).GetMethod("SetBossEnemyGroup", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int k = 1; k <= 5; k++)
+            {
+                stage.BossSpawnLimit = k;
+                setBossEnemyGroup.Invoke(stage, null);
+                Assert.Equal(new[] { k, k + 5, k + 10, k + 15 }, stage.Patterns.SelectMany(g => g).Distinct().OrderBy(g => g));
+                Assert.Equal(new[] { k + 15, k + 15, k + 15 }, stage.Patterns[9]);
+            }
         }
     }
 }

@@ -235,9 +235,6 @@ public partial class PlayerCharacter : MonoBehaviour
                     if (this.SkillArray[i].Cooldown < 0f)
                     {
                         this.SkillArray[i].Cooldown = 0f;
-                        // Only this path clears RecoveryTimer when the cooldown runs out. The
-                        // Skills-list path below leaves it running.
-                        this.SkillArray[i].RecoveryTimer = 0f;
                     }
                 }
             }

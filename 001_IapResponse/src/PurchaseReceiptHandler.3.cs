@@ -28,19 +28,18 @@ public partial class PurchaseReceiptHandler : MonoBehaviour
         if (receipt.status == 0) { status = true; }
         if (receipt.detail.CompareTo("0000") == 0) { is_mine_data = true; }
 
-        // For this kind of purchase the product id comes from the second entry of the list, not
-        // the first. A null list or one with fewer than two entries leaves sku empty, and the
-        // request is rejected at the length check below.
+        // The product id comes from the first entry of the list. A null or empty list leaves sku
+        // empty, and the request is rejected at the length check below.
         if (receipt.product != null)
         {
-            if (1 < receipt.product.Count)
+            if (0 < receipt.product.Count)
             {
                 sku = receipt.product[0].product_id;
             }
         }
 
-        // sku must have at least two characters to be dispatched. With product.Count of 1, sku
-        // stays "" (length 0) and the player gets the warning in the final else.
+        // sku must have at least one character (0 < sku.Length) to be dispatched. An empty sku
+        // fails this check and the player gets the error in the outer else.
         if (status && is_mine_data && 0 < sku.Length)
         {
             // This is an else-if chain compared with String.CompareTo, which is culture-sensitive

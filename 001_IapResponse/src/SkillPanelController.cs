@@ -497,9 +497,8 @@ public class SkillPanelController : UiPanel
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
 
-        // Cycles 0 -> 1 -> 0. Any value of 1 or more goes back to 0, so this button never produces
-        // the third label in UpdateState.
-        if (1 <= GameContext.Options.iChaseFleeMode)
+        // Cycles 0 -> 1 -> 2 -> 0, through the three labels of UpdateState.
+        if (2 <= GameContext.Options.iChaseFleeMode)
         {
             GameContext.Options.iChaseFleeMode = 0;
         }

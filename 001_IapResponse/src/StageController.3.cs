@@ -168,7 +168,7 @@ public partial class StageController : MonoBehaviour
             num = 1;
             num2 = 6;
             num3 = 11;
-            num4 = 11;
+            num4 = 16;
             break;
         case 2:
             num = 2;
