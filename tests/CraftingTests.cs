@@ -120,7 +120,7 @@ public class CraftingTests
             CompositionPanel panel = GameObject.Find("InventoryPanel").GetComponent<InventoryPanel>().SkillCompositionPanel;
             panel.SetSacrificeItem(picked[1]);
             panel.SetSacrificeItem(picked[2]);
-            Assert.Contains("labelTexts1: #SKILLCOMPOSITIONPANEL_ALLSKILL        70%", game.Show());
+            Assert.Contains("labelTexts1: " + GameContext.GetLocalizeString("#SKILLCOMPOSITIONPANEL_ALLSKILL") + "        70%", game.Show());
             game.Tap("InventoryPanel", "OnClickSkillBtn");
             game.Wait(2);
 
