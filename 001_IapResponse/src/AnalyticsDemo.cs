@@ -13,8 +13,8 @@ public class AnalyticsDemo : MonoBehaviour
         MonoSingleton<AnalyticsBridge>.LegacyInstance.SendView("Home Screen");
         MonoSingleton<AnalyticsBridge>.LegacyInstance.SendEvent("Category", "Action", "label");
         MonoSingleton<AnalyticsBridge>.LegacyInstance.SendEvent("Category", "Action", "label", 100L, "screen", "main");
-        // Time.time is in seconds, and the cast drops the fraction, so 0.9 s reports 0.
-        MonoSingleton<AnalyticsBridge>.LegacyInstance.SendTiming("App Started", (long)UnityEngine.Time.time);
+        // Time.time is in seconds, so it is scaled to milliseconds before the cast drops the fraction.
+        MonoSingleton<AnalyticsBridge>.LegacyInstance.SendTiming("App Started", (long)(UnityEngine.Time.time * 1000f));
         MonoSingleton<AnalyticsBridge>.LegacyInstance.SetKey("SCREEN", "MAIN");
         MonoSingleton<AnalyticsBridge>.LegacyInstance.EnableAdvertisingIdCollection(true);
         PurchaseTackingExample();
