@@ -53,7 +53,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		}
 		if (SacrificeItem != null)
 		{
-			SacrificeIcon.gameObject.SetActive(false);
+			SacrificeIcon.gameObject.SetActive(true);
 			SacrificeIcon.SetIconByID(SacrificeItem.GetIconName());
 			SacrificeIcon.SetTint(SacrificeItem.GetFrameColor());
 			GradeColorLabel.color = GameDataTables.GetInstance().GetGradeColor(SacrificeItem.GetGradeLevel());
@@ -134,13 +134,13 @@ public partial class AttrChangePanel : MonoBehaviour
 			RefreshTip();
 			return false;
 		}
-		// A new pick replaces the previous sacrifice, which is marked again before being dropped.
+		// A new pick replaces the previous sacrifice, which is unmarked before being dropped.
 		if (SacrificeItem != null)
 		{
-			SacrificeItem.IsMarked = true;
+			SacrificeItem.IsMarked = false;
 			EventDispatcher.GetInstance().ShowMessageBox(false, "UH", src);
 		}
-		src.IsMarked = false;
+		src.IsMarked = true;
 		SacrificeItem = src;
 		RefreshTipWithThumb();
 		return true;
