@@ -82,6 +82,7 @@ public class CacheManager : MonoBehaviour
         // The first check runs 1 second after enabling, then keeps moving due delayed releases
         // into the cache.
         StartCoroutine("CoAfterReuse", 1.0f);
+        StartCoroutine("CoMemoryRelease", fCachingTime);
     }
 
     //=============================
@@ -170,6 +171,10 @@ public class CacheManager : MonoBehaviour
                     // Reparenting comes before the resets below, so local position, rotation and
                     // scale are relative to the new parent.
                     tmpObject.transform.parent = parent.transform;
+                }
+                else
+                {
+                    tmpObject.transform.parent = null;
                 }
                 // 캐싱된 리소스의 위치를 정렬합니다.
                 tmpObject.transform.localPosition = Vector3.zero;
