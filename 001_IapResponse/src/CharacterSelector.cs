@@ -114,7 +114,8 @@ public class CharacterSelector : MonoBehaviour
         // must not be empty.
         HazardZone RandomEnemy = enemyPrefabs[Random.Range(0, enemyPrefabs.Length)];
         PlayerCharacter enemy = PlayerCharacter.Create(RandomEnemy.GetComponent<PlayerCharacter>(), PlayerCharacter.FacingDirection.Enemy, new Vector3(5f, 5f, 0f));
-        enemy.gameObject.AddComponent<HazardZone>();
+        if (enemy.GetComponent<HazardZone>() == null)
+            enemy.gameObject.AddComponent<HazardZone>();
     }
 
     #endregion Enemy spawn
