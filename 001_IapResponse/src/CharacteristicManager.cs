@@ -124,7 +124,7 @@ public class CharacteristicManager
 			{
 				result += ",";
 			}
-			result += classPassives[i].GetBinary();
+			result += "\"" + Convert.ToBase64String( classPassives[i].GetBinary() ) + "\"";
 		}
 
 		result += "]";
