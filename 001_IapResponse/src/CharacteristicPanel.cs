@@ -714,7 +714,7 @@ public class CharacteristicPanel : UiPanel {
 		tempCharacteristic.Set(passiveData.Rank, passiveData.MaxRank);
 		
 		Send_Msg_C_SelectPassive info = new Send_Msg_C_SelectPassive();
-		info.characteristic = viewCharacteristic.Key;
+		info.characteristic = tempCharacteristic.Key;
 		info.selected_cnt = tempCharacteristic.SelectedCount;
 		info.passive = tempCharacteristic.PassiveMask;
 		GameContext.LoginNetwork.Send(info);
