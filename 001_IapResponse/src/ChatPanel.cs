@@ -329,6 +329,7 @@ public class ChatPanel : UiPanel
                 if (false == GameContext.Options.ReviewEnabled)
                 {
                     AddMsg(GameContext.GetLocalizeString("#MSG_CHAT_NONAME"));
+                    return;
                 }
 
                 // The cooldown is used up before the parameter is parsed, so "/dice" with a
