@@ -175,6 +175,7 @@ public class CollectionPanel : UiPanel
 	{
 		EventDispatcher.Instance.RemoveListener("EVENT_ClickCollectionItem", new ValueCallback<object>(this.OnClickCollectionItem));
 		EventDispatcher.Instance.RemoveListener("EVENT_NotifySetCollectionIitem", new ValueCallback<object>(this.OnNotifySetCollectionIitem));
+		this.pendingRequests = 0;
 	}
 
 	private void Update()
@@ -199,9 +200,8 @@ public class CollectionPanel : UiPanel
 	public void OnClickMainTab(GameObject a)
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
-		// Only one request may be outstanding at a time. The counter is decremented only when the
-		// reply arrives in Collection mode, so leaving that mode early could leave it stuck above
-		// zero.
+		// Only one request may be outstanding at a time. The counter is decremented when the reply
+		// arrives in Collection mode, and cleared when the panel closes.
 		if (0 < this.pendingRequests)
 		{
 			EventDispatcher.Instance.FireEvent(true, "EVENT_AddCenterMsg", "#MSG_MOVE_COLLECTION_ITEM");
@@ -355,8 +355,14 @@ public class CollectionPanel : UiPanel
 				if (myItem != null)
 				{
 					this.ownedCount++;
-					slot.SetCheck(ItemInventory.Instance.IsCollectionSelectedItem(myItem));
-					slot.SetCheck(myItem.IsCollectionItem);
+					if (this.currentMode == CollectionPanel.PanelMode.Calculation)
+					{
+						slot.SetCheck(ItemInventory.Instance.IsCollectionSelectedItem(myItem));
+					}
+					else
+					{
+						slot.SetCheck(myItem.IsCollectionItem);
+					}
 				}
 
 				slot.gameObject.SetActive(true);
@@ -858,13 +864,13 @@ public class CollectionPanel : UiPanel
 	{
 		if (a)
 		{
-			// Slots whose item is already a collection item keep their check. All other checks are
+			// Slots whose item is already a collection item are checked. All other checks are
 			// cleared.
 			for (int i = 0; i < this.collectionSlots.Count; i++)
 			{
-				if (this.collectionSlots[i].CurrentItem != null && !this.collectionSlots[i].CurrentItem.IsCollectionItem)
+				if (this.collectionSlots[i].CurrentItem != null)
 				{
-					this.collectionSlots[i].SetCheck(false);
+					this.collectionSlots[i].SetCheck(this.collectionSlots[i].CurrentItem.IsCollectionItem);
 				}
 			}
 		}
