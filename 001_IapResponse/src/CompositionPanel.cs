@@ -284,7 +284,7 @@ public class CompositionPanel : MonoBehaviour
 					break;
 				default:
 					MessagePopup.SimpleMsg("#MSG_ERROR", true);
-					break;
+					return;
 				}
 				MessageDef.Send_Msg_C_ItemComposition send_Msg_C_ItemComposition = new MessageDef.Send_Msg_C_ItemComposition();
 				send_Msg_C_ItemComposition.gold = GameContext.Options.CoinCount;
