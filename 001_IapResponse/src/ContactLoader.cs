@@ -44,6 +44,7 @@ public class ContactLoader : MonoSingleton<ContactLoader>
 
     private void parseContacts(string data)
     {
+        this.contact.Clear();
         string[] array = data.Split(new char[]
 		{
 			"|"[0]
