@@ -5,6 +5,8 @@ using System.Collections.Generic;
 
 public partial class CountdownSequence : UiPanel
 {
+    private int processedDropCount;
+
     private void Update()
     {
         // 1. 뒤로키
@@ -289,9 +291,10 @@ public partial class CountdownSequence : UiPanel
 
         UnityEngine.Sprite[] mSpriteArray = ResourceLoader.Instance.LoadAll<UnityEngine.Sprite>("Items/Items");
 
-        // Icons are made only for drops past itemIcons.Count, so a repeated notification adds
+        // Icons are made only for drops not yet processed, so a repeated notification adds
         // icons for new drops instead of rebuilding the grid.
-        for (int i = itemIcons.Count; i < battleDropCount; i++)
+        int firstDrop = (itemIcons.Count == 0) ? 0 : processedDropCount;
+        for (int i = firstDrop; i < battleDropCount; i++)
         {
             tempObj = CacheManager.Instance.Instantiate("Prefabs/EatItemSpr", ItemIconGrid.gameObject);
             tempObj.transform.localScale *= 64;
@@ -365,6 +368,7 @@ public partial class CountdownSequence : UiPanel
             }
             itemIcons.Add(tempObj);
         }
+        processedDropCount = battleDropCount;
         // Lays out the grid again so the newly added icons are placed.
         ItemIconGrid.Reposition();
     }
