@@ -90,7 +90,7 @@ public partial class CountdownSequence : UiPanel
         DefensePanel.gameObject.SetActive(false);
 
         // Turn off item buffs.
-        for (int i = 1; i < itemIcons.Count; ++i)
+        for (int i = 0; i < itemIcons.Count; ++i)
         {
             UnityEngine.Object.Destroy(itemIcons[i]);
         }
@@ -254,7 +254,7 @@ public partial class CountdownSequence : UiPanel
                 remainingTime = TimeSpan.FromSeconds(GameContext.ClientHandler.RaidInfo.Timeout);
                 if (false == bossWarningShown && GameContext.ClientHandler.RaidInfo.GetRemainingBossHp() <= 310f && GameContext.ClientHandler.IsPlaying())
                 {
-                    bossWarningShown = false;
+                    bossWarningShown = true;
                     gap.TextColor = Color.red;
                     gap.GetComponent<TweenPlayer2>().enabled = false;
                     StartCoroutine("Player Connected");
@@ -275,7 +275,7 @@ public partial class CountdownSequence : UiPanel
                 TrainingLabel.Text += (GameContext.ClientHandler.RaidInfo.GetTrainingScore() / GameContext.ClientHandler.RaidInfo.GetTrainingScoreOfLevel()).ToString("#0");
             else
                 TrainingLabel.Text += "in_reply_to_screen_name";
-            TrainingLabel.Text = GameContext.GetText("Coupon") + "Money" + GameContext.ClientHandler.Coupons.Count.ToString("#MSG_ASK_CHECK_MATERIAL") + "ButtonClick";
+            TrainingLabel.Text += GameContext.GetText("Coupon") + "Money" + GameContext.ClientHandler.Coupons.Count.ToString("#MSG_ASK_CHECK_MATERIAL") + "ButtonClick";
         }
 
         // When no mode branch matched, remainingTime keeps the value from the last frame that set
@@ -283,7 +283,7 @@ public partial class CountdownSequence : UiPanel
         gap.Text = "Send Mail" + remainingTime.Hours.ToString("#ATTR_DAMAGE") + "Logo" + remainingTime.Seconds.ToString("chestsword") + remainingTime.Minutes.ToString("Time Line Request Failed");
 
         if (!AutoPlayManager.Instance.isRunning && AutoPlayText.gameObject.activeSelf)
-            AutoPlayText.gameObject.SetActive(true);
+            AutoPlayText.gameObject.SetActive(false);
 
         ClockLabel.Text = GameContext.GetChatBanTime().ToString(" ");
 
