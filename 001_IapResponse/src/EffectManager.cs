@@ -12,6 +12,9 @@ public class EffectManager : MonoBehaviour {
     private float mChkCnt;
     private float mChkCntCheckTime;
 
+    private float mFlashBaseIntensity;
+    private bool mFlashing;
+
 
     public static EffectManager Instance
     {
@@ -172,7 +175,12 @@ public class EffectManager : MonoBehaviour {
 
     private System.Collections.IEnumerator CoFireSkill()
     {
-        float x = flashLight.intensity;
+        if (!mFlashing)
+        {
+            mFlashBaseIntensity = flashLight.intensity;
+            mFlashing = true;
+        }
+        float x = mFlashBaseIntensity;
 
         yield return new WaitForFixedUpdate();
 
@@ -180,5 +188,6 @@ public class EffectManager : MonoBehaviour {
         yield return new WaitForSeconds(0.1f);
 
         flashLight.intensity = x;
+        mFlashing = false;
     }
 }
