@@ -304,7 +304,7 @@ public partial class EffectSpawner : TagPrefabDestroyer
 
 	private string GetAttackName(int magicsource)
 	{
-		int r = 0;
+		int r = attackNameTable.Length - 1;
 		if (magicsource < 11)
 		{
 			r = 3;
