@@ -19,7 +19,8 @@ public partial class GameDataTables
     }
 
     /// <summary>
-    /// Attributes in the same group count as matching: 9 and 18–21; 11, 71 and 26–29; 45–49 and 70.
+    /// Attributes in the same group count as matching: 9 and 18–21; 11, 71 and 26–29; 45–49 and 70; 1 and each of 22–25
+    /// (22–25 not with each other).
     /// Kinds not listed in any case match only themselves.
     /// </summary>
     public bool IsGroupAttr(int a, int b)
@@ -40,7 +41,18 @@ public partial class GameDataTables
                 }
             case 1:
                 {
-                    if (b == 22 || b == 23 || b == 24 || b == 25)
+                    if (b == 1 || b == 22 || b == 23 || b == 24 || b == 25)
+                    {
+                        return true;
+                    }
+                    break;
+                }
+            case 22:
+            case 23:
+            case 24:
+            case 25:
+                {
+                    if (b == a || b == 1)
                     {
                         return true;
                     }
