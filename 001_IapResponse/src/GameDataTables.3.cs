@@ -313,7 +313,7 @@ public partial class GameDataTables
 				column++;
 				if (string.Empty != array2[column].Trim())
 				{
-					skill.Power = float.Parse(array2[column].Trim());
+					skill.Power = float.Parse(array2[column].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 				}
 				// Skills are grouped by SkillId, then by Rank, and each level is created the first
 				// time it appears.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 public partial class GameDataTables
 {
@@ -328,15 +329,15 @@ public partial class GameDataTables
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				AttContextInfo.MinValue = float.Parse (well [id].Trim ());
+				AttContextInfo.MinValue = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				AttContextInfo.MaxValue = float.Parse (well [id].Trim ());
+				AttContextInfo.MaxValue = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				AttContextInfo.Weight = float.Parse (well [id].Trim ());
+				AttContextInfo.Weight = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 						
 			// Rows with a blank or zero Id are dropped. Rows sharing an Id are grouped in file
@@ -399,7 +400,7 @@ public partial class GameDataTables
 			for (int k = 0; k < 5; k++) {
 				id++;
 				if (string.Empty != well [id].Trim ()) {
-					dropInfo.JumpHeights[k] = float.Parse (well [id].Trim ());
+					dropInfo.JumpHeights[k] = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 					dropInfo.WalkSpeed += dropInfo.JumpHeights[k];
 				}
 			}
@@ -407,7 +408,7 @@ public partial class GameDataTables
 			for (int k = 0; k < 18; k++) {
 				id++;
 				if (string.Empty != well [id].Trim ()) {
-					dropInfo.TurnRates[k] = float.Parse (well [id].Trim ());
+					dropInfo.TurnRates[k] = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 					dropInfo.RunSpeed += dropInfo.TurnRates[k];
 				}
 			}
@@ -601,47 +602,47 @@ public partial class GameDataTables
 			id++;
 			
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.Health = float.Parse (well [id].Trim ());
+				monsterDefInfo.Health = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.MoveSpeed = float.Parse (well [id].Trim ());
+				monsterDefInfo.MoveSpeed = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.Sight = float.Parse (well [id].Trim ());
+				monsterDefInfo.Sight = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.Hearing = float.Parse (well [id].Trim ());
+				monsterDefInfo.Hearing = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.AttackRange = float.Parse (well [id].Trim ());
+				monsterDefInfo.AttackRange = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.AttackDamage = float.Parse (well [id].Trim ());
+				monsterDefInfo.AttackDamage = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.AttackInterval = float.Parse (well [id].Trim ());
+				monsterDefInfo.AttackInterval = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.Armor = float.Parse (well [id].Trim ());
+				monsterDefInfo.Armor = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.Poise = float.Parse (well [id].Trim ());
+				monsterDefInfo.Poise = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.Aggression = float.Parse (well [id].Trim ());
+				monsterDefInfo.Aggression = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			id ++;
 			if (string.Empty != well [id].Trim ()) {
-				monsterDefInfo.Wander = float.Parse (well [id].Trim ());
+				monsterDefInfo.Wander = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 			
 			id ++;
@@ -707,7 +708,7 @@ public partial class GameDataTables
 			id++;
 			
 			if (string.Empty != well [id].Trim()) {
-				monsterDefInfo.Scale = float.Parse (well [id].Trim ());
+				monsterDefInfo.Scale = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 
 			id++;			
@@ -725,7 +726,7 @@ public partial class GameDataTables
 			id++;
 			
 			if (string.Empty != well [id].Trim()) {
-				monsterDefInfo.SpawnWeight = float.Parse (well [id].Trim ());
+				monsterDefInfo.SpawnWeight = float.Parse (well [id].Trim (), CultureInfo.InvariantCulture);
 			}
 
 			// Rows with a negative Index are skipped. A duplicate Index throws from Add. Range 0

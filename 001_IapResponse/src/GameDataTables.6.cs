@@ -282,7 +282,7 @@ public partial class GameDataTables
             ++__iIndex;
             if (string.Empty != __data[__iIndex].Trim())
             {
-                _bc.Interval = float.Parse(__data[__iIndex].Trim());
+                _bc.Interval = float.Parse(__data[__iIndex].Trim(), System.Globalization.CultureInfo.InvariantCulture);
             }
 
             randomPackages.Add(_bc);

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 public partial class GameDataTables{
 
@@ -44,8 +45,8 @@ public partial class GameDataTables{
 			// A row with an empty first column is skipped entirely. A Tier of 0 is parsed but
 			// never registered below.
 			if(string.Empty != inStrings[index].Trim()){
-				// int.Parse and float.Parse follow the current culture and throw on malformed
-				// text, which stops the whole load.
+				// int.Parse follows the current culture, float.Parse reads the invariant format,
+				// and both throw on malformed text, which stops the whole load.
 				itemInfo.Tier = int.Parse(inStrings[index].Trim());
 			}
 			else{
@@ -110,27 +111,27 @@ public partial class GameDataTables{
 			++index;
 
 			if(string.Empty != inStrings[index].Trim()){
-				itemInfo.Weight = float.Parse(inStrings[index].Trim());
+				itemInfo.Weight = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 
 			if(string.Empty != inStrings[index].Trim()){
-				itemInfo.Price = float.Parse(inStrings[index].Trim());
+				itemInfo.Price = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 
 			if(string.Empty != inStrings[index].Trim()){
-				itemInfo.Damage = float.Parse(inStrings[index].Trim());
+				itemInfo.Damage = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 
 			if(string.Empty != inStrings[index].Trim()){
-				itemInfo.Range = float.Parse(inStrings[index].Trim());
+				itemInfo.Range = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 
 			if(string.Empty != inStrings[index].Trim()){
-				itemInfo.Speed = float.Parse(inStrings[index].Trim());
+				itemInfo.Speed = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 
@@ -186,7 +187,7 @@ public partial class GameDataTables{
 			++index;
 
 			if(string.Empty != inStrings[index].Trim()){
-				itemInfo.Cooldown = float.Parse(inStrings[index].Trim());
+				itemInfo.Cooldown = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 
@@ -261,17 +262,17 @@ public partial class GameDataTables{
 			++index;
 
 			if(string.Empty != inStrings[index].Trim()){
-				itemInfo.Offset.x = float.Parse(inStrings[index].Trim());
+				itemInfo.Offset.x = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 
 			if(string.Empty != inStrings[index].Trim()){
-				itemInfo.Offset.y = float.Parse(inStrings[index].Trim());
+				itemInfo.Offset.y = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 
 			if(string.Empty != inStrings[index].Trim()){
-				itemInfo.Scale.x = float.Parse(inStrings[index].Trim());
+				itemInfo.Scale.x = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 
@@ -516,57 +517,57 @@ public partial class GameDataTables{
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Strength = float.Parse(inStrings[index].Trim());
+				skillInfo.Strength = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Speed = float.Parse(inStrings[index].Trim());
+				skillInfo.Speed = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.MaxHealth = float.Parse(inStrings[index].Trim());
+				skillInfo.MaxHealth = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Range = float.Parse(inStrings[index].Trim());
+				skillInfo.Range = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Defense = float.Parse(inStrings[index].Trim());
+				skillInfo.Defense = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Armor = float.Parse(inStrings[index].Trim());
+				skillInfo.Armor = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Attack = float.Parse(inStrings[index].Trim());
+				skillInfo.Attack = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Evasion = float.Parse(inStrings[index].Trim());
+				skillInfo.Evasion = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Critical = float.Parse(inStrings[index].Trim());
+				skillInfo.Critical = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Mana = float.Parse(inStrings[index].Trim());
+				skillInfo.Mana = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Accuracy = float.Parse(inStrings[index].Trim());
+				skillInfo.Accuracy = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
@@ -587,7 +588,7 @@ public partial class GameDataTables{
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Height = float.Parse(inStrings[index].Trim());
+				skillInfo.Height = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
@@ -597,7 +598,7 @@ public partial class GameDataTables{
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Radius = float.Parse(inStrings[index].Trim());
+				skillInfo.Radius = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
@@ -607,7 +608,7 @@ public partial class GameDataTables{
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				skillInfo.Luck = float.Parse(inStrings[index].Trim());
+				skillInfo.Luck = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			
 			if(skillInfo.Level != 0){
@@ -1032,7 +1033,7 @@ public partial class GameDataTables{
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.DamageScale = float.Parse(inStrings[index].Trim());
+				projectileInfo.DamageScale = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
@@ -1052,17 +1053,17 @@ public partial class GameDataTables{
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.Recoil = float.Parse(inStrings[index].Trim());
+				projectileInfo.Recoil = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.Spread = float.Parse(inStrings[index].Trim());
+				projectileInfo.Spread = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.RateScale = float.Parse(inStrings[index].Trim());
+				projectileInfo.RateScale = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
@@ -1072,17 +1073,17 @@ public partial class GameDataTables{
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.ReloadTime = float.Parse(inStrings[index].Trim());
+				projectileInfo.ReloadTime = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.Sway = float.Parse(inStrings[index].Trim());
+				projectileInfo.Sway = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.Handling = float.Parse(inStrings[index].Trim());
+				projectileInfo.Handling = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
@@ -1099,12 +1100,12 @@ public partial class GameDataTables{
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.Zoom = float.Parse(inStrings[index].Trim());
+				projectileInfo.Zoom = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			
 			if(string.Empty != inStrings[index].Trim()){
-				projectileInfo.Velocity = float.Parse(inStrings[index].Trim());
+				projectileInfo.Velocity = float.Parse(inStrings[index].Trim(), CultureInfo.InvariantCulture);
 			}
 			++index;
 			

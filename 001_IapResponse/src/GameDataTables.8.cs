@@ -779,12 +779,11 @@ public partial class GameDataTables {
 
     /// <summary>
     /// Only the exact empty string falls back to the default. Whitespace, non-numeric text or null
-    /// throws. float.Parse follows the current culture, so the decimal separator depends on the
-    /// device locale.
+    /// throws. The decimal separator is always ".", whatever the device locale.
     /// </summary>
     private float ParseFloat ( string _value ,   float _defaultValue = 0f ) {
         if ( string.Empty != _value ) {
-            return float . Parse ( _value );
+            return float . Parse ( _value , System.Globalization.CultureInfo.InvariantCulture );
         }
 
         return _defaultValue;

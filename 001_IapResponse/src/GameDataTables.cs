@@ -254,7 +254,7 @@ public partial class GameDataTables
 			num++;
 			if (string.Empty != array2[num].Trim())
 			{
-				item.Chance = float.Parse(array2[num].Trim());
+				item.Chance = float.Parse(array2[num].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 			}
 			// Rows with EffectId 0 are dropped. Rows sharing an id are kept in file order.
 			if (item.EffectId != 0)
