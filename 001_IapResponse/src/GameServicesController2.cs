@@ -112,7 +112,7 @@ public class GameServicesController2 : MonoBehaviour
 			{
 				GameContext.Options.SetJson( System.Text.Encoding.Default.GetString(cloudData.bytesValue) );
 			} else if (cloudData.key.CompareTo("unknownherogameinfo") == 0) {
-				GameContext.Options.SetGameInfoJson( System.Text.Encoding.Default.GetString(cloudData.bytesValue) );
+				GameContext.Options.SetGameInfoJson( System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(System.Text.Encoding.UTF8.GetString(cloudData.bytesValue))) );
 			}
 		}
 	}
