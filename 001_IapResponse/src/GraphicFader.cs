@@ -39,8 +39,10 @@ public class GraphicFader : MonoBehaviour {
 		
 		if(null != image) {
 			image.color += new Color(0, 0, 0, 1);
+			image.CrossFadeAlpha(1, 0, IgnoreTimeScale);
 		} else if(null != text) {
 			text.color += new Color(0, 0, 0, 1);
+			text.CrossFadeAlpha(1, 0, IgnoreTimeScale);
 		}
 		faded = false;
 		elapsed = 0;
