@@ -409,7 +409,7 @@ public partial class ItemInventory {
 
         List<int> candidates = new List<int>();
         ItemData itemData = null;
-        for (int i = 1; i < LimitTable.Count; ++i)
+        for (int i = 0; i < LimitTable.Count; ++i)
         {
             if( !GameDataTables.Instance.ItemsById.TryGetValue( LimitTable[ i ], out itemData ) )
                 continue;
@@ -429,7 +429,7 @@ public partial class ItemInventory {
             candidates.Add(LimitTable[i]);
         }
         
-        return _CreateItem(candidates[UnityEngine.Random.Range(1, candidates.Count)], grade);
+        return _CreateItem(candidates[UnityEngine.Random.Range(0, candidates.Count)], grade);
     }
 
     public Item CreateItemByIndex(int index)
