@@ -793,7 +793,7 @@ public partial class ItemInventory
 				text = text + "\"" + Convert.ToBase64String(skillItems[i].GetBinary()) + "\"]";
 			}
 		}
-		return text;
+		return (skillItems.Count == 0) ? "[]" : text;
 	}
 
 	private Item _CreateItemHero(int a)
@@ -1017,7 +1017,7 @@ public partial class ItemInventory
 				text = text + skillItems[i].GetJson() + "]";
 			}
 		}
-		return text;
+		return (skillItems.Count == 0) ? "[]" : text;
 	}
 
 	public Item HasCollectionItem(int a)
