@@ -101,7 +101,7 @@ public partial class ItemInventory
 			string ret = "{";
 
 			ret += "\"nType\"" + ":" + Tier;
-			ret += ",\"fValue\"" + ":" + Amount;
+			ret += ",\"fValue\"" + ":" + Amount.ToString( System.Globalization.CultureInfo.InvariantCulture );
 
 			ret += "}";
 			return ret;
@@ -259,7 +259,7 @@ public partial class ItemInventory
 			
 			// The field order must match SetBinary: one slot byte, two booleans, then the 64-bit
 			// key.
-			list.Add( ( byte )MainSlot );
+			list.Add( ( byte )EquipSlots[ 0 ] );
 			list.Add( BitConverter.GetBytes( IsNew ) );
 			list.Add( BitConverter.GetBytes( IsLocked ) );
 			list.Add( BitConverter.GetBytes( Key ) );
