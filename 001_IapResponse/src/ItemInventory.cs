@@ -148,6 +148,9 @@ public partial class ItemInventory
       }
     }
 
+    if (items.Count == 0)
+      json += "]";
+
     return json;
   }
 
@@ -507,6 +510,9 @@ public partial class ItemInventory
         json += "\"" + System.Convert.ToBase64String(items[idx].GetBinary()) + "\"" + "]";
       }
     }
+
+    if (items.Count == 0)
+      json += "]";
 
     return json;
   }
