@@ -145,9 +145,11 @@ public partial class ItemMakerPanel : UiPanel {
 			return;
 		}
 		if(this.materialItem.Durability <= 0) {
+			this.materialItem = null;
 			return;
 		}
 		if(this.selectedItem.Index + 900000 != this.materialItem.Index) {
+			this.materialItem = null;
 			return;
 		}
 		this.materialItem.IsMarked = true;
