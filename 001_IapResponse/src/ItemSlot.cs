@@ -40,9 +40,10 @@ public class ItemSlot : MonoBehaviour
 		EventDispatcher.Instance.RemoveListener("EVENT_SelectItemInInven", OnSelectItemInInven);
 		EventDispatcher.Instance.RemoveListener("EVENT_UpdateItemCheck", OnUpdateItemCheck);
 
-		// Cleared so a disabled slot holds no stale item; index-driven kinds refetch it from
-		// ItemInventory on the next UpdateState.
-		mItemInfo = null;
+		// Cleared for index-bound slots so a disabled slot holds no stale item; index-driven kinds
+		// refetch it from ItemInventory on the next UpdateState.
+		if (mCachedIndex >= 0)
+			mItemInfo = null;
 	}
 
 	public void InitChest(SlotKind ctType)
