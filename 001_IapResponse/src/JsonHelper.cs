@@ -39,7 +39,7 @@ public static class JsonHelper
             } else if (fieldValue is bool) {
                 result [fields [index].Name] = (JsonValue)(bool)fieldValue;
             } else {
-                result [fields [index].Name] = (JsonValue)(fieldValue.ToString ());
+                result [fields [index].Name] = (JsonValue)(fieldValue == null ? null : fieldValue.ToString ());
             }
         }
         return result;
@@ -50,16 +50,18 @@ public static class JsonHelper
         List<string> parts = new List<string>();
         string current = string.Empty;
         bool inQuotes = false;
+        bool escaped = false;
         int depth = 0;
         // Input such as "\"k\":{\"a\":1}" split on ':' with topLevelOnly gives "\"k\"" and
         // "{\"a\":1}".
         for (int i = 0; i < text.Length; i++)
         {
-            if (text[i] == '"')
+            if (text[i] == '"' && !escaped)
             {
-                // Every quote toggles the state, with no handling of escaped quotes.
+                // Every unescaped quote toggles the state.
                 inQuotes = !inQuotes;
             }
+            escaped = inQuotes && !escaped && text[i] == '\\';
             if (text[i] == '{' || text[i] == '[')
             {
                 depth++;
