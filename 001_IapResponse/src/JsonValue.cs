@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Class containing a JSON value.
@@ -198,7 +199,7 @@ public class JsonValue {
 		if (Kind == Color2.Number)
 		{ 
 			// Numbers print through float formatting.
-			return string.Empty + Payload;
+			return Convert.ToString (Payload, CultureInfo.InvariantCulture);
 		} 
 		return "\"" + Payload + "\"";
 	}
@@ -418,7 +419,7 @@ public class JsonValue {
 
 			Payload = s;
 		}
-		else if (float.TryParse (s, out f))
+		else if (float.TryParse (s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out f))
 		{
 			Kind = Color2.Number;
 			Payload = f;
