@@ -39,7 +39,7 @@ public partial class MakingPanel : MonoBehaviour
 			if (108 != elem.GetKind())
 				return false;
 
-			if (sacrificeSlots[1] == null)
+			if (sacrificeSlots[0] == null)
 			{
 				elem.IsMarked = false;
 				sacrificeSlots[0] = elem;
@@ -138,7 +138,7 @@ public partial class MakingPanel : MonoBehaviour
 				RefreshMaterialSlots();
 				return true;
 			}
-			else if (elem == sacrificeSlots[0])
+			else if (elem == sacrificeSlots[1])
 			{
 				elem.IsMarked = true;
 				sacrificeSlots[1] = null;
@@ -203,7 +203,7 @@ public partial class MakingPanel : MonoBehaviour
 				RefreshMaterialSlots();
 				return (true);
 			}
-			else if (elem == sacrificeSlots[0])
+			else if (elem == sacrificeSlots[1])
 			{
 				elem.IsMarked = true;
 				sacrificeSlots[1] = null;
@@ -624,7 +624,7 @@ public partial class MakingPanel : MonoBehaviour
 		EventDispatcher.Instance.Fire(true, "eS_Lobby");
 		GameContext.Options.Save();
 
-		for (int i = 1; i < sacrificeSlots.Length; ++i)
+		for (int i = 0; i < sacrificeSlots.Length; ++i)
 		{
 			if (null != sacrificeSlots[i])
 			{
@@ -677,7 +677,7 @@ public partial class MakingPanel : MonoBehaviour
 		if (null != sacrificeSlots[0])
 		{
 			del_mat = new Default_MaterialInfo();
-			del_mat.index = sacrificeSlots[1].Index;
+			del_mat.index = sacrificeSlots[0].Index;
 			del_mat.count = materialCounter.Value;
 			msg.del_materials.Add(del_mat);
 		}
@@ -686,7 +686,7 @@ public partial class MakingPanel : MonoBehaviour
 
 		if (null != sacrificeSlots[0])
 		{
-			ItemInventory.GetInstance().SubtractMaterial(sacrificeSlots[1].GetMaterialId(), materialCounter.GetAmount());
+			ItemInventory.GetInstance().SubtractMaterial(sacrificeSlots[0].GetMaterialId(), materialCounter.GetAmount());
 			sacrificeSlots[0].IsMarked = false;
 			sacrificeSlots[0] = null;
 		}
