@@ -171,6 +171,7 @@ public partial class MakingPanel : MonoBehaviour
 		GemCost.Value = GameDataTables.Instance.GetEventSkullGemCost(skullCounter.Value);
 		if (GameContext.Options.PlayerRank < GemCost.Value)
 		{
+			skullCounter.Value /= 2;
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;
 		}
