@@ -478,7 +478,7 @@ public partial class MakingPanel : MonoBehaviour
 		if (false == GameDataTables.GetInstance().ItemsById.TryGetValue(SelectedMaterialId, out info))
 			return;
 
-		selectedIcon.gameObject.SetActive(false);
+		selectedIcon.gameObject.SetActive(true);
 		selectedIcon.SetSprite(info.IconName);
 		selectedIcon.SetColor(GameDataTables.Instance.GetIconColor(info));
 		gradeIcon.SetTint(GameDataTables.GetInstance().GetGradeColor(info.Count));

@@ -15,7 +15,7 @@ public partial class MakingPanel : MonoBehaviour
         {
             return;
         }
-        selectedIcon.gameObject.SetActive(false);
+        selectedIcon.gameObject.SetActive(true);
         selectedIcon.Set(_item.IconName);
         selectedIcon.color = GameDataTables.Instance.GetIconColor(_item);
         gradeIcon.color = GameDataTables.Instance.GetGradeColor(_item.Count);
