@@ -438,9 +438,16 @@ public class MessagePopup : UiPanel
 		else if (currentMsg.Kind == MsgKind.Transfer)
 		{
 			MessageDef.Send_Msg_C_GetTransferAccount transferMsg = new MessageDef.Send_Msg_C_GetTransferAccount();
-			// The entry must be a decimal number that fits in a long. Convert.ToInt64 throws on
-			// anything else, before the callback and Hide run.
-			transferMsg.transfer_id = System.Convert.ToInt64(couponText.text);
+			// The entry must be a decimal number that fits in a long. Anything else shows the
+			// error text and keeps the popup open, before the callback and Hide run.
+			long transferId;
+			if (!long.TryParse(couponText.text, out transferId))
+			{
+				SoundManager.Instance.PlaySND("Error", 0f);
+				errorLabel.text = GameContext.GetLocalizeString("#MSG_ENTER_TRANSFERID");
+				return;
+			}
+			transferMsg.transfer_id = transferId;
 			GameContext.LoginNetwork.Send(transferMsg);
 		}
 
