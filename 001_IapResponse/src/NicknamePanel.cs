@@ -70,7 +70,7 @@ public class NicknamePanel : UiPanel
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 		// The server check must have succeeded before a change is offered.
-		if (this.checkState != 1)
+		if (this.checkState != 1 || this.lastCheckedNickname.CompareTo(this.nicknameValue.lzk) != 0)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
