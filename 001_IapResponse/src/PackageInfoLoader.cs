@@ -15,15 +15,15 @@ public class PackageInfoLoader : MonoSingleton<PackageInfoLoader>
 
     private void OnPackageInfoLoaded(string source)
     {
-        // The native text needs at least five '|' fields; fewer throws IndexOutOfRangeException
+        // The native text needs at least six '|' fields; fewer throws IndexOutOfRangeException
         // and listeners are never told.
         string[] result = source.Split('|');
         CurrentPackageInfo.versionName = result[0];
         CurrentPackageInfo.versionCode = result[1];
         CurrentPackageInfo.packageName = result[2];
         CurrentPackageInfo.lastUpdateTime = System.Convert.ToInt64(result[3]);
-        CurrentPackageInfo.sharedUserId = result[3];
-        CurrentPackageInfo.sharedUserLabel =result[4];
+        CurrentPackageInfo.sharedUserId = result[4];
+        CurrentPackageInfo.sharedUserLabel =result[5];
         PackageInfoLoaded.Invoke(CurrentPackageInfo);
     }
 

@@ -281,7 +281,7 @@ public class NotificationInfo
 }
 
 // Address book and package info (AndroidContactInfo = Contact, AN_PackageInfo = PackageAppInfo): there is no address book,
-// so contacts come back empty; the package is the running program ("versionName|versionCode|package|lastUpdate|label").
+// so contacts come back empty; the package is the running program ("versionName|versionCode|package|lastUpdate|sharedUserId|sharedUserLabel").
 public static class ContactService
 {
     public static void LoadContacts() { MessageBridge.Answer("ContactLoader", "OnContactsLoaded", ""); }
@@ -290,7 +290,7 @@ public static class ContactService
         System.Reflection.Assembly a = System.Reflection.Assembly.GetEntryAssembly() ?? typeof(ContactService).Assembly;
         Version v = a.GetName().Version;
         long t = (long)(System.IO.File.GetLastWriteTimeUtc(a.Location) - new DateTime(1970, 1, 1)).TotalMilliseconds;
-        MessageBridge.Answer("PackageInfoLoader", "OnPackageInfoLoaded", v + "|" + v.Major + "|" + a.GetName().Name + "|" + t + "|");
+        MessageBridge.Answer("PackageInfoLoader", "OnPackageInfoLoaded", v + "|" + v.Major + "|" + a.GetName().Name + "|" + t + "||");
     }
 }
 
