@@ -8,7 +8,7 @@ public class PlatformBouncer : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (0f < MinHeight && MinHeight < gameObject.transform.localPosition.y || MinHeight <= 0f && gameObject.transform.localPosition.y < MinHeight) {
+		if (0f < range && gameObject.transform.localPosition.y < MinHeight || range < 0f && MinHeight < gameObject.transform.localPosition.y) {
 			gameObject.transform.localPosition = startPosition;
 		}
 		// Speed is scaled by range: range 4 with Speed 0.5 moves 2 units per second, and a
