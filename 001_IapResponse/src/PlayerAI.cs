@@ -578,13 +578,16 @@ public class PlayerAI : EnemyBehaviour
 			for (int i = 0; i < GameContext.ClientHandler.characters_.Count; ++i)
 			{
 				character = GameContext.ClientHandler.characters_[i];
-				Offset = character.transform.localPosition - Body.transform.localPosition;
+				Vector3 diff = character.transform.localPosition - Body.transform.localPosition;
 
-				if (Offset.sqrMagnitude < very_near_)
+				if (diff.sqrMagnitude < very_near_)
 				{
+					Offset = diff;
 					return true;
 				}
 			}
+
+			Offset = target_.transform.localPosition - Body.transform.localPosition;
 		}
 		else
 		{
