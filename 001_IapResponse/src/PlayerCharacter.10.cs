@@ -240,7 +240,7 @@ public partial class PlayerCharacter : MonoBehaviour
           EffectManager.Instance.Show("Effect_Focus", gameObject);
           AddBuff(null, 14, 0.5f, 3600f);
         }
-        else if (CurrentHp < BaseDamage * 0.4f)
+        else if (GameContext.ClientHandler.IsRankDungeon() == false && CurrentHp < BaseDamage * 0.4f)
         {
           IsDying = true;
           EffectManager.Instance.Show("Effect_Berserker", gameObject);
