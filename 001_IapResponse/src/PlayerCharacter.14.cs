@@ -18,7 +18,7 @@ public partial class PlayerCharacter : MonoBehaviour
         {
             if( this.Role == CharacterRole.NORMAL )
             {
-                dropCount = this.Data.jpq;
+                dropCount = 1;
                 if( GameContext.ClientHandler.IsHuntMode() )
                 {
                     this.CreateDropItem( FDef.ITEM_ID_BRONZE_KEY, -1 );
@@ -70,7 +70,7 @@ public partial class PlayerCharacter : MonoBehaviour
                 }
                 else if( GameContext.ClientHandler.IsLegendMode() )
                 {
-                    dropCount = 0;
+                    dropCount = this.Data.jpq;
                 }
                 else if( GameContext.ClientHandler.IsEventMode() )
                 {
