@@ -18,7 +18,7 @@ public partial class PlayerCharacter : MonoBehaviour
     /// </summary>
     private void CheckSkillTrigger(int slotIndex, bool force)
     {
-        if (SkillArray.Length < slotIndex)
+        if (SkillArray.Length <= slotIndex)
             return;
 
         if (true == IsSkillDelay(force))
