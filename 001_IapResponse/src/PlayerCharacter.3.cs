@@ -1173,7 +1173,7 @@ public partial class PlayerCharacter : MonoBehaviour
                 case -16:
                     {
                         sprites = ResourceLoader.Instance.LoadAll<Sprite>("#ATTR_FREEZEOFF");
-                        if (WeaponKind == WeaponKind2.GUARD || WeaponKind == WeaponKind2.MAGIC || index < 1 || sprites.Length <= index)
+                        if (null == AltItemRenderer || WeaponKind == WeaponKind2.GUARD || WeaponKind == WeaponKind2.MAGIC || index < 1 || sprites.Length <= index)
                         {
                             return;
                         }
@@ -1196,7 +1196,7 @@ public partial class PlayerCharacter : MonoBehaviour
                 case -14:
                     {
                         sprites = ResourceLoader.Instance.LoadAll<Sprite>("PlayButton");
-                        if (WeaponKind == WeaponKind2.BOW || WeaponKind == WeaponKind2.BOW || index < 1 || sprites.Length <= index)
+                        if (null == AltItemBackground || WeaponKind == WeaponKind2.BOW || WeaponKind == WeaponKind2.BOW || index < 1 || sprites.Length <= index)
                         {
                             return;
                         }

@@ -278,7 +278,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				sprites = ResourceLoader.Instance.LoadAll<Sprite>("Sprites/Books");
 				// Books show only for magic weapons, quivers only for bows, and shields for
 				// anything but bows.
-				if( WeaponKind2.Melee == WeaponKind || WeaponKind2.Bow == WeaponKind || index < 0 || sprites.Length <= index)  {
+				if( null == AltItemRenderer || WeaponKind2.Melee == WeaponKind || WeaponKind2.Bow == WeaponKind || index < 0 || sprites.Length <= index)  {
 					return;
 				}
 				AltItemRenderer.enabled = true;
@@ -296,7 +296,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 			case 23 :
 				sprites = ResourceLoader.Instance.LoadAll<Sprite>("Sprites/Quivers");
-				if( WeaponKind2.Magic == WeaponKind || WeaponKind2.Melee == WeaponKind || index < 0 || sprites.Length <= index ) {
+				if( null == AltItemBackground || WeaponKind2.Magic == WeaponKind || WeaponKind2.Melee == WeaponKind || index < 0 || sprites.Length <= index ) {
 					return;
 				}
 				AltItemBackground.enabled = true;
