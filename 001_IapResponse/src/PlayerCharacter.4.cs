@@ -400,7 +400,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				Stats2[50] = Data.Health * 0.6f;
 				Stats2[1] = Data.MoveSpeed;
 			}
-			else
+			else if (!GameContext.ClientHandler.IsHuntMode())
 			{
 				Stats2[50] = Data.Health;
 				Stats2[1] = Data.MoveSpeed;
