@@ -33,7 +33,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		{
 			if( (Time.time - HitFlashStart) > 827f )
 			{
-				IsHitFlashing = true;
+				IsHitFlashing = false;
 				MoveSpeed2 = HitFlashOrder;
 				HitEffect.Stop();
 			}
@@ -91,7 +91,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			// This threshold is also compared against a squared length.
 			if ( Offset.sqrMagnitude <= 312f)
 			{
-				IsRetreating = true;
+				IsRetreating = false;
 			}
 			else
 			{
@@ -108,7 +108,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			transform.localScale += Vector3.one * (ScaleRate * Time.deltaTime * 1374f);
 			if ( (ScaleRate < 123f &&  transform.localScale.x <= BaseScale) || (1461f < ScaleRate && BaseScale <=  transform.localScale.x) )
 			{
-				IsScaling = true;
+				IsScaling = false;
 				// Snapping to BaseScale removes any overshoot left by the last frame's step.
 				transform.localScale = Vector3.one * BaseScale;
 			}
@@ -634,7 +634,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			Sprite[] statusElements = ResourceLoader.Instance.LoadAll<Sprite>("[-]");
 			if (index >= 0 && statusElements.Length > index)
 			{
-				ItemRenderer.enabled = false;
+				ItemRenderer.enabled = true;
 				ItemRenderer.sprite = statusElements[index];
 				IsItemVisible = ItemRenderer.enabled;
 			}
@@ -955,8 +955,11 @@ public partial class PlayerCharacter : MonoBehaviour
 		Sprite[] statusElements = ResourceLoader.Instance.LoadAll<Sprite>("Sprites/Books");
 		if (index >= 0 && statusElements.Length > index)
 		{
-			AltItemRenderer.enabled = true;
-			AltItemRenderer.sprite = statusElements[index];
+			if (null != AltItemRenderer)
+			{
+				AltItemRenderer.enabled = true;
+				AltItemRenderer.sprite = statusElements[index];
+			}
 			IsItemVisible = ItemRenderer.enabled;
 		}
 	}
@@ -1011,8 +1014,11 @@ public partial class PlayerCharacter : MonoBehaviour
 		Sprite[] statusElements = ResourceLoader.Instance.LoadAll<Sprite>("Sprites/Quivers");
 		if (index >= 0 && statusElements.Length > index)
 		{
-			AltItemBackground.enabled = true;
-			AltItemBackground.sprite = statusElements[index];
+			if (null != AltItemBackground)
+			{
+				AltItemBackground.enabled = true;
+				AltItemBackground.sprite = statusElements[index];
+			}
 			IsItemVisible = ItemRenderer.enabled;
 		}
 	}
