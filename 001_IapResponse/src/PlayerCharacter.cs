@@ -491,8 +491,11 @@ public partial class PlayerCharacter : MonoBehaviour {
 			return;
 		}
 
-		AltItemRenderer.enabled = true;
-		AltItemRenderer.sprite = attr_col[local_index];
+		if (null != AltItemRenderer)
+		{
+			AltItemRenderer.enabled = true;
+			AltItemRenderer.sprite = attr_col[local_index];
+		}
 
 		IsItemVisible = ItemRenderer.enabled;
 	}
@@ -513,7 +516,10 @@ public partial class PlayerCharacter : MonoBehaviour {
 			{	
 				for( int i = 0; i < SkillArray.Length; i++ )
 				{
-					SkillArray[i].Action.OnDestroyGObject();
+					if( SkillArray[i] != null )
+					{
+						SkillArray[i].Action.OnDestroyGObject();
+					}
 				}
 			}
 			else
