@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 /// <summary>
@@ -859,10 +860,10 @@ public class PlayerProfile2
 		json = json + ",\"bCostume\":" + this.CostumeEnabled;
 		json = json + ",\"bHideHitEffect\":" + this.HideHitEffect;
 		json = json + ",\"nDamageDisplay\":" + this.DamageDisplay;
-		// "#.0" keeps one decimal and uses the current culture's separator. For example, 1 gives
+		// "#.0" keeps one decimal and always uses "." as the separator. For example, 1 gives
 		// "1.0", 0.5 gives ".5" and 0 gives ".0".
-		json = json + ",\"fMusicVolume\":" + this.MusicVolume.ToString("#.0");
-		json = json + ",\"fSoundVolume\":" + this.SoundVolume.ToString("#.0");
+		json = json + ",\"fMusicVolume\":" + this.MusicVolume.ToString("#.0", CultureInfo.InvariantCulture);
+		json = json + ",\"fSoundVolume\":" + this.SoundVolume.ToString("#.0", CultureInfo.InvariantCulture);
 		json = json + ",\"bLayerDialog\":" + this.LayerDialog;
 		json = json + ",\"bLowQuality\":" + this.LowQuality;
 		json = json + ",\"bScreenSystemSetting\":" + this.ScreenSystemSetting;
