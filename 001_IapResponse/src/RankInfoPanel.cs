@@ -151,6 +151,7 @@ public class RankInfoPanel : MonoBehaviour
 	/// </summary>
 	private void SetRankTrophy(int rank)
 	{
+		TrophyIcon.gameObject.SetActive(true);
 		switch (rank)
 		{
 		case 1:
