@@ -117,6 +117,26 @@ public class RewardItemPanel : MonoBehaviour
     {
         _IsClaiming = true;
 
+        ItemInventory.Item trophyItem = null;
+        if (_Type == 30)
+        {
+            if (GameContext.Options.RewardStage < 200)
+            {
+                trophyItem = ItemInventory.Instance.GetRandomSub(3, 4, true);
+            }
+            else
+            {
+                trophyItem = ItemInventory.Instance.GetRandomTrophyBox(3, 4);
+            }
+
+            if (trophyItem == null)
+            {
+                MessagePopup.SimpleMsg("#MSG_ERROR", true);
+                _IsClaiming = false;
+                return;
+            }
+        }
+
         // 보낸 시간 기준으로 리워드를 지급한다.
         if (0 <= _Type && _Type <= 16 || 29 <= _Type && _Type <= 37)
         {
@@ -244,15 +264,7 @@ public class RewardItemPanel : MonoBehaviour
                 OnPurchaseGem(8);
                 break;
             case 30: // Chest_Trophy
-                ItemInventory.Item r = null;
-                if (GameContext.Options.RewardStage < 200)
-                {
-                    r = ItemInventory.Instance.GetRandomSub(3, 4, true);
-                }
-                else
-                {
-                    r = ItemInventory.Instance.GetRandomTrophyBox(3, 4);
-                }
+                ItemInventory.Item r = trophyItem;
 
                 if (r == null)
                 {
