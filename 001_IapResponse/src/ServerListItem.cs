@@ -65,7 +65,7 @@ public class ServerListItem : MonoBehaviour
         }
         else
         {
-            ServerLabel.color      = Color.white;
+            ServerLabel.color      = itemData.Id == GameContext.Options.ServerId ? Color.green : Color.white;
         }
 	}
 
