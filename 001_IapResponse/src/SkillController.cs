@@ -500,7 +500,7 @@ public class SkillController
 
             if (IsHostPlay())
             {
-                long id = GameContext.ClientHandler.AddSpawnObject(2, config.Slot, obj.transform.localPosition, Vector3.left);
+                long id = GameContext.ClientHandler.AddSpawnObject(2, config.Slot, obj.transform.localPosition, new Vector3(side, 0f, 0f));
                 obj.GetComponent<SkillProjectile>().HostPlay(id, owner, skillSlot, config);
             }
             else
