@@ -218,6 +218,11 @@ public class SkillPanelController : UiPanel
         {
             bAuto = GameContext.Options.bAuto;
 
+            if (null != GameContext.ClientHandler.MyCharacter)
+            {
+                GameContext.ClientHandler.MyCharacter.SetAuto(bAuto);
+            }
+
             // Re-shows the auto root that OnEnable hides while AutoPlayManager runs, and restores
             // the saved auto choice.
             AutoModeRoot.SetActive(true);
