@@ -379,12 +379,15 @@ public partial class SkillProjectile : TagPrefabDestroyer
 
     public void ArcDagger_run()
     {
+        float prevTimer   = timer;
+        float prevElapsed = elapsed;
+
         timer       +=  Time.deltaTime;
         
         elapsed += Time.deltaTime * moveSpeed;
 
-        velocity.x = transform.localPosition.x + Mathf.Cos( aimAngle * Mathf.Deg2Rad ) * elapsed;
-        velocity.y = transform.localPosition.y + range * Mathf.Sin( aimAngle * Mathf.Deg2Rad ) * timer - 1.6f*timer*timer;
+        velocity.x = transform.localPosition.x + Mathf.Cos( aimAngle * Mathf.Deg2Rad ) * (elapsed - prevElapsed);
+        velocity.y = transform.localPosition.y + range * Mathf.Sin( aimAngle * Mathf.Deg2Rad ) * (timer - prevTimer) - 1.6f*(timer*timer - prevTimer*prevTimer);
         transform.localPosition = velocity;
 
     }
