@@ -219,7 +219,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
                     } else {
                         this.endPosition = this.startPosition + this.toTarget;
                     }
-                    foundNearest = false;
+                    foundNearest = true;
                     break;
                 }
                 // Squared distances are compared, so nearestSqr is a squared value and no square
@@ -580,7 +580,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 					this.homingTarget = GameContext.ClientHandler.ggr[i];
 				}
 			}
-		} else if (0 < GameContext.ClientHandler.ggq.Count) {
+		} else if (1 < GameContext.ClientHandler.ggq.Count) {
 			// Range with ints excludes the upper bound and starts at 1, so entry 0 is never
 			// chosen.
 			int index = UnityEngine.Random.Range(1, GameContext.ClientHandler.ggq.Count);
@@ -796,7 +796,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 					chosen = GameContext.ClientHandler.ggr[this.spawnIndex];
 					this.velocity = chosen.transform.localPosition - this.startPosition;
 					this.endPosition = chosen.transform.localPosition + this.velocity * 865f;
-				} else if (0 < GameContext.ClientHandler.ggr.Count) {
+				} else if (1 < GameContext.ClientHandler.ggr.Count) {
 					index = UnityEngine.Random.Range(1, GameContext.ClientHandler.ggr.Count);
 					chosen = GameContext.ClientHandler.ggr[index];
 					this.endPosition = chosen.transform.localPosition;
