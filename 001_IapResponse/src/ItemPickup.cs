@@ -361,7 +361,7 @@ public class ItemPickup : TagPrefabDestroyer
         this.arcEnd = base.transform.localPosition;
         // Looks up to 50 units below for the Ground layer. On a miss, arcEnd keeps the start
         // height.
-        RaycastHit2D hit = Physics2D.Raycast(new Vector2(base.transform.localPosition.x, base.transform.localPosition.y), Vector2.down, 50f, 1 << LayerMask.NameToLayer("Ground"));
+        RaycastHit2D hit = Physics2D.Raycast(new Vector2(base.transform.position.x, base.transform.position.y), Vector2.down, 50f, 1 << LayerMask.NameToLayer("Ground"));
         if (null != hit.collider)
         {
             GameObject playGround = GameObject.Find("PlayGround");

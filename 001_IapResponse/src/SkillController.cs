@@ -1482,7 +1482,7 @@ public class SkillController
         {
             // Looks for Ground up to 20 units below. The hit's y becomes the spawn height used on
             // landing.
-            RaycastHit2D hit = Physics2D.Raycast(new Vector2(startPosition.x, startPosition.y), Vector3.down, 20f, 1 << LayerMask.NameToLayer("Ground"));
+            RaycastHit2D hit = Physics2D.Raycast(new Vector2(owner.transform.position.x, owner.transform.position.y), Vector3.down, 20f, 1 << LayerMask.NameToLayer("Ground"));
 
             if (null != hit.collider)
             {

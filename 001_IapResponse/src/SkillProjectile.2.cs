@@ -377,7 +377,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 		this.startPosition = base.transform.localPosition;
 		// Casts 50 units down onto the Ground layer and converts the hit into canvas local space.
 		// With no hit, endPosition keeps its earlier value.
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(new Vector2(this.startPosition.x, this.startPosition.y), Vector2.down, 50f, 1 << LayerMask.NameToLayer("Ground"));
+		RaycastHit2D raycastHit2D = Physics2D.Raycast(new Vector2(base.transform.position.x, base.transform.position.y), Vector2.down, 50f, 1 << LayerMask.NameToLayer("Ground"));
 		if (null != raycastHit2D.collider)
 		{
 			Vector3 vector = GameContext.MainCanvasObject.transform.InverseTransformPoint(raycastHit2D.point.x, raycastHit2D.point.y, 0f);

@@ -355,7 +355,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 
         // The ray looks down 50 units on the Ground layer only. If nothing is hit, endPosition
         // keeps whatever value it already had.
-        RaycastHit2D hit2D = Physics2D.Raycast(new Vector2(startPosition.x, startPosition.y), -Vector2.up, 50f, 1 << LayerMask.NameToLayer("Ground"));
+        RaycastHit2D hit2D = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y), -Vector2.up, 50f, 1 << LayerMask.NameToLayer("Ground"));
         if (null != hit2D.collider)
         {
             // The hit point is in world space. It is converted into the main canvas's local space

@@ -90,7 +90,8 @@ public partial class SkillProjectile : TagPrefabDestroyer {
         // sprite at the end position.
         base.transform.localEulerAngles = new Vector3(0f, 0f, Mathf.Atan2(endPosition.y - base.transform.localPosition.y, endPosition.x - base.transform.localPosition.x) * 180f / 3.1415927f);
         // The strike is cut short at the first Ground collider within 50 units along its path.
-        RaycastHit2D hit = Physics2D.Raycast(new Vector2(startPosition.x, startPosition.y), velocity, 50f, 1 << LayerMask.NameToLayer("Ground"));
+        Vector3 worldStart = GameContext.MainCanvasObject.transform.TransformPoint(startPosition);
+        RaycastHit2D hit = Physics2D.Raycast(new Vector2(worldStart.x, worldStart.y), velocity, 50f, 1 << LayerMask.NameToLayer("Ground"));
         if (null != hit.collider) {
             // The hit point is in world space. Converting it into main canvas local space puts
             // endPosition in the same space as localPosition.
