@@ -84,6 +84,8 @@ public partial class SkillUpgradePanel : MonoBehaviour
 				string key;
 				if (data.EffectType.CompareTo("focus") == 0)
 					key = "#MSG_CRITDAMAGE";
+				else if (data.EffectType.CompareTo("sworddance") == 0)
+					key = "#MSG_CRITCHANCE";
 				else if (data.EffectType.CompareTo("heal") == 0 || data.EffectType.CompareTo("dotheal") == 0)
 					key = "#MSG_REGENERATION";
 				else if (data.EffectType.CompareTo("useshield") == 0)
