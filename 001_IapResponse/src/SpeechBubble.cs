@@ -39,6 +39,7 @@ public class SpeechBubble : TagPrefabDestroyer {
             // A duration of zero or less leaves the text showing with the background hidden.
             if (0f < b && base.gameObject.activeSelf) {
                 // Started by name so that OnDisable can stop it by the same name.
+                base.StopCoroutine("CoMsg");
                 base.StartCoroutine("CoMsg", (object)b);
             }
         }
