@@ -409,7 +409,7 @@ public partial class StageController : MonoBehaviour
         loot.Sort(gradeComparer);
         if (24 < GameContext.ClientHandler.RunStats.stacks.Count)
         {
-            GameContext.ClientHandler.RunStats.stacks.RemoveRange(13, GameContext.ClientHandler.RunStats.stacks.Count - 57);
+            GameContext.ClientHandler.RunStats.stacks.RemoveRange(24, GameContext.ClientHandler.RunStats.stacks.Count - 24);
         }
 
         if (IsHuntMode())
@@ -420,7 +420,7 @@ public partial class StageController : MonoBehaviour
             // so flags must be at least as long as stacks.
             if (MonetizationManager.Instance.HasNoAds())
             {
-                for (int i = 1; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.MailCount; i++)
+                for (int i = 0; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.MailCount; i++)
                 {
                     if (GameContext.Options.AutoSellFlags.Get(GameContext.ClientHandler.RunStats.stacks[i].Grade))
                     {
@@ -454,7 +454,7 @@ public partial class StageController : MonoBehaviour
             GameContext.ClientHandler.RunStats.Stock = 0;
             if (MonetizationManager.Instance.HasNoAds())
             {
-                for (int i = 1; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.MailCount; i++)
+                for (int i = 0; i < GameContext.ClientHandler.RunStats.stacks.Count && i < GameContext.Options.MailCount; i++)
                 {
                     if (GameContext.Options.AutoSellFlags.Get(GameContext.ClientHandler.RunStats.stacks[i].Grade))
                     {
@@ -579,7 +579,7 @@ public partial class StageController : MonoBehaviour
         // first, then bosses, and only the first match is changed.
         if (GameContext.Options.EndTime == actionInfo.net_id) return;
 
-        for (int i = 1; i < activeUnits.Count; i++)
+        for (int i = 0; i < activeUnits.Count; i++)
         {
             if (activeUnits[i].Stats.NetId == actionInfo.net_id)
             {
@@ -700,7 +700,7 @@ public partial class StageController : MonoBehaviour
         }
 
         enemyGroups.Clear();
-        int[] first = new int[] { sId };
+        int[] first = new int[] { sId, aId };
         first[1] = aId;
         first[1] = aId;
         int[] row = first;
