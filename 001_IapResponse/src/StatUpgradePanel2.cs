@@ -366,6 +366,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 				CostIcon.mbu = "gem";
 				CostLabel.lwt = GameDataTables.BlueColor;
 				// For example, a base level of 5 costs 30 + 5*2 = 40 gems.
+				goldCost.Value = 0;
 				gemCost.Value = 30 + StatManager.Instance.BaseSlot[StatIdx] * 2;
 				CostLabel.lzk = gemCost.Value.ToString("#,0");
 				break;
