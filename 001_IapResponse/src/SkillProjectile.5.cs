@@ -278,7 +278,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
         }
         // Idle projectiles deal no damage. The branches below go idle before ProcessDamage, so
         // later clashes are ignored.
-        if ( 0 == stateMachine.StateName.CompareTo ( "eS_Idle" ) )
+        if ( null == stateMachine.StateName || 0 == stateMachine.StateName.CompareTo ( "eS_Idle" ) )
         {
             return;
         }

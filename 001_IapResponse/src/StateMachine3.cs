@@ -30,7 +30,7 @@ public class StateMachine3<T> {
 	}
 
 	public string StateName {
-		get { return currentState.Description; }
+		get { return currentState != null ? currentState.Description : null; }
 	}
 
 	public void Run() {
