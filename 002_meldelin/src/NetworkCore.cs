@@ -250,8 +250,8 @@ public class NetworkCore
                 return;
             }
 
-            // Any exception ends the loop without posting another read and without queuing an
-            // event.
+            // Any exception ends the loop without posting another read; a failure other than
+            // disposal queues a Disconnect unless the client was stopped.
             realReadSize = m_netStream.EndRead(result);
         }
         catch (ObjectDisposedException e)
@@ -260,10 +260,14 @@ public class NetworkCore
         }
         catch (System.IO.IOException e)
         {
+            if (!m_bIsStop)
+                PushEvent(ENetworkEvent.eNE_Disconnect, 0);
             return;
         }
         catch (System.Exception exception)
         {
+            if (!m_bIsStop)
+                PushEvent(ENetworkEvent.eNE_Disconnect, 0);
             return;
         }
 
@@ -285,7 +289,7 @@ public class NetworkCore
 
         if (currentOffset < PACKET_HEADER_SIZE)
         {
-            m_netStream.BeginRead(m_recvBuffer, currentOffset, readSize, new AsyncCallback(ReadCallback), null);
+            BeginReadNext();
             return;
         }
         else if (currentOffset == PACKET_HEADER_SIZE)
@@ -303,13 +307,13 @@ public class NetworkCore
             if (0 < packetSize)
             {
                 readSize = packetSize;
-                m_netStream.BeginRead(m_recvBuffer, currentOffset, readSize, new AsyncCallback(ReadCallback), null);
+                BeginReadNext();
                 return;
             }
         }
         else if (currentOffset < packetSize + PACKET_HEADER_SIZE)
         {
-            m_netStream.BeginRead(m_recvBuffer, currentOffset, readSize, new AsyncCallback(ReadCallback), null);
+            BeginReadNext();
             return;
         }
 
@@ -323,7 +327,20 @@ public class NetworkCore
         readSize = PACKET_HEADER_SIZE;
         packetSize = 0;
         m_recvSize = 0;
-        m_netStream.BeginRead(m_recvBuffer, currentOffset, readSize, new AsyncCallback(ReadCallback), null);
+        BeginReadNext();
+    }
+
+    private void BeginReadNext()
+    {
+        try
+        {
+            m_netStream.BeginRead(m_recvBuffer, currentOffset, readSize, new AsyncCallback(ReadCallback), null);
+        }
+        catch (Exception)
+        {
+            if (!m_bIsStop)
+                PushEvent(ENetworkEvent.eNE_Disconnect, 0);
+        }
     }
 
     /// <summary>
@@ -382,7 +399,7 @@ public class NetworkCore
             // Tick and count are set before BeginWrite so CheckSend sees the send as pending.
             m_lLastSendTick = System.DateTime.Now.Ticks;
             m_nLastPacketIndex = nIndex;
-            m_nSendCnt++;
+            Interlocked.Increment(ref m_nSendCnt);
             m_netStream.BeginWrite(buffer, 0, buffer.Length, new AsyncCallback(WriteCallback), nIndex);
         }
         catch (Exception e)
@@ -402,7 +419,7 @@ public class NetworkCore
     {
         try
         {
-            m_nSendCnt--;
+            Interlocked.Decrement(ref m_nSendCnt);
             Int32 nPacketIndex = (Int32)ar.AsyncState;
             m_nCompletedPacketIndex = nPacketIndex;
 
@@ -587,6 +604,9 @@ public class NetworkCore
         }
 
         m_netStream = m_tcpClient.GetStream();
+        currentOffset = 0;
+        readSize = PACKET_HEADER_SIZE;
+        packetSize = 0;
         m_bIsStop = false;
         
 		m_netStream.BeginRead(m_recvBuffer, 0, PACKET_HEADER_SIZE, new AsyncCallback(ReadCallback), null);
@@ -628,6 +648,9 @@ public class NetworkCore
         }
 
         m_netStream = m_tcpClient.GetStream();
+        currentOffset = 0;
+        readSize = PACKET_HEADER_SIZE;
+        packetSize = 0;
         // Cleared before the first read so ReadCallback does not discard it.
         m_bIsStop = false;
 
