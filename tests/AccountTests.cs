@@ -51,6 +51,25 @@ public class AccountTests
         }
     }
 
+    // On a device whose locale writes decimals with a comma, a volume set on the slider is saved and read back.
+    [Fact]
+    public void VolumeIsSavedUnderACommaLocale()
+    {
+        using (GameSession game = Lobby())
+        {
+            System.Globalization.CultureInfo old = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+            try
+            {
+                Panel<OptionPanel>().m_MusicSlider.Value = 0.5f;
+                game.Wait(1);
+                game.Tap("OptionPanel", "OnClickCloseBtn");
+                Assert.Equal(0.5f, Saved().MusicVolume, 3);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
+        }
+    }
+
     [Fact]
     public void LanguageIsChosenAndSwapsTheFont()
     {
@@ -107,6 +126,23 @@ public class AccountTests
                 GameContext.Options.PlayerRank = 5000;
             }
             Assert.Equal("Hero2", game.Server.Game.Nickname);
+        }
+    }
+
+    // A name edited after a successful check must be checked again before it is sent.
+    [Fact]
+    public void NicknameEditedAfterTheCheckIsNotSent()
+    {
+        using (GameSession game = Lobby("DownMenuPanel", "OnClickInventoryBtn", 10))
+        {
+            game.Tap("InventoryPanel", "OnClickNicknameBtn");
+            Player.Enter("ChangeNicknamePanel", "Hero1");
+            game.Tap("ChangeNicknamePanel", "OnClickDuplicationBtn");
+            Player.Enter("ChangeNicknamePanel", "Hero9");
+            game.Tap("ChangeNicknamePanel", "OnClickOkBtn");
+            Assert.Equal(Text("#MSG_CHECK_DUPLICATION_NICKNAME"), Panel<NicknamePanel>().statusLabel.text);
+            Assert.False(UiPanel.IsShow("MsgPanel"));
+            Assert.Equal("", game.Server.Game.Nickname);
         }
     }
 

@@ -141,6 +141,27 @@ public class GrowthShopTests
         }
     }
 
+    // A passive picked on the Hunt tab, then the Swordsmanship tab viewed: the pick is kept under Hunt.
+    [Fact]
+    public void ClassPanelKeepsAPassiveUnderItsOwnClass()
+    {
+        MessageDef.Recv_Msg_C_GetCharacteristics.CharacteristicInfo hunt = new MessageDef.Recv_Msg_C_GetCharacteristics.CharacteristicInfo { index = 2, tier = 1 };
+        hunt.selected_cnt.AddRange(new int[6]);
+        hunt.passive.AddRange(new int[6]);
+        using (GameSession game = Lobby(100, g => g.Classes[2] = hunt))
+        {
+            game.Tap("DownMenuPanel", "OnClickClassBtn");
+            game.Tap("ClassPanel", "OnClickDescOkBtn");
+            game.Tap("ClassPanel", "OnClickTabHunt");
+            Tap(game, GameObject.Find("ClassPanel").GetComponentsInChildren<TierOptionPanel>().First(), "OnClickPassive0");
+            game.Tap("ClassPanel", "OnClickTabSwordsmanship");
+            game.Tap("ClassPanel", "OnClickPassiveSelectBtn");
+
+            Assert.Equal(1, game.Server.Game.Classes[2].selected_cnt[0]);
+            Assert.False(game.Server.Game.Classes.ContainsKey(1));
+        }
+    }
+
     [Fact]
     public void ExperienceRaisesTheLevelAndTheLevelUpPanelShowsIt()
     {

@@ -57,15 +57,21 @@ public class HuntTests
             int level = server.HuntLevel;
             Assert.Contains("tapped", game.Tap("PadPanel", "OnClickAutoBtn"));
             float bossTrigger = stage.PlayerView.transform.Find("BossTrigger").position.x, hp = stage.Hero.CurrentHp;
-            bool hurt = false, skill1 = false, skill2 = false;
+            bool hurt = false, skill1 = false, skill2 = false, chasers = false, huntHealth = true;
             WaitFor(game, () =>
             {
+                // A hunt's monsters have 1.1 times their table health.
+                foreach (PlayerCharacter e in stage.bossList.Where(e => e.Role == PlayerCharacter.CharacterRole.CHASER))
+                {
+                    chasers = true;
+                    huntHealth &= Mathf.Abs(e.Data.Health * 1.1f - e.BaseDamage) < 0.01f;
+                }
                 hurt |= stage.Hero.CurrentHp < hp;
                 skill1 |= 0f < stage.Hero.Skills2[0].RecoveryTimer;
                 skill2 |= 0f < stage.Hero.Skills2[1].RecoveryTimer;
                 return stage.Hero.transform.position.x > bossTrigger - 3f && stage.bossList.Any(e => e.name.StartsWith("Boss"));
             }, 90);
-            Assert.True(hurt && skill1 && skill2);
+            Assert.True(hurt && skill1 && skill2 && chasers && huntHealth);
             Assert.True(0 < stage.RunStats.Durability);
             // The boss has 6000 HP against the hero's 30 a swing; a nearly beaten boss keeps the test short.
             PlayerCharacter boss = stage.bossList.First(e => e.name.StartsWith("Boss"));
@@ -141,6 +147,7 @@ public class HuntTests
             Assert.True(AutoPlayManager.Instance.huntExpValue > 0f && AutoPlayManager.Instance.totalGoldValue > 0);
             Assert.Equal(1, AutoPlayManager.Instance.savedRound);
             AutoPlayManager.Instance.Stop(true); // the manager outlives the session: end the series as AskStop's yes does
+            Assert.False(stage.Hero.IsPaused2); // the series' end hands the hero back the pad's manual choice
         }
     }
 

@@ -198,6 +198,27 @@ public class InventoryTests
         }
     }
 
+    // The panel closed before the server's answer to a move: on reopening, moves and main tabs are taken again.
+    [Fact]
+    public void CollectionClosedBeforeTheAnswerTakesTabsAgain()
+    {
+        using (GameSession game = Lobby(g => g.Level = 250))
+        {
+            Inventory(game);
+            game.Tap("InventoryPanel", "OnClickCollectionBtn");
+            CollectionPanel collection = GameObject.Find("CollectionPanel").GetComponent<CollectionPanel>();
+            collection.GetComponentsInChildren<TabLabelView>().First(t => t.Tab == TabLabelView.TabIndex.WeaponA).OnClick();
+            game.Tap("CollectionPanel", "OnClickMainTab", "3");
+            GameObject.Find("CollectionPanel/InvenGrid").GetComponentsInChildren<ItemSlot>().First(s => s.CurrentItem?.Key == 1001).OnClickItem();
+            Player.Tap("CollectionPanel", "OnClickCloseBtn");
+            game.Wait(1);
+            UiPanel.Show("CollectionPanel");
+            game.Wait(1);
+            game.Tap("CollectionPanel", "OnClickMainTab", "1");
+            Assert.Equal(CollectionPanel.PanelMode.Attributes, collection.Mode);
+        }
+    }
+
     [Fact]
     public void MailAttachmentIsClaimed()
     {

@@ -14,6 +14,8 @@ public class NetworkTests
     {
         public Recv_Msg_C_Login Login;
         public Recv_Msg_C_GetPlayerInfo Player;
+        public bool Disconnected;
+        public override void OnDisconnect() { Disconnected = true; }
         public override void Recv(Recv_Msg_C_Login msg) { Login = msg; }
         public override void Recv(Recv_Msg_C_GetPlayerInfo msg) { Player = msg; }
     }
@@ -60,6 +62,27 @@ public class NetworkTests
             Pump(net, () => l.Player != null);
             Assert.Equal(0, l.Player.ret);
             Assert.Equal(server.Game.Money["gold"], l.Player.gold);
+        });
+    }
+
+    // The link ends mid-packet (a 10-byte body announced, 3 bytes sent); after Shutdown and a new Connect
+    // the next answer is read from a fresh frame.
+    [Fact]
+    public void ReconnectAfterTheLinkEndedMidPacket()
+    {
+        WithServer((server, net, l) =>
+        {
+            net.Send(new Send_Msg_C_Login { platform = 1, version = 241, machine_id = 42 });
+            Pump(net, () => l.Login != null);
+            lock (server.Sessions)
+                foreach (GameServer.Session s in server.Sessions) { s.Stream.Write(new byte[] { 10, 0, 0, 0, 1, 2, 3 }, 0, 7); s.Client.Close(); }
+            Pump(net, () => l.Disconnected);
+            net.Shutdown();
+            l.Login = null;
+            net.Connect("127.0.0.1", server.GamePort);
+            net.Send(new Send_Msg_C_Login { platform = 1, version = 241, machine_id = 42 });
+            Pump(net, () => l.Login != null);
+            Assert.Equal(0, l.Login.ret);
         });
     }
 }

@@ -142,6 +142,19 @@ public class SocialTests
     }
 
     [Fact]
+    public void DiceWithoutANicknameIsNotRolled()
+    {
+        using (GameSession game = new GameSession())
+        {
+            game.ToGame();
+            game.Tap("EtcPanel", "OnClickChatBtn");
+            game.Tap("2", "OnClick");
+            Say(game, "/dice 5");
+            Assert.Contains(GameContext.GetLocalizeString("#MSG_CHAT_NONAME"), Lines().Last());
+        }
+    }
+
+    [Fact]
     public void NoticeWithKeyShowsOnEtcPanel()
     {
         using (GameSession game = ToChat())

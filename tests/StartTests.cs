@@ -1,5 +1,7 @@
 // The start (example/Player): the scenes as the player builds them, tapped through the start chain against the server stand-in.
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using System.Linq;
 using MessageDef;
 using UnityEngine;
@@ -31,6 +33,27 @@ public class StartTests
             Assert.True(UiPanel.IsShow("EtcPanel"));
             Assert.False(EngineLoop.QuitRequested);
         }
+    }
+
+    // A device whose locale writes decimals with a comma reads the tables as they are written, with a dot.
+    [Fact]
+    public void TablesLoadTheSameUnderACommaLocale()
+    {
+        System.Func<string, GameDataTables> load = culture =>
+        {
+            CultureInfo old = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
+            try
+            {
+                GameDataTables t = (GameDataTables)System.Activator.CreateInstance(typeof(GameDataTables), true);
+                t.Load();
+                return t;
+            }
+            finally { Thread.CurrentThread.CurrentCulture = old; }
+        };
+        GameDataTables dot = load(""), comma = load("fr-FR");
+        Assert.Equal(dot.ItemInfos.Values.Select(m => m.Scale), comma.ItemInfos.Values.Select(m => m.Scale));
+        Assert.Equal(dot.SkillParamsByName.Values.Select(w => w.DamageScale), comma.SkillParamsByName.Values.Select(w => w.DamageScale));
     }
 
     [Fact]
