@@ -32,10 +32,10 @@ public class AntiMacroPanel : UiPanel
 			// characters.
 			text += UnityEngine.Random.Range(1, 4).ToString();
 		}
-		this.Code.lzk = string.Empty;
+		this.Code.text = string.Empty;
 		for (int k = 0; k < 50; k++)
 		{
-			this.Code.lzk += text;
+			this.Code.text += text;
 		}
 	}
 

@@ -86,7 +86,7 @@ public partial class AttrChangePanel : UnityEngine.MonoBehaviour {
         }
         ListRoot.SetActive(!ListRoot.activeSelf);
         if (ListRoot.activeSelf) {
-            TipLabel.lzk = GameContext.GetLocalizeString("#GUIDE_CHANGEATTR");
+            TipLabel.text = GameContext.GetLocalizeString("#GUIDE_CHANGEATTR");
             ItemScroll.gameObject.SetActive(true);
             UpdateTip();
             // The list is scrolled back to the top only when nothing is selected.

@@ -50,7 +50,7 @@ public partial class AttrChangePanel : MonoBehaviour {
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
         ItemInventory.Instance.ChangeAttr(SelectedItem, AttrChangeEntries);
         GameContext.Options.SaveGameInfo();
-        ActionLabel.lzk = GameContext.GetLocalizeString("#OK");
+        ActionLabel.text = GameContext.GetLocalizeString("#OK");
         UpdateState();
         // 정렬 필요
         ItemInventory.Instance.SortItemByGrade(ItemInventory.ItemFilter.Equipment, SelectedItem.Grade, SelectedItem);
@@ -70,7 +70,7 @@ public partial class AttrChangePanel : MonoBehaviour {
             SacrificeIcon.mbu = SacrificeItem.DisplayName;
             SacrificeIcon.lwt = SacrificeItem.GetIconColor();
             GradeColorLabel.lwt = GameDataTables.Instance.GetGradeColor(SacrificeItem.Grade);
-            SacrificeNameLabel.lzk = SacrificeItem.GetMainThumbnailWithBBCode();
+            SacrificeNameLabel.text = SacrificeItem.GetMainThumbnailWithBBCode();
         } else {
             SacrificeIcon.gameObject.SetActive(false);
         }
@@ -89,9 +89,9 @@ public partial class AttrChangePanel : MonoBehaviour {
             GemCost.Value = GameDataTables.Instance.GetChangeAttrByGemCost(SelectedItem.Grade, holdCnt);
             HerbCost.Value = GameDataTables.Instance.GetChangeAttrByHerbCost(SelectedItem.Grade, holdCnt);
         }
-        GoldCostLabel.lzk = GoldCost.Value.ToString("#0");
-        GemCostLabel.lzk = GemCost.Value.ToString("#0");
-        HerbCostLabel.lzk = HerbCost.Value.ToString("#0");
+        GoldCostLabel.text = GoldCost.Value.ToString("#0");
+        GemCostLabel.text = GemCost.Value.ToString("#0");
+        HerbCostLabel.text = HerbCost.Value.ToString("#0");
         if (IsAltCostEnabled) {
             ColorButtonA.lwt = Color.yellow;
             ColorButtonB.lwt = Color.yellow;
@@ -104,9 +104,9 @@ public partial class AttrChangePanel : MonoBehaviour {
         SelectedItem = item;
         ItemIcon.mbu = item.DisplayName;
         ItemIcon.lwt = item.GetIconColor();
-        NameLabel.lzk = item.GetDisplayName();
-        PartsLabel.lzk = item.GetPartsName();
-        GradeLabel.lzk = GameDataTables.Instance.GetGradeName(item.Grade);
+        NameLabel.text = item.GetDisplayName();
+        PartsLabel.text = item.GetPartsName();
+        GradeLabel.text = GameDataTables.Instance.GetGradeName(item.Grade);
         GradeBadge.lwt = GameDataTables.Instance.GetGradeColor(item.Grade);
         NameLabel.lwt = GradeBadge.lwt;
         GradeLabel.lwt = GradeBadge.lwt;

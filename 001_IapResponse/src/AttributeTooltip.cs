@@ -29,41 +29,41 @@ public class AttributeTooltip : MonoBehaviour {
             return;
         }
 
-		NameLabel.lzk = GameDataTables.Instance.GetAttrName( attributeIndex , ItemInventory.Instance.Stats[ attributeIndex ] );
+		NameLabel.text = GameDataTables.Instance.GetAttrName( attributeIndex , ItemInventory.Instance.Stats[ attributeIndex ] );
         // This must run after the generic name lookup so that INT shows the damage name instead.
         if ( attributeIndex == (int)E_CHARACTERISTIC.INT )
         {
-            NameLabel.lzk = GameContext.GetLocalizeString( "#ATTR_DAMAGE" );
+            NameLabel.text = GameContext.GetLocalizeString( "#ATTR_DAMAGE" );
         }
 
         switch ( attributeIndex )
         {
             case (int)E_CHARACTERISTIC.ATTACKSPEED:
         // "#0%" scales by 100, so a value of 150 with a rate of 0.25 shows "150(25%)".
-        DescriptionLabel.lzk = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.ATTACKSPEEDRATE ].ToString("#0%") + ")";
+        DescriptionLabel.text = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.ATTACKSPEEDRATE ].ToString("#0%") + ")";
                 break;
             case (int)E_CHARACTERISTIC.HASTE_WEAP:
-        DescriptionLabel.lzk = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE_WEAP ].ToString("#0%") + ")";
+        DescriptionLabel.text = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE_WEAP ].ToString("#0%") + ")";
                 break;
             case (int)E_CHARACTERISTIC.HASTE_HELM:
-                DescriptionLabel.lzk = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE_HELM ].ToString("#0%") + ")";
+                DescriptionLabel.text = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE_HELM ].ToString("#0%") + ")";
                 break;
             case (int)E_CHARACTERISTIC.HASTE_CHEST:
-        DescriptionLabel.lzk = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE_CHEST ].ToString("#0%") + ")";
+        DescriptionLabel.text = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE_CHEST ].ToString("#0%") + ")";
                 break;
             case (int)E_CHARACTERISTIC.HASTE_DEF:
-        DescriptionLabel.lzk = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE_DEF ].ToString("#0%") + ")";
+        DescriptionLabel.text = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE_DEF ].ToString("#0%") + ")";
                 break;
             case (int)E_CHARACTERISTIC.HASTE:
-        DescriptionLabel.lzk = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE ].ToString("#0%") + ")";
+        DescriptionLabel.text = ItemInventory.Instance.Stats[ attributeIndex ].ToString("#0") + "(" + ItemInventory.Instance.Stats[ (int)E_CHARACTERISTIC.HASTERATE ].ToString("#0%") + ")";
                 break;
             case (int)E_CHARACTERISTIC.MOVE_SPEED:
                 // The shown speed is the base plus MOVE_SPEED_PER. "#0.0#" keeps one to two
                 // decimals, so 3 gives "3.0" and 3.456 gives "3.46".
-                DescriptionLabel.lzk = (ItemInventory.Instance.Stats[attributeIndex] + ItemInventory.Instance.Stats[(int)E_CHARACTERISTIC.MOVE_SPEED_PER]).ToString( "#0.0#" ) + "/" + GameContext.GetLocalizeString( "#SECOND" );
+                DescriptionLabel.text = (ItemInventory.Instance.Stats[attributeIndex] + ItemInventory.Instance.Stats[(int)E_CHARACTERISTIC.MOVE_SPEED_PER]).ToString( "#0.0#" ) + "/" + GameContext.GetLocalizeString( "#SECOND" );
                 break;
             default:
-                DescriptionLabel.lzk = GameDataTables.Instance.GetAttrValueString( attributeIndex , ItemInventory.Instance.Stats[attributeIndex] );
+                DescriptionLabel.text = GameDataTables.Instance.GetAttrValueString( attributeIndex , ItemInventory.Instance.Stats[attributeIndex] );
                 break;
         }
 
@@ -83,24 +83,24 @@ public class AttributeTooltip : MonoBehaviour {
                 case (int)E_CHARACTERISTIC.HASTE:
                     if ( changeValue > 0 )
                     {
-                        DescriptionLabel.lzk += " [ff0000]-" + changeValue.ToString( "#0" ) + "[-]";
+                        DescriptionLabel.text += " [ff0000]-" + changeValue.ToString( "#0" ) + "[-]";
                     }
                     else
                     {
                         // The difference is never zero here, because the check above skips equal
                         // values. The sign is written out, so only the absolute value is
                         // formatted.
-                        DescriptionLabel.lzk += " [00ff00]+" + (Mathf.Abs(changeValue)).ToString( "#0" ) + "[-]";
+                        DescriptionLabel.text += " [00ff00]+" + (Mathf.Abs(changeValue)).ToString( "#0" ) + "[-]";
                     }
                     break;
                 case (int)E_CHARACTERISTIC.MOVE_SPEED:
                     if ( changeValue > 0 )
                     {
-                        DescriptionLabel.lzk += " [ff0000]-" + changeValue.ToString( "#0.0#" ) + "[-]";
+                        DescriptionLabel.text += " [ff0000]-" + changeValue.ToString( "#0.0#" ) + "[-]";
                     }
                     else
                     {
-                        DescriptionLabel.lzk += " [00ff00]+" + ( Mathf.Abs(changeValue)).ToString( "#0.0#" ) + "[-]";
+                        DescriptionLabel.text += " [00ff00]+" + ( Mathf.Abs(changeValue)).ToString( "#0.0#" ) + "[-]";
                     }
                     break;
                 default:
@@ -108,11 +108,11 @@ public class AttributeTooltip : MonoBehaviour {
                     {
                         // The difference goes through the same table formatter as the value, so
                         // both read in the same units.
-                        DescriptionLabel.lzk += " [ff0000]-" + GameDataTables.Instance.GetAttrValueString( attributeIndex , changeValue ) + "[-]";
+                        DescriptionLabel.text += " [ff0000]-" + GameDataTables.Instance.GetAttrValueString( attributeIndex , changeValue ) + "[-]";
                     }
                     else
                     {
-                        DescriptionLabel.lzk += " [00ff00]+" + GameDataTables.Instance.GetAttrValueString( attributeIndex , (Mathf.Abs(changeValue)) ) + "[-]";
+                        DescriptionLabel.text += " [00ff00]+" + GameDataTables.Instance.GetAttrValueString( attributeIndex , (Mathf.Abs(changeValue)) ) + "[-]";
                     }
                     break;
             }

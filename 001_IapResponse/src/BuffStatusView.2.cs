@@ -101,7 +101,7 @@ public partial class BuffStatusView : MonoBehaviour
 					localnum1 += 30f;
 				}
 			}
-			this.descriptionText = "\n" + (null != this.Info ? this.Info.lzk : string.Empty) + "\n\n";
+			this.descriptionText = "\n" + (null != this.Info ? this.Info.text : string.Empty) + "\n\n";
 			// The same RewardStage value is shown for all four attributes. "#,0" drops decimals and
 			// groups thousands, so 1234 shows as "1,234".
 			this.descriptionText = this.descriptionText + GameContext.GetLocalizeString("#ATTR_STR") + " +" + GameContext.Options.RewardStage.ToString("#,0") + "\n";
@@ -118,11 +118,11 @@ public partial class BuffStatusView : MonoBehaviour
 		}
 		else if(this.buffInfo.Footer.CompareTo(string.Empty) != 0)
 		{
-			EventDispatcher.Instance.FireEvent(true, "EVENT_ShowBuffDetailInfo", (object)("\n" + (null != this.Info ? this.Info.lzk : string.Empty) + "\n\n" + GameContext.GetLocalizeString(this.buffInfo.Footer)));
+			EventDispatcher.Instance.FireEvent(true, "EVENT_ShowBuffDetailInfo", (object)("\n" + (null != this.Info ? this.Info.text : string.Empty) + "\n\n" + GameContext.GetLocalizeString(this.buffInfo.Footer)));
 		}
 		else
 		{
-			EventDispatcher.Instance.FireEvent(true, "EVENT_ShowBuffDetailInfo", (object)("\n" + (null != this.Info ? this.Info.lzk : string.Empty)));
+			EventDispatcher.Instance.FireEvent(true, "EVENT_ShowBuffDetailInfo", (object)("\n" + (null != this.Info ? this.Info.text : string.Empty)));
 		}
 	}
 }

@@ -49,14 +49,14 @@ public partial class BuffStatusView : MonoBehaviour
                 break;
         }
 
-        Info.lzk = string.Empty;
+        Info.text = string.Empty;
         // With an empty Body the text stays empty, so the tag is never shown on its own.
         if (buffInfo.Body.CompareTo(string.Empty) != 0)
         {
-            Info.lzk = GameContext.GetLocalizeString(buffInfo.Body);
+            Info.text = GameContext.GetLocalizeString(buffInfo.Body);
             if (suffix.CompareTo(string.Empty) != 0)
             {
-                Info.lzk += suffix;
+                Info.text += suffix;
             }
         }
     }

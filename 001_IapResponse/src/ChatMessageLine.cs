@@ -129,19 +129,19 @@ public class ChatMessageLine : MonoBehaviour
 
     public void UpdateState()
     {
-        Display.lzk = timeString;
+        Display.text = timeString;
         if (false == isPlainMessage)
         {
             // The level prefix appears only for type 0 during auto play.
             if (messageType == 0 && GameContext.IsAutoPlay)
             {
-                Display.lzk += "[Lv.";
-                Display.lzk += senderLevel;
-                Display.lzk += "]";
+                Display.text += "[Lv.";
+                Display.text += senderLevel;
+                Display.text += "]";
             }
-            Display.lzk += ChatPanel.MakeChatMessage(senderName, senderLevel, senderGrade, messageType, message, extraValues, false);
+            Display.text += ChatPanel.MakeChatMessage(senderName, senderLevel, senderGrade, messageType, message, extraValues, false);
         }
         else
-            Display.lzk += message;
+            Display.text += message;
     }
 }

@@ -41,7 +41,7 @@ public class ChatNoticePanel : UiPanel
 			// is checked again after 1 second.
 			if (0 < this.m_noticeMessages.Count)
 			{
-				this.NoticeLabel.lzk = this.m_noticeMessages[0];
+				this.NoticeLabel.text = this.m_noticeMessages[0];
 				this.m_noticeMessages.RemoveAt(0);
 				this.NoticeFade.ResetToBeginning();
 				this.NoticeFade.PlayForward();
@@ -62,11 +62,11 @@ public class ChatNoticePanel : UiPanel
 				this.BurnInSaferLabel.transform.localPosition = new Vector3(global::UnityEngine.Random.Range(-100f, 100f), global::UnityEngine.Random.Range(-250f, 250f), 0f);
 				if (this.m_IsClickedBurnInSafer)
 				{
-					this.BurnInSaferLabel.lzk = GameContext.GetLocalizeString(string.Format("#BURNINSAFER_MSG_{0}", countX)) + " (" + GameContext.GetLocalTime().ToString("HH:mm:ss") + ") (" + AutoPlayManager.Instance.round + ")";
+					this.BurnInSaferLabel.text = GameContext.GetLocalizeString(string.Format("#BURNINSAFER_MSG_{0}", countX)) + " (" + GameContext.GetLocalTime().ToString("HH:mm:ss") + ") (" + AutoPlayManager.Instance.round + ")";
 				}
 				else
 				{
-					this.BurnInSaferLabel.lzk = "(" + GameContext.GetLocalTime().ToString("HH:mm:ss") + ") (" + AutoPlayManager.Instance.round + ")";
+					this.BurnInSaferLabel.text = "(" + GameContext.GetLocalTime().ToString("HH:mm:ss") + ") (" + AutoPlayManager.Instance.round + ")";
 				}
 				this.BurnInSaferFade.ResetToBeginning();
 				this.BurnInSaferFade.Play(true);
@@ -131,7 +131,7 @@ public class ChatNoticePanel : UiPanel
 		string text = (string)a;
 		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
 		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
-		this.ChatSlots[this.m_curSaveMessages].lzk = text;
+		this.ChatSlots[this.m_curSaveMessages].text = text;
 		this.ChatSlots[this.m_curSaveMessages].lwt = Color.red;
 		component.ResetToBeginning();
 		component.PlayForward();
@@ -152,7 +152,7 @@ public class ChatNoticePanel : UiPanel
 		string localizeString = (string)a;
 		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
 		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
-		this.ChatSlots[this.m_curSaveMessages].lzk = GameContext.GetLocalizeString(localizeString);
+		this.ChatSlots[this.m_curSaveMessages].text = GameContext.GetLocalizeString(localizeString);
 		this.ChatSlots[this.m_curSaveMessages].lwt = Color.red;
 		component.ResetToBeginning();
 		component.PlayForward();
@@ -171,7 +171,7 @@ public class ChatNoticePanel : UiPanel
 		string text = (string)a;
 		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
 		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
-		this.ChatSlots[this.m_curSaveMessages].lzk = text;
+		this.ChatSlots[this.m_curSaveMessages].text = text;
 		this.ChatSlots[this.m_curSaveMessages].lwt = Color.yellow;
 		component.ResetToBeginning();
 		component.PlayForward();
@@ -190,7 +190,7 @@ public class ChatNoticePanel : UiPanel
 		string localizeString = (string)a;
 		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
 		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
-		this.ChatSlots[this.m_curSaveMessages].lzk = GameContext.GetLocalizeString(localizeString);
+		this.ChatSlots[this.m_curSaveMessages].text = GameContext.GetLocalizeString(localizeString);
 		this.ChatSlots[this.m_curSaveMessages].lwt = Color.yellow;
 		component.ResetToBeginning();
 		component.PlayForward();
@@ -216,7 +216,7 @@ public class ChatNoticePanel : UiPanel
 		// GameContext.IsInitialized is true only while the saver is showing.
 		// OnClickChatBtnForBlind checks it.
 		GameContext.IsInitialized = true;
-		this.BurnInSaferLabel.lzk = string.Empty;
+		this.BurnInSaferLabel.text = string.Empty;
 		SoundManager.Instance.StopBGM();
 	}
 
@@ -334,11 +334,11 @@ public class ChatNoticePanel : UiPanel
 			this.m_IsClickedBurnInSafer = !this.m_IsClickedBurnInSafer;
 			if (this.m_IsClickedBurnInSafer)
 			{
-				this.BurnInSaferLabel.lzk = GameContext.GetLocalizeString("#BURNINSAFER_MSG_0") + " (" + GameContext.GetLocalTime().ToString("HH:mm:ss") + ") (" + AutoPlayManager.Instance.round + ")";
+				this.BurnInSaferLabel.text = GameContext.GetLocalizeString("#BURNINSAFER_MSG_0") + " (" + GameContext.GetLocalTime().ToString("HH:mm:ss") + ") (" + AutoPlayManager.Instance.round + ")";
 			}
 			else
 			{
-				this.BurnInSaferLabel.lzk = "(" + GameContext.GetLocalTime().ToString("HH:mm:ss") + ") (" + AutoPlayManager.Instance.round + ")";
+				this.BurnInSaferLabel.text = "(" + GameContext.GetLocalTime().ToString("HH:mm:ss") + ") (" + AutoPlayManager.Instance.round + ")";
 			}
 		}
 	}

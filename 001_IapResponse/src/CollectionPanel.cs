@@ -464,7 +464,7 @@ public class CollectionPanel : UiPanel
 		this.InventoryRoot.SetActive(false);
 		this.ItemGrid.dlr = 5;
 		this.ItemGrid.Reposition();
-		this.TitleLabel.lzk = GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRINFO");
+		this.TitleLabel.text = GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRINFO");
 		this.TitleLabel.lwt = UnityEngine.Color.white;
 		this.CalcObject.SetActive(false);
 		// Checks are kept on collected items here. Calculation mode clears all checks instead.
@@ -478,7 +478,7 @@ public class CollectionPanel : UiPanel
 		this.InventoryRoot.SetActive(false);
 		this.ItemGrid.dlr = 5;
 		this.ItemGrid.Reposition();
-		this.TitleLabel.lzk = GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRCALCULATION");
+		this.TitleLabel.text = GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRCALCULATION");
 		this.TitleLabel.lwt = UnityEngine.Color.green;
 		this.CalcObject.SetActive(true);
 		this.ResetCheck(false);
@@ -511,8 +511,8 @@ public class CollectionPanel : UiPanel
 		}
 		// The text has the form "owned / total", for example "12 / 40". ownedCount comes from the
 		// last UpdateCollectionItems, so that must run before this.
-		this.CountLabel.lzk = this.ownedCount + " / " + this.collectionIndices[(int)this.currentTab].Count;
-		this.CapacityLabel.lzk = ItemInventory.Instance.GetCapacityString();
+		this.CountLabel.text = this.ownedCount + " / " + this.collectionIndices[(int)this.currentTab].Count;
+		this.CapacityLabel.text = ItemInventory.Instance.GetCapacityString();
 		if (ItemInventory.Instance.IsFull())
 		{
 			this.CapacityLabel.lwt = UnityEngine.Color.red;
@@ -528,7 +528,7 @@ public class CollectionPanel : UiPanel
 		// The post-increment moves the caller's index to the next free label. At most five
 		// equipped lines are added, well below the 40 labels.
 		TextLabel label = this.attrLabels[index++];
-		label.lzk = item.GetDisplayName() + GameContext.GetLocalizeString(key);
+		label.text = item.GetDisplayName() + GameContext.GetLocalizeString(key);
 		label.lwt = GameDataTables.Instance.GetGradeColor(4);
 		label.gameObject.SetActive(true);
 	}
@@ -593,9 +593,9 @@ public class CollectionPanel : UiPanel
 		for (int i = index; i < this.attrLabels.Count; i++)
 		{
 			TextLabel label = this.attrLabels[i];
-			label.lzk = ItemInventory.Instance.GetCollectionItemsAttrs(i - index, this.showTip);
+			label.text = ItemInventory.Instance.GetCollectionItemsAttrs(i - index, this.showTip);
 			label.lwt = ItemInventory.Instance.GetCollectionItemsAttrsColor(i - index, this.currentTab);
-			if (label.lzk.CompareTo(string.Empty) == 0)
+			if (label.text.CompareTo(string.Empty) == 0)
 			{
 				break;
 			}
@@ -610,10 +610,10 @@ public class CollectionPanel : UiPanel
 		for (int i = 0; i < this.attrLabels.Count; i++)
 		{
 			TextLabel label = this.attrLabels[i];
-			label.lzk = ItemInventory.Instance.GetCollectionSelectedItemsAttrs(i);
+			label.text = ItemInventory.Instance.GetCollectionSelectedItemsAttrs(i);
 			// Unlike UpdateAttr, this does not stop at the first empty string. Each label is shown
 			// only if its own text is non-empty.
-			label.gameObject.SetActive(label.lzk.CompareTo(string.Empty) != 0);
+			label.gameObject.SetActive(label.text.CompareTo(string.Empty) != 0);
 		}
 
 		this.AttrGrid.Reposition();

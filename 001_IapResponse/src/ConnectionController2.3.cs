@@ -10,7 +10,7 @@ public partial class ConnectionController2 : UiPanel
     {
         string tmpstr;
         this.currentStatusKey = "#CHECK_VERION";
-        this.StatusLabel.lzk = GameContext.GetLocalizeString(this.currentStatusKey);
+        this.StatusLabel.text = GameContext.GetLocalizeString(this.currentStatusKey);
         this.isConnecting = false;
 
         tmpstr = "https://gate-cdn.example/unknownhero";

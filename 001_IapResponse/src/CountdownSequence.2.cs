@@ -87,8 +87,8 @@ public partial class CountdownSequence : UiPanel
 
         if (GameContext.ClientHandler.IsLobbyMode())
         {
-            MainLabel.lzk = GameContext.GetLocalizeString("#MODENAME_LOBBY");
-            DescriptionLabel.lzk = string.Empty;
+            MainLabel.text = GameContext.GetLocalizeString("#MODENAME_LOBBY");
+            DescriptionLabel.text = string.Empty;
 
             HuntIcon.gameObject.SetActive(false);
             StatusLabel.gameObject.SetActive(false);
@@ -105,13 +105,13 @@ public partial class CountdownSequence : UiPanel
         }
         else if (GameContext.ClientHandler.IsHuntMode())
         {
-            MainLabel.lzk = string.Format(GameContext.GetLocalizeString("#MODENAME_HUNT"), GameContext.ClientHandler.HuntLevel);
-            DescriptionLabel.lzk = MainLabel.lzk;
+            MainLabel.text = string.Format(GameContext.GetLocalizeString("#MODENAME_HUNT"), GameContext.ClientHandler.HuntLevel);
+            DescriptionLabel.text = MainLabel.text;
 
             if (AutoPlayManager.Instance.isRunning)
             {
                 AutoPlayText.gameObject.SetActive(true);
-                AutoPlayText.lzk = string.Format(GameContext.GetLocalizeString("#MSG_AUTOPLAY"), AutoPlayManager.Instance.round, AutoPlayManager.Instance.roundLimit, AutoPlayManager.Instance.stage);
+                AutoPlayText.text = string.Format(GameContext.GetLocalizeString("#MSG_AUTOPLAY"), AutoPlayManager.Instance.round, AutoPlayManager.Instance.roundLimit, AutoPlayManager.Instance.stage);
             }
 
             HuntIcon.gameObject.SetActive(true);
@@ -123,12 +123,12 @@ public partial class CountdownSequence : UiPanel
         }
         else if (GameContext.ClientHandler.IsIceDungeon())
         {
-            MainLabel.lzk = string.Format(GameContext.GetLocalizeString("#MODENAME_ICEDUNGEON"), GameContext.ClientHandler.mhb, GameContext.Options.NotifyLevel, 100);
-            DescriptionLabel.lzk = MainLabel.lzk;
+            MainLabel.text = string.Format(GameContext.GetLocalizeString("#MODENAME_ICEDUNGEON"), GameContext.ClientHandler.mhb, GameContext.Options.NotifyLevel, 100);
+            DescriptionLabel.text = MainLabel.text;
             if (AutoPlayManager.Instance.isRunning)
             {
                 AutoPlayText.gameObject.SetActive(true);
-                AutoPlayText.lzk = string.Format(GameContext.GetLocalizeString("#MSG_AUTOPLAY"), AutoPlayManager.Instance.round, AutoPlayManager.Instance.roundLimit, AutoPlayManager.Instance.stage);
+                AutoPlayText.text = string.Format(GameContext.GetLocalizeString("#MSG_AUTOPLAY"), AutoPlayManager.Instance.round, AutoPlayManager.Instance.roundLimit, AutoPlayManager.Instance.stage);
             }
 
             HuntIcon.gameObject.SetActive(true);
@@ -143,11 +143,11 @@ public partial class CountdownSequence : UiPanel
             if (AutoPlayManager.Instance.isRunning)
             {
                 AutoPlayText.gameObject.SetActive(true);
-                AutoPlayText.lzk = string.Format(GameContext.GetLocalizeString("#MSG_AUTOPLAY"), AutoPlayManager.Instance.round, AutoPlayManager.Instance.roundLimit, AutoPlayManager.Instance.stage);
+                AutoPlayText.text = string.Format(GameContext.GetLocalizeString("#MSG_AUTOPLAY"), AutoPlayManager.Instance.round, AutoPlayManager.Instance.roundLimit, AutoPlayManager.Instance.stage);
             }
 
-            MainLabel.lzk = string.Format(GameContext.GetLocalizeString("#MODENAME_BOSS"), GameContext.ClientHandler.mhc);
-            DescriptionLabel.lzk = MainLabel.lzk;
+            MainLabel.text = string.Format(GameContext.GetLocalizeString("#MODENAME_BOSS"), GameContext.ClientHandler.mhc);
+            DescriptionLabel.text = MainLabel.text;
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
@@ -162,7 +162,7 @@ public partial class CountdownSequence : UiPanel
             if (AutoPlayManager.Instance.isRunning)
             {
                 AutoPlayText.gameObject.SetActive(true);
-                AutoPlayText.lzk = string.Format(GameContext.GetLocalizeString("#MSG_AUTOPLAY"), AutoPlayManager.Instance.round, AutoPlayManager.Instance.roundLimit, AutoPlayManager.Instance.stage);
+                AutoPlayText.text = string.Format(GameContext.GetLocalizeString("#MSG_AUTOPLAY"), AutoPlayManager.Instance.round, AutoPlayManager.Instance.roundLimit, AutoPlayManager.Instance.stage);
             }
 
             HuntIcon.gameObject.SetActive(true);
@@ -184,12 +184,12 @@ public partial class CountdownSequence : UiPanel
 
             // The format strings add the trailing space and closing bracket, so wave 3 at level 12
             // reads "3 <mode name> (Lv.12)".
-            MainLabel.lzk = GameContext.ClientHandler.ggo.mio.ToString("#0 ") + GameContext.GetLocalizeString("#MODENAME_DEFENSE") + " (Lv." + GameContext.ClientHandler.ggo.mip.ToString("#0)");
-            DescriptionLabel.lzk = MainLabel.lzk;
+            MainLabel.text = GameContext.ClientHandler.ggo.mio.ToString("#0 ") + GameContext.GetLocalizeString("#MODENAME_DEFENSE") + " (Lv." + GameContext.ClientHandler.ggo.mip.ToString("#0)");
+            DescriptionLabel.text = MainLabel.text;
         }
         else if (GameContext.ClientHandler.IsRankDungeon())
         {
-            MainLabel.lzk = GameContext.GetLocalizeString("#MODENAME_RANKDUNGEON");
+            MainLabel.text = GameContext.GetLocalizeString("#MODENAME_RANKDUNGEON");
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
@@ -197,7 +197,7 @@ public partial class CountdownSequence : UiPanel
         }
         else if (GameContext.ClientHandler.IsEventMode())
         {
-            MainLabel.lzk = GameContext.GetLocalizeString("#BTNNAME_HALLOWEENDUNGEON");
+            MainLabel.text = GameContext.GetLocalizeString("#BTNNAME_HALLOWEENDUNGEON");
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
@@ -206,7 +206,7 @@ public partial class CountdownSequence : UiPanel
         else if (GameContext.ClientHandler.IsTrainingGround())
         {
             TrainingLabel.gameObject.SetActive(true);
-            MainLabel.lzk = GameContext.GetLocalizeString("#MODENAME_TRAININGGROUND");
+            MainLabel.text = GameContext.GetLocalizeString("#MODENAME_TRAININGGROUND");
 
             StartRegion();
         }
@@ -250,11 +250,11 @@ public partial class CountdownSequence : UiPanel
 
         if (0 < nGetexistingcount)
         {
-            CharacteristicText.lzk = CharacteristicManager.Instance.GetClassName();
+            CharacteristicText.text = CharacteristicManager.Instance.GetClassName();
         }
         else
         {
-            CharacteristicText.lzk = string.Empty;
+            CharacteristicText.text = string.Empty;
         }                
     }
 
@@ -292,8 +292,8 @@ public partial class CountdownSequence : UiPanel
         else if (GameContext.ClientHandler.IsDefenseMode() && GameContext.ClientHandler.ggo.mio <= 10)
         {
             SoundManager.Instance.PlaySND("BossSpawnEvent", 0f);
-            MainLabel.lzk = GameContext.ClientHandler.ggo.mio.ToString("#0 ") + GameContext.GetLocalizeString("#MODENAME_DEFENSE") + " (Lv." + GameContext.ClientHandler.ggo.mip.ToString("#0)");
-            DescriptionLabel.lzk = MainLabel.lzk;
+            MainLabel.text = GameContext.ClientHandler.ggo.mio.ToString("#0 ") + GameContext.GetLocalizeString("#MODENAME_DEFENSE") + " (Lv." + GameContext.ClientHandler.ggo.mip.ToString("#0)");
+            DescriptionLabel.text = MainLabel.text;
             StartRegion();
         }
 #endregion
@@ -313,8 +313,8 @@ public partial class CountdownSequence : UiPanel
         
         if (GameContext.ClientHandler.IsLegendMode() == true)
         {
-            MainLabel.lzk = GameDataTables.Instance.GetLegendModeString(GameContext.ClientHandler.mhf) + " " + GameContext.GetLocalizeString("#MODENAME_LEGEND") + GameContext.ClientHandler.mhe.ToString(" #0");
-            DescriptionLabel.lzk = MainLabel.lzk;            
+            MainLabel.text = GameDataTables.Instance.GetLegendModeString(GameContext.ClientHandler.mhf) + " " + GameContext.GetLocalizeString("#MODENAME_LEGEND") + GameContext.ClientHandler.mhe.ToString(" #0");
+            DescriptionLabel.text = MainLabel.text;            
 
             StartRegion();
         }

@@ -69,26 +69,26 @@ public class GuideBookPanel : UiPanel
         }
         // Keys are joined in this order with nothing in between, so their order is the reading
         // order. The text is built once, in Awake.
-        TitleLabel.lzk = GameContext.GetLocalizeString("#GUIDEPANEL_INFO_1");
-        TitleLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_1_2");
-        TitleLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_2");
-        TitleLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_2_2");
-        TitleLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_5");
-        TitleLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_6");
-        TitleLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_6_2");
-        TitleLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_6_3");
-        TitleLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_4");
-        BodyLabel.lzk = GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_2");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_3");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_4");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_5");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_6");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_7");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_8");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_9");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_10");
-        BodyLabel.lzk += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_4");
+        TitleLabel.text = GameContext.GetLocalizeString("#GUIDEPANEL_INFO_1");
+        TitleLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_1_2");
+        TitleLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_2");
+        TitleLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_2_2");
+        TitleLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_5");
+        TitleLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_6");
+        TitleLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_6_2");
+        TitleLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_6_3");
+        TitleLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_4");
+        BodyLabel.text = GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_2");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_3");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_4");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_5");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_6");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_7");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_8");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_9");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_3_10");
+        BodyLabel.text += GameContext.GetLocalizeString("#GUIDEPANEL_INFO_4");
         // Rows are built only here. UpdateState lays out the grids each time a tab is shown.
         this.UpdateState();
     }

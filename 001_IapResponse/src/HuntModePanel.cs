@@ -26,7 +26,7 @@ public class HuntModePanel : UiPanel
 	public override void Awake()
 	{
 		base.Awake();
-		priceLabel.lzk = 7777.ToString("#,0");
+		priceLabel.text = 7777.ToString("#,0");
 	}
 
 	void OnEnable()
@@ -103,11 +103,11 @@ public class HuntModePanel : UiPanel
 	{
 		if (GameContext.Options.ChestCount > 0)
 		{
-			levelLabel.lzk = string.Format(GameContext.GetLocalizeString("#HUNTPANEL_CLEARLEVEL"), GameContext.Options.ChestCount);
+			levelLabel.text = string.Format(GameContext.GetLocalizeString("#HUNTPANEL_CLEARLEVEL"), GameContext.Options.ChestCount);
 		}
 		else
 		{
-			levelLabel.lzk = string.Empty;
+			levelLabel.text = string.Empty;
 		}
 
 		// The x position spans -170 at HuntLevel 0 to +170 at HuntLevel 102. lwd is the same
@@ -116,9 +116,9 @@ public class HuntModePanel : UiPanel
 		levelProgress.lwd = GameContext.ClientHandler.HuntLevel / 102f;
 		levelIndicator.MoveSpeed(levelProgress.lwd);
 
-		statusLabel.lzk = 102.ToString("#0");
-		challengeLabel.lzk = string.Format(GameContext.GetLocalizeString("#HUNTPANEL_CHALLENGELEVEL"), GameContext.ClientHandler.HuntLevel);
-		buffLabel.lzk = BuffManager.DropRate.GetBuffString();
+		statusLabel.text = 102.ToString("#0");
+		challengeLabel.text = string.Format(GameContext.GetLocalizeString("#HUNTPANEL_CHALLENGELEVEL"), GameContext.ClientHandler.HuntLevel);
+		buffLabel.text = BuffManager.DropRate.GetBuffString();
 
 		for (int i = 0; i < 5; i++)
 		{
@@ -533,11 +533,11 @@ public class HuntModePanel : UiPanel
 
 		for (int i = 0; i < 15; i++)
 		{
-			buffLabel.lzk = BuffManager.DropRate.SpinBuffString();
+			buffLabel.text = BuffManager.DropRate.SpinBuffString();
 			yield return new WaitForSeconds(0.02f);
 		}
 
-		buffLabel.lzk = BuffManager.DropRate.GetBuffString();
+		buffLabel.text = BuffManager.DropRate.GetBuffString();
 		BuffManager.DropRate.IsActive = false;
 	}
 

@@ -56,15 +56,15 @@ public class ItemInfoPanel : MonoBehaviour
 		MainIcon.mbu = b.DisplayName;
 		MainIcon.lwt = b.GetIconColor();
 		MainIcon.gameObject.SetActive(value: true);
-		ThumbnailLabel.lzk = b.GetMainThumbnailWithBBCode();
+		ThumbnailLabel.text = b.GetMainThumbnailWithBBCode();
 		ThumbnailLabel.gameObject.SetActive(value: true);
 		// The bonus is appended after the thumbnail text is set, so it is not overwritten; it only
 		// shows when the stat is above zero.
 		if (GameContext.ClientHandler.IsRankDungeon() && b.IsStackable2 && b.Index == 900002 && 0f < ItemInventory.Instance.Stats[178])
 		{
 			TextLabel sj = ThumbnailLabel;
-			string lzk = sj.lzk;
-			sj.lzk = lzk + "[ffff00](+" + ItemInventory.Instance.Stats[178] + ")[-]";
+			string text = sj.text;
+			sj.text = text + "[ffff00](+" + ItemInventory.Instance.Stats[178] + ")[-]";
 		}
 		UpdateState();
 	}

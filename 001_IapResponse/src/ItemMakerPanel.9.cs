@@ -84,25 +84,25 @@ public partial class ItemMakerPanel : UiPanel
             this.Owner.OpenChest();
             // Every colour code opened in this text, here and in the appended lines, is closed by
             // its own "[-]".
-            this.Owner.ActionButton.lzk = string.Concat("[00ff00]", GameContext.GetLocalizeString("#ITEMMAKERPANEL_SUCCESS"), "[-]");
+            this.Owner.ActionButton.text = string.Concat("[00ff00]", GameContext.GetLocalizeString("#ITEMMAKERPANEL_SUCCESS"), "[-]");
             this.Owner.ActionButton.lwt = UnityEngine.Color.white;
             this.Owner.MessageLabel.gameObject.SetActive(false);
             // Alchemy lists the main and the legendary attribute, Touch lists only the
             // legendary one, and any other mode shows just the success line.
             if (this.Owner.craftMode == ItemMakerPanel.CraftMode.Alchemy)
             {
-                this.Owner.ActionButton.lzk += "\n\n";
-                this.Owner.ActionButton.lzk += GameDataTables.Instance.GetDamageElementBBCode(this.Owner.selectedItem.GetMainAttrType());
-                this.Owner.ActionButton.lzk += this.Owner.selectedItem.GetMainAttrString() + "[-]";
-                this.Owner.ActionButton.lzk += "\n";
-                this.Owner.ActionButton.lzk += GameDataTables.Instance.GetGradeBBCode(4);
-                this.Owner.ActionButton.lzk += this.Owner.selectedItem.GetLegendAttrString(false) + "[-]";
+                this.Owner.ActionButton.text += "\n\n";
+                this.Owner.ActionButton.text += GameDataTables.Instance.GetDamageElementBBCode(this.Owner.selectedItem.GetMainAttrType());
+                this.Owner.ActionButton.text += this.Owner.selectedItem.GetMainAttrString() + "[-]";
+                this.Owner.ActionButton.text += "\n";
+                this.Owner.ActionButton.text += GameDataTables.Instance.GetGradeBBCode(4);
+                this.Owner.ActionButton.text += this.Owner.selectedItem.GetLegendAttrString(false) + "[-]";
             }
             else if (this.Owner.craftMode == ItemMakerPanel.CraftMode.Touch)
             {
-                this.Owner.ActionButton.lzk += "\n\n";
-                this.Owner.ActionButton.lzk += GameDataTables.Instance.GetGradeBBCode(4);
-                this.Owner.ActionButton.lzk += this.Owner.selectedItem.GetLegendAttrString(false) + "[-]";
+                this.Owner.ActionButton.text += "\n\n";
+                this.Owner.ActionButton.text += GameDataTables.Instance.GetGradeBBCode(4);
+                this.Owner.ActionButton.text += this.Owner.selectedItem.GetLegendAttrString(false) + "[-]";
             }
             // This runs only after the label text is complete.
             this.Owner.PostUpdateState();

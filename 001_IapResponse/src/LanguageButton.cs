@@ -7,12 +7,12 @@ public class LanguageButton: MonoBehaviour
 	public TextLabel View;
 
 	public void Init(string a) {
-		View.lzk = a;
+		View.text = a;
 		UpdateState();
 	}
 	
 	private void UpdateState() {
-		if (GameInfo.CurrentLanguage.CompareTo(View.lzk) == 0)
+		if (GameInfo.CurrentLanguage.CompareTo(View.text) == 0)
 		{
 			View.lwt = UnityEngine.Color.green;
 			Switch.enabled = true;
@@ -37,7 +37,7 @@ public class LanguageButton: MonoBehaviour
 	private void OnClick() {
 		// Must run before Language is overwritten, so FallbackLanguage keeps the previous language.
 		GameContext.Options.FallbackLanguage = GameContext.Options.Language;
-		GameContext.Options.Language = GameContext.GetStringToSystemLanguage(View.lzk);
+		GameContext.Options.Language = GameContext.GetStringToSystemLanguage(View.text);
 		GameContext.SetDefaultLanguage();
 		// This button also listens, so it redraws itself too.
 		EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyUpdateLanguage");

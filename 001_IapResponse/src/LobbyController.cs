@@ -217,11 +217,11 @@ public class LobbyController : MonoBehaviour
 		{
 			// The loop stops at the first label already using the target font; only labels whose
 			// font is named fontName are swapped.
-			if (labels[i].lzi == font)
+			if (labels[i].font == font)
 				break;
 				
-			if (labels[i].lzi.name.CompareTo(fontName) == 0)
-				labels[i].lzi = font;
+			if (labels[i].font.name.CompareTo(fontName) == 0)
+				labels[i].font = font;
 		}
 	}
 

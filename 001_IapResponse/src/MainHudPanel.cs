@@ -207,13 +207,13 @@ public class MainHudPanel : UiPanel
     {
         // "#,0" groups thousands and always prints at least one digit: 1234567 becomes "1,234,567"
         // and 0 becomes "0". The separator follows the current culture.
-        PrimaryCurrencyText.lzk = GameContext.Options.CoinCount.ToString("#,0");
-        SecondaryCurrencyText.lzk = GameContext.Options.PlayerRank.ToString("#,0");
-        TertiaryCurrencyText.lzk = GameContext.Options.EquipCount.ToString("#,0");
-        QuaternaryCurrencyText.lzk = GameContext.Options.EventCount.ToString("#,0");
-        QuinaryCurrencyText.lzk = GameContext.Options.RepeatCount.ToString("#,0");
-        SenaryCurrencyText.lzk = GameContext.Options.MissionCount.ToString("#,0");
-        MaterialOneText.lzk = ItemInventory.Instance.GetMaterialCnt(900002).ToString("#,0");
-        MaterialTwoText.lzk = ItemInventory.Instance.GetMaterialCnt(900009).ToString("#,0");
+        PrimaryCurrencyText.text = GameContext.Options.CoinCount.ToString("#,0");
+        SecondaryCurrencyText.text = GameContext.Options.PlayerRank.ToString("#,0");
+        TertiaryCurrencyText.text = GameContext.Options.EquipCount.ToString("#,0");
+        QuaternaryCurrencyText.text = GameContext.Options.EventCount.ToString("#,0");
+        QuinaryCurrencyText.text = GameContext.Options.RepeatCount.ToString("#,0");
+        SenaryCurrencyText.text = GameContext.Options.MissionCount.ToString("#,0");
+        MaterialOneText.text = ItemInventory.Instance.GetMaterialCnt(900002).ToString("#,0");
+        MaterialTwoText.text = ItemInventory.Instance.GetMaterialCnt(900009).ToString("#,0");
     }
 }

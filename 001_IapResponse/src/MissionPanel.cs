@@ -59,7 +59,7 @@ public class MissionPanel : MonoBehaviour
 
     void _UpdateInfo()
     {
-        DescriptionLabel.lzk = m_mission.GetDesc();
+        DescriptionLabel.text = m_mission.GetDesc();
 
         if (m_mission.IsCompleted)
         {
@@ -89,7 +89,7 @@ public class MissionPanel : MonoBehaviour
 
             ValueLabel.lwt = new Color(1f, 0.5f, 1f);
         }
-        ValueLabel.lzk = m_mission.RewardAmount.ToString("#0");
+        ValueLabel.text = m_mission.RewardAmount.ToString("#0");
     }
 
     void Update()

@@ -25,8 +25,8 @@ public class NicknamePanel : UiPanel
 		this.lastCheckTime = 0f;
 		this.lastCheckedNickname = string.Empty;
 		this.checkState = 0;
-		this.nicknameValue.lzk = string.Empty;
-		this.statusLabel.lzk = string.Empty;
+		this.nicknameValue.text = string.Empty;
+		this.statusLabel.text = string.Empty;
 		this.nicknameInput.characterLimit = 12;
 		if (GameContext.Options.ReviewEnabled)
 		{
@@ -34,7 +34,7 @@ public class NicknamePanel : UiPanel
 			this.detailLabel.gameObject.SetActive(true);
 			this.headerLabel.mbu = "gem";
 			// "#,0" adds group separators, e.g. 3000 becomes "3,000".
-			this.detailLabel.lzk = 3000.ToString("#,0");
+			this.detailLabel.text = 3000.ToString("#,0");
 			this.detailLabel.lwt = GameDataTables.BlueColor;
 			return;
 		}
@@ -64,42 +64,42 @@ public class NicknamePanel : UiPanel
 	}
 	public void OnChangedNicknameLbl()
 	{
-		statusLabel.lzk = string.Empty;
+		statusLabel.text = string.Empty;
 	}
 	public void OnClickOkBtn()
 	{
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
 		// The server check must have succeeded before a change is offered.
-		if (this.checkState != 1 || this.lastCheckedNickname.CompareTo(this.nicknameValue.lzk) != 0)
+		if (this.checkState != 1 || this.lastCheckedNickname.CompareTo(this.nicknameValue.text) != 0)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
-			this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_CHECK_DUPLICATION_NICKNAME");
+			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_CHECK_DUPLICATION_NICKNAME");
 			return;
 		}
-		if (this.nicknameValue.lzk.Length < 1 || !CheckNickname() || GameContext.Options.PlayerName.CompareTo(this.nicknameValue.lzk) == 0)
+		if (this.nicknameValue.text.Length < 1 || !CheckNickname() || GameContext.Options.PlayerName.CompareTo(this.nicknameValue.text) == 0)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
-			this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
+			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
 			return;
 		}
-		if (12 < this.nicknameValue.lzk.Length)
+		if (12 < this.nicknameValue.text.Length)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
-			this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME_LEN");
+			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME_LEN");
 			return;
 		}
 		if (GameContext.Options.ReviewEnabled && GameContext.Options.PlayerRank < 3000)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
-			this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
+			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
 			return;
 		}
 		// [FFFF00] ... [-] is NGUI colour markup that shows the name in yellow.
-		MessagePopup.SimpleYesNoMsgWithoutLocalize(GameContext.GetLocalizeString("#MSG_ASK_NICKNAME") + "\n[FFFF00]" + this.nicknameValue.lzk + "[-]", new MessagePopup.ChoiceCallback(this.OnAskOkResult));
+		MessagePopup.SimpleYesNoMsgWithoutLocalize(GameContext.GetLocalizeString("#MSG_ASK_NICKNAME") + "\n[FFFF00]" + this.nicknameValue.text + "[-]", new MessagePopup.ChoiceCallback(this.OnAskOkResult));
 	}
 	public void OnClickDuplicationBtn()
 	{
@@ -110,41 +110,41 @@ public class NicknamePanel : UiPanel
 		}
 		this.lastCheckTime = UnityEngine.Time.time;
 		SoundManager.Instance.PlaySND("ButtonClick", 0f);
-		if (this.lastCheckedNickname.CompareTo(this.nicknameValue.lzk) == 0)
+		if (this.lastCheckedNickname.CompareTo(this.nicknameValue.text) == 0)
 		{
 			if (this.checkState == 1)
 			{
 				this.statusLabel.lwt = UnityEngine.Color.green;
-				this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_VALID_NICKNAME");
+				this.statusLabel.text = GameContext.GetLocalizeString("#MSG_VALID_NICKNAME");
 			}
 			else if (this.checkState == 2)
 			{
 				this.statusLabel.lwt = UnityEngine.Color.red;
-				this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
+				this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
 			}
 			return;
 		}
 		this.checkState = 0;
-		if (!this.CheckNickname() || this.nicknameValue.lzk.Length < 1 || GameContext.Options.PlayerName.CompareTo(this.nicknameValue.lzk) == 0)
+		if (!this.CheckNickname() || this.nicknameValue.text.Length < 1 || GameContext.Options.PlayerName.CompareTo(this.nicknameValue.text) == 0)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
-			this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
+			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
 			return;
 		}
-		if (12 < this.nicknameValue.lzk.Length)
+		if (12 < this.nicknameValue.text.Length)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.lwt = UnityEngine.Color.red;
-			this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME_LEN");
+			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME_LEN");
 			return;
 		}
 		// Set before sending, so clicking again with the same text replays the cached result
 		// instead of sending again. While the reply is pending (state 0), a repeat click shows
 		// nothing.
-		this.lastCheckedNickname = this.nicknameValue.lzk;
+		this.lastCheckedNickname = this.nicknameValue.text;
 		MessageDef.Send_Msg_C_CheckNickname send_Msg_C_CheckNickname = new MessageDef.Send_Msg_C_CheckNickname();
-		send_Msg_C_CheckNickname.nickname = this.nicknameValue.lzk;
+		send_Msg_C_CheckNickname.nickname = this.nicknameValue.text;
 		GameContext.LoginNetwork.Send(send_Msg_C_CheckNickname);
 	}
 	#endregion
@@ -154,7 +154,7 @@ public class NicknamePanel : UiPanel
 		if (a == 1)
 		{
 			MessageDef.Send_Msg_C_ChangeNickname send_Msg_C_ChangeNickname = new MessageDef.Send_Msg_C_ChangeNickname();
-			send_Msg_C_ChangeNickname.nickname = this.nicknameValue.lzk;
+			send_Msg_C_ChangeNickname.nickname = this.nicknameValue.text;
 			send_Msg_C_ChangeNickname.gem = GameContext.Options.PlayerRank;
 			GameContext.LoginNetwork.Send(send_Msg_C_ChangeNickname);
 			// Closes without waiting for the server's answer to the change.
@@ -169,17 +169,17 @@ public class NicknamePanel : UiPanel
 		{
 			this.checkState = 1;
 			this.statusLabel.lwt = UnityEngine.Color.green;
-			this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_VALID_NICKNAME");
+			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_VALID_NICKNAME");
 			return;
 		}
 		this.checkState = 2;
 		SoundManager.Instance.PlaySND("Error", 0f);
 		this.statusLabel.lwt = UnityEngine.Color.red;
-		this.statusLabel.lzk = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
+		this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
 	}
 	private bool CheckNickname()
 	{
-		char[] array = this.nicknameValue.lzk.ToCharArray();
+		char[] array = this.nicknameValue.text.ToCharArray();
 		foreach (char c in array)
 		{
 			// Each UTF-16 code unit must fall inside one of these inclusive ranges, so spaces,
@@ -196,7 +196,7 @@ public class NicknamePanel : UiPanel
 				return false;
 			}
 		}
-		if (!GameDataTables.Instance.IsCleanWord(this.nicknameValue.lzk))
+		if (!GameDataTables.Instance.IsCleanWord(this.nicknameValue.text))
 		{
 			return false;
 		}

@@ -48,7 +48,7 @@ public class PopupBase : UiPanel
     public override void Awake()
     {
         base.Awake();
-        StatusLabel.lzk = 50.ToString("#,0");
+        StatusLabel.text = 50.ToString("#,0");
     }
 
     void Update()
@@ -71,8 +71,8 @@ public class PopupBase : UiPanel
 
         if (eA == PopupState.StateOne)
         {
-            TitleLabel.lzk = GameContext.GetLocalizeString("#TITLE_REVIVE");
-            MessageLabel.lzk = GameContext.GetLocalizeString("#MSG_ASK_REVIVE");
+            TitleLabel.text = GameContext.GetLocalizeString("#TITLE_REVIVE");
+            MessageLabel.text = GameContext.GetLocalizeString("#MSG_ASK_REVIVE");
             PrimaryButton.SetActive(true);
             SecondaryButton.SetActive(true);
             // Revive offer waits 10 seconds before auto-play continues; the retry message waits 5.
@@ -80,8 +80,8 @@ public class PopupBase : UiPanel
         }
         else
         {
-            TitleLabel.lzk = GameContext.GetLocalizeString("#MSG_TITLE");
-            MessageLabel.lzk = GameContext.GetLocalizeString("#MSG_RETRY");
+            TitleLabel.text = GameContext.GetLocalizeString("#MSG_TITLE");
+            MessageLabel.text = GameContext.GetLocalizeString("#MSG_RETRY");
             PrimaryButton.SetActive(true);
             SecondaryButton.SetActive(false);
             delay = 5f;

@@ -10,7 +10,7 @@ public class PromoBanner : MonoBehaviour
     {
         this.gameIndex = Random.Range(1, 3);
         this.Display.mbu = this.GetIconName();
-        this.InfoText.lzk = this.GetDesc();
+        this.InfoText.text = this.GetDesc();
     }
 
     public void OnClickUrl()

@@ -296,7 +296,7 @@ public class RankDungeonPanel : UiPanel
 
     void SendGetConditionInfo()
     {
-        StatusLabel.lzk = GameContext.GetLocalizeString("#MSG_GET_RANKDUNGEON_CONDITION");
+        StatusLabel.text = GameContext.GetLocalizeString("#MSG_GET_RANKDUNGEON_CONDITION");
         MessageDef.Send_Msg_C_GetRankDungeonCondition info = new MessageDef.Send_Msg_C_GetRankDungeonCondition();
         GameContext.LoginNetwork.Send(info);
     }
@@ -314,15 +314,15 @@ public class RankDungeonPanel : UiPanel
         if (GameContext.ClientHandler.RankDungeonInfo.isFinished
             || GameContext.ClientHandler.RankDungeonInfo.endTick < GameContext.UniversalTimeToUnixTimeStamp())
         {
-            StatusLabel.lzk = string.Format(GameContext.GetLocalizeString("#MSG_RANKDUNGEON_MAINTENANCE"), GameContext.ClientHandler.RankDungeonInfo.Mode);
+            StatusLabel.text = string.Format(GameContext.GetLocalizeString("#MSG_RANKDUNGEON_MAINTENANCE"), GameContext.ClientHandler.RankDungeonInfo.Mode);
         }
         else if (GameContext.UniversalTimeToUnixTimeStamp() < GameContext.ClientHandler.RankDungeonInfo.startTick)
         {
-            StatusLabel.lzk = string.Format(GameContext.GetLocalizeString("#MSG_RANKDUNGEON_STARTTIME"), GameContext.UnixTimeStampToLocalTime(startTime).ToString("yyyy-MM-dd(HH:mm:ss)"));
+            StatusLabel.text = string.Format(GameContext.GetLocalizeString("#MSG_RANKDUNGEON_STARTTIME"), GameContext.UnixTimeStampToLocalTime(startTime).ToString("yyyy-MM-dd(HH:mm:ss)"));
         }
         else
         {
-            StatusLabel.lzk = string.Format(GameContext.GetLocalizeString("#MSG_RANKDUNGEON_PERIOD"), GameContext.ClientHandler.RankDungeonInfo.Mode, GameContext.UnixTimeStampToLocalTime(startTime).ToString("yyyy-MM-dd(HH:mm:ss)"), GameContext.UnixTimeStampToLocalTime(endTime).ToString("yyyy-MM-dd(HH:mm:ss)"));
+            StatusLabel.text = string.Format(GameContext.GetLocalizeString("#MSG_RANKDUNGEON_PERIOD"), GameContext.ClientHandler.RankDungeonInfo.Mode, GameContext.UnixTimeStampToLocalTime(startTime).ToString("yyyy-MM-dd(HH:mm:ss)"), GameContext.UnixTimeStampToLocalTime(endTime).ToString("yyyy-MM-dd(HH:mm:ss)"));
         }
     }
 
@@ -334,7 +334,7 @@ public class RankDungeonPanel : UiPanel
             RewardPanel.SetActive(false);
 
             BossView.BuildBoss(GameContext.ClientHandler.RankDungeonInfo.Direction);
-            LevelLabel.lzk = GameContext.ClientHandler.RankDungeonInfo.Depth.ToString("#0");
+            LevelLabel.text = GameContext.ClientHandler.RankDungeonInfo.Depth.ToString("#0");
 
             for (int i = 0; i < BossSkillSlots.Length; ++i)
             {
@@ -391,31 +391,31 @@ public class RankDungeonPanel : UiPanel
 
             // The time limit text is fixed at 600 seconds, shown as 10 minutes.
             var ts = System.TimeSpan.FromSeconds(600);
-            TimeLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_LIMITTIME") + " : " + ts.TotalMinutes.ToString("#0") + GameContext.GetLocalizeString("#MINUTE");
-            AttackElemLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_ATTACKELEM") + " : " + GameDataTables.Instance.GetAttrName(GameContext.ClientHandler.RankDungeonInfo.Active, 0f);
-            ImmuneElemLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_ATTACKELEMIMMUNE") + " : " + GameDataTables.Instance.GetAttrName(GameContext.ClientHandler.RankDungeonInfo.Paused, 0f);
-            CcImmuneLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_CCIMMUNE") + " : ";
+            TimeLabel.text = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_LIMITTIME") + " : " + ts.TotalMinutes.ToString("#0") + GameContext.GetLocalizeString("#MINUTE");
+            AttackElemLabel.text = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_ATTACKELEM") + " : " + GameDataTables.Instance.GetAttrName(GameContext.ClientHandler.RankDungeonInfo.Active, 0f);
+            ImmuneElemLabel.text = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_ATTACKELEMIMMUNE") + " : " + GameDataTables.Instance.GetAttrName(GameContext.ClientHandler.RankDungeonInfo.Paused, 0f);
+            CcImmuneLabel.text = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_CCIMMUNE") + " : ";
             for (int i = 0; i < GameContext.ClientHandler.RankDungeonInfo.PendingCodes.Count; ++i)
             {
                 selectedId = GameContext.ClientHandler.RankDungeonInfo.PendingCodes[i];
-                CcImmuneLabel.lzk += GameDataTables.Instance.GetCrowdControlName(selectedId);
+                CcImmuneLabel.text += GameDataTables.Instance.GetCrowdControlName(selectedId);
                 // Separator only between entries, so three codes give "a, b, c" with no trailing
                 // comma.
                 if (i + 1 < GameContext.ClientHandler.RankDungeonInfo.PendingCodes.Count)
-                    CcImmuneLabel.lzk += ", ";
+                    CcImmuneLabel.text += ", ";
             }
-            WeakElemLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_WEAKELEM") + " : " + GameContext.ClientHandler.RankDungeonInfo.Stage;
+            WeakElemLabel.text = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_WEAKELEM") + " : " + GameContext.ClientHandler.RankDungeonInfo.Stage;
             // Sharpness is a fraction shown as a percentage, e.g. 0.35 becomes "35%".
-            RageLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RAGEHEALTHRATE") + " : " + string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RAGEHEALTHRATE_VALUE"), GameContext.ClientHandler.RankDungeonInfo.Sharpness.ToString("#0%"));
+            RageLabel.text = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RAGEHEALTHRATE") + " : " + string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RAGEHEALTHRATE_VALUE"), GameContext.ClientHandler.RankDungeonInfo.Sharpness.ToString("#0%"));
             // After a day change the counter shows 0/10 before CheckRankDungeon has reset it.
             // Otherwise the formats combine as "(" + HeroSlot + "/" + "10)", e.g. "(3/10)".
             if (GameDataTables.Instance.IsOverDay(GameContext.Options.TicketExpire, 1))
             {
-                TitleLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_TITLE") + "(0/" + 10.ToString("#0)");
+                TitleLabel.text = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_TITLE") + "(0/" + 10.ToString("#0)");
             }
             else
             {
-                TitleLabel.lzk = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_TITLE") + GameContext.Options.HeroSlot.ToString("(#0/") + 10.ToString("#0)");
+                TitleLabel.text = GameContext.GetLocalizeString("#RANKDUNGEONPANEL_TITLE") + GameContext.Options.HeroSlot.ToString("(#0/") + 10.ToString("#0)");
             }
         }
         else if (ViewState.Reward == viewState)

@@ -15,10 +15,10 @@ public class RankInfoPanel : MonoBehaviour
 	{
 		RecordLabel.gameObject.SetActive(true);
 		ItemIcon.gameObject.SetActive(false);
-		RankLabel.lzk = rank.ToString("#0");
-		NameLabel.lzk = name;
+		RankLabel.text = rank.ToString("#0");
+		NameLabel.text = name;
 		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
-		RecordLabel.lzk = GetRecordString(GameContext.GetLocalizeString("#GUIDEPANEL_ICEDUNGEON"), arg1, arg2);
+		RecordLabel.text = GetRecordString(GameContext.GetLocalizeString("#GUIDEPANEL_ICEDUNGEON"), arg1, arg2);
 		RecordLabel.lwt = Color.white;
 		SetRankTrophy(rank);
 	}
@@ -29,20 +29,20 @@ public class RankInfoPanel : MonoBehaviour
 		// Rank 0 and any rank above 1000 show the over-1000 text instead of a number.
 		if (rank == 0 || 1000 < rank)
 		{
-			RankLabel.lzk = string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RANK_OVER"), (object)1000);
+			RankLabel.text = string.Format(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RANK_OVER"), (object)1000);
 		}
 		else
 		{
-			RankLabel.lzk = rank.ToString("#0");
+			RankLabel.text = rank.ToString("#0");
 		}
-		NameLabel.lzk = name;
+		NameLabel.text = name;
 		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		// A zero level or zero time means there is no clear, so the rank label set above is
 		// blanked. This step must stay after the rank assignment.
 		if (arg1 == 0 || arg2 == 0)
 		{
-			RankLabel.lzk = string.Empty;
+			RankLabel.text = string.Empty;
 			stringBuilder.Append(GameContext.GetLocalizeString("#RANKDUNGEONPANEL_RANK_NOTHING"));
 		}
 		else
@@ -58,7 +58,7 @@ public class RankInfoPanel : MonoBehaviour
 			stringBuilder.Append(":");
 			stringBuilder.Append((arg2 % 60).ToString("00"));
 		}
-		RecordLabel.lzk = stringBuilder.ToString();
+		RecordLabel.text = stringBuilder.ToString();
 		RecordLabel.lwt = Color.white;
 		SetRankTrophy(rank);
 	}
@@ -67,8 +67,8 @@ public class RankInfoPanel : MonoBehaviour
 	{
 		RecordLabel.gameObject.SetActive(true);
 		ItemIcon.gameObject.SetActive(false);
-		RankLabel.lzk = rank.ToString("#0");
-		NameLabel.lzk = name;
+		RankLabel.text = rank.ToString("#0");
+		NameLabel.text = name;
 		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		stringBuilder.Append("Lv.");
@@ -78,7 +78,7 @@ public class RankInfoPanel : MonoBehaviour
 		// "#,0" groups thousands with the current culture's separator, so 1234567 shows as
 		// 1,234,567.
 		stringBuilder.Append(exp.ToString("#,0"));
-		RecordLabel.lzk = stringBuilder.ToString();
+		RecordLabel.text = stringBuilder.ToString();
 		RecordLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
 		SetRankTrophy(rank);
 	}
@@ -105,10 +105,10 @@ public class RankInfoPanel : MonoBehaviour
 	{
 		RecordLabel.gameObject.SetActive(true);
 		ItemIcon.gameObject.SetActive(false);
-		RankLabel.lzk = rank.ToString("#0");
-		NameLabel.lzk = name;
+		RankLabel.text = rank.ToString("#0");
+		NameLabel.text = name;
 		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
-		RecordLabel.lzk = GetRecordString(GameContext.GetLocalizeString("#GUIDEPANEL_NORMALDUNGEON"), arg1, arg2);
+		RecordLabel.text = GetRecordString(GameContext.GetLocalizeString("#GUIDEPANEL_NORMALDUNGEON"), arg1, arg2);
 		RecordLabel.lwt = Color.white;
 		SetRankTrophy(rank);
 	}
@@ -120,8 +120,8 @@ public class RankInfoPanel : MonoBehaviour
 	{
 		RecordLabel.gameObject.SetActive(false);
 		ItemIcon.gameObject.SetActive(true);
-		RankLabel.lzk = arg0.ToString("#0");
-		NameLabel.lzk = name;
+		RankLabel.text = arg0.ToString("#0");
+		NameLabel.text = name;
 		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
 		ItemData value = null;
 		GameDataTables.Instance.ItemsById.TryGetValue(id, out value);
@@ -133,9 +133,9 @@ public class RankInfoPanel : MonoBehaviour
 			ItemIcon.lwt = GameDataTables.Instance.GetIconColor(value);
 			GradeIcon.lwt = GameDataTables.Instance.GetGradeColor(arg1);
 			DisplayNameLabel.lwt = GradeIcon.lwt;
-			DisplayNameLabel.lzk = GameDataTables.Instance.GetDisplayName(value);
+			DisplayNameLabel.text = GameDataTables.Instance.GetDisplayName(value);
 			DamageLabel.lwt = GameDataTables.Instance.GetDamageColorByAttr(arg2);
-			DamageLabel.lzk = harvest.ToString("#,0");
+			DamageLabel.text = harvest.ToString("#,0");
 		}
 		else
 		{
@@ -158,26 +158,26 @@ public class RankInfoPanel : MonoBehaviour
 			TrophyIcon.mbu = "medal_gold";
 			TrophyIcon.lwr = 56;
 			TrophyIcon.lws = 56f;
-			RankLabel.lzm = 34f;
+			RankLabel.fontSize = 34;
 			RankLabel.lwt = Color.yellow;
 			break;
 		case 2:
 			TrophyIcon.mbu = "medal_silver";
 			TrophyIcon.lwr = 48;
 			TrophyIcon.lws = 48f;
-			RankLabel.lzm = 32f;
+			RankLabel.fontSize = 32;
 			RankLabel.lwt = Color.yellow;
 			break;
 		case 3:
 			TrophyIcon.mbu = "medal_bronze";
 			TrophyIcon.lwr = 40;
 			TrophyIcon.lws = 40f;
-			RankLabel.lzm = 30f;
+			RankLabel.fontSize = 30;
 			RankLabel.lwt = Color.yellow;
 			break;
 		default:
 			TrophyIcon.gameObject.SetActive(false);
-			RankLabel.lzm = 24f;
+			RankLabel.fontSize = 24;
 			RankLabel.lwt = Color.white;
 			break;
 		}

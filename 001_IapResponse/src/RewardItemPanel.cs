@@ -289,21 +289,21 @@ public class RewardItemPanel : MonoBehaviour
         DateTime expireTime = GameContext.UnixTimeStampToLocalTime(_Ticket_ValidityTime);
         if (expireTime <= GameContext.GetLocalTime())
         {
-            ExpireLabel.lzk = GameContext.GetLocalizeString("#EXPIRE");
+            ExpireLabel.text = GameContext.GetLocalizeString("#EXPIRE");
             return;
         }
         _RemainTime = expireTime - GameContext.GetLocalTime();
         if (0 < _RemainTime.Days)
         {
-            ExpireLabel.lzk = _RemainTime.Days.ToString("#0") + "d " + _RemainTime.Hours.ToString("#0") + "h " + _RemainTime.Minutes.ToString("#0") + "m";
+            ExpireLabel.text = _RemainTime.Days.ToString("#0") + "d " + _RemainTime.Hours.ToString("#0") + "h " + _RemainTime.Minutes.ToString("#0") + "m";
             return;
         }
         if (0 < _RemainTime.Hours)
         {
-            ExpireLabel.lzk = _RemainTime.Hours.ToString("#0") + "h " + _RemainTime.Minutes.ToString("#0") + "m";
+            ExpireLabel.text = _RemainTime.Hours.ToString("#0") + "h " + _RemainTime.Minutes.ToString("#0") + "m";
             return;
         }
-        ExpireLabel.lzk = _RemainTime.Minutes.ToString("#0") + "m";
+        ExpireLabel.text = _RemainTime.Minutes.ToString("#0") + "m";
     }
 
     private System.TimeSpan _RemainTime = new System.TimeSpan();
@@ -334,7 +334,7 @@ public class RewardItemPanel : MonoBehaviour
         _TicketDBID = _dbId;
         _IsClaiming = false;
 
-        DescriptionLabel.lzk = GameContext.GetLocalizeString(_ToastMessage);
+        DescriptionLabel.text = GameContext.GetLocalizeString(_ToastMessage);
 
         _Type = _RewardType;
         PurchasedGoods.Value = _Value;
@@ -363,143 +363,143 @@ public class RewardItemPanel : MonoBehaviour
         {
             case 0:
                 IconSprite.mbu = "gold";
-                CountLabel.lzk = "x " + _Value.ToString("#,0");
+                CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 1:
                 IconSprite.mbu = "gem";
-                CountLabel.lzk = "x " + _Value.ToString("#,0");
+                CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 2:
                 IconSprite.mbu = "key";
-                CountLabel.lzk = "x " + _Value.ToString("#,0");
+                CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 3:
                 IconSprite.mbu = "herb";
-                CountLabel.lzk = "x " + _Value.ToString("#,0");
+                CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 4:
                 IconSprite.mbu = "chest_weapon";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_WEAPONBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_WEAPONBYGEM") + GetGradeString(_Value);
                 break;
             case 5:
                 IconSprite.mbu = "cheststaff";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_STAFFBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_STAFFBYGEM") + GetGradeString(_Value);
                 break;
             case 6:
                 IconSprite.mbu = "chestsword";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_SWORDBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_SWORDBYGEM") + GetGradeString(_Value);
                 break;
             case 7:
                 IconSprite.mbu = "chestbow";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_BOWBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_BOWBYGEM") + GetGradeString(_Value);
                 break;
             case 8:
                 IconSprite.mbu = "chest_protectivegear";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_PROTECTIVEGEARBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_PROTECTIVEGEARBYGEM") + GetGradeString(_Value);
                 break;
             case 9:
                 IconSprite.mbu = "chesthelm";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_HELMBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_HELMBYGEM") + GetGradeString(_Value);
                 break;
             case 10:
                 IconSprite.mbu = "chestarmor";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_ARMORBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_ARMORBYGEM") + GetGradeString(_Value);
                 break;
             case 11:
                 IconSprite.mbu = "chestglove";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_GLOVEBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_GLOVEBYGEM") + GetGradeString(_Value);
                 break;
             case 12:
                 IconSprite.mbu = "chestboots";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_BOOTSBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_BOOTSBYGEM") + GetGradeString(_Value);
                 break;
             case 13:
                 IconSprite.mbu = "chestshield";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_SHIELDBYGEM") + GetGradeString(_Value);
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_SHIELDBYGEM") + GetGradeString(_Value);
                 break;
             case 14:
                 IconSprite.mbu = "chest_skill";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_SKILLBYGEM");
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_SKILLBYGEM");
                 break;
             case 15:
                 IconSprite.mbu = "chest_costume";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_COSTUME");
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_COSTUME");
                 break;
             case 16:
                 IconSprite.mbu = "legend_shard";
-                CountLabel.lzk = "x " + _Value.ToString("#,0");
+                CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 17:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM1000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM1000", _Value);
                 IconSprite.mbu = "gold";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
                 break;
             case 18:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM3000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM3000", _Value);
                 IconSprite.mbu = "gold";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
                 break;
             case 19:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM10000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM10000", _Value);
                 IconSprite.mbu = "gold";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
                 break;
             case 20:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM30000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM30000", _Value);
                 IconSprite.mbu = "gold";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
                 break;
             case 21:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM1000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM1000", _Value);
                 IconSprite.mbu = "gem";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
                 break;
             case 22:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM3000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM3000", _Value);
                 IconSprite.mbu = "gem";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
                 break;
             case 23:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM10000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM10000", _Value);
                 IconSprite.mbu = "gem";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
                 break;
             case 24:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM30000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM30000", _Value);
                 IconSprite.mbu = "gem";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
                 break;
             case 25:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM1000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM1000", _Value);
                 IconSprite.mbu = "herb";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
                 break;
             case 26:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM3000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM3000", _Value);
                 IconSprite.mbu = "herb";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
                 break;
             case 27:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM10000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM10000", _Value);
                 IconSprite.mbu = "herb";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
                 break;
             case 28:
-                DescriptionLabel.lzk = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM30000", _Value);
+                DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM30000", _Value);
                 IconSprite.mbu = "herb";
-                CountLabel.lzk = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
+                CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
                 break;
             case 30:
                 IconSprite.mbu = "chest_trophy";
-                CountLabel.lzk = GameContext.GetLocalizeString("#CHESTNAME_TROPHYBOX");
+                CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_TROPHYBOX");
                 break;
             case 31:
                 IconSprite.mbu = "material_900002";
-                CountLabel.lzk = "x " + _Value.ToString("#,0");
+                CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 32:
                 IconSprite.mbu = "material_900003";
-                CountLabel.lzk = "x " + _Value.ToString("#,0");
+                CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
         }
 

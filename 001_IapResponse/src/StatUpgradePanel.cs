@@ -133,9 +133,9 @@ public class StatUpgradePanel : MonoBehaviour
 		int iMaxStat = GameDataTables.Instance.GetUpgradeMainStstsMax(GameContext.Options.RewardStage);
 			
 		// Upgradable Stat
-		levelLabel.lzk = string.Format(GameContext.GetLocalizeString("#ABILITYPANEL_BASESTATLEVEL"), GameContext.Options.DropCount, iMaxStat);
+		levelLabel.text = string.Format(GameContext.GetLocalizeString("#ABILITYPANEL_BASESTATLEVEL"), GameContext.Options.DropCount, iMaxStat);
 			
-		maxValueLabel.lzk = 100.ToString("#,0");
+		maxValueLabel.text = 100.ToString("#,0");
 
 		if (0 < StatManager.Instance.GetCurMainStats())
 		{
@@ -153,7 +153,7 @@ public class StatUpgradePanel : MonoBehaviour
 		int remainPoint = StatManager.Instance.GetRemainMainStats();
 		if (0 < remainPoint)
 		{
-			remainCountLabel.lzk = remainPoint.ToString();
+			remainCountLabel.text = remainPoint.ToString();
 			remainBadgeRoot.SetActive(true);
 		}
 		else
@@ -168,7 +168,7 @@ public class StatUpgradePanel : MonoBehaviour
 		{
 			upgradeButtonRoot.SetActive(false);
 			redistributeLabel.gameObject.SetActive(true);
-			redistributeLabel.lzk = GameContext.GetLocalizeString("#ABILITYPANEL_REDISTRIBUTION");
+			redistributeLabel.text = GameContext.GetLocalizeString("#ABILITYPANEL_REDISTRIBUTION");
 		}
 		else if (GameContext.Options.DropCount < iMaxStat)
 		{
@@ -186,15 +186,15 @@ public class StatUpgradePanel : MonoBehaviour
 			}
 
 			redistributeLabel.gameObject.SetActive(false);
-			goldCostLabel.lzk = goldCost.Value.ToString("#,0");
+			goldCostLabel.text = goldCost.Value.ToString("#,0");
 			// In main-stat mode the gem cost label shows the herb cost for the next level.
-			gemCostLabel.lzk = herbCost.Value.ToString("#,0");
+			gemCostLabel.text = herbCost.Value.ToString("#,0");
 		}
 		else
 		{
 			upgradeButtonRoot.SetActive(false);
 			redistributeLabel.gameObject.SetActive(true);
-			redistributeLabel.lzk = GameContext.GetLocalizeString("#ABILITYPANEL_MAXLEVEL");
+			redistributeLabel.text = GameContext.GetLocalizeString("#ABILITYPANEL_MAXLEVEL");
 		}
 	}
 	
@@ -202,10 +202,10 @@ public class StatUpgradePanel : MonoBehaviour
 	{
 		int iMaxStat = GameDataTables.Instance.GetSpecialStstsMax(GameContext.Options.RewardStage);
 			
-		levelLabel.lzk = string.Format(GameContext.GetLocalizeString("#ABILITYPANEL_SPECIALSTATS"),
+		levelLabel.text = string.Format(GameContext.GetLocalizeString("#ABILITYPANEL_SPECIALSTATS"),
 												GameContext.Options.ExtraSlot, iMaxStat);
 		
-		maxValueLabel.lzk = 300.ToString("#,0");
+		maxValueLabel.text = 300.ToString("#,0");
 
 		if (0 < StatManager.Instance.GetCurSpecialStats())
 		{
@@ -223,7 +223,7 @@ public class StatUpgradePanel : MonoBehaviour
 		int remainPoint = StatManager.Instance.GetRemainSpecialStats();
 		if (0 < remainPoint)
 		{
-			remainCountLabel.lzk = remainPoint.ToString();
+			remainCountLabel.text = remainPoint.ToString();
 			remainBadgeRoot.SetActive(true);
 		}
 		else
@@ -247,7 +247,7 @@ public class StatUpgradePanel : MonoBehaviour
 		if (StatManager.Instance.SpecialActive == true)
 		{
 			upgradeButtonRoot.SetActive(false);
-			descriptionLabel.lzk = GameContext.GetLocalizeString("#ABILITYPANEL_REDISTRIBUTION");
+			descriptionLabel.text = GameContext.GetLocalizeString("#ABILITYPANEL_REDISTRIBUTION");
 		}
 		else if (GameContext.Options.ExtraSlot < iMaxStat)
 		{
@@ -256,21 +256,21 @@ public class StatUpgradePanel : MonoBehaviour
 			if (400 <= GameContext.Options.RewardStage)
 			{
 				upgradeButtonRoot.SetActive(true);
-				descriptionLabel.lzk = string.Empty;
+				descriptionLabel.text = string.Empty;
 			}
 			else
 			{
 				upgradeButtonRoot.SetActive(false);
-				descriptionLabel.lzk = GameContext.GetLocalizeString("#ABILITYPANEL_SPECIALSTATS_DESC");
+				descriptionLabel.text = GameContext.GetLocalizeString("#ABILITYPANEL_SPECIALSTATS_DESC");
 			}
 
-			goldCostLabel.lzk = goldCost.Value.ToString("#,0");
-			gemCostLabel.lzk = gemCost.Value.ToString("#,0");
+			goldCostLabel.text = goldCost.Value.ToString("#,0");
+			gemCostLabel.text = gemCost.Value.ToString("#,0");
 		}
 		else
 		{
 			upgradeButtonRoot.SetActive(false);
-			descriptionLabel.lzk = string.Empty;
+			descriptionLabel.text = string.Empty;
 		}
 	}
 	

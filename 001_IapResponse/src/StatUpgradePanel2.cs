@@ -266,8 +266,8 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 			return;
 		}
 
-		NameLabel.lzk = GameDataTables.Instance.GetAttrName(StatIdx, 0f);
-		ValueLabel.lzk = GameDataTables.Instance.GetAttrValueString(StatIdx, GameDataTables.Instance.GetUpgradeStatsToAttrValue(StatIdx, StatManager.Instance.MainSlot[StatIdx]));
+		NameLabel.text = GameDataTables.Instance.GetAttrName(StatIdx, 0f);
+		ValueLabel.text = GameDataTables.Instance.GetAttrValueString(StatIdx, GameDataTables.Instance.GetUpgradeStatsToAttrValue(StatIdx, StatManager.Instance.MainSlot[StatIdx]));
 
 		int maxStats = GameDataTables.Instance.GetUpgradeMainStstsMax(GameContext.Options.RewardStage);
 
@@ -332,7 +332,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 				break;
 		}
 
-		DescriptionLabel.lzk = sb.ToString();
+		DescriptionLabel.text = sb.ToString();
 		sb.Remove(0, sb.Length);
 	}
 
@@ -343,8 +343,8 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 			return;
 		}
 
-		NameLabel.lzk = GameDataTables.Instance.GetAttrName(StatIdx, 0f);
-		ValueLabel.lzk = GameDataTables.Instance.GetAttrValueString(StatIdx, GameDataTables.Instance.GetUpgradeStatsToAttrValue(StatIdx, StatManager.Instance.BaseSlot[StatIdx]));
+		NameLabel.text = GameDataTables.Instance.GetAttrName(StatIdx, 0f);
+		ValueLabel.text = GameDataTables.Instance.GetAttrValueString(StatIdx, GameDataTables.Instance.GetUpgradeStatsToAttrValue(StatIdx, StatManager.Instance.BaseSlot[StatIdx]));
 
 		switch (StatIdx)
 		{
@@ -356,7 +356,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 				CostLabel.lwt = GameDataTables.GoldColor;
 				// For example, a base level of 4 costs 3000 + 4*50 = 3200 gold.
 				goldCost.Value = 3000 + StatManager.Instance.BaseSlot[StatIdx] * 50;
-				CostLabel.lzk = goldCost.Value.ToString("#,0");
+				CostLabel.text = goldCost.Value.ToString("#,0");
 				break;
 			case 3:
 			case 4:
@@ -368,7 +368,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 				// For example, a base level of 5 costs 30 + 5*2 = 40 gems.
 				goldCost.Value = 0;
 				gemCost.Value = 30 + StatManager.Instance.BaseSlot[StatIdx] * 2;
-				CostLabel.lzk = gemCost.Value.ToString("#,0");
+				CostLabel.text = gemCost.Value.ToString("#,0");
 				break;
 			case 148:
 			case 149:
@@ -378,7 +378,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 				// value is never charged.
 				goldCost.Value = 10000000;
 				gemCost.Value = 10;
-				CostLabel.lzk = goldCost.Value.ToString("#,0");
+				CostLabel.text = goldCost.Value.ToString("#,0");
 				break;
 		}
 
@@ -403,8 +403,8 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 
 		LockedOverlay.SetActive(false);
 
-		NameLabel.lzk = GameDataTables.Instance.GetAttrName(StatIdx, 0f);
-		ValueLabel.lzk = GameDataTables.Instance.GetAttrValueString(StatIdx, GameDataTables.Instance.GetUpgradeStatsToAttrValue(StatIdx, StatManager.Instance.SpecialSlot[StatIdx]));
+		NameLabel.text = GameDataTables.Instance.GetAttrName(StatIdx, 0f);
+		ValueLabel.text = GameDataTables.Instance.GetAttrValueString(StatIdx, GameDataTables.Instance.GetUpgradeStatsToAttrValue(StatIdx, StatManager.Instance.SpecialSlot[StatIdx]));
 
 		switch (StatIdx)
 		{
@@ -424,7 +424,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 					goldCost.Value = 3000000;
 					gemCost.Value = 50;
 				}
-				CostLabel.lzk = goldCost.Value.ToString("#,0");
+				CostLabel.text = goldCost.Value.ToString("#,0");
 				break;
 			// For other indices the buttons and labels keep their previous state.
 			default:

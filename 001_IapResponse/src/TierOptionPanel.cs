@@ -43,15 +43,15 @@ public class TierOptionPanel : MonoBehaviour
 	{
 		this.groupData = group;
 		this.selectionCallback = callback;
-		this.titleLabel.lzk = GameContext.GetLocalizeString("#CLASSPANEL_TIER") + " " + this.groupData.GroupId.ToString();
+		this.titleLabel.text = GameContext.GetLocalizeString("#CLASSPANEL_TIER") + " " + this.groupData.GroupId.ToString();
 		// Grade colours are looked up from zero, so tier 1 uses grade colour 0.
 		this.titleLabel.lwt = GameDataTables.Instance.GetGradeColor(this.groupData.GroupId - 1);
 		// Skills needs at least two entries: index 0 feeds the primary choice and index 1 the
 		// secondary.
 		this.primaryIcon.mbu = this.groupData.Skills[0].SkillName;
-		this.primaryLabel.lzk = GameContext.GetLocalizeString(this.groupData.Skills[0].IconPath);
+		this.primaryLabel.text = GameContext.GetLocalizeString(this.groupData.Skills[0].IconPath);
 		this.secondaryIcon.mbu = this.groupData.Skills[1].SkillName;
-		this.secondaryLabel.lzk = GameContext.GetLocalizeString(this.groupData.Skills[1].IconPath);
+		this.secondaryLabel.text = GameContext.GetLocalizeString(this.groupData.Skills[1].IconPath);
 		if (isActive)
 		{
 			this.frameTint.lwt = new Color(1f, 0.5f, 0f);

@@ -52,14 +52,11 @@ public class TextLabel : ColorTarget
     public Font font;
     public string Text { get => text; set => text = value; }
     public string Content { get => text; set => text = value; }
-    public string lzk { get => text; set => text = value; }
     public string m_text { get => text; set => text = value; }
     public string Value { get => text; set => text = value; }
     public string key { get => text; set => text = value; }
     public string Data { get => text; set => text = value; }
     public int FontSize { get => fontSize; set => fontSize = value; }
-    public float lzm { get => fontSize; set => fontSize = Mathf.RoundToInt(value); }
-    public Font lzi { get => font; set => font = value; }
     public Color texture { get => color; set => color = value; }
 }
 
