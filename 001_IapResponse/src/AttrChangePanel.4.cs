@@ -10,13 +10,13 @@ public partial class AttrChangePanel : MonoBehaviour
         for ( int index = 0; index < HoldSlots.Length; ++index )
         {
             HoldSlots[index].holdSpr.mbu = "icon_restore";
-            HoldSlots[index].holdSpr.lwt = Color.white;
+            HoldSlots[index].holdSpr.color = Color.white;
 
             HoldSlots[index].bHold = false;
 
             // The value labels copy the slot's tint, so locked rows show gray.
-            AttrValueLabels[index].lwt = HoldSlots[index].holdSpr.lwt;
-            AttrChangeLabels[index].lwt = HoldSlots[index].holdSpr.lwt;
+            AttrValueLabels[index].color = HoldSlots[index].holdSpr.color;
+            AttrChangeLabels[index].color = HoldSlots[index].holdSpr.color;
         }
 
 
@@ -70,12 +70,12 @@ public partial class AttrChangePanel : MonoBehaviour
         if ( 0 == lbl.mbu.CompareTo("icon_lock") )  // 쥐고 있는 것을 풀기.
         {
             lbl.mbu = "icon_restore";
-            lbl.lwt = Color.white;
+            lbl.color = Color.white;
 
             HoldSlots[index].bHold = false;
 
-            AttrValueLabels[index].lwt = lbl.lwt;
-            AttrChangeLabels[index].lwt = lbl.lwt;
+            AttrValueLabels[index].color = lbl.color;
+            AttrChangeLabels[index].color = lbl.color;
         }
         else
         {
@@ -94,10 +94,10 @@ public partial class AttrChangePanel : MonoBehaviour
             }
 
             lbl.mbu = "icon_lock";
-            lbl.lwt = Color.gray;
+            lbl.color = Color.gray;
 
-            AttrValueLabels[index].lwt = lbl.lwt;
-            AttrChangeLabels[index].lwt = lbl.lwt;
+            AttrValueLabels[index].color = lbl.color;
+            AttrChangeLabels[index].color = lbl.color;
         }
 
         UpdateState();

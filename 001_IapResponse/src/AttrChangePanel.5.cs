@@ -68,8 +68,8 @@ public partial class AttrChangePanel : MonoBehaviour {
         if (SacrificeItem != null) {
             SacrificeIcon.gameObject.SetActive(true);
             SacrificeIcon.mbu = SacrificeItem.DisplayName;
-            SacrificeIcon.lwt = SacrificeItem.GetIconColor();
-            GradeColorLabel.lwt = GameDataTables.Instance.GetGradeColor(SacrificeItem.Grade);
+            SacrificeIcon.color = SacrificeItem.GetIconColor();
+            GradeColorLabel.color = GameDataTables.Instance.GetGradeColor(SacrificeItem.Grade);
             SacrificeNameLabel.text = SacrificeItem.GetMainThumbnailWithBBCode();
         } else {
             SacrificeIcon.gameObject.SetActive(false);
@@ -93,23 +93,23 @@ public partial class AttrChangePanel : MonoBehaviour {
         GemCostLabel.text = GemCost.Value.ToString("#0");
         HerbCostLabel.text = HerbCost.Value.ToString("#0");
         if (IsAltCostEnabled) {
-            ColorButtonA.lwt = Color.yellow;
-            ColorButtonB.lwt = Color.yellow;
+            ColorButtonA.color = Color.yellow;
+            ColorButtonB.color = Color.yellow;
         } else {
-            ColorButtonA.lwt = Color.gray;
-            ColorButtonB.lwt = Color.gray;
+            ColorButtonA.color = Color.gray;
+            ColorButtonB.color = Color.gray;
         }
     }
     public void SetInfo(ItemInventory.EquipmentItem item) {
         SelectedItem = item;
         ItemIcon.mbu = item.DisplayName;
-        ItemIcon.lwt = item.GetIconColor();
+        ItemIcon.color = item.GetIconColor();
         NameLabel.text = item.GetDisplayName();
         PartsLabel.text = item.GetPartsName();
         GradeLabel.text = GameDataTables.Instance.GetGradeName(item.Grade);
-        GradeBadge.lwt = GameDataTables.Instance.GetGradeColor(item.Grade);
-        NameLabel.lwt = GradeBadge.lwt;
-        GradeLabel.lwt = GradeBadge.lwt;
+        GradeBadge.color = GameDataTables.Instance.GetGradeColor(item.Grade);
+        NameLabel.color = GradeBadge.color;
+        GradeLabel.color = GradeBadge.color;
         ResetState();
         SetTargetAttrs();
     }

@@ -132,7 +132,7 @@ public class ChatNoticePanel : UiPanel
 		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
 		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
 		this.ChatSlots[this.m_curSaveMessages].text = text;
-		this.ChatSlots[this.m_curSaveMessages].lwt = Color.red;
+		this.ChatSlots[this.m_curSaveMessages].color = Color.red;
 		component.ResetToBeginning();
 		component.PlayForward();
 		component2.ResetToBeginning();
@@ -153,7 +153,7 @@ public class ChatNoticePanel : UiPanel
 		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
 		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
 		this.ChatSlots[this.m_curSaveMessages].text = GameContext.GetLocalizeString(localizeString);
-		this.ChatSlots[this.m_curSaveMessages].lwt = Color.red;
+		this.ChatSlots[this.m_curSaveMessages].color = Color.red;
 		component.ResetToBeginning();
 		component.PlayForward();
 		component2.ResetToBeginning();
@@ -172,7 +172,7 @@ public class ChatNoticePanel : UiPanel
 		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
 		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
 		this.ChatSlots[this.m_curSaveMessages].text = text;
-		this.ChatSlots[this.m_curSaveMessages].lwt = Color.yellow;
+		this.ChatSlots[this.m_curSaveMessages].color = Color.yellow;
 		component.ResetToBeginning();
 		component.PlayForward();
 		component2.ResetToBeginning();
@@ -191,7 +191,7 @@ public class ChatNoticePanel : UiPanel
 		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
 		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
 		this.ChatSlots[this.m_curSaveMessages].text = GameContext.GetLocalizeString(localizeString);
-		this.ChatSlots[this.m_curSaveMessages].lwt = Color.yellow;
+		this.ChatSlots[this.m_curSaveMessages].color = Color.yellow;
 		component.ResetToBeginning();
 		component.PlayForward();
 		component2.ResetToBeginning();

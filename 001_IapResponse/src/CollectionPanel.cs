@@ -465,7 +465,7 @@ public class CollectionPanel : UiPanel
 		this.ItemGrid.dlr = 5;
 		this.ItemGrid.Reposition();
 		this.TitleLabel.text = GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRINFO");
-		this.TitleLabel.lwt = UnityEngine.Color.white;
+		this.TitleLabel.color = UnityEngine.Color.white;
 		this.CalcObject.SetActive(false);
 		// Checks are kept on collected items here. Calculation mode clears all checks instead.
 		this.ResetCheck(true);
@@ -479,7 +479,7 @@ public class CollectionPanel : UiPanel
 		this.ItemGrid.dlr = 5;
 		this.ItemGrid.Reposition();
 		this.TitleLabel.text = GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRCALCULATION");
-		this.TitleLabel.lwt = UnityEngine.Color.green;
+		this.TitleLabel.color = UnityEngine.Color.green;
 		this.CalcObject.SetActive(true);
 		this.ResetCheck(false);
 		ItemInventory.Instance.ResetCollectionSelectedItems();
@@ -501,12 +501,12 @@ public class CollectionPanel : UiPanel
 	{
 		if (this.showDetail)
 		{
-			this.DetailToggleSprite.lwt = UnityEngine.Color.green;
+			this.DetailToggleSprite.color = UnityEngine.Color.green;
 			this.DetailToggleObject.gameObject.SetActive(this.showDetail);
 		}
 		else
 		{
-			this.DetailToggleSprite.lwt = UnityEngine.Color.gray;
+			this.DetailToggleSprite.color = UnityEngine.Color.gray;
 			this.DetailToggleObject.gameObject.SetActive(this.showDetail);
 		}
 		// The text has the form "owned / total", for example "12 / 40". ownedCount comes from the
@@ -515,11 +515,11 @@ public class CollectionPanel : UiPanel
 		this.CapacityLabel.text = ItemInventory.Instance.GetCapacityString();
 		if (ItemInventory.Instance.IsFull())
 		{
-			this.CapacityLabel.lwt = UnityEngine.Color.red;
+			this.CapacityLabel.color = UnityEngine.Color.red;
 		}
 		else
 		{
-			this.CapacityLabel.lwt = UnityEngine.Color.white;
+			this.CapacityLabel.color = UnityEngine.Color.white;
 		}
 	}
 
@@ -529,7 +529,7 @@ public class CollectionPanel : UiPanel
 		// equipped lines are added, well below the 40 labels.
 		TextLabel label = this.attrLabels[index++];
 		label.text = item.GetDisplayName() + GameContext.GetLocalizeString(key);
-		label.lwt = GameDataTables.Instance.GetGradeColor(4);
+		label.color = GameDataTables.Instance.GetGradeColor(4);
 		label.gameObject.SetActive(true);
 	}
 
@@ -594,7 +594,7 @@ public class CollectionPanel : UiPanel
 		{
 			TextLabel label = this.attrLabels[i];
 			label.text = ItemInventory.Instance.GetCollectionItemsAttrs(i - index, this.showTip);
-			label.lwt = ItemInventory.Instance.GetCollectionItemsAttrsColor(i - index, this.currentTab);
+			label.color = ItemInventory.Instance.GetCollectionItemsAttrsColor(i - index, this.currentTab);
 			if (label.text.CompareTo(string.Empty) == 0)
 			{
 				break;

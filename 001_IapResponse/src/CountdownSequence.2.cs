@@ -82,7 +82,7 @@ public partial class CountdownSequence : UiPanel
         BackdropOne.SetActive(true);
         BackdropTwo.SetActive(true);
         BackdropThree.SetActive(true);
-        StatusLabel.lwt = Color.white;
+        StatusLabel.color = Color.white;
         TrainingLabel.gameObject.SetActive(false);
 
         if (GameContext.ClientHandler.IsLobbyMode())
@@ -260,12 +260,12 @@ public partial class CountdownSequence : UiPanel
 
     void StartRegion()
     {
-        // Child icons are sized from the label's lwr and lws plus 200 and 50, once per call.
+        // Child icons are sized from the label's width and height plus 200 and 50, once per call.
         IconView[] aChildSt = this.MainLabel.GetComponentsInChildren<IconView>();
         for (int nIndex = 0; nIndex < aChildSt.Length; ++nIndex)
         {
-            aChildSt[nIndex].lwr = this.MainLabel.lwr + 200;
-            aChildSt[nIndex].lws = this.MainLabel.lws + 50;
+            aChildSt[nIndex].width = this.MainLabel.width + 200;
+            aChildSt[nIndex].height = this.MainLabel.height + 50;
         }
 
         MainLabel.gameObject.SetActive(true);

@@ -43,18 +43,18 @@ public class ItemInfoPanel : MonoBehaviour
 		}
 		if (b.IsInventoryItem || b.IsStackable2)
 		{
-			GradeLabel.lwt = GameDataTables.Instance.GetGradeColor(b.Grade);
-			ThumbnailLabel.lwt = Color.white;
+			GradeLabel.color = GameDataTables.Instance.GetGradeColor(b.Grade);
+			ThumbnailLabel.color = Color.white;
 			ChangeAtlas(value: true);
 		}
 		else
 		{
-			GradeLabel.lwt = GameDataTables.Instance.GetLevelColor(b.Grade2);
-			ThumbnailLabel.lwt = GradeLabel.lwt;
+			GradeLabel.color = GameDataTables.Instance.GetLevelColor(b.Grade2);
+			ThumbnailLabel.color = GradeLabel.color;
 			ChangeAtlas(value: false);
 		}
 		MainIcon.mbu = b.DisplayName;
-		MainIcon.lwt = b.GetIconColor();
+		MainIcon.color = b.GetIconColor();
 		MainIcon.gameObject.SetActive(value: true);
 		ThumbnailLabel.text = b.GetMainThumbnailWithBBCode();
 		ThumbnailLabel.gameObject.SetActive(value: true);
@@ -120,8 +120,8 @@ public class ItemInfoPanel : MonoBehaviour
 			{
 				MainIcon.mbt = gameObject.GetComponent<UIAtlas>();
 			}
-			MainIcon.lwr = 76;
-			MainIcon.lws = 76;
+			MainIcon.width = 76;
+			MainIcon.height = 76;
 		}
 		else
 		{
@@ -130,8 +130,8 @@ public class ItemInfoPanel : MonoBehaviour
 			{
 				MainIcon.mbt = gameObject2.GetComponent<UIAtlas>();
 			}
-			MainIcon.lwr = 85;
-			MainIcon.lws = 85;
+			MainIcon.width = 85;
+			MainIcon.height = 85;
 		}
 	}
 

@@ -60,7 +60,7 @@ public partial class ItemMakerPanel : UiPanel
                 this.Owner.panelState = PanelState.Failed;
                 this.Owner.ExtraPanelA.SetActive(true);
                 this.Owner.ActionButton.text = GameContext.GetLocalizeString("#ITEMMAKERPANEL_FAILURE");
-                this.Owner.ActionButton.lwt = Color.red;
+                this.Owner.ActionButton.color = Color.red;
                 // Runs last, after panelState is Failed and the red failure text is set.
                 this.Owner.PostUpdateState();
                 this.State = -1;

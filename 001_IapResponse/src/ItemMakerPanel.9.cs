@@ -85,7 +85,7 @@ public partial class ItemMakerPanel : UiPanel
             // Every colour code opened in this text, here and in the appended lines, is closed by
             // its own "[-]".
             this.Owner.ActionButton.text = string.Concat("[00ff00]", GameContext.GetLocalizeString("#ITEMMAKERPANEL_SUCCESS"), "[-]");
-            this.Owner.ActionButton.lwt = UnityEngine.Color.white;
+            this.Owner.ActionButton.color = UnityEngine.Color.white;
             this.Owner.MessageLabel.gameObject.SetActive(false);
             // Alchemy lists the main and the legendary attribute, Touch lists only the
             // legendary one, and any other mode shows just the success line.

@@ -14,12 +14,12 @@ public class LanguageButton: MonoBehaviour
 	private void UpdateState() {
 		if (GameInfo.CurrentLanguage.CompareTo(View.text) == 0)
 		{
-			View.lwt = UnityEngine.Color.green;
+			View.color = UnityEngine.Color.green;
 			Switch.enabled = true;
 		}
 		else
 		{
-			View.lwt = UnityEngine.Color.white;
+			View.color = UnityEngine.Color.white;
 			Switch.enabled = false;
 		}
 	}

@@ -25,27 +25,27 @@ public partial class MakingPanel : MonoBehaviour
             // Fill is 560 times elapsed seconds over 2.3, so the bar fills once over the whole 2.3
             // s run. For example, 1.0 s gives (int)243.4 = 243 and 2.0 s gives 486.
             progress = (int)(560.0f * (Time.time - startTime) / 2.3f);
-            ResultIcon.lwr = progress;
+            ResultIcon.width = progress;
             yield return new WaitForEndOfFrame();
         }
 
         SoundManager.Instance.PlaySND("Making", 0f);
         while (Time.time - startTime < 2.0f) {
             progress = (int)(560.0f * (Time.time - startTime) / 2.3f);
-            ResultIcon.lwr = progress;
+            ResultIcon.width = progress;
             yield return new WaitForEndOfFrame();
         }
 
         SoundManager.Instance.PlaySND("Making", 0f);
         while (Time.time - startTime < 2.3f) {
             progress = (int)(560.0f * (Time.time - startTime) / 2.3f);
-            ResultIcon.lwr = progress;
+            ResultIcon.width = progress;
             yield return new WaitForEndOfFrame();
         }
 
         // Each loop stops before its time limit, so the last computed value is below 560. The bar
         // is set full here.
-        ResultIcon.lwr = 560;
+        ResultIcon.width = 560;
         yield return new WaitForEndOfFrame();
 
         if (confirmed == true)

@@ -63,13 +63,13 @@ public class MissionPanel : MonoBehaviour
 
         if (m_mission.IsCompleted)
         {
-            StatusLabel.lwt = Color.green;
+            StatusLabel.color = Color.green;
 
             StatusObject.gameObject.SetActive(true);
         }
         else
         {
-            StatusLabel.lwt = Color.white;
+            StatusLabel.color = Color.white;
 
             StatusObject.gameObject.SetActive(false);
         }
@@ -78,16 +78,16 @@ public class MissionPanel : MonoBehaviour
         if (m_mission.RewardType == 0)
         {
             IconGraphic.mbu = "icon_money";
-            IconGraphic.lwt = new Color(1, 225f / 255, 0);
+            IconGraphic.color = new Color(1, 225f / 255, 0);
 
-            ValueLabel.lwt = new Color(1, 225f / 255, 0);
+            ValueLabel.color = new Color(1, 225f / 255, 0);
         }
         else if (m_mission.RewardType == 1)
         {
             IconGraphic.mbu = "icon_dia";
-            IconGraphic.lwt = new Color(1f, 0.5f, 1f);
+            IconGraphic.color = new Color(1f, 0.5f, 1f);
 
-            ValueLabel.lwt = new Color(1f, 0.5f, 1f);
+            ValueLabel.color = new Color(1f, 0.5f, 1f);
         }
         ValueLabel.text = m_mission.RewardAmount.ToString("#0");
     }

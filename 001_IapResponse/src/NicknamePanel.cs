@@ -35,7 +35,7 @@ public class NicknamePanel : UiPanel
 			this.headerLabel.mbu = "gem";
 			// "#,0" adds group separators, e.g. 3000 becomes "3,000".
 			this.detailLabel.text = 3000.ToString("#,0");
-			this.detailLabel.lwt = GameDataTables.BlueColor;
+			this.detailLabel.color = GameDataTables.BlueColor;
 			return;
 		}
 		this.headerLabel.gameObject.SetActive(false);
@@ -73,28 +73,28 @@ public class NicknamePanel : UiPanel
 		if (this.checkState != 1 || this.lastCheckedNickname.CompareTo(this.nicknameValue.text) != 0)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
-			this.statusLabel.lwt = UnityEngine.Color.red;
+			this.statusLabel.color = UnityEngine.Color.red;
 			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_CHECK_DUPLICATION_NICKNAME");
 			return;
 		}
 		if (this.nicknameValue.text.Length < 1 || !CheckNickname() || GameContext.Options.PlayerName.CompareTo(this.nicknameValue.text) == 0)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
-			this.statusLabel.lwt = UnityEngine.Color.red;
+			this.statusLabel.color = UnityEngine.Color.red;
 			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
 			return;
 		}
 		if (12 < this.nicknameValue.text.Length)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
-			this.statusLabel.lwt = UnityEngine.Color.red;
+			this.statusLabel.color = UnityEngine.Color.red;
 			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME_LEN");
 			return;
 		}
 		if (GameContext.Options.ReviewEnabled && GameContext.Options.PlayerRank < 3000)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
-			this.statusLabel.lwt = UnityEngine.Color.red;
+			this.statusLabel.color = UnityEngine.Color.red;
 			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
 			return;
 		}
@@ -114,12 +114,12 @@ public class NicknamePanel : UiPanel
 		{
 			if (this.checkState == 1)
 			{
-				this.statusLabel.lwt = UnityEngine.Color.green;
+				this.statusLabel.color = UnityEngine.Color.green;
 				this.statusLabel.text = GameContext.GetLocalizeString("#MSG_VALID_NICKNAME");
 			}
 			else if (this.checkState == 2)
 			{
-				this.statusLabel.lwt = UnityEngine.Color.red;
+				this.statusLabel.color = UnityEngine.Color.red;
 				this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
 			}
 			return;
@@ -128,14 +128,14 @@ public class NicknamePanel : UiPanel
 		if (!this.CheckNickname() || this.nicknameValue.text.Length < 1 || GameContext.Options.PlayerName.CompareTo(this.nicknameValue.text) == 0)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
-			this.statusLabel.lwt = UnityEngine.Color.red;
+			this.statusLabel.color = UnityEngine.Color.red;
 			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
 			return;
 		}
 		if (12 < this.nicknameValue.text.Length)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
-			this.statusLabel.lwt = UnityEngine.Color.red;
+			this.statusLabel.color = UnityEngine.Color.red;
 			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME_LEN");
 			return;
 		}
@@ -168,13 +168,13 @@ public class NicknamePanel : UiPanel
 		if ((int)a == 0)
 		{
 			this.checkState = 1;
-			this.statusLabel.lwt = UnityEngine.Color.green;
+			this.statusLabel.color = UnityEngine.Color.green;
 			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_VALID_NICKNAME");
 			return;
 		}
 		this.checkState = 2;
 		SoundManager.Instance.PlaySND("Error", 0f);
-		this.statusLabel.lwt = UnityEngine.Color.red;
+		this.statusLabel.color = UnityEngine.Color.red;
 		this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME");
 	}
 	private bool CheckNickname()

@@ -348,7 +348,7 @@ public class RankDungeonPanel : UiPanel
                     {
                         BossSkillSlots[i].gameObject.SetActive(true);
                         BossSkillSlots[i].mbu = selectedStats.Title;
-                        BossSkillSlots[i].lwt = GameDataTables.Instance.GetIconColor(selectedStats);
+                        BossSkillSlots[i].color = GameDataTables.Instance.GetIconColor(selectedStats);
                         continue;
                     }
                 }
@@ -365,7 +365,7 @@ public class RankDungeonPanel : UiPanel
                     {
                         RestrictionItemSlots[i].gameObject.SetActive(true);
                         RestrictionItemSlots[i].mbu = selectedItem.IconName;
-                        RestrictionItemSlots[i].lwt = GameDataTables.Instance.GetIconColor(selectedItem);
+                        RestrictionItemSlots[i].color = GameDataTables.Instance.GetIconColor(selectedItem);
                         continue;
                     }
                 }
@@ -382,7 +382,7 @@ public class RankDungeonPanel : UiPanel
                     {
                         RestrictionSkillSlots[i].gameObject.SetActive(true);
                         RestrictionSkillSlots[i].mbu = selectedStats.Title;
-                        RestrictionSkillSlots[i].lwt = GameDataTables.Instance.GetIconColor(selectedStats);
+                        RestrictionSkillSlots[i].color = GameDataTables.Instance.GetIconColor(selectedStats);
                         continue;
                     }
                 }

@@ -17,9 +17,9 @@ public class RankInfoPanel : MonoBehaviour
 		ItemIcon.gameObject.SetActive(false);
 		RankLabel.text = rank.ToString("#0");
 		NameLabel.text = name;
-		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		NameLabel.color = GameDataTables.Instance.GetPlayerLevelColor(level);
 		RecordLabel.text = GetRecordString(GameContext.GetLocalizeString("#GUIDEPANEL_ICEDUNGEON"), arg1, arg2);
-		RecordLabel.lwt = Color.white;
+		RecordLabel.color = Color.white;
 		SetRankTrophy(rank);
 	}
 
@@ -36,7 +36,7 @@ public class RankInfoPanel : MonoBehaviour
 			RankLabel.text = rank.ToString("#0");
 		}
 		NameLabel.text = name;
-		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		NameLabel.color = GameDataTables.Instance.GetPlayerLevelColor(level);
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		// A zero level or zero time means there is no clear, so the rank label set above is
 		// blanked. This step must stay after the rank assignment.
@@ -59,7 +59,7 @@ public class RankInfoPanel : MonoBehaviour
 			stringBuilder.Append((arg2 % 60).ToString("00"));
 		}
 		RecordLabel.text = stringBuilder.ToString();
-		RecordLabel.lwt = Color.white;
+		RecordLabel.color = Color.white;
 		SetRankTrophy(rank);
 	}
 
@@ -69,7 +69,7 @@ public class RankInfoPanel : MonoBehaviour
 		ItemIcon.gameObject.SetActive(false);
 		RankLabel.text = rank.ToString("#0");
 		NameLabel.text = name;
-		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		NameLabel.color = GameDataTables.Instance.GetPlayerLevelColor(level);
 		System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 		stringBuilder.Append("Lv.");
 		stringBuilder.Append(level);
@@ -79,7 +79,7 @@ public class RankInfoPanel : MonoBehaviour
 		// 1,234,567.
 		stringBuilder.Append(exp.ToString("#,0"));
 		RecordLabel.text = stringBuilder.ToString();
-		RecordLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		RecordLabel.color = GameDataTables.Instance.GetPlayerLevelColor(level);
 		SetRankTrophy(rank);
 	}
 
@@ -107,9 +107,9 @@ public class RankInfoPanel : MonoBehaviour
 		ItemIcon.gameObject.SetActive(false);
 		RankLabel.text = rank.ToString("#0");
 		NameLabel.text = name;
-		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		NameLabel.color = GameDataTables.Instance.GetPlayerLevelColor(level);
 		RecordLabel.text = GetRecordString(GameContext.GetLocalizeString("#GUIDEPANEL_NORMALDUNGEON"), arg1, arg2);
-		RecordLabel.lwt = Color.white;
+		RecordLabel.color = Color.white;
 		SetRankTrophy(rank);
 	}
 
@@ -122,7 +122,7 @@ public class RankInfoPanel : MonoBehaviour
 		ItemIcon.gameObject.SetActive(true);
 		RankLabel.text = arg0.ToString("#0");
 		NameLabel.text = name;
-		NameLabel.lwt = GameDataTables.Instance.GetPlayerLevelColor(level);
+		NameLabel.color = GameDataTables.Instance.GetPlayerLevelColor(level);
 		ItemData value = null;
 		GameDataTables.Instance.ItemsById.TryGetValue(id, out value);
 		// An unknown item id hides the icon and leaves the grade, name and damage values as they
@@ -130,11 +130,11 @@ public class RankInfoPanel : MonoBehaviour
 		if (value != null)
 		{
 			ItemIcon.mbu = value.IconName;
-			ItemIcon.lwt = GameDataTables.Instance.GetIconColor(value);
-			GradeIcon.lwt = GameDataTables.Instance.GetGradeColor(arg1);
-			DisplayNameLabel.lwt = GradeIcon.lwt;
+			ItemIcon.color = GameDataTables.Instance.GetIconColor(value);
+			GradeIcon.color = GameDataTables.Instance.GetGradeColor(arg1);
+			DisplayNameLabel.color = GradeIcon.color;
 			DisplayNameLabel.text = GameDataTables.Instance.GetDisplayName(value);
-			DamageLabel.lwt = GameDataTables.Instance.GetDamageColorByAttr(arg2);
+			DamageLabel.color = GameDataTables.Instance.GetDamageColorByAttr(arg2);
 			DamageLabel.text = harvest.ToString("#,0");
 		}
 		else
@@ -156,29 +156,29 @@ public class RankInfoPanel : MonoBehaviour
 		{
 		case 1:
 			TrophyIcon.mbu = "medal_gold";
-			TrophyIcon.lwr = 56;
-			TrophyIcon.lws = 56f;
+			TrophyIcon.width = 56;
+			TrophyIcon.height = 56;
 			RankLabel.fontSize = 34;
-			RankLabel.lwt = Color.yellow;
+			RankLabel.color = Color.yellow;
 			break;
 		case 2:
 			TrophyIcon.mbu = "medal_silver";
-			TrophyIcon.lwr = 48;
-			TrophyIcon.lws = 48f;
+			TrophyIcon.width = 48;
+			TrophyIcon.height = 48;
 			RankLabel.fontSize = 32;
-			RankLabel.lwt = Color.yellow;
+			RankLabel.color = Color.yellow;
 			break;
 		case 3:
 			TrophyIcon.mbu = "medal_bronze";
-			TrophyIcon.lwr = 40;
-			TrophyIcon.lws = 40f;
+			TrophyIcon.width = 40;
+			TrophyIcon.height = 40;
 			RankLabel.fontSize = 30;
-			RankLabel.lwt = Color.yellow;
+			RankLabel.color = Color.yellow;
 			break;
 		default:
 			TrophyIcon.gameObject.SetActive(false);
 			RankLabel.fontSize = 24;
-			RankLabel.lwt = Color.white;
+			RankLabel.color = Color.white;
 			break;
 		}
 	}

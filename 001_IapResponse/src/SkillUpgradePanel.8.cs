@@ -65,7 +65,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 				// rounding cannot leave it short or past full.
 				if (UnityEngine.Time.time - this.Delay >= 1.5f)
 				{
-					this.Owner.ActionBar.lwr = 560;
+					this.Owner.ActionBar.width = 560;
 					this.Owner.ChestPanel.SetActive(false);
 					this.CurrentObject = new UnityEngine.WaitForEndOfFrame();
 					if (!this.IsPending)
@@ -76,7 +76,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 				}
 				// Fill grows linearly with time. For example, 0.75 s gives 560 * 0.75 / 1.5 = 280.
 				this.Step = (int)(560f * (UnityEngine.Time.time - this.Delay) / 1.5f);
-				this.Owner.ActionBar.lwr = this.Step;
+				this.Owner.ActionBar.width = this.Step;
 				this.CurrentObject = new UnityEngine.WaitForEndOfFrame();
 				if (!this.IsPending)
 				{

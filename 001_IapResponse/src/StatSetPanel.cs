@@ -129,25 +129,25 @@ public class StatSetPanel : UiPanel
         {
             if (i == GameContext.Options.RankDungeonLevel)
             {
-                SetTabGraphics[i].lwt = Color.green;
-                SetTabLabels[i].lwt = Color.green;
+                SetTabGraphics[i].color = Color.green;
+                SetTabLabels[i].color = Color.green;
             }
             else
             {
-                SetTabGraphics[i].lwt = Color.white;
-                SetTabLabels[i].lwt = Color.gray;
+                SetTabGraphics[i].color = Color.white;
+                SetTabLabels[i].color = Color.gray;
             }
         }
 
         if (GameContext.Options.SetLink)
         {
-            LinkTab.lwt = Color.green;
-            LinkTabLabel.lwt = Color.green;
+            LinkTab.color = Color.green;
+            LinkTabLabel.color = Color.green;
         }
         else
         {
-            LinkTab.lwt = Color.white;
-            LinkTabLabel.lwt = Color.gray;
+            LinkTab.color = Color.white;
+            LinkTabLabel.color = Color.gray;
         }
     }
     private void UpdateState()

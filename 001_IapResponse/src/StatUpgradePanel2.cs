@@ -353,7 +353,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 			case 20:
 			case 21:
 				CostIcon.mbu = "gold";
-				CostLabel.lwt = GameDataTables.GoldColor;
+				CostLabel.color = GameDataTables.GoldColor;
 				// For example, a base level of 4 costs 3000 + 4*50 = 3200 gold.
 				goldCost.Value = 3000 + StatManager.Instance.BaseSlot[StatIdx] * 50;
 				CostLabel.text = goldCost.Value.ToString("#,0");
@@ -364,7 +364,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 			case 41:
 			case 44:
 				CostIcon.mbu = "gem";
-				CostLabel.lwt = GameDataTables.BlueColor;
+				CostLabel.color = GameDataTables.BlueColor;
 				// For example, a base level of 5 costs 30 + 5*2 = 40 gems.
 				goldCost.Value = 0;
 				gemCost.Value = 30 + StatManager.Instance.BaseSlot[StatIdx] * 2;
@@ -373,7 +373,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 			case 148:
 			case 149:
 				CostIcon.mbu = "gold";
-				CostLabel.lwt = GameDataTables.GoldColor;
+				CostLabel.color = GameDataTables.GoldColor;
 				// Both costs are set here, but the click handler tests gold first, so this gem
 				// value is never charged.
 				goldCost.Value = 10000000;
@@ -411,7 +411,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 			case 148:
 			case 149:
 				CostIcon.mbu = "gold";
-				CostLabel.lwt = GameDataTables.GoldColor;
+				CostLabel.color = GameDataTables.GoldColor;
 
 				// The price tier depends on the pool size, not on the slot level.
 				if (1000 <= GameContext.Options.ExtraSlot)

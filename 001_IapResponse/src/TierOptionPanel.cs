@@ -20,23 +20,23 @@ public class TierOptionPanel : MonoBehaviour
 		if (passiveIndex == 0)
 		{
 			this.primaryBadge.gameObject.SetActive(true);
-			this.primaryLabel.lwt = Color.green;
+			this.primaryLabel.color = Color.green;
 			this.secondaryBadge.gameObject.SetActive(false);
-			this.secondaryLabel.lwt = Color.gray;
+			this.secondaryLabel.color = Color.gray;
 		}
 		else if (passiveIndex == 1)
 		{
 			this.primaryBadge.gameObject.SetActive(false);
-			this.primaryLabel.lwt = Color.gray;
+			this.primaryLabel.color = Color.gray;
 			this.secondaryBadge.gameObject.SetActive(true);
-			this.secondaryLabel.lwt = Color.green;
+			this.secondaryLabel.color = Color.green;
 		}
 		else
 		{
 			this.primaryBadge.gameObject.SetActive(false);
-			this.primaryLabel.lwt = Color.gray;
+			this.primaryLabel.color = Color.gray;
 			this.secondaryBadge.gameObject.SetActive(false);
-			this.secondaryLabel.lwt = Color.gray;
+			this.secondaryLabel.color = Color.gray;
 		}
 	}
 	public void Init(bool isActive, int passiveIndex, GroupData group, TierOptionPanel.SelectionCallback callback)
@@ -45,7 +45,7 @@ public class TierOptionPanel : MonoBehaviour
 		this.selectionCallback = callback;
 		this.titleLabel.text = GameContext.GetLocalizeString("#CLASSPANEL_TIER") + " " + this.groupData.GroupId.ToString();
 		// Grade colours are looked up from zero, so tier 1 uses grade colour 0.
-		this.titleLabel.lwt = GameDataTables.Instance.GetGradeColor(this.groupData.GroupId - 1);
+		this.titleLabel.color = GameDataTables.Instance.GetGradeColor(this.groupData.GroupId - 1);
 		// Skills needs at least two entries: index 0 feeds the primary choice and index 1 the
 		// secondary.
 		this.primaryIcon.mbu = this.groupData.Skills[0].SkillName;
@@ -54,11 +54,11 @@ public class TierOptionPanel : MonoBehaviour
 		this.secondaryLabel.text = GameContext.GetLocalizeString(this.groupData.Skills[1].IconPath);
 		if (isActive)
 		{
-			this.frameTint.lwt = new Color(1f, 0.5f, 0f);
+			this.frameTint.color = new Color(1f, 0.5f, 0f);
 		}
 		else
 		{
-			this.frameTint.lwt = Color.white;
+			this.frameTint.color = Color.white;
 		}
 		// This overwrites the title colour set above, so an inactive tier's title ends up grey.
 		this.SetActiveTier(isActive);
@@ -73,11 +73,11 @@ public class TierOptionPanel : MonoBehaviour
 	{
 		if (isActive)
 		{
-			this.titleLabel.lwt = GameDataTables.Instance.GetGradeColor(this.groupData.GroupId - 1);
+			this.titleLabel.color = GameDataTables.Instance.GetGradeColor(this.groupData.GroupId - 1);
 		}
 		else
 		{
-			this.titleLabel.lwt = Color.gray;
+			this.titleLabel.color = Color.gray;
 		}
 	}
 	public void OnClickPassive1()

@@ -37,10 +37,10 @@ public class TweenWidth : UITweener {
     }
     public int CurrentWidth {
         get {
-            return Widget.lwr;
+            return Widget.width;
         }
         set {
-            Widget.lwr = value;
+            Widget.width = value;
         }
     }
     [System.Obsolete("Use 'value' instead")]
@@ -62,8 +62,8 @@ public class TweenWidth : UITweener {
     }
     public static TweenWidth Begin(ColorTarget a, float b, int c) {
         TweenWidth e = UITweener.Begin<TweenWidth>(a.gameObject, b);
-        // The tween starts from the widget's present lwr.
-        e.FromWidth = a.lwr;
+        // The tween starts from the widget's present width.
+        e.FromWidth = a.width;
         e.ToWidth = c;
         // A zero or negative duration jumps straight to ToWidth and disables the tweener instead
         // of animating.

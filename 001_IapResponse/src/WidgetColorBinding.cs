@@ -20,6 +20,6 @@ public class WidgetColorBinding : MonoBehaviour
 		// Looked up once on first call and reused afterwards.
 		if (colorTarget == null) colorTarget = GetComponent<ColorTarget>();
 		// Does nothing while no colour picker is active.
-		if (UIColorPicker.current != null) colorTarget.lwt = UIColorPicker.current.value;
+		if (UIColorPicker.current != null) colorTarget.color = UIColorPicker.current.value;
 	}
 }

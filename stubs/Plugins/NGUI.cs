@@ -11,16 +11,13 @@ public class ColorTarget : MonoBehaviour
     public int width = 100, height = 100, depth;
     public Color color = Color.white;
     public int Width { get => width; set => width = value; }
-    public int lwr { get => width; set => width = value; }
     public void SetWidth(int w) { width = w; }
     public int Height { get => height; set => height = value; }
-    public float lws { get => height; set => height = (int)value; }
     public void SetHeight(int h) { height = h; }
     public int Depth { get => depth; set => depth = value; }
     public Color Color { get => color; set => color = value; }
     public Color TintColor { get => color; set => color = value; }
     public Color Tint { get => color; set => color = value; }
-    public Color lwt { get => color; set => color = value; }
     public Color TextColor { get => color; set => color = value; }
     public Color IconColor { get => color; set => color = value; }
     public Color m_colorNormal { get => color; set => color = value; }
