@@ -22,7 +22,7 @@ public class AntiMacroPanel : UiPanel
 				localPosition.y = UnityEngine.Random.Range(-200f, 200f);
 			}
 			this.Cells[i].transform.localPosition = localPosition;
-			this.Cells[i].GetComponent<IconView>().mbu = this.GetRandomSpriteName();
+			this.Cells[i].GetComponent<IconView>().spriteName = this.GetRandomSpriteName();
 			this.Cells[i].SetActive(true);
 		}
 		string text = string.Empty;

@@ -9,7 +9,7 @@ public partial class AttrChangePanel : MonoBehaviour
         // Assumes both label arrays are at least as long as HoldSlots.
         for ( int index = 0; index < HoldSlots.Length; ++index )
         {
-            HoldSlots[index].holdSpr.mbu = "icon_restore";
+            HoldSlots[index].holdSpr.spriteName = "icon_restore";
             HoldSlots[index].holdSpr.color = Color.white;
 
             HoldSlots[index].bHold = false;
@@ -67,9 +67,9 @@ public partial class AttrChangePanel : MonoBehaviour
         // name makes int.Parse throw.
         int index = int.Parse(lbl.name);
 
-        if ( 0 == lbl.mbu.CompareTo("icon_lock") )  // 쥐고 있는 것을 풀기.
+        if ( 0 == lbl.spriteName.CompareTo("icon_lock") )  // 쥐고 있는 것을 풀기.
         {
-            lbl.mbu = "icon_restore";
+            lbl.spriteName = "icon_restore";
             lbl.color = Color.white;
 
             HoldSlots[index].bHold = false;
@@ -93,7 +93,7 @@ public partial class AttrChangePanel : MonoBehaviour
                 return;
             }
 
-            lbl.mbu = "icon_lock";
+            lbl.spriteName = "icon_lock";
             lbl.color = Color.gray;
 
             AttrValueLabels[index].color = lbl.color;

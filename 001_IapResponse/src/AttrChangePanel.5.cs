@@ -67,7 +67,7 @@ public partial class AttrChangePanel : MonoBehaviour {
         }
         if (SacrificeItem != null) {
             SacrificeIcon.gameObject.SetActive(true);
-            SacrificeIcon.mbu = SacrificeItem.DisplayName;
+            SacrificeIcon.spriteName = SacrificeItem.DisplayName;
             SacrificeIcon.color = SacrificeItem.GetIconColor();
             GradeColorLabel.color = GameDataTables.Instance.GetGradeColor(SacrificeItem.Grade);
             SacrificeNameLabel.text = SacrificeItem.GetMainThumbnailWithBBCode();
@@ -102,7 +102,7 @@ public partial class AttrChangePanel : MonoBehaviour {
     }
     public void SetInfo(ItemInventory.EquipmentItem item) {
         SelectedItem = item;
-        ItemIcon.mbu = item.DisplayName;
+        ItemIcon.spriteName = item.DisplayName;
         ItemIcon.color = item.GetIconColor();
         NameLabel.text = item.GetDisplayName();
         PartsLabel.text = item.GetPartsName();

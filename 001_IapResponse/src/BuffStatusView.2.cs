@@ -16,7 +16,7 @@ public partial class BuffStatusView : MonoBehaviour
 		this.buffId = _buffId;
 		this.BuffLevel = _level;
 		this.buffInfo = GameDataTables.Instance.GetBuffInfo(_buffId);
-		this.BuffIcon.mbu = this.buffInfo.Title;
+		this.BuffIcon.spriteName = this.buffInfo.Title;
 		
 		if( null != this.Info)
 			SetText();
@@ -30,7 +30,7 @@ public partial class BuffStatusView : MonoBehaviour
 		this.buffId = inD;
 		this.BuffLevel = inE;
 		this.buffInfo = GameDataTables.Instance.GetBuffInfo(inD);
-		this.BuffIcon.mbu = this.buffInfo.Title;
+		this.BuffIcon.spriteName = this.buffInfo.Title;
 		
 		if( null != this.Info)
 			SetText();

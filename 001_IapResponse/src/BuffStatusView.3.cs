@@ -13,7 +13,7 @@ public partial class BuffStatusView : MonoBehaviour
         this.buffId = buffId;
         BuffLevel = level;
         buffInfo = GameDataTables.Instance.GetBuffInfo(buffId);
-        BuffIcon.mbu = buffInfo.Title;
+        BuffIcon.spriteName = buffInfo.Title;
         // Info may be null; then only the text step is skipped.
         if (Info != null)
         {

@@ -235,7 +235,7 @@ public partial class CountdownSequence : UiPanel
 
             if (0 < aCharacteristicStat.SelectedCount)
             {
-                CharacteristicSlots[nGetexistingcount].mbu = GameDataTables.Instance.GetCharacteristicIconName(i) + "_64";
+                CharacteristicSlots[nGetexistingcount].spriteName = GameDataTables.Instance.GetCharacteristicIconName(i) + "_64";
                 CharacteristicSlots[nGetexistingcount].gameObject.SetActive(true);
                 ++nGetexistingcount;
             }

@@ -110,11 +110,11 @@ public class HuntModePanel : UiPanel
 			levelLabel.text = string.Empty;
 		}
 
-		// The x position spans -170 at HuntLevel 0 to +170 at HuntLevel 102. lwd is the same
+		// The x position spans -170 at HuntLevel 0 to +170 at HuntLevel 102. fillAmount is the same
 		// value as a fraction from 0 to 1.
 		levelIndicator.transform.localPosition = new Vector3(-170f + 3.3333333f * GameContext.ClientHandler.HuntLevel, -15f, 0f);
-		levelProgress.lwd = GameContext.ClientHandler.HuntLevel / 102f;
-		levelIndicator.MoveSpeed(levelProgress.lwd);
+		levelProgress.fillAmount = GameContext.ClientHandler.HuntLevel / 102f;
+		levelIndicator.MoveSpeed(levelProgress.fillAmount);
 
 		statusLabel.text = 102.ToString("#0");
 		challengeLabel.text = string.Format(GameContext.GetLocalizeString("#HUNTPANEL_CHALLENGELEVEL"), GameContext.ClientHandler.HuntLevel);

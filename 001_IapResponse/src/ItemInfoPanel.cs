@@ -53,7 +53,7 @@ public class ItemInfoPanel : MonoBehaviour
 			ThumbnailLabel.color = GradeLabel.color;
 			ChangeAtlas(value: false);
 		}
-		MainIcon.mbu = b.DisplayName;
+		MainIcon.spriteName = b.DisplayName;
 		MainIcon.color = b.GetIconColor();
 		MainIcon.gameObject.SetActive(value: true);
 		ThumbnailLabel.text = b.GetMainThumbnailWithBBCode();
@@ -118,7 +118,7 @@ public class ItemInfoPanel : MonoBehaviour
 			// A failed load keeps the previous atlas but still resizes the icon.
 			if (null != gameObject)
 			{
-				MainIcon.mbt = gameObject.GetComponent<UIAtlas>();
+				MainIcon.atlas = gameObject.GetComponent<UIAtlas>();
 			}
 			MainIcon.width = 76;
 			MainIcon.height = 76;
@@ -128,7 +128,7 @@ public class ItemInfoPanel : MonoBehaviour
 			GameObject gameObject2 = ResourceLoader.Instance.Load<GameObject>("Atlas/Atlas_Skills", true);
 			if (null != gameObject2)
 			{
-				MainIcon.mbt = gameObject2.GetComponent<UIAtlas>();
+				MainIcon.atlas = gameObject2.GetComponent<UIAtlas>();
 			}
 			MainIcon.width = 85;
 			MainIcon.height = 85;

@@ -151,7 +151,7 @@ public partial class MakingPanel : MonoBehaviour
 		}
 		if (null != original)
 		{
-			ActionLabel.mbt = original.GetComponent<UIAtlas>();
+			ActionLabel.atlas = original.GetComponent<UIAtlas>();
 		}
 	}
 

@@ -77,14 +77,14 @@ public class MissionPanel : MonoBehaviour
         // Other reward types keep the icon and colours already set; only the amount is rewritten.
         if (m_mission.RewardType == 0)
         {
-            IconGraphic.mbu = "icon_money";
+            IconGraphic.spriteName = "icon_money";
             IconGraphic.color = new Color(1, 225f / 255, 0);
 
             ValueLabel.color = new Color(1, 225f / 255, 0);
         }
         else if (m_mission.RewardType == 1)
         {
-            IconGraphic.mbu = "icon_dia";
+            IconGraphic.spriteName = "icon_dia";
             IconGraphic.color = new Color(1f, 0.5f, 1f);
 
             ValueLabel.color = new Color(1f, 0.5f, 1f);

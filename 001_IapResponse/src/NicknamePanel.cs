@@ -32,7 +32,7 @@ public class NicknamePanel : UiPanel
 		{
 			this.headerLabel.gameObject.SetActive(true);
 			this.detailLabel.gameObject.SetActive(true);
-			this.headerLabel.mbu = "gem";
+			this.headerLabel.spriteName = "gem";
 			// "#,0" adds group separators, e.g. 3000 becomes "3,000".
 			this.detailLabel.text = 3000.ToString("#,0");
 			this.detailLabel.color = GameDataTables.BlueColor;

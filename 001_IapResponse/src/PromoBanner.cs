@@ -9,7 +9,7 @@ public class PromoBanner : MonoBehaviour
     private void OnEnable()
     {
         this.gameIndex = Random.Range(1, 3);
-        this.Display.mbu = this.GetIconName();
+        this.Display.spriteName = this.GetIconName();
         this.InfoText.text = this.GetDesc();
     }
 

@@ -347,7 +347,7 @@ public class RankDungeonPanel : UiPanel
                     if (GameDataTables.Instance.EquipmentById.TryGetValue(selectedId, out selectedStats))
                     {
                         BossSkillSlots[i].gameObject.SetActive(true);
-                        BossSkillSlots[i].mbu = selectedStats.Title;
+                        BossSkillSlots[i].spriteName = selectedStats.Title;
                         BossSkillSlots[i].color = GameDataTables.Instance.GetIconColor(selectedStats);
                         continue;
                     }
@@ -364,7 +364,7 @@ public class RankDungeonPanel : UiPanel
                     if (GameDataTables.Instance.ItemsById.TryGetValue(selectedId, out selectedItem))
                     {
                         RestrictionItemSlots[i].gameObject.SetActive(true);
-                        RestrictionItemSlots[i].mbu = selectedItem.IconName;
+                        RestrictionItemSlots[i].spriteName = selectedItem.IconName;
                         RestrictionItemSlots[i].color = GameDataTables.Instance.GetIconColor(selectedItem);
                         continue;
                     }
@@ -381,7 +381,7 @@ public class RankDungeonPanel : UiPanel
                     if (GameDataTables.Instance.EquipmentById.TryGetValue(selectedId, out selectedStats))
                     {
                         RestrictionSkillSlots[i].gameObject.SetActive(true);
-                        RestrictionSkillSlots[i].mbu = selectedStats.Title;
+                        RestrictionSkillSlots[i].spriteName = selectedStats.Title;
                         RestrictionSkillSlots[i].color = GameDataTables.Instance.GetIconColor(selectedStats);
                         continue;
                     }

@@ -129,7 +129,7 @@ public class RankInfoPanel : MonoBehaviour
 		// were set before.
 		if (value != null)
 		{
-			ItemIcon.mbu = value.IconName;
+			ItemIcon.spriteName = value.IconName;
 			ItemIcon.color = GameDataTables.Instance.GetIconColor(value);
 			GradeIcon.color = GameDataTables.Instance.GetGradeColor(arg1);
 			DisplayNameLabel.color = GradeIcon.color;
@@ -155,21 +155,21 @@ public class RankInfoPanel : MonoBehaviour
 		switch (rank)
 		{
 		case 1:
-			TrophyIcon.mbu = "medal_gold";
+			TrophyIcon.spriteName = "medal_gold";
 			TrophyIcon.width = 56;
 			TrophyIcon.height = 56;
 			RankLabel.fontSize = 34;
 			RankLabel.color = Color.yellow;
 			break;
 		case 2:
-			TrophyIcon.mbu = "medal_silver";
+			TrophyIcon.spriteName = "medal_silver";
 			TrophyIcon.width = 48;
 			TrophyIcon.height = 48;
 			RankLabel.fontSize = 32;
 			RankLabel.color = Color.yellow;
 			break;
 		case 3:
-			TrophyIcon.mbu = "medal_bronze";
+			TrophyIcon.spriteName = "medal_bronze";
 			TrophyIcon.width = 40;
 			TrophyIcon.height = 40;
 			RankLabel.fontSize = 30;

@@ -109,7 +109,7 @@ public class RewardItemPanel : MonoBehaviour
         GameObject atlasGo = ResourceLoader.Instance.Load<GameObject>("Atlas/" + HWR, true);
         if (null != atlasGo)
         {
-            IconSprite.mbt = atlasGo.GetComponent<UIAtlas>();
+            IconSprite.atlas = atlasGo.GetComponent<UIAtlas>();
         }
     }
 
@@ -362,143 +362,143 @@ public class RewardItemPanel : MonoBehaviour
         switch (_RewardType)
         {
             case 0:
-                IconSprite.mbu = "gold";
+                IconSprite.spriteName = "gold";
                 CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 1:
-                IconSprite.mbu = "gem";
+                IconSprite.spriteName = "gem";
                 CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 2:
-                IconSprite.mbu = "key";
+                IconSprite.spriteName = "key";
                 CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 3:
-                IconSprite.mbu = "herb";
+                IconSprite.spriteName = "herb";
                 CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 4:
-                IconSprite.mbu = "chest_weapon";
+                IconSprite.spriteName = "chest_weapon";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_WEAPONBYGEM") + GetGradeString(_Value);
                 break;
             case 5:
-                IconSprite.mbu = "cheststaff";
+                IconSprite.spriteName = "cheststaff";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_STAFFBYGEM") + GetGradeString(_Value);
                 break;
             case 6:
-                IconSprite.mbu = "chestsword";
+                IconSprite.spriteName = "chestsword";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_SWORDBYGEM") + GetGradeString(_Value);
                 break;
             case 7:
-                IconSprite.mbu = "chestbow";
+                IconSprite.spriteName = "chestbow";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_BOWBYGEM") + GetGradeString(_Value);
                 break;
             case 8:
-                IconSprite.mbu = "chest_protectivegear";
+                IconSprite.spriteName = "chest_protectivegear";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_PROTECTIVEGEARBYGEM") + GetGradeString(_Value);
                 break;
             case 9:
-                IconSprite.mbu = "chesthelm";
+                IconSprite.spriteName = "chesthelm";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_HELMBYGEM") + GetGradeString(_Value);
                 break;
             case 10:
-                IconSprite.mbu = "chestarmor";
+                IconSprite.spriteName = "chestarmor";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_ARMORBYGEM") + GetGradeString(_Value);
                 break;
             case 11:
-                IconSprite.mbu = "chestglove";
+                IconSprite.spriteName = "chestglove";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_GLOVEBYGEM") + GetGradeString(_Value);
                 break;
             case 12:
-                IconSprite.mbu = "chestboots";
+                IconSprite.spriteName = "chestboots";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_BOOTSBYGEM") + GetGradeString(_Value);
                 break;
             case 13:
-                IconSprite.mbu = "chestshield";
+                IconSprite.spriteName = "chestshield";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_SHIELDBYGEM") + GetGradeString(_Value);
                 break;
             case 14:
-                IconSprite.mbu = "chest_skill";
+                IconSprite.spriteName = "chest_skill";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_SKILLBYGEM");
                 break;
             case 15:
-                IconSprite.mbu = "chest_costume";
+                IconSprite.spriteName = "chest_costume";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_COSTUME");
                 break;
             case 16:
-                IconSprite.mbu = "legend_shard";
+                IconSprite.spriteName = "legend_shard";
                 CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 17:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM1000", _Value);
-                IconSprite.mbu = "gold";
+                IconSprite.spriteName = "gold";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
                 break;
             case 18:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM3000", _Value);
-                IconSprite.mbu = "gold";
+                IconSprite.spriteName = "gold";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
                 break;
             case 19:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM10000", _Value);
-                IconSprite.mbu = "gold";
+                IconSprite.spriteName = "gold";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
                 break;
             case 20:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGOLD_DESC", "#CASHSHOPPANEL_GEM30000", _Value);
-                IconSprite.mbu = "gold";
+                IconSprite.spriteName = "gold";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGOLD");
                 break;
             case 21:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM1000", _Value);
-                IconSprite.mbu = "gem";
+                IconSprite.spriteName = "gem";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
                 break;
             case 22:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM3000", _Value);
-                IconSprite.mbu = "gem";
+                IconSprite.spriteName = "gem";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
                 break;
             case 23:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM10000", _Value);
-                IconSprite.mbu = "gem";
+                IconSprite.spriteName = "gem";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
                 break;
             case 24:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETGEM_DESC", "#CASHSHOPPANEL_GEM30000", _Value);
-                IconSprite.mbu = "gem";
+                IconSprite.spriteName = "gem";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETGEM");
                 break;
             case 25:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM1000", _Value);
-                IconSprite.mbu = "herb";
+                IconSprite.spriteName = "herb";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
                 break;
             case 26:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM3000", _Value);
-                IconSprite.mbu = "herb";
+                IconSprite.spriteName = "herb";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
                 break;
             case 27:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM10000", _Value);
-                IconSprite.mbu = "herb";
+                IconSprite.spriteName = "herb";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
                 break;
             case 28:
                 DescriptionLabel.text = MakeTicketString(_ToastMessage, "#REPOSITORYPANEL_TICKETHERB_DESC", "#CASHSHOPPANEL_GEM30000", _Value);
-                IconSprite.mbu = "herb";
+                IconSprite.spriteName = "herb";
                 CountLabel.text = GameContext.GetLocalizeString("#REPOSITORYPANEL_TICKETHERB");
                 break;
             case 30:
-                IconSprite.mbu = "chest_trophy";
+                IconSprite.spriteName = "chest_trophy";
                 CountLabel.text = GameContext.GetLocalizeString("#CHESTNAME_TROPHYBOX");
                 break;
             case 31:
-                IconSprite.mbu = "material_900002";
+                IconSprite.spriteName = "material_900002";
                 CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
             case 32:
-                IconSprite.mbu = "material_900003";
+                IconSprite.spriteName = "material_900003";
                 CountLabel.text = "x " + _Value.ToString("#,0");
                 break;
         }

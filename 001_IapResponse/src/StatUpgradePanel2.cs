@@ -352,7 +352,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 			case 19:
 			case 20:
 			case 21:
-				CostIcon.mbu = "gold";
+				CostIcon.spriteName = "gold";
 				CostLabel.color = GameDataTables.GoldColor;
 				// For example, a base level of 4 costs 3000 + 4*50 = 3200 gold.
 				goldCost.Value = 3000 + StatManager.Instance.BaseSlot[StatIdx] * 50;
@@ -363,7 +363,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 			case 6:
 			case 41:
 			case 44:
-				CostIcon.mbu = "gem";
+				CostIcon.spriteName = "gem";
 				CostLabel.color = GameDataTables.BlueColor;
 				// For example, a base level of 5 costs 30 + 5*2 = 40 gems.
 				goldCost.Value = 0;
@@ -372,7 +372,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 				break;
 			case 148:
 			case 149:
-				CostIcon.mbu = "gold";
+				CostIcon.spriteName = "gold";
 				CostLabel.color = GameDataTables.GoldColor;
 				// Both costs are set here, but the click handler tests gold first, so this gem
 				// value is never charged.
@@ -410,7 +410,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 		{
 			case 148:
 			case 149:
-				CostIcon.mbu = "gold";
+				CostIcon.spriteName = "gold";
 				CostLabel.color = GameDataTables.GoldColor;
 
 				// The price tier depends on the pool size, not on the slot level.

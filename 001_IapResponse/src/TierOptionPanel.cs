@@ -48,9 +48,9 @@ public class TierOptionPanel : MonoBehaviour
 		this.titleLabel.color = GameDataTables.Instance.GetGradeColor(this.groupData.GroupId - 1);
 		// Skills needs at least two entries: index 0 feeds the primary choice and index 1 the
 		// secondary.
-		this.primaryIcon.mbu = this.groupData.Skills[0].SkillName;
+		this.primaryIcon.spriteName = this.groupData.Skills[0].SkillName;
 		this.primaryLabel.text = GameContext.GetLocalizeString(this.groupData.Skills[0].IconPath);
-		this.secondaryIcon.mbu = this.groupData.Skills[1].SkillName;
+		this.secondaryIcon.spriteName = this.groupData.Skills[1].SkillName;
 		this.secondaryLabel.text = GameContext.GetLocalizeString(this.groupData.Skills[1].IconPath);
 		if (isActive)
 		{

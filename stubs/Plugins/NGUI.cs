@@ -68,7 +68,6 @@ public class IconView : FillSource
     public string spriteName = "";
     public UIAtlas atlas;
     public string SpriteName { get => spriteName; set => spriteName = value; }
-    public string mbu { get => spriteName; set => spriteName = value; }
     public string resource { get => spriteName; set => spriteName = value; }
     public string frameName { get => spriteName; set => spriteName = value; }
     public string icon { get => spriteName; set => spriteName = value; }
@@ -90,13 +89,10 @@ public class IconView : FillSource
     public void LoadTexture(string s) { spriteName = s; }
     public void SetTextureKey(string s) { spriteName = s; }
     public void Apply(string s) { spriteName = s; }
-    public void __BB_OBFUSCATOR_19(string s) { spriteName = s; }
     public UIAtlas Atlas { get => atlas; set => atlas = value; }
-    public UIAtlas mbt { get => atlas; set => atlas = value; }
     public UIAtlas item_atlas { get => atlas; set => atlas = value; }
     public void SetAtlas(UIAtlas a) { atlas = a; }
     public float FillAmount { get => fillAmount; set => fillAmount = value; }
-    public float lwd { get => fillAmount; set => fillAmount = value; }
     public float normalizedValue { get => fillAmount; set => fillAmount = value; }
     public float Value { get => fillAmount; set => fillAmount = value; }
     public void SetValue(int v) { fillAmount = v; }
