@@ -462,7 +462,7 @@ public class CollectionPanel : UiPanel
 	{
 		this.CollectionRoot.SetActive(true);
 		this.InventoryRoot.SetActive(false);
-		this.ItemGrid.dlr = 5;
+		this.ItemGrid.maxPerLine = 5;
 		this.ItemGrid.Reposition();
 		this.TitleLabel.text = GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRINFO");
 		this.TitleLabel.color = UnityEngine.Color.white;
@@ -476,7 +476,7 @@ public class CollectionPanel : UiPanel
 	{
 		this.CollectionRoot.SetActive(true);
 		this.InventoryRoot.SetActive(false);
-		this.ItemGrid.dlr = 5;
+		this.ItemGrid.maxPerLine = 5;
 		this.ItemGrid.Reposition();
 		this.TitleLabel.text = GameContext.GetLocalizeString("#COLLECTIONPANLE_ATTRCALCULATION");
 		this.TitleLabel.color = UnityEngine.Color.green;
@@ -490,7 +490,7 @@ public class CollectionPanel : UiPanel
 	{
 		this.CollectionRoot.SetActive(false);
 		this.InventoryRoot.SetActive(true);
-		this.ItemGrid.dlr = 5;
+		this.ItemGrid.maxPerLine = 5;
 		this.ItemGrid.Reposition();
 		this.ResetCheck(true);
 		this.UpdateInventItems(true);

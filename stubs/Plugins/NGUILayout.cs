@@ -90,7 +90,6 @@ public class ItemGrid2 : MonoBehaviour
     public float cellWidth = 200f, cellHeight = 200f;
     public int maxPerLine;
     public System.Comparison<Transform> onCustomSort;
-    public int dlr { get => maxPerLine; set => maxPerLine = value; }
     public System.Comparison<Transform> CustomSort { get => onCustomSort; set => onCustomSort = value; }
 
     public static int SortByName(Transform a, Transform b) => string.Compare(a.name, b.name);
