@@ -16,7 +16,7 @@ public class MouseSpinner : MonoBehaviour
 
 	void OnDrag (Vector2 delta)
 	{
-		UICamera.currentTouch.ecd = UICamera.rk.None;
+		UICamera.currentTouch.clickNotification = UICamera.ClickNotification.None;
 
 		if (target != null)
 		{

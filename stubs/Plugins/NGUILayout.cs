@@ -145,13 +145,13 @@ public class UIDragDropItem : MonoBehaviour
 
 public class UICamera : MonoBehaviour
 {
-    public enum rk { None }
+    public enum ClickNotification { None }
     public struct RaycastInfo { public Vector3 normal; }
     public class MouseOrTouch
     {
         public Vector2 pos;
         public GameObject pressed;
-        public rk ecd;
+        public ClickNotification clickNotification;
     }
     public static MouseOrTouch currentTouch = new MouseOrTouch();
     public static Vector3 lastWorldPosition;
