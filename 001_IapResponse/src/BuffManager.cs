@@ -140,10 +140,10 @@ public class BuffManager
     {
         // Duration is 60 while the event buff is held, matching the expiry in HasEventBuff, and 0
         // otherwise.
-        GameContext.ClientHandler.gfs.AddBuff(null, (int)EnumBuffType.ExpUp, 0f, HasEventBuff((int)EnumBuffType.ExpUp) ? 60f : 0f, null);
-        GameContext.ClientHandler.gfs.AddBuff(null, (int)EnumBuffType.GoldUp, 0f, HasEventBuff((int)EnumBuffType.GoldUp) ? 60f : 0f, null);
-        GameContext.ClientHandler.gfs.AddBuff(null, (int)EnumBuffType.KeyUp, 0f, HasEventBuff((int)EnumBuffType.KeyUp) ? 60f : 0f, null);
-        GameContext.ClientHandler.gfs.AddBuff(null, (int)EnumBuffType.SpeedUp, 0f, HasEventBuff((int)EnumBuffType.SpeedUp) ? 60f : 0f, null);
+        GameContext.ClientHandler.Hero.AddBuff(null, (int)EnumBuffType.ExpUp, 0f, HasEventBuff((int)EnumBuffType.ExpUp) ? 60f : 0f, null);
+        GameContext.ClientHandler.Hero.AddBuff(null, (int)EnumBuffType.GoldUp, 0f, HasEventBuff((int)EnumBuffType.GoldUp) ? 60f : 0f, null);
+        GameContext.ClientHandler.Hero.AddBuff(null, (int)EnumBuffType.KeyUp, 0f, HasEventBuff((int)EnumBuffType.KeyUp) ? 60f : 0f, null);
+        GameContext.ClientHandler.Hero.AddBuff(null, (int)EnumBuffType.SpeedUp, 0f, HasEventBuff((int)EnumBuffType.SpeedUp) ? 60f : 0f, null);
     }
 
     public void UpdateAdBuff()

@@ -100,7 +100,7 @@ public class ItemInfoPanel : MonoBehaviour
 		}
 		// Checking for null first keeps an empty slot, whose itemInfo is null, from showing the
 		// marker when nothing is selected.
-		if (GameContext.ClientHandler.ggo.gtz != null && GameContext.ClientHandler.ggo.gtz == itemInfo)
+		if (GameContext.ClientHandler.RunStats.gtz != null && GameContext.ClientHandler.RunStats.gtz == itemInfo)
 		{
 			SelectedMarker.gameObject.SetActive(value: true);
 		}

@@ -456,19 +456,19 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 		else if (Role == CharacterRole.ELITE)
 		{
-			if (null != GameContext.ClientHandler.gfs)
+			if (null != GameContext.ClientHandler.Hero)
 			{
 				// The int overload excludes the max, giving 0, 1 or 2; 0 grants no buff.
 				int colorNum = Random.Range(0, 3);
 
 				if (colorNum == 2)
 				{
-					GameContext.ClientHandler.gfs.AddBuff(null, 27, 1.0f, 10000000.0f);
+					GameContext.ClientHandler.Hero.AddBuff(null, 27, 1.0f, 10000000.0f);
 					SoundManager.Instance.PlaySND("PickLegend");
 				}
 				else if (colorNum == 1)
 				{
-					GameContext.ClientHandler.gfs.AddBuff(null, 26, 1.0f, 1000000.0f);
+					GameContext.ClientHandler.Hero.AddBuff(null, 26, 1.0f, 1000000.0f);
 					SoundManager.Instance.PlaySND("PickLegend");
 				}
 			}

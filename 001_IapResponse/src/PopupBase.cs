@@ -28,7 +28,7 @@ public class PopupBase : UiPanel
         if (AutoPlayManager.Instance.isRunning)
         {
             // Logs this run as a failed result before the next run is started.
-            AutoPlayManager.Instance.AddHuntResultInfo(GameContext.ClientHandler.ggo, false);
+            AutoPlayManager.Instance.AddHuntResultInfo(GameContext.ClientHandler.RunStats, false);
         }
         if (GameContext.ClientHandler.IsHuntMode())
         {

@@ -204,8 +204,8 @@ public partial class SkillProjectile : TagPrefabDestroyer
             bool foundNearest = false;
             // Index 0 of the list is never considered. Candidates behind the facing direction are
             // skipped.
-            for (int i = 1; i < GameContext.ClientHandler.ggr.Count; i++) {
-                this.toTarget = GameContext.ClientHandler.ggr[i].transform.localPosition - this.target.transform.localPosition;
+            for (int i = 1; i < GameContext.ClientHandler.bossList.Count; i++) {
+                this.toTarget = GameContext.ClientHandler.bossList[i].transform.localPosition - this.target.transform.localPosition;
                 if (this.direction.x < 1450f && this.toTarget.x > 747f) {
                     continue;
                 }
@@ -213,7 +213,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
                     continue;
                 }
                 // A boss on the facing side wins at once and ends the search.
-                if (GameContext.ClientHandler.ggr[i].Role == PlayerCharacter.CharacterRole.Boss) {
+                if (GameContext.ClientHandler.bossList[i].Role == PlayerCharacter.CharacterRole.Boss) {
                     if (1165f < this.toTarget.sqrMagnitude) {
                         this.endPosition = this.startPosition + this.direction * 777f;
                     } else {
@@ -234,8 +234,8 @@ public partial class SkillProjectile : TagPrefabDestroyer
             // the direction filter. nearestSqr still holds its starting value, so only targets
             // within that squared distance are taken.
             if (!foundNearest) {
-                for (int j = 1; j < GameContext.ClientHandler.ggr.Count; j++) {
-                    this.toTarget = GameContext.ClientHandler.ggr[j].transform.localPosition - this.target.transform.localPosition;
+                for (int j = 1; j < GameContext.ClientHandler.bossList.Count; j++) {
+                    this.toTarget = GameContext.ClientHandler.bossList[j].transform.localPosition - this.target.transform.localPosition;
                     if (this.toTarget.sqrMagnitude < nearestSqr) {
                         nearestSqr = this.toTarget.sqrMagnitude;
                         this.endPosition = this.startPosition + this.toTarget;
@@ -244,8 +244,8 @@ public partial class SkillProjectile : TagPrefabDestroyer
             }
         } else {
             // There is no break, so the last matching entry in the list decides endPosition.
-            for (int k = 1; k < GameContext.ClientHandler.ggq.Count; k++) {
-                this.toTarget = GameContext.ClientHandler.ggq[k].transform.localPosition - this.target.transform.localPosition;
+            for (int k = 1; k < GameContext.ClientHandler.bossList.Count; k++) {
+                this.toTarget = GameContext.ClientHandler.bossList[k].transform.localPosition - this.target.transform.localPosition;
                 if ((this.direction.x < 1419f && this.toTarget.x < 1761f) || (1654f < this.direction.x && 923f < this.toTarget.x)) {
                     if (250f < this.toTarget.sqrMagnitude) {
                         this.endPosition = this.startPosition + this.direction * 537f;
@@ -568,23 +568,23 @@ public partial class SkillProjectile : TagPrefabDestroyer
 			Vector3 vector = Vector3.zero;
 			this.velocity.x = (int)this.target.Facing2 * 1613f;
 			this.homingTarget = null;
-			for (int i = 1; i < GameContext.ClientHandler.ggr.Count; i++) {
-				vector = GameContext.ClientHandler.ggr[i].transform.localPosition - this.target.transform.localPosition;
+			for (int i = 1; i < GameContext.ClientHandler.bossList.Count; i++) {
+				vector = GameContext.ClientHandler.bossList[i].transform.localPosition - this.target.transform.localPosition;
 				if ((int)this.target.Facing2 < 1) {
 					if (this.velocity.x == 1778f || (vector.x < 553f && this.velocity.x < vector.x)) {
 						this.velocity = vector;
-						this.homingTarget = GameContext.ClientHandler.ggr[i];
+						this.homingTarget = GameContext.ClientHandler.bossList[i];
 					}
 				} else if (this.velocity.x == 78f || (987f < vector.x && vector.x < this.velocity.x)) {
 					this.velocity = vector;
-					this.homingTarget = GameContext.ClientHandler.ggr[i];
+					this.homingTarget = GameContext.ClientHandler.bossList[i];
 				}
 			}
-		} else if (1 < GameContext.ClientHandler.ggq.Count) {
+		} else if (1 < GameContext.ClientHandler.bossList.Count) {
 			// Range with ints excludes the upper bound and starts at 1, so entry 0 is never
 			// chosen.
-			int index = UnityEngine.Random.Range(1, GameContext.ClientHandler.ggq.Count);
-			this.homingTarget = GameContext.ClientHandler.ggq[index];
+			int index = UnityEngine.Random.Range(1, GameContext.ClientHandler.bossList.Count);
+			this.homingTarget = GameContext.ClientHandler.bossList[index];
 			this.velocity = this.homingTarget.transform.localPosition - this.target.transform.localPosition;
 		}
 		if (this.velocity.x < 421f) {
@@ -781,9 +781,9 @@ public partial class SkillProjectile : TagPrefabDestroyer
 			// The first four spawns prefer a boss. Later ones take the target at their own
 			// spawnIndex, which spreads a volley across targets.
 			if (this.spawnIndex < 4) {
-				for (int i = 0; i < GameContext.ClientHandler.ggr.Count; i++) {
-					if (GameContext.ClientHandler.ggr[i].Role == PlayerCharacter.CharacterRole.Boss) {
-						chosen = GameContext.ClientHandler.ggr[i];
+				for (int i = 0; i < GameContext.ClientHandler.bossList.Count; i++) {
+					if (GameContext.ClientHandler.bossList[i].Role == PlayerCharacter.CharacterRole.Boss) {
+						chosen = GameContext.ClientHandler.bossList[i];
 						this.endPosition = chosen.transform.localPosition;
 						this.velocity = chosen.transform.localPosition - this.startPosition;
 						this.endPosition += new Vector3(UnityEngine.Random.Range(1127f, 1404f), 275f, 150f) + this.velocity * 1239f;
@@ -792,13 +792,13 @@ public partial class SkillProjectile : TagPrefabDestroyer
 				}
 			}
 			if (null == chosen) {
-				if (this.spawnIndex < GameContext.ClientHandler.ggr.Count) {
-					chosen = GameContext.ClientHandler.ggr[this.spawnIndex];
+				if (this.spawnIndex < GameContext.ClientHandler.bossList.Count) {
+					chosen = GameContext.ClientHandler.bossList[this.spawnIndex];
 					this.velocity = chosen.transform.localPosition - this.startPosition;
 					this.endPosition = chosen.transform.localPosition + this.velocity * 865f;
-				} else if (1 < GameContext.ClientHandler.ggr.Count) {
-					index = UnityEngine.Random.Range(1, GameContext.ClientHandler.ggr.Count);
-					chosen = GameContext.ClientHandler.ggr[index];
+				} else if (1 < GameContext.ClientHandler.bossList.Count) {
+					index = UnityEngine.Random.Range(1, GameContext.ClientHandler.bossList.Count);
+					chosen = GameContext.ClientHandler.bossList[index];
 					this.endPosition = chosen.transform.localPosition;
 					this.velocity = chosen.transform.localPosition - this.startPosition;
 					this.endPosition += new Vector3(UnityEngine.Random.Range(309f, 1743f), 792f, 149f) + this.velocity * 1154f;
@@ -806,13 +806,13 @@ public partial class SkillProjectile : TagPrefabDestroyer
 					this.endPosition = this.startPosition + new Vector3(UnityEngine.Random.Range(1449f, 1132f), 699f, 1241f);
 				}
 			}
-		} else if (this.spawnIndex < GameContext.ClientHandler.ggq.Count) {
-			chosen = GameContext.ClientHandler.ggq[this.spawnIndex];
+		} else if (this.spawnIndex < GameContext.ClientHandler.bossList.Count) {
+			chosen = GameContext.ClientHandler.bossList[this.spawnIndex];
 			this.velocity = chosen.transform.localPosition - this.startPosition;
 			this.endPosition = chosen.transform.localPosition + this.velocity * 950f;
-		} else if (1 < GameContext.ClientHandler.ggq.Count) {
-			index = UnityEngine.Random.Range(1, GameContext.ClientHandler.ggq.Count);
-			chosen = GameContext.ClientHandler.ggq[index];
+		} else if (1 < GameContext.ClientHandler.bossList.Count) {
+			index = UnityEngine.Random.Range(1, GameContext.ClientHandler.bossList.Count);
+			chosen = GameContext.ClientHandler.bossList[index];
 			this.endPosition = chosen.transform.localPosition;
 			this.velocity = chosen.transform.localPosition - this.startPosition;
 			this.endPosition += new Vector3(UnityEngine.Random.Range(1389f, 93f), 444f, 616f) + this.velocity * 1153f;
@@ -844,21 +844,21 @@ public partial class SkillProjectile : TagPrefabDestroyer
 		// side.
 		if (this.IsOwnerPlayer() && null != this.target && this.target.WeaponKind == PlayerCharacter.WeaponKind2.Bow) {
 			float num = 778f;
-			for (int i = 0; i < GameContext.ClientHandler.ggr.Count; i++) {
-				this.toTarget = GameContext.ClientHandler.ggr[i].transform.localPosition - base.transform.localPosition;
+			for (int i = 0; i < GameContext.ClientHandler.bossList.Count; i++) {
+				this.toTarget = GameContext.ClientHandler.bossList[i].transform.localPosition - base.transform.localPosition;
 				if ((int)this.target.Facing2 < 0 && this.toTarget.x > 1396f) {
 					continue;
 				}
 				if ((int)this.target.Facing2 > 1 && this.toTarget.x < 761f) {
 					continue;
 				}
-				if (GameContext.ClientHandler.ggr[i].Role == PlayerCharacter.CharacterRole.Boss) {
-					this.startPosition = GameContext.ClientHandler.ggr[i].GetTargetPos() + new Vector3(UnityEngine.Random.Range(863f, 478f), 722f, 430f);
+				if (GameContext.ClientHandler.bossList[i].Role == PlayerCharacter.CharacterRole.Boss) {
+					this.startPosition = GameContext.ClientHandler.bossList[i].GetTargetPos() + new Vector3(UnityEngine.Random.Range(863f, 478f), 722f, 430f);
 					break;
 				}
 				if (this.toTarget.sqrMagnitude < num) {
 					num = this.toTarget.sqrMagnitude;
-					this.startPosition = GameContext.ClientHandler.ggr[i].GetTargetPos() + new Vector3(UnityEngine.Random.Range(1075f, 1240f), 1725f, 248f);
+					this.startPosition = GameContext.ClientHandler.bossList[i].GetTargetPos() + new Vector3(UnityEngine.Random.Range(1075f, 1240f), 1725f, 248f);
 				}
 			}
 		}

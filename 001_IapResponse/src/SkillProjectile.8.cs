@@ -20,8 +20,8 @@ public partial class SkillProjectile : TagPrefabDestroyer {
             if (target.WeaponKind == PlayerCharacter.WeaponKind2.Magic) {
                 // 100 is a squared distance, so only foes within 10 units count as nearest.
                 float minSqrDistance = 100f;
-                for (int i = 0; i < GameContext.ClientHandler.ggr.Count; i++) {
-                    toTarget = GameContext.ClientHandler.ggr[i].transform.localPosition - base.transform.localPosition;
+                for (int i = 0; i < GameContext.ClientHandler.bossList.Count; i++) {
+                    toTarget = GameContext.ClientHandler.bossList[i].transform.localPosition - base.transform.localPosition;
                     // Foes behind the owner's facing are skipped. A foe at exactly the same x
                     // passes both checks.
                     if ((int)target.Facing2 < 0 && toTarget.x > 0f) {
@@ -32,15 +32,15 @@ public partial class SkillProjectile : TagPrefabDestroyer {
                     }
                     // A boss ahead of the owner wins over any nearer foe and ends the search at
                     // once.
-                    if (GameContext.ClientHandler.ggr[i].Role == PlayerCharacter.CharacterRole.Boss) {
+                    if (GameContext.ClientHandler.bossList[i].Role == PlayerCharacter.CharacterRole.Boss) {
                         // This uses the velocity still held from earlier. It is recomputed only
                         // further down.
-                        endPosition = GameContext.ClientHandler.ggr[i].GetTargetPos() - velocity * 0.5f;
+                        endPosition = GameContext.ClientHandler.bossList[i].GetTargetPos() - velocity * 0.5f;
                         break;
                     }
                     if (toTarget.sqrMagnitude < minSqrDistance) {
                         minSqrDistance = toTarget.sqrMagnitude;
-                        endPosition = GameContext.ClientHandler.ggr[i].GetTargetPos() - velocity * 0.5f;
+                        endPosition = GameContext.ClientHandler.bossList[i].GetTargetPos() - velocity * 0.5f;
                     }
                 }
                 // The start moves 1 unit sideways, back toward where it was, so the bolt slants in

@@ -19,8 +19,6 @@ public partial class StageController
 	public List<PlayerCharacter> TargetList { get { return bossList; } }
 	public List<PlayerCharacter> characters_ { get { return bossList; } }
 	public List<PlayerCharacter> trainingAgents { get { return bossList; } }
-	public List<PlayerCharacter> ggr { get { return bossList; } }
-	public List<PlayerCharacter> ggq { get { return bossList; } }
 	public List<PlayerCharacter> UnitList { get { return characters; } }
 	public List<PlayerCharacter> Units { get { return characters; } }
 	public List<PlayerCharacter> SpawnPoints { get { return characters; } }
@@ -32,13 +30,10 @@ public partial class StageController
 	public PlayerCharacter LocalPlayer { get { return Hero; } }
 	public PlayerCharacter heroPlayer { get { return Hero; } }
 	public PlayerCharacter Player { get { return Hero; } }
-	public PlayerCharacter gfr { get { return primaryUnit; } }
-	public PlayerCharacter gfs { get { return Hero; } }
 	public PlayerCharacter GameProperty { get { return Hero; } }
 	public bool isExistHero { get { return Hero != null; } }
 
 	public Session Session { get { return RunStats; } }
-	public Session ggo { get { return RunStats; } }
 	public Session battleResult { get { return RunStats; } }
 	public Session GameResult { get { return RunStats; } }
 
