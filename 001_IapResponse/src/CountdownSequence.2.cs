@@ -123,7 +123,7 @@ public partial class CountdownSequence : UiPanel
         }
         else if (GameContext.ClientHandler.IsIceDungeon())
         {
-            MainLabel.text = string.Format(GameContext.GetLocalizeString("#MODENAME_ICEDUNGEON"), GameContext.ClientHandler.mhb, GameContext.Options.NotifyLevel, 100);
+            MainLabel.text = string.Format(GameContext.GetLocalizeString("#MODENAME_ICEDUNGEON"), GameContext.ClientHandler.IceDungeonLevel, GameContext.Options.NotifyLevel, 100);
             DescriptionLabel.text = MainLabel.text;
             if (AutoPlayManager.Instance.isRunning)
             {
@@ -146,7 +146,7 @@ public partial class CountdownSequence : UiPanel
                 AutoPlayText.text = string.Format(GameContext.GetLocalizeString("#MSG_AUTOPLAY"), AutoPlayManager.Instance.round, AutoPlayManager.Instance.roundLimit, AutoPlayManager.Instance.stage);
             }
 
-            MainLabel.text = string.Format(GameContext.GetLocalizeString("#MODENAME_BOSS"), GameContext.ClientHandler.mhc);
+            MainLabel.text = string.Format(GameContext.GetLocalizeString("#MODENAME_BOSS"), GameContext.ClientHandler.BossSpawnLimit);
             DescriptionLabel.text = MainLabel.text;
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
@@ -313,7 +313,7 @@ public partial class CountdownSequence : UiPanel
         
         if (GameContext.ClientHandler.IsLegendMode() == true)
         {
-            MainLabel.text = GameDataTables.Instance.GetLegendModeString(GameContext.ClientHandler.mhf) + " " + GameContext.GetLocalizeString("#MODENAME_LEGEND") + GameContext.ClientHandler.mhe.ToString(" #0");
+            MainLabel.text = GameDataTables.Instance.GetLegendModeString(GameContext.ClientHandler.RoomKindProperty) + " " + GameContext.GetLocalizeString("#MODENAME_LEGEND") + GameContext.ClientHandler.LegendLevel.ToString(" #0");
             DescriptionLabel.text = MainLabel.text;            
 
             StartRegion();

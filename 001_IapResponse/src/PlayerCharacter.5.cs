@@ -90,7 +90,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		if (Role == CharacterRole.SELECT && GameContext.ClientHandler.IsHuntMode())
 		{
-			if (GameContext.ClientHandler.mha <= 1)
+			if (GameContext.ClientHandler.HuntLevel <= 1)
 				Damage = 1.0f;
 		}
 
@@ -98,7 +98,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		{
 			if (IsPlayer || IsSpecialRole || IsCompanionState)
 			{
-				Damage += GameContext.ClientHandler.mhb * 100;
+				Damage += GameContext.ClientHandler.IceDungeonLevel * 100;
 			}
 		}
 
@@ -503,8 +503,8 @@ public partial class PlayerCharacter : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		// Skips physics while paused or while mhp differs from ExpGauge.
-		if (GameContext.ClientHandler.IsPause() || GameContext.ClientHandler.mhp != ExpGauge)
+		// Skips physics while paused or while RoundNumber differs from ExpGauge.
+		if (GameContext.ClientHandler.IsPause() || GameContext.ClientHandler.RoundNumber != ExpGauge)
 			return;
 
 		if (Role == CharacterRole.OBJECT)

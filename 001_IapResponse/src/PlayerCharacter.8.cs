@@ -401,7 +401,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			}
 
 			IsGoldSpriteApplied = true;
-			if (GameContext.ClientHandler.IsHuntMode() && GameContext.ClientHandler.mha == 102)
+			if (GameContext.ClientHandler.IsHuntMode() && GameContext.ClientHandler.HuntLevel == 102)
 			{
 				_SetMonsterSprite("LowQuality", true);
 			}
@@ -426,7 +426,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				IsGoldSpriteApplied = false;
 				_SetMonsterSprite("IceMonster" + (UnityEngine.Random.Range(0, 3) + 1), false);
 			}
-			else if (GameContext.ClientHandler.IsHuntMode() && GameContext.ClientHandler.mha == 101)
+			else if (GameContext.ClientHandler.IsHuntMode() && GameContext.ClientHandler.HuntLevel == 101)
 			{
 				if (IsGoldSpriteApplied == false && PuppetIndex == level)
 				{
@@ -437,7 +437,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				IsGoldSpriteApplied = false;
 				_SetMonsterSprite("Costume_1", false);
 			}
-			else if (GameContext.ClientHandler.IsHuntMode() && GameContext.ClientHandler.mha == 102)
+			else if (GameContext.ClientHandler.IsHuntMode() && GameContext.ClientHandler.HuntLevel == 102)
 			{
 				if (IsGoldSpriteApplied == false && PuppetIndex == level)
 				{

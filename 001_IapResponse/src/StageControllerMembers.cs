@@ -37,30 +37,24 @@ public partial class StageController
 	public Session battleResult { get { return RunStats; } }
 	public Session GameResult { get { return RunStats; } }
 
-	public int mha { get { return HuntLevel; } }
 	public int huntingChallengeLev { get { return HuntLevel; } }
 	public int huntStageId { get { return HuntLevel; } }
 	public int huntStep { get { return HuntLevel; } }
 	public int HuntStage { get { return HuntLevel; } }
 	public int DungeonLevel { get { return HuntLevel; } }
 	public int huntMaxStepInVillage { get { return GameContext.Options.ChestCount; } }
-	public int mhb { get { return IceDungeonLevel; } }
 	public int iceDungeonStep { get { return IceDungeonLevel; } }
 	public int IceDungeonStage { get { return IceDungeonLevel; } }
 	public int IceDungeonMonsterSize { get { return IceDungeonLevel; } }
 	public int selectedGoldDungeonLevel { get { return IceDungeonLevel; } }
-	public int mhc { get { return BossSpawnLimit; } }
 	public int BossLevel { get { return BossSpawnLimit; } }
 	public int BossStage { get { return BossSpawnLimit; } }
 	public int selectedBossDungeonLevel { get { return BossSpawnLimit; } }
-	public Difficulty mhf { get { return RoomKindProperty; } }
-	public int mhe { get { return LegendLevel; } }
 	public int SecretRoomFloor { get { return LegendStage; } }
 	public int RaidLevel { get { return RoundNumber; } }
 	// Characters carry the round they were spawned in (PlayerCharacter.ExpGauge).
 	public int SkullRate { get { return RoundNumber; } }
 	public int ExpGauge { get { return RoundNumber; } }
-	public int mhp { get { return RoundNumber; } }
 
 	public bool IsHost;
 	public bool gfu { get { return IsHost; } }
