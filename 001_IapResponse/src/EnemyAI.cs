@@ -815,9 +815,9 @@ public class EnemyAI : EnemyBehaviour
 
 	public void EnemyAI_idle_run()
 	{
-		// In raid mode, when gfu is false and the body is net-ready, the idle timer is held, so
+		// In raid mode, when IsHost is false and the body is net-ready, the idle timer is held, so
 		// the monster stays idle.
-		if (GameContext.ClientHandler.IsRaidMode() && !GameContext.ClientHandler.gfu && Body.IsNetReady)
+		if (GameContext.ClientHandler.IsRaidMode() && !GameContext.ClientHandler.IsHost && Body.IsNetReady)
 		{
 			return;
 		}
@@ -918,7 +918,7 @@ public class EnemyAI : EnemyBehaviour
 	{
 		if (Body.IsAutonomous)
 		{
-			if (GameContext.ClientHandler.gfu)
+			if (GameContext.ClientHandler.IsHost)
 			{
 				UpdateAxis();
 			}

@@ -39,7 +39,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		}
 		else if (GameContext.ClientHandler.IsLegendMode())
 		{
-			if (GameContext.ClientHandler.mho && GameContext.ClientHandler.mhm)
+			if (GameContext.ClientHandler.IsLegendClear() && !GameContext.ClientHandler.RunStats.IsLocked)
 			{
 				BodyAnimator.SetTrigger("TriggerVictory");
 			}

@@ -361,7 +361,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				SendUpdatePlayerInfo();
 			}
 		}
-		else if (GameContext.ClientHandler.gfu)
+		else if (GameContext.ClientHandler.IsHost)
 		{
 			if (IsDead)
 				return;

@@ -655,7 +655,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		// In this raid-mode case the cast is completed over the network, and the return comes
 		// before the active effect is stopped.
-		if (GameContext.ClientHandler.IsRaidMode() && GameContext.ClientHandler.gfu == false && true == IsNetReady)
+		if (GameContext.ClientHandler.IsRaidMode() && GameContext.ClientHandler.IsHost == false && true == IsNetReady)
 		{
 			NetOnCastComplete();
 			return;
@@ -721,7 +721,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 				// When this condition holds, a spawn object is registered first and its key is
 				// passed to HostPlay. Otherwise the effect plays locally only.
-				if (GameContext.ClientHandler.IsRaidMode() && GameContext.ClientHandler.gfu == true )
+				if (GameContext.ClientHandler.IsRaidMode() && GameContext.ClientHandler.IsHost == true )
 				{
 					long accessKey = GameContext.ClientHandler.AddSpawnObject(6, currentInfo.Slot, spawnedEft.transform.localPosition, spawnedEft.GetComponent<SkillProjectile>().direction);
 					spawnedEft.GetComponent<SkillProjectile>().HostPlay(accessKey, this, currentInfo, false);
@@ -790,7 +790,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			spawnEft.transform.localPosition = GameContext.MainCanvasObject.transform.InverseTransformPoint(AttackPoint.position.x, AttackPoint.position.y, AttackPoint.position.z);
 			spawnEft.GetComponent<SkillProjectile>().direction = new Vector3((float)((int)Facing2), 245f, 113f);
 
-			if( GameContext.ClientHandler.IsRaidMode() && GameContext.ClientHandler.gfu == true )
+			if( GameContext.ClientHandler.IsRaidMode() && GameContext.ClientHandler.IsHost == true )
 			{
 				long accessKey = GameContext.ClientHandler.AddSpawnObject(5, AttackData.Slot, spawnEft.transform.localPosition, spawnEft.GetComponent<SkillProjectile>().direction);
 				spawnEft.GetComponent<SkillProjectile>().HostPlay(accessKey, this, AttackData, false);

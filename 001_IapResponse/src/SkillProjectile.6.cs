@@ -606,7 +606,7 @@ public partial class SkillProjectile : TagPrefabDestroyer
 
 	public void NetNextProjectile(float remainDelay = 0.5f)
 	{
-		if (GameContext.ClientHandler.gfu)
+		if (GameContext.ClientHandler.IsHost)
 		{
 			if (this.skillData.ReloadSound.CompareTo(string.Empty) != 0)
 			{

@@ -57,7 +57,6 @@ public partial class StageController
 	public int ExpGauge { get { return RoundNumber; } }
 
 	public bool IsHost;
-	public bool gfu { get { return IsHost; } }
 	public bool _is_raid_auto { get { return IsHost; } }
 	public bool UseRealTimeNetwork { get { return IsRaidMode(); } }
 	// Read by SkillProjectile.Clash: in town no swing hurts anyone (only a projectile aimed at its own target does).
@@ -68,8 +67,6 @@ public partial class StageController
 	public bool IsBossSpawned { get { return BossSpawned; } }
 	public bool boss_mode_ready_on { get { return BossSpawned; } }
 	public bool IsPaused { get { return IsPause(); } }
-	public bool mho { get { return IsLegendClear(); } }
-	public bool mhm { get { return !RunStats.IsLocked; } }
 	// Read by the auto hero (PlayerAI idle): it walks on while neither a wave (isReady, set by the spawner until the
 	// wave is cleared) nor a boss is up; otherwise it stops and searches for a target.
 	public bool IsTutorialMode { get { return isReady; } }
