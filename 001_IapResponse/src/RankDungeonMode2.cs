@@ -151,9 +151,9 @@ public class RankDungeonMode2 : StageHooks
 		{
 			return false;
 		}
-		for (int i = 0; i < stage.RankDungeonInfo.gif.Count; i++)
+		for (int i = 0; i < stage.RankDungeonInfo.PendingCodes.Count; i++)
 		{
-			if (buffId == stage.RankDungeonInfo.gif[i])
+			if (buffId == stage.RankDungeonInfo.PendingCodes[i])
 			{
 				return true;
 			}

@@ -157,7 +157,6 @@ public partial class StageController
 		public List<int> BossCrowdControllImmune { get { return PendingCodes; } }
 		public List<int> BossCrowdControlImmune { get { return PendingCodes; } }
 		public List<int> ImmuneBuffIds { get { return PendingCodes; } }
-		public List<int> gif { get { return PendingCodes; } }
 		public int Level { get { return Depth; } }
 		public int GetFloor() { return Depth; }
 		public int GetDifficulty() { return Depth; }
