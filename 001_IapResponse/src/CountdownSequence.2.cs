@@ -184,7 +184,7 @@ public partial class CountdownSequence : UiPanel
 
             // The format strings add the trailing space and closing bracket, so wave 3 at level 12
             // reads "3 <mode name> (Lv.12)".
-            MainLabel.text = GameContext.ClientHandler.RunStats.mio.ToString("#0 ") + GameContext.GetLocalizeString("#MODENAME_DEFENSE") + " (Lv." + GameContext.ClientHandler.RunStats.mip.ToString("#0)");
+            MainLabel.text = GameContext.ClientHandler.RunStats.Armor.ToString("#0 ") + GameContext.GetLocalizeString("#MODENAME_DEFENSE") + " (Lv." + GameContext.ClientHandler.RunStats.Power.ToString("#0)");
             DescriptionLabel.text = MainLabel.text;
         }
         else if (GameContext.ClientHandler.IsRankDungeon())
@@ -289,10 +289,10 @@ public partial class CountdownSequence : UiPanel
             StartCoroutine("CoNextWave", 3f);
         }
 #region 수호모드
-        else if (GameContext.ClientHandler.IsDefenseMode() && GameContext.ClientHandler.RunStats.mio <= 10)
+        else if (GameContext.ClientHandler.IsDefenseMode() && GameContext.ClientHandler.RunStats.Armor <= 10)
         {
             SoundManager.Instance.PlaySND("BossSpawnEvent", 0f);
-            MainLabel.text = GameContext.ClientHandler.RunStats.mio.ToString("#0 ") + GameContext.GetLocalizeString("#MODENAME_DEFENSE") + " (Lv." + GameContext.ClientHandler.RunStats.mip.ToString("#0)");
+            MainLabel.text = GameContext.ClientHandler.RunStats.Armor.ToString("#0 ") + GameContext.GetLocalizeString("#MODENAME_DEFENSE") + " (Lv." + GameContext.ClientHandler.RunStats.Power.ToString("#0)");
             DescriptionLabel.text = MainLabel.text;
             StartRegion();
         }

@@ -100,7 +100,7 @@ public class ItemInfoPanel : MonoBehaviour
 		}
 		// Checking for null first keeps an empty slot, whose itemInfo is null, from showing the
 		// marker when nothing is selected.
-		if (GameContext.ClientHandler.RunStats.gtz != null && GameContext.ClientHandler.RunStats.gtz == itemInfo)
+		if (GameContext.ClientHandler.RunStats.currentStack != null && GameContext.ClientHandler.RunStats.currentStack == itemInfo)
 		{
 			SelectedMarker.gameObject.SetActive(value: true);
 		}

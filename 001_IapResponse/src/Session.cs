@@ -51,7 +51,4 @@ public class Session
 	public float progressTime { get { return Height; } }
 	public long damageSumForTrainingGround { get { return TotalDamage; } }
 	public List<ItemInventory.Item> battleDrop { get { return stacks; } }
-	public int mio { get { return Armor; } }
-	public int mip { get { return Power; } }
-	public ItemInventory.Item gtz { get { return currentStack; } }
 }
