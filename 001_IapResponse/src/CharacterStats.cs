@@ -131,8 +131,6 @@ public class CharacterStats
     // The names the combat and upgrade code uses for the SkillInfo columns above (GameDataTables.LoadSkillInfo).
     public int SkillId { get { return Level; } }
     public int Id { get { return Level; } }
-    public int jmd { get { return Level; } }
-    public int jmm { get { return Level; } }
     public string StateName { get { return Name; } }
     public string SkillName { get { return Name; } }
     public string Code { get { return Name; } }
@@ -148,7 +146,6 @@ public class CharacterStats
     public string TalkKey { get { return Model; } }
     public bool HoldsState { get { return IsAlive; } }
     public bool ReleasesDebuff { get { return IsVisible; } }
-    public bool jmq { get { return IsVisible; } }
     public int ShotCount { get { return Kills; } }
     public int MaxCount { get { return Kills; } }
     public int AttrFlags { get { return Rank; } }
@@ -156,11 +153,9 @@ public class CharacterStats
     public float CoolTime { get { return Defense; } }
     public float Duration { get { return Armor; } }
     public float BuffDuration { get { return Armor; } }
-    public float mrh { get { return Armor; } }
     public float Power { get { return Attack; } }
     public float PowerRate { get { return Attack; } }
     public float DamageRate { get { return Attack; } }
-    public float mra { get { return Attack; } }
     public float DamageDivisor { get { return Strength; } }
     public float AdvantageBonus { get { return Height; } }
     public float WeaponBonus { get { return Height; } }

@@ -294,7 +294,7 @@ public class DamageableUnit : TagPrefabDestroyer
 		}
 		if (skillSlot != null)
 		{
-			this.buffs.AddBuff(skillSlot.Unit.jmd, buffId, amount, duration, caster);
+			this.buffs.AddBuff(skillSlot.Unit.Level, buffId, amount, duration, caster);
 		}
 		else
 		{

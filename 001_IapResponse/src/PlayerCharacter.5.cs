@@ -213,7 +213,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		if (IsBehaviorLock())
 		{
-			if (CurrentSkill != null && CurrentSkill.Unit.jmq == false)
+			if (CurrentSkill != null && CurrentSkill.Unit.IsVisible == false)
 				return;
 		}
 
@@ -546,7 +546,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		Reset();
 
 		// Only the first positive stat among 1, 22, 23, 24, 25 is scaled.
-		float damagePer = actions.Unit.mra + actions.Reach;
+		float damagePer = actions.Unit.Attack + actions.Reach;
 
 		if (0.0f < Stats2[1])
 			Stats2[1] *= damagePer;
@@ -569,7 +569,7 @@ public partial class PlayerCharacter : MonoBehaviour
 		if (0.0f < original.Stats2[104])
 			LifeTimer = 1800.0f;
 		else
-			LifeTimer = actions.Unit.mrh + actions.BaseSpeed;
+			LifeTimer = actions.Unit.Armor + actions.BaseSpeed;
 		// Stats2[32] is capped at 1.
 		if (1.0f < Stats2[32])
 			Stats2[32] = 1.0f;

@@ -274,7 +274,7 @@ public partial class PlayerCharacter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the index of the first ready SkillArray slot whose Unit.jmm equals a, or -1 if
+	/// Returns the index of the first ready SkillArray slot whose Unit.Level equals a, or -1 if
 	/// skills are delayed, the character has a special role, or no slot matches. Slots without a
 	/// Combatant or Unit never match.
 	/// </summary>
@@ -307,7 +307,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				continue;
 			}
 
-			if( SkillArray[i].IsReady == true && SkillArray[i].Unit.jmm == a && CheckSkillPuppet( SkillArray[i] ) == true )
+			if( SkillArray[i].IsReady == true && SkillArray[i].Unit.Level == a && CheckSkillPuppet( SkillArray[i] ) == true )
 			{
 				return i;
 			}
@@ -670,7 +670,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			return;
 		}
 
-		if (IsBehaviorLock() && CurrentSkill != null && CurrentSkill.Unit.jmq == false)
+		if (IsBehaviorLock() && CurrentSkill != null && CurrentSkill.Unit.IsVisible == false)
 		{
 			return;
 		}
@@ -764,7 +764,7 @@ public partial class PlayerCharacter : MonoBehaviour
 					// when the same skill lands again within ComboWindow.
 					if( (object)PreviousTarget == CurrentSkill && (Time.time - LastHitTime) < ComboWindow )
 					{
-						SendHack(-20, CurrentSkill.Unit.jmd, CurrentSkill.Distance, Stats2[51]);
+						SendHack(-20, CurrentSkill.Unit.Level, CurrentSkill.Distance, Stats2[51]);
 					}
 
 					PreviousTarget = CurrentSkill;
@@ -777,7 +777,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 				if ((object)PreviousTarget == CurrentSkill && (Time.time - LastHitTime) < ComboWindow)
 				{
-					SendHack(-55, CurrentSkill.Unit.jmd, CurrentSkill.Distance, Stats2[-40]);
+					SendHack(-55, CurrentSkill.Unit.Level, CurrentSkill.Distance, Stats2[-40]);
 				}
 
 				PreviousTarget = CurrentSkill;
