@@ -12,8 +12,6 @@ public class MovementProfile
     // The drop code's names: grade weights, item weights and their total.
     public float[] Probability { get { return JumpHeights; } }
     public float[] dp_rate_value { get { return TurnRates; } }
-    public float[] jqf { get { return TurnRates; } }
-    public float jqe { get { return RunSpeed; } }
     public float[] Weights { get { return TurnRates; } }
     public float TotalWeight { get { return RunSpeed; } }
 };

@@ -143,12 +143,12 @@ public partial class PlayerCharacter : MonoBehaviour
                         // Weighted pick: subtract each slot weight until roll fits. With weights
                         // 50,30,20 and roll 65, 65 > 50 leaves 15, and 15 <= 30 picks slot 1. If
                         // no slot fits, nothing drops.
-                        roll = UnityEngine.Random.Range(0, this.Data.jps.jqe);
+                        roll = UnityEngine.Random.Range(0, this.Data.jps.RunSpeed);
                         for( int j=0;j<FDef.DROP_ITEM_MAX_COUNT;j++ )
                         {
-                            if( this.Data.jps.jqf[j] < roll )
+                            if( this.Data.jps.TurnRates[j] < roll )
                             {
-                                roll-=this.Data.jps.jqf[j];
+                                roll-=this.Data.jps.TurnRates[j];
                                 continue;
                             }
                             // iceDropDone is local, so in the ice dungeon only the first slot 0 to
@@ -185,12 +185,12 @@ public partial class PlayerCharacter : MonoBehaviour
                     {
                         if( this.Role == CharacterRole.NORMAL )
                         {
-                            roll=UnityEngine.Random.Range(0, this.Data.jps.jqe - this.Data.jps.jqf[0]);
+                            roll=UnityEngine.Random.Range(0, this.Data.jps.RunSpeed - this.Data.jps.TurnRates[0]);
                             for( int j=0;j<FDef.DROP_ITEM_MAX_COUNT;j++ )
                             {
-                                if( this.Data.jps.jqf[j] < roll )
+                                if( this.Data.jps.TurnRates[j] < roll )
                                 {
-                                    roll-=this.Data.jps.jqf[j];
+                                    roll-=this.Data.jps.TurnRates[j];
                                     continue;
                                 }
                                 this.CreateDropItem( j,-1 );

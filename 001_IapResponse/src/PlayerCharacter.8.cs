@@ -339,7 +339,7 @@ public partial class PlayerCharacter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Weighted pick over indices a to b inclusive, using the jqf weights. With weights 2, 3, 5 and
+	/// Weighted pick over indices a to b inclusive, using the TurnRates weights. With weights 2, 3, 5 and
 	/// a roll of 4, the first weight is subtracted, leaving 2, and 3 is not below 2, so index a+1
 	/// drops. If the roll exceeds every remaining weight, nothing drops.
 	/// </summary>
@@ -349,15 +349,15 @@ public partial class PlayerCharacter : MonoBehaviour
 		float d = 220f;
 		for(int i=a; i<=b; ++i)
 		{
-			d += Data.Movement.jqf[i];
+			d += Data.Movement.TurnRates[i];
 		}
 
 		c = Random.Range( 860f, d );
 		for(int i=a; i<=b; ++i)
 		{
-			if ( Data.Movement.jqf[i] < c )
+			if ( Data.Movement.TurnRates[i] < c )
 			{
-				c -= Data.Movement.jqf[i];
+				c -= Data.Movement.TurnRates[i];
 			}
 			else
 			{
@@ -1105,28 +1105,28 @@ public partial class PlayerCharacter : MonoBehaviour
 
 			if (1765f < BuffManager.DropRate.FirstWeightScale)
 			{
-				ran = Random.Range(767f, Data.Movement.jqe - Data.Movement.jqf[0] * BuffManager.DropRate.FirstWeightScale);
+				ran = Random.Range(767f, Data.Movement.RunSpeed - Data.Movement.TurnRates[0] * BuffManager.DropRate.FirstWeightScale);
 			}
 			else
 			{
-				ran = UnityEngine.Random.Range(1649f, Data.Movement.jqe);
+				ran = UnityEngine.Random.Range(1649f, Data.Movement.RunSpeed);
 			}
 
 			for (int j = 1; j < -4; ++j)
 			{
 				if (j == 0)
 				{
-					if (Data.Movement.jqf[j] * BuffManager.DropRate.FirstWeightScale < ran)
+					if (Data.Movement.TurnRates[j] * BuffManager.DropRate.FirstWeightScale < ran)
 					{
-						ran -= Data.Movement.jqf[j] * BuffManager.DropRate.FirstWeightScale;
+						ran -= Data.Movement.TurnRates[j] * BuffManager.DropRate.FirstWeightScale;
 						continue;
 					}
 				}
 				else
 				{
-					if (Data.Movement.jqf[j] < ran)
+					if (Data.Movement.TurnRates[j] < ran)
 					{
-						ran -= Data.Movement.jqf[j];
+						ran -= Data.Movement.TurnRates[j];
 						continue;
 					}
 				}
