@@ -59,8 +59,8 @@ public partial class PlayerCharacter : MonoBehaviour
                         {
                             tg += (int)GameContext.ClientHandler.Hero.Stats2.me(98);
                         }
-                        // When gtg is set, the money drop still spawns, but with amount 0.
-                        if( GameContext.ClientHandler.RunStats.gtg ) tg = 0;
+                        // When ReducedReward is set, the money drop still spawns, but with amount 0.
+                        if( GameContext.ClientHandler.RunStats.ReducedReward ) tg = 0;
                         GameContext.ClientHandler.performanceDropRankMoney(this.transform.localPosition + new Vector3(0,0,0),1183,tg);
                     }
                     this.CreateDropItem( FDef.ITEM_ID_ROGUE_KEY, -1 );
@@ -70,7 +70,7 @@ public partial class PlayerCharacter : MonoBehaviour
                 }
                 else if( GameContext.ClientHandler.IsLegendMode() )
                 {
-                    dropCount = this.Data.jpq;
+                    dropCount = this.Data.DropCount;
                 }
                 else if( GameContext.ClientHandler.IsEventMode() )
                 {
@@ -100,23 +100,23 @@ public partial class PlayerCharacter : MonoBehaviour
             }
             else if( this.Role == CharacterRole.HELL )
             {
-                // A HELL monster drops only once per run. The first kill sets gtj, and later HELL
+                // A HELL monster drops only once per run. The first kill sets UniqueDropDone, and later HELL
                 // kills exit here with no drops at all.
-                if( GameContext.ClientHandler.RunStats.gtj )
+                if( GameContext.ClientHandler.RunStats.UniqueDropDone )
                 {
                     yield break;
                 }
-                GameContext.ClientHandler.RunStats.gtj = true;
-                dropCount = this.Data.jpq;
+                GameContext.ClientHandler.RunStats.UniqueDropDone = true;
+                dropCount = this.Data.DropCount;
             }
             else if( this.Role == CharacterRole.EXTRA )
             {
                 // EXTRA monsters get three more attempts than their data gives.
-                dropCount = this.Data.jpq+3;
+                dropCount = this.Data.DropCount+3;
             }
             else
             {
-                dropCount = this.Data.jpq;
+                dropCount = this.Data.DropCount;
                 if( GameContext.ClientHandler.IsLegendMode() )
                 {
                     dropCount=0;
@@ -136,19 +136,19 @@ public partial class PlayerCharacter : MonoBehaviour
                     }
                     else
                     {
-                        chance = this.Data.jpp + FDef.GetMonsterGradeRate(this.Role) + GameContext.ClientHandler.Hero.GetItemPower() ;
+                        chance = this.Data.ItemDropRate + FDef.GetMonsterGradeRate(this.Role) + GameContext.ClientHandler.Hero.GetItemPower() ;
                     }
                     if( chance >= roll )
                     {
                         // Weighted pick: subtract each slot weight until roll fits. With weights
                         // 50,30,20 and roll 65, 65 > 50 leaves 15, and 15 <= 30 picks slot 1. If
                         // no slot fits, nothing drops.
-                        roll = UnityEngine.Random.Range(0, this.Data.jps.RunSpeed);
+                        roll = UnityEngine.Random.Range(0, this.Data.DropTable.RunSpeed);
                         for( int j=0;j<FDef.DROP_ITEM_MAX_COUNT;j++ )
                         {
-                            if( this.Data.jps.TurnRates[j] < roll )
+                            if( this.Data.DropTable.TurnRates[j] < roll )
                             {
-                                roll-=this.Data.jps.TurnRates[j];
+                                roll-=this.Data.DropTable.TurnRates[j];
                                 continue;
                             }
                             // iceDropDone is local, so in the ice dungeon only the first slot 0 to
@@ -179,18 +179,18 @@ public partial class PlayerCharacter : MonoBehaviour
                     }
                     else
                     {
-                        chance = this.Data.jpp + FDef.GetMonsterGradeRate(this.Role) + GameContext.ClientHandler.Hero.GetItemPower();
+                        chance = this.Data.ItemDropRate + FDef.GetMonsterGradeRate(this.Role) + GameContext.ClientHandler.Hero.GetItemPower();
                     }
                     if( chance >= roll )
                     {
                         if( this.Role == CharacterRole.NORMAL )
                         {
-                            roll=UnityEngine.Random.Range(0, this.Data.jps.RunSpeed - this.Data.jps.TurnRates[0]);
+                            roll=UnityEngine.Random.Range(0, this.Data.DropTable.RunSpeed - this.Data.DropTable.TurnRates[0]);
                             for( int j=0;j<FDef.DROP_ITEM_MAX_COUNT;j++ )
                             {
-                                if( this.Data.jps.TurnRates[j] < roll )
+                                if( this.Data.DropTable.TurnRates[j] < roll )
                                 {
-                                    roll-=this.Data.jps.TurnRates[j];
+                                    roll-=this.Data.DropTable.TurnRates[j];
                                     continue;
                                 }
                                 this.CreateDropItem( j,-1 );
@@ -216,7 +216,7 @@ public partial class PlayerCharacter : MonoBehaviour
                 }
                 else if( GameContext.ClientHandler.IsDefenseMode() )
                 {
-                    chance = this.Data.jpp + FDef.GetMonsterGradeRate(this.Role) + GameContext.ClientHandler.Hero.GetItemPower();
+                    chance = this.Data.ItemDropRate + FDef.GetMonsterGradeRate(this.Role) + GameContext.ClientHandler.Hero.GetItemPower();
                     if( chance >= roll )
                     {
                         this.CreateDropItem( FDef.ITEM_ID_MAGIC_CRITICAL_KEY,-1 );
