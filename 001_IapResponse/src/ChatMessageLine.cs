@@ -42,7 +42,7 @@ public class ChatMessageLine : MonoBehaviour
     void OnClick()
     {
         // Blocking wins over item details while the block panel is open; an empty sender name or
-        // one equal to GameContext.Options.mjj is never blocked.
+        // one equal to GameContext.Options.PlayerName is never blocked.
         var chatPanel = (UiPanel.Manager.GetPanel("ChatPanel") as ChatPanel);
 
         if (null != chatPanel
@@ -94,7 +94,7 @@ public class ChatMessageLine : MonoBehaviour
 
         linkedItem = item;
 
-        if (GameContext.Options.mkx)
+        if (GameContext.Options.FilterChatWords)
         {
             message = GameDataTables.Instance.GetCleanWord(text);
         }

@@ -382,7 +382,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			level = ( level - Data.Count ) / 10;
 		}
 
-		if ( GameContext.Options.mkv)
+		if ( GameContext.Options.UseLowQualityMonsterSprite)
 		{
 			// In this branch the sprite is applied once. IsGoldSpriteApplied then blocks further
 			// calls.

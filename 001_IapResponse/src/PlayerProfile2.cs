@@ -1332,9 +1332,9 @@ public class PlayerProfile2
 
 	public long RareTokens;
 
-	public bool mkx = true;
+	public bool FilterChatWords = true;
 
-	public bool mkv;
+	public bool UseLowQualityMonsterSprite;
 
 	public int EventTicketCount;
 
