@@ -43,7 +43,7 @@ public class JsonReader
 		get { return value as string ?? ToString(); }
 	}
 
-	public double hvj
+	public double DoubleValue
 	{
 		get { return value is double ? (double)value : value is string ? ParseDouble((string)value, 0) : 0; }
 	}

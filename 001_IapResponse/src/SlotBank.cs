@@ -53,7 +53,7 @@ public class SlotBank
 		JsonReader dt = null;
 		for (int i = 0; i < dlist.Count; ++i) {
 			dt = dlist [i] as JsonReader;
-			slots [i].Value = (int)dt.hvj;
+			slots [i].Value = (int)dt.DoubleValue;
 		}
 	}
 }
