@@ -16,8 +16,8 @@ public class GameServicesController
 	private bool mbIsInitIAP = false;
 	private IBannerView bannerView;
 
-	private string[] gzr = new string[1] { "YOUR_LEADERBOARD_ID" };
-	private string[] gzs = new string[9]
+	private string[] leaderboardIds = new string[1] { "YOUR_LEADERBOARD_ID" };
+	private string[] achievementIds = new string[9]
 	{
 		"YOUR_ACHIEVEMENT_ID_10", // 10회
 		"YOUR_ACHIEVEMENT_ID_30", // 30회
@@ -131,36 +131,36 @@ public class GameServicesController
 	}
 
 	/// <summary>
-	/// Only the highest tier reached is unlocked. For example, 95 unlocks gzs[3] only and not
-	/// gzs[0] to gzs[2]. Scores below 10 unlock nothing. Entries 5 to 8 of gzs are never used.
+	/// Only the highest tier reached is unlocked. For example, 95 unlocks achievementIds[3] only and not
+	/// achievementIds[0] to achievementIds[2]. Scores below 10 unlock nothing. Entries 5 to 8 of achievementIds are never used.
 	/// </summary>
 	public  void UnlockAchievement(int score)
 	{
 		if(120 <= score)
 		{
-			GooglePlayManager.LegacyInstance.UnlockAchievementById(gzs[4]);
+			GooglePlayManager.LegacyInstance.UnlockAchievementById(achievementIds[4]);
 		}
 		else if(90 <= score)
 		{
-			GooglePlayManager.LegacyInstance.UnlockAchievementById(gzs[3]);
+			GooglePlayManager.LegacyInstance.UnlockAchievementById(achievementIds[3]);
 		}
 		else if(60 <= score)
 		{
-			GooglePlayManager.LegacyInstance.UnlockAchievementById(gzs[2]);
+			GooglePlayManager.LegacyInstance.UnlockAchievementById(achievementIds[2]);
 		}
 		else if(30 <= score)
 		{
-			GooglePlayManager.LegacyInstance.UnlockAchievementById(gzs[1]);
+			GooglePlayManager.LegacyInstance.UnlockAchievementById(achievementIds[1]);
 		}
 		else if(10 <= score)
 		{
-			GooglePlayManager.LegacyInstance.UnlockAchievementById(gzs[0]);
+			GooglePlayManager.LegacyInstance.UnlockAchievementById(achievementIds[0]);
 		}
 	}
 
 	public  void SubmitScore(int score)
 	{
-		GooglePlayManager.LegacyInstance.SubmitScoreById(gzr[0], score);
+		GooglePlayManager.LegacyInstance.SubmitScoreById(leaderboardIds[0], score);
 	}
 
 	public bool IsConnected()
