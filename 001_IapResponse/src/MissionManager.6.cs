@@ -54,7 +54,7 @@ public partial class MissionManager : MonoBehaviour
 		public override string GetDesc()
 		{
 			// The "#0 " format prints at least one digit and a trailing space, so 12 gives "12 ".
-			return GameContext.GetLocalizeString(LocalizationKeys.krw) + "( " + TargetInt.ToString("#0 ") + GameContext.GetLocalizeString("#SECOND") + " )";
+			return GameContext.GetLocalizeString(LocalizationKeys.MissionTimeLimit) + "( " + TargetInt.ToString("#0 ") + GameContext.GetLocalizeString("#SECOND") + " )";
 		}
 	}
 }
