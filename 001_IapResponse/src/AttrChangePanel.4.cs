@@ -121,7 +121,7 @@ public partial class AttrChangePanel : MonoBehaviour
                 curHold++;
         }
 
-        // This is true when the limit is reached. If no attribute has a non-zero mmp, every lock
+        // This is true when the limit is reached. If no attribute has a non-zero Tier, every lock
         // is refused.
         if (maxHold <= curHold)
             return true;

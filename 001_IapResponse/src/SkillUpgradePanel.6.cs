@@ -8,22 +8,22 @@ public partial class SkillUpgradePanel : MonoBehaviour
 	/// any skill while the slot is empty fills it. It returns false, changing nothing, when the
 	/// panel is locked or a different skill already holds the slot.
 	/// </summary>
-	public bool SetSacrificeItem(ItemInventory.SkillItem lwc)
+	public bool SetSacrificeItem(ItemInventory.SkillItem skillItem)
 	{
 		if (Locked)
 			return false;
 
-		if (lwc == sacrificeSkill)
+		if (skillItem == sacrificeSkill)
 		{
-			lwc.IsMarked = false;
+			skillItem.IsMarked = false;
 			sacrificeSkill = null;
 			UpdateState();
 			return true;
 		}
 		else if (sacrificeSkill == null)
 		{
-			lwc.IsMarked = true;
-			sacrificeSkill = lwc;
+			skillItem.IsMarked = true;
+			sacrificeSkill = skillItem;
 			UpdateState();
 			return true;
 		}

@@ -153,15 +153,15 @@ public class TargetFollower : MonoBehaviour {
 		}
 		targetSearchDelay = 0.0f;
 
-		PlayerCharacter lco = null;
+		PlayerCharacter character = null;
 		// The first character owned by the local player wins. If the list has entries but none is
 		// local, the previous target stays.
 		for (int i=0; i<GameContext.ClientHandler.ItemList.Count; i++)
 		{
-			lco = GameContext.ClientHandler.ItemList[i];
-			if( null != lco && true==lco.IsOwnedByLocalPlayer )
+			character = GameContext.ClientHandler.ItemList[i];
+			if( null != character && true==character.IsOwnedByLocalPlayer )
 			{
-				nearestTarget =  lco.gameObject;
+				nearestTarget =  character.gameObject;
 				targetTransform = nearestTarget.transform;
 				break;
 			}
@@ -190,14 +190,14 @@ public class TargetFollower : MonoBehaviour {
 			return;
 		}
 
-		PlayerCharacter lco = null;
+		PlayerCharacter character = null;
 		// The first living boss in list order is chosen, not the closest.
 		for (int i=0; i<GameContext.ClientHandler.MonsterList.Count; i++)
 		{
-			lco = GameContext.ClientHandler.MonsterList[i];
-			if( false==lco.IsDead && PlayerCharacter.CharacterRole.Boss == lco.Role)
+			character = GameContext.ClientHandler.MonsterList[i];
+			if( false==character.IsDead && PlayerCharacter.CharacterRole.Boss == character.Role)
 			{
-				nearestBoss =  lco.gameObject;
+				nearestBoss =  character.gameObject;
 				bossTransform = nearestBoss.transform;
 				return;
 			}
