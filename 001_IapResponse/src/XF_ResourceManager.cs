@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class XF_ResourceManager : MonoBehaviour {
-	private asw mng = new asw();
+	private AssetBundleDownloader mng = new AssetBundleDownloader();
 	
 	private Dictionary<string, Object> m_dicResources = new Dictionary<string, Object>();
 	private Dictionary<string, Object[]> m_dicResourcesEx = new Dictionary<string, Object[]>();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The project's asset-bundle downloader used by XF_ResourceManager (missing from the sources).
-public class asw
+public class AssetBundleDownloader
 {
     private Dictionary<string, AssetBundle> bundles = new Dictionary<string, AssetBundle>();
     private string lastError = string.Empty;
