@@ -22,7 +22,7 @@ public class GrowthShopTests
 
     static string Label(string panel, string label)
     {
-        return GameObject.Find(panel).GetComponentsInChildren<TextLabel>().First(x => x.name == label).text;
+        return GameObject.Find(panel).GetComponentsInChildren<UILabel>().First(x => x.name == label).text;
     }
 
     // A tap on one of a panel's item rows (NGUI sends the handler to the row's own object).

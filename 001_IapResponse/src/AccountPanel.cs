@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class AccountPanel : UiPanel
 {
-    public TextLabel SuccessLabel;
-    public TextLabel MessageLabel;
+    public UILabel SuccessLabel;
+    public UILabel MessageLabel;
 
     /// <summary>
     /// The listener lives only while the panel is enabled, so a hidden panel never reacts to

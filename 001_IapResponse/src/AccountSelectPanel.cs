@@ -8,8 +8,8 @@ public class AccountSelectPanel : UiPanel
     [Serializable]
     public class SlotInfo
     {
-        public IconView backSpr;
-        public TextLabel descLbl;
+        public UISprite backSpr;
+        public UILabel descLbl;
         [HideInInspector] public bool bEmpty = true;
     }
 

@@ -49,9 +49,9 @@ public class ActionLabel : MonoBehaviour
     [HideInInspector]
     public int                   ColorIndex = 1;
 
-    public TextLabel             Label;
+    public UILabel             Label;
 
-    public IconView              Frame;
+    public UISprite              Frame;
 
     private ActionMode           mode;
 

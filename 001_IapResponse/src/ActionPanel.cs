@@ -9,17 +9,17 @@ public class ActionPanel : UiPanel {
 
 	public UIPlayTween tweenMain;
 
-	public IconView mainModel;
+	public UISprite mainModel;
 
-	public IconView subIcon;
+	public UISprite subIcon;
 
-	public TextLabel titleLabel;
+	public UILabel titleLabel;
 
 	public UIPlayTween tweenAlt;
 
-	public IconView iconView;
+	public UISprite iconView;
 
-	public TextLabel descLabel;
+	public UILabel descLabel;
 
 	public GameObject pendingObject;
 

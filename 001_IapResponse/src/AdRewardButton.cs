@@ -2,11 +2,11 @@ using UnityEngine;
 
 public partial class AdRewardButton : MonoBehaviour
 {
-    public IconView rewardIcon;
-    public IconView ItemIcon;
-    public TextLabel descriptionLabel;
-    public IconView LockOverlay;
-    public TextLabel DayLabel;
+    public UISprite rewardIcon;
+    public UISprite ItemIcon;
+    public UILabel descriptionLabel;
+    public UISprite LockOverlay;
+    public UILabel DayLabel;
     public BoxCollider2D touchArea;
 
     /// <summary>

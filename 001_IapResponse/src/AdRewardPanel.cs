@@ -18,12 +18,12 @@ public class AdRewardPanel : MonoBehaviour {
 		AttendanceAd,
 		RegularAttendanceAd,
 	}
-	public IconView StatusBackground;
-	public IconView MainIcon;
-	public TextLabel MainLabel;
-	public IconView VideoIcon;
-	public TextLabel CostLabel;
-	public TextLabel RemainTimeLabel;
+	public UISprite StatusBackground;
+	public UISprite MainIcon;
+	public UILabel MainLabel;
+	public UISprite VideoIcon;
+	public UILabel CostLabel;
+	public UILabel RemainTimeLabel;
 	public BoxCollider2D ButtonCollider;
 	private AdRewardPanel.AdPanelType panelType;
 	private System.Action clickAction;

@@ -9,20 +9,20 @@ using UnityEngine.Advertisements;
 public class AdShopPanel : UiPanel
 {
     public ItemGrid2 ItemGrid;
-    public TextLabel DescriptionLabel;
+    public UILabel DescriptionLabel;
     public GameObject GemAdButton;
-    public TextLabel GemPriceLabel;
+    public UILabel GemPriceLabel;
     public GameObject CooldownRoot;
-    public TextLabel GoldPriceLabel;
-    public TextLabel CooldownLabel;
+    public UILabel GoldPriceLabel;
+    public UILabel CooldownLabel;
     public GameObject WeaponAdButton;
     public GameObject GearAdButton;
     public GameObject ExpAdButton;
-    public TextLabel ExpBuffLabel;
+    public UILabel ExpBuffLabel;
     public GameObject GoldAdButton;
-    public TextLabel GoldBuffLabel;
+    public UILabel GoldBuffLabel;
     public GameObject ItemDropAdButton;
-    public TextLabel ItemDropBuffLabel;
+    public UILabel ItemDropBuffLabel;
     private List<AdRewardPanel> items = new List<AdRewardPanel>();
     private static MessageDef.Send_Msg_C_ADReward rewardMessage = new MessageDef.Send_Msg_C_ADReward();
     public void OnClickDropUpBtn()

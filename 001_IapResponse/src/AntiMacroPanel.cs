@@ -22,7 +22,7 @@ public class AntiMacroPanel : UiPanel
 				localPosition.y = UnityEngine.Random.Range(-200f, 200f);
 			}
 			this.Cells[i].transform.localPosition = localPosition;
-			this.Cells[i].GetComponent<IconView>().spriteName = this.GetRandomSpriteName();
+			this.Cells[i].GetComponent<UISprite>().spriteName = this.GetRandomSpriteName();
 			this.Cells[i].SetActive(true);
 		}
 		string text = string.Empty;
@@ -98,7 +98,7 @@ public class AntiMacroPanel : UiPanel
 
 	public GameObject[] Cells;
 
-	public TextLabel Code;
+	public UILabel Code;
 
 	private ProtectedInt progress = new ProtectedInt();
 

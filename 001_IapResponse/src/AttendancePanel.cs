@@ -6,9 +6,9 @@ public class AttendancePanel : UiPanel
 {	
 	public UIScrollView ScrollView;
 	public ItemGrid2 ItemGrid;
-	public TextLabel MessageLabel;
-	public IconView RewardButton;
-	public TextLabel RewardLabel;
+	public UILabel MessageLabel;
+	public UISprite RewardButton;
+	public UILabel RewardLabel;
 	
 	RewardData mRewardData;
 

@@ -59,7 +59,7 @@ public partial class AttrChangePanel : MonoBehaviour
         }
     }
 
-    public void OnClickHoldBtn(IconView lbl)
+    public void OnClickHoldBtn(UISprite lbl)
     {
         SoundManager.Instance.PlaySND("Hold");
 

@@ -370,7 +370,7 @@ public partial class AttrChangePanel : MonoBehaviour
 	public class HoldInfo
 	{
 		public GameObject holdBtn;
-		public IconView holdSpr;
+		public UISprite holdSpr;
 		public bool bHold;
 	}
 }

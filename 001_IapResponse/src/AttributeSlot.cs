@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 
 public class AttributeSlot : MonoBehaviour {
-    public IconView itemFrame;
-    public TextLabel itemLabel;
+    public UISprite itemFrame;
+    public UILabel itemLabel;
 
     /// <summary>
     /// Stays 0 until Set runs, so an earlier click reports 0.

@@ -8,8 +8,8 @@ public class AttributeTooltip : MonoBehaviour {
     /// </summary>
     private int attributeIndex = -1;
 
-    public TextLabel NameLabel;
-    public TextLabel DescriptionLabel;
+    public UILabel NameLabel;
+    public UILabel DescriptionLabel;
 
     private void OnEnable()
     {

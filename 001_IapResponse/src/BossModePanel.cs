@@ -9,15 +9,15 @@ using System.Collections.Generic;
 /// </summary>
 public class BossModePanel : UiPanel
 {
-	public TextLabel CountLabel;
+	public UILabel CountLabel;
 	public CharacterAppearance BossView;
-	public TextLabel LevelLabel;
-	public TextLabel BuffLabel;
-	public TextLabel PrimaryValueLabel;
-	public TextLabel TimerLabel;
-	public TextLabel ExtraLabel;
-	public TextLabel LockedRoot;
-	public TextLabel SecondaryValueLabel;
+	public UILabel LevelLabel;
+	public UILabel BuffLabel;
+	public UILabel PrimaryValueLabel;
+	public UILabel TimerLabel;
+	public UILabel ExtraLabel;
+	public UILabel LockedRoot;
+	public UILabel SecondaryValueLabel;
 	public GameObject[] SlotObjects;
 
 	private int touchCount;

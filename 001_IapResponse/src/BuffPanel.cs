@@ -18,19 +18,19 @@ public class BuffPanel : MonoBehaviour {
 	}
 	
 	public  BattleMode 		Mode = BattleMode.Default;
-	public 	TextLabel 		NameLabel;
-	public  TextLabel 		LevelLabel;
-	public  TextLabel 		ValueLabel;
-	public  IconView 		MainBar;
+	public 	UILabel 		NameLabel;
+	public  UILabel 		LevelLabel;
+	public  UILabel 		ValueLabel;
+	public  UISprite 		MainBar;
 	public 	SpriteRenderer 	PrimaryIcon;
 	public 	SpriteRenderer 	SecondaryIcon;
 	public  ItemGrid2 		BuffGrid;
 	public  GameObject      DetailPanel;
 	public  UIScrollView    DetailScrollView;
 	public  ItemGrid2 	    DetailGrid;
-	public  TextLabel 	    DetailTitleLabel;
-	public  TextLabel 	    TitleLabel;
-	public  IconView 	    ShadowBar;
+	public  UILabel 	    DetailTitleLabel;
+	public  UILabel 	    TitleLabel;
+	public  UISprite 	    ShadowBar;
 
 	private int				miUIKind = 0;
 	private PlayerCharacter	mpkTarget;

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public partial class BuffStatusView : MonoBehaviour
 {
-	public TextLabel PrimaryLabel;
-	public IconView BuffIcon;
+	public UILabel PrimaryLabel;
+	public UISprite BuffIcon;
 
-	public TextLabel Info;
+	public UILabel Info;
 	private PlayerCharacter owner;
 
 	[HideInInspector]

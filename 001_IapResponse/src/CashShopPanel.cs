@@ -6,9 +6,9 @@ public class CashShopPanel : UiPanel
 {
     public UIScrollView ItemScrollView;
     public ItemGrid2 ItemGrid;
-    public TextLabel PriceLabel;
+    public UILabel PriceLabel;
     public GameObject NoItemsObject;
-    public IconView TitleLabel;
+    public UISprite TitleLabel;
     private enum ShopTab { Gem = 1, Costume = 2, Gold = 3, Item = 4, Event = 5, UCoin = 6, Monthly = 7 };
 
     ShopTab m_nCash = ShopTab.Monthly;

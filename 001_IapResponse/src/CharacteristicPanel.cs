@@ -22,51 +22,51 @@ public class CharacteristicPanel : UiPanel {
 	/// </summary>
 	bool upgradeBossMode = false;
 	
-	public TextLabel TitleLabel;
+	public UILabel TitleLabel;
 	
 	[System.Serializable]
 	public class CharacteristicEmblem
 	{
-		public IconView iconSpr;
-		public TextLabel nameLbl;
+		public UISprite iconSpr;
+		public UILabel nameLbl;
 	}
 	public CharacteristicEmblem[] Emblems;
 	
-	public IconView PassiveIcon;
-	public TextLabel PassiveNameLabel;
-	public TextLabel PassiveTabLabel;
-	public TextLabel PassiveTierLabel;
-	public TextLabel PassiveDescLabel;
+	public UISprite PassiveIcon;
+	public UILabel PassiveNameLabel;
+	public UILabel PassiveTabLabel;
+	public UILabel PassiveTierLabel;
+	public UILabel PassiveDescLabel;
 	public GameObject PassiveSelectMark;
 	
-	public TextLabel TabNameLabel;
-	public TextLabel TierLabel;
-	public IconView TabIcon;
-	public TextLabel TabDescLabel;
+	public UILabel TabNameLabel;
+	public UILabel TierLabel;
+	public UISprite TabIcon;
+	public UILabel TabDescLabel;
 	
 	public ItemGrid2 TierGrid;
 	
-	public TextLabel PercentLabel;
-	public IconView ProgressBar;
+	public UILabel PercentLabel;
+	public UISprite ProgressBar;
 	public GameObject UnreleasedMark;
 	public GameObject ResetButton;
 	public GameObject UpgradeButton;
 	public GameObject[] TierMarks;
-	public IconView StatusSprite;
+	public UISprite StatusSprite;
 	public GameObject ReleasedMark;
 	
-	public TextLabel UpgradeGainLabel;
-	public TextLabel GoldCostLabel;
+	public UILabel UpgradeGainLabel;
+	public UILabel GoldCostLabel;
 	
 	public GameObject DescriptionPopup;
 	
-	public TextLabel CountLabel;
+	public UILabel CountLabel;
 	
-	public IconView[] SetButtonSprites;
-	public TextLabel[] SetNameLabels;
+	public UISprite[] SetButtonSprites;
+	public UILabel[] SetNameLabels;
 	
-	public IconView SetLinkSprite;
-	public IconView SetLinkIconSprite;
+	public UISprite SetLinkSprite;
+	public UISprite SetLinkIconSprite;
 	
 	public GameObject ChangeButton;
 	public GameObject ChangeReadyMark;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class ChatMessageLine : MonoBehaviour
 {
-    public TextLabel Display;
+    public UILabel Display;
     public BoxCollider2D HitBox;
     int senderLevel;
     int senderGrade;

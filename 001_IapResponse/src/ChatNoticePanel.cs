@@ -461,17 +461,17 @@ public class ChatNoticePanel : UiPanel
 		UiPanel.Show("TipMsgPanel", 2, title, body);
 	}
 
-	public TextLabel NoticeLabel;
+	public UILabel NoticeLabel;
 
 	public TweenPlayer NoticeFade;
 
 	public GameObject BurnInSaferPanel;
 
-	public TextLabel BurnInSaferLabel;
+	public UILabel BurnInSaferLabel;
 
 	public TweenPlayer BurnInSaferFade;
 
-	public TextLabel[] ChatSlots;
+	public UILabel[] ChatSlots;
 
 	public GameObject ChatRoot;
 

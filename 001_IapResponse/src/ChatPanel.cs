@@ -27,14 +27,14 @@ public class ChatPanel : UiPanel
     public GameObject[] PanelRoots;
     public ItemGrid2 ChannelGrid;
     public ItemGrid2 MessageGrid;
-    public TextLabel ItemInfoLabel;
+    public UILabel ItemInfoLabel;
     public UIInput ChatInput;
-    public IconView ItemInfoBackground;
+    public UISprite ItemInfoBackground;
     public ItemGrid2 TwoLineGrid;
     public GameObject BlockPanelRoot;
     public ItemGrid2 BlockGrid;
-    public TextLabel BlockTitleLabel;
-    public TextLabel ModeLabel;
+    public UILabel BlockTitleLabel;
+    public UILabel ModeLabel;
     public GameObject FullModeRoot;
     public CanvasGroup ClipPanel;
 
@@ -50,10 +50,10 @@ public class ChatPanel : UiPanel
     long chatBanTimeFromBackground = 0;
     long miniGameCoolTime = 0;
     ChatMode mode = ChatMode.Default;
-    ButtonToggle noChannelButton;
+    UIToggle noChannelButton;
 
-    List<TextLabel> fullMsg = new List<TextLabel>();
-    List<TextLabel> simpleMsg = new List<TextLabel>();
+    List<UILabel> fullMsg = new List<UILabel>();
+    List<UILabel> simpleMsg = new List<UILabel>();
     List<PanelLauncher> blockList = new List<PanelLauncher>();
     List<GameObject> channel = new List<GameObject>();
 
@@ -83,14 +83,14 @@ public class ChatPanel : UiPanel
             // value of 0.
             if (i == 0)
             {
-                newChannelObject.GetComponent<TextLabel>().Text = GameContext.GetLocalizeString("#CHATPANEL_NOCHANNEL");
-                newChannelObject.GetComponent<ButtonToggle>().IsOn = true;
-                noChannelButton = newChannelObject.GetComponent<ButtonToggle>();
+                newChannelObject.GetComponent<UILabel>().Text = GameContext.GetLocalizeString("#CHATPANEL_NOCHANNEL");
+                newChannelObject.GetComponent<UIToggle>().IsOn = true;
+                noChannelButton = newChannelObject.GetComponent<UIToggle>();
             }
             else
             {
                 // Ids 2 and 3 are labelled as hero channels 1 and 2.
-                newChannelObject.GetComponent<TextLabel>().Text = GameContext.GetLocalizeString("#CHATPANEL_HERO") + (i - 1);
+                newChannelObject.GetComponent<UILabel>().Text = GameContext.GetLocalizeString("#CHATPANEL_HERO") + (i - 1);
             }
 
             channel.Add(newChannelObject);
@@ -104,7 +104,7 @@ public class ChatPanel : UiPanel
             newChannelObject.transform.parent = MessageGrid.transform;
             newChannelObject.transform.localScale = Vector3.one;
             newChannelObject.name = i.ToString("#0");
-            fullMsg.Add(newChannelObject.GetComponent<TextLabel>());
+            fullMsg.Add(newChannelObject.GetComponent<UILabel>());
             newChannelObject.SetActive(false);
         }
         MessageGrid.CustomSort = SortByNameDesc;
@@ -116,7 +116,7 @@ public class ChatPanel : UiPanel
             newChannelObject.transform.parent = TwoLineGrid.transform;
             newChannelObject.transform.localScale = Vector3.one;
             newChannelObject.name = i.ToString("#0");
-            simpleMsg.Add(newChannelObject.GetComponent<TextLabel>());
+            simpleMsg.Add(newChannelObject.GetComponent<UILabel>());
             newChannelObject.SetActive(false);
         }
         TwoLineGrid.CustomSort = SortByNameDesc;
@@ -588,7 +588,7 @@ public class ChatPanel : UiPanel
         // The 100 slots form a ring, and message n always overwrites slot n % 100.
         int curIndex = curChatIndex % MaxMessageSlots;
 
-        TextLabel chatMsgFull = fullMsg[curIndex];
+        UILabel chatMsgFull = fullMsg[curIndex];
         // The slot is renamed to the running message count, not its slot index, because the grid
         // sorts by name. After 100 messages slot 0 is reused and renamed "100", which sorts above
         // "99", so the newest line stays on top.
@@ -601,7 +601,7 @@ public class ChatPanel : UiPanel
 
         // The two-line view alternates between its two labels, so it always shows the latest two
         // messages.
-        TextLabel chatMsgMode = simpleMsg[curChatIndex % 2];
+        UILabel chatMsgMode = simpleMsg[curChatIndex % 2];
         chatMsgMode.gameObject.name = curChatIndex.ToString("#0");
         chatMsgMode.GetComponent<ChatMessageLine>().SetInfoOld(String.Empty, 0, 0, 0, 0, message, item);
         if (false == chatMsgMode.gameObject.activeSelf)
@@ -638,7 +638,7 @@ public class ChatPanel : UiPanel
             recvMsg.message = GameDataTables.Instance.GetLocalizeMsg(recvMsg.message);
         }
 
-        TextLabel chatMsgFull = fullMsg[curChatIndex % MaxMessageSlots];
+        UILabel chatMsgFull = fullMsg[curChatIndex % MaxMessageSlots];
         chatMsgFull.gameObject.name = curChatIndex.ToString("#0");
         chatMsgFull.GetComponent<ChatMessageLine>().SetInfo(recvMsg.name, recvMsg.level, recvMsg.rank, recvMsg.channel, recvMsg.message_type, recvMsg.message, item, recvMsg.@params);
         if (false == chatMsgFull.gameObject.activeSelf)
@@ -646,7 +646,7 @@ public class ChatPanel : UiPanel
             chatMsgFull.gameObject.SetActive(true);
         }
 
-        TextLabel chatMsgMode = simpleMsg[curChatIndex % 2];
+        UILabel chatMsgMode = simpleMsg[curChatIndex % 2];
         chatMsgMode.gameObject.name = curChatIndex.ToString("#0");
         chatMsgMode.GetComponent<ChatMessageLine>().SetInfo(recvMsg.name, recvMsg.level, recvMsg.rank, recvMsg.channel, recvMsg.message_type, recvMsg.message, item, recvMsg.@params);
         if (false == chatMsgMode.gameObject.activeSelf)
@@ -1294,7 +1294,7 @@ public class ChatPanel : UiPanel
 
     public void OnChangeAlpha(GameObject go)
     {
-        float alpha = go.GetComponent<SliderWidget>().Value;
+        float alpha = go.GetComponent<UISlider>().Value;
         // Values below 0.2 are ignored and the last accepted alpha is kept, so the panel cannot
         // fade almost out. Example: dragging from 0.3 to 0.1 leaves it at 0.3.
         if (0.2f <= alpha)

@@ -8,17 +8,17 @@ public class ChestPanel : UiPanel
     public GameObject               ClosedChestObject;
     public GameObject               OpenedChestObject;
     public GameObject               ItemDetailPanel;
-    public IconView                 ItemIconSprite;
-    public IconView                 ItemIconTint;
-    public TextLabel                ItemNameLabel;
-    public IconView                 ChestBodySprite;
-    public IconView                 ChestCapClosedSprite;
-    public IconView                 ChestCapOpenSprite;
+    public UISprite                 ItemIconSprite;
+    public UISprite                 ItemIconTint;
+    public UILabel                ItemNameLabel;
+    public UISprite                 ChestBodySprite;
+    public UISprite                 ChestCapClosedSprite;
+    public UISprite                 ChestCapOpenSprite;
     public GameObject               CostPanelObject;
-    public TextLabel                ActionButtonLabel;
+    public UILabel                ActionButtonLabel;
     public GameObject               ActionButtonObject;
-    public IconView                 CostIconSprite;
-    public TextLabel                CostLabel;
+    public UISprite                 CostIconSprite;
+    public UILabel                CostLabel;
 
     public ItemDetailPanel2[]       ItemSlots;
     public GameObject               LegendEffectObject;

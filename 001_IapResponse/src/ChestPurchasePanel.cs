@@ -2,15 +2,15 @@ using UnityEngine;
 
 public partial class ChestPurchasePanel : MonoBehaviour
 {
-	public TextLabel TitleLabel;
-	public IconView IconSprite;
-	public TextLabel priceLabel;
+	public UILabel TitleLabel;
+	public UISprite IconSprite;
+	public UILabel priceLabel;
 	public GameObject ClaimableObject;
-	public IconView IconAtlas;
-	public TextLabel descriptionLabel;
-	public TextLabel CooldownLabel;
+	public UISprite IconAtlas;
+	public UILabel descriptionLabel;
+	public UILabel CooldownLabel;
 	public GameObject InfoObject;
-	public TextLabel CountLabel;
+	public UILabel CountLabel;
 
 	private ResourceData currentItem;
 	private ItemInventory.Item openedItem;

@@ -21,14 +21,14 @@ public class CollectionPanel : UiPanel
 	public ItemGrid2 InvenGrid;
 	public UIScrollView AttrScrollView;
 	public ItemGrid2 AttrGrid;
-	public TextLabel TitleLabel;
+	public UILabel TitleLabel;
 	public GameObject CalcObject;
 	public GameObject CollectionRoot;
 	public GameObject InventoryRoot;
-	public TextLabel CountLabel;
-	public TextLabel CapacityLabel;
-	public TextLabel DetailToggleSprite;
-	public IconView DetailToggleObject;
+	public UILabel CountLabel;
+	public UILabel CapacityLabel;
+	public UILabel DetailToggleSprite;
+	public UISprite DetailToggleObject;
 	public GameObject ExtraRoot;
 	/// <summary>
 	/// The loops in Awake and the update methods use the literals 100, 40 and 300, not these
@@ -50,7 +50,7 @@ public class CollectionPanel : UiPanel
 	/// which always exists.
 	/// </summary>
 	private List<int>[] collectionIndices = new List<int>[(int)TabLabelView.TabIndex.Max];
-	private List<TextLabel> attrLabels = new List<TextLabel>();
+	private List<UILabel> attrLabels = new List<UILabel>();
 	private List<ItemInventory.Item> invenItems = new List<ItemInventory.Item>();
 	private int ownedCount = 0;
 	private int pendingRequests = 0;
@@ -144,7 +144,7 @@ public class CollectionPanel : UiPanel
 			gameObject.transform.parent = this.AttrGrid.transform;
 			gameObject.transform.localScale = Vector3.one;
 			gameObject.SetActive(false);
-			this.attrLabels.Add(gameObject.GetComponent<TextLabel>());
+			this.attrLabels.Add(gameObject.GetComponent<UILabel>());
 		}
 
 		this.AttrGrid.Reposition();
@@ -527,7 +527,7 @@ public class CollectionPanel : UiPanel
 	{
 		// The post-increment moves the caller's index to the next free label. At most five
 		// equipped lines are added, well below the 40 labels.
-		TextLabel label = this.attrLabels[index++];
+		UILabel label = this.attrLabels[index++];
 		label.text = item.GetDisplayName() + GameContext.GetLocalizeString(key);
 		label.color = GameDataTables.Instance.GetGradeColor(4);
 		label.gameObject.SetActive(true);
@@ -592,7 +592,7 @@ public class CollectionPanel : UiPanel
 		// the labels after it stay hidden from the loop above.
 		for (int i = index; i < this.attrLabels.Count; i++)
 		{
-			TextLabel label = this.attrLabels[i];
+			UILabel label = this.attrLabels[i];
 			label.text = ItemInventory.Instance.GetCollectionItemsAttrs(i - index, this.showTip);
 			label.color = ItemInventory.Instance.GetCollectionItemsAttrsColor(i - index, this.currentTab);
 			if (label.text.CompareTo(string.Empty) == 0)
@@ -609,7 +609,7 @@ public class CollectionPanel : UiPanel
 	{
 		for (int i = 0; i < this.attrLabels.Count; i++)
 		{
-			TextLabel label = this.attrLabels[i];
+			UILabel label = this.attrLabels[i];
 			label.text = ItemInventory.Instance.GetCollectionSelectedItemsAttrs(i);
 			// Unlike UpdateAttr, this does not stop at the first empty string. Each label is shown
 			// only if its own text is non-empty.
@@ -913,9 +913,9 @@ public class CollectionPanel : UiPanel
 	/// <summary>
 	/// This returns the first hidden label, or null when all 40 are shown.
 	/// </summary>
-	private TextLabel GetUsableAttrLabel()
+	private UILabel GetUsableAttrLabel()
 	{
-		TextLabel result = null;
+		UILabel result = null;
 		for (int i = 0; i < this.attrLabels.Count; i++)
 		{
 			if (!this.attrLabels[i].gameObject.activeSelf)

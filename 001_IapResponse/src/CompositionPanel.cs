@@ -3,13 +3,13 @@ using UnityEngine;
 
 public class CompositionPanel : MonoBehaviour
 {
-	public TextLabel[] labelTexts;
+	public UILabel[] labelTexts;
 
-	public IconView[] itemIcons;
+	public UISprite[] itemIcons;
 
-	public IconView[] itemFrames;
+	public UISprite[] itemFrames;
 
-	public TextLabel totalCostLabel;
+	public UILabel totalCostLabel;
 
 	public CompositionPanel.PanelMode panelMode = CompositionPanel.PanelMode.Item;
 

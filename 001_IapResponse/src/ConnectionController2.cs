@@ -4,15 +4,15 @@ using UnityEngine;
 
 public partial class ConnectionController2 : UiPanel
 {
-    public ColoredLabel TitleView;
-    public TextLabel StatusLabel;
-    public ColoredLabel StoryImage;
-    public TextLabel StoryLabel;
+    public UITexture TitleView;
+    public UILabel StatusLabel;
+    public UITexture StoryImage;
+    public UILabel StoryLabel;
     public GameObject SkipPanel;
     public GameObject ServerInfoRoot;
-    public TextLabel ServerLabel;
+    public UILabel ServerLabel;
     public GameObject ServerListRoot;
-    public TextLabel LanguageLabel;
+    public UILabel LanguageLabel;
     private bool quitRequested;
     private bool isStoryLocked;
     private bool isLoading;

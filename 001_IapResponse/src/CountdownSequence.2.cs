@@ -261,7 +261,7 @@ public partial class CountdownSequence : UiPanel
     void StartRegion()
     {
         // Child icons are sized from the label's width and height plus 200 and 50, once per call.
-        IconView[] aChildSt = this.MainLabel.GetComponentsInChildren<IconView>();
+        UISprite[] aChildSt = this.MainLabel.GetComponentsInChildren<UISprite>();
         for (int nIndex = 0; nIndex < aChildSt.Length; ++nIndex)
         {
             aChildSt[nIndex].width = this.MainLabel.width + 200;

@@ -8,11 +8,11 @@ public class DungeonPanel : UiPanel
         Stopped = 0,
         Running = 1,
     }
-    public TextLabel TitleLabel;
+    public UILabel TitleLabel;
 
-    public TextLabel ValueLabel;
-    public IconView LeftFrame;
-    public TextLabel RightFrame;
+    public UILabel ValueLabel;
+    public UISprite LeftFrame;
+    public UILabel RightFrame;
 
     public GameObject[] SelectionItems;
 

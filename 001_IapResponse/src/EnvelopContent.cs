@@ -49,7 +49,7 @@ public class EnvelopContent : MonoBehaviour
 			float right = b.max.x + RightPadding;
 			float top = b.max.y + TopPadding;
 
-			ColorTarget w = GetComponent<ColorTarget>();
+			UIWidget w = GetComponent<UIWidget>();
 			w.SetRect(left, bottom, right - left, top - bottom);
 			BroadcastMessage("UpdateAnchors", SendMessageOptions.DontRequireReceiver);
 		}

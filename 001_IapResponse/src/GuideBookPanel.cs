@@ -5,9 +5,9 @@ using System.Collections.Generic;
 public class GuideBookPanel : UiPanel
 {
     public GameObject[] TabObjects;
-    public TextLabel TitleLabel;
+    public UILabel TitleLabel;
     public UIScrollView FirstTabScroll;
-    public TextLabel BodyLabel;
+    public UILabel BodyLabel;
     public UIScrollView SecondTabScroll;
     public UIScrollView ThirdTabScroll;
     public ItemGrid2 PrimaryGrid;

@@ -5,15 +5,15 @@ using UnityEngine.Advertisements;
 
 public class HuntModePanel : UiPanel
 {
-	public TextLabel levelLabel;
+	public UILabel levelLabel;
 	public CharacterAppearance levelIndicator;
-	public IconView levelProgress;
-	public TextLabel statusLabel;
-	public TextLabel challengeLabel;
-	public TextLabel buffLabel;
-	public TextLabel priceLabel;
+	public UISprite levelProgress;
+	public UILabel statusLabel;
+	public UILabel challengeLabel;
+	public UILabel buffLabel;
+	public UILabel priceLabel;
 	public GameObject[] categoryObjects;
-	public TextLabel hintLabel;
+	public UILabel hintLabel;
 
 	int mInputIdx;
 

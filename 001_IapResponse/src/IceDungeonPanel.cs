@@ -9,14 +9,14 @@ public class IceDungeonPanel : UiPanel
     private const int MaxLevel = 21;
     private const int DailyPlayLimit = 100;
 
-    public TextLabel ClearLabel;
+    public UILabel ClearLabel;
     public CharacterAppearance Marker;
-    public IconView BarFill;
-    public TextLabel StepLabel;
-    public TextLabel ChestLabel;
+    public UISprite BarFill;
+    public UILabel StepLabel;
+    public UILabel ChestLabel;
     public GameObject[] TabButtons;
-    public TextLabel ExtraLabel;
-    public TextLabel FooterLabel;
+    public UILabel ExtraLabel;
+    public UILabel FooterLabel;
 
     private int touchCount;
     private bool macroDetected;

@@ -3,7 +3,7 @@ using UnityEngine;
 [AddComponentMenu("RPG and MMO UI/Image Thumb")]
 public class ImageThumb : MonoBehaviour {
 	
-	public IconView Target;
+	public UISprite Target;
 	public string NormalSprite;
 	public string HoverSprite;
 	public string PressedSprite;

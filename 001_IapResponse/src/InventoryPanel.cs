@@ -19,35 +19,35 @@ public class InventoryPanel : UiPanel
     #region Fields
     public UIScrollView ItemScrollView;
     public ItemGrid ItemGrid;
-    public TextLabel CapacityLabel;
+    public UILabel CapacityLabel;
     public GameObject MaterialTabRoot;
     public GameObject SkillTabRoot;
     public GameObject SortBar;
     public GameObject SortOnIcon;
-    public TextLabel ExtraStatLabel;
-    public TextLabel EquipStatLabelOne;
-    public TextLabel EquipStatLabelTwo;
-    public TextLabel EquipStatLabelThree;
-    public TextLabel EquipStatLabelFour;
-    public TextLabel FooterLabel;
+    public UILabel ExtraStatLabel;
+    public UILabel EquipStatLabelOne;
+    public UILabel EquipStatLabelTwo;
+    public UILabel EquipStatLabelThree;
+    public UILabel EquipStatLabelFour;
+    public UILabel FooterLabel;
     public GameObject ExpandButton;
-    public TextLabel PlayerInfoLabel;
+    public UILabel PlayerInfoLabel;
     public GameObject CostumeToggleIcon;
     public GameObject FilterBar;
     public GameObject ShowTabBadge;
     public GameObject ButtonRowA;
     public GameObject SellPanel;
-    public TextLabel SelectSellPriceLabel;
+    public UILabel SelectSellPriceLabel;
     public GameObject ButtonRowB;
-    public IconView[] SetTabLabels;
-    public TextLabel[] SetTabValueLabels;
-    public IconView SetLinkLabel;
-    public IconView SetLinkValueLabel;
+    public UISprite[] SetTabLabels;
+    public UILabel[] SetTabValueLabels;
+    public UISprite SetLinkLabel;
+    public UISprite SetLinkValueLabel;
     public GameObject SortOffIcon;
     public GameObject LinkRoot;
     public GameObject[] ShowTabButtons;
-    public TextLabel[] ShowTabLabels;
-    public ButtonToggle ShowTabToggle;
+    public UILabel[] ShowTabLabels;
+    public UIToggle ShowTabToggle;
 
     private ItemDetailPanel leftItemDetail;
     private ItemDetailPanel itemDetail;
@@ -1538,7 +1538,7 @@ public class InventoryPanel : UiPanel
             ShowTabToggle.Set(true);
             for (int i = 0; i < ShowTabButtons.Length; i++)
             {
-                ShowTabButtons[i].GetComponent<ButtonToggle>().Set(false);
+                ShowTabButtons[i].GetComponent<UIToggle>().Set(false);
             }
         }
 

@@ -26,25 +26,25 @@ public class ItemDetailPanel : UiPanel
 
 	public ItemDetailPanel.DetailMode Mode = ItemDetailPanel.DetailMode.Inventory;
 
-	public IconView IconSprite;
+	public UISprite IconSprite;
 
-	public IconView GradeSprite;
+	public UISprite GradeSprite;
 
-	public TextLabel NameLabel;
+	public UILabel NameLabel;
 
-	public TextLabel GradeLabel;
+	public UILabel GradeLabel;
 
-	public TextLabel PartsLabel;
+	public UILabel PartsLabel;
 
-	public TextLabel MainAttrLabel;
+	public UILabel MainAttrLabel;
 
-	public TextLabel MainAttrValueLabel;
+	public UILabel MainAttrValueLabel;
 
-	public TextLabel[] AttrLabels;
+	public UILabel[] AttrLabels;
 
-	public TextLabel ExtraLabel;
+	public UILabel ExtraLabel;
 
-	public TextLabel ActionLabel;
+	public UILabel ActionLabel;
 
 	public GameObject ActionButton;
 
@@ -56,7 +56,7 @@ public class ItemDetailPanel : UiPanel
 
 	public GameObject LinkButton;
 
-	public TextLabel SkillDescLabel;
+	public UILabel SkillDescLabel;
 
 	public GameObject PanelRoot;
 
@@ -66,19 +66,19 @@ public class ItemDetailPanel : UiPanel
 
 	public GameObject ReviveButton;
 
-	public IconView HeaderIcon;
+	public UISprite HeaderIcon;
 
-	public TextLabel ValueLabel;
+	public UILabel ValueLabel;
 
-	public IconView LockIcon;
+	public UISprite LockIcon;
 
-	public TextLabel ExtraAttrLabel;
+	public UILabel ExtraAttrLabel;
 
 	public GameObject SetListRoot;
 
-	public TextLabel SetTitleLabel;
+	public UILabel SetTitleLabel;
 
-	public TextLabel[] SetItemLabels;
+	public UILabel[] SetItemLabels;
 
 	public GameObject SetLabelRoot;
 
@@ -86,7 +86,7 @@ public class ItemDetailPanel : UiPanel
 
 	public GameObject SkillRoot;
 
-	public IconView LinkMarker;
+	public UISprite LinkMarker;
 
 	public GameObject ExtractButton;
 
@@ -100,13 +100,13 @@ public class ItemDetailPanel : UiPanel
 
 	public GameObject TouchButton;
 
-	public TextLabel HintLabelA;
+	public UILabel HintLabelA;
 
 	public GameObject SkillInfoRoot;
 
-	public TextLabel RequireLabelA;
+	public UILabel RequireLabelA;
 
-	public TextLabel RequireLabelB;
+	public UILabel RequireLabelB;
 
 	public GameObject ChatRoot;
 
@@ -241,7 +241,7 @@ public class ItemDetailPanel : UiPanel
 			}
 			if (skill.Data.Name.CompareTo("heal") == 0 || skill.Data.Name.CompareTo("dotheal") == 0)
 			{
-				TextLabel descLabel = this.SkillDescLabel;
+				UILabel descLabel = this.SkillDescLabel;
 				string current = descLabel.Text;
 				descLabel.Text = string.Concat(new string[]
 				{
@@ -255,7 +255,7 @@ public class ItemDetailPanel : UiPanel
 			}
 			else if (skill.Data.Name.CompareTo("skeleton") == 0)
 			{
-				TextLabel descLabel = this.SkillDescLabel;
+				UILabel descLabel = this.SkillDescLabel;
 				string current = descLabel.Text;
 				descLabel.Text = string.Concat(new string[]
 				{
@@ -269,7 +269,7 @@ public class ItemDetailPanel : UiPanel
 			}
 			else
 			{
-				TextLabel descLabel = this.SkillDescLabel;
+				UILabel descLabel = this.SkillDescLabel;
 				string current = descLabel.Text;
 				descLabel.Text = string.Concat(new string[]
 				{
@@ -594,12 +594,12 @@ public class ItemDetailPanel : UiPanel
 		{
 			if (data.Durability == 0)
 			{
-				TextLabel nameLabel = this.NameLabel;
+				UILabel nameLabel = this.NameLabel;
 				nameLabel.Text = nameLabel.Text + " (" + GameContext.GetLocalizeString("#SKILLDESC_THUMBNAIL_LEVEL") + " 1)";
 			}
 			else
 			{
-				TextLabel nameLabel = this.NameLabel;
+				UILabel nameLabel = this.NameLabel;
 				string current = nameLabel.Text;
 				nameLabel.Text = string.Concat(new string[]
 				{
@@ -667,7 +667,7 @@ public class ItemDetailPanel : UiPanel
 		this.MainAttrValueLabel.Text = "1 ~" + ((float)data.Weight * 5f + list[0].MaxValue + 4f * list[0].Weight);
 		if (!GameDataTables.Instance.IsCostume(data.Tier))
 		{
-			TextLabel valueLabel = this.MainAttrValueLabel;
+			UILabel valueLabel = this.MainAttrValueLabel;
 			valueLabel.Text = valueLabel.Text + " + " + GameContext.GetLocalizeString("#GUIDEPANEL_DUNGEONBONUS");
 		}
 		this.MainAttrValueLabel.TintColor = Color.white;
@@ -1914,7 +1914,7 @@ public class ItemDetailPanel : UiPanel
 			}
 			if (skill.Name.CompareTo("heal") == 0 || skill.Name.CompareTo("dotheal") == 0)
 			{
-				TextLabel descLabel = this.SkillDescLabel;
+				UILabel descLabel = this.SkillDescLabel;
 				string current = descLabel.Text;
 				descLabel.Text = string.Concat(new string[]
 				{
@@ -1928,7 +1928,7 @@ public class ItemDetailPanel : UiPanel
 			}
 			else if (skill.Name.CompareTo("skeleton") == 0)
 			{
-				TextLabel descLabel = this.SkillDescLabel;
+				UILabel descLabel = this.SkillDescLabel;
 				string current = descLabel.Text;
 				descLabel.Text = string.Concat(new string[]
 				{
@@ -1942,7 +1942,7 @@ public class ItemDetailPanel : UiPanel
 			}
 			else
 			{
-				TextLabel descLabel = this.SkillDescLabel;
+				UILabel descLabel = this.SkillDescLabel;
 				string current = descLabel.Text;
 				descLabel.Text = string.Concat(new string[]
 				{
@@ -2085,7 +2085,7 @@ public class ItemDetailPanel : UiPanel
 			this.NameLabel.TintColor = this.GradeSprite.TintColor;
 			this.GradeLabel.TintColor = this.GradeSprite.TintColor;
 			this.MainAttrLabel.Text = GameContext.GetLocalizeString(skillItem.Data.Model);
-			TextLabel attrLabel = this.MainAttrLabel;
+			UILabel attrLabel = this.MainAttrLabel;
 			attrLabel.Text = attrLabel.Text + "\n" + string.Format(GameContext.GetLocalizeString("#SKILLDESC_THUMBNAIL_COOLTIME"), skillItem.CalcUnitRemainder);
 			this.hasExtraAttr = false;
 			this.SetSkillDesc(skillItem);
@@ -2159,7 +2159,7 @@ public class ItemDetailPanel : UiPanel
 			this.NameLabel.TintColor = this.GradeSprite.TintColor;
 			this.GradeLabel.TintColor = this.GradeSprite.TintColor;
 			this.MainAttrLabel.Text = GameContext.GetLocalizeString(skillItem.Data.Model);
-			TextLabel attrLabel = this.MainAttrLabel;
+			UILabel attrLabel = this.MainAttrLabel;
 			attrLabel.Text = attrLabel.Text + "\n" + string.Format(GameContext.GetLocalizeString("#SKILLDESC_THUMBNAIL_COOLTIME"), skillItem.CalcUnitRemainder);
 		}
 		this.UpdateState();

@@ -3,9 +3,9 @@ using UnityEngine;
 public class ItemDetailPanel2 : MonoBehaviour
 {
 	public BoxCollider2D hitArea;
-	public IconView nameLabel;
-	public IconView gradeTint;
-	public TextLabel descLabel;
+	public UISprite nameLabel;
+	public UISprite gradeTint;
+	public UILabel descLabel;
 	public GameObject normalPanel;
 	public GameObject contentRoot;
 	[HideInInspector]

@@ -8,7 +8,7 @@ public class ItemEntryView : MonoBehaviour
 		Skill = 2
 	}
 
-	public IconView widgets;
+	public UISprite widgets;
 
 	private int _inst_id;
 

@@ -6,9 +6,9 @@ public class ItemExtractionPanel : MonoBehaviour
     [System.Serializable]
     public class SlotInfo
     {
-        public IconView iconSpr;
-        public IconView gradeSpr;
-        public IconView shardSpr;
+        public UISprite iconSpr;
+        public UISprite gradeSpr;
+        public UISprite shardSpr;
     }
     private enum ExtractionState
     {
@@ -21,9 +21,9 @@ public class ItemExtractionPanel : MonoBehaviour
     /// least nine entries.
     /// </summary>
     private ItemInventory.Item[] items = new ItemInventory.Item[9];
-    public TextLabel gemCountLabel;
-    public TextLabel goldCountLabel;
-    public TextLabel shardCountLabel;
+    public UILabel gemCountLabel;
+    public UILabel goldCountLabel;
+    public UILabel shardCountLabel;
     public ItemExtractionPanel.SlotInfo[] slotViews;
     public UIPlayTween resultTween;
     public GameObject idlePanel;

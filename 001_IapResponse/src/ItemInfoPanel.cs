@@ -4,13 +4,13 @@ using UnityEngine;
 
 public class ItemInfoPanel : MonoBehaviour
 {
-	public IconView MainIcon;
-	public IconView GradeLabel;
-	public TextLabel ThumbnailLabel;
-	public IconView CapButton;
-	public IconView ActionButton;
-	public IconView LoadingPanel;
-	public IconView SelectedMarker;
+	public UISprite MainIcon;
+	public UISprite GradeLabel;
+	public UILabel ThumbnailLabel;
+	public UISprite CapButton;
+	public UISprite ActionButton;
+	public UISprite LoadingPanel;
+	public UISprite SelectedMarker;
 	private ResultPanel.TabType eSlotType = ResultPanel.TabType.Items;
 	private int _Index;
 	private ItemInventory.Item itemInfo;
@@ -62,7 +62,7 @@ public class ItemInfoPanel : MonoBehaviour
 		// shows when the stat is above zero.
 		if (GameContext.ClientHandler.IsRankDungeon() && b.IsStackable2 && b.Index == 900002 && 0f < ItemInventory.Instance.Stats[178])
 		{
-			TextLabel sj = ThumbnailLabel;
+			UILabel sj = ThumbnailLabel;
 			string text = sj.text;
 			sj.text = text + "[ffff00](+" + ItemInventory.Instance.Stats[178] + ")[-]";
 		}

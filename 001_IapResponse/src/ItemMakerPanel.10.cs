@@ -51,8 +51,8 @@ public partial class ItemMakerPanel : UiPanel
                 }
                 return true;
             case 1u:
-                this.Owner.gemIcon.GetComponent<IconView>().alpha = 1f;
-                this.Owner.herbIcon.GetComponent<IconView>().alpha = 1f;
+                this.Owner.gemIcon.GetComponent<UISprite>().alpha = 1f;
+                this.Owner.herbIcon.GetComponent<UISprite>().alpha = 1f;
                 this.Owner.shardIcon.ResetToBeginning();
                 this.Owner.shardIcon.PlayForward();
                 this.Owner.ActionButton.GetComponent<TweenPlayer>().enabled = false;

@@ -164,8 +164,8 @@ public partial class ItemMakerPanel : UiPanel
                     }
                     return true;
                 case 1:
-                    panel.gemIcon.GetComponent<IconView>().alpha = 1f;
-                    panel.herbIcon.GetComponent<IconView>().alpha = 1f;
+                    panel.gemIcon.GetComponent<UISprite>().alpha = 1f;
+                    panel.herbIcon.GetComponent<UISprite>().alpha = 1f;
                     panel.shardIcon.ResetToBeginning();
                     panel.shardIcon.PlayForward();
                     panel.ActionButton.GetComponent<TweenPlayer>().enabled = false;

@@ -75,8 +75,8 @@ public partial class ItemMakerPanel : UiPanel
         case 1u:
             this.Owner.panelState = ItemMakerPanel.PanelState.Result;
             this.Owner.EmptyPanel.SetActive(true);
-            this.Owner.gemIcon.GetComponent<IconView>().alpha = 1f;
-            this.Owner.herbIcon.GetComponent<IconView>().alpha = 1f;
+            this.Owner.gemIcon.GetComponent<UISprite>().alpha = 1f;
+            this.Owner.herbIcon.GetComponent<UISprite>().alpha = 1f;
             // Rewinding first makes the animation replay from its start even if it already ran.
             this.Owner.shardIcon.ResetToBeginning();
             this.Owner.shardIcon.PlayForward();

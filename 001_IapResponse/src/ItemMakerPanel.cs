@@ -9,27 +9,27 @@ public partial class ItemMakerPanel : UiPanel
 
     public ItemGrid ItemGrid;
 
-    public TextLabel TitleLabel;
+    public UILabel TitleLabel;
 
-    public TextLabel MessageLabel;
+    public UILabel MessageLabel;
 
-    public TextLabel DescriptionLabel;
+    public UILabel DescriptionLabel;
 
-    public IconView ItemIcon;
+    public UISprite ItemIcon;
 
-    public IconView GradeLabel;
+    public UISprite GradeLabel;
 
-    public TextLabel CostLabel;
+    public UILabel CostLabel;
 
     public GameObject LeftPanel;
 
     public GameObject ChestPanel;
 
-    public IconView LeftCheckBox;
+    public UISprite LeftCheckBox;
 
-    public IconView RightCheckBox;
+    public UISprite RightCheckBox;
 
-    public TextLabel ActionButton;
+    public UILabel ActionButton;
 
     public TweenPlayer gemIcon;
 
@@ -37,7 +37,7 @@ public partial class ItemMakerPanel : UiPanel
 
     public GameObject EmptyPanel;
 
-    public TextLabel ItemNameLabel;
+    public UILabel ItemNameLabel;
 
     public ColorTween ChestIdleView;
 
@@ -45,17 +45,17 @@ public partial class ItemMakerPanel : UiPanel
 
     public AlphaTweenPlayer ChestAnimator;
 
-    public TextLabel ExtraLabel;
+    public UILabel ExtraLabel;
 
     public GameObject LeftFrame;
 
-    public TextLabel CostLabel2;
+    public UILabel CostLabel2;
 
-    public IconView MaterialIcon;
+    public UISprite MaterialIcon;
 
-    public IconView MaterialGradeFrame;
+    public UISprite MaterialGradeFrame;
 
-    public TextLabel MaterialCountLabel;
+    public UILabel MaterialCountLabel;
 
     public ColorTween sideMenuRoot;
 
@@ -69,9 +69,9 @@ public partial class ItemMakerPanel : UiPanel
 
     public GameObject BonusBadge;
 
-    public IconView KeyIcon;
+    public UISprite KeyIcon;
 
-    public TextLabel ModeButtonGroup;
+    public UILabel ModeButtonGroup;
 
     public BoxCollider2D[] SlotColliders;
 

@@ -4,13 +4,13 @@ public class ItemSlot : MonoBehaviour
 {
 	public SlotKind Kind;
 
-	public IconView Icon;
-	public IconView GradeFrame;
-	public TextLabel NameLabel;
-	public IconView NewBadge;
-	public IconView TopBadge;
-	public IconView SelectedMark;
-	public IconView BottomBadge;
+	public UISprite Icon;
+	public UISprite GradeFrame;
+	public UILabel NameLabel;
+	public UISprite NewBadge;
+	public UISprite TopBadge;
+	public UISprite SelectedMark;
+	public UISprite BottomBadge;
 
 	private ItemInventory.Item mItemInfo;
 	private ItemData mItemData;
@@ -51,7 +51,7 @@ public class ItemSlot : MonoBehaviour
 		this.Kind = ctType;
 		// Draw depth follows the enum value, e.g. Chest_ByGem_Skill (13) gets depth 39, so
 		// renumbering SlotKind changes chest layering.
-		this.GetComponent<IconView>().Depth = (int)ctType * 3;
+		this.GetComponent<UISprite>().Depth = (int)ctType * 3;
 		UpdateState();
 	}
 
@@ -65,7 +65,7 @@ public class ItemSlot : MonoBehaviour
 			// Index 0 gets depth 60 and each later slot 3 more, keeping inventory slots above
 			// every chest depth (at most 46 * 3 = 138 only for kinds past 20, which Init
 			// does not use as index). Chest_Making keeps the prefab depth.
-			this.GetComponent<IconView>().Depth = (nCashedIndex + 20) * 3;
+			this.GetComponent<UISprite>().Depth = (nCashedIndex + 20) * 3;
 		}
 
 		UpdateState();

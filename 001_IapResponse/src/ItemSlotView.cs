@@ -5,10 +5,10 @@ public class ItemSlotView : MonoBehaviour
 {
     public ItemInventory.EquipSlot Slot = ItemInventory.EquipSlot.Weapon;
 
-    public IconView Icon;
-    public IconView GradeBadge;
-    public TextLabel DescriptionLabel;
-    public TextLabel ExtraLabel;
+    public UISprite Icon;
+    public UISprite GradeBadge;
+    public UILabel DescriptionLabel;
+    public UILabel ExtraLabel;
 
     void OnEnable()
     {

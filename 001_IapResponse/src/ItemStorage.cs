@@ -13,7 +13,7 @@ public class ItemStorage : MonoBehaviour {
 	public int cellSize = 128;
 	public int origin = 10;
 	public GameObject itemPrefab;
-	public ColorTarget background;
+	public UIWidget background;
 
 	List<InvGameItem> items = new List<InvGameItem>();
 

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 public class LanguageButton: MonoBehaviour 
 {
-	public IconView Switch;
-	public TextLabel View;
+	public UISprite Switch;
+	public UILabel View;
 
 	public void Init(string a) {
 		View.text = a;

@@ -5,15 +5,15 @@ using UnityEngine.Advertisements;
 
 public class LegendModePanel : UiPanel
 {
-    public TextLabel FirstValueLabel;
-    public TextLabel SecondValueLabel;
-    public TextLabel TitleLabel;
-    public TextLabel DescriptionLabel;
+    public UILabel FirstValueLabel;
+    public UILabel SecondValueLabel;
+    public UILabel TitleLabel;
+    public UILabel DescriptionLabel;
 	public GameObject FirstPanel;
 	public GameObject SecondPanel;
 	public GameObject ThirdPanel;
-	public TextLabel ThirdValueLabel;
-	public IconView AccentBar;
+	public UILabel ThirdValueLabel;
+	public UISprite AccentBar;
 	
 	List<Dimensions> TouchArr = new List<Dimensions>();
 	int TouchCnt = 0;

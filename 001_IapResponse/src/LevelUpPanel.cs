@@ -5,11 +5,11 @@ public class LevelUpPanel : UiPanel
 {
     public UIPlayTween playTween;
 
-    public IconView topFrame;
+    public UISprite topFrame;
 
-    public IconView bottomFrame;
+    public UISprite bottomFrame;
 
-    public TextLabel levelLabel;
+    public UILabel levelLabel;
 
     private bool autoClose;
 

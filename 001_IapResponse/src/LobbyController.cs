@@ -192,7 +192,7 @@ public class LobbyController : MonoBehaviour
 			return;
 		}
 		
-		TextLabel[] labels = panel.gameObject.GetComponentsInChildren<TextLabel>(true);
+		UILabel[] labels = panel.gameObject.GetComponentsInChildren<UILabel>(true);
 		
 		string fontName = "NanumBarunGothicBold";
 		

@@ -16,7 +16,7 @@ public class LogoLoader : MonoBehaviour
 		
 		if (mTex != null)
 		{
-			ColoredLabel tex = GetComponent<ColoredLabel>();
+			UITexture tex = GetComponent<UITexture>();
 			tex.mainTexture = mTex;
 			
 			if (PixelPerfect)

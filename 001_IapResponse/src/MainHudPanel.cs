@@ -7,17 +7,17 @@ using UnityEngine.UI;
 /// </summary>
 public class MainHudPanel : UiPanel
 {
-    public TextLabel PrimaryCurrencyText;
-    public TextLabel SecondaryCurrencyText;
-    public TextLabel TertiaryCurrencyText;
-    public TextLabel QuaternaryCurrencyText;
-    public TextLabel QuinaryCurrencyText;
-    public IconView RepositoryBadge;
+    public UILabel PrimaryCurrencyText;
+    public UILabel SecondaryCurrencyText;
+    public UILabel TertiaryCurrencyText;
+    public UILabel QuaternaryCurrencyText;
+    public UILabel QuinaryCurrencyText;
+    public UISprite RepositoryBadge;
     public GameObject ModePanelOne;
     public GameObject ModePanelTwo;
-    public TextLabel SenaryCurrencyText;
-    public TextLabel MaterialOneText;
-    public TextLabel MaterialTwoText;
+    public UILabel SenaryCurrencyText;
+    public UILabel MaterialOneText;
+    public UILabel MaterialTwoText;
     public ColorTween[] TweenPlayers;
     private bool isHidden;
 

@@ -3,10 +3,10 @@ using System;
 
 public class MainMenuPanel : UiPanel
 {
-    public IconView StatusBadge;
-    public IconView AlertIcon;
-    public IconView ProgressBar;
-    public TextLabel CountdownLabel;
+    public UISprite StatusBadge;
+    public UISprite AlertIcon;
+    public UISprite ProgressBar;
+    public UILabel CountdownLabel;
     /// <summary>
     /// Values index LockIcons, so that array needs at least 9 entries in this order.
     /// </summary>

@@ -13,27 +13,27 @@ public class MakeSetItemPanel : MonoBehaviour
 		ShowResult,
 	}
 
-	public TextLabel TargetNameLabel;
+	public UILabel TargetNameLabel;
 
-	public IconView TargetIcon;
+	public UISprite TargetIcon;
 
-	public IconView GradeIcon;
+	public UISprite GradeIcon;
 
 	public GameObject StartButton;
 
 	public GameObject CancelButton;
 
-	public TextLabel CostLabel;
+	public UILabel CostLabel;
 
-	public IconView ProgressBar;
+	public UISprite ProgressBar;
 
-	public TextLabel SuccessEffect;
+	public UILabel SuccessEffect;
 
-	public TextLabel FailureEffect;
+	public UILabel FailureEffect;
 
-	public TextLabel MainActionLabel;
+	public UILabel MainActionLabel;
 
-	public TextLabel ActionHint;
+	public UILabel ActionHint;
 
 	private MakeState curState = MakeState.Ready;
 

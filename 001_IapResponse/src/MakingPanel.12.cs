@@ -7,11 +7,11 @@ public partial class MakingPanel : MonoBehaviour
 	[Serializable]
 	public class SelectedItem
 	{
-		public IconView iconSpr;
+		public UISprite iconSpr;
 
-		public IconView gradeSpr;
+		public UISprite gradeSpr;
 
-		public TextLabel valueLbl;
+		public UILabel valueLbl;
 	}
 
 	private void UpdateSelectedItem(bool IsFail = false)

@@ -6,43 +6,43 @@ using UnityEngine;
 
 public partial class MakingPanel : MonoBehaviour
 {
-	public TextLabel TitleLabel;
+	public UILabel TitleLabel;
 
-	public IconView selectedIcon;
+	public UISprite selectedIcon;
 
-	public IconView gradeIcon;
+	public UISprite gradeIcon;
 
-	public IconView ActionLabel;
+	public UISprite ActionLabel;
 
-	public TextLabel CountLabel;
+	public UILabel CountLabel;
 
 	public GameObject ContentRoot;
 
 	public GameObject ConfirmObject;
 
-	public TextLabel CostLabel;
+	public UILabel CostLabel;
 
-	public IconView ResultIcon;
+	public UISprite ResultIcon;
 
-	public TextLabel ResultHint;
+	public UILabel ResultHint;
 
-	public TextLabel HintLabel;
+	public UILabel HintLabel;
 
-	public TextLabel titleLabel;
+	public UILabel titleLabel;
 
-	public TextLabel DescriptionLabel;
+	public UILabel DescriptionLabel;
 
-	public IconView CostIcon;
+	public UISprite CostIcon;
 
-	public IconView RightIcon;
+	public UISprite RightIcon;
 
-	public TextLabel BonusText;
+	public UILabel BonusText;
 
 	public GameObject AutoMakingObject;
 
-	public TextLabel AmountLabel;
+	public UILabel AmountLabel;
 
-	public IconView ExtraText;
+	public UISprite ExtraText;
 
 	public TweenPlayer2 EffectTween;
 
@@ -54,9 +54,9 @@ public partial class MakingPanel : MonoBehaviour
 
 	public GameObject MaterialRoot;
 
-	public IconView SelectedIcon;
+	public UISprite SelectedIcon;
 
-	public TextLabel SelectedLabel;
+	public UILabel SelectedLabel;
 
 	public GameObject ExtraSlotRoot;
 

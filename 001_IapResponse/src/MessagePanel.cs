@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class MessagePanel : UiPanel
 {
-    public TextLabel Dispatcher;
-    public IconView Label;
+    public UILabel Dispatcher;
+    public UISprite Label;
 
     public override void OnParam(object kindParam, object firstParam, object secondParam)
     {

@@ -4,11 +4,11 @@ using UnityEngine.UI;
 public class MissionPanel : MonoBehaviour
 {
     
-    public TextLabel DescriptionLabel;
-    public IconView IconGraphic;
-    public TextLabel ValueLabel;
-    public IconView StatusObject;
-    public TextLabel StatusLabel;
+    public UILabel DescriptionLabel;
+    public UISprite IconGraphic;
+    public UILabel ValueLabel;
+    public UISprite StatusObject;
+    public UILabel StatusLabel;
 
     MissionManager.Mission m_mission = null;
     float m_remainTime = 0.0f;

@@ -3,10 +3,10 @@ using UnityEngine;
 
 public class NicknamePanel : UiPanel
 {
-	public IconView headerLabel;
-	public TextLabel detailLabel;
-	public TextLabel nicknameValue;
-	public TextLabel statusLabel;
+	public UISprite headerLabel;
+	public UILabel detailLabel;
+	public UILabel nicknameValue;
+	public UILabel statusLabel;
 	public UIInput nicknameInput;
 
 	private float lastCheckTime;

@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class PanelHideFadeView : UiPanel
 {
-	public ColoredLabel colorLabel = null;
+	public UITexture colorLabel = null;
 
-	public TextLabel messageText = null;
+	public UILabel messageText = null;
 
 	public override void Awake()
 	{

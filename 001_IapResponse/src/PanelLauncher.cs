@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class PanelLauncher : MonoBehaviour
 {
-    public TextLabel Source;
+    public UILabel Source;
 
-    public IconView PanelRoot;
+    public UISprite PanelRoot;
 
     private void OnEnable()
     {

@@ -14,13 +14,13 @@ public class PopupBase : UiPanel
         Paid = StateTwo
     }
 
-    public TextLabel MessageLabel;
-    public TextLabel StatusLabel;
+    public UILabel MessageLabel;
+    public UILabel StatusLabel;
     public ItemGrid2 PanelGrid;
 	public GameObject PrimaryButton;
 	public GameObject SecondaryButton;
 	public GameObject ExtraButton;
-	public TextLabel TitleLabel;
+	public UILabel TitleLabel;
 
     IEnumerator CoAfterStart(float delay = 1)
     {

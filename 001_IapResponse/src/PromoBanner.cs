@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class PromoBanner : MonoBehaviour
 {
-    public IconView Display;
-    public TextLabel InfoText;
+    public UISprite Display;
+    public UILabel InfoText;
     private int gameIndex;
 
     private void OnEnable()

@@ -17,11 +17,11 @@ public class RandomDungeonPanel : UiPanel
 	/// <summary>
 	/// cool time label
 	/// </summary>
-	public TextLabel CooldownLabel;
+	public UILabel CooldownLabel;
 	/// <summary>
 	/// play count label
 	/// </summary>
-	public TextLabel DungeonButtonLabel;
+	public UILabel DungeonButtonLabel;
 	/// <summary>
 	/// Required gem
 	/// </summary>

@@ -5,20 +5,20 @@ using UnityEngine;
 public class RankDungeonPanel : UiPanel
 {
     public CharacterAppearance BossView;
-    public TextLabel LevelLabel;
-    public IconView[] BossSkillSlots;
-    public IconView[] RestrictionItemSlots;
-    public IconView[] RestrictionSkillSlots;
-    public TextLabel TimeLabel;
-    public TextLabel AttackElemLabel;
-    public TextLabel ImmuneElemLabel;
-    public TextLabel CcImmuneLabel;
-    public TextLabel WeakElemLabel;
-    public TextLabel RageLabel;
+    public UILabel LevelLabel;
+    public UISprite[] BossSkillSlots;
+    public UISprite[] RestrictionItemSlots;
+    public UISprite[] RestrictionSkillSlots;
+    public UILabel TimeLabel;
+    public UILabel AttackElemLabel;
+    public UILabel ImmuneElemLabel;
+    public UILabel CcImmuneLabel;
+    public UILabel WeakElemLabel;
+    public UILabel RageLabel;
     public UIScrollView RankScrollView;
     public ItemGrid2 RankGrid;
-    public TextLabel StatusLabel;
-    public TextLabel TitleLabel;
+    public UILabel StatusLabel;
+    public UILabel TitleLabel;
 
     public GameObject BattlePanel;
     public GameObject RewardPanel;

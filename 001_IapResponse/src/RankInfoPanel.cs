@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class RankInfoPanel : MonoBehaviour
 {
-	public IconView TrophyIcon;
-	public TextLabel RankLabel;
-	public TextLabel NameLabel;
-	public TextLabel RecordLabel;
-	public IconView ItemIcon;
-	public IconView GradeIcon;
-	public TextLabel DisplayNameLabel;
-	public TextLabel DamageLabel;
+	public UISprite TrophyIcon;
+	public UILabel RankLabel;
+	public UILabel NameLabel;
+	public UILabel RecordLabel;
+	public UISprite ItemIcon;
+	public UISprite GradeIcon;
+	public UILabel DisplayNameLabel;
+	public UILabel DamageLabel;
 
 	public void SetIceDungeon(int rank, long userid, string name, int level, int arg1, int arg2)
 	{

@@ -13,39 +13,39 @@ public class ResultPanel : UiPanel
         Materials = 2,
     }
 
-    public TextLabel TitleLabel;
-    public TextLabel ClearLabel;
-    public TextLabel LevelLabel;
-    public TextLabel ExpPercentLabel;
-    public IconView ExpBar;
-    public TextLabel LevelUpObject;
-    public TextLabel PlayTimeLabel;
-    public TextLabel DamageLabel;
-    public TextLabel GoldLabel;
-    public TextLabel KeyLabel;
-    public TextLabel HerbLabel;
-    public TextLabel ShardLabel;
-    public TextLabel ItemDescLabel;
+    public UILabel TitleLabel;
+    public UILabel ClearLabel;
+    public UILabel LevelLabel;
+    public UILabel ExpPercentLabel;
+    public UISprite ExpBar;
+    public UILabel LevelUpObject;
+    public UILabel PlayTimeLabel;
+    public UILabel DamageLabel;
+    public UILabel GoldLabel;
+    public UILabel KeyLabel;
+    public UILabel HerbLabel;
+    public UILabel ShardLabel;
+    public UILabel ItemDescLabel;
     public GameObject RootPanel;
     public GameObject FooterPanel;
     public GameObject ButtonsPanel;
     public ItemGrid2 ResultGrid;
-    public TextLabel GoldBonusLabel;
-    public TextLabel ExpBonusLabel;
-    public TextLabel KeyBonusLabel;
-    public TextLabel MoneyLabel;
+    public UILabel GoldBonusLabel;
+    public UILabel ExpBonusLabel;
+    public UILabel KeyBonusLabel;
+    public UILabel MoneyLabel;
     public GameObject TabsRowPanel;
     public GameObject RewardPanel;
     public GameObject HuntTabPanel;
     public GameObject DefenseTabPanel;
-    public IconView GemIcon;
-    public TextLabel GemLabel;
-    public IconView KeyIcon;
-    public TextLabel KeyCountLabel;
-    public TextLabel PerMinuteLabel;
-    public TextLabel PerRoundLabel;
-    public TextLabel StreakLabel;
-    public TextLabel ProgressPercentLabel;
+    public UISprite GemIcon;
+    public UILabel GemLabel;
+    public UISprite KeyIcon;
+    public UILabel KeyCountLabel;
+    public UILabel PerMinuteLabel;
+    public UILabel PerRoundLabel;
+    public UILabel StreakLabel;
+    public UILabel ProgressPercentLabel;
     public GameObject TabColliderPanel;
     public GameObject[] TabObjects;
 
@@ -187,7 +187,7 @@ public class ResultPanel : UiPanel
         {
             return;
         }
-        TabObjects[(int)nTab - 1].GetComponent<ButtonToggle>().Set(true);
+        TabObjects[(int)nTab - 1].GetComponent<UIToggle>().Set(true);
     }
 
     private void SetTabColliderActive(bool active)

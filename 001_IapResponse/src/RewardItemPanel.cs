@@ -5,10 +5,10 @@ using UnityEngine;
 
 public class RewardItemPanel : MonoBehaviour
 {
-    public TextLabel DescriptionLabel;
-    public IconView IconSprite;
-    public TextLabel CountLabel;
-    public TextLabel ExpireLabel;
+    public UILabel DescriptionLabel;
+    public UISprite IconSprite;
+    public UILabel CountLabel;
+    public UILabel ExpireLabel;
 
     private long _TicketDBID;
     private int _Type;

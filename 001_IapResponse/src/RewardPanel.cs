@@ -30,11 +30,11 @@ public class RewardPanel : UiPanel
         public ChestPanel.OpenMode SecondarySlot = ChestPanel.OpenMode.None;
     }
 
-    public TextLabel TitleLabel;
+    public UILabel TitleLabel;
 
     public ShopPurchasePanel[] ItemSlots;
 
-    public TextLabel MessageLabel;
+    public UILabel MessageLabel;
 
     public void OnClickCloseBtn()
     {

@@ -12,7 +12,7 @@ using UnityEngine.Advertisements;
 
 public class SceneLoader : MonoBehaviour 
 {
-	public TextLabel Labels;
+	public UILabel Labels;
 
 	void OnEnable()
 	{

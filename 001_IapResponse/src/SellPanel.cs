@@ -9,17 +9,17 @@ using MessageDef;
 /// </summary>
 public class SellPanel : MonoBehaviour
 {
-	public TextLabel PriceText;
+	public UILabel PriceText;
 	public GameObject PriceRoot;
-	public IconView WeaponCheck;
-	public IconView SubCheck;
-	public IconView ProtectiveGearCheck;
-	public IconView AccessoryCheck;
-	public IconView NormalCheck;
-	public IconView MagicCheck;
-	public IconView RareCheck;
-	public IconView AncientCheck;
-	public IconView LegendCheck;
+	public UISprite WeaponCheck;
+	public UISprite SubCheck;
+	public UISprite ProtectiveGearCheck;
+	public UISprite AccessoryCheck;
+	public UISprite NormalCheck;
+	public UISprite MagicCheck;
+	public UISprite RareCheck;
+	public UISprite AncientCheck;
+	public UISprite LegendCheck;
 	private bool bIsSelWeapon = false;
 	private bool bIsSelSub = false;
 	private bool bIsSelProtectiveGear = false;

@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class ServerListItem : MonoBehaviour 
 {
-    public TextLabel      ServerLabel;
-    public IconView       SelectionMarker;
+    public UILabel      ServerLabel;
+    public UISprite       SelectionMarker;
     private SettingsRecord itemData;
 
 	private void OnAskResult(int a) 

@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 
 public class ShopPurchasePanel : MonoBehaviour {
-	public IconView TitleText;
-	public IconView SubtitleText;
-	public TextLabel DescriptionText;
-	public IconView CurrencyName;
-	public TextLabel PriceLabel;
+	public UISprite TitleText;
+	public UISprite SubtitleText;
+	public UILabel DescriptionText;
+	public UISprite CurrencyName;
+	public UILabel PriceLabel;
 	private int costType;
 	
 	private bool ChestByGold () {

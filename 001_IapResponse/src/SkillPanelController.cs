@@ -13,28 +13,28 @@ public class SkillPanelController : UiPanel
     [System.Serializable]
     public class SkillSlot
     {
-        public IconView skillSpr;
-        public IconView gradeSpr;
-        public IconView coolTimeSpr;
-        public TextLabel secondLbl;
+        public UISprite skillSpr;
+        public UISprite gradeSpr;
+        public UISprite coolTimeSpr;
+        public UILabel secondLbl;
     }
 
     public SkillSlot[] SkillSlots = null;
 
     public GameObject AutoModeRoot;
     public GameObject AutoOnObject;
-    public TextLabel AutoLabel;
+    public UILabel AutoLabel;
     public GameObject ManualObject;
     public GameObject EscapeObject;
     public GameObject SkillOrderObject;
-    public TextLabel TargetLabel;
-    public TextLabel EscapeLabel;
-    public TextLabel SkillModeLabel;
+    public UILabel TargetLabel;
+    public UILabel EscapeLabel;
+    public UILabel SkillModeLabel;
     public Transform PadTransform;
-    public IconView LeftArrowSprite;
-    public IconView RightArrowSprite;
+    public UISprite LeftArrowSprite;
+    public UISprite RightArrowSprite;
     public GameObject ToggleObject;
-    public TextLabel SkillOrderLabel;
+    public UILabel SkillOrderLabel;
     public ColorTween OpenTween;
     public ColorTween CloseTween;
     public ColorTween FadeTween;

@@ -6,29 +6,29 @@ using UnityEngine.UI;
 
 public partial class SkillUpgradePanel : MonoBehaviour
 {
-	public IconView SkillIcon;
-	public IconView LevelBadge;
-	public TextLabel NameLabel;
-	public TextLabel LevelLabel;
-	public TextLabel PartsLabel;
-	public IconView SacrificeIcon;
-	public IconView NextLevelBadge;
+	public UISprite SkillIcon;
+	public UISprite LevelBadge;
+	public UILabel NameLabel;
+	public UILabel LevelLabel;
+	public UILabel PartsLabel;
+	public UISprite SacrificeIcon;
+	public UISprite NextLevelBadge;
 	public TableLayout FirstToggle;
-	public TextLabel[] BonusLabels;
+	public UILabel[] BonusLabels;
 	public TableLayout CancelButton;
-	public TextLabel[] BottomLabels;
+	public UILabel[] BottomLabels;
 	public GameObject CompareRoot;
 	public GameObject BonusRoot;
-	public TextLabel GemCostLabel;
-	public TextLabel HerbCostLabel;
-	public TextLabel HerbCostLabel2;
-	public IconView ActionBar;
-	public TextLabel DetailButtonA;
-	public TextLabel DetailButtonB;
-	public TextLabel DetailPanel;
+	public UILabel GemCostLabel;
+	public UILabel HerbCostLabel;
+	public UILabel HerbCostLabel2;
+	public UISprite ActionBar;
+	public UILabel DetailButtonA;
+	public UILabel DetailButtonB;
+	public UILabel DetailPanel;
 	public GameObject ChestPanel;
 	public GameObject ChestClosePanel;
-	public TextLabel ChanceLabel;
+	public UILabel ChanceLabel;
 	/// <summary>
 	/// Null until a skill is assigned. Refresh and RefreshEvolution return early on null, but
 	/// RequestUpgrade, ConfirmUpgrade, ShowUpgradeBonus, ShowEvolutionBonus and OnUpgradeResult

@@ -12,7 +12,7 @@ public class SliderColors : MonoBehaviour
 	/// Widget whose color will be changed.
 	/// </summary>
 
-	public IconView Target;
+	public UISprite Target;
 
 	/// <summary>
 	/// Colors the slider will be changing through.
@@ -20,13 +20,13 @@ public class SliderColors : MonoBehaviour
 
 	public Color[] Gradient = new Color[] { Color.red, Color.yellow, Color.green};
 
-	GameAudio sliderBar;
-	FillSource progressBar;
+	UIProgressBar sliderBar;
+	UIBasicSprite progressBar;
 
 	void Start()
 	{
-		sliderBar = GetComponent<GameAudio>();
-		progressBar = GetComponent<FillSource>();
+		sliderBar = GetComponent<UIProgressBar>();
+		progressBar = GetComponent<UIBasicSprite>();
 		Update();
 	}
 

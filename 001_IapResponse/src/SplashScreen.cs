@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class SplashScreen : UiPanel
 {
-    public TextLabel Model;
+    public UILabel Model;
     private bool textLoaded;
 
     public override void Awake()

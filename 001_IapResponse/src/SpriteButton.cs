@@ -54,10 +54,10 @@ public class SpriteButton : SpriteBase
 	public List<EventDelegate> OnClickDelegates = new List<EventDelegate>();
 
 	[System.NonSerialized]
-	private IconView mIconView;
+	private UISprite mIconView;
 
 	[System.NonSerialized]
-	private UITexture2 mTexture;
+	private UI2DSprite mTexture;
 
 	/// <summary>
 	/// Cached name of the sprite used in the normal state.
@@ -223,8 +223,8 @@ public class SpriteButton : SpriteBase
 	protected override void OnInit()
 	{
 		base.OnInit();
-		mIconView = mWidget as IconView;
-		mTexture = mWidget as UITexture2;
+		mIconView = mWidget as UISprite;
+		mTexture = mWidget as UI2DSprite;
 
 		if (mIconView != null) mNormalSpriteName = mIconView.spriteName;
 		if (mTexture != null) mNormalSprite = mTexture.sprite;
@@ -270,7 +270,7 @@ public class SpriteButton : SpriteBase
 	public override void SetState(SpriteState state, bool instant)
 	{
 		base.SetState(state, instant);
-		// When the target is an IconView, the names are used and the Sprite fields are ignored.
+		// When the target is a UISprite, the names are used and the Sprite fields are ignored.
 		if (mIconView != null)
 		{
 			switch (state)

@@ -7,11 +7,11 @@ public class StatSetPanel : UiPanel
 {
     public GameObject ContentRoot;
 
-    public IconView[] SetTabGraphics;
-    public TextLabel[] SetTabLabels;
+    public UISprite[] SetTabGraphics;
+    public UILabel[] SetTabLabels;
 
-    public IconView LinkTab;
-    public IconView LinkTabLabel;
+    public UISprite LinkTab;
+    public UISprite LinkTabLabel;
 
     public static bool IsEventBound = true;
 

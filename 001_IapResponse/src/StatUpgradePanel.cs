@@ -9,10 +9,10 @@ public class StatUpgradePanel : MonoBehaviour
 	}
 
 	public ItemGrid2 itemGrid;
-	public TextLabel levelLabel;
-	public TextLabel goldCostLabel;
-	public TextLabel gemCostLabel;
-	public TextLabel redistributeLabel;
+	public UILabel levelLabel;
+	public UILabel goldCostLabel;
+	public UILabel gemCostLabel;
+	public UILabel redistributeLabel;
 
 	public GameObject upgradeButtonRoot;
 	public GameObject redistributionRoot;
@@ -21,12 +21,12 @@ public class StatUpgradePanel : MonoBehaviour
 	public GameObject resetButtonRoot;
 	public GameObject remainBadgeRoot;
 
-	public TextLabel remainCountLabel;
+	public UILabel remainCountLabel;
 
 	public ItemGrid2 extraItemRoot;
 
-	public TextLabel descriptionLabel;
-	public TextLabel maxValueLabel;
+	public UILabel descriptionLabel;
+	public UILabel maxValueLabel;
 
 	public GameObject spareRoot;
 	public GameObject warningRoot;

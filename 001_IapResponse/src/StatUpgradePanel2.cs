@@ -3,10 +3,10 @@ using System.Text;
 
 public partial class StatUpgradePanel2 : MonoBehaviour
 {
-	public TextLabel NameLabel;
-	public TextLabel ValueLabel;
-	public IconView CostIcon;
-	public TextLabel CostLabel;
+	public UILabel NameLabel;
+	public UILabel ValueLabel;
+	public UISprite CostIcon;
+	public UILabel CostLabel;
 
 	public GameObject AffordBadge;
 	public GameObject TenButton;
@@ -17,7 +17,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 	public GameObject MaxLabel;
 	public GameObject LockedOverlay;
 
-	public TextLabel DescriptionLabel;
+	public UILabel DescriptionLabel;
 
 	public PanelMode Mode = PanelMode.Main;
 

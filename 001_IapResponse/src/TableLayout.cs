@@ -49,13 +49,13 @@ public class TableLayout : UIWidgetContainer
 	/// Pivot the whole table is aligned to.
 	/// </summary>
 
-	public ColorTarget.Pivot ContainerPivot;
+	public UIWidget.Pivot ContainerPivot;
 
 	/// <summary>
 	/// Pivot each cell is aligned to within its row and column.
 	/// </summary>
 
-	public ColorTarget.Pivot ChildPivot;
+	public UIWidget.Pivot ChildPivot;
 	
 	/// <summary>
 	/// Whether the table should be kept within the bounds of its scroll view panel.
@@ -293,7 +293,7 @@ public class TableLayout : UIWidgetContainer
 		}
 
 		// Apply the origin offset
-		if (ContainerPivot != ColorTarget.Pivot.TopLeft)
+		if (ContainerPivot != UIWidget.Pivot.TopLeft)
 		{
 			pivotOffset = WidgetBoundsUtility.GetPivotOffset(ContainerPivot);
 

@@ -1,14 +1,14 @@
 using UnityEngine;
 public class TierOptionPanel : MonoBehaviour
 {
-	public TextLabel titleLabel;
-	public IconView primaryBadge;
-	public IconView primaryIcon;
-	public TextLabel primaryLabel;
-	public IconView secondaryBadge;
-	public IconView secondaryIcon;
-	public TextLabel secondaryLabel;
-	public IconView frameTint;
+	public UILabel titleLabel;
+	public UISprite primaryBadge;
+	public UISprite primaryIcon;
+	public UILabel primaryLabel;
+	public UISprite secondaryBadge;
+	public UISprite secondaryIcon;
+	public UILabel secondaryLabel;
+	public UISprite frameTint;
 	private GroupData groupData;
 	private TierOptionPanel.SelectionCallback selectionCallback;
 	/// <summary>

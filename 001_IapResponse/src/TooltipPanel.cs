@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class TooltipPanel : MonoBehaviour {
 
-	public TextLabel MainLabel;
-	public IconView Navigator;
-	public TextLabel SubLabel;
+	public UILabel MainLabel;
+	public UISprite Navigator;
+	public UILabel SubLabel;
 
 	public void Init(int a, int b, int c, int d, Color e) {
 		// Zero b shows rank a alone, with no range.

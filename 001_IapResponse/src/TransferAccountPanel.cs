@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class TransferAccountPanel : UiPanel
 {
-	public TextLabel TransferIdInput;
+	public UILabel TransferIdInput;
 
-	public TextLabel StatusLabel;
+	public UILabel StatusLabel;
 
 	private void OnEnable()
 	{

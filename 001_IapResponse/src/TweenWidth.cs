@@ -4,7 +4,7 @@ public class TweenWidth : UITweener {
     public bool RetryLookup;
     public int FromWidth = 100;
     public int ToWidth = 100;
-    private ColorTarget cachedWidget;
+    private UIWidget cachedWidget;
     private TableLayout table;
     [ContextMenu("Assume value of 'From'")]
     private void SetCurrentValueToStart() {
@@ -27,10 +27,10 @@ public class TweenWidth : UITweener {
             this.table.RepositionPending = true;
         }
     }
-    public ColorTarget Widget {
+    public UIWidget Widget {
         get {
             if (cachedWidget == null) {
-                cachedWidget = base.GetComponent<ColorTarget>();
+                cachedWidget = base.GetComponent<UIWidget>();
             }
             return cachedWidget;
         }
@@ -60,7 +60,7 @@ public class TweenWidth : UITweener {
     public override void SetEndToCurrentValue() {
         this.ToWidth = this.CurrentWidth;
     }
-    public static TweenWidth Begin(ColorTarget a, float b, int c) {
+    public static TweenWidth Begin(UIWidget a, float b, int c) {
         TweenWidth e = UITweener.Begin<TweenWidth>(a.gameObject, b);
         // The tween starts from the widget's present width.
         e.FromWidth = a.width;

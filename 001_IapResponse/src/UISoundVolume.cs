@@ -6,11 +6,11 @@ public class UISoundVolume : MonoBehaviour
 {
 	void Awake ()
 	{
-		SliderWidget slider = GetComponent<SliderWidget>();
+		UISlider slider = GetComponent<UISlider>();
 		// Set before subscribing, so this initial value never triggers OnChange.
 		slider.value = CameraLocator.soundVolume;
 		EventDelegate.Add(slider.onChange, OnChange);
 	}
 
-	void OnChange () { CameraLocator.soundVolume = GameAudio.current.value; }
+	void OnChange () { CameraLocator.soundVolume = UIProgressBar.current.value; }
 }

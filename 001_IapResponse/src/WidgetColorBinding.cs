@@ -9,7 +9,7 @@ public class WidgetColorBinding : MonoBehaviour
 	/// </summary>
 
 	[System.NonSerialized]
-	private ColorTarget colorTarget;
+	private UIWidget colorTarget;
 
 	/// <summary>
 	/// Applies the current color picker's value to the color target.
@@ -18,7 +18,7 @@ public class WidgetColorBinding : MonoBehaviour
 	public void SetToCurrent ()
 	{
 		// Looked up once on first call and reused afterwards.
-		if (colorTarget == null) colorTarget = GetComponent<ColorTarget>();
+		if (colorTarget == null) colorTarget = GetComponent<UIWidget>();
 		// Does nothing while no colour picker is active.
 		if (UIColorPicker.current != null) colorTarget.color = UIColorPicker.current.value;
 	}

@@ -16,7 +16,7 @@ public static class Player
 {
     public const string Redirect = "http://serverlist.example=http://127.0.0.1:8080;https://gate-cdn.example=http://127.0.0.1:8080";
     static readonly Assembly Game = Assembly.Load("Assembly-CSharp");
-    static readonly Assembly[] Where = { Game, typeof(Object).Assembly, typeof(TextLabel).Assembly };
+    static readonly Assembly[] Where = { Game, typeof(Object).Assembly, typeof(UILabel).Assembly };
     static readonly HashSet<string> reported = new HashSet<string>();
     static readonly List<string> missing = new List<string>();
     static GameObject[] panels;
@@ -33,7 +33,7 @@ public static class Player
         + "RevivePanel=PopupBase TrainingGroundPanel=DungeonPanel SavePanel=AccountPanel LoadPanel=TransferAccountPanel,TransferIdInput/UIInput "
         + "AccountPanel=AccountSelectPanel,Slots*2 MakingPanel=MakingPanel2 LoadingPanel=UiPanel TipMsgPanel=MessagePanel "
         + "PickMsgPanel=RewardPanel,ItemSlots*2 ChatItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 GuideItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 AntiMacroPanel "
-        + "AbilityPanel=StatSetPanel,MainStat/StatUpgradePanel,SpecialStat/StatUpgradePanel,SetTabGraphics*6,SetTabLabels*6 AttendancePanel ChatPanel=ChatPanel,PanelRoots*3 CollectionPanel GuideBookPanel=GuideBookPanel,TabObjects*5 IceDungeonPanel=IceDungeonPanel,TabButtons*5 InventoryPanel=InventoryPanel,ShowTabButtons*5+ButtonToggle,ShowTabLabels*5,SetTabLabels*6,SetTabValueLabels*6 ItemMakerPanel=ItemMakerPanel,ActionButton/TweenPlayer,gemIcon/IconView,herbIcon/IconView OptionPanel "
+        + "AbilityPanel=StatSetPanel,MainStat/StatUpgradePanel,SpecialStat/StatUpgradePanel,SetTabGraphics*6,SetTabLabels*6 AttendancePanel ChatPanel=ChatPanel,PanelRoots*3 CollectionPanel GuideBookPanel=GuideBookPanel,TabObjects*5 IceDungeonPanel=IceDungeonPanel,TabButtons*5 InventoryPanel=InventoryPanel,ShowTabButtons*5+UIToggle,ShowTabLabels*5,SetTabLabels*6,SetTabValueLabels*6 ItemMakerPanel=ItemMakerPanel,ActionButton/TweenPlayer,gemIcon/UISprite,herbIcon/UISprite OptionPanel "
         + "RandomDungeonPanel RankDungeonPanel RepositoryPanel ResultPanel=ResultPanel,TitleLabel/TweenPlayer2,ClearLabel/TweenPlayer2";
 
     // Resources prefabs: folder | components the callers get | tag | names (name=own components; @Table:column reads names from data).
@@ -42,10 +42,10 @@ public static class Player
     {
         new[] { "Prefabs/", "", null, "AllSellPanel=SellPanel AttendancePanelItem=AdRewardButton,rewardIcon/HighlightEffect BlinkCameraNoImage=Camera "
             + "Buff=BuffStatusView BuffInfo=BuffStatusView CashShopPanelItem=ChestPurchasePanel ChangeAttrPanel=AttrChangePanel,AttrValueLabels*6,AttrChangeLabels*6+TweenPlayer,HoldSlots*6 "
-            + "ChatPanelBlockName=PanelLauncher ChatPanelChannel=ChannelClickRelay,TextLabel,ButtonToggle ChatPanelMsg=TextLabel,ChatMessageLine "
-            + "ChatPanelTwoLineMsg=TextLabel,ChatMessageLine ClassPanelTier=TierOptionPanel Cloud CloudParticle=ParticleSystem,Animator,Rigidbody2D "
-            + "CollectionItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 CollectionItemTab=TabLabelView CollectionPanelAttr=TextLabel CollectionPanelItem=ItemSlot,IconView "
-            + "EatItemSpr=SpriteRenderer GuideBookPanelItem=ItemEntryView InventoryPanelItem=ItemSlot,IconView InventoryPanelStat=AttributeTooltip "
+            + "ChatPanelBlockName=PanelLauncher ChatPanelChannel=ChannelClickRelay,UILabel,UIToggle ChatPanelMsg=UILabel,ChatMessageLine "
+            + "ChatPanelTwoLineMsg=UILabel,ChatMessageLine ClassPanelTier=TierOptionPanel Cloud CloudParticle=ParticleSystem,Animator,Rigidbody2D "
+            + "CollectionItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 CollectionItemTab=TabLabelView CollectionPanelAttr=UILabel CollectionPanelItem=ItemSlot,UISprite "
+            + "EatItemSpr=SpriteRenderer GuideBookPanelItem=ItemEntryView InventoryPanelItem=ItemSlot,UISprite InventoryPanelStat=AttributeTooltip "
             + "ItemCompositionPanel=CompositionPanel,labelTexts*5,itemIcons*5,itemFrames*5 ItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 ItemDetailEx=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 LanguagePanelItem=LanguageButton "
             + "MakeMaterialPanel=MakingPanel,titleLabel/TweenPlayer,titleLabel/UILocalize,ResultHint/TweenPlayer,HintLabel/TweenPlayer "
             + "MakeSetItemPanel=MakeSetItemPanel,MainActionLabel/TweenPlayer,MainActionLabel/UILocalize,SuccessEffect/TweenPlayer MakingPanelInvenItem=ItemSlot MakingPanelItem=ActionLabel "
@@ -148,7 +148,7 @@ public static class Player
     // An asset as the author saved it: its labels carry the game's font.
     static GameObject Asset(GameObject g)
     {
-        foreach (var l in g.GetComponentsInChildren<TextLabel>(true)) if (l.font == null) l.font = Resources.Load<Font>("Fonts/NanumBarunGothicBold");
+        foreach (var l in g.GetComponentsInChildren<UILabel>(true)) if (l.font == null) l.font = Resources.Load<Font>("Fonts/NanumBarunGothicBold");
         return EngineLoop.Prefab(g);
     }
 
@@ -170,7 +170,7 @@ public static class Player
         foreach (var w in new[] { "MsgPanel inputField couponText", "ChangeNicknamePanel nicknameInput nicknameValue" }.Select(x => x.Split(' ')))
         {
             var m = panels.FirstOrDefault(p => p.name == w[0])?.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetField(w[1]) != null);
-            if (m != null) ((UIInput)m.GetType().GetField(w[1]).GetValue(m)).label = (TextLabel)m.GetType().GetField(w[2]).GetValue(m);
+            if (m != null) ((UIInput)m.GetType().GetField(w[1]).GetValue(m)).label = (UILabel)m.GetType().GetField(w[2]).GetValue(m);
         }
         foreach (var p in Prefabs)
             foreach (var n in p[3].StartsWith("@") ? Column(p[3].Substring(1).Split(':')) : p[3].Split(' '))
@@ -349,7 +349,7 @@ public static class Player
         {
             o.WriteLine(p.name + " (" + p.GetType().Name + ")");
             var names = p.GetComponentsInChildren<Transform>().Select(t => t.name).ToList();
-            foreach (var l in p.GetComponentsInChildren<TextLabel>())
+            foreach (var l in p.GetComponentsInChildren<UILabel>())
             {
                 if (string.IsNullOrEmpty(l.text)) continue;
                 string row = "";

@@ -1,10 +1,9 @@
-// Stand-in for NGUI widgets: UIWidget (= ColorTarget), UILabel (= TextLabel), UISprite (= IconView), UITexture (= ColoredLabel),
-// UI2DSprite (= UITexture2), UIBasicSprite (= FillSource), UIAtlas, UIInput, UILocalize, UIToggle (= ButtonToggle),
-// UIProgressBar/UISlider (= GameAudio/SliderWidget). The renamed copies reach one value under several member names.
+// Stand-in for NGUI widgets: UIWidget, UILabel, UISprite, UITexture, UI2DSprite, UIBasicSprite, UIAtlas, UIInput, UILocalize,
+// UIToggle, UIProgressBar, UISlider, UIColorPicker. Some of them reach one value under several member names.
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ColorTarget : MonoBehaviour
+public class UIWidget : MonoBehaviour
 {
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
     public Pivot pivot = Pivot.Center;
@@ -40,9 +39,7 @@ public class ColorTarget : MonoBehaviour
     public virtual void MakePixelPerfect() { }
 }
 
-public class UIWidget : ColorTarget { }
-
-public class TextLabel : ColorTarget
+public class UILabel : UIWidget
 {
     public string text = "";
     public int fontSize = 16;
@@ -57,13 +54,13 @@ public class TextLabel : ColorTarget
     public Color texture { get => color; set => color = value; }
 }
 
-public class FillSource : ColorTarget
+public class UIBasicSprite : UIWidget
 {
     public float fillAmount = 1f;
     public float value { get => fillAmount; set => fillAmount = value; }
 }
 
-public class IconView : FillSource
+public class UISprite : UIBasicSprite
 {
     public string spriteName = "";
     public UIAtlas atlas;
@@ -99,14 +96,12 @@ public class IconView : FillSource
     public void Update() { }
 }
 
-public class ColoredLabel : ColorTarget
+public class UITexture : UIWidget
 {
     public Texture mainTexture;
 }
 
-public class UITexture : ColoredLabel { }
-
-public class UITexture2 : ColorTarget
+public class UI2DSprite : UIWidget
 {
     public Sprite sprite;
 }
@@ -123,11 +118,11 @@ public class UIAtlas : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    public TextLabel label;
+    public UILabel label;
     public int characterLimit;
     string mValue = "";
     // The label the typed text shows in, as a scene author wires it.
-    void Awake() { if (label == null) label = GetComponentInChildren<TextLabel>() ?? gameObject.AddComponent<TextLabel>(); }
+    void Awake() { if (label == null) label = GetComponentInChildren<UILabel>() ?? gameObject.AddComponent<UILabel>(); }
     public string value
     {
         get { return mValue; }
@@ -146,19 +141,19 @@ public class UILocalize : MonoBehaviour
     public string key
     {
         get { return mKey; }
-        set { mKey = value; TextLabel l = GetComponent<TextLabel>(); if (l != null) l.text = value; }
+        set { mKey = value; UILabel l = GetComponent<UILabel>(); if (l != null) l.text = value; }
     }
 }
 
-public class ButtonToggle : MonoBehaviour
+public class UIToggle : MonoBehaviour
 {
     public bool IsOn;
     public void Set(bool state) { IsOn = state; }
 }
 
-public class GameAudio : MonoBehaviour
+public class UIProgressBar : MonoBehaviour
 {
-    public static GameAudio current;
+    public static UIProgressBar current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     float mValue = 1f;
     public float value
@@ -176,12 +171,10 @@ public class GameAudio : MonoBehaviour
     }
 }
 
-public class SliderWidget : GameAudio
+public class UISlider : UIProgressBar
 {
     public float Value { get => value; set => this.value = value; }
 }
-
-public class UISlider : SliderWidget { }
 
 public class UIColorPicker : MonoBehaviour
 {

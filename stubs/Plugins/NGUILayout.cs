@@ -54,7 +54,7 @@ public static class CameraLocator
 
 public static class WidgetBoundsUtility
 {
-    public static Vector2 GetPivotOffset(ColorTarget.Pivot pv)
+    public static Vector2 GetPivotOffset(UIWidget.Pivot pv)
     {
         int i = (int)pv;
         return new Vector2(i % 3 * 0.5f, 1f - i / 3 * 0.5f);
@@ -69,8 +69,8 @@ public static class WidgetBoundsUtility
         Bounds b = new Bounds();
         if (content == null) return b;
         bool any = false;
-        ColorTarget[] widgets = considerChildren ? content.GetComponentsInChildren<ColorTarget>() : content.GetComponents<ColorTarget>();
-        foreach (ColorTarget w in widgets)
+        UIWidget[] widgets = considerChildren ? content.GetComponentsInChildren<UIWidget>() : content.GetComponents<UIWidget>();
+        foreach (UIWidget w in widgets)
         {
             if (!considerInactive && !w.gameObject.activeInHierarchy) continue;
             Vector2 po = GetPivotOffset(w.pivot);
@@ -167,7 +167,7 @@ public class SpriteBase : MonoBehaviour
 {
     [System.NonSerialized] protected bool mInit;
     [System.NonSerialized] protected SpriteState mState = SpriteState.Normal;
-    [System.NonSerialized] protected ColorTarget mWidget;
+    [System.NonSerialized] protected UIWidget mWidget;
 
     public SpriteState state { get => mState; set => SetState(value, false); }
     public virtual bool IsEnabled { get => enabled; set => enabled = value; }
@@ -175,7 +175,7 @@ public class SpriteBase : MonoBehaviour
     protected virtual void OnInit()
     {
         mInit = true;
-        mWidget = GetComponent<ColorTarget>();
+        mWidget = GetComponent<UIWidget>();
     }
     protected virtual void OnEnable() { if (mInit) OnHover(UICamera.IsHighlighted(gameObject)); }
     protected virtual void OnHover(bool isOver) { if (IsEnabled) { if (!mInit) OnInit(); SetState(isOver ? SpriteState.Hover : SpriteState.Normal, false); } }

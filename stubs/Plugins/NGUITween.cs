@@ -60,7 +60,7 @@ public class AlphaTweenPlayer : UITweener
     protected override void OnUpdate(float f, bool done)
     {
         float a = Mathf.Lerp(from, to, f);
-        ColorTarget w = GetComponent<ColorTarget>();
+        UIWidget w = GetComponent<UIWidget>();
         CanvasGroup p = GetComponent<CanvasGroup>();
         if (w != null) w.alpha = a;
         else if (p != null) p.alpha = a;
@@ -74,7 +74,7 @@ public class HighlightEffect : UITweener
     public Color from = Color.white, to = Color.white;
     protected override void OnUpdate(float f, bool done)
     {
-        ColorTarget w = GetComponent<ColorTarget>();
+        UIWidget w = GetComponent<UIWidget>();
         if (w != null) w.color = Color.Lerp(from, to, f);
     }
 }
