@@ -8,7 +8,7 @@ using UnityEngine.Advertisements;
 
 public class AdShopPanel : UiPanel
 {
-    public ItemGrid2 ItemGrid;
+    public UIGrid ItemGrid;
     public UILabel DescriptionLabel;
     public GameObject GemAdButton;
     public UILabel GemPriceLabel;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class AttendancePanel : UiPanel
 {	
 	public UIScrollView ScrollView;
-	public ItemGrid2 ItemGrid;
+	public UIGrid ItemGrid;
 	public UILabel MessageLabel;
 	public UISprite RewardButton;
 	public UILabel RewardLabel;

@@ -27,7 +27,7 @@ public partial class AttrChangePanel : MonoBehaviour {
 	public UILabel HerbCostLabel;
 	public UILabel SacrificeNameLabel;
 	public UIScrollView ItemScroll;
-	public ItemGrid2 ItemGrid;
+	public UIGrid ItemGrid;
 	public UILabel ExtraLabel;
 	public UISprite ColorButtonA;
 	public UILabel ColorButtonB;

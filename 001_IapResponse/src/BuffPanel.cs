@@ -24,10 +24,10 @@ public class BuffPanel : MonoBehaviour {
 	public  UISprite 		MainBar;
 	public 	SpriteRenderer 	PrimaryIcon;
 	public 	SpriteRenderer 	SecondaryIcon;
-	public  ItemGrid2 		BuffGrid;
+	public  UIGrid 		BuffGrid;
 	public  GameObject      DetailPanel;
 	public  UIScrollView    DetailScrollView;
-	public  ItemGrid2 	    DetailGrid;
+	public  UIGrid 	    DetailGrid;
 	public  UILabel 	    DetailTitleLabel;
 	public  UILabel 	    TitleLabel;
 	public  UISprite 	    ShadowBar;

@@ -5,7 +5,7 @@ using MessageDef;
 public class CashShopPanel : UiPanel
 {
     public UIScrollView ItemScrollView;
-    public ItemGrid2 ItemGrid;
+    public UIGrid ItemGrid;
     public UILabel PriceLabel;
     public GameObject NoItemsObject;
     public UISprite TitleLabel;

@@ -4,9 +4,9 @@ using UnityEngine;
 
 public class CharacterStatPanel : UiPanel
 {
-	public ItemGrid2 LeftGroup;
-	public ItemGrid2 CenterGroup;
-	public ItemGrid2 RightGroup;
+	public UIGrid LeftGroup;
+	public UIGrid CenterGroup;
+	public UIGrid RightGroup;
 	public GameObject SlideMarker;
 	private List<AttributeTooltip> subStatList = new List<AttributeTooltip>();
 	private bool isLeft = true;

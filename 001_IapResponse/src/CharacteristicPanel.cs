@@ -44,7 +44,7 @@ public class CharacteristicPanel : UiPanel {
 	public UISprite TabIcon;
 	public UILabel TabDescLabel;
 	
-	public ItemGrid2 TierGrid;
+	public UIGrid TierGrid;
 	
 	public UILabel PercentLabel;
 	public UISprite ProgressBar;

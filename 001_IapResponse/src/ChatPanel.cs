@@ -25,14 +25,14 @@ public class ChatPanel : UiPanel
     public const int MaxBlockedPlayers = 30;
 
     public GameObject[] PanelRoots;
-    public ItemGrid2 ChannelGrid;
-    public ItemGrid2 MessageGrid;
+    public UIGrid ChannelGrid;
+    public UIGrid MessageGrid;
     public UILabel ItemInfoLabel;
     public UIInput ChatInput;
     public UISprite ItemInfoBackground;
-    public ItemGrid2 TwoLineGrid;
+    public UIGrid TwoLineGrid;
     public GameObject BlockPanelRoot;
-    public ItemGrid2 BlockGrid;
+    public UIGrid BlockGrid;
     public UILabel BlockTitleLabel;
     public UILabel ModeLabel;
     public GameObject FullModeRoot;

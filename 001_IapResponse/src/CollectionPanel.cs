@@ -14,13 +14,13 @@ public class CollectionPanel : UiPanel
 	}
 
 	public UIScrollView TabScrollView;
-	public ItemGrid2 TabGrid;
+	public UIGrid TabGrid;
 	public UIScrollView ItemScrollView;
-	public ItemGrid2 ItemGrid;
+	public UIGrid ItemGrid;
 	public UIScrollView InvenScrollView;
-	public ItemGrid2 InvenGrid;
+	public UIGrid InvenGrid;
 	public UIScrollView AttrScrollView;
-	public ItemGrid2 AttrGrid;
+	public UIGrid AttrGrid;
 	public UILabel TitleLabel;
 	public GameObject CalcObject;
 	public GameObject CollectionRoot;

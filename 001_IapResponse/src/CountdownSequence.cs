@@ -5,14 +5,14 @@ public partial class CountdownSequence : UiPanel
 {
 	public UILabel MainLabel;
 	public GameObject CenterRoot;
-	public ItemGrid2 SlotList;
+	public UIGrid SlotList;
 	public GameObject[] LoadingOverlays;
 	public BuffPanel BossSpawnPanel;
 	public UISprite HuntIcon;
 	public UILabel StatusLabel;
 	public UILabel AutoPlayText;
 	public GameObject HeaderObject;
-	public ItemGrid2 ItemIconGrid;
+	public UIGrid ItemIconGrid;
 	public UILabel ExpPercentLabel;
 	public UISprite ExpBar;
 	public UISprite LevelFrame;

@@ -38,9 +38,9 @@ public class EnvelopContent : MonoBehaviour
 	{
 		if (Target == transform) return;
 
-		if (!CameraLocator.IsChild(Target, transform))
+		if (!NGUITools.IsChild(Target, transform))
 		{
-			Bounds b = WidgetBoundsUtility.CalculateRelativeWidgetBounds(transform.parent, Target, false, true);
+			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(transform.parent, Target, false, true);
 
 			// Padding is added to both edges, so left and bottom grow outward only when negative:
 			// x bounds -50..50 with paddings -10 and 10 give width 120.

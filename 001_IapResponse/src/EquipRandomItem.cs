@@ -22,7 +22,7 @@ public class EquipRandomItem : MonoBehaviour
 		InvGameItem item = new InvGameItem(c, b);
 		// Integer Random.Range excludes 12, giving qualities 0 through 11.
 		item.quality = (InvGameItem.ItemQuality)Random.Range(0, 12);
-		item.itemLevel = CameraLocator.RandomRange(b.minItemLevel, b.maxItemLevel);
+		item.itemLevel = NGUITools.RandomRange(b.minItemLevel, b.maxItemLevel);
 		Inventory.Equip(item);
 	}
 }

@@ -2,7 +2,7 @@
 public class EquipmentManager : UnityEngine.MonoBehaviour
 {
 	InvGameItem[] equippedItems;
-	SlotAttachment[] attachments;
+	InvAttachmentPoint[] attachments;
 
 	public InvGameItem[] EquippedItems
 	{
@@ -63,11 +63,11 @@ public class EquipmentManager : UnityEngine.MonoBehaviour
 			equippedItems[(int)slot - 1] = item;
 
 			// Looked up once, so attachment points added later are not used.
-			if (attachments == null) attachments = GetComponentsInChildren<SlotAttachment>();
+			if (attachments == null) attachments = GetComponentsInChildren<InvAttachmentPoint>();
 
 			for (int i = 0, imax = attachments.Length; i < imax; i++)
 			{
-				SlotAttachment ip = attachments[i];
+				InvAttachmentPoint ip = attachments[i];
 
 				if (ip.slot == slot)
 				{

@@ -10,11 +10,11 @@ public class GuideBookPanel : UiPanel
     public UILabel BodyLabel;
     public UIScrollView SecondTabScroll;
     public UIScrollView ThirdTabScroll;
-    public ItemGrid2 PrimaryGrid;
+    public UIGrid PrimaryGrid;
     public UIScrollView FourthTabScroll;
-    public ItemGrid2 SecondaryGrid;
+    public UIGrid SecondaryGrid;
     public UIScrollView FifthTabScroll;
-    public ItemGrid2 TertiaryGrid;
+    public UIGrid TertiaryGrid;
     /// <summary>
     /// Not reset on enable, so the panel reopens on the tab last chosen.
     /// </summary>

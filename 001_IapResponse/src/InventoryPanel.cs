@@ -18,7 +18,7 @@ public class InventoryPanel : UiPanel
 
     #region Fields
     public UIScrollView ItemScrollView;
-    public ItemGrid ItemGrid;
+    public UIGrid ItemGrid;
     public UILabel CapacityLabel;
     public GameObject MaterialTabRoot;
     public GameObject SkillTabRoot;

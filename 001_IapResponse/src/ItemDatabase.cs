@@ -20,7 +20,7 @@ public class ItemDatabase : UnityEngine.MonoBehaviour
 			if (isDirty)
 			{
 				isDirty = false;
-				databaseList = CameraLocator.FindActive<ItemDatabase>();
+				databaseList = NGUITools.FindActive<ItemDatabase>();
 			}
 			return databaseList;
 		}

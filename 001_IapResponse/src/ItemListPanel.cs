@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class ItemListPanel : UiPanel
 {
 	public UIScrollView ScrollView;
-	public ItemGrid2 Grid;
+	public UIGrid Grid;
 
 	private List<ServerListItem> kw_server_items = new List<ServerListItem>();
 

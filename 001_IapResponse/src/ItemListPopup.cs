@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ItemListPopup : UiPanel
 {
-    public ItemGrid2 ItemGrid;
+    public UIGrid ItemGrid;
 
     void Update()
     {

@@ -7,7 +7,7 @@ public partial class ItemMakerPanel : UiPanel
 {
     public UIScrollView ItemScroll;
 
-    public ItemGrid ItemGrid;
+    public UIGrid ItemGrid;
 
     public UILabel TitleLabel;
 

@@ -34,7 +34,7 @@ public class ItemStorage : MonoBehaviour {
 
 			for (int y = 0; y < rowCount; ++y) {
 				for (int x = 0; x < columnCount; ++x) {
-					GameObject go = CameraLocator.AddChild(base.gameObject, itemPrefab);
+					GameObject go = NGUITools.AddChild(base.gameObject, itemPrefab);
 					Transform t = go.transform;
 					t.localPosition = new Vector3(origin + (x + 0.5f) * cellSize,
 					-origin - (y + 0.5f) * cellSize, 0f);

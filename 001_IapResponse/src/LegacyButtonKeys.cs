@@ -29,35 +29,35 @@ public class LegacyButtonKeys : UIKeyNavigation
 			onClick = LegacyClickKey.gameObject;
 			// Clearing it stops the old link from refilling onClick if that slot is emptied later.
 			LegacyClickKey = null;
-			CameraLocator.SetDirty(this);
+			NGUITools.SetDirty(this);
 		}
 
 		if (onLeft == null && LegacyLeftKey != null)
 		{
 			onLeft = LegacyLeftKey.gameObject;
 			LegacyLeftKey = null;
-			CameraLocator.SetDirty(this);
+			NGUITools.SetDirty(this);
 		}
 
 		if (onRight == null && LegacyRightKey != null)
 		{
 			onRight = LegacyRightKey.gameObject;
 			LegacyRightKey = null;
-			CameraLocator.SetDirty(this);
+			NGUITools.SetDirty(this);
 		}
 
 		if (onUp == null && LegacyUpKey != null)
 		{
 			onUp = LegacyUpKey.gameObject;
 			LegacyUpKey = null;
-			CameraLocator.SetDirty(this);
+			NGUITools.SetDirty(this);
 		}
 
 		if (onDown == null && LegacyDownKey != null)
 		{
 			onDown = LegacyDownKey.gameObject;
 			LegacyDownKey = null;
-			CameraLocator.SetDirty(this);
+			NGUITools.SetDirty(this);
 		}
 	}
 

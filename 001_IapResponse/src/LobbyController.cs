@@ -240,7 +240,7 @@ public class LobbyController : MonoBehaviour
 	{
 		this._ChangeFont(ui);
 		
-		CameraLocator.SetActive(ui.gameObject, true);
+		NGUITools.SetActive(ui.gameObject, true);
 	}
 
 	public void Show(string panelName)
@@ -259,13 +259,13 @@ public class LobbyController : MonoBehaviour
 			this.Add(go.GetComponent<UiPanel>());
 			this._ChangeFont(go.GetComponent<UiPanel>());
 			
-			CameraLocator.SetActive(go, true);
+			NGUITools.SetActive(go, true);
 		}
 		else
 		{
 			this._ChangeFont(ret);
 			
-			CameraLocator.SetActive(ret.gameObject, true);
+			NGUITools.SetActive(ret.gameObject, true);
 		}
 	}
 
@@ -283,13 +283,13 @@ public class LobbyController : MonoBehaviour
 			this.Add(ret);
 			this._ChangeFont(go.GetComponent<UiPanel>());
 			
-			CameraLocator.SetActive(go, true);
+			NGUITools.SetActive(go, true);
 		}
 		else
 		{
 			this._ChangeFont(ret);
 			
-			CameraLocator.SetActive(ret.gameObject, true);
+			NGUITools.SetActive(ret.gameObject, true);
 		}
 		// Parameters are passed after the panel is active, whether it was just created or reused.
 		ret.OnParam(param1, param2, param3);
@@ -307,7 +307,7 @@ public class LobbyController : MonoBehaviour
 
 	public void Hide(UiPanel ui)
 	{
-		CameraLocator.SetActive(ui.gameObject, false);
+		NGUITools.SetActive(ui.gameObject, false);
 	}
 
 	public bool IsShow(string panelName)
@@ -325,7 +325,7 @@ public class LobbyController : MonoBehaviour
 		UiPanel ret = null;
 		if (this.panels.TryGetValue(panelName, out ret))
 		{
-			CameraLocator.SetActive(ret.gameObject, false);
+			NGUITools.SetActive(ret.gameObject, false);
 		}
 	}
 
@@ -336,7 +336,7 @@ public class LobbyController : MonoBehaviour
 			int lastIndex = this.panelStack.Count - 1;
 			// Reactivates the most recently pushed panel and pops it; the current panel is not
 			// hidden, and an empty stack does nothing.
-			CameraLocator.SetActive(this.panelStack[lastIndex].gameObject, true);
+			NGUITools.SetActive(this.panelStack[lastIndex].gameObject, true);
 			this.panelStack.RemoveAt(lastIndex);
 		}
 	}

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 public class MakingPanel2 : UiPanel
 {
     public UIScrollView MakingScroll;
-    public ItemGrid2 MakingGrid;
+    public UIGrid MakingGrid;
     public UIScrollView InventoryScroll;
-    public ItemGrid2 InventoryGrid;
+    public UIGrid InventoryGrid;
     public GameObject ListView;
     public GameObject DetailView;
     [UnityEngine.HideInInspector]

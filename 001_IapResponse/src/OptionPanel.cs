@@ -34,7 +34,7 @@ public class OptionPanel : UiPanel
 	public UILabel m_ScreenOffOnOffTog;
 	public GameObject m_BgmBarText;
 	public GameObject m_SndBarText;
-	public ItemGrid2 m_ReviewGrid;
+	public UIGrid m_ReviewGrid;
 	public UILabel m_ShowAnotherPlayer;
 	public UILabel m_HidePlayer;
 	private bool _m_bDirty;

@@ -16,7 +16,7 @@ public class PopupBase : UiPanel
 
     public UILabel MessageLabel;
     public UILabel StatusLabel;
-    public ItemGrid2 PanelGrid;
+    public UIGrid PanelGrid;
 	public GameObject PrimaryButton;
 	public GameObject SecondaryButton;
 	public GameObject ExtraButton;

@@ -16,14 +16,14 @@ public class RankDungeonPanel : UiPanel
     public UILabel WeakElemLabel;
     public UILabel RageLabel;
     public UIScrollView RankScrollView;
-    public ItemGrid2 RankGrid;
+    public UIGrid RankGrid;
     public UILabel StatusLabel;
     public UILabel TitleLabel;
 
     public GameObject BattlePanel;
     public GameObject RewardPanel;
-    public ItemGrid2 RewardGrid;
-    public ItemGrid2 ItemGrid;
+    public UIGrid RewardGrid;
+    public UIGrid ItemGrid;
 
     private enum ViewState
     {

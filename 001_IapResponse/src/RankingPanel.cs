@@ -5,7 +5,7 @@ using UnityEngine;
 public class RankingPanel : UiPanel
 {
 	public UIScrollView listScrollView;
-	public ItemGrid2 itemGrid;
+	public UIGrid itemGrid;
 	/// <summary>
 	/// Measured in seconds, the same unit as Time.time.
 	/// </summary>

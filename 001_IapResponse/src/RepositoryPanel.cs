@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 public class RepositoryPanel : UiPanel
 {
 	public UIScrollView ScrollView;
-	public ItemGrid2 Grid;
+	public UIGrid Grid;
 	public List<RewardItemPanel>  Items = new List<RewardItemPanel>();
 	public static List<RepositoryEntryData> PendingEntries = new List<RepositoryEntryData>();
 	

@@ -29,7 +29,7 @@ public class ResultPanel : UiPanel
     public GameObject RootPanel;
     public GameObject FooterPanel;
     public GameObject ButtonsPanel;
-    public ItemGrid2 ResultGrid;
+    public UIGrid ResultGrid;
     public UILabel GoldBonusLabel;
     public UILabel ExpBonusLabel;
     public UILabel KeyBonusLabel;

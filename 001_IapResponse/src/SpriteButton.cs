@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 
 [AddComponentMenu("NGUI/Interaction/Button")]
-public class SpriteButton : SpriteBase
+public class SpriteButton : UIButtonColor
 {
 	/// <summary>
 	/// Button whose click callbacks are currently being executed.
@@ -102,7 +102,7 @@ public class SpriteButton : SpriteBase
 					// Every SpriteButton on this GameObject shares the collider, so each one
 					// switches its image together.
 					SpriteButton[] widgets = GetComponents<SpriteButton>();
-					foreach (SpriteButton w in widgets) w.SetState(value ? SpriteState.Normal : SpriteState.Disabled, false);
+					foreach (SpriteButton w in widgets) w.SetState(value ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled, false);
 				}
 				else
 				{
@@ -111,7 +111,7 @@ public class SpriteButton : SpriteBase
 					{
 						c2d.enabled = value;
 						SpriteButton[] widgets = GetComponents<SpriteButton>();
-						foreach (SpriteButton w in widgets) w.SetState(value ? SpriteState.Normal : SpriteState.Disabled, false);
+						foreach (SpriteButton w in widgets) w.SetState(value ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled, false);
 					}
 					else
 					{
@@ -150,12 +150,12 @@ public class SpriteButton : SpriteBase
 			{
 				mNormalSpriteName = value;
 				SetSprite(value);
-				CameraLocator.SetDirty(mIconView);
+				NGUITools.SetDirty(mIconView);
 			}
 			else
 			{
 				mNormalSpriteName = value;
-				if (state == SpriteState.Normal)
+				if (state == UIButtonColor.State.Normal)
 				{
 					SetSprite(value);
 				}
@@ -189,12 +189,12 @@ public class SpriteButton : SpriteBase
 			{
 				mNormalSprite = value;
 				SetSprite(value);
-				CameraLocator.SetDirty(mTexture);
+				NGUITools.SetDirty(mTexture);
 			}
 			else
 			{
 				mNormalSprite = value;
-				if (state == SpriteState.Normal)
+				if (state == UIButtonColor.State.Normal)
 				{
 					SetSprite(value);
 				}
@@ -213,7 +213,7 @@ public class SpriteButton : SpriteBase
 			// Hover is rechecked because the pointer may have moved while the button was disabled.
 			if (mInit) OnHover(UICamera.hoveredObject == gameObject);
 		}
-		else SetState(SpriteState.Disabled, true);
+		else SetState(UIButtonColor.State.Disabled, true);
 	}
 
 	/// <summary>
@@ -267,7 +267,7 @@ public class SpriteButton : SpriteBase
 	/// Changes the visual state and swaps the sprite to match.
 	/// </summary>
 
-	public override void SetState(SpriteState state, bool instant)
+	public override void SetState(UIButtonColor.State state, bool instant)
 	{
 		base.SetState(state, instant);
 		// When the target is a UISprite, the names are used and the Sprite fields are ignored.
@@ -275,22 +275,22 @@ public class SpriteButton : SpriteBase
 		{
 			switch (state)
 			{
-				case SpriteState.Normal:
+				case UIButtonColor.State.Normal:
 					SetSprite(mNormalSpriteName);
 					break;
 
-				case SpriteState.Hover:
+				case UIButtonColor.State.Hover:
 					// Without a hover name, hovering shows the normal image.
 					SetSprite(string.IsNullOrEmpty(HoverSpriteName) ? mNormalSpriteName : HoverSpriteName);
 					break;
 
-				case SpriteState.Pressed:
+				case UIButtonColor.State.Pressed:
 					// Pressed and Disabled have no fallback. An empty name leaves the current
 					// image in place because SetSprite ignores it.
 					SetSprite(PressedSpriteName);
 					break;
 
-				case SpriteState.Disabled:
+				case UIButtonColor.State.Disabled:
 					SetSprite(DisabledSpriteName);
 					break;
 			}
@@ -299,19 +299,19 @@ public class SpriteButton : SpriteBase
 		{
 			switch (state)
 			{
-				case SpriteState.Normal:
+				case UIButtonColor.State.Normal:
 					SetSprite(mNormalSprite);
 					break;
 
-				case SpriteState.Hover:
+				case UIButtonColor.State.Hover:
 					SetSprite((HoverSprite == null) ? mNormalSprite : HoverSprite);
 					break;
 
-				case SpriteState.Pressed:
+				case UIButtonColor.State.Pressed:
 					SetSprite(PressedSprite);
 					break;
 
-				case SpriteState.Disabled:
+				case UIButtonColor.State.Disabled:
 					SetSprite(DisabledSprite);
 					break;
 			}

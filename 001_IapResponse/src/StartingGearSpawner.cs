@@ -35,7 +35,7 @@ void Start()
 					// Integer Random.Range excludes the upper bound, so quality falls between 0
 					// and 11.
 					invGameItem.quality = (InvGameItem.ItemQuality)Random.Range(0, r);
-					invGameItem.itemLevel = CameraLocator.RandomRange(invBaseItemById.minItemLevel, invBaseItemById.maxItemLevel);
+					invGameItem.itemLevel = NGUITools.RandomRange(invBaseItemById.minItemLevel, invBaseItemById.maxItemLevel);
 
 					ucInvSlot.Equip(invGameItem);
 				}

@@ -8,7 +8,7 @@ public class StatUpgradePanel : MonoBehaviour
 		SpecialStat = 2,
 	}
 
-	public ItemGrid2 itemGrid;
+	public UIGrid itemGrid;
 	public UILabel levelLabel;
 	public UILabel goldCostLabel;
 	public UILabel gemCostLabel;
@@ -23,7 +23,7 @@ public class StatUpgradePanel : MonoBehaviour
 
 	public UILabel remainCountLabel;
 
-	public ItemGrid2 extraItemRoot;
+	public UIGrid extraItemRoot;
 
 	public UILabel descriptionLabel;
 	public UILabel maxValueLabel;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [AddComponentMenu("NGUI/Examples/UI Storage Slot")]
-public class StorageSlot : ItemSlot2
+public class StorageSlot : UIItemSlot
 {
 	// Reference to the storage from which the item is received
 	public ItemStorage Storage;

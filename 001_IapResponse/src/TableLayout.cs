@@ -121,7 +121,7 @@ public class TableLayout : UIWidgetContainer
 	protected virtual void Init ()
 	{
 		Initialized = true;
-		ScrollPanel = CameraLocator.FindInParents<CanvasGroup>(gameObject);
+		ScrollPanel = NGUITools.FindInParents<CanvasGroup>(gameObject);
 	}
 	
 	/// <summary>
@@ -130,7 +130,7 @@ public class TableLayout : UIWidgetContainer
 
 	void OnValidate ()
 	{
-		if (!Application.isPlaying && CameraLocator.GetActive(this)) Reposition();
+		if (!Application.isPlaying && NGUITools.GetActive(this)) Reposition();
 	}
 	
 	/// <summary>
@@ -152,7 +152,7 @@ public class TableLayout : UIWidgetContainer
 	public virtual void Reposition ()
 	{
 		// Reposition may run before Start, so initialization happens here on demand.
-		if (Application.isPlaying && !Initialized && CameraLocator.GetActive(this)) Init();
+		if (Application.isPlaying && !Initialized && NGUITools.GetActive(this)) Init();
 		NeedsReposition = false;
 
 		Transform myTrans = transform;
@@ -183,14 +183,14 @@ public class TableLayout : UIWidgetContainer
 		for (int i = 0; i < myTrans.childCount; ++i)
 		{
 			Transform t = myTrans.GetChild(i);
-			if (!OnlyActiveChildren || (t && CameraLocator.GetActive(t.gameObject))) list.Add(t);
+			if (!OnlyActiveChildren || (t && NGUITools.GetActive(t.gameObject))) list.Add(t);
 		}
 
 		if (SortBy != SortType.None)
 		{
-			if (SortBy == SortType.ByName) list.Sort(ItemGrid2.SortByName);
-			else if (SortBy == SortType.Horizontal) list.Sort(ItemGrid2.SortHorizontal);
-			else if (SortBy == SortType.Vertical) list.Sort(ItemGrid2.SortVertical);
+			if (SortBy == SortType.ByName) list.Sort(UIGrid.SortByName);
+			else if (SortBy == SortType.Horizontal) list.Sort(UIGrid.SortHorizontal);
+			else if (SortBy == SortType.Vertical) list.Sort(UIGrid.SortVertical);
 			else if (CustomSort != null) list.Sort(CustomSort);
 			else Sort(list);
 		}
@@ -203,7 +203,7 @@ public class TableLayout : UIWidgetContainer
 
 	protected virtual void Sort (List<Transform> list)
 	{
-		list.Sort(ItemGrid2.SortByName);
+		list.Sort(UIGrid.SortByName);
 	}
 
 	/// <summary>
@@ -231,7 +231,7 @@ public class TableLayout : UIWidgetContainer
 		for (int i = 0, imax = children.Count; i < imax; ++i)
 		{
 			Transform t = children[i];
-			Bounds b = WidgetBoundsUtility.CalculateRelativeWidgetBounds(t, !OnlyActiveChildren);
+			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t, !OnlyActiveChildren);
 			Vector3 scale = t.localScale;
 			b.min = Vector3.Scale(b.min, scale);
 			b.max = Vector3.Scale(b.max, scale);
@@ -252,7 +252,7 @@ public class TableLayout : UIWidgetContainer
 		x0 = 0;
 		y0 = 0;
 
-		Vector2 pivotOffset = WidgetBoundsUtility.GetPivotOffset(ChildPivot);
+		Vector2 pivotOffset = NGUIMath.GetPivotOffset(ChildPivot);
 
 		for (int i = 0, imax = children.Count; i < imax; ++i)
 		{
@@ -295,9 +295,9 @@ public class TableLayout : UIWidgetContainer
 		// Apply the origin offset
 		if (ContainerPivot != UIWidget.Pivot.TopLeft)
 		{
-			pivotOffset = WidgetBoundsUtility.GetPivotOffset(ContainerPivot);
+			pivotOffset = NGUIMath.GetPivotOffset(ContainerPivot);
 
-			Bounds b = WidgetBoundsUtility.CalculateRelativeWidgetBounds(transform);
+			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(transform);
 			float w = Mathf.Lerp(0, b.size.x, pivotOffset.x);
 			// The top pivot (y 1) gives no vertical shift; the bottom pivot shifts up by the full
 			// table height.

@@ -16,7 +16,7 @@ public class TweenWidth : UITweener {
         this.CurrentWidth = Mathf.RoundToInt(this.FromWidth * (1f - a) + this.ToWidth * a);
         if (this.RetryLookup) {
             if (this.table == null) {
-                this.table = CameraLocator.FindInParents<TableLayout>(base.gameObject);
+                this.table = NGUITools.FindInParents<TableLayout>(base.gameObject);
                 if (this.table == null) {
                     // Stop searching after one miss so the parent walk is not repeated every
                     // update; the width is already applied above.

@@ -11,7 +11,7 @@ public class DropSpawnItem : UIDragDropItem
 
 			if (container != null)
 			{
-				GameObject newgo = CameraLocator.AddChild(container.gameObject, spawnPrefab);
+				GameObject newgo = NGUITools.AddChild(container.gameObject, spawnPrefab);
 
 				newgo.transform.localScale = container.transform.localScale;
 				Transform t = newgo.transform;
@@ -22,7 +22,7 @@ public class DropSpawnItem : UIDragDropItem
 					t.rotation = Quaternion.LookRotation(UICamera.lastHit.normal) * Quaternion.Euler(90f, 0f, 0f);
 				}
 				// The item is consumed; returning skips the base release handling.
-				CameraLocator.Destroy(gameObject);
+				NGUITools.Destroy(gameObject);
 				return;
 			}
 		}

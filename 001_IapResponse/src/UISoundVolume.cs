@@ -8,9 +8,9 @@ public class UISoundVolume : MonoBehaviour
 	{
 		UISlider slider = GetComponent<UISlider>();
 		// Set before subscribing, so this initial value never triggers OnChange.
-		slider.value = CameraLocator.soundVolume;
+		slider.value = NGUITools.soundVolume;
 		EventDelegate.Add(slider.onChange, OnChange);
 	}
 
-	void OnChange () { CameraLocator.soundVolume = UIProgressBar.current.value; }
+	void OnChange () { NGUITools.soundVolume = UIProgressBar.current.value; }
 }

@@ -27,7 +27,7 @@ public class WindowAutoYaw : MonoBehaviour
 	{
 		if (TargetCamera == null)
 		{
-			TargetCamera = CameraLocator.FindCameraForLayer(gameObject.layer);
+			TargetCamera = NGUITools.FindCameraForLayer(gameObject.layer);
 		}
 		mTrans = transform;
 	}

@@ -31,7 +31,7 @@ public class UIWidget : MonoBehaviour
     public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
     public void SetRect(float x, float y, float w, float h)
     {
-        Vector2 po = WidgetBoundsUtility.GetPivotOffset(pivot);
+        Vector2 po = NGUIMath.GetPivotOffset(pivot);
         width = Mathf.RoundToInt(w);
         height = Mathf.RoundToInt(h);
         transform.localPosition = new Vector3(x + po.x * w, y + po.y * h, transform.localPosition.z);

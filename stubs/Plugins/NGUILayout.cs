@@ -1,10 +1,9 @@
-// Stand-in for NGUI layout and helpers: NGUITools (= CameraLocator), NGUIMath (= WidgetBoundsUtility), UIGrid (= ItemGrid2, ItemGrid),
-// UIScrollView, UIWidgetContainer, UIKeyNavigation, UIDragDropItem, UICamera, UIButtonColor (= SpriteBase, SpriteState),
-// and the NGUI example inventory (InvBaseItem, InvGameItem, UIItemSlot = ItemSlot2, InvAttachmentPoint = SlotAttachment).
+// Stand-in for NGUI layout and helpers: NGUITools, NGUIMath, UIGrid, UIScrollView, UIWidgetContainer, UIKeyNavigation,
+// UIDragDropItem, UICamera, UIButtonColor, and the NGUI example inventory (InvBaseItem, InvGameItem, UIItemSlot, InvAttachmentPoint).
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class CameraLocator
+public static class NGUITools
 {
     public static float soundVolume = 1f;
 
@@ -52,7 +51,7 @@ public static class CameraLocator
     }
 }
 
-public static class WidgetBoundsUtility
+public static class NGUIMath
 {
     public static Vector2 GetPivotOffset(UIWidget.Pivot pv)
     {
@@ -85,7 +84,7 @@ public static class WidgetBoundsUtility
     }
 }
 
-public class ItemGrid2 : MonoBehaviour
+public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f, cellHeight = 200f;
     public int maxPerLine;
@@ -114,8 +113,6 @@ public class ItemGrid2 : MonoBehaviour
         }
     }
 }
-
-public class ItemGrid : ItemGrid2 { }
 
 public class UIScrollView : MonoBehaviour
 {
@@ -161,15 +158,15 @@ public class UICamera : MonoBehaviour
     public static bool IsHighlighted(GameObject go) => go != null && hoveredObject == go;
 }
 
-public enum SpriteState { Normal, Hover, Pressed, Disabled }
-
-public class SpriteBase : MonoBehaviour
+public class UIButtonColor : MonoBehaviour
 {
+    public enum State { Normal, Hover, Pressed, Disabled }
+
     [System.NonSerialized] protected bool mInit;
-    [System.NonSerialized] protected SpriteState mState = SpriteState.Normal;
+    [System.NonSerialized] protected State mState = State.Normal;
     [System.NonSerialized] protected UIWidget mWidget;
 
-    public SpriteState state { get => mState; set => SetState(value, false); }
+    public State state { get => mState; set => SetState(value, false); }
     public virtual bool IsEnabled { get => enabled; set => enabled = value; }
 
     protected virtual void OnInit()
@@ -178,10 +175,10 @@ public class SpriteBase : MonoBehaviour
         mWidget = GetComponent<UIWidget>();
     }
     protected virtual void OnEnable() { if (mInit) OnHover(UICamera.IsHighlighted(gameObject)); }
-    protected virtual void OnHover(bool isOver) { if (IsEnabled) { if (!mInit) OnInit(); SetState(isOver ? SpriteState.Hover : SpriteState.Normal, false); } }
-    protected virtual void OnDragOver() { if (IsEnabled) SetState(SpriteState.Pressed, false); }
-    protected virtual void OnDragOut() { if (IsEnabled) SetState(SpriteState.Normal, false); }
-    public virtual void SetState(SpriteState state, bool instant)
+    protected virtual void OnHover(bool isOver) { if (IsEnabled) { if (!mInit) OnInit(); SetState(isOver ? State.Hover : State.Normal, false); } }
+    protected virtual void OnDragOver() { if (IsEnabled) SetState(State.Pressed, false); }
+    protected virtual void OnDragOut() { if (IsEnabled) SetState(State.Normal, false); }
+    public virtual void SetState(State state, bool instant)
     {
         if (!mInit) OnInit();
         mState = state;
@@ -209,19 +206,19 @@ public class InvGameItem
     public InvGameItem(int id, InvBaseItem bi) { this.id = id; baseItem = bi; }
 }
 
-public class SlotAttachment : MonoBehaviour
+public class InvAttachmentPoint : MonoBehaviour
 {
     public InvBaseItem.EquipSlot slot;
     GameObject mChild;
     public GameObject Attach(GameObject prefab)
     {
         if (mChild != null) Object.Destroy(mChild);
-        mChild = prefab != null ? CameraLocator.AddChild(gameObject, prefab) : null;
+        mChild = prefab != null ? NGUITools.AddChild(gameObject, prefab) : null;
         return mChild;
     }
 }
 
-public abstract class ItemSlot2 : MonoBehaviour
+public abstract class UIItemSlot : MonoBehaviour
 {
     protected abstract InvGameItem CurrentItem { get; }
     protected abstract InvGameItem Replace(InvGameItem item);
