@@ -109,8 +109,8 @@ public class ActionPanel : UiPanel {
 		this.descLabel.gameObject.SetActive(true);
 		if (this.isSuccess)
 		{
-			this.descLabel.GetComponent<TweenPlayer2>().ResetToBeginning();
-			this.descLabel.GetComponent<TweenPlayer2>().PlayForward();
+			this.descLabel.GetComponent<TweenAlpha>().ResetToBeginning();
+			this.descLabel.GetComponent<TweenAlpha>().PlayForward();
 			yield return new WaitForSeconds(0.3f);
 			SoundManager.Instance.PlaySND("SkillUp", 0f);
 			SoundManager.Instance.PlaySND("LevelUp", 0f);

@@ -5,7 +5,7 @@ public partial class AdRewardButton : MonoBehaviour
     private void OnEnable()
     {
         rewardIcon.color = Color.gray;
-        rewardIcon.GetComponent<HighlightEffect>().enabled = false;
+        rewardIcon.GetComponent<TweenColor>().enabled = false;
         DayLabel.color = Color.gray;
         // Runs last, so whatever it sets overrides the grey defaults.
         UpdateState();

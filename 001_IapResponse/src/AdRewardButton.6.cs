@@ -153,13 +153,13 @@ public partial class AdRewardButton : MonoBehaviour
 
     /// <summary>
     /// Greys the icon and day label, turns off the highlight and repaints through UpdateState. The
-    /// icon's object must carry a HighlightEffect, or GetComponent returns null and the enabled
+    /// icon's object must carry a TweenColor, or GetComponent returns null and the enabled
     /// access throws.
     /// </summary>
     private void ShowLockedLook()
     {
         this.rewardIcon.TintColor = Color.gray;
-        this.rewardIcon.GetComponent<HighlightEffect>().enabled = false;
+        this.rewardIcon.GetComponent<TweenColor>().enabled = false;
         this.DayLabel.SetColor(Color.gray);
         this.UpdateState();
     }
@@ -304,7 +304,7 @@ public partial class AdRewardButton : MonoBehaviour
     private void ShowUnlockedLook()
     {
         this.rewardIcon.TintColor = Color.gray;
-        this.rewardIcon.GetComponent<HighlightEffect>().enabled = false;
+        this.rewardIcon.GetComponent<TweenColor>().enabled = false;
         this.DayLabel.SetColor(Color.gray);
         this.UpdateState();
     }
@@ -321,13 +321,13 @@ public partial class AdRewardButton : MonoBehaviour
         if (this.isAvailable)
         {
             this.rewardIcon.TintColor = Color.green;
-            this.rewardIcon.GetComponent<HighlightEffect>().enabled = true;
+            this.rewardIcon.GetComponent<TweenColor>().enabled = true;
             this.DayLabel.TintColor = Color.green;
         }
         else
         {
             this.rewardIcon.TintColor = Color.gray;
-            this.rewardIcon.GetComponent<HighlightEffect>().enabled = false;
+            this.rewardIcon.GetComponent<TweenColor>().enabled = false;
             this.DayLabel.TintColor = Color.gray;
         }
         if (this.currentReward != null && this.currentReward.RewardId <= GameContext.Options.StoryStage)
@@ -505,13 +505,13 @@ public partial class AdRewardButton : MonoBehaviour
         if (this.isAvailable)
         {
             this.rewardIcon.TintColor = Color.green;
-            this.rewardIcon.GetComponent<HighlightEffect>().enabled = true;
+            this.rewardIcon.GetComponent<TweenColor>().enabled = true;
             this.DayLabel.TintColor = Color.green;
         }
         else
         {
             this.rewardIcon.TintColor = Color.gray;
-            this.rewardIcon.GetComponent<HighlightEffect>().enabled = false;
+            this.rewardIcon.GetComponent<TweenColor>().enabled = false;
             this.DayLabel.TintColor = Color.gray;
         }
         if (this.currentReward != null && this.currentReward.RewardId <= GameContext.Options.StoryStage)

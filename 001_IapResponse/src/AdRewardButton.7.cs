@@ -147,7 +147,7 @@ private void ClaimReward()
 private void SetClaimedLook()
 {
     rewardIcon.SetColor(UnityEngine.Color.gray);
-    ((UnityEngine.Behaviour)rewardIcon.GetComponent<HighlightEffect>()).enabled = false;
+    ((UnityEngine.Behaviour)rewardIcon.GetComponent<TweenColor>()).enabled = false;
     DayLabel.SetColor(UnityEngine.Color.gray);
     UpdateState();
 }

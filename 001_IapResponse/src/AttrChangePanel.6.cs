@@ -191,7 +191,7 @@ public partial class AttrChangePanel : MonoBehaviour
 				// The inner loop runs while stepsLeft is above 1, so an unheld slot cycles 4
 				// frames (5 down to 2) and a held slot only 2 (3 down to 2).
 				stepsLeft = ((!HoldSlots[slotIndex].bHold) ? 5 : 3);
-				AttrChangeLabels[slotIndex].GetComponent<TweenPlayer>().enabled = false;
+				AttrChangeLabels[slotIndex].GetComponent<TweenScale>().enabled = false;
 				AttrChangeLabels[slotIndex].color = Color.white;
 				while (1 < stepsLeft)
 				{
@@ -239,7 +239,7 @@ public partial class AttrChangePanel : MonoBehaviour
 					if (GameDataTables.Instance.GetMaxAttr(SelectedItem.Info, AttrChangeEntries[slotIndex].GetAttrId(), AttrChangeEntries[slotIndex].Amount))
 					{
 						AttrChangeLabels[slotIndex].SetTint(Color.yellow);
-						AttrChangeLabels[slotIndex].GetComponent<TweenPlayer>().enabled = false;
+						AttrChangeLabels[slotIndex].GetComponent<TweenScale>().enabled = false;
 						if (IsAltCostEnabled)
 						{
 							CurrentState = PanelState.CAN_CONFIRM;
@@ -256,7 +256,7 @@ public partial class AttrChangePanel : MonoBehaviour
 				if (!HoldSlots[slotIndex].bHold && IsAttrJewel(AttrChangeEntries[slotIndex].GetAttr()))
 				{
 					CurrentState = PanelState.JEWEL_ROLLED;
-					AttrChangeLabels[slotIndex].GetComponent<TweenPlayer>().enabled = false;
+					AttrChangeLabels[slotIndex].GetComponent<TweenScale>().enabled = false;
 					AttrChangeLabels[slotIndex].text = "\n" + GameDataTables.Instance.GetJewelAttrName(AttrChangeEntries[slotIndex].GetAttrKind(), AttrChangeEntries[slotIndex].GetVolume()) + "#BTNNAME_CLOSE" + GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[slotIndex].GetAttrId(), AttrChangeEntries[slotIndex].Amount);
 				}
 				else
@@ -270,9 +270,9 @@ public partial class AttrChangePanel : MonoBehaviour
 		// stay off.
 		for (int j = 0; j < AttrChangeLabels.Length; j++)
 		{
-			if (null != AttrChangeLabels[j] && AttrChangeLabels[j].GetComponent<TweenPlayer>().enabled)
+			if (null != AttrChangeLabels[j] && AttrChangeLabels[j].GetComponent<TweenScale>().enabled)
 			{
-				AttrChangeLabels[j].GetComponent<TweenPlayer>().ResetToBeginning();
+				AttrChangeLabels[j].GetComponent<TweenScale>().ResetToBeginning();
 			}
 		}
 		// CAN_CONFIRM and SHOW_RESULT are not listed here, so those states are left as they are.

@@ -50,7 +50,7 @@ public partial class AttrChangePanel : MonoBehaviour
 				} else {
 					stepsLeft = 7;
 				}
-				AttrChangeLabels [slotIndex].GetComponent<TweenPlayer> ().enabled = true;
+				AttrChangeLabels [slotIndex].GetComponent<TweenScale> ().enabled = true;
 				AttrChangeLabels [slotIndex].color = Color.white;
 			}
 			while (0 < stepsLeft) {
@@ -92,7 +92,7 @@ public partial class AttrChangePanel : MonoBehaviour
 				AttrChangeLabels [slotIndex].color = Color.white;
 				if (GameDataTables.Instance.GetMaxAttr (SelectedItem.Category, AttrChangeEntries [slotIndex].GetAttrType (), AttrChangeEntries [slotIndex].GetValue ())) {
 					AttrChangeLabels [slotIndex].color = Color.yellow;
-					AttrChangeLabels [slotIndex].GetComponent<TweenPlayer> ().enabled = false;
+					AttrChangeLabels [slotIndex].GetComponent<TweenScale> ().enabled = false;
 					if (IsAltCostEnabled)
 						CurrentState = PanelState.Finished;
 				} else {
@@ -105,7 +105,7 @@ public partial class AttrChangePanel : MonoBehaviour
 			// back even when it also got yellow.
 			if (HoldSlots [slotIndex].bHold == false && IsTargetAttr (AttrChangeEntries [slotIndex].GetAttrType ())) {
 				CurrentState = PanelState.TargetFound;
-				AttrChangeLabels [slotIndex].GetComponent<TweenPlayer> ().enabled = true;
+				AttrChangeLabels [slotIndex].GetComponent<TweenScale> ().enabled = true;
 				AttrChangeLabels [slotIndex].text = "Set5" + GameDataTables.Instance.GetAttrName (AttrChangeEntries [slotIndex].GetAttrType (), AttrChangeEntries [slotIndex].GetValue ()) + "Effect_Teleport" + GameDataTables.Instance.GetAttrValueString (AttrChangeEntries [slotIndex].GetAttrType (), AttrChangeEntries [slotIndex].GetValue ());
 			} else {
 				AttrChangeLabels [slotIndex].text = GameDataTables.Instance.GetAttrName (AttrChangeEntries [slotIndex].GetAttrType (), AttrChangeEntries [slotIndex].GetValue ()) + "cashshop_itemtype_chestheroaccessory" + GameDataTables.Instance.GetAttrValueString (AttrChangeEntries [slotIndex].GetAttrType (), AttrChangeEntries [slotIndex].GetValue ());
@@ -115,8 +115,8 @@ public partial class AttrChangePanel : MonoBehaviour
 		// Restarts every still-enabled tween together so the highlighted lines pulse in sync.
 		for (int i = 0; i < AttrChangeLabels.Length; i++) {
 			if (null != AttrChangeLabels [i]) {
-				if (AttrChangeLabels [i].GetComponent<TweenPlayer> ().enabled == true) {
-					AttrChangeLabels [i].GetComponent<TweenPlayer> ().ResetToBeginning ();
+				if (AttrChangeLabels [i].GetComponent<TweenScale> ().enabled == true) {
+					AttrChangeLabels [i].GetComponent<TweenScale> ().ResetToBeginning ();
 				}
 			}
 		}

@@ -54,7 +54,7 @@ public partial class AttrChangePanel : MonoBehaviour
             {
                 stepsLeft = 7;
             }
-            AttrChangeLabels[i].GetComponent<TweenPlayer>().enabled = false;
+            AttrChangeLabels[i].GetComponent<TweenScale>().enabled = false;
             AttrChangeLabels[i].color = Color.white;
 
             // 효과 연출(딜레이)
@@ -109,7 +109,7 @@ public partial class AttrChangePanel : MonoBehaviour
                 if (GameDataTables.Instance.GetMaxAttr(SelectedItem.Info, AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount) == true)
                 {
                     AttrChangeLabels[i].color = Color.yellow;
-                    AttrChangeLabels[i].GetComponent<TweenPlayer>().enabled = true;
+                    AttrChangeLabels[i].GetComponent<TweenScale>().enabled = true;
                     // Without the alt cost, a maxed value is only highlighted and rerolling is not
                     // stopped.
                     if (IsAltCostEnabled)
@@ -130,7 +130,7 @@ public partial class AttrChangePanel : MonoBehaviour
             if (HoldSlots[i].bHold == false && IsTargetAttr(AttrChangeEntries[i].Tier))
             {
                 CurrentState = PanelState.Predicted;
-                AttrChangeLabels[i].GetComponent<TweenPlayer>().enabled = true;
+                AttrChangeLabels[i].GetComponent<TweenScale>().enabled = true;
                 AttrChangeLabels[i].text = "▶▶  " + GameDataTables.Instance.GetAttrName(AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount) + string.Format("        {0}", GameDataTables.Instance.GetAttrValueString(AttrChangeEntries[i].Tier, AttrChangeEntries[i].Amount));
             }
             else
@@ -142,9 +142,9 @@ public partial class AttrChangePanel : MonoBehaviour
         // Restarted together after all labels finish so highlighted labels pulse in step.
         for (int i = 0; i < AttrChangeLabels.Length; i++)
         {
-            if (AttrChangeLabels[i] != null && AttrChangeLabels[i].GetComponent<TweenPlayer>().enabled == true)
+            if (AttrChangeLabels[i] != null && AttrChangeLabels[i].GetComponent<TweenScale>().enabled == true)
             {
-                AttrChangeLabels[i].GetComponent<TweenPlayer>().ResetToBeginning();
+                AttrChangeLabels[i].GetComponent<TweenScale>().ResetToBeginning();
             }
         }
 

@@ -1079,12 +1079,12 @@ public class CharacteristicPanel : UiPanel {
 			SoundManager.Instance.PlaySND("PickLegend", 0f);
 			
 			UpgradeGainLabel.text = u.ToString("+#");
-			UpgradeGainLabel.GetComponent<TweenPlayer>().ResetToBeginning();
-			UpgradeGainLabel.GetComponent<TweenPlayer>().PlayForward();
-			UpgradeGainLabel.GetComponent<TweenPlayer2>().ResetToBeginning();
-			UpgradeGainLabel.GetComponent<TweenPlayer2>().PlayForward();
-			UpgradeGainLabel.GetComponent<ColorTween>().ResetToBeginning();
-			UpgradeGainLabel.GetComponent<ColorTween>().PlayForward();
+			UpgradeGainLabel.GetComponent<TweenScale>().ResetToBeginning();
+			UpgradeGainLabel.GetComponent<TweenScale>().PlayForward();
+			UpgradeGainLabel.GetComponent<TweenAlpha>().ResetToBeginning();
+			UpgradeGainLabel.GetComponent<TweenAlpha>().PlayForward();
+			UpgradeGainLabel.GetComponent<TweenPosition>().ResetToBeginning();
+			UpgradeGainLabel.GetComponent<TweenPosition>().PlayForward();
 			
 			UpdateState();
 		}

@@ -129,8 +129,8 @@ public class ChatNoticePanel : UiPanel
 	private void OnAddCenterErrorMsg(object a)
 	{
 		string text = (string)a;
-		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
-		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
+		TweenScale component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenScale>();
+		TweenPosition component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPosition>();
 		this.ChatSlots[this.m_curSaveMessages].text = text;
 		this.ChatSlots[this.m_curSaveMessages].color = Color.red;
 		component.ResetToBeginning();
@@ -150,8 +150,8 @@ public class ChatNoticePanel : UiPanel
 	private void OnAddCenterMsg(object a)
 	{
 		string localizeString = (string)a;
-		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
-		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
+		TweenScale component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenScale>();
+		TweenPosition component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPosition>();
 		this.ChatSlots[this.m_curSaveMessages].text = GameContext.GetLocalizeString(localizeString);
 		this.ChatSlots[this.m_curSaveMessages].color = Color.red;
 		component.ResetToBeginning();
@@ -169,8 +169,8 @@ public class ChatNoticePanel : UiPanel
 	private void OnAddCenterInfoMsg(object a)
 	{
 		string text = (string)a;
-		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
-		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
+		TweenScale component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenScale>();
+		TweenPosition component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPosition>();
 		this.ChatSlots[this.m_curSaveMessages].text = text;
 		this.ChatSlots[this.m_curSaveMessages].color = Color.yellow;
 		component.ResetToBeginning();
@@ -188,8 +188,8 @@ public class ChatNoticePanel : UiPanel
 	private void OnAddCenterInfoMsgByKey(object a)
 	{
 		string localizeString = (string)a;
-		TweenPlayer component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPlayer>();
-		ColorTween component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<ColorTween>();
+		TweenScale component = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenScale>();
+		TweenPosition component2 = this.ChatSlots[this.m_curSaveMessages].gameObject.GetComponent<TweenPosition>();
 		this.ChatSlots[this.m_curSaveMessages].text = GameContext.GetLocalizeString(localizeString);
 		this.ChatSlots[this.m_curSaveMessages].color = Color.yellow;
 		component.ResetToBeginning();
@@ -463,25 +463,25 @@ public class ChatNoticePanel : UiPanel
 
 	public UILabel NoticeLabel;
 
-	public TweenPlayer NoticeFade;
+	public TweenScale NoticeFade;
 
 	public GameObject BurnInSaferPanel;
 
 	public UILabel BurnInSaferLabel;
 
-	public TweenPlayer BurnInSaferFade;
+	public TweenScale BurnInSaferFade;
 
 	public UILabel[] ChatSlots;
 
 	public GameObject ChatRoot;
 
-	public ColorTween ToggleColorA;
+	public TweenPosition ToggleColorA;
 
-	public ColorTween ToggleColorB;
+	public TweenPosition ToggleColorB;
 
-	public AlphaTweenPlayer ToggleSlide;
+	public TweenAlpha ToggleSlide;
 
-	public ColorTween[] ToggleColors;
+	public TweenPosition[] ToggleColors;
 
 	public GameObject AutoMakingPanel;
 

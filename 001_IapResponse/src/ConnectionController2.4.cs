@@ -77,7 +77,7 @@ public partial class ConnectionController2 : UiPanel
         {
             this.currentStatusKey = "EVENT_UpdateInventory";
             this.StatusLabel.Text = GameContext.GetLocalizeString(this.currentStatusKey);
-            this.StatusLabel.GetComponent<TweenPlayer>().enabled = false;
+            this.StatusLabel.GetComponent<TweenScale>().enabled = false;
         }
 
         // do-while always waits at least one interval, even when nothing is pending, then rechecks

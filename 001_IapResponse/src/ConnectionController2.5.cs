@@ -43,7 +43,7 @@ public partial class ConnectionController2 : UiPanel
                {
                   Owner.currentStatusKey = "#PRESS_ANY_KEY";
                   Owner.StatusLabel.text = GameContext.GetLocalizeString(Owner.currentStatusKey);
-                  Owner.StatusLabel.GetComponent<TweenPlayer>().enabled = true;
+                  Owner.StatusLabel.GetComponent<TweenScale>().enabled = true;
                }
                break;
 

@@ -191,11 +191,11 @@ public partial class ConnectionController2 : UiPanel
         // fade from black over 5 seconds.
         if (storyIndex == 7)
         {
-            StoryImage.GetComponent<HighlightEffect>().delay = 0f;
-            StoryImage.GetComponent<HighlightEffect>().duration = 9f;
-            StoryImage.GetComponent<HighlightEffect>().from = Color.black;
-            StoryLabel.GetComponent<TweenPlayer>().delay = 0;
-            StoryLabel.GetComponent<TweenPlayer>().duration = 9;
+            StoryImage.GetComponent<TweenColor>().delay = 0f;
+            StoryImage.GetComponent<TweenColor>().duration = 9f;
+            StoryImage.GetComponent<TweenColor>().from = Color.black;
+            StoryLabel.GetComponent<TweenScale>().delay = 0;
+            StoryLabel.GetComponent<TweenScale>().duration = 9;
         }
         else if (storyIndex == 8)
         {
@@ -203,22 +203,22 @@ public partial class ConnectionController2 : UiPanel
 
             SoundManager.Instance.PlayBGM("BGM_Title");
 
-            StoryImage.GetComponent<HighlightEffect>().delay = 1f;
-            StoryImage.GetComponent<HighlightEffect>().duration = 6f;
-            StoryImage.GetComponent<HighlightEffect>().from = new Color(1f, 1f, 1f, 0f);
-            StoryLabel.GetComponent<TweenPlayer>().delay = 2;
-            StoryLabel.GetComponent<TweenPlayer>().duration = 5;
+            StoryImage.GetComponent<TweenColor>().delay = 1f;
+            StoryImage.GetComponent<TweenColor>().duration = 6f;
+            StoryImage.GetComponent<TweenColor>().from = new Color(1f, 1f, 1f, 0f);
+            StoryLabel.GetComponent<TweenScale>().delay = 2;
+            StoryLabel.GetComponent<TweenScale>().duration = 5;
         }
         else
         {
             SkipPanel.SetActive(true);
 
-            StoryImage.GetComponent<HighlightEffect>().delay = 0f;
-            StoryImage.GetComponent<HighlightEffect>().duration = 5f;
-            StoryImage.GetComponent<HighlightEffect>().from = Color.black;
+            StoryImage.GetComponent<TweenColor>().delay = 0f;
+            StoryImage.GetComponent<TweenColor>().duration = 5f;
+            StoryImage.GetComponent<TweenColor>().from = Color.black;
 
-            StoryLabel.GetComponent<TweenPlayer>().delay = 0;
-            StoryLabel.GetComponent<TweenPlayer>().duration = 5;
+            StoryLabel.GetComponent<TweenScale>().delay = 0;
+            StoryLabel.GetComponent<TweenScale>().duration = 5;
         }
 
         StoryImage.gameObject.SetActive(true);
@@ -229,10 +229,10 @@ public partial class ConnectionController2 : UiPanel
         // The key is kept so OnNotifyUpdateLanguage can re-translate the current slide.
         storyKey = "#STORY" + storyIndex;
         StoryLabel.text = GameContext.GetLocalizeString(storyKey);
-        StoryImage.GetComponent<HighlightEffect>().ResetToBeginning();
-        StoryImage.GetComponent<HighlightEffect>().PlayForward();
-        StoryLabel.GetComponent<TweenPlayer>().ResetToBeginning();
-        StoryLabel.GetComponent<TweenPlayer>().PlayForward();
+        StoryImage.GetComponent<TweenColor>().ResetToBeginning();
+        StoryImage.GetComponent<TweenColor>().PlayForward();
+        StoryLabel.GetComponent<TweenScale>().ResetToBeginning();
+        StoryLabel.GetComponent<TweenScale>().PlayForward();
     }
 
     private void SetLanguage()
@@ -415,8 +415,8 @@ public partial class ConnectionController2 : UiPanel
             StatusLabel.gameObject.SetActive(false);
         }
 
-        TitleView.GetComponent<TweenPlayer>().ResetToBeginning();
-        TitleView.GetComponent<TweenPlayer>().PlayForward();
+        TitleView.GetComponent<TweenScale>().ResetToBeginning();
+        TitleView.GetComponent<TweenScale>().PlayForward();
     }
 
     private void OnEnable()
@@ -479,7 +479,7 @@ public partial class ConnectionController2 : UiPanel
 
             // The status tween is stopped and alpha forced to 1 so login progress stays fully
             // visible.
-            StatusLabel.GetComponent<TweenPlayer>().enabled = false;
+            StatusLabel.GetComponent<TweenScale>().enabled = false;
             StatusLabel.alpha = 1f;
 
             // With no server chosen, the list panel is shown. Its selection event reaches

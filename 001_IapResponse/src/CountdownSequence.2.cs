@@ -117,7 +117,7 @@ public partial class CountdownSequence : UiPanel
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
-            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.GetComponent<TweenAlpha>().enabled = false;
 
             StartRegion();
         }
@@ -134,7 +134,7 @@ public partial class CountdownSequence : UiPanel
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
-            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.GetComponent<TweenAlpha>().enabled = false;
 
             StartRegion();
         }
@@ -151,7 +151,7 @@ public partial class CountdownSequence : UiPanel
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
-            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.GetComponent<TweenAlpha>().enabled = false;
 
             StartRegion();
         }
@@ -168,7 +168,7 @@ public partial class CountdownSequence : UiPanel
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
-            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.GetComponent<TweenAlpha>().enabled = false;
         }
         else if (GameContext.ClientHandler.IsDefenseMode())
         {
@@ -180,7 +180,7 @@ public partial class CountdownSequence : UiPanel
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
-            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.GetComponent<TweenAlpha>().enabled = false;
 
             // The format strings add the trailing space and closing bracket, so wave 3 at level 12
             // reads "3 <mode name> (Lv.12)".
@@ -193,7 +193,7 @@ public partial class CountdownSequence : UiPanel
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
-            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.GetComponent<TweenAlpha>().enabled = false;
         }
         else if (GameContext.ClientHandler.IsEventMode())
         {
@@ -201,7 +201,7 @@ public partial class CountdownSequence : UiPanel
             HuntIcon.gameObject.SetActive(true);
             StatusLabel.gameObject.SetActive(true);
             StatusLabel.transform.localScale = Vector3.one;
-            StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
+            StatusLabel.GetComponent<TweenAlpha>().enabled = false;
         }
         else if (GameContext.ClientHandler.IsTrainingGround())
         {
@@ -272,11 +272,11 @@ public partial class CountdownSequence : UiPanel
 
         // Both tweens are reset before playing, so repeated calls replay the title from the start
         // instead of continuing.
-        MainLabel.GetComponent<TweenPlayer>().ResetToBeginning();
-        MainLabel.GetComponent<TweenPlayer>().PlayForward();
+        MainLabel.GetComponent<TweenScale>().ResetToBeginning();
+        MainLabel.GetComponent<TweenScale>().PlayForward();
 
-        MainLabel.GetComponent<TweenPlayer2>().ResetToBeginning();
-        MainLabel.GetComponent<TweenPlayer2>().PlayForward();
+        MainLabel.GetComponent<TweenAlpha>().ResetToBeginning();
+        MainLabel.GetComponent<TweenAlpha>().PlayForward();
     }
 
     void OnNotifyNextWave()

@@ -51,7 +51,7 @@ public partial class CountdownSequence : UiPanel
                     bossWarningShown = true;
 
                     StatusLabel.color = Color.red;
-                    StatusLabel.GetComponent< TweenPlayer2 >().enabled = true;
+                    StatusLabel.GetComponent< TweenAlpha >().enabled = true;
                     StartCoroutine( "CoTicTac" );
                 }
             }
@@ -121,7 +121,7 @@ public partial class CountdownSequence : UiPanel
                     bossWarningShown = true;
 
                     StatusLabel.color = Color.red;
-                    StatusLabel.GetComponent< TweenPlayer2 >().enabled = true;
+                    StatusLabel.GetComponent< TweenAlpha >().enabled = true;
                     StartCoroutine( "CoTicTac" );
                 }
             }

@@ -114,7 +114,7 @@ public partial class CountdownSequence : UiPanel
 
     private void OnNotifyTimeOverInBossMode()
     {
-        StatusLabel.GetComponent<TweenPlayer2>().enabled = false;
+        StatusLabel.GetComponent<TweenAlpha>().enabled = false;
     }
 
 #if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnClickInvenBtn (CountdownSequence.cs), which is built instead
@@ -206,7 +206,7 @@ public partial class CountdownSequence : UiPanel
                 {
                     bossWarningShown = true;
                     gap.SetColor(Color.red);
-                    gap.GetComponent<TweenPlayer2>().enabled = true;
+                    gap.GetComponent<TweenAlpha>().enabled = true;
                     StartCoroutine("#,0");
                 }
             }
@@ -256,7 +256,7 @@ public partial class CountdownSequence : UiPanel
                 {
                     bossWarningShown = true;
                     gap.TextColor = Color.red;
-                    gap.GetComponent<TweenPlayer2>().enabled = false;
+                    gap.GetComponent<TweenAlpha>().enabled = false;
                     StartCoroutine("Player Connected");
                 }
             }
@@ -401,7 +401,7 @@ public partial class CountdownSequence : UiPanel
 
     private void OnNotifyTimeOverInDefenseMode()
     {
-        StatusLabel.GetComponent<TweenPlayer2>().enabled = true;
+        StatusLabel.GetComponent<TweenAlpha>().enabled = true;
     }
 
 #if SCRAMBLED_COPY // scrambled copy of CountdownSequence.AskQuitInGame (CountdownSequence.2), which is built instead
@@ -435,7 +435,7 @@ public partial class CountdownSequence : UiPanel
 
     private void OnNotifyTimeWarning()
     {
-        StatusLabel.GetComponent<TweenPlayer2>().enabled = true;
+        StatusLabel.GetComponent<TweenAlpha>().enabled = true;
     }
 
     /// <summary>

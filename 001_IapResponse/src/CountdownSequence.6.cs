@@ -10,8 +10,8 @@ public partial class CountdownSequence : UiPanel {
     {
         CenterRoot.SetActive(true);
         // Rewind first so every call replays from the start.
-        CenterRoot.GetComponent<TweenPlayer>().ResetToBeginning();
-        CenterRoot.GetComponent<TweenPlayer>().PlayForward();
+        CenterRoot.GetComponent<TweenScale>().ResetToBeginning();
+        CenterRoot.GetComponent<TweenScale>().PlayForward();
         // Uses scaled time, so a zero timeScale keeps the element shown.
         yield return new WaitForSeconds(delay);
         CenterRoot.SetActive(false);

@@ -25,7 +25,7 @@ public partial class CountdownSequence : UiPanel
 	public UILabel LevelLabel;
 	public UISprite BatteryBar;
 	public UILabel BatteryLabel;
-	public ColorTween[] TabButtons;
+	public TweenPosition[] TabButtons;
 	public GameObject BackdropOne;
 	public GameObject BackdropTwo;
 	public GameObject BackdropThree;

@@ -55,7 +55,7 @@ public partial class ItemMakerPanel : UiPanel
                 this.Owner.herbIcon.GetComponent<UISprite>().alpha = 1f;
                 this.Owner.shardIcon.ResetToBeginning();
                 this.Owner.shardIcon.PlayForward();
-                this.Owner.ActionButton.GetComponent<TweenPlayer>().enabled = false;
+                this.Owner.ActionButton.GetComponent<TweenScale>().enabled = false;
                 this.Owner.StopChest();
                 this.Owner.panelState = PanelState.Failed;
                 this.Owner.ExtraPanelA.SetActive(true);

@@ -902,8 +902,8 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.PlayForward();
                          }
 
-                         owner.ActionButton.GetComponent<TweenPlayer>().ResetToBeginning();
-                         owner.ActionButton.GetComponent<TweenPlayer>().PlayForward();
+                         owner.ActionButton.GetComponent<TweenScale>().ResetToBeginning();
+                         owner.ActionButton.GetComponent<TweenScale>().PlayForward();
                          frame = 1;
                          startTime = Time.time;
                          break;
@@ -997,8 +997,8 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.PlayForward();
                          }
 
-                         owner.ActionButton.GetComponent<TweenPlayer>().ResetToBeginning();
-                         owner.ActionButton.GetComponent<TweenPlayer>().PlayForward();
+                         owner.ActionButton.GetComponent<TweenScale>().ResetToBeginning();
+                         owner.ActionButton.GetComponent<TweenScale>().PlayForward();
                          frame = 1;
                          startTime = Time.time;
                          break;
@@ -1121,8 +1121,8 @@ public partial class ItemMakerPanel : UiPanel
                               owner.shardRoot.PlayForward();
                          }
 
-                         owner.ActionButton.GetComponent<TweenPlayer>().ResetToBeginning();
-                         owner.ActionButton.GetComponent<TweenPlayer>().PlayForward();
+                         owner.ActionButton.GetComponent<TweenScale>().ResetToBeginning();
+                         owner.ActionButton.GetComponent<TweenScale>().PlayForward();
                          frame = 1;
                          startTime = Time.time;
                          break;

@@ -72,8 +72,8 @@ public partial class ItemMakerPanel : UiPanel
                             }
                         }
                     }
-                    owner.ActionButton.GetComponent<TweenPlayer>().ResetToBeginning();
-                    owner.ActionButton.GetComponent<TweenPlayer>().PlayForward();
+                    owner.ActionButton.GetComponent<TweenScale>().ResetToBeginning();
+                    owner.ActionButton.GetComponent<TweenScale>().PlayForward();
                     // The timer starts only after the tweens are kicked off. The fill is then
                     // measured from this frame, not from the sound.
                     frame = 0;
@@ -168,7 +168,7 @@ public partial class ItemMakerPanel : UiPanel
                     panel.herbIcon.GetComponent<UISprite>().alpha = 1f;
                     panel.shardIcon.ResetToBeginning();
                     panel.shardIcon.PlayForward();
-                    panel.ActionButton.GetComponent<TweenPlayer>().enabled = false;
+                    panel.ActionButton.GetComponent<TweenScale>().enabled = false;
                     panel.OpenChest();
                     // This is set before PostUpdateState so that the refresh sees the finished
                     // state.

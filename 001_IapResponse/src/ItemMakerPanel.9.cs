@@ -80,7 +80,7 @@ public partial class ItemMakerPanel : UiPanel
             // Rewinding first makes the animation replay from its start even if it already ran.
             this.Owner.shardIcon.ResetToBeginning();
             this.Owner.shardIcon.PlayForward();
-            this.Owner.ActionButton.GetComponent<TweenPlayer>().enabled = false;
+            this.Owner.ActionButton.GetComponent<TweenScale>().enabled = false;
             this.Owner.OpenChest();
             // Every colour code opened in this text, here and in the appended lines, is closed by
             // its own "[-]".

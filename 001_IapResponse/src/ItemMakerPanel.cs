@@ -31,19 +31,19 @@ public partial class ItemMakerPanel : UiPanel
 
     public UILabel ActionButton;
 
-    public TweenPlayer gemIcon;
+    public TweenScale gemIcon;
 
-    public TweenPlayer2 shardIcon;
+    public TweenAlpha shardIcon;
 
     public GameObject EmptyPanel;
 
     public UILabel ItemNameLabel;
 
-    public ColorTween ChestIdleView;
+    public TweenPosition ChestIdleView;
 
-    public ColorTween ChestBaseRenderer;
+    public TweenPosition ChestBaseRenderer;
 
-    public AlphaTweenPlayer ChestAnimator;
+    public TweenAlpha ChestAnimator;
 
     public UILabel ExtraLabel;
 
@@ -57,11 +57,11 @@ public partial class ItemMakerPanel : UiPanel
 
     public UILabel MaterialCountLabel;
 
-    public ColorTween sideMenuRoot;
+    public TweenPosition sideMenuRoot;
 
-    public TweenPlayer herbIcon;
+    public TweenScale herbIcon;
 
-    public ColorTween shardRoot;
+    public TweenPosition shardRoot;
 
     public GameObject ExtraPanelA;
 

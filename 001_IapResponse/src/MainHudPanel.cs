@@ -18,7 +18,7 @@ public class MainHudPanel : UiPanel
     public UILabel SenaryCurrencyText;
     public UILabel MaterialOneText;
     public UILabel MaterialTwoText;
-    public ColorTween[] TweenPlayers;
+    public TweenPosition[] TweenPlayers;
     private bool isHidden;
 
     private enum PanelMode

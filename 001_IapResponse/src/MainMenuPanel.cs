@@ -23,7 +23,7 @@ public class MainMenuPanel : UiPanel
         Slot8,
     }
     public GameObject[] LockIcons;
-    public ColorTween[] PanelTweens;
+    public TweenPosition[] PanelTweens;
 
     bool mbState;
 

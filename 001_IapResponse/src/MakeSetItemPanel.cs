@@ -254,17 +254,17 @@ public class MakeSetItemPanel : MonoBehaviour
 		{
 		case MakeState.Playing:
 			ActionHint.gameObject.SetActive(false);
-			MainActionLabel.GetComponent<TweenPlayer>().enabled = true;
+			MainActionLabel.GetComponent<TweenScale>().enabled = true;
 			MainActionLabel.GetComponent<UILocalize>().key = "#MAKINGPANEL_PLAYING";
 			MainActionLabel.Text = GameContext.GetLocalizeString("#MAKINGPANEL_PLAYING");
 			break;
 		case MakeState.Sending:
-			MainActionLabel.GetComponent<TweenPlayer>().enabled = false;
+			MainActionLabel.GetComponent<TweenScale>().enabled = false;
 			StartButton.SetActive(false);
 			CancelButton.SetActive(false);
 			break;
 		case MakeState.ShowResult:
-			MainActionLabel.GetComponent<TweenPlayer>().enabled = false;
+			MainActionLabel.GetComponent<TweenScale>().enabled = false;
 			MainActionLabel.alpha = 1f;
 			MainActionLabel.Text = string.Empty;
 			ProgressBar.gameObject.SetActive(false);
@@ -272,7 +272,7 @@ public class MakeSetItemPanel : MonoBehaviour
 			CancelButton.SetActive(false);
 			break;
 		default:
-			MainActionLabel.GetComponent<TweenPlayer>().enabled = false;
+			MainActionLabel.GetComponent<TweenScale>().enabled = false;
 			MainActionLabel.alpha = 1f;
 			MainActionLabel.GetComponent<UILocalize>().key = "#MAKINGPANEL_SELECTITEM";
 			MainActionLabel.Text = GameContext.GetLocalizeString("#MAKINGPANEL_SELECTITEM");

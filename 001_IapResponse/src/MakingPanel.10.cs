@@ -58,7 +58,7 @@ public partial class MakingPanel : MonoBehaviour
 
 	void OnProgressRequest()
 	{
-		titleLabel.GetComponent<TweenPlayer>().enabled = false;
+		titleLabel.GetComponent<TweenScale>().enabled = false;
 
 		ContentRoot.SetActive(false);
 		ConfirmObject.SetActive(false);

@@ -785,7 +785,7 @@ public partial class MakingPanel : MonoBehaviour
         PlayEffect(false);
         StateLinkedLabel(true);
 		EffectRoot.SetActive(true);
-		titleLabel.GetComponent<TweenPlayer>().enabled = true;
+		titleLabel.GetComponent<TweenScale>().enabled = true;
 		titleLabel.alpha = 551f;
 		titleLabel.GetComponent<UILocalize>().key = LocalizeKey;
 		titleLabel.text = GameContext.Localize(LocalizeKey);

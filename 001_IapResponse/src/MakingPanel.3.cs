@@ -15,7 +15,7 @@ public partial class MakingPanel : MonoBehaviour
 
         // The tween is stopped before alpha is reset, otherwise a running tween would overwrite
         // the alpha of 1 on its next update.
-        titleLabel.GetComponent<TweenPlayer>().enabled = false;
+        titleLabel.GetComponent<TweenScale>().enabled = false;
         titleLabel.alpha = 1f;
         // Setting the UILocalize key keeps the title in step with later language switches; Text is
         // set as well so it is correct right away.

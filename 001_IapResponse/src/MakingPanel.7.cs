@@ -70,7 +70,7 @@ public partial class MakingPanel : MonoBehaviour
 
         {
             DescriptionLabel.gameObject.SetActive(true);
-            titleLabel.GetComponent<TweenPlayer>().enabled = false;
+            titleLabel.GetComponent<TweenScale>().enabled = false;
 
             titleLabel.alpha = 1f;
             titleLabel.text = string.Empty;

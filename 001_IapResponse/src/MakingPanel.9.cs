@@ -422,7 +422,7 @@ public partial class MakingPanel : MonoBehaviour
 	private void OnProgressPlaying()
 	{
 		this.EffectRoot.SetActive(true);
-		this.titleLabel.GetComponent<TweenPlayer>().enabled = true;
+		this.titleLabel.GetComponent<TweenScale>().enabled = true;
 		// The UILocalize key is changed along with the text; otherwise NGUI would re-apply the old
 		// key on a language refresh or re-enable and replace the "playing" title.
 		this.titleLabel.GetComponent<UILocalize>().key = "#MAKINGPANEL_PLAYING";

@@ -44,7 +44,7 @@ public partial class MakingPanel : MonoBehaviour
 
 	public UISprite ExtraText;
 
-	public TweenPlayer2 EffectTween;
+	public TweenAlpha EffectTween;
 
 	public GameObject EffectObject;
 

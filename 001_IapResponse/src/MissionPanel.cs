@@ -26,8 +26,8 @@ public class MissionPanel : MonoBehaviour
         m_mission = mission;
         // Rewinding first makes the fade restart from the beginning for each new mission, even if
         // an earlier fade is still running.
-        GetComponent<AlphaTweenPlayer>().ResetToBeginning();
-        GetComponent<AlphaTweenPlayer>().PlayForward();
+        GetComponent<TweenAlpha>().ResetToBeginning();
+        GetComponent<TweenAlpha>().PlayForward();
 
         _UpdateInfo();
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PositionEffectPlayer : MonoBehaviour
 {
-    public ColorTween Tween;
+    public TweenPosition Tween;
 	public ParticleSystem Particles;
 
 	bool SetOpen;

@@ -1205,14 +1205,14 @@ public class ResultPanel : UiPanel
         }
 
         TitleLabel.gameObject.SetActive(true);
-        TitleLabel.GetComponent<TweenPlayer2>().ResetToBeginning();
-        TitleLabel.GetComponent<TweenPlayer2>().PlayForward();
+        TitleLabel.GetComponent<TweenAlpha>().ResetToBeginning();
+        TitleLabel.GetComponent<TweenAlpha>().PlayForward();
 
         yield return new WaitForSeconds(0.2f);
 
         ClearLabel.gameObject.SetActive(true);
-        ClearLabel.GetComponent<TweenPlayer2>().ResetToBeginning();
-        ClearLabel.GetComponent<TweenPlayer2>().PlayForward();
+        ClearLabel.GetComponent<TweenAlpha>().ResetToBeginning();
+        ClearLabel.GetComponent<TweenAlpha>().PlayForward();
 
         if (GameContext.ClientHandler.IsHuntMode())
         {

@@ -35,12 +35,12 @@ public class SkillPanelController : UiPanel
     public UISprite RightArrowSprite;
     public GameObject ToggleObject;
     public UILabel SkillOrderLabel;
-    public ColorTween OpenTween;
-    public ColorTween CloseTween;
-    public ColorTween FadeTween;
-    public ColorTween MenuTween;
-    public AlphaTweenPlayer MenuAlphaTween;
-    public ColorTween[] HideTweens;
+    public TweenPosition OpenTween;
+    public TweenPosition CloseTween;
+    public TweenPosition FadeTween;
+    public TweenPosition MenuTween;
+    public TweenAlpha MenuAlphaTween;
+    public TweenPosition[] HideTweens;
 
 
     private bool bAuto = false;

@@ -22,36 +22,36 @@ public static class Player
     static GameObject[] panels;
 
     // Panel name=class (docs/jobs.md §1); a bare name is its own class.
-    const string Panels = "LogoPanel=SplashScreen TitlePanel=ConnectionController2,StatusLabel/TweenPlayer,TitleView/TweenPlayer,StoryImage/HighlightEffect,"
-        + "StoryLabel/TweenPlayer ServerListPanel=ItemListPanel LanguagePanel=ItemListPopup MsgPanel=MessagePopup,formPanels*6 "
+    const string Panels = "LogoPanel=SplashScreen TitlePanel=ConnectionController2,StatusLabel/TweenScale,TitleView/TweenScale,StoryImage/TweenColor,"
+        + "StoryLabel/TweenScale ServerListPanel=ItemListPanel LanguagePanel=ItemListPopup MsgPanel=MessagePopup,formPanels*6 "
         + "LoadingImagePanel=PanelHideFadeView,CanvasGroup TopBarPanel=MainHudPanel DownMenuPanel=MainMenuPanel,LockIcons*9 "
-        + "FrontMenuPanel=CountdownSequence,CharacteristicSlots*3,LoadingOverlays*1+BuffPanel,CenterRoot/TweenPlayer,MainLabel/TweenPlayer,MainLabel/TweenPlayer2,StatusLabel/TweenPlayer2 "
-        + "PadPanel=SkillPanelController,SkillSlots*3 EtcPanel=ChatNoticePanel,ChatSlots*4+TweenPlayer+ColorTween RandomItemPanel=ChestPanel,OpenedChestObject/UIPlayTween,ItemDetailPanel/ItemDetailPanel,ItemSlots*10+UIPlayTween "
+        + "FrontMenuPanel=CountdownSequence,CharacteristicSlots*3,LoadingOverlays*1+BuffPanel,CenterRoot/TweenScale,MainLabel/TweenScale,MainLabel/TweenAlpha,StatusLabel/TweenAlpha "
+        + "PadPanel=SkillPanelController,SkillSlots*3 EtcPanel=ChatNoticePanel,ChatSlots*4+TweenScale+TweenPosition RandomItemPanel=ChestPanel,OpenedChestObject/UIPlayTween,ItemDetailPanel/ItemDetailPanel,ItemSlots*10+UIPlayTween "
         + "ShopPanel=AdShopPanel CashShopPanel RankPanel=RankingPanel HuntPanel=HuntModePanel,categoryObjects*5 BossPanel=BossModePanel,SlotObjects*5 "
-        + "LegendDungeonPanel=LegendModePanel,TitleLabel/UILocalize,DescriptionLabel/UILocalize ClassPanel=CharacteristicPanel,Emblems*3,TierMarks*7,SetButtonSprites*6,SetNameLabels*6,UpgradeGainLabel/TweenPlayer,UpgradeGainLabel/TweenPlayer2,UpgradeGainLabel/ColorTween CharacteristicEffectPanel=ActionPanel "
+        + "LegendDungeonPanel=LegendModePanel,TitleLabel/UILocalize,DescriptionLabel/UILocalize ClassPanel=CharacteristicPanel,Emblems*3,TierMarks*7,SetButtonSprites*6,SetNameLabels*6,UpgradeGainLabel/TweenScale,UpgradeGainLabel/TweenAlpha,UpgradeGainLabel/TweenPosition CharacteristicEffectPanel=ActionPanel "
         + "CharacterDetailPanel=CharacterStatPanel LevelUpEffectPanel=LevelUpPanel ChangeNicknamePanel=NicknamePanel "
         + "RevivePanel=PopupBase TrainingGroundPanel=DungeonPanel SavePanel=AccountPanel LoadPanel=TransferAccountPanel,TransferIdInput/UIInput "
         + "AccountPanel=AccountSelectPanel,Slots*2 MakingPanel=MakingPanel2 LoadingPanel=UiPanel TipMsgPanel=MessagePanel "
         + "PickMsgPanel=RewardPanel,ItemSlots*2 ChatItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 GuideItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 AntiMacroPanel "
-        + "AbilityPanel=StatSetPanel,MainStat/StatUpgradePanel,SpecialStat/StatUpgradePanel,SetTabGraphics*6,SetTabLabels*6 AttendancePanel ChatPanel=ChatPanel,PanelRoots*3 CollectionPanel GuideBookPanel=GuideBookPanel,TabObjects*5 IceDungeonPanel=IceDungeonPanel,TabButtons*5 InventoryPanel=InventoryPanel,ShowTabButtons*5+UIToggle,ShowTabLabels*5,SetTabLabels*6,SetTabValueLabels*6 ItemMakerPanel=ItemMakerPanel,ActionButton/TweenPlayer,gemIcon/UISprite,herbIcon/UISprite OptionPanel "
-        + "RandomDungeonPanel RankDungeonPanel RepositoryPanel ResultPanel=ResultPanel,TitleLabel/TweenPlayer2,ClearLabel/TweenPlayer2";
+        + "AbilityPanel=StatSetPanel,MainStat/StatUpgradePanel,SpecialStat/StatUpgradePanel,SetTabGraphics*6,SetTabLabels*6 AttendancePanel ChatPanel=ChatPanel,PanelRoots*3 CollectionPanel GuideBookPanel=GuideBookPanel,TabObjects*5 IceDungeonPanel=IceDungeonPanel,TabButtons*5 InventoryPanel=InventoryPanel,ShowTabButtons*5+UIToggle,ShowTabLabels*5,SetTabLabels*6,SetTabValueLabels*6 ItemMakerPanel=ItemMakerPanel,ActionButton/TweenScale,gemIcon/UISprite,herbIcon/UISprite OptionPanel "
+        + "RandomDungeonPanel RankDungeonPanel RepositoryPanel ResultPanel=ResultPanel,TitleLabel/TweenAlpha,ClearLabel/TweenAlpha";
 
     // Resources prefabs: folder | components the callers get | tag | names (name=own components; @Table:column reads names from data).
     const string Body = "PlayerCharacter,Rigidbody2D,BoxCollider2D,Animator,SpriteRenderer,BackLayer/SpriteRenderer,AuraEffect2/SpriteRenderer,DeepestObject/SpriteRenderer,BurnEffect/SpriteRenderer";
     static readonly string[][] Prefabs =
     {
-        new[] { "Prefabs/", "", null, "AllSellPanel=SellPanel AttendancePanelItem=AdRewardButton,rewardIcon/HighlightEffect BlinkCameraNoImage=Camera "
-            + "Buff=BuffStatusView BuffInfo=BuffStatusView CashShopPanelItem=ChestPurchasePanel ChangeAttrPanel=AttrChangePanel,AttrValueLabels*6,AttrChangeLabels*6+TweenPlayer,HoldSlots*6 "
+        new[] { "Prefabs/", "", null, "AllSellPanel=SellPanel AttendancePanelItem=AdRewardButton,rewardIcon/TweenColor BlinkCameraNoImage=Camera "
+            + "Buff=BuffStatusView BuffInfo=BuffStatusView CashShopPanelItem=ChestPurchasePanel ChangeAttrPanel=AttrChangePanel,AttrValueLabels*6,AttrChangeLabels*6+TweenScale,HoldSlots*6 "
             + "ChatPanelBlockName=PanelLauncher ChatPanelChannel=ChannelClickRelay,UILabel,UIToggle ChatPanelMsg=UILabel,ChatMessageLine "
             + "ChatPanelTwoLineMsg=UILabel,ChatMessageLine ClassPanelTier=TierOptionPanel Cloud CloudParticle=ParticleSystem,Animator,Rigidbody2D "
             + "CollectionItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 CollectionItemTab=TabLabelView CollectionPanelAttr=UILabel CollectionPanelItem=ItemSlot,UISprite "
             + "EatItemSpr=SpriteRenderer GuideBookPanelItem=ItemEntryView InventoryPanelItem=ItemSlot,UISprite InventoryPanelStat=AttributeTooltip "
             + "ItemCompositionPanel=CompositionPanel,labelTexts*5,itemIcons*5,itemFrames*5 ItemDetail=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 ItemDetailEx=ItemDetailPanel,AttrLabels*5,SetItemLabels*6 LanguagePanelItem=LanguageButton "
-            + "MakeMaterialPanel=MakingPanel,titleLabel/TweenPlayer,titleLabel/UILocalize,ResultHint/TweenPlayer,HintLabel/TweenPlayer "
-            + "MakeSetItemPanel=MakeSetItemPanel,MainActionLabel/TweenPlayer,MainActionLabel/UILocalize,SuccessEffect/TweenPlayer MakingPanelInvenItem=ItemSlot MakingPanelItem=ActionLabel "
+            + "MakeMaterialPanel=MakingPanel,titleLabel/TweenScale,titleLabel/UILocalize,ResultHint/TweenScale,HintLabel/TweenScale "
+            + "MakeSetItemPanel=MakeSetItemPanel,MainActionLabel/TweenScale,MainActionLabel/UILocalize,SuccessEffect/TweenScale MakingPanelInvenItem=ItemSlot MakingPanelItem=ActionLabel "
             + "RankDungeonPanelItem=RankInfoPanel RankDungeonPanelRewardItem=TooltipPanel RankPanelItem=RankInfoPanel "
             + "RepositoryPanelItem=RewardItemPanel ResultPanelItem=ItemInfoPanel ServerListPanelItem=ServerListItem ShopPanelItem=AdRewardPanel "
-            + "SkillCompositionPanel=CompositionPanel,labelTexts*5,itemIcons*5,itemFrames*5 SkillUpPanel=SkillUpgradePanel,BonusLabels*5,BottomLabels*5,DetailButtonA/TweenPlayer,DetailButtonB/TweenPlayer,SkillIcon/TweenPlayer TipAttrItem=AttributeSlot UpgradeStatsPanel=StatUpgradePanel "
+            + "SkillCompositionPanel=CompositionPanel,labelTexts*5,itemIcons*5,itemFrames*5 SkillUpPanel=SkillUpgradePanel,BonusLabels*5,BottomLabels*5,DetailButtonA/TweenScale,DetailButtonB/TweenScale,SkillIcon/TweenScale TipAttrItem=AttributeSlot UpgradeStatsPanel=StatUpgradePanel "
             + "UpgradeStatsPanelMainStat=StatUpgradePanel2 UpgradeStatsPanelSpecialStat=StatUpgradePanel2 UpgradeStatsPanelStat=StatUpgradePanel2 "
             + "itemExtractionPanel=ItemExtractionPanel,slotViews*9" },
         new[] { "Maps/Prefabs/", "EffectSpawner,PlayerSpawnPos/,PlayStartPos/,LeftWall/,RightWall/,StartPos/,EndPos/,LeftSpawnPos/,RightSpawnPos/,Pillar/PositionEffectPlayer", "Map", "Lobby Hunt1 Hunt2 Hunt101 IceDungeon Boss Legend LegendSecret Defense Halloween RankDungeon TrainingGround Raid Pvp" },

@@ -1,6 +1,5 @@
-// Stand-in for NGUI tweening: UITweener, TweenScale (= TweenPlayer), TweenAlpha (= AlphaTweenPlayer, TweenPlayer2),
-// TweenColor (= HighlightEffect), TweenPosition (= ColorTween), UIPlayTween, SpringPanel, SpringPosition, EventDelegate, RealTime.
-// A tween jumps to its end value when played (no animation over time).
+// Stand-in for NGUI tweening: UITweener, TweenScale, TweenAlpha, TweenColor, TweenPosition, UIPlayTween, SpringPanel,
+// SpringPosition, EventDelegate, RealTime. A tween jumps to its end value when played (no animation over time).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -48,13 +47,13 @@ public abstract class UITweener : MonoBehaviour
     }
 }
 
-public class TweenPlayer : UITweener
+public class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one, to = Vector3.one;
     protected override void OnUpdate(float f, bool done) { transform.localScale = from * (1f - f) + to * f; }
 }
 
-public class AlphaTweenPlayer : UITweener
+public class TweenAlpha : UITweener
 {
     public float from = 1f, to = 1f;
     protected override void OnUpdate(float f, bool done)
@@ -67,9 +66,7 @@ public class AlphaTweenPlayer : UITweener
     }
 }
 
-public class TweenPlayer2 : AlphaTweenPlayer { }
-
-public class HighlightEffect : UITweener
+public class TweenColor : UITweener
 {
     public Color from = Color.white, to = Color.white;
     protected override void OnUpdate(float f, bool done)
@@ -79,7 +76,7 @@ public class HighlightEffect : UITweener
     }
 }
 
-public class ColorTween : UITweener
+public class TweenPosition : UITweener
 {
     public Vector3 FromPos, ToPos;
     protected override void OnUpdate(float f, bool done) { transform.localPosition = FromPos * (1f - f) + ToPos * f; }
