@@ -10,7 +10,7 @@ public class AddressBookPanel : MonoBehaviour
     public SA_Label ChatNameLabel;
     public SA_Label CountryLabel;
 
-    private List<Contact> contacts = new List<Contact>();
+    private List<AndroidContactInfo> contacts = new List<AndroidContactInfo>();
 
 
 	void OnContactsLoaded() {
@@ -24,7 +24,7 @@ public class AddressBookPanel : MonoBehaviour
 
 		// Only the first contact fills the labels because of the break; an empty list leaves them
 		// unchanged.
-		foreach(Contact contact in contacts) {
+		foreach(AndroidContactInfo contact in contacts) {
             NameLabel.text = "Name " + contact.FullName;
             PhoneLabel.text = "Phone " + contact.PhoneNumbers;
             NoteField.text = "Note " + contact.Note;

@@ -2,20 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-public class AndroidManifest : ManifestElement
+public class AndroidManifest : AN_BaseTemplate
 {
-	private ApplicationElement application;
+	private AN_ApplicationTemplate application;
 
-	private List<PermissionEntry> permissions;
+	private List<AN_PropertyTemplate> permissions;
 
-	public ApplicationElement Application => application;
+	public AN_ApplicationTemplate Application => application;
 
-	public List<PermissionEntry> Permissions => permissions;
+	public List<AN_PropertyTemplate> Permissions => permissions;
 
 	public AndroidManifest()
 	{
-		application = new ApplicationElement();
-		permissions = new List<PermissionEntry>();
+		application = new AN_ApplicationTemplate();
+		permissions = new List<AN_PropertyTemplate>();
 	}
 
 	public override void ToXmlElement(XmlDocument document, XmlElement element)
@@ -26,7 +26,7 @@ public class AndroidManifest : ManifestElement
 		XmlElement xmlElement = document.CreateElement("application");
 		application.ToXmlElement(document, xmlElement);
 		element.AppendChild(xmlElement);
-		foreach (PermissionEntry item in Permissions)
+		foreach (AN_PropertyTemplate item in Permissions)
 		{
 			XmlElement xmlElement2 = document.CreateElement("uses-permission");
 			item.ToXmlElement(document, xmlElement2);
@@ -36,7 +36,7 @@ public class AndroidManifest : ManifestElement
 
 	public bool HasPermission(string name)
 	{
-		foreach (PermissionEntry item in Permissions)
+		foreach (AN_PropertyTemplate item in Permissions)
 		{
 			// Exact, case-sensitive name match.
 			if (item.Name.Equals(name))
@@ -54,7 +54,7 @@ public class AndroidManifest : ManifestElement
 			// Removing from the list inside the foreach would break its enumeration, so each pass
 			// removes one match, breaks out, and the outer loop rescans until no duplicates
 			// remain.
-			foreach (PermissionEntry item in Permissions)
+			foreach (AN_PropertyTemplate item in Permissions)
 			{
 				if (item.Name.Equals(name))
 				{
@@ -65,23 +65,23 @@ public class AndroidManifest : ManifestElement
 		}
 	}
 
-	public void AddPermission(PermissionEntry permission)
+	public void AddPermission(AN_PropertyTemplate permission)
 	{
 		permissions.Add(permission);
 	}
 
-	public void RemovePermission(PermissionEntry permission)
+	public void RemovePermission(AN_PropertyTemplate permission)
 	{
 		permissions.Remove(permission);
 	}
 
 	public void AddPermission(string name)
 	{
-		// Only this overload skips names already present; AddPermission(PermissionEntry) appends
+		// Only this overload skips names already present; AddPermission(AN_PropertyTemplate) appends
 		// duplicates.
 		if (!HasPermission(name))
 		{
-			PermissionEntry permission = new PermissionEntry("uses-permission");
+			AN_PropertyTemplate permission = new AN_PropertyTemplate("uses-permission");
 			permission.Name = name;
 			AddPermission(permission);
 		}

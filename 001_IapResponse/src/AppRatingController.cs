@@ -20,7 +20,7 @@ public class AppRatingController : MonoBehaviour
 	}
 
 	private void RateDialogPopUp(){
-		MessageDialog w = MessageDialog.Create ("Rate Us", message, storeLink);
+		AndroidRateUsPopUp w = AndroidRateUsPopUp.Create ("Rate Us", message, storeLink);
 		w.OnComplete += OnRatePopUpClose;
 	}
 
@@ -28,15 +28,15 @@ public class AppRatingController : MonoBehaviour
 		NativeAppBridge.OpenAppRatingPage(storeLink);
 	}
 
-	void OnDialogClose(Season result) {
+	void OnDialogClose(AndroidDialogResult result) {
 		NativeMessageBridge.showMessage("Result", result.ToString() + " button pressed");
 	}
 
-	void OnMessageClose(Season result) {
+	void OnMessageClose(AndroidDialogResult result) {
 		NativeMessageBridge.showMessage("Result", "Message Closed");
 	}
 
-	void OnRatePopUpClose(Season result) {
+	void OnRatePopUpClose(AndroidDialogResult result) {
 		NativeMessageBridge.showMessage("Result", result.ToString() + " button pressed");
 	}
 

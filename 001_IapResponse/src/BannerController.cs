@@ -6,22 +6,22 @@ public class BannerController : MonoBehaviour
 
     // AD UNIT ID 1
     public string BannerUnitId;
-    public BannerPlacement BannerSize = BannerPlacement.Banner;
+    public GADBannerSize BannerSize = GADBannerSize.Banner;
     public TextAnchor BannerAnchor = TextAnchor.LowerCenter;
 
     /// <summary>
     /// Static, so banners outlive the object and scene that created them; no entry is ever removed
     /// here.
     /// </summary>
-    private static Dictionary<string, IBannerView> banners;
+    private static Dictionary<string, GoogleMobileAdBanner> banners;
 
-    public static Dictionary<string, IBannerView> BannerMap
+    public static Dictionary<string, GoogleMobileAdBanner> BannerMap
     {
         get
         {
             if (banners == null)
             {
-                banners = new Dictionary<string, IBannerView>();
+                banners = new Dictionary<string, GoogleMobileAdBanner>();
             }
             return banners;
         }
@@ -66,7 +66,7 @@ public class BannerController : MonoBehaviour
     // ad banner 1
     public void ShowBanner()
 	{
-        IBannerView adBanner;
+        GoogleMobileAdBanner adBanner;
 
         // nếu đã tạo ad truớc đó, không tạo lại nữa mà gọi Show lại
         if (BannerMap.ContainsKey (BannerKey))
@@ -94,7 +94,7 @@ public class BannerController : MonoBehaviour
 		{
 			// The entry stays in the map after hiding, so a later ShowBanner with this key reuses
 			// it.
-			IBannerView adBanner = BannerMap [BannerKey];
+			GoogleMobileAdBanner adBanner = BannerMap [BannerKey];
 			if(adBanner.IsReady)
             {
 				if(adBanner.IsShowing)

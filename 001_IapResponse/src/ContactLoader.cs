@@ -10,9 +10,9 @@ public class ContactLoader : MonoSingleton<ContactLoader>
     static bool loaded = false;
     public static bool IsLoaded { get { return loaded; } }
 
-    private List<Contact> contact = new List<Contact>();
+    private List<AndroidContactInfo> contact = new List<AndroidContactInfo>();
 
-    public List<Contact> Contacts { get { return contact; } }
+    public List<AndroidContactInfo> Contacts { get { return contact; } }
 
     public static event Action ContactsChanged;
 
@@ -55,7 +55,7 @@ public class ContactLoader : MonoSingleton<ContactLoader>
             // Only entries containing "Name" become contacts; others are skipped.
             if (isValid(text))
             {
-                Contact contact = new Contact();
+                AndroidContactInfo contact = new AndroidContactInfo();
                 if (text.Contains("&#&"))
                 {
                     // A record with this separator must hold at least eight fields, or the

@@ -14,7 +14,7 @@ public class GameServicesController
 	private InterstitialState m_interstitialShowingState = InterstitialState.Idle;
 	private bool mbIssuccessInit = false;
 	private bool mbIsInitIAP = false;
-	private IBannerView bannerView;
+	private GoogleMobileAdBanner bannerView;
 
 	private string[] leaderboardIds = new string[1] { "YOUR_LEADERBOARD_ID" };
 	private string[] achievementIds = new string[9]
@@ -69,15 +69,15 @@ public class GameServicesController
 	/// <summary>
 	/// Signs in with the first account in the list. The list must be non-empty here.
 	/// </summary>
-	private void SighDialogComplete(Season result) {
-		if(result == Season.YES) {
+	private void SighDialogComplete(AndroidDialogResult result) {
+		if(result == AndroidDialogResult.YES) {
 			GooglePlayConnection.LegacyInstance.Connect(GooglePlayManager.LegacyInstance.deviceGoogleAccountList[0]);
 		}
 	}
 
-	private void OnPlayerDisconnectedAnswer(Season result)
+	private void OnPlayerDisconnectedAnswer(AndroidDialogResult result)
 	{
-		if(result == Season.YES) {
+		if(result == AndroidDialogResult.YES) {
 			GooglePlayConnection.LegacyInstance.Connect();
 		} else {
 			OnApplicationExit();
@@ -212,9 +212,9 @@ public class GameServicesController
 		GooglePlayManager.LegacyInstance.ShowLeaderBoardsUI();
 	}
 
-	private void OnSpanshotLoadDialogComplete(Season result)
+	private void OnSpanshotLoadDialogComplete(AndroidDialogResult result)
 	{
-		if (result == Season.YES)
+		if (result == AndroidDialogResult.YES)
 		{
 			// The handler is attached before the load starts, and it removes itself. So each Yes
 			// adds exactly one subscription. AvailableGameSaves must be non-empty.
@@ -228,9 +228,9 @@ public class GameServicesController
 		}
 	}
 
-	private void OnSpanshotLoadDialogCompleteEx(Season result)
+	private void OnSpanshotLoadDialogCompleteEx(AndroidDialogResult result)
 	{
-		if (result == Season.YES)
+		if (result == AndroidDialogResult.YES)
 		{
 			GooglePlaySavedGamesManager.ActionGameSaveLoaded += ActionGameSaveLoadedEx;
 			SnapshotMetadata data = GooglePlaySavedGamesManager.LegacyInstance.AvailableGameSaves[0];
@@ -652,7 +652,7 @@ public class GameServicesController
 
 	void OnInAppRequest(string sku)
 	{
-		AndroidAdMobController.LegacyInstance.RecordInAppResolution(Quality.ok);
+		AndroidAdMobController.LegacyInstance.RecordInAppResolution(GADInAppResolution.ok);
 	}
 
 	/// <summary>
@@ -690,7 +690,7 @@ public class GameServicesController
 
 	public  void CreateBanner()
 	{
-		bannerView = AndroidAdMobController.LegacyInstance.CreateAdBanner(TextAnchor.UpperLeft, BannerPlacement.FULL_BANNER);
+		bannerView = AndroidAdMobController.LegacyInstance.CreateAdBanner(TextAnchor.UpperLeft, GADBannerSize.FULL_BANNER);
 	}
 
 	public void ShowBanner()

@@ -153,11 +153,11 @@ public class MonetizationManager
         popUpGUI.onPressED += this.onRatePopUpClose;
     }
 
-    private void onRatePopUpClose (Season a)
+    private void onRatePopUpClose (AndroidDialogResult a)
     {
         // Touch input is turned back on whichever button was pressed; only Yes also sets the
         // review flag and opens the store page.
-        if (a == Season.YES) {
+        if (a == AndroidDialogResult.YES) {
             GameContext.Options.Review = true;
             GameContext.IsTouchActive = true;
             UnityEngine.Application.OpenURL ("market://details?id=com.caldano.everyrun");
@@ -175,12 +175,12 @@ public class MonetizationManager
         Analytics popUpGUI = Analytics.Create ("Timeout", "Game Server is off. please try later or check your network.");
     }
 
-    private void OnAskConnectTryAgainClose (Season a)
+    private void OnAskConnectTryAgainClose (AndroidDialogResult a)
     {
         switch (a) {
-        case Season.YES:
+        case AndroidDialogResult.YES:
             break;
-        case Season.NO:
+        case AndroidDialogResult.NO:
             break;
         }
     }
@@ -196,9 +196,9 @@ public class MonetizationManager
     {
     }
 
-    private void onQuitDialogClose (Season a)
+    private void onQuitDialogClose (AndroidDialogResult a)
     {
-        if (a == Season.YES) {
+        if (a == AndroidDialogResult.YES) {
             UnityEngine.Application.OpenURL ("market://details?id=com.caldano.everyrun");
         }
     }

@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class PackageInfoLoader : MonoSingleton<PackageInfoLoader>
 {
-    public PackageAppInfo CurrentPackageInfo = new PackageAppInfo();
+    public AN_PackageInfo CurrentPackageInfo = new AN_PackageInfo();
     /// <summary>
     /// The empty handler keeps Invoke from hitting null when nobody has subscribed.
     /// </summary>
-    public static event System.Action<PackageAppInfo> PackageInfoLoaded = delegate { };
+    public static event System.Action<AN_PackageInfo> PackageInfoLoaded = delegate { };
 
     public void LoadPackageInfo()
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 public class PermissionPolicy : PolicyBase
 {
 
-	public Dictionary<Option, ParseResult> PermissionLevels
+	public Dictionary<AN_Permission, ParseResult> PermissionLevels
 	{
 		get
 		{
@@ -17,7 +17,7 @@ public class PermissionPolicy : PolicyBase
 		int j = 0;
 		foreach (string name in list)
 		{
-			Option p = PermissionRegistry.GetPermissionByName(name);
+			AN_Permission p = PermissionRegistry.GetPermissionByName(name);
 			// Pairs by index with list, so rights needs at least as many entries.
 			int rightsNumber = Convert.ToInt32(rights[j]);
 			// Two names resolving to the same permission make Add throw.
@@ -26,5 +26,5 @@ public class PermissionPolicy : PolicyBase
 		}
 	}
 
-	private Dictionary<Option, ParseResult> levels = new Dictionary<Option, ParseResult>();
+	private Dictionary<AN_Permission, ParseResult> levels = new Dictionary<AN_Permission, ParseResult>();
 }

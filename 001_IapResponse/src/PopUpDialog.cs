@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PopUpDialog : PopUpBase {
+public class PopUpDialog : BaseAndroidPopup {
 
 	public string PrimaryLabel;
 	public string SecondaryLabel;
@@ -33,10 +33,10 @@ public class PopUpDialog : PopUpBase {
 		// below.
 		switch (anInt) {
 		case 0:
-			DispatchAction(Season.Yes);
+			DispatchAction(AndroidDialogResult.Yes);
 			break;
 		case 1:
-			DispatchAction(Season.No);
+			DispatchAction(AndroidDialogResult.No);
 			break;
 		}
 		Destroy(this.gameObject); 

@@ -201,16 +201,16 @@ public static class AN_GoogleAnalyticsProxy
     public static void CreateItem(string id, string name, string sku, string category, string price, string quantity, string currency) { Add("item", id, name, sku, category, price, quantity, currency); }
 }
 
-// Popups (AndroidDialogResult = Season, BaseAndroidPopup = PopUpBase, AndroidMessage = Analytics, AndroidRateUsPopUp = MessageDialog).
-public enum Season { YES, NO, Yes = YES, No = NO }
+// Popups (AndroidDialogResult, BaseAndroidPopup, AndroidMessage = Analytics, AndroidRateUsPopUp).
+public enum AndroidDialogResult { YES, NO, Yes = YES, No = NO }
 
-public class PopUpBase : MonoBehaviour
+public class BaseAndroidPopup : MonoBehaviour
 {
     public string yesButtonTitle = "", noButtonTitle = "";
-    public event Action<Season> ActionComplete = delegate { };
-    public event Action<Season> OnComplete = delegate { };
-    public event Action<Season> onPressED = delegate { };
-    protected void DispatchAction(Season result)
+    public event Action<AndroidDialogResult> ActionComplete = delegate { };
+    public event Action<AndroidDialogResult> OnComplete = delegate { };
+    public event Action<AndroidDialogResult> onPressED = delegate { };
+    protected void DispatchAction(AndroidDialogResult result)
     {
         ActionComplete(result);
         OnComplete(result);
@@ -218,7 +218,7 @@ public class PopUpBase : MonoBehaviour
     }
 }
 
-public class Analytics : PopUpBase
+public class Analytics : BaseAndroidPopup
 {
     public event Action ActionClosed = delegate { };
     public static Analytics Create(string title, string message)
@@ -232,17 +232,17 @@ public class Analytics : PopUpBase
     public void onPopUpCallBack(string data)
     {
         ActionClosed();
-        DispatchAction(Season.YES);
+        DispatchAction(AndroidDialogResult.YES);
         Destroy(gameObject);
     }
 }
 
-public class MessageDialog : PopUpBase
+public class AndroidRateUsPopUp : BaseAndroidPopup
 {
     public string url = "";
-    public static MessageDialog Create(string title, string message, string url)
+    public static AndroidRateUsPopUp Create(string title, string message, string url)
     {
-        MessageDialog m = new GameObject("AndroidPopUp").AddComponent<MessageDialog>();
+        AndroidRateUsPopUp m = new GameObject("AndroidPopUp").AddComponent<AndroidRateUsPopUp>();
         m.yesButtonTitle = title;
         m.noButtonTitle = message;
         m.url = url;
@@ -251,8 +251,8 @@ public class MessageDialog : PopUpBase
     }
     public void onPopUpCallBack(string data)
     {
-        Season s = (Season)System.Convert.ToInt32(data);
-        if (s == Season.YES) Application.OpenURL(url);
+        AndroidDialogResult s = (AndroidDialogResult)System.Convert.ToInt32(data);
+        if (s == AndroidDialogResult.YES) Application.OpenURL(url);
         DispatchAction(s);
         Destroy(gameObject);
     }
@@ -280,7 +280,7 @@ public class NotificationInfo
     public bool Vibration, ShowIfAppForeground = true;
 }
 
-// Address book and package info (AndroidContactInfo = Contact, AN_PackageInfo = PackageAppInfo): there is no address book,
+// Address book and package info (AndroidContactInfo, AN_PackageInfo): there is no address book,
 // so contacts come back empty; the package is the running program ("versionName|versionCode|package|lastUpdate|sharedUserId|sharedUserLabel").
 public static class ContactService
 {
@@ -303,7 +303,7 @@ public class ContactEmail { public string Address = "", Type = ""; }
 public class ContactChat { public string name = "", Type = ""; }
 public class ContactAddress { public string Street = "", City = "", State = "", PostalCode = "", Country = "", Type = ""; }
 
-public class Contact
+public class AndroidContactInfo
 {
     public string Id = "", RecIndex = "", Photo = "", FullName = "", PhoneNumbers = "", Note = "";
     public ContactEmail Email = new ContactEmail();
@@ -316,30 +316,30 @@ public class Contact
     public DetailInfo TimePack = new DetailInfo();
 }
 
-public class PackageAppInfo
+public class AN_PackageInfo
 {
     public string packageName = "", versionName = "", versionCode = "", sharedUserId = "", sharedUserLabel = "";
     public long lastUpdateTime;
 }
 
-// Manifest templates (AN_BaseTemplate = ManifestElement, AN_ApplicationTemplate, AN_PropertyTemplate, AN_Permission = Option).
-public abstract class ManifestElement
+// Manifest templates (AN_BaseTemplate, AN_ApplicationTemplate, AN_PropertyTemplate, AN_Permission).
+public abstract class AN_BaseTemplate
 {
     const string AndroidNs = "http://schemas.android.com/apk/res/android";
     public readonly Dictionary<string, string> Values = new Dictionary<string, string>();
-    public readonly List<KeyValuePair<string, ManifestElement>> Properties = new List<KeyValuePair<string, ManifestElement>>();
+    public readonly List<KeyValuePair<string, AN_BaseTemplate>> Properties = new List<KeyValuePair<string, AN_BaseTemplate>>();
     public virtual void ToXmlElement(XmlDocument doc, XmlElement parent)
     {
         AddAttributesToXml(doc, parent, this);
         AddPropertiesToXml(doc, parent, this);
     }
-    public void AddAttributesToXml(XmlDocument doc, XmlElement parent, ManifestElement el)
+    public void AddAttributesToXml(XmlDocument doc, XmlElement parent, AN_BaseTemplate el)
     {
         foreach (KeyValuePair<string, string> v in el.Values) parent.SetAttribute(v.Key, AndroidNs, v.Value);
     }
-    public void AddPropertiesToXml(XmlDocument doc, XmlElement parent, ManifestElement el)
+    public void AddPropertiesToXml(XmlDocument doc, XmlElement parent, AN_BaseTemplate el)
     {
-        foreach (KeyValuePair<string, ManifestElement> p in el.Properties)
+        foreach (KeyValuePair<string, AN_BaseTemplate> p in el.Properties)
         {
             XmlElement child = doc.CreateElement(p.Key);
             p.Value.ToXmlElement(doc, child);
@@ -348,12 +348,12 @@ public abstract class ManifestElement
     }
 }
 
-public class ApplicationElement : ManifestElement { }
+public class AN_ApplicationTemplate : AN_BaseTemplate { }
 
-public class PermissionEntry : ManifestElement
+public class AN_PropertyTemplate : AN_BaseTemplate
 {
     public readonly string Tag;
-    public PermissionEntry(string tag) { Tag = tag; }
+    public AN_PropertyTemplate(string tag) { Tag = tag; }
     public string Name
     {
         get { string n; return Values.TryGetValue("name", out n) ? n : ""; }
@@ -362,24 +362,24 @@ public class PermissionEntry : ManifestElement
 }
 
 // A permission is known by its name; each name gets its own value.
-public enum Option { }
+public enum AN_Permission { }
 
 public static class PermissionRegistry
 {
-    static readonly Dictionary<string, Option> sIds = new Dictionary<string, Option>();
-    public static Option GetPermissionByName(string name)
+    static readonly Dictionary<string, AN_Permission> sIds = new Dictionary<string, AN_Permission>();
+    public static AN_Permission GetPermissionByName(string name)
     {
-        Option o;
-        if (!sIds.TryGetValue(name, out o)) sIds[name] = o = (Option)(sIds.Count + 1);
+        AN_Permission o;
+        if (!sIds.TryGetValue(name, out o)) sIds[name] = o = (AN_Permission)(sIds.Count + 1);
         return o;
     }
 }
 
-// AdMob (AndroidAdMobController, GoogleMobileAdBanner = IBannerView, GADBannerSize = BannerPlacement, GADInAppResolution = Quality).
-public enum BannerPlacement { Banner, FULL_BANNER }
-public enum Quality { ok }
+// AdMob (AndroidAdMobController, GoogleMobileAdBanner, GADBannerSize, GADInAppResolution).
+public enum GADBannerSize { Banner, FULL_BANNER }
+public enum GADInAppResolution { ok }
 
-public interface IBannerView
+public interface GoogleMobileAdBanner
 {
     bool IsReady { get; }
     bool IsShowing { get; }
@@ -389,12 +389,12 @@ public interface IBannerView
     void Refresh();
 }
 
-public class AdMobBanner : IBannerView
+public class AdMobBanner : GoogleMobileAdBanner
 {
     public readonly TextAnchor Anchor;
-    public readonly BannerPlacement Size;
+    public readonly GADBannerSize Size;
     bool mShowing;
-    public AdMobBanner(TextAnchor anchor, BannerPlacement size) { Anchor = anchor; Size = size; mShowing = true; }
+    public AdMobBanner(TextAnchor anchor, GADBannerSize size) { Anchor = anchor; Size = size; mShowing = true; }
     public bool IsReady => true;
     public bool IsShowing => mShowing;
     public bool AutoRefresh { get; set; }
@@ -414,14 +414,14 @@ public class AndroidAdMobController : MonoSingleton<AndroidAdMobController>
     public bool IsInited { get; private set; }
     public string BannersUunitId { get; private set; }
     public string InterstisialUnitId { get; private set; }
-    public Quality LastInAppResolution { get; private set; }
-    public readonly List<IBannerView> Banners = new List<IBannerView>();
+    public GADInAppResolution LastInAppResolution { get; private set; }
+    public readonly List<GoogleMobileAdBanner> Banners = new List<GoogleMobileAdBanner>();
     bool mLoaded;
 
     public void Init(string bannerUnitId) { IsInited = true; BannersUunitId = bannerUnitId; if (InterstisialUnitId == null) InterstisialUnitId = bannerUnitId; }
     public void SetBannersUnitID(string id) { BannersUunitId = id; }
     public void SetInterstisialsUnitID(string id) { InterstisialUnitId = id; }
-    public IBannerView CreateAdBanner(TextAnchor anchor, BannerPlacement size)
+    public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size)
     {
         AdMobBanner b = new AdMobBanner(anchor, size);
         Banners.Add(b);
@@ -436,7 +436,7 @@ public class AndroidAdMobController : MonoSingleton<AndroidAdMobController>
         OnInterstitialClosed();
     }
     public void StartInterstitialAd() { LoadInterstitialAd(); ShowInterstitialAd(); }
-    public void RecordInAppResolution(Quality resolution) { LastInAppResolution = resolution; }
+    public void RecordInAppResolution(GADInAppResolution resolution) { LastInAppResolution = resolution; }
 }
 
 // Example UI of the plug-in demos (SA_Label, SA_StatusBar, DefaultPreviewButton = MenuButton, CustomPlayerUIRow, SAOnClickAction).
