@@ -102,7 +102,7 @@ public class AccountTests
                 Assert.Equal(Text(i == 0 ? "#MSG_COUPONREWARD" : "#MSG_DONECOUPON"), Panel<MessagePopup>().bodyLabel.text);
                 game.Tap("MsgPanel", "OnClickOkBtn");
             }
-            Assert.Equal(400, GameContext.Options.PlayerRank);
+            Assert.Equal(400, GameContext.Options.GemBalance);
             Assert.Contains("WELCOME", game.Server.Game.UsedCoupons);
         }
     }
@@ -121,9 +121,9 @@ public class AccountTests
                 game.Tap("ChangeNicknamePanel", "OnClickOkBtn");
                 game.Tap("MsgPanel", "OnClickYesBtn");
                 Assert.Equal(name, GameContext.Options.PlayerName);
-                Assert.Equal(name == "Hero1" ? 300 : 2000, GameContext.Options.PlayerRank);
+                Assert.Equal(name == "Hero1" ? 300 : 2000, GameContext.Options.GemBalance);
                 // The player has bought gems for the paid change.
-                GameContext.Options.PlayerRank = 5000;
+                GameContext.Options.GemBalance = 5000;
             }
             Assert.Equal("Hero2", game.Server.Game.Nickname);
         }
@@ -229,7 +229,7 @@ public class AccountTests
 
             Assert.Equal(0, game.Server.Game.NoAds);
             Assert.Equal(300, game.Server.Game.Money["gem"]);
-            Assert.Equal(300, GameContext.Options.PlayerRank);
+            Assert.Equal(300, GameContext.Options.GemBalance);
         }
     }
 
@@ -255,7 +255,7 @@ public class AccountTests
                 Assert.True(BuffManager.DropRate.HasEventBuff(3));
                 Assert.Equal(2.5f, GameDataTables.ScaleMultiplier);
                 Assert.Equal(777, GameContext.Options.CoinCount);
-                Assert.Equal(55, GameContext.Options.PlayerRank);
+                Assert.Equal(55, GameContext.Options.GemBalance);
                 Assert.Contains("Zed[-]", game.Show());
             }
             finally { GameDataTables.ScaleMultiplier = scale; }

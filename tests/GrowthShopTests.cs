@@ -48,7 +48,7 @@ public class GrowthShopTests
             Assert.Equal("Special stats 1 500", GameObject.Find("SpecialStat").GetComponent<StatUpgradePanel>().levelLabel.text);
 
             Assert.Equal(10000000 - 3000 - 3000000, GameContext.Options.CoinCount);
-            Assert.Equal(10000 - 50, GameContext.Options.PlayerRank);
+            Assert.Equal(10000 - 50, GameContext.Options.GemBalance);
             Assert.Equal(1, game.Server.Game.Stats[0].main_stat_level);
             Assert.Equal(1, game.Server.Game.Stats[0].us_special_stat_level);
         }
@@ -72,7 +72,7 @@ public class GrowthShopTests
             game.Tap("AbilityPanel", "OnClickOkBtn");
 
             Assert.Equal("10", rows[1].ValueLabel.text);
-            Assert.Equal(10000 - 100, GameContext.Options.PlayerRank);
+            Assert.Equal(10000 - 100, GameContext.Options.GemBalance);
             Assert.Equal(0, game.Server.Game.Stats[0].us_str);
             Assert.Equal(10, game.Server.Game.Stats[0].us_dex);
         }
@@ -129,7 +129,7 @@ public class GrowthShopTests
             Assert.True(UiPanel.IsShow("CharacteristicEffectPanel"));
             Assert.Equal("Hunt", Label("CharacteristicEffectPanel", "titleLabel"));
             Assert.True(CharacteristicManager.Instance.GetCharacteristic(2).IsActive);
-            Assert.Equal(10000 - 3000, GameContext.Options.PlayerRank);
+            Assert.Equal(10000 - 3000, GameContext.Options.GemBalance);
 
             game.Tap("CharacteristicEffectPanel", "OnClickCloseBtn");
             game.Tap("ClassPanel", "OnClickUpgradeBtn");
@@ -224,7 +224,7 @@ public class GrowthShopTests
             game.Tap("MsgPanel", "OnClickYesBtn");
 
             Assert.Equal(1000000 + 10000, GameContext.Options.CoinCount);
-            Assert.Equal(10000 - 100, GameContext.Options.PlayerRank);
+            Assert.Equal(10000 - 100, GameContext.Options.GemBalance);
             Assert.Equal(1000000 + 10000, game.Server.Game.Money["gold"]);
         }
     }
@@ -253,12 +253,12 @@ public class GrowthShopTests
         {
             game.Tap("TopBarPanel", "OnClickShopBtn");
             game.Tap("ShopPanel", "OnClickGemBtn");
-            Assert.Equal(10000 + 200, GameContext.Options.PlayerRank);
+            Assert.Equal(10000 + 200, GameContext.Options.GemBalance);
             Assert.Equal("x 200", Label("MsgPanel", "detailCost"));
 
             game.Tap("MsgPanel", "OnClickYesBtn");
             game.Tap("ShopPanel", "OnClickGemBtn");
-            Assert.Equal(10000 + 200, GameContext.Options.PlayerRank);
+            Assert.Equal(10000 + 200, GameContext.Options.GemBalance);
         }
     }
 

@@ -111,7 +111,7 @@ public class HuntTests
         using (GameSession game = new GameSession())
         {
             StageController stage = StartHunt(game);
-            GameContext.Options.PlayerRank = 120;
+            GameContext.Options.GemBalance = 120;
             foreach (string handler in new[] { "OnClickADBtn", "OnClickGemBtn" })
             {
                 stage.Hero.ApplyDamageForCalculatedDamage(0, stage.Hero.CurrentHp * 4, 0, false);
@@ -120,7 +120,7 @@ public class HuntTests
                 WaitFor(game, () => !stage.Hero.IsDead && stage.IsPlaying(), 10);
                 game.Wait(4); // the revive's 3 s of invincibility
             }
-            Assert.Equal(70, GameContext.Options.PlayerRank);
+            Assert.Equal(70, GameContext.Options.GemBalance);
         }
     }
 

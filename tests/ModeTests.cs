@@ -151,7 +151,7 @@ public class ModeTests
             game.Tap("RandomDungeonPanel", "OnClickSelectModBtn", "Defense");
             game.Tap("MsgPanel", "OnClickYesBtn");
             Assert.True(GameContext.ClientHandler.IsDefenseMode());
-            Assert.Equal(4000, GameContext.Options.PlayerRank);
+            Assert.Equal(4000, GameContext.Options.GemBalance);
             Assert.Equal(1, GameContext.Options.GetDateContentsInfo(5).IntValue);
 
             string result = EndRun(game, "EVENT_NotifyDefenseObjectDead");

@@ -33,7 +33,7 @@ public partial class AdRewardButton : MonoBehaviour {
 		msg.ad_type = 10;
 		msg.value = currentReward.RewardId;
 		msg.value2 = 0;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.key = GameContext.Options.EquipCount;
 		msg.herb = GameContext.Options.EventCount;
@@ -58,7 +58,7 @@ public partial class AdRewardButton : MonoBehaviour {
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			break;
 		case 1:
-			GameContext.Options.PlayerRank += this.currentReward.Currency;
+			GameContext.Options.GemBalance += this.currentReward.Currency;
 			MessagePopup.SimpleRewardMsg("#MSG_GIVEGEM", 1, this.currentReward.Currency, 0f);
 			SoundManager.Instance.PlaySND("Gem", 0f);
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

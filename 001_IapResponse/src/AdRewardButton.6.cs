@@ -51,7 +51,7 @@ public partial class AdRewardButton : MonoBehaviour
         // These totals are read before the switch below adds the reward, so the message carries
         // the balances from before this claim. Sending after the switch would put the reward into
         // them.
-        msgADReward.gem = GameContext.Options.PlayerRank;
+        msgADReward.gem = GameContext.Options.GemBalance;
         msgADReward.gold = GameContext.Options.CoinCount;
         msgADReward.key = GameContext.Options.EquipCount;
         msgADReward.herb = GameContext.Options.EventCount;
@@ -84,7 +84,7 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 1:
-            GameContext.Options.PlayerRank += this.currentReward.Currency;
+            GameContext.Options.GemBalance += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEGEM", 1, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Gem", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -203,7 +203,7 @@ public partial class AdRewardButton : MonoBehaviour
         msgADReward.value2 = 1;
         // Balances are read before the grant below, so the server gets the totals from before this
         // claim.
-        msgADReward.gem = GameContext.Options.PlayerRank;
+        msgADReward.gem = GameContext.Options.GemBalance;
         msgADReward.gold = GameContext.Options.CoinCount;
         msgADReward.key = GameContext.Options.EquipCount;
         msgADReward.herb = GameContext.Options.EventCount;
@@ -231,7 +231,7 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 1:
-            GameContext.Options.PlayerRank += this.currentReward.Currency;
+            GameContext.Options.GemBalance += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEGEM", 1, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Gem", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -397,7 +397,7 @@ public partial class AdRewardButton : MonoBehaviour
         msgADReward.value = this.currentReward.RewardId;
         msgADReward.value2 = 0;
         // Balances are read before the grant below, so they reflect the state before this claim.
-        msgADReward.gem = GameContext.Options.PlayerRank;
+        msgADReward.gem = GameContext.Options.GemBalance;
         msgADReward.gold = GameContext.Options.CoinCount;
         msgADReward.key = GameContext.Options.EquipCount;
         msgADReward.herb = GameContext.Options.EventCount;
@@ -425,7 +425,7 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 1:
-            GameContext.Options.PlayerRank += this.currentReward.Currency;
+            GameContext.Options.GemBalance += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEGEM", 1, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Gem", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -48,7 +48,7 @@ private void ClaimReward()
     msg_c_adreward.ad_type = 10;
     msg_c_adreward.value = currentReward.RewardId;
     msg_c_adreward.value2 = 1;
-    msg_c_adreward.gem = GameContext.Options.PlayerRank;
+    msg_c_adreward.gem = GameContext.Options.GemBalance;
     msg_c_adreward.gold = GameContext.Options.CoinCount;
     msg_c_adreward.key = GameContext.Options.EquipCount;
     msg_c_adreward.herb = GameContext.Options.EventCount;
@@ -78,7 +78,7 @@ private void ClaimReward()
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 1:
-            GameContext.Options.PlayerRank += currentReward.Currency;
+            GameContext.Options.GemBalance += currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEGEM", 1, currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Gem", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -47,10 +47,10 @@ public class AdRewardPanel : MonoBehaviour {
 				this.SendPacket(1);
 			}
 			if (GameContext.Options.HasTicket(2)) {
-				GameContext.Options.PlayerRank += 250;
+				GameContext.Options.GemBalance += 250;
 				MessagePopup.SimpleRewardMsg("#MSG_ADREWARD", 1, 250, 0f);
 			} else {
-				GameContext.Options.PlayerRank += 200;
+				GameContext.Options.GemBalance += 200;
 				MessagePopup.SimpleRewardMsg("#MSG_ADREWARD", 1, 200, 0f);
 			}
 			GameContext.Options.ExpGain = GameContext.UniversalTimeToUnixTimeStamp();
@@ -224,7 +224,7 @@ public class AdRewardPanel : MonoBehaviour {
 			GameContext.Options.GemCount = GameContext.UniversalTimeToUnixTimeStamp();
 			BuffManager.DropRate.SpeedMultiplier = 2f;
 			this.UpdateState();
-			GameContext.Options.PlayerRank -= 1000;
+			GameContext.Options.GemBalance -= 1000;
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 		}
 	}
@@ -324,7 +324,7 @@ public class AdRewardPanel : MonoBehaviour {
 		AdRewardPanel.rewardPacket.ad_type = a;
 		AdRewardPanel.rewardPacket.value = 0;
 		AdRewardPanel.rewardPacket.value2 = 0;
-		AdRewardPanel.rewardPacket.gem = GameContext.Options.PlayerRank;
+		AdRewardPanel.rewardPacket.gem = GameContext.Options.GemBalance;
 		AdRewardPanel.rewardPacket.gold = GameContext.Options.CoinCount;
 		AdRewardPanel.rewardPacket.key = GameContext.Options.EquipCount;
 		AdRewardPanel.rewardPacket.herb = GameContext.Options.EventCount;
@@ -354,7 +354,7 @@ public class AdRewardPanel : MonoBehaviour {
 			MessagePopup.SimpleMsg("#MSG_ONLYONESPEEDUP", true);
 			return;
 		}
-		if (GameContext.Options.PlayerRank < 1000) {
+		if (GameContext.Options.GemBalance < 1000) {
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;
 		}
@@ -655,7 +655,7 @@ public class AdRewardPanel : MonoBehaviour {
 		send_Msg_C_ADReward.ad_type = 11;
 		send_Msg_C_ADReward.value = GameContext.Options.ArenaLevel;
 		send_Msg_C_ADReward.value2 = this.nextReward.RewardId;
-		send_Msg_C_ADReward.gem = GameContext.Options.PlayerRank;
+		send_Msg_C_ADReward.gem = GameContext.Options.GemBalance;
 		send_Msg_C_ADReward.gold = GameContext.Options.CoinCount;
 		send_Msg_C_ADReward.key = GameContext.Options.EquipCount;
 		send_Msg_C_ADReward.herb = GameContext.Options.EventCount;
@@ -669,7 +669,7 @@ public class AdRewardPanel : MonoBehaviour {
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			break;
 		case 1:
-			GameContext.Options.PlayerRank += this.nextReward.Currency;
+			GameContext.Options.GemBalance += this.nextReward.Currency;
 			MessagePopup.SimpleRewardMsg(string.Format(GameContext.GetLocalizeString("#MSG_REGULARLYATTENDANCEREMAINREWARD"), this.nextReward.RewardId), 1, this.nextReward.Currency, 0f);
 			SoundManager.Instance.PlaySND("Gem", 0f);
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

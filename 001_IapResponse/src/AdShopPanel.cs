@@ -94,7 +94,7 @@ public class AdShopPanel : UiPanel
             case ShowResult.Finished:
                 SendPacket(1);
                 GameContext.Options.ExpGain = GameContext.UniversalTimeToUnixTimeStamp();
-                GameContext.Options.PlayerRank += 200;
+                GameContext.Options.GemBalance += 200;
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
                 MessagePopup.SimpleRewardMsg("#MSG_ADREWARD", 1, 200, 0f);
                 UpdateState();
@@ -501,7 +501,7 @@ public class AdShopPanel : UiPanel
     private void SendPacket(int ad_type)
     {
         AdShopPanel.rewardMessage.ad_type = ad_type;
-        AdShopPanel.rewardMessage.gem = GameContext.Options.PlayerRank;
+        AdShopPanel.rewardMessage.gem = GameContext.Options.GemBalance;
         AdShopPanel.rewardMessage.gold = GameContext.Options.CoinCount;
         GameContext.LoginNetwork.Send(AdShopPanel.rewardMessage);
     }

@@ -170,7 +170,7 @@ public class AttendancePanel : UiPanel
 		_msg.ad_type = 11;
 		_msg.value = GameContext.Options.ArenaLevel;
 		_msg.value2 = mRewardData.RewardId;
-        _msg.gem = GameContext.Options.PlayerRank;
+        _msg.gem = GameContext.Options.GemBalance;
         _msg.gold = GameContext.Options.CoinCount;
         _msg.key = GameContext.Options.EquipCount;
         _msg.herb = GameContext.Options.EventCount;
@@ -192,7 +192,7 @@ public class AttendancePanel : UiPanel
 				break;
 			case 1:
 				// gem
-				GameContext.Options.PlayerRank += mRewardData.Currency;
+				GameContext.Options.GemBalance += mRewardData.Currency;
 				MessagePopup.SimpleRewardMsg(string.Format(GameContext.GetLocalizeString("#MSG_REGULARLYATTENDANCEREMAINREWARD"), mRewardData.RewardId), 1, mRewardData.Currency, 0f);
 				SoundManager.Instance.PlaySND("Gem", 0f);
 				EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

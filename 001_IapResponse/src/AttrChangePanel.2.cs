@@ -117,7 +117,7 @@ public partial class AttrChangePanel : UnityEngine.MonoBehaviour {
         if (BusyPanel.gameObject.activeSelf) {
             MessageDef.Send_Msg_C_ChangeAttr a = new MessageDef.Send_Msg_C_ChangeAttr();
             a.type = 3;
-            a.gem = GameContext.Options.PlayerRank;
+            a.gem = GameContext.Options.GemBalance;
             a.gold = GameContext.Options.CoinCount;
             a.herb = GameContext.Options.EventCount;
             a.sacrifice_item_id = 0L;

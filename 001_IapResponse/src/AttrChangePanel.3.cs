@@ -133,7 +133,7 @@ public partial class AttrChangePanel : MonoBehaviour {
 			msg.type = 2;
 		msg.grade = (int)SelectedItem.Grade;
 		msg.hold_cnt = holdCount;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.herb = GameContext.Options.EventCount;
 		if (null != SacrificeItem)

@@ -37,7 +37,7 @@ public partial class AttrChangePanel : MonoBehaviour {
         sendMsg.type = 4;
         sendMsg.grade = (int)SelectedItem.Grade;
         sendMsg.hold_cnt = holdCnt;
-        sendMsg.gem = GameContext.Options.PlayerRank;
+        sendMsg.gem = GameContext.Options.GemBalance;
         sendMsg.gold = GameContext.Options.CoinCount;
         sendMsg.herb = GameContext.Options.EventCount;
         sendMsg.sacrifice_item_id = 0;

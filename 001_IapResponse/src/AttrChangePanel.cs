@@ -151,7 +151,7 @@ public partial class AttrChangePanel : MonoBehaviour {
             return;
 
         // A zero or negative cost is refused as well as a balance that is too low.
-        if (GameContext.Options.PlayerRank < GemCost.Value || GemCost.Value <= 0)
+        if (GameContext.Options.GemBalance < GemCost.Value || GemCost.Value <= 0)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
             return;
@@ -201,7 +201,7 @@ public partial class AttrChangePanel : MonoBehaviour {
         _msg.type = 1;
         _msg.grade = (int)SelectedItem.Grade;
         _msg.hold_cnt = __bfr_ary_size;
-        _msg.gem = GameContext.Options.PlayerRank;
+        _msg.gem = GameContext.Options.GemBalance;
         _msg.gold = GameContext.Options.CoinCount;
         _msg.herb = GameContext.Options.EventCount;
         _msg.sacrifice_item_id = 0L;
@@ -215,7 +215,7 @@ public partial class AttrChangePanel : MonoBehaviour {
 
         // Gems are taken off locally right after sending, before the server confirms. The message
         // above carries the balance from before this deduction.
-        GameContext.Options.PlayerRank -= GemCost.Value;
+        GameContext.Options.GemBalance -= GemCost.Value;
 
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 

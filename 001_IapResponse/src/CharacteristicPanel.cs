@@ -745,7 +745,7 @@ public class CharacteristicPanel : UiPanel {
 		
 		// The 100 cost is checked before the dialog. OnAskResetResult then sends the old balance
 		// and deducts 100.
-		if(GameContext.Options.PlayerRank < 100)
+		if(GameContext.Options.GemBalance < 100)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;
@@ -761,10 +761,10 @@ public class CharacteristicPanel : UiPanel {
 			Send_Msg_C_ResetPassive info = new Send_Msg_C_ResetPassive();
 			info.characteristic = viewCharacteristic.Key;
 			// The balance is sent before it is reduced by 100.
-			info.gem = GameContext.Options.PlayerRank;
+			info.gem = GameContext.Options.GemBalance;
 			GameContext.LoginNetwork.Send(info);
 			
-			GameContext.Options.PlayerRank -= 100;
+			GameContext.Options.GemBalance -= 100;
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			
 			viewCharacteristic.Reset();
@@ -868,7 +868,7 @@ public class CharacteristicPanel : UiPanel {
 		if(result == 1)
 		{
 			// 사용가능한 현금이 있으면
-			if(GameContext.Options.PlayerRank < 1000)
+			if(GameContext.Options.GemBalance < 1000)
 			{
 				MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 				return;
@@ -880,10 +880,10 @@ public class CharacteristicPanel : UiPanel {
 			Send_Msg_C_ChangeCharacteristic info = new Send_Msg_C_ChangeCharacteristic();
 			info.characteristic = viewCharacteristic.Key;
 			// The gem field carries the balance before the 1000 deduction below.
-			info.gem = GameContext.Options.PlayerRank;
+			info.gem = GameContext.Options.GemBalance;
 			GameContext.LoginNetwork.Send(info);
 			
-			GameContext.Options.PlayerRank -= 1000;
+			GameContext.Options.GemBalance -= 1000;
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			
 			viewCharacteristic.ChangeReady();
@@ -938,7 +938,7 @@ public class CharacteristicPanel : UiPanel {
 		}
 		
 		// 사용가능한 현금이 있으면
-		if(GameContext.Options.PlayerRank < 3000)
+		if(GameContext.Options.GemBalance < 3000)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;
@@ -984,10 +984,10 @@ public class CharacteristicPanel : UiPanel {
 			// 서버에 보낼 패킷
 			Send_Msg_C_AddCharacteristic data = new Send_Msg_C_AddCharacteristic();
 			data.characteristic = viewCharacteristic.Key;
-			data.gem = GameContext.Options.PlayerRank;
+			data.gem = GameContext.Options.GemBalance;
 			GameContext.LoginNetwork.Send(data);
 			
-			GameContext.Options.PlayerRank -= 3000;
+			GameContext.Options.GemBalance -= 3000;
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 		}
 	}

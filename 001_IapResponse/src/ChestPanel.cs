@@ -553,7 +553,7 @@ public class ChestPanel : UiPanel
     //--------------------------------------------------------------------------------------
     bool ChestByGem()
     {
-        if ( GameContext.Options.PlayerRank >= m_cParam.Value && m_cParam.Value > 0 )
+        if ( GameContext.Options.GemBalance >= m_cParam.Value && m_cParam.Value > 0 )
         {
             MessagePopup.SimpleYesNoMsg( "#MSG_ASK_OPENCHEST_GEM", new MessagePopup.ChoiceCallback( OnAskResult ) );
         }
@@ -570,7 +570,7 @@ public class ChestPanel : UiPanel
     {
         if ( iSelBtn == 1 )
         {
-            GameContext.Options.PlayerRank -= m_cParam.Value;
+            GameContext.Options.GemBalance -= m_cParam.Value;
 
             EventDispatcher.Instance.FireEvent( false, "EVENT_UpdateMoney" );
             this.Hide();

@@ -151,7 +151,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
 
     private void OnPurchaseGemToRandomHerb()
     {
-        if (GameContext.Options.PlayerRank < currentItem.Iron)
+        if (GameContext.Options.GemBalance < currentItem.Iron)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
             return;
@@ -174,7 +174,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
             return;
         }
 
-        if (GameContext.Options.PlayerRank < currentItem.Iron)
+        if (GameContext.Options.GemBalance < currentItem.Iron)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
             return;

@@ -182,7 +182,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
 			return;
 		}
 
-		if( GameContext.Options.PlayerRank < currentItem.Iron )
+		if( GameContext.Options.GemBalance < currentItem.Iron )
 		{
 			MessagePopup.SimpleMsg( "#MSG_CHECK_GEM", true );
 			return;

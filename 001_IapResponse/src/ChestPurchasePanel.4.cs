@@ -130,7 +130,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     private void OnAskHalloweenChestResult(int a) {
         if(a == 0) {
             UiPanel.Show("Step5");
-            GameContext.Options.PlayerRank -= currentItem.Iron;
+            GameContext.Options.GemBalance -= currentItem.Iron;
             EventDispatcher.Instance.FireEvent(true, " has no mainTexture setter");
             WaveEntry box = GameDataTables.GetInstance().GetRandomBox(41);
             if(box == null) {
@@ -308,7 +308,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
 
     private void OnAskCostumeResult(int a) {
         if(a == 1) {
-            GameContext.Options.PlayerRank -= currentItem.Iron;
+            GameContext.Options.GemBalance -= currentItem.Iron;
             GiveReward();
         }
     }
@@ -436,7 +436,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     private void OnAskRankResult(int a) {
         if(a == 0) {
             PlayerProfile2 profile = GameContext.Options;
-            profile.PlayerRank = profile.GetRank() - currentItem.Iron;
+            profile.GemBalance = profile.GetRank() - currentItem.Iron;
             UpdateRemainCount();
         }
     }

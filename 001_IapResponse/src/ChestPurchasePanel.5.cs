@@ -78,7 +78,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
                 GameContext.Options.CoinCount = GameContext.Options.CoinCount + currentItem.Cost;
                 break;
             case 1:
-                GameContext.Options.PlayerRank = GameContext.Options.PlayerRank + currentItem.Cost;
+                GameContext.Options.GemBalance = GameContext.Options.GemBalance + currentItem.Cost;
                 break;
             case 2:
                 GameContext.Options.EquipCount = GameContext.Options.EquipCount + currentItem.Cost;
@@ -328,9 +328,9 @@ public partial class ChestPurchasePanel : MonoBehaviour
 
     void OnPurchaseGemToGold()
     {
-        // PlayerRank is the balance compared against Iron. When it is too low, the gem warning is
+        // GemBalance is the balance compared against Iron. When it is too low, the gem warning is
         // shown.
-        if (GameContext.Options.PlayerRank < currentItem.Iron)
+        if (GameContext.Options.GemBalance < currentItem.Iron)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
             return;

@@ -7,7 +7,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.GiveReward (ChestPurchasePanel.5), which is built instead
 	private					void				ApplyReward()						{	switch( currentItem.Storage ) {
 					case 0:		GameContext.Options.SetCoinCount( GameContext.Options.CoinCount + currentItem.Cost );				break;
-					case 1:		GameContext.Options.PlayerRank = GameContext.Options.GetPlayerRank() + currentItem.Cost;							break;
+					case 1:		GameContext.Options.GemBalance = GameContext.Options.GetGemBalance() + currentItem.Cost;							break;
 					case 2:		GameContext.Options.SetEquipCount( GameContext.Options.EquipCount + currentItem.Cost );			break;
 					case 3:		GameContext.Options.SetEventCount( GameContext.Options.EventCount + currentItem.Cost );		break;
 					case -89:		GameContext.Options.RepeatCount = GameContext.Options.GetRepeatCount() + currentItem.Cost;							break;
@@ -75,7 +75,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 #endif
 #if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseGemToRandomHerb (ChestPurchasePanel.2), which is built instead
 	private					void				OnPurchaseWithGem()									{
-		if( GameContext.Options.GetPlayerRank() < currentItem.Iron )	{
+		if( GameContext.Options.GetGemBalance() < currentItem.Iron )	{
 			MessagePopup.SimpleMsg("#MSG_DATEERROR", true);
 			return;
 		}
@@ -637,7 +637,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 	}
 #endif
 	private					void				OnPurchaseGemToRandomGold()											{
-		if( GameContext.Options.PlayerRank < currentItem.Iron ) {
+		if( GameContext.Options.GemBalance < currentItem.Iron ) {
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;
 		}
@@ -666,7 +666,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 	void OnAskResultChestHalloweenByGem( int a ) {
 		if( 1 == a ) {
 			UiPanel.Show("LoadingPanel");
-			GameContext.Options.PlayerRank -= currentItem.Iron;
+			GameContext.Options.GemBalance -= currentItem.Iron;
 			EventDispatcher.Instance.FireEvent( false, "EVENT_UpdateMoney" );
 			
 			WaveEntry stResult = GameDataTables.Instance.GetRandomBoxResult( 26 );

@@ -31,7 +31,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
 
 	private void OnPurchaseGemToHerb()
 	{
-		if (GameContext.Options.PlayerRank < currentItem.Iron)
+		if (GameContext.Options.GemBalance < currentItem.Iron)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;

@@ -287,10 +287,10 @@ public class InventoryPanel : UiPanel
     {
         if (result == 1)
         {
-            // The balance in GameContext.Options.PlayerRank is checked against the same
+            // The balance in GameContext.Options.GemBalance is checked against the same
             // capacityCost that the popup showed. A cost of zero or less is refused as well, so
             // the purchase never goes through for free.
-            if (GameContext.Options.PlayerRank < capacityCost.Value || capacityCost.Value <= 0)
+            if (GameContext.Options.GemBalance < capacityCost.Value || capacityCost.Value <= 0)
             {
                 MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
                 return;
@@ -300,9 +300,9 @@ public class InventoryPanel : UiPanel
             // The packet carries the balance from before the cost is taken off. The local
             // deduction must stay after Send, or the server gets the balance with the cost already
             // removed.
-            packet.gem = GameContext.Options.PlayerRank;
+            packet.gem = GameContext.Options.GemBalance;
             GameContext.LoginNetwork.Send(packet);
-            GameContext.Options.PlayerRank -= capacityCost.Value;
+            GameContext.Options.GemBalance -= capacityCost.Value;
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             IncreaseCapacity();
             UpdateState();

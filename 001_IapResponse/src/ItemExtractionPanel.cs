@@ -229,9 +229,9 @@ public class ItemExtractionPanel : MonoBehaviour
         {
             return;
         }
-        // The gem price is checked against PlayerRank, which is the same field deducted after the
+        // The gem price is checked against GemBalance, which is the same field deducted after the
         // player confirms.
-        if (GameContext.Options.PlayerRank < sacrificeCnt * 200)
+        if (GameContext.Options.GemBalance < sacrificeCnt * 200)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
             return;
@@ -245,7 +245,7 @@ public class ItemExtractionPanel : MonoBehaviour
         {
             MessageDef.Send_Msg_C_ItemExtraction message = new MessageDef.Send_Msg_C_ItemExtraction();
             message.type = 1;
-            message.gem = GameContext.Options.PlayerRank;
+            message.gem = GameContext.Options.GemBalance;
             message.gold = GameContext.Options.CoinCount;
             message.shard = GameContext.Options.RepeatCount;
             MessageDef.Send_Msg_C_ItemExtraction.DelItem delItem = null;
@@ -262,7 +262,7 @@ public class ItemExtractionPanel : MonoBehaviour
             // The cost is counted before RemoveItem runs below. After removal HasItem fails for
             // every slot, and the count would drop to 0. The message above carries the gem, gold
             // and shard values as they were before this deduction.
-            GameContext.Options.PlayerRank -= GetSacrificeCnt() * 200;
+            GameContext.Options.GemBalance -= GetSacrificeCnt() * 200;
             EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
             // Records which slot indices held items. CoExtraction later draws from only these
             // slots to show shards.
@@ -325,7 +325,7 @@ public class ItemExtractionPanel : MonoBehaviour
         {
             MessageDef.Send_Msg_C_ItemExtraction message = new MessageDef.Send_Msg_C_ItemExtraction();
             message.type = 2;
-            message.gem = GameContext.Options.PlayerRank;
+            message.gem = GameContext.Options.GemBalance;
             message.gold = GameContext.Options.CoinCount;
             message.shard = GameContext.Options.RepeatCount;
             MessageDef.Send_Msg_C_ItemExtraction.DelItem delItem = null;

@@ -153,7 +153,7 @@ public class ItemInfoPanel : MonoBehaviour
 		{
 			MessagePopup.SimpleMsg("#MSG_ACQUISITION_CNT_FULL", true);
 		}
-		else if (GameContext.Options.PlayerRank < 200)
+		else if (GameContext.Options.GemBalance < 200)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 		}

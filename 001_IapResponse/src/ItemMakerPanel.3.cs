@@ -78,7 +78,7 @@ public partial class ItemMakerPanel : UiPanel
 		MessageDef.Send_Msg_C_ItemAlchemy msg = new Send_Msg_C_ItemAlchemy();
 
 		msg.cost_type = 1;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 		msg.herb = GameContext.Options.EventCount;
 		msg.shard = GameContext.Options.RepeatCount;
 		msg.sacrifice_item_id = selectedItem.Key;
@@ -94,7 +94,7 @@ public partial class ItemMakerPanel : UiPanel
 		GameContext.LoginNetwork.Send(msg);
 
 		// 클라이언트에서 보유재화 차감
-		GameContext.Options.PlayerRank -= 500;
+		GameContext.Options.GemBalance -= 500;
 
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 

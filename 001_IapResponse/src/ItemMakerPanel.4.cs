@@ -59,7 +59,7 @@ public partial class ItemMakerPanel : UiPanel {
         {
             Send_Msg_C_ItemAlchemy send_Msg_C_itemAlchemy = new Send_Msg_C_ItemAlchemy {
                 cost_type = 2,
-                gem = GameContext.Options.PlayerRank,
+                gem = GameContext.Options.GemBalance,
                 herb = GameContext.Options.EventCount,
                 shard = GameContext.Options.RepeatCount,
                 sacrifice_item_id = selectedItem.Key,
@@ -74,7 +74,7 @@ public partial class ItemMakerPanel : UiPanel {
             send_Msg_C_itemAlchemy.equipment_info.main_attr_value = randomItem.GetMainAttrValue();
             GameContext.LoginNetwork.Send(send_Msg_C_itemAlchemy);
             // Local balances drop as soon as the request is sent, before any reply: RepeatCount by
-            // 3 and EventCount by 1. PlayerRank is not changed here.
+            // 3 and EventCount by 1. GemBalance is not changed here.
             GameContext.Options.RepeatCount -= 3;
             GameContext.Options.EventCount--;
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -154,9 +154,9 @@ public partial class ItemMakerPanel : UiPanel {
         {
             if (craftMode.Equals(CraftMode.Revive))
             {
-                // Required PlayerRank per mode is 1500 for revive, 500 for alchemy, and 100 for
+                // Required GemBalance per mode is 1500 for revive, 500 for alchemy, and 100 for
                 // quenching and touch. An equal value passes.
-                if (1500 > GameContext.Options.PlayerRank)
+                if (1500 > GameContext.Options.GemBalance)
                 {
                     MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
                     return;
@@ -164,7 +164,7 @@ public partial class ItemMakerPanel : UiPanel {
             }
             else if (craftMode.Equals(CraftMode.Alchemy))
             {
-                if (500 > GameContext.Options.PlayerRank)
+                if (500 > GameContext.Options.GemBalance)
                 {
                     MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
                     return;
@@ -172,7 +172,7 @@ public partial class ItemMakerPanel : UiPanel {
             }
             else if (craftMode.Equals(CraftMode.Quenching))
             {
-                if (100 > GameContext.Options.PlayerRank)
+                if (100 > GameContext.Options.GemBalance)
                 {
                     MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
                     return;
@@ -187,7 +187,7 @@ public partial class ItemMakerPanel : UiPanel {
                     MessagePopup.SimpleMsg("#MSG_ASK_CHECK_MATERIAL", true);
                     return;
                 }
-                if (100 > GameContext.Options.PlayerRank)
+                if (100 > GameContext.Options.GemBalance)
                 {
                     MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
                     return;

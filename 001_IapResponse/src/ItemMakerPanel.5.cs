@@ -13,7 +13,7 @@ public partial class ItemMakerPanel : UiPanel
 
         MessageDef.Send_Msg_C_ItemRevive request = new MessageDef.Send_Msg_C_ItemRevive();
         request.cost_type = 1;
-        request.gem = GameContext.Options.PlayerRank;
+        request.gem = GameContext.Options.GemBalance;
         request.herb = GameContext.Options.EventCount;
         request.shard = GameContext.Options.RepeatCount;
         request.item_id = selectedItem.Key;
@@ -39,7 +39,7 @@ public partial class ItemMakerPanel : UiPanel
 
         GameContext.LoginNetwork.Send(request);
 
-        GameContext.Options.PlayerRank -= 1500;
+        GameContext.Options.GemBalance -= 1500;
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
     }
 

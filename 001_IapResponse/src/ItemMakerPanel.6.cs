@@ -179,7 +179,7 @@ public partial class ItemMakerPanel : UiPanel {
 		}
 		MessageDef.Send_Msg_C_ItemRevive msg = new MessageDef.Send_Msg_C_ItemRevive();
 		msg.cost_type = 2;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 		msg.herb = GameContext.Options.EventCount;
 		msg.shard = GameContext.Options.RepeatCount;
 		msg.item_id = this.selectedItem.Key;

@@ -95,7 +95,7 @@ public partial class ItemMakerPanel : UiPanel
      private void OnQuenchingByGem()
      {
           if (SendQuenching(1))
-               GameContext.Options.PlayerRank -= 100;
+               GameContext.Options.GemBalance -= 100;
           EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
      }
 

@@ -178,7 +178,7 @@ public partial class ItemMakerPanel : UiPanel
         else
         {
             MessageDef.Send_Msg_C_ItemTouch tpr = new MessageDef.Send_Msg_C_ItemTouch();
-            tpr.gem = GameContext.Options.PlayerRank;
+            tpr.gem = GameContext.Options.GemBalance;
             tpr.item_id = this.selectedItem.Key;
             tpr.legend_attr = equipment.GetLegendAttrBinary();
             MessageDef.Default_MaterialInfo item = new MessageDef.Default_MaterialInfo();
@@ -196,7 +196,7 @@ public partial class ItemMakerPanel : UiPanel
             GameContext.LoginNetwork.Send(tpr);
             // The local gem count and material stock are reduced as soon as the request is sent,
             // without waiting for a server reply.
-            GameContext.Options.PlayerRank -= 100;
+            GameContext.Options.GemBalance -= 100;
             ItemInventory.Instance.SubtractMaterial(this.materialItem.Index, 50);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
         }

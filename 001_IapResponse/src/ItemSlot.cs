@@ -721,9 +721,9 @@ public class ItemSlot : MonoBehaviour
 
 			if (0 < GemPrice)
 			{
-				// Gem chests are paid from PlayerRank, the same field CheckCost compares against
+				// Gem chests are paid from GemBalance, the same field CheckCost compares against
 				// GemPrice.
-				GameContext.Options.PlayerRank -= GemPrice;
+				GameContext.Options.GemBalance -= GemPrice;
 			}
 
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -762,7 +762,7 @@ public class ItemSlot : MonoBehaviour
 			case SlotKind.Chest_ByGem_Shield:
 			case SlotKind.Chest_ByGem_Skill:
 			{
-				if (GameContext.Options.PlayerRank < GemPrice || 0 >= GemPrice)
+				if (GameContext.Options.GemBalance < GemPrice || 0 >= GemPrice)
 				{
 					MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 					return false;

@@ -208,7 +208,7 @@ public class MainHudPanel : UiPanel
         // "#,0" groups thousands and always prints at least one digit: 1234567 becomes "1,234,567"
         // and 0 becomes "0". The separator follows the current culture.
         PrimaryCurrencyText.text = GameContext.Options.CoinCount.ToString("#,0");
-        SecondaryCurrencyText.text = GameContext.Options.PlayerRank.ToString("#,0");
+        SecondaryCurrencyText.text = GameContext.Options.GemBalance.ToString("#,0");
         TertiaryCurrencyText.text = GameContext.Options.EquipCount.ToString("#,0");
         QuaternaryCurrencyText.text = GameContext.Options.EventCount.ToString("#,0");
         QuinaryCurrencyText.text = GameContext.Options.RepeatCount.ToString("#,0");

@@ -161,7 +161,7 @@ public class MainMenuPanel : UiPanel
 
             sendMsg.gold = GameContext.Options.CoinCount;
             sendMsg.key = GameContext.Options.EquipCount;
-            sendMsg.gem = GameContext.Options.PlayerRank;
+            sendMsg.gem = GameContext.Options.GemBalance;
             // Flags an active speed buff: 1 only when the rate is above 1.0.
             sendMsg.buff = (BuffManager.DropRate.SpeedMultiplier > 1.0f) ? 1 : 0;
 

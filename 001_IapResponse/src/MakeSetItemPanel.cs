@@ -185,7 +185,7 @@ public class MakeSetItemPanel : MonoBehaviour
 		MessageDef.Send_Msg_C_MakeItem send_Msg_C_MakeItem = new MessageDef.Send_Msg_C_MakeItem();
 		send_Msg_C_MakeItem.script_index = 3;
 		send_Msg_C_MakeItem.shard = GameContext.Options.RepeatCount;
-		send_Msg_C_MakeItem.gem = GameContext.Options.PlayerRank;
+		send_Msg_C_MakeItem.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeItem.add_item = new MessageDef.Default_EquipmentInfo();
 		send_Msg_C_MakeItem.add_item.index = resultItem.Index;
 		send_Msg_C_MakeItem.add_item.grade = (int)resultItem.Grade;

@@ -13,7 +13,7 @@ public partial class MakingPanel : MonoBehaviour
 			_MakeMassage.script_index = 2;
 
 		_MakeMassage.gold = GameContext.Options.CoinCount;
-		_MakeMassage.gem = GameContext.Options.PlayerRank;
+		_MakeMassage.gem = GameContext.Options.GemBalance;
 		Default_DelItem _delData = null;
 		for (int i = 0; i < sacrificeSlots.Length; ++i) {
 			if (sacrificeSlots[i] != null) {			

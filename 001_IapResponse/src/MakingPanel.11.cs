@@ -670,7 +670,7 @@ public partial class MakingPanel : MonoBehaviour
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
 		msg.script_index = -29;
 		msg.gold = GameContext.Options.GetGold();
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 		msg.shard = GameContext.Options.GetShard();
 
 		Default_MaterialInfo del_mat = null;
@@ -728,7 +728,7 @@ public partial class MakingPanel : MonoBehaviour
 		}
 
 		msg.shard = GameContext.Options.RepeatCount;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 
 		msg.add_item = new Default_EquipmentInfo();
 		msg.add_item.index = resultItem.Index;
@@ -757,7 +757,7 @@ public partial class MakingPanel : MonoBehaviour
 		}
         GameContext.LoginNetwork.Send(msg);
 
-		GameContext.Options.PlayerRank -= costInfo.Value;
+		GameContext.Options.GemBalance -= costInfo.Value;
 
 		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
         GameContext.Options.SaveGameInfo();
@@ -941,7 +941,7 @@ public partial class MakingPanel : MonoBehaviour
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
 		msg.script_index = 6;
 		msg.gold = GameContext.Options.CoinCount;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 
 		Default_DelItem del_item = null;
 		for (int i = 0; i < sacrificeSlots.Length; ++i)
@@ -955,7 +955,7 @@ public partial class MakingPanel : MonoBehaviour
 		}
 		GameContext.LoginNetwork.Send(msg);
 
-		GameContext.Options.PlayerRank -= GemCost.Value;
+		GameContext.Options.GemBalance -= GemCost.Value;
 
 		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 		GameContext.Options.SaveGameInfo();

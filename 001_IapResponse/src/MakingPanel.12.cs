@@ -108,7 +108,7 @@ public partial class MakingPanel : MonoBehaviour
 			return false;
 		}
 		costInfo.Value = 200;
-		if (GameContext.Options.PlayerRank < costInfo.Value)
+		if (GameContext.Options.GemBalance < costInfo.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return false;
@@ -169,7 +169,7 @@ public partial class MakingPanel : MonoBehaviour
 		}
 		skullCounter.Value *= 2;
 		GemCost.Value = GameDataTables.Instance.GetEventSkullGemCost(skullCounter.Value);
-		if (GameContext.Options.PlayerRank < GemCost.Value)
+		if (GameContext.Options.GemBalance < GemCost.Value)
 		{
 			skullCounter.Value /= 2;
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
@@ -183,7 +183,7 @@ public partial class MakingPanel : MonoBehaviour
 		MessageDef.Send_Msg_C_MakeItem msg = new MessageDef.Send_Msg_C_MakeItem();
 		msg.script_index = 8;
 		msg.shard = GameContext.Options.RepeatCount;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 		msg.add_item = new MessageDef.Default_EquipmentInfo();
 		msg.add_item.index = resultItem.Index;
 		msg.add_item.grade = (int)resultItem.Grade;
@@ -197,7 +197,7 @@ public partial class MakingPanel : MonoBehaviour
 		delItem.id = sacrificeSlots[0].Key;
 		msg.del_items.Add(delItem);
 		GameContext.LoginNetwork.Send(msg);
-		GameContext.Options.PlayerRank -= costInfo.Value;
+		GameContext.Options.GemBalance -= costInfo.Value;
 		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 		GameContext.Options.SaveGameInfo();
 		for (int i = 0; i < sacrificeSlots.Length; i++)
@@ -249,7 +249,7 @@ public partial class MakingPanel : MonoBehaviour
 			msg.script_index = 26;
 		}
 		msg.shard = GameContext.Options.RepeatCount;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.add_item = new MessageDef.Default_EquipmentInfo();
 		msg.add_item.index = resultItem.Index;

@@ -62,7 +62,7 @@ public partial class MakingPanel : MonoBehaviour
         // the local deduction below runs only after Send.
         newScript.script_index = 27;
         newScript.gold = GameContext.Options.CoinCount;
-        newScript.gem = GameContext.Options.PlayerRank;
+        newScript.gem = GameContext.Options.GemBalance;
         newScript.shard = GameContext.Options.RepeatCount;
         Default_MaterialInfo newInfo = null;
         if (sacrificeSlots[0] != null)

@@ -507,10 +507,10 @@ public partial class MakingPanel : MonoBehaviour
 		{
 			return false;
 		}
-		// The fixed cost of 1000 is only compared against PlayerRank here. Nothing is deducted in
+		// The fixed cost of 1000 is only compared against GemBalance here. Nothing is deducted in
 		// this method.
 		this.costInfo.Value = 1000;
-		if (GameContext.Options.PlayerRank < this.costInfo.Value)
+		if (GameContext.Options.GemBalance < this.costInfo.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return false;
@@ -682,7 +682,7 @@ public partial class MakingPanel : MonoBehaviour
 		// These are the balances before the deduction below, so the server receives the pre-craft
 		// amounts.
 		send_Msg_C_MakeMaterial.gold = GameContext.Options.CoinCount;
-		send_Msg_C_MakeMaterial.gem = GameContext.Options.PlayerRank;
+		send_Msg_C_MakeMaterial.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeMaterial.shard = GameContext.Options.RepeatCount;
 		for (int i = 0; i < this.sacrificeSlots.Length; i++)
 		{
@@ -803,7 +803,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 		}
 		this.costInfo.Value = 100;
-		if (GameContext.Options.PlayerRank < this.costInfo.Value)
+		if (GameContext.Options.GemBalance < this.costInfo.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;
@@ -823,7 +823,7 @@ public partial class MakingPanel : MonoBehaviour
 		MessageDef.Send_Msg_C_MakeMaterial send_Msg_C_MakeMaterial = new MessageDef.Send_Msg_C_MakeMaterial();
 		send_Msg_C_MakeMaterial.script_index = 13;
 		send_Msg_C_MakeMaterial.gold = GameContext.Options.CoinCount;
-		send_Msg_C_MakeMaterial.gem = GameContext.Options.PlayerRank;
+		send_Msg_C_MakeMaterial.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeMaterial.shard = GameContext.Options.RepeatCount;
 		for (int i = 0; i < this.sacrificeSlots.Length; i++)
 		{

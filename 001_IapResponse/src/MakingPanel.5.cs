@@ -190,7 +190,7 @@ public partial class MakingPanel : MonoBehaviour
         MessageDef.Send_Msg_C_MakeItem new_msg              = new MessageDef.Send_Msg_C_MakeItem();
         new_msg.script_index                                = 11;
         new_msg.shard                                       = GameContext.Options.RepeatCount;
-        new_msg.gem                                         = GameContext.Options.PlayerRank;
+        new_msg.gem                                         = GameContext.Options.GemBalance;
         new_msg.add_item                                    = new MessageDef.Default_EquipmentInfo();
         new_msg.add_item.index                              = resultItem.Index;
         new_msg.add_item.grade                              = (int)resultItem.Grade;
@@ -234,7 +234,7 @@ public partial class MakingPanel : MonoBehaviour
         MessageDef.Send_Msg_C_MakeItem new_msg              = new MessageDef.Send_Msg_C_MakeItem();
         new_msg.script_index                                = 9;
         new_msg.shard                                       = GameContext.Options.RepeatCount;
-        new_msg.gem                                         = GameContext.Options.PlayerRank;
+        new_msg.gem                                         = GameContext.Options.GemBalance;
         new_msg.add_item                                    = new MessageDef.Default_EquipmentInfo();
         new_msg.add_item.index                              = resultItem.Index;
         new_msg.add_item.grade                              = (int)resultItem.Grade;
@@ -294,7 +294,7 @@ public partial class MakingPanel : MonoBehaviour
         MessageDef.Send_Msg_C_MakeMaterial new_msg = new MessageDef.Send_Msg_C_MakeMaterial();
         new_msg.script_index = 15;
         new_msg.gold = GameContext.Options.CoinCount;
-        new_msg.gem = GameContext.Options.PlayerRank;
+        new_msg.gem = GameContext.Options.GemBalance;
         new_msg.shard = GameContext.Options.RepeatCount;
 
         MessageDef.Default_MaterialInfo new_material = null;
@@ -375,7 +375,7 @@ public partial class MakingPanel : MonoBehaviour
         MessageDef.Send_Msg_C_MakeMaterial new_msg = new MessageDef.Send_Msg_C_MakeMaterial();
         new_msg.script_index                                = 14;
         new_msg.gold                                        = GameContext.Options.CoinCount;
-        new_msg.gem                                         = GameContext.Options.PlayerRank;
+        new_msg.gem                                         = GameContext.Options.GemBalance;
         new_msg.shard                                       = GameContext.Options.RepeatCount;
 
         MessageDef.Default_DelItem new_item                 = null;

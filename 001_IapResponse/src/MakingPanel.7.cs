@@ -136,7 +136,7 @@ public partial class MakingPanel : MonoBehaviour
         MessageDef.Send_Msg_C_MakeMaterial message = new MessageDef.Send_Msg_C_MakeMaterial();
         message.script_index = 10;
         message.gold = GameContext.Options.CoinCount;
-        message.gem = GameContext.Options.PlayerRank;
+        message.gem = GameContext.Options.GemBalance;
         message.shard = GameContext.Options.RepeatCount;
 
         MessageDef.Default_DelItem item = null;
@@ -166,7 +166,7 @@ public partial class MakingPanel : MonoBehaviour
         MessageDef.Send_Msg_C_MakeMaterial message = new MessageDef.Send_Msg_C_MakeMaterial();
         message.script_index = 5;
         message.gold = GameContext.Options.CoinCount;
-        message.gem = GameContext.Options.PlayerRank;
+        message.gem = GameContext.Options.GemBalance;
 
         MessageDef.Default_DelItem item = null;
         for (int i = 0; i < sacrificeSlots.Length; i++)

@@ -187,7 +187,7 @@ public partial class MakingPanel : MonoBehaviour
 
         packet.script_index = 7;
         packet.shard = GameContext.Options.RepeatCount;
-        packet.gem = GameContext.Options.PlayerRank;
+        packet.gem = GameContext.Options.GemBalance;
 
         packet.add_item = new Default_EquipmentInfo();
 

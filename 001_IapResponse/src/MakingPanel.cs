@@ -95,7 +95,7 @@ public partial class MakingPanel : MonoBehaviour
 			return false;
 		}
 		costInfo.Value = 1000;
-		if (GameContext.Options.PlayerRank < costInfo.Value)
+		if (GameContext.Options.GemBalance < costInfo.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return false;
@@ -237,7 +237,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 		}
 		send_Msg_C_MakeItem.shard = GameContext.Options.RepeatCount;
-		send_Msg_C_MakeItem.gem = GameContext.Options.PlayerRank;
+		send_Msg_C_MakeItem.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeItem.gold = GameContext.Options.CoinCount;
 		send_Msg_C_MakeItem.add_item = new MessageDef.Default_EquipmentInfo();
 		send_Msg_C_MakeItem.add_item.index = resultItem.Index;
@@ -286,7 +286,7 @@ public partial class MakingPanel : MonoBehaviour
 		MessageDef.Send_Msg_C_MakeItem send_Msg_C_MakeItem = new MessageDef.Send_Msg_C_MakeItem();
 		send_Msg_C_MakeItem.script_index = 12;
 		send_Msg_C_MakeItem.shard = GameContext.Options.RepeatCount;
-		send_Msg_C_MakeItem.gem = GameContext.Options.PlayerRank;
+		send_Msg_C_MakeItem.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeItem.add_item = new MessageDef.Default_EquipmentInfo();
 		send_Msg_C_MakeItem.add_item.index = resultItem.Index;
 		send_Msg_C_MakeItem.add_item.grade = (int)resultItem.Grade;
@@ -301,7 +301,7 @@ public partial class MakingPanel : MonoBehaviour
 		default_MaterialInfo.count = 40;
 		send_Msg_C_MakeItem.del_materials.Add(default_MaterialInfo);
 		GameContext.LoginNetwork.Send(send_Msg_C_MakeItem);
-		GameContext.Options.PlayerRank -= costInfo.Value;
+		GameContext.Options.GemBalance -= costInfo.Value;
 		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 		GameContext.Options.SaveGameInfo();
 		for (int i = 0; i < sacrificeSlots.Length; i++)
@@ -332,7 +332,7 @@ public partial class MakingPanel : MonoBehaviour
 		MessageDef.Send_Msg_C_MakeItem send_Msg_C_MakeItem = new MessageDef.Send_Msg_C_MakeItem();
 		send_Msg_C_MakeItem.script_index = 4;
 		send_Msg_C_MakeItem.shard = GameContext.Options.RepeatCount;
-		send_Msg_C_MakeItem.gem = GameContext.Options.PlayerRank;
+		send_Msg_C_MakeItem.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeItem.add_item = new MessageDef.Default_EquipmentInfo();
 		send_Msg_C_MakeItem.add_item.index = resultItem.Index;
 		send_Msg_C_MakeItem.add_item.grade = (int)resultItem.Grade;
@@ -352,7 +352,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 		}
 		GameContext.LoginNetwork.Send(send_Msg_C_MakeItem);
-		GameContext.Options.PlayerRank -= costInfo.Value;
+		GameContext.Options.GemBalance -= costInfo.Value;
 		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 		GameContext.Options.SaveGameInfo();
 		for (int i = 0; i < sacrificeSlots.Length; i++)

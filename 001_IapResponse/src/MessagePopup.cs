@@ -422,7 +422,7 @@ public class MessagePopup : UiPanel
 			// check.
 			if (GameContext.Options.ReviewEnabled)
 			{
-				if (GameContext.Options.PlayerRank < currentMsg.GemCost || currentMsg.GemCost <= 0)
+				if (GameContext.Options.GemBalance < currentMsg.GemCost || currentMsg.GemCost <= 0)
 				{
 					SoundManager.Instance.PlaySND("Error", 0f);
 					errorLabel.text = GameContext.GetLocalizeString("#MSG_CHECK_GEM");
@@ -432,7 +432,7 @@ public class MessagePopup : UiPanel
 			MessageDef.Send_Msg_C_ChangeNickname nicknameMsg = new MessageDef.Send_Msg_C_ChangeNickname();
 			nicknameMsg.nickname = couponText.text;
 			// The client's current gem count is sent along with the request.
-			nicknameMsg.gem = GameContext.Options.PlayerRank;
+			nicknameMsg.gem = GameContext.Options.GemBalance;
 			GameContext.LoginNetwork.Send(nicknameMsg);
 		}
 		else if (currentMsg.Kind == MsgKind.Transfer)

@@ -168,7 +168,7 @@ public partial class MissionManager : MonoBehaviour
             if (isRewardGiven == true) return;
 
 			if ( RewardType == 0 ) GameContext.Options.CoinCount += RewardAmount;
-			else if ( RewardType == 1 ) GameContext.Options.PlayerRank += RewardAmount;
+			else if ( RewardType == 1 ) GameContext.Options.GemBalance += RewardAmount;
 
 			GameContext.Options.Save();
             isRewardGiven = true;

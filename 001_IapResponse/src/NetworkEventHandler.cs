@@ -394,7 +394,7 @@ public class NetworkEventHandler : INetworkEventListener
                     case 0: GameContext.Options.CoinCount += kMsg.reward_value;
                         EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterInfoMsg", string.Format(GameContext.GetLocalizeString("#MSG_ADD_MATERIAL"), GameContext.GetLocalizeString("#GOLD"), kMsg.reward_value));
                         break;
-                    case 1: GameContext.Options.PlayerRank += kMsg.reward_value;
+                    case 1: GameContext.Options.GemBalance += kMsg.reward_value;
                         EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterInfoMsg", string.Format(GameContext.GetLocalizeString("#MSG_ADD_MATERIAL"), GameContext.GetLocalizeString("#GEM"), kMsg.reward_value));
                         break;
                     case 2: GameContext.Options.EquipCount += kMsg.reward_value;
@@ -536,7 +536,7 @@ public class NetworkEventHandler : INetworkEventListener
         {
             GameContext.Options.EquipCount = kMsg.key;
             GameContext.Options.CoinCount = kMsg.gold;
-            GameContext.Options.PlayerRank = kMsg.gem;
+            GameContext.Options.GemBalance = kMsg.gem;
 
             // date_contents is optional in this reply. An absent value leaves the stored date
             // contents untouched.
@@ -745,7 +745,7 @@ public class NetworkEventHandler : INetworkEventListener
         {
             // A failed reply leaves the local money unchanged and keeps the connection open.
             GameContext.Options.CoinCount = kMsg.gold;
-            GameContext.Options.PlayerRank = kMsg.gem;
+            GameContext.Options.GemBalance = kMsg.gem;
             GameContext.Options.EquipCount = kMsg.key;
             GameContext.Options.EventCount = kMsg.herb;
         }
@@ -915,7 +915,7 @@ public class NetworkEventHandler : INetworkEventListener
         if(kMsg.ret == 0)
         {   
             GameContext.Options.PlayerName = kMsg.nickname;
-            GameContext.Options.PlayerRank = kMsg.gem;
+            GameContext.Options.GemBalance = kMsg.gem;
 
             if(GameContext.Options.ReviewEnabled == false)
             {
@@ -959,7 +959,7 @@ public class NetworkEventHandler : INetworkEventListener
             else if (kMsg.sku == 2)
             {
                 GameContext.Options.CoinCount = kMsg.gold;
-                GameContext.Options.PlayerRank = kMsg.gem;
+                GameContext.Options.GemBalance = kMsg.gem;
                 EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyPurchasedSku", kMsg.sku);
             }
             else if (
@@ -967,12 +967,12 @@ public class NetworkEventHandler : INetworkEventListener
                 || kMsg.sku == 4 || kMsg.sku == 8
             )
             {
-                GameContext.Options.PlayerRank = kMsg.gem;
+                GameContext.Options.GemBalance = kMsg.gem;
                 EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyPurchasedSku", kMsg.sku);
             }
             else if (kMsg.sku == 5)
             {
-                GameContext.Options.PlayerRank = kMsg.gem;
+                GameContext.Options.GemBalance = kMsg.gem;
                 GameContext.Options.EventCount = kMsg.herb;
                 EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyPurchasedSku", kMsg.sku);
             }
@@ -995,7 +995,7 @@ public class NetworkEventHandler : INetworkEventListener
             }
             else if (kMsg.sku == 11)
             {
-                GameContext.Options.PlayerRank = kMsg.gem;
+                GameContext.Options.GemBalance = kMsg.gem;
                 GameContext.Options.CoinCount = kMsg.gold;
 
                 MessagePopup.SimpleRewardMsg("#MSG_PURCHASEGOLD", 0, kMsg.random_gold, 0f);
@@ -1004,7 +1004,7 @@ public class NetworkEventHandler : INetworkEventListener
             }
             else if (kMsg.sku == 12)
             {
-                GameContext.Options.PlayerRank = kMsg.gem;
+                GameContext.Options.GemBalance = kMsg.gem;
                 GameContext.Options.EventCount = kMsg.herb;
 
                 MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, kMsg.random_herb, 0f);
@@ -1050,7 +1050,7 @@ public class NetworkEventHandler : INetworkEventListener
                 || kMsg.reward_type == 16)
             {
                 GameContext.Options.CoinCount = kMsg.gold;
-                GameContext.Options.PlayerRank = kMsg.gem;
+                GameContext.Options.GemBalance = kMsg.gem;
                 GameContext.Options.EquipCount = kMsg.key;
                 GameContext.Options.EventCount = kMsg.herb;
                 GameContext.Options.RepeatCount = kMsg.shard;
@@ -1104,7 +1104,7 @@ public class NetworkEventHandler : INetworkEventListener
                 if (cRandomPackage.Delay == 1)
                 {
                     GameContext.Options.CoinCount = kMsg.gold;
-                    GameContext.Options.PlayerRank = kMsg.gem;
+                    GameContext.Options.GemBalance = kMsg.gem;
                     GameContext.Options.EquipCount = kMsg.key;
                     GameContext.Options.EventCount = kMsg.herb;
                     GameContext.Options.RepeatCount = kMsg.shard;
@@ -1213,7 +1213,7 @@ public class NetworkEventHandler : INetworkEventListener
             GameContext.Options.RewardStage = kMsg.level;
             GameContext.Options.StoneCount = kMsg.exp;
             GameContext.Options.CoinCount = kMsg.gold;
-            GameContext.Options.PlayerRank = kMsg.gem;
+            GameContext.Options.GemBalance = kMsg.gem;
             GameContext.Options.EquipCount = kMsg.key;
             GameContext.Options.EventCount = kMsg.herb;
             GameContext.Options.ShopLevel = kMsg.inven_cnt;
@@ -1278,7 +1278,7 @@ public class NetworkEventHandler : INetworkEventListener
         UiPanel.Hide("LoadingPanel");
         if(kMsg.ret == 0)
         {
-            GameContext.Options.PlayerRank = kMsg.gem;
+            GameContext.Options.GemBalance = kMsg.gem;
         }
         else
         {

@@ -91,7 +91,7 @@ public class NicknamePanel : UiPanel
 			this.statusLabel.text = GameContext.GetLocalizeString("#MSG_INCORRECT_NICKNAME_LEN");
 			return;
 		}
-		if (GameContext.Options.ReviewEnabled && GameContext.Options.PlayerRank < 3000)
+		if (GameContext.Options.ReviewEnabled && GameContext.Options.GemBalance < 3000)
 		{
 			SoundManager.Instance.PlaySND("Error", 0f);
 			this.statusLabel.color = UnityEngine.Color.red;
@@ -155,7 +155,7 @@ public class NicknamePanel : UiPanel
 		{
 			MessageDef.Send_Msg_C_ChangeNickname send_Msg_C_ChangeNickname = new MessageDef.Send_Msg_C_ChangeNickname();
 			send_Msg_C_ChangeNickname.nickname = this.nicknameValue.text;
-			send_Msg_C_ChangeNickname.gem = GameContext.Options.PlayerRank;
+			send_Msg_C_ChangeNickname.gem = GameContext.Options.GemBalance;
 			GameContext.LoginNetwork.Send(send_Msg_C_ChangeNickname);
 			// Closes without waiting for the server's answer to the change.
 			Hide();

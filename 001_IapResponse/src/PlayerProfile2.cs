@@ -68,15 +68,15 @@ public class PlayerProfile2
 		}
 	}
 
-	public int PlayerRank
+	public int GemBalance
 	{
 		get
 		{
-			return this.playerRank.Value;
+			return this.gemBalance.Value;
 		}
 		set
 		{
-			this.playerRank.Value = value;
+			this.gemBalance.Value = value;
 		}
 	}
 
@@ -1346,7 +1346,7 @@ public class PlayerProfile2
 
 	private bool reviewEnabled;
 
-	private ProtectedInt playerRank = new ProtectedInt();
+	private ProtectedInt gemBalance = new ProtectedInt();
 
 	private SecureLong coinCount = new SecureLong();
 

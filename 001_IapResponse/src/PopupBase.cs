@@ -144,7 +144,7 @@ public class PopupBase : UiPanel
         {
 			MessageDef.Send_Msg_C_Revive msg = new MessageDef.Send_Msg_C_Revive ();
 			msg.type = 2;
-			msg.gem = GameContext.Options.PlayerRank;
+			msg.gem = GameContext.Options.GemBalance;
 			GameContext.LoginNetwork.Send (msg);
 
             GameContext.ClientHandler.RevivePlayer(1.5f);
@@ -158,7 +158,7 @@ public class PopupBase : UiPanel
         StopCoroutine("CoAfterStart");
 
         // Price is 50, matching the label set in Awake.
-        if (GameContext.Options.PlayerRank < 50)
+        if (GameContext.Options.GemBalance < 50)
         {
 
             MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
@@ -170,10 +170,10 @@ public class PopupBase : UiPanel
             MessageDef.Send_Msg_C_Revive msg = new MessageDef.Send_Msg_C_Revive();
             msg.type = 1;
             // Sends the balance before the deduction: 120 is sent, then 70 is kept locally.
-            msg.gem = GameContext.Options.PlayerRank;
+            msg.gem = GameContext.Options.GemBalance;
             GameContext.LoginNetwork.Send(msg);
 
-            GameContext.Options.PlayerRank = GameContext.Options.PlayerRank - 50;
+            GameContext.Options.GemBalance = GameContext.Options.GemBalance - 50;
 
             GameContext.ClientHandler.RevivePlayer(1.5f);
             Hide();

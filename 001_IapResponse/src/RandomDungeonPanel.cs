@@ -35,7 +35,7 @@ public class RandomDungeonPanel : UiPanel
 	{
 		if (p_drill == 1)
 		{
-			if (GameContext.Options.PlayerRank < RequiredGem)
+			if (GameContext.Options.GemBalance < RequiredGem)
 			{
 				// 보유 젬가 모자라요.
 				MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
@@ -53,7 +53,7 @@ public class RandomDungeonPanel : UiPanel
 			sendMsg.mode_type = (int)selectedEventKind;// 던전 타입 결정 
 			sendMsg.gold = GameContext.Options.CoinCount;
 			sendMsg.key = GameContext.Options.EquipCount;
-			sendMsg.gem = GameContext.Options.PlayerRank;
+			sendMsg.gem = GameContext.Options.GemBalance;
 			// The flag is 1 only when the drop rate is strictly above 1.
 			sendMsg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
 			GameContext.LoginNetwork.Send(sendMsg);
@@ -319,7 +319,7 @@ public class RandomDungeonPanel : UiPanel
 			else sendMsg.mode_type = (int)StageController.EventKind.Halloween;
 			sendMsg.gold = GameContext.Options.CoinCount;
 			sendMsg.key = GameContext.Options.EquipCount;
-			sendMsg.gem = GameContext.Options.PlayerRank;
+			sendMsg.gem = GameContext.Options.GemBalance;
 			sendMsg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
 			GameContext.LoginNetwork.Send(sendMsg);
 

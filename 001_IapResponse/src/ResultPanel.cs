@@ -144,15 +144,15 @@ public class ResultPanel : UiPanel
     {
         if (result == 1)
         {
-            if (GameContext.Options.PlayerRank < 200)
+            if (GameContext.Options.GemBalance < 200)
             {
                 return;
             }
 
             Send_Msg_C_TrophyCnt msg = new Send_Msg_C_TrophyCnt();
-            msg.gem = GameContext.Options.PlayerRank;
+            msg.gem = GameContext.Options.GemBalance;
             GameContext.LoginNetwork.Send(msg);
-            GameContext.Options.PlayerRank -= 200;
+            GameContext.Options.GemBalance -= 200;
             GameContext.Options.MailCount++;
             UpdateState();
         }
@@ -1453,7 +1453,7 @@ public class ResultPanel : UiPanel
             {
                 iReward.Value = GameDataTables.Instance.GetLevelUpReward(startLevel + i);
                 iTotalLevelUpReward += iReward.Value;
-                GameContext.Options.PlayerRank += iReward.Value;
+                GameContext.Options.GemBalance += iReward.Value;
             }
 
             if (AutoPlayManager.Instance.isRunning)

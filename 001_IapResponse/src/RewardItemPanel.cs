@@ -142,7 +142,7 @@ public class RewardItemPanel : MonoBehaviour
         {
             MessageDef.Send_Msg_C_DelMsg newMsg = new MessageDef.Send_Msg_C_DelMsg();
             newMsg.id = _TicketDBID;
-            newMsg.gem = GameContext.Options.PlayerRank;
+            newMsg.gem = GameContext.Options.GemBalance;
             newMsg.gold = GameContext.Options.CoinCount;
             newMsg.key = GameContext.Options.EquipCount;
             newMsg.herb = GameContext.Options.EventCount;
@@ -168,7 +168,7 @@ public class RewardItemPanel : MonoBehaviour
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
                 break;
             case 1:
-                GameContext.Options.PlayerRank += PurchasedGoods.Value;
+                GameContext.Options.GemBalance += PurchasedGoods.Value;
                 MessagePopup.SimpleRewardMsg("#MSG_GIVEGEM", 1, PurchasedGoods.Value, 0.0f);
                 SoundManager.Instance.PlaySND("Gem", 0.0f);
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -36,7 +36,7 @@ public class ShopPurchasePanel : MonoBehaviour {
 	/// </summary>
 	private void OnAskResult (int a) {
 		if ( a == 1 ) {
-			GameContext.Options.PlayerRank -= cost.Value;
+			GameContext.Options.GemBalance -= cost.Value;
 			EventDispatcher.Instance.FireEvent (false,"EVENT_UpdateMoney");
 			
 			if ( openMode == ChestPanel.OpenMode.Multiple ) {
@@ -109,7 +109,7 @@ public class ShopPurchasePanel : MonoBehaviour {
 			return false;
 		}
 
-		if ( GameContext.Options.PlayerRank < cost.Value || cost.Value <= 0 ) {
+		if ( GameContext.Options.GemBalance < cost.Value || cost.Value <= 0 ) {
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM",true);
 			return false;
 		}

@@ -9,7 +9,7 @@ public partial class SkillUpgradePanel : MonoBehaviour {
 
         // Also rejects a zero or negative gemCost, so a gem upgrade is never sent without a
         // positive price.
-        if ( ( GameContext.Options.PlayerRank < gemCost.Value ) || ( gemCost.Value <= 0 ) ) {
+        if ( ( GameContext.Options.GemBalance < gemCost.Value ) || ( gemCost.Value <= 0 ) ) {
             MessagePopup.SimpleMsg( "#MSG_CHECK_GEM", true );
             return;
         }
@@ -24,13 +24,13 @@ public partial class SkillUpgradePanel : MonoBehaviour {
         MessageDef.Send_Msg_C_UpgradeSkill msg = new MessageDef.Send_Msg_C_UpgradeSkill();
         msg.type = 1;
         msg.skill_id = currentSkill.Key;
-        msg.gem = GameContext.Options.PlayerRank;
+        msg.gem = GameContext.Options.GemBalance;
         msg.gold = GameContext.Options.CoinCount;
         msg.herb = GameContext.Options.EventCount;
         GameContext.LoginNetwork.Send( msg );
         StartCoroutine( "CoUpgrade" );
 
-        GameContext.Options.PlayerRank -= gemCost.Value;
+        GameContext.Options.GemBalance -= gemCost.Value;
         EventDispatcher.Instance.FireEvent( false, "EVENT_UpdateMoney" );
     }
 

@@ -40,7 +40,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		// sacrifice_skill_id is filled below.
 		msg.type = (sacrificeSkill != null) ? 3 : 2;
 		msg.skill_id = currentSkill.Key;
-		msg.gem = GameContext.Options.PlayerRank;
+		msg.gem = GameContext.Options.GemBalance;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.herb = GameContext.Options.EventCount;
 		// The sacrifice key is copied into the message here, before the slot is cleared further

@@ -67,7 +67,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		// without.
 		data.type = sacrificeSkill != null ? 3 : 2;
 		data.skill_id = currentSkill.Key;
-		data.gem = GameContext.Options.PlayerRank;
+		data.gem = GameContext.Options.GemBalance;
 		data.gold = GameContext.Options.CoinCount;
 		data.herb = GameContext.Options.EventCount;
 
@@ -99,7 +99,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		
 		data.type = sacrificeSkill != null ? 3 : 2;
 		data.skill_id = currentSkill.Key;
-		data.gem = GameContext.Options.PlayerRank;
+		data.gem = GameContext.Options.GemBalance;
 		data.gold = GameContext.Options.CoinCount;
 		data.herb = GameContext.Options.EventCount;
 

@@ -294,7 +294,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
         // A cost of 0 or below is rejected just like a shortfall. A cost that was never assigned
         // therefore cannot produce a free request.
-        if (GameContext.Options.PlayerRank < gemCost.Value || gemCost.Value <= 0)
+        if (GameContext.Options.GemBalance < gemCost.Value || gemCost.Value <= 0)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
         }
@@ -310,7 +310,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
                 MessageDef.Send_Msg_C_UpgradeSkill request = new MessageDef.Send_Msg_C_UpgradeSkill();
                 request.type = 1;
                 request.skill_id = currentSkill.Key;
-                request.gem = GameContext.Options.PlayerRank;
+                request.gem = GameContext.Options.GemBalance;
                 request.gold = GameContext.Options.CoinCount;
                 request.herb = GameContext.Options.EventCount;
                 GameContext.LoginNetwork.Send(request);
@@ -319,7 +319,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
                 StartCoroutine("CoUpgrade");
                 // The deduction runs after Send, before any result. For example, 500 gems with a
                 // cost of 120 leaves 380 at once, whatever the outcome.
-                GameContext.Options.PlayerRank = GameContext.Options.PlayerRank - gemCost.Value;
+                GameContext.Options.GemBalance = GameContext.Options.GemBalance - gemCost.Value;
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             }
         }
@@ -684,7 +684,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		// wrong type for the selection would not match the request's contents.
 		request.type = ((sacrificeSkill == null) ? 2 : 3);
 		request.skill_id = currentSkill.Key;
-		request.gem = GameContext.Options.PlayerRank;
+		request.gem = GameContext.Options.GemBalance;
 		request.gold = GameContext.Options.CoinCount;
 		request.herb = GameContext.Options.EventCount;
 		// sacrifice_skill_id is set only when a sacrifice exists. Otherwise it keeps the message's

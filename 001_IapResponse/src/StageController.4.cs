@@ -392,7 +392,7 @@ public partial class StageController : MonoBehaviour
         // are what the player keeps.
         GameContext.Options.StoneCount += GameContext.ClientHandler.RunStats.StoneReward;
         GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Durability;
-        GameContext.Options.PlayerRank += GameContext.ClientHandler.RunStats.Rank;
+        GameContext.Options.GemBalance += GameContext.ClientHandler.RunStats.Rank;
         GameContext.Options.EquipCount += GameContext.ClientHandler.RunStats.Capacity;
         GameContext.Options.EventCount += GameContext.ClientHandler.RunStats.Ammo;
         GameContext.Options.RepeatCount += GameContext.ClientHandler.RunStats.RepeatReward;

@@ -333,7 +333,7 @@ public class StatUpgradePanel : MonoBehaviour
 		req.type = 18;
 		// The request carries the balances from before this purchase, because the local deduction
 		// below runs only after Send.
-		req.gem = GameContext.Options.PlayerRank;
+		req.gem = GameContext.Options.GemBalance;
 		req.gold = GameContext.Options.CoinCount;
 		req.herb = GameContext.Options.EventCount;
 		req.cnt = cnt;
@@ -453,7 +453,7 @@ public class StatUpgradePanel : MonoBehaviour
 			return;
 		}
 		
-		if (0 < gemCost.Value && GameContext.Options.PlayerRank < gemCost.Value)
+		if (0 < gemCost.Value && GameContext.Options.GemBalance < gemCost.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;
@@ -467,7 +467,7 @@ public class StatUpgradePanel : MonoBehaviour
 		
 		MessageDef.Send_Msg_C_UpgradeStats req = new MessageDef.Send_Msg_C_UpgradeStats();
 		req.type = 148;
-		req.gem = GameContext.Options.PlayerRank;
+		req.gem = GameContext.Options.GemBalance;
 		req.gold = GameContext.Options.CoinCount;
 		req.herb = GameContext.Options.EventCount;
 		req.cnt = 1;
@@ -480,7 +480,7 @@ public class StatUpgradePanel : MonoBehaviour
 		}
 		if (0 < gemCost.Value)
 		{
-			GameContext.Options.PlayerRank -= gemCost.Value;
+			GameContext.Options.GemBalance -= gemCost.Value;
 		}
 		GameContext.Options.ExtraSlot++;
 		
@@ -519,7 +519,7 @@ public class StatUpgradePanel : MonoBehaviour
 		}
 		
 		// CheckCost
-		if (GameContext.Options.PlayerRank < 300)
+		if (GameContext.Options.GemBalance < 300)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;
@@ -534,12 +534,12 @@ public class StatUpgradePanel : MonoBehaviour
 		if (index == 1)
 		{
 			MessageDef.Send_Msg_C_SpecialStatRedistribution req = new MessageDef.Send_Msg_C_SpecialStatRedistribution();
-			req.gem = GameContext.Options.PlayerRank;
+			req.gem = GameContext.Options.GemBalance;
 			GameContext.LoginNetwork.Send(req);
 
 			// Spending the gems enters redistribution mode and clears both special slots. The
 			// points are then reassigned and sent with the Ok button.
-			GameContext.Options.PlayerRank -= 300;	
+			GameContext.Options.GemBalance -= 300;	
 								
 			StatManager.Instance.SpecialActive = true;
 			StatManager.Instance.SpecialSlot[148] = 0;
@@ -619,7 +619,7 @@ public class StatUpgradePanel : MonoBehaviour
 		}
 		
 		// CheckCost
-		if (GameContext.Options.PlayerRank < 100)
+		if (GameContext.Options.GemBalance < 100)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 			return;
@@ -635,10 +635,10 @@ public class StatUpgradePanel : MonoBehaviour
 		{
 			MessageDef.Send_Msg_C_MainStatRedistribution req = new MessageDef.Send_Msg_C_MainStatRedistribution();
 						
-			req.gem = GameContext.Options.PlayerRank;
+			req.gem = GameContext.Options.GemBalance;
 			GameContext.LoginNetwork.Send(req);
 			
-			GameContext.Options.PlayerRank -= 100;
+			GameContext.Options.GemBalance -= 100;
 			
 			// Entering redistribution mode clears all four main slots. UpdateState then hides the
 			// upgrade button until the Ok button clears MainActive.

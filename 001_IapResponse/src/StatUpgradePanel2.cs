@@ -493,7 +493,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 		}
 		else if (0 < gemCost.Value)
 		{
-			if (GameContext.Options.PlayerRank < gemCost.Value)
+			if (GameContext.Options.GemBalance < gemCost.Value)
 			{
 				MessagePopup.SimpleMsg("#MSG_CHECK_GEM", true);
 				return;
@@ -516,7 +516,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 		kMsg.type = StatIdx;
 		// The message carries the current balances, not the cost. The local deduction happens
 		// after the send.
-		kMsg.gem = GameContext.Options.PlayerRank;
+		kMsg.gem = GameContext.Options.GemBalance;
 		kMsg.gold = GameContext.Options.CoinCount;
 		kMsg.herb = GameContext.Options.EventCount;
 		kMsg.cnt = 1;
@@ -530,7 +530,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 		}
 		else if (0 < gemCost.Value)
 		{
-			GameContext.Options.PlayerRank -= gemCost.Value;
+			GameContext.Options.GemBalance -= gemCost.Value;
 		}
 		GameContext.Options.EventCount--;
 
