@@ -164,7 +164,7 @@ public class CraftingTests
             Assert.Equal(4, made.Grade);
             Assert.Contains(Items(), x => x.Key == made.Id && x.Grade == 4);
             Assert.DoesNotContain(Items(), x => x.Key == 1);
-            Assert.Equal(97, GameContext.Options.RepeatCount);
+            Assert.Equal(97, GameContext.Options.ShardCount);
         }
     }
 
@@ -212,7 +212,7 @@ public class CraftingTests
             Assert.Equal(600002, made.Index);
             Assert.Contains(Items(), x => x.Key == made.Id && x.Index == 600002 && x.Grade == 4);
             Assert.DoesNotContain(Items(), x => x.Key <= 3);
-            Assert.Equal(80, GameContext.Options.RepeatCount);
+            Assert.Equal(80, GameContext.Options.ShardCount);
         }
     }
 

@@ -112,7 +112,7 @@ public partial class AdRewardButton : MonoBehaviour {
 			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, this.currentReward.Currency);
 			break;
 		case 16:
-			GameContext.Options.RepeatCount += this.currentReward.Currency;
+			GameContext.Options.ShardCount += this.currentReward.Currency;
 			MessagePopup.SimpleRewardMsg("#MSG_GIVESHARD", 16, this.currentReward.Currency, 0f);
 			SoundManager.Instance.PlaySND("Shard", 0f);
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

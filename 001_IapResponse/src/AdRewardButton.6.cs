@@ -138,7 +138,7 @@ public partial class AdRewardButton : MonoBehaviour
             UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 16:
-            GameContext.Options.RepeatCount += this.currentReward.Currency;
+            GameContext.Options.ShardCount += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVESHARD", 16, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Shard", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -285,7 +285,7 @@ public partial class AdRewardButton : MonoBehaviour
             UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 16:
-            GameContext.Options.RepeatCount += this.currentReward.Currency;
+            GameContext.Options.ShardCount += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVESHARD", 16, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Shard", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -479,7 +479,7 @@ public partial class AdRewardButton : MonoBehaviour
             UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, this.currentReward.Currency);
             break;
         case 16:
-            GameContext.Options.RepeatCount += this.currentReward.Currency;
+            GameContext.Options.ShardCount += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVESHARD", 16, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Shard", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -132,7 +132,7 @@ private void ClaimReward()
             UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, (ChestPanel.OpenMode)2, currentReward.Currency);
             break;
         case 16:
-            GameContext.Options.RepeatCount += currentReward.Currency;
+            GameContext.Options.ShardCount += currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVESHARD", 16, currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Shard", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -87,7 +87,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
                 GameContext.Options.EventCount = GameContext.Options.EventCount + currentItem.Cost;
                 break;
             case 16:
-                GameContext.Options.RepeatCount = GameContext.Options.RepeatCount + currentItem.Cost;
+                GameContext.Options.ShardCount = GameContext.Options.ShardCount + currentItem.Cost;
                 break;
 
             case 4:

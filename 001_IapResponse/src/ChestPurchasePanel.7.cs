@@ -10,7 +10,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 					case 1:		GameContext.Options.GemBalance = GameContext.Options.GetGemBalance() + currentItem.Cost;							break;
 					case 2:		GameContext.Options.SetEquipCount( GameContext.Options.EquipCount + currentItem.Cost );			break;
 					case 3:		GameContext.Options.SetEventCount( GameContext.Options.EventCount + currentItem.Cost );		break;
-					case -89:		GameContext.Options.RepeatCount = GameContext.Options.GetRepeatCount() + currentItem.Cost;							break;
+					case -89:		GameContext.Options.ShardCount = GameContext.Options.GetShardCount() + currentItem.Cost;							break;
 					case 4:			openedItem = ItemInventory.Instance.GetRandomWeapon( currentItem.Bonuses[0], 6, false );
 					if( null == openedItem ) {
 						MessagePopup.SimpleMsg("ButtonClick", true);

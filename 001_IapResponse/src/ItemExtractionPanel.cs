@@ -183,7 +183,7 @@ public class ItemExtractionPanel : MonoBehaviour
         else if (state == ExtractionState.Finished)
         {
             makingPanel.SetActive(false);
-            shardCountLabel.text = GameContext.Options.RepeatCount.ToString("#,0");
+            shardCountLabel.text = GameContext.Options.ShardCount.ToString("#,0");
         }
         else
         {
@@ -213,7 +213,7 @@ public class ItemExtractionPanel : MonoBehaviour
             // gold, and 9 items cost 1,800 gems or 450,000 gold.
             gemCountLabel.text = (sacrificeCnt * 200).ToString("#,0");
             goldCountLabel.text = (sacrificeCnt * 50000).ToString("#,0");
-            shardCountLabel.text = GameContext.Options.RepeatCount.ToString("#,0");
+            shardCountLabel.text = GameContext.Options.ShardCount.ToString("#,0");
         }
     }
 
@@ -247,7 +247,7 @@ public class ItemExtractionPanel : MonoBehaviour
             message.type = 1;
             message.gem = GameContext.Options.GemBalance;
             message.gold = GameContext.Options.CoinCount;
-            message.shard = GameContext.Options.RepeatCount;
+            message.shard = GameContext.Options.ShardCount;
             MessageDef.Send_Msg_C_ItemExtraction.DelItem delItem = null;
             for (int i = 0; i < items.Length; i++)
             {
@@ -327,7 +327,7 @@ public class ItemExtractionPanel : MonoBehaviour
             message.type = 2;
             message.gem = GameContext.Options.GemBalance;
             message.gold = GameContext.Options.CoinCount;
-            message.shard = GameContext.Options.RepeatCount;
+            message.shard = GameContext.Options.ShardCount;
             MessageDef.Send_Msg_C_ItemExtraction.DelItem delItem = null;
             for (int i = 0; i < items.Length; i++)
             {

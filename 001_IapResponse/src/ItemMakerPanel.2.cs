@@ -4,9 +4,9 @@ public partial class ItemMakerPanel : UiPanel
 {
 	void UpdateState()
 	{
-		// RepeatCount is the count that OnClickTryBtn checks against each mode's cost. "#,0" adds
+		// ShardCount is the count that OnClickTryBtn checks against each mode's cost. "#,0" adds
 		// group separators, so 1500 shows as "1,500" in a culture that groups with commas.
-		ExtraLabel.Text = GameContext.Options.RepeatCount.ToString("#,0");
+		ExtraLabel.Text = GameContext.Options.ShardCount.ToString("#,0");
 
 		switch (panelState)
 		{
@@ -303,7 +303,7 @@ public partial class ItemMakerPanel : UiPanel
         // 1), so change both places together.
         if (craftMode == CraftMode.Revive)
         {
-            if (GameContext.Options.RepeatCount < 7)
+            if (GameContext.Options.ShardCount < 7)
             {
                 MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
                 return;
@@ -311,7 +311,7 @@ public partial class ItemMakerPanel : UiPanel
         }
         else if (craftMode == CraftMode.Alchemy)
         {
-            if (GameContext.Options.RepeatCount < 3)
+            if (GameContext.Options.ShardCount < 3)
             {
                 MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
                 return;
@@ -319,7 +319,7 @@ public partial class ItemMakerPanel : UiPanel
         }
         else if (craftMode == CraftMode.Quenching)
         {
-            if (GameContext.Options.RepeatCount < 1)
+            if (GameContext.Options.ShardCount < 1)
             {
                 MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
                 return;
@@ -345,7 +345,7 @@ public partial class ItemMakerPanel : UiPanel
     void OnQuenching()
     {
         if (SendQuenching(2))
-            GameContext.Options.RepeatCount -= 1;
+            GameContext.Options.ShardCount -= 1;
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
     }
 
@@ -363,7 +363,7 @@ public partial class ItemMakerPanel : UiPanel
         msg.cost_type = costType;
         msg.gem = GameContext.Options.GemBalance;
         msg.herb = GameContext.Options.EventCount;
-        msg.shard = GameContext.Options.RepeatCount;
+        msg.shard = GameContext.Options.ShardCount;
         msg.item_id = selectedItem.Key;
         msg.index = selectedItem.Index;
         msg.grade = (int)selectedItem.Grade;

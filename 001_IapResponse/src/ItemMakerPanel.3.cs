@@ -80,7 +80,7 @@ public partial class ItemMakerPanel : UiPanel
 		msg.cost_type = 1;
 		msg.gem = GameContext.Options.GemBalance;
 		msg.herb = GameContext.Options.EventCount;
-		msg.shard = GameContext.Options.RepeatCount;
+		msg.shard = GameContext.Options.ShardCount;
 		msg.sacrifice_item_id = selectedItem.Key;
 		msg.equipment_info = new Send_Msg_C_ItemAlchemy.EquipmentInfo();
 		msg.equipment_info.index = item.Index;

@@ -61,7 +61,7 @@ public partial class ItemMakerPanel : UiPanel {
                 cost_type = 2,
                 gem = GameContext.Options.GemBalance,
                 herb = GameContext.Options.EventCount,
-                shard = GameContext.Options.RepeatCount,
+                shard = GameContext.Options.ShardCount,
                 sacrifice_item_id = selectedItem.Key,
                 equipment_info = new Send_Msg_C_ItemAlchemy.EquipmentInfo()
             };
@@ -73,9 +73,9 @@ public partial class ItemMakerPanel : UiPanel {
             send_Msg_C_itemAlchemy.equipment_info.main_attr_type = randomItem.GetMainAttrType();
             send_Msg_C_itemAlchemy.equipment_info.main_attr_value = randomItem.GetMainAttrValue();
             GameContext.LoginNetwork.Send(send_Msg_C_itemAlchemy);
-            // Local balances drop as soon as the request is sent, before any reply: RepeatCount by
+            // Local balances drop as soon as the request is sent, before any reply: ShardCount by
             // 3 and EventCount by 1. GemBalance is not changed here.
-            GameContext.Options.RepeatCount -= 3;
+            GameContext.Options.ShardCount -= 3;
             GameContext.Options.EventCount--;
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             // The sacrificed item leaves the inventory at send time, and the failure branch of

@@ -15,7 +15,7 @@ public partial class ItemMakerPanel : UiPanel
         request.cost_type = 1;
         request.gem = GameContext.Options.GemBalance;
         request.herb = GameContext.Options.EventCount;
-        request.shard = GameContext.Options.RepeatCount;
+        request.shard = GameContext.Options.ShardCount;
         request.item_id = selectedItem.Key;
         request.main_attr = reviveSource.GetMainAttrBinary();
         request.legend_attr = reviveSource.GetLegendAttrBinary();

@@ -181,7 +181,7 @@ public partial class ItemMakerPanel : UiPanel {
 		msg.cost_type = 2;
 		msg.gem = GameContext.Options.GemBalance;
 		msg.herb = GameContext.Options.EventCount;
-		msg.shard = GameContext.Options.RepeatCount;
+		msg.shard = GameContext.Options.ShardCount;
 		msg.item_id = this.selectedItem.Key;
 		msg.main_attr = newItem.GetMainAttrBinary();
 		msg.legend_attr = newItem.GetLegendAttrBinary();
@@ -201,7 +201,7 @@ public partial class ItemMakerPanel : UiPanel {
 			msg.material.count = this.materialItem.Durability;
 		}
 		GameContext.LoginNetwork.Send(msg);
-		GameContext.Options.RepeatCount -= 7;
+		GameContext.Options.ShardCount -= 7;
 		GameContext.Options.EventCount--;
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 	}

@@ -211,7 +211,7 @@ public class MainHudPanel : UiPanel
         SecondaryCurrencyText.text = GameContext.Options.GemBalance.ToString("#,0");
         TertiaryCurrencyText.text = GameContext.Options.EquipCount.ToString("#,0");
         QuaternaryCurrencyText.text = GameContext.Options.EventCount.ToString("#,0");
-        QuinaryCurrencyText.text = GameContext.Options.RepeatCount.ToString("#,0");
+        QuinaryCurrencyText.text = GameContext.Options.ShardCount.ToString("#,0");
         SenaryCurrencyText.text = GameContext.Options.MissionCount.ToString("#,0");
         MaterialOneText.text = ItemInventory.Instance.GetMaterialCnt(900002).ToString("#,0");
         MaterialTwoText.text = ItemInventory.Instance.GetMaterialCnt(900009).ToString("#,0");

@@ -120,7 +120,7 @@ public class MakeSetItemPanel : MonoBehaviour
 			EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterMsg", (object)"#MAKINGPANEL_SELECTITEM");
 			return;
 		}
-		if (GameContext.Options.RepeatCount < checker.Value)
+		if (GameContext.Options.ShardCount < checker.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
 			return;
@@ -184,7 +184,7 @@ public class MakeSetItemPanel : MonoBehaviour
 		curState = MakeState.Sending;
 		MessageDef.Send_Msg_C_MakeItem send_Msg_C_MakeItem = new MessageDef.Send_Msg_C_MakeItem();
 		send_Msg_C_MakeItem.script_index = 3;
-		send_Msg_C_MakeItem.shard = GameContext.Options.RepeatCount;
+		send_Msg_C_MakeItem.shard = GameContext.Options.ShardCount;
 		send_Msg_C_MakeItem.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeItem.add_item = new MessageDef.Default_EquipmentInfo();
 		send_Msg_C_MakeItem.add_item.index = resultItem.Index;
@@ -204,7 +204,7 @@ public class MakeSetItemPanel : MonoBehaviour
 			}
 		}
 		GameContext.LoginNetwork.Send(send_Msg_C_MakeItem);
-		GameContext.Options.RepeatCount -= checker.Value;
+		GameContext.Options.ShardCount -= checker.Value;
 		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 		GameContext.Options.SaveGameInfo();
 		for (int j = 0; j < sacrificeItems.Length; j++)

@@ -517,7 +517,7 @@ public partial class MakingPanel : MonoBehaviour
 			return false;
 
 		costInfo.SetValue(GameDataTables.GetInstance().GetLesserBeltPieceGoldCost(PieceCost.GetStored()));
-		if (GameContext.Options.RepeatCount < costInfo.GetValue())
+		if (GameContext.Options.ShardCount < costInfo.GetValue())
 		{
 			MessagePopup.Show("CoAutoMaking", false);
 			return true;
@@ -727,7 +727,7 @@ public partial class MakingPanel : MonoBehaviour
 			return;
 		}
 
-		msg.shard = GameContext.Options.RepeatCount;
+		msg.shard = GameContext.Options.ShardCount;
 		msg.gem = GameContext.Options.GemBalance;
 
 		msg.add_item = new Default_EquipmentInfo();

@@ -182,7 +182,7 @@ public partial class MakingPanel : MonoBehaviour
 	{
 		MessageDef.Send_Msg_C_MakeItem msg = new MessageDef.Send_Msg_C_MakeItem();
 		msg.script_index = 8;
-		msg.shard = GameContext.Options.RepeatCount;
+		msg.shard = GameContext.Options.ShardCount;
 		msg.gem = GameContext.Options.GemBalance;
 		msg.add_item = new MessageDef.Default_EquipmentInfo();
 		msg.add_item.index = resultItem.Index;
@@ -248,7 +248,7 @@ public partial class MakingPanel : MonoBehaviour
 		{
 			msg.script_index = 26;
 		}
-		msg.shard = GameContext.Options.RepeatCount;
+		msg.shard = GameContext.Options.ShardCount;
 		msg.gem = GameContext.Options.GemBalance;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.add_item = new MessageDef.Default_EquipmentInfo();
@@ -270,7 +270,7 @@ public partial class MakingPanel : MonoBehaviour
 			}
 		}
 		GameContext.LoginNetwork.Send(msg);
-		GameContext.Options.RepeatCount -= costInfo.Value;
+		GameContext.Options.ShardCount -= costInfo.Value;
 		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 		GameContext.Options.SaveGameInfo();
 		for (int j = 0; j < sacrificeSlots.Length; j++)

@@ -63,7 +63,7 @@ public partial class MakingPanel : MonoBehaviour
         newScript.script_index = 27;
         newScript.gold = GameContext.Options.CoinCount;
         newScript.gem = GameContext.Options.GemBalance;
-        newScript.shard = GameContext.Options.RepeatCount;
+        newScript.shard = GameContext.Options.ShardCount;
         Default_MaterialInfo newInfo = null;
         if (sacrificeSlots[0] != null)
         {
@@ -74,7 +74,7 @@ public partial class MakingPanel : MonoBehaviour
         }
         GameContext.LoginNetwork.Send(newScript);
 
-        GameContext.Options.RepeatCount -= costInfo.Value;
+        GameContext.Options.ShardCount -= costInfo.Value;
         EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
         GameContext.Options.SaveGameInfo();
 

@@ -683,7 +683,7 @@ public partial class MakingPanel : MonoBehaviour
 		// amounts.
 		send_Msg_C_MakeMaterial.gold = GameContext.Options.CoinCount;
 		send_Msg_C_MakeMaterial.gem = GameContext.Options.GemBalance;
-		send_Msg_C_MakeMaterial.shard = GameContext.Options.RepeatCount;
+		send_Msg_C_MakeMaterial.shard = GameContext.Options.ShardCount;
 		for (int i = 0; i < this.sacrificeSlots.Length; i++)
 		{
 			if (this.sacrificeSlots[i] != null)
@@ -744,9 +744,9 @@ public partial class MakingPanel : MonoBehaviour
 			EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterMsg", "#MAKINGPANEL_SELECTITEM");
 			return false;
 		}
-		// This path requires 7 RepeatCount and 40 of item 900006. Neither is deducted here.
+		// This path requires 7 ShardCount and 40 of item 900006. Neither is deducted here.
 		this.costInfo.Value = 7;
-		if (GameContext.Options.RepeatCount < this.costInfo.Value)
+		if (GameContext.Options.ShardCount < this.costInfo.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
 			return false;
@@ -824,7 +824,7 @@ public partial class MakingPanel : MonoBehaviour
 		send_Msg_C_MakeMaterial.script_index = 13;
 		send_Msg_C_MakeMaterial.gold = GameContext.Options.CoinCount;
 		send_Msg_C_MakeMaterial.gem = GameContext.Options.GemBalance;
-		send_Msg_C_MakeMaterial.shard = GameContext.Options.RepeatCount;
+		send_Msg_C_MakeMaterial.shard = GameContext.Options.ShardCount;
 		for (int i = 0; i < this.sacrificeSlots.Length; i++)
 		{
 			if (this.sacrificeSlots[i] != null)
@@ -835,8 +835,8 @@ public partial class MakingPanel : MonoBehaviour
 			}
 		}
 		GameContext.LoginNetwork.Send(send_Msg_C_MakeMaterial);
-		// This recipe charges RepeatCount, not CoinCount, by the same costInfo amount.
-		GameContext.Options.RepeatCount -= this.costInfo.Value;
+		// This recipe charges ShardCount, not CoinCount, by the same costInfo amount.
+		GameContext.Options.ShardCount -= this.costInfo.Value;
 		EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 		GameContext.Options.SaveGameInfo();
 		for (int j = 0; j < this.sacrificeSlots.Length; j++)

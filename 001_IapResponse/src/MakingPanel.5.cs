@@ -189,7 +189,7 @@ public partial class MakingPanel : MonoBehaviour
     {
         MessageDef.Send_Msg_C_MakeItem new_msg              = new MessageDef.Send_Msg_C_MakeItem();
         new_msg.script_index                                = 11;
-        new_msg.shard                                       = GameContext.Options.RepeatCount;
+        new_msg.shard                                       = GameContext.Options.ShardCount;
         new_msg.gem                                         = GameContext.Options.GemBalance;
         new_msg.add_item                                    = new MessageDef.Default_EquipmentInfo();
         new_msg.add_item.index                              = resultItem.Index;
@@ -208,7 +208,7 @@ public partial class MakingPanel : MonoBehaviour
 
         GameContext.LoginNetwork.Send(new_msg);
 
-        GameContext.Options.RepeatCount -= costInfo.Value;
+        GameContext.Options.ShardCount -= costInfo.Value;
 
         EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 
@@ -233,7 +233,7 @@ public partial class MakingPanel : MonoBehaviour
     {
         MessageDef.Send_Msg_C_MakeItem new_msg              = new MessageDef.Send_Msg_C_MakeItem();
         new_msg.script_index                                = 9;
-        new_msg.shard                                       = GameContext.Options.RepeatCount;
+        new_msg.shard                                       = GameContext.Options.ShardCount;
         new_msg.gem                                         = GameContext.Options.GemBalance;
         new_msg.add_item                                    = new MessageDef.Default_EquipmentInfo();
         new_msg.add_item.index                              = resultItem.Index;
@@ -258,7 +258,7 @@ public partial class MakingPanel : MonoBehaviour
 
         GameContext.LoginNetwork.Send(new_msg);
 
-        GameContext.Options.RepeatCount -= costInfo.Value;
+        GameContext.Options.ShardCount -= costInfo.Value;
 
         EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 
@@ -295,7 +295,7 @@ public partial class MakingPanel : MonoBehaviour
         new_msg.script_index = 15;
         new_msg.gold = GameContext.Options.CoinCount;
         new_msg.gem = GameContext.Options.GemBalance;
-        new_msg.shard = GameContext.Options.RepeatCount;
+        new_msg.shard = GameContext.Options.ShardCount;
 
         MessageDef.Default_MaterialInfo new_material = null;
         if (sacrificeSlots[0] != null)
@@ -376,7 +376,7 @@ public partial class MakingPanel : MonoBehaviour
         new_msg.script_index                                = 14;
         new_msg.gold                                        = GameContext.Options.CoinCount;
         new_msg.gem                                         = GameContext.Options.GemBalance;
-        new_msg.shard                                       = GameContext.Options.RepeatCount;
+        new_msg.shard                                       = GameContext.Options.ShardCount;
 
         MessageDef.Default_DelItem new_item                 = null;
 
@@ -392,7 +392,7 @@ public partial class MakingPanel : MonoBehaviour
 
         GameContext.LoginNetwork.Send(new_msg);
 
-        GameContext.Options.RepeatCount -= costInfo.Value;
+        GameContext.Options.ShardCount -= costInfo.Value;
 
         EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
 

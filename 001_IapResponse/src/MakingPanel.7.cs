@@ -99,7 +99,7 @@ public partial class MakingPanel : MonoBehaviour
         }
         else if (makingMode == ActionMode.MAT_MAGICDEFENCE || makingMode == ActionMode.MAT_PHYSICALDEFENCE)
         {
-            CountLabel.text = GameContext.Options.RepeatCount.ToString("#,0");
+            CountLabel.text = GameContext.Options.ShardCount.ToString("#,0");
         }
         else if (makingMode == ActionMode.EventSpecialNumber)
         {
@@ -137,7 +137,7 @@ public partial class MakingPanel : MonoBehaviour
         message.script_index = 10;
         message.gold = GameContext.Options.CoinCount;
         message.gem = GameContext.Options.GemBalance;
-        message.shard = GameContext.Options.RepeatCount;
+        message.shard = GameContext.Options.ShardCount;
 
         MessageDef.Default_DelItem item = null;
         if (sacrificeSlots[0] != null)

@@ -163,7 +163,7 @@ public partial class MakingPanel : MonoBehaviour
 
         costInfo.Value = 10;
 
-        if ( GameContext.Options.RepeatCount < costInfo.Value )
+        if ( GameContext.Options.ShardCount < costInfo.Value )
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
             return false;
@@ -186,7 +186,7 @@ public partial class MakingPanel : MonoBehaviour
         Send_Msg_C_MakeItem packet = new Send_Msg_C_MakeItem();
 
         packet.script_index = 7;
-        packet.shard = GameContext.Options.RepeatCount;
+        packet.shard = GameContext.Options.ShardCount;
         packet.gem = GameContext.Options.GemBalance;
 
         packet.add_item = new Default_EquipmentInfo();
@@ -214,7 +214,7 @@ public partial class MakingPanel : MonoBehaviour
 
         GameContext.LoginNetwork.Send(packet);
 
-        GameContext.Options.RepeatCount -= costInfo.Value;
+        GameContext.Options.ShardCount -= costInfo.Value;
         EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateMoney");
         GameContext.Options.SaveGameInfo();
 
@@ -274,7 +274,7 @@ public partial class MakingPanel : MonoBehaviour
 
         costInfo.Value = GameDataTables.Instance.GetLesserBeltPieceGoldCost(PieceCost.Value );
 
-        if ( GameContext.Options.RepeatCount < costInfo.Value )
+        if ( GameContext.Options.ShardCount < costInfo.Value )
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
             return false;

@@ -236,7 +236,7 @@ public partial class MakingPanel : MonoBehaviour
 				return;
 			}
 		}
-		send_Msg_C_MakeItem.shard = GameContext.Options.RepeatCount;
+		send_Msg_C_MakeItem.shard = GameContext.Options.ShardCount;
 		send_Msg_C_MakeItem.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeItem.gold = GameContext.Options.CoinCount;
 		send_Msg_C_MakeItem.add_item = new MessageDef.Default_EquipmentInfo();
@@ -285,7 +285,7 @@ public partial class MakingPanel : MonoBehaviour
 	{
 		MessageDef.Send_Msg_C_MakeItem send_Msg_C_MakeItem = new MessageDef.Send_Msg_C_MakeItem();
 		send_Msg_C_MakeItem.script_index = 12;
-		send_Msg_C_MakeItem.shard = GameContext.Options.RepeatCount;
+		send_Msg_C_MakeItem.shard = GameContext.Options.ShardCount;
 		send_Msg_C_MakeItem.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeItem.add_item = new MessageDef.Default_EquipmentInfo();
 		send_Msg_C_MakeItem.add_item.index = resultItem.Index;
@@ -331,7 +331,7 @@ public partial class MakingPanel : MonoBehaviour
 	{
 		MessageDef.Send_Msg_C_MakeItem send_Msg_C_MakeItem = new MessageDef.Send_Msg_C_MakeItem();
 		send_Msg_C_MakeItem.script_index = 4;
-		send_Msg_C_MakeItem.shard = GameContext.Options.RepeatCount;
+		send_Msg_C_MakeItem.shard = GameContext.Options.ShardCount;
 		send_Msg_C_MakeItem.gem = GameContext.Options.GemBalance;
 		send_Msg_C_MakeItem.add_item = new MessageDef.Default_EquipmentInfo();
 		send_Msg_C_MakeItem.add_item.index = resultItem.Index;
@@ -401,7 +401,7 @@ public partial class MakingPanel : MonoBehaviour
 			return false;
 		}
 		costInfo.Value = GameDataTables.Instance.GetGeaterBeltPieceGoldCost(PieceCost.Value);
-		if (GameContext.Options.RepeatCount < costInfo.Value)
+		if (GameContext.Options.ShardCount < costInfo.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
 			return false;
@@ -440,7 +440,7 @@ public partial class MakingPanel : MonoBehaviour
 			return false;
 		}
 		costInfo.Value = 1;
-		if (GameContext.Options.RepeatCount < costInfo.Value)
+		if (GameContext.Options.ShardCount < costInfo.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
 			return false;

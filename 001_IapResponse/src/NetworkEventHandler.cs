@@ -403,7 +403,7 @@ public class NetworkEventHandler : INetworkEventListener
                     case 3: GameContext.Options.EventCount += kMsg.reward_value;
                         EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterInfoMsg", string.Format(GameContext.GetLocalizeString("#MSG_ADD_MATERIAL"), GameContext.GetLocalizeString("#HERB"), kMsg.reward_value));
                         break;
-						case 16: GameContext.Options.RepeatCount += kMsg.reward_value;
+						case 16: GameContext.Options.ShardCount += kMsg.reward_value;
                         EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterInfoMsg", string.Format(GameContext.GetLocalizeString("#MSG_ADD_MATERIAL"), GameContext.GetLocalizeString("#SHARD"), kMsg.reward_value));
                         break;
                     default:
@@ -730,7 +730,7 @@ public class NetworkEventHandler : INetworkEventListener
         {
             // Shards from extraction are added to the same counter that reward_type 16 uses in
             // MakeMaterial. For example, 40 shards on top of 100 gives 140.
-            GameContext.Options.RepeatCount += kMsg.add_shard;
+            GameContext.Options.ShardCount += kMsg.add_shard;
             EventDispatcher.Instance.FireEvent(false, "EVENT_ItemExtractionResult", kMsg.add_shard);
         }
         else
@@ -1053,7 +1053,7 @@ public class NetworkEventHandler : INetworkEventListener
                 GameContext.Options.GemBalance = kMsg.gem;
                 GameContext.Options.EquipCount = kMsg.key;
                 GameContext.Options.EventCount = kMsg.herb;
-                GameContext.Options.RepeatCount = kMsg.shard;
+                GameContext.Options.ShardCount = kMsg.shard;
             }
             else if(kMsg.reward_type == 4
                 || kMsg.reward_type == 8
@@ -1107,7 +1107,7 @@ public class NetworkEventHandler : INetworkEventListener
                     GameContext.Options.GemBalance = kMsg.gem;
                     GameContext.Options.EquipCount = kMsg.key;
                     GameContext.Options.EventCount = kMsg.herb;
-                    GameContext.Options.RepeatCount = kMsg.shard;
+                    GameContext.Options.ShardCount = kMsg.shard;
                 }
                 else if (cRandomPackage.Delay == 2)
                 {
@@ -1242,7 +1242,7 @@ public class NetworkEventHandler : INetworkEventListener
             GameContext.Options.ArenaLevel = kMsg.regularly_attendance_day;
             GameContext.Options.PvpLevel = kMsg.regularly_attendance_reward_day;
 
-            GameContext.Options.RepeatCount = kMsg.shard;
+            GameContext.Options.ShardCount = kMsg.shard;
             GameContext.Options.MissionCount = kMsg.legend_key;
 
             GameContext.Options.ArenaPoints = kMsg.random_dungeon_time;

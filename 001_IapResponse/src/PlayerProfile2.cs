@@ -116,15 +116,15 @@ public class PlayerProfile2
 		}
 	}
 
-	public int RepeatCount
+	public int ShardCount
 	{
 		get
 		{
-			return this.repeatCount.Value;
+			return this.shardCount.Value;
 		}
 		set
 		{
-			this.repeatCount.Value = value;
+			this.shardCount.Value = value;
 		}
 	}
 
@@ -1354,7 +1354,7 @@ public class PlayerProfile2
 
 	private ProtectedInt eventCount = new ProtectedInt();
 
-	private ProtectedInt repeatCount = new ProtectedInt();
+	private ProtectedInt shardCount = new ProtectedInt();
 
 	private ProtectedInt missionCount = new ProtectedInt();
 

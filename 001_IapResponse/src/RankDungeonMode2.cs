@@ -131,7 +131,7 @@ public class RankDungeonMode2 : StageHooks
 		stage.RunStats.stacks.Clear();
 		stage.RunStats.Stock = 0;
 		// The increment comes from the client handler's stats, not the stage's.
-		global::GameContext.Options.RepeatCount += global::GameContext.ClientHandler.RunStats.Range;
+		global::GameContext.Options.ShardCount += global::GameContext.ClientHandler.RunStats.Range;
 		if (global::GameContext.ClientHandler.RunStats.IsActive)
 		{
 			stage.RunStats.Phase = 0;

@@ -146,7 +146,7 @@ public class RewardItemPanel : MonoBehaviour
             newMsg.gold = GameContext.Options.CoinCount;
             newMsg.key = GameContext.Options.EquipCount;
             newMsg.herb = GameContext.Options.EventCount;
-            newMsg.shard = GameContext.Options.RepeatCount;
+            newMsg.shard = GameContext.Options.ShardCount;
             GameContext.LoginNetwork.Send(newMsg);
         }
 
@@ -222,7 +222,7 @@ public class RewardItemPanel : MonoBehaviour
                 UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_COSTUME_RANDOM, ChestPanel.OpenMode.Repeat, null);
                 break;
             case 16:
-                GameContext.Options.RepeatCount += PurchasedGoods.Value;
+                GameContext.Options.ShardCount += PurchasedGoods.Value;
                 MessagePopup.SimpleRewardMsg("#MSG_GIVESHARD", 16, PurchasedGoods.Value, 0.0f);
                 SoundManager.Instance.PlaySND("Shard", 0.0f);
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

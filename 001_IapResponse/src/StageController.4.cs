@@ -395,7 +395,7 @@ public partial class StageController : MonoBehaviour
         GameContext.Options.GemBalance += GameContext.ClientHandler.RunStats.Rank;
         GameContext.Options.EquipCount += GameContext.ClientHandler.RunStats.Capacity;
         GameContext.Options.EventCount += GameContext.ClientHandler.RunStats.Ammo;
-        GameContext.Options.RepeatCount += GameContext.ClientHandler.RunStats.RepeatReward;
+        GameContext.Options.ShardCount += GameContext.ClientHandler.RunStats.RepeatReward;
         GameContext.Options.MissionCount += GameContext.ClientHandler.RunStats.Gold;
 
         List<ItemInventory.Item> loot = GameContext.ClientHandler.RunStats.stacks;
