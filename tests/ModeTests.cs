@@ -106,7 +106,7 @@ public class ModeTests
             Assert.Contains("TimerLabel: 04:20", game.Show());
             game.Tap("BossPanel", "OnClickPlayBtn");
             Assert.True(GameContext.ClientHandler.IsBossMode());
-            Assert.Equal(195, GameContext.Options.EquipCount);
+            Assert.Equal(195, GameContext.Options.KeyCount);
 
             Arrive(game, "PlayStartPos");
             Assert.Contains("TitleLabel: CLEAR", EndRun(game, "EVENT_NotifyBossDie"));
@@ -124,7 +124,7 @@ public class ModeTests
             game.Tap("LegendDungeonPanel", "OnClickStep", "Step1");
             game.Tap("MsgPanel", "OnClickYesBtn");
             Assert.True(GameContext.ClientHandler.IsLegendMode());
-            Assert.Equal(180, GameContext.Options.EquipCount);
+            Assert.Equal(180, GameContext.Options.KeyCount);
             Assert.Equal(650000, GameContext.Options.CoinCount);
 
             // Ten bosses, one after the other, clear a legend run.

@@ -35,7 +35,7 @@ public partial class AdRewardButton : MonoBehaviour {
 		msg.value2 = 0;
 		msg.gem = GameContext.Options.GemBalance;
 		msg.gold = GameContext.Options.CoinCount;
-		msg.key = GameContext.Options.EquipCount;
+		msg.key = GameContext.Options.KeyCount;
 		msg.herb = GameContext.Options.EventCount;
 		
 		GameContext.LoginNetwork.Send(msg);
@@ -64,7 +64,7 @@ public partial class AdRewardButton : MonoBehaviour {
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			break;
 		case 2:
-			GameContext.Options.EquipCount += this.currentReward.Currency;
+			GameContext.Options.KeyCount += this.currentReward.Currency;
 			MessagePopup.SimpleRewardMsg("#MSG_GIVEKEY", 2, this.currentReward.Currency, 0f);
 			SoundManager.Instance.PlaySND("Key", 0f);
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

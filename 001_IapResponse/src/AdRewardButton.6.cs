@@ -53,7 +53,7 @@ public partial class AdRewardButton : MonoBehaviour
         // them.
         msgADReward.gem = GameContext.Options.GemBalance;
         msgADReward.gold = GameContext.Options.CoinCount;
-        msgADReward.key = GameContext.Options.EquipCount;
+        msgADReward.key = GameContext.Options.KeyCount;
         msgADReward.herb = GameContext.Options.EventCount;
         // The code below does not wait for a reply. The day counter and the local grant go ahead
         // right after the send.
@@ -90,7 +90,7 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 2:
-            GameContext.Options.EquipCount += this.currentReward.Currency;
+            GameContext.Options.KeyCount += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEKEY", 2, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Key", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -205,7 +205,7 @@ public partial class AdRewardButton : MonoBehaviour
         // claim.
         msgADReward.gem = GameContext.Options.GemBalance;
         msgADReward.gold = GameContext.Options.CoinCount;
-        msgADReward.key = GameContext.Options.EquipCount;
+        msgADReward.key = GameContext.Options.KeyCount;
         msgADReward.herb = GameContext.Options.EventCount;
         GameContext.LoginNetwork.Send(msgADReward);
 
@@ -237,7 +237,7 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 2:
-            GameContext.Options.EquipCount += this.currentReward.Currency;
+            GameContext.Options.KeyCount += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEKEY", 2, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Key", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -399,7 +399,7 @@ public partial class AdRewardButton : MonoBehaviour
         // Balances are read before the grant below, so they reflect the state before this claim.
         msgADReward.gem = GameContext.Options.GemBalance;
         msgADReward.gold = GameContext.Options.CoinCount;
-        msgADReward.key = GameContext.Options.EquipCount;
+        msgADReward.key = GameContext.Options.KeyCount;
         msgADReward.herb = GameContext.Options.EventCount;
         GameContext.LoginNetwork.Send(msgADReward);
 
@@ -431,7 +431,7 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 2:
-            GameContext.Options.EquipCount += this.currentReward.Currency;
+            GameContext.Options.KeyCount += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEKEY", 2, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Key", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -50,7 +50,7 @@ private void ClaimReward()
     msg_c_adreward.value2 = 1;
     msg_c_adreward.gem = GameContext.Options.GemBalance;
     msg_c_adreward.gold = GameContext.Options.CoinCount;
-    msg_c_adreward.key = GameContext.Options.EquipCount;
+    msg_c_adreward.key = GameContext.Options.KeyCount;
     msg_c_adreward.herb = GameContext.Options.EventCount;
     GameContext.LoginNetwork.Send(msg_c_adreward);
     // Stores the claim time as a Unix timestamp.
@@ -84,7 +84,7 @@ private void ClaimReward()
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 2:
-            GameContext.Options.EquipCount += currentReward.Currency;
+            GameContext.Options.KeyCount += currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEKEY", 2, currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Key", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -326,7 +326,7 @@ public class AdRewardPanel : MonoBehaviour {
 		AdRewardPanel.rewardPacket.value2 = 0;
 		AdRewardPanel.rewardPacket.gem = GameContext.Options.GemBalance;
 		AdRewardPanel.rewardPacket.gold = GameContext.Options.CoinCount;
-		AdRewardPanel.rewardPacket.key = GameContext.Options.EquipCount;
+		AdRewardPanel.rewardPacket.key = GameContext.Options.KeyCount;
 		AdRewardPanel.rewardPacket.herb = GameContext.Options.EventCount;
 		GameContext.LoginNetwork.Send(AdRewardPanel.rewardPacket);
 	}
@@ -657,7 +657,7 @@ public class AdRewardPanel : MonoBehaviour {
 		send_Msg_C_ADReward.value2 = this.nextReward.RewardId;
 		send_Msg_C_ADReward.gem = GameContext.Options.GemBalance;
 		send_Msg_C_ADReward.gold = GameContext.Options.CoinCount;
-		send_Msg_C_ADReward.key = GameContext.Options.EquipCount;
+		send_Msg_C_ADReward.key = GameContext.Options.KeyCount;
 		send_Msg_C_ADReward.herb = GameContext.Options.EventCount;
 		GameContext.LoginNetwork.Send(send_Msg_C_ADReward);
 		GameContext.Options.PvpLevel = this.nextReward.RewardId;
@@ -675,7 +675,7 @@ public class AdRewardPanel : MonoBehaviour {
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			break;
 		case 2:
-			GameContext.Options.EquipCount += this.nextReward.Currency;
+			GameContext.Options.KeyCount += this.nextReward.Currency;
 			MessagePopup.SimpleRewardMsg(string.Format(GameContext.GetLocalizeString("#MSG_REGULARLYATTENDANCEREMAINREWARD"), this.nextReward.RewardId), 2, this.nextReward.Currency, 0f);
 			SoundManager.Instance.PlaySND("Key", 0f);
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

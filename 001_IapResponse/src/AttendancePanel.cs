@@ -172,7 +172,7 @@ public class AttendancePanel : UiPanel
 		_msg.value2 = mRewardData.RewardId;
         _msg.gem = GameContext.Options.GemBalance;
         _msg.gold = GameContext.Options.CoinCount;
-        _msg.key = GameContext.Options.EquipCount;
+        _msg.key = GameContext.Options.KeyCount;
         _msg.herb = GameContext.Options.EventCount;
 
 		GameContext.LoginNetwork.Send(_msg);
@@ -199,7 +199,7 @@ public class AttendancePanel : UiPanel
 				break;
 			case 2:
 				// key
-				GameContext.Options.EquipCount += mRewardData.Currency;
+				GameContext.Options.KeyCount += mRewardData.Currency;
 				MessagePopup.SimpleRewardMsg(string.Format(GameContext.GetLocalizeString("#MSG_REGULARLYATTENDANCEREMAINREWARD"), mRewardData.RewardId), 2, mRewardData.Currency, 0f);
 				SoundManager.Instance.PlaySND("Key", 0f);
 				EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

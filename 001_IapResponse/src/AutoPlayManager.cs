@@ -414,7 +414,7 @@ public class AutoPlayManager : MonoBehaviour
 
 		MessageDef.Send_Msg_C_PlayBossMode msg = new MessageDef.Send_Msg_C_PlayBossMode();
 		msg.type = 4;
-		msg.key = GameContext.Options.EquipCount;
+		msg.key = GameContext.Options.KeyCount;
 		msg.try_level = GameContext.ClientHandler.selectedBossDungeonLevel;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.buff = ( BuffManager.DropRate.Multiplier > 1f ) ? 1 : 0;

@@ -30,7 +30,7 @@ public class BossModePanel : UiPanel
 		base.Awake();
 
 		// These show the random-buff price and the keys for one run. They must match the 7777 gold
-		// check and the EquipCount < 5 check below. "#,0" adds group separators, so the price
+		// check and the KeyCount < 5 check below. "#,0" adds group separators, so the price
 		// reads 7,777 in cultures that use commas.
 		PrimaryValueLabel.text = 7777.ToString("#,0");
 		SecondaryValueLabel.text = 5.ToString("#,0");
@@ -312,7 +312,7 @@ public class BossModePanel : UiPanel
 			return;
 		}
 
-		if (GameContext.Options.EquipCount < 5)
+		if (GameContext.Options.KeyCount < 5)
 		{
 			MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
 			return;
@@ -341,7 +341,7 @@ public class BossModePanel : UiPanel
 
 				MessageDef.Send_Msg_C_PlayBossMode sendClass = new MessageDef.Send_Msg_C_PlayBossMode();
 				sendClass.type = 1;
-				sendClass.key = GameContext.Options.EquipCount;
+				sendClass.key = GameContext.Options.KeyCount;
 				sendClass.try_level = GameContext.ClientHandler.BossSpawnLimit;
 				sendClass.gold = GameContext.Options.CoinCount;
 
@@ -397,7 +397,7 @@ public class BossModePanel : UiPanel
 
 		MessageDef.Send_Msg_C_PlayBossMode sendClass = new MessageDef.Send_Msg_C_PlayBossMode();
 		sendClass.type = 2;
-		sendClass.key = GameContext.Options.EquipCount;
+		sendClass.key = GameContext.Options.KeyCount;
 		sendClass.try_level = GameContext.ClientHandler.BossSpawnLimit;
 		sendClass.gold = GameContext.Options.CoinCount;
 
@@ -482,7 +482,7 @@ public class BossModePanel : UiPanel
 		switch (result)
 		{
 			case 1:
-				if (GameContext.Options.EquipCount < 25)
+				if (GameContext.Options.KeyCount < 25)
 				{
 					MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
 					return;
@@ -491,7 +491,7 @@ public class BossModePanel : UiPanel
 				break;
 
 			case 2:
-				if (GameContext.Options.EquipCount < 50)
+				if (GameContext.Options.KeyCount < 50)
 				{
 					MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
 					return;
@@ -504,7 +504,7 @@ public class BossModePanel : UiPanel
 				{
 					if (GameContext.Options.HasTicket(2))
 					{
-						if (GameContext.Options.EquipCount < 150)
+						if (GameContext.Options.KeyCount < 150)
 						{
 							MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
 							return;
@@ -513,7 +513,7 @@ public class BossModePanel : UiPanel
 					}
 					else
 					{
-						if (GameContext.Options.EquipCount < 100)
+						if (GameContext.Options.KeyCount < 100)
 						{
 							MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
 							return;
@@ -539,7 +539,7 @@ public class BossModePanel : UiPanel
 
 		MessageDef.Send_Msg_C_PlayBossMode sendClass = new MessageDef.Send_Msg_C_PlayBossMode();
 		sendClass.type = 3;
-		sendClass.key = GameContext.Options.EquipCount;
+		sendClass.key = GameContext.Options.KeyCount;
 		sendClass.try_level = GameContext.ClientHandler.BossSpawnLimit;
 		sendClass.gold = GameContext.Options.CoinCount;
 

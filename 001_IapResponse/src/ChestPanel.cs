@@ -600,9 +600,9 @@ public class ChestPanel : UiPanel
     //--------------------------------------------------------------------------------------
     bool ChestByKey()
     {
-        if ( GameContext.Options.EquipCount >= m_cParam.Value && m_cParam.Value > 0 )
+        if ( GameContext.Options.KeyCount >= m_cParam.Value && m_cParam.Value > 0 )
         {
-            GameContext.Options.EquipCount -= m_cParam.Value;
+            GameContext.Options.KeyCount -= m_cParam.Value;
 
             EventDispatcher.Instance.FireEvent( false, "EVENT_UpdateMoney" );
             this.Hide();

@@ -150,7 +150,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
             return;
         }
 
-        if( GameContext.Options.EquipCount < currentItem.Iron )
+        if( GameContext.Options.KeyCount < currentItem.Iron )
         {
             MessagePopup.SimpleMsg( "#MSG_NEEDKEY", true );
             return;

@@ -102,7 +102,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     private void OnUseKey() {
         if(ItemInventory.GetInstance().IsFull() != false) {
             MessagePopup.ShowMessage("ButtonClick", false);
-        } else if(GameContext.Options.EquipCount < currentItem.Iron) {
+        } else if(GameContext.Options.KeyCount < currentItem.Iron) {
             MessagePopup.SimpleMsg("LoadLocaleInfo", true);
         } else {
             MessagePopup.SimpleYesNoMsg(":", new MessagePopup.ChoiceCallback(OnAskUseKeyResult));
@@ -167,7 +167,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     private void OnGetItemByKey() {
         if(ItemInventory.Instance.IsFull() != false) {
             MessagePopup.SimpleMsg("#MSG_INVENTORY_IS_FULL", true);
-        } else if(GameContext.Options.EquipCount < currentItem.Iron) {
+        } else if(GameContext.Options.KeyCount < currentItem.Iron) {
             MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
         } else {
             MessagePopup.SimpleYesNoMsg("#MSG_ASK_GETITEMBYKEY", new MessagePopup.ChoiceCallback(OnAskGetItemByKeyResult));
@@ -445,7 +445,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     private void OnAskKeyChestResult(int a) {
         if(a == 1) {
             PlayerProfile2 profile = GameContext.Options;
-            profile.EquipCount = profile.EquipCount - currentItem.Iron;
+            profile.KeyCount = profile.KeyCount - currentItem.Iron;
             EventDispatcher.Instance.FireEvent(false, " ");
             UiPanel.Show("DamageLayer", (object) (ItemSlot.SlotKind) (-80), (object) (ChestPanel.OpenMode) 8, null);
         }
@@ -658,7 +658,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     private void OnUseKeyItem() {
         if(ItemInventory.Instance.IsFull() != false) {
             MessagePopup.ShowToast("eS_Ready", true);
-        } else if(GameContext.Options.EquipCount < currentItem.Iron) {
+        } else if(GameContext.Options.KeyCount < currentItem.Iron) {
             MessagePopup.ShowInfo("ButtonClick", false);
         } else {
             MessagePopup.AskQuestion("chest_weapon_body", new MessagePopup.ChoiceCallback(OnAskKeyItemResult));

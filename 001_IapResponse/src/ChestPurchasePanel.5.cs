@@ -81,7 +81,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
                 GameContext.Options.GemBalance = GameContext.Options.GemBalance + currentItem.Cost;
                 break;
             case 2:
-                GameContext.Options.EquipCount = GameContext.Options.EquipCount + currentItem.Cost;
+                GameContext.Options.KeyCount = GameContext.Options.KeyCount + currentItem.Cost;
                 break;
             case 3:
                 GameContext.Options.EventCount = GameContext.Options.EventCount + currentItem.Cost;

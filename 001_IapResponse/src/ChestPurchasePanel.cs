@@ -138,7 +138,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
 	{
 		if (result == 1)
 		{
-			GameContext.Options.EquipCount -= currentItem.Iron;
+			GameContext.Options.KeyCount -= currentItem.Iron;
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			UiPanel.Show("RandomItemPanel", ItemSlot.SlotKind.RBT_KEY_RANDOM, ChestPanel.OpenMode.Repeat, null);
 		}

@@ -317,7 +317,7 @@ public class LegendModePanel : UiPanel
 		MessageDef.Send_Msg_C_PlayLegendMode msg = new MessageDef.Send_Msg_C_PlayLegendMode();
 		// The current key and gold balances are sent with the requested step.
 		msg.try_level = (int)GameContext.ClientHandler.RoomKindProperty;
-		msg.key = GameContext.Options.EquipCount;
+		msg.key = GameContext.Options.KeyCount;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.legend_key = GameContext.Options.MissionCount;
         // Reports 1 only when the speed buff rate is above 1.0.
@@ -334,7 +334,7 @@ public class LegendModePanel : UiPanel
 		UiPanel.Show("LoadingPanel");
 		MessageDef.Send_Msg_C_PlayLegendMode msg = new MessageDef.Send_Msg_C_PlayLegendMode();
 		msg.try_level = (int)GameContext.ClientHandler.RoomKindProperty;
-		msg.key = GameContext.Options.EquipCount;
+		msg.key = GameContext.Options.KeyCount;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.legend_key = GameContext.Options.MissionCount;
         msg.buff = (BuffManager.DropRate.SpeedMultiplier <= 1.0f) ? (0) : (1);
@@ -351,7 +351,7 @@ public class LegendModePanel : UiPanel
 			MessagePopup.SimpleMsg("#MSG_BECAUSE_OF_INVENFULL", true);
 			return false;
 		}
-		if(GameContext.Options.EquipCount < 20) {
+		if(GameContext.Options.KeyCount < 20) {
 			MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
 			return false;
 		}

@@ -209,7 +209,7 @@ public class MainHudPanel : UiPanel
         // and 0 becomes "0". The separator follows the current culture.
         PrimaryCurrencyText.text = GameContext.Options.CoinCount.ToString("#,0");
         SecondaryCurrencyText.text = GameContext.Options.GemBalance.ToString("#,0");
-        TertiaryCurrencyText.text = GameContext.Options.EquipCount.ToString("#,0");
+        TertiaryCurrencyText.text = GameContext.Options.KeyCount.ToString("#,0");
         QuaternaryCurrencyText.text = GameContext.Options.EventCount.ToString("#,0");
         QuinaryCurrencyText.text = GameContext.Options.ShardCount.ToString("#,0");
         SenaryCurrencyText.text = GameContext.Options.MissionCount.ToString("#,0");

@@ -136,7 +136,7 @@ public class MainMenuPanel : UiPanel
                 return;
             }
 
-            if (GameContext.Options.EquipCount < 20)
+            if (GameContext.Options.KeyCount < 20)
             {
                 MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
                 return;
@@ -160,7 +160,7 @@ public class MainMenuPanel : UiPanel
             }
 
             sendMsg.gold = GameContext.Options.CoinCount;
-            sendMsg.key = GameContext.Options.EquipCount;
+            sendMsg.key = GameContext.Options.KeyCount;
             sendMsg.gem = GameContext.Options.GemBalance;
             // Flags an active speed buff: 1 only when the rate is above 1.0.
             sendMsg.buff = (BuffManager.DropRate.SpeedMultiplier > 1.0f) ? 1 : 0;

@@ -397,7 +397,7 @@ public class NetworkEventHandler : INetworkEventListener
                     case 1: GameContext.Options.GemBalance += kMsg.reward_value;
                         EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterInfoMsg", string.Format(GameContext.GetLocalizeString("#MSG_ADD_MATERIAL"), GameContext.GetLocalizeString("#GEM"), kMsg.reward_value));
                         break;
-                    case 2: GameContext.Options.EquipCount += kMsg.reward_value;
+                    case 2: GameContext.Options.KeyCount += kMsg.reward_value;
                         EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterInfoMsg", string.Format(GameContext.GetLocalizeString("#MSG_ADD_MATERIAL"), GameContext.GetLocalizeString("#KEY"), kMsg.reward_value));
                         break;
                     case 3: GameContext.Options.EventCount += kMsg.reward_value;
@@ -501,7 +501,7 @@ public class NetworkEventHandler : INetworkEventListener
         {
             // These values are totals from the server and replace the local ones. They are not
             // added.
-            GameContext.Options.EquipCount = kMsg.key;
+            GameContext.Options.KeyCount = kMsg.key;
             GameContext.Options.CoinCount = kMsg.gold;
             GameContext.Options.MissionCount = kMsg.legend_key;
 
@@ -518,7 +518,7 @@ public class NetworkEventHandler : INetworkEventListener
         UiPanel.Hide("LoadingPanel");
         if (kMsg.ret == 0)
         {
-            GameContext.Options.EquipCount = kMsg.key;
+            GameContext.Options.KeyCount = kMsg.key;
             GameContext.Options.CoinCount = kMsg.gold;
 
             EventDispatcher.Instance.FireEvent(true, "EVENT_StartBossMode");
@@ -534,7 +534,7 @@ public class NetworkEventHandler : INetworkEventListener
         UiPanel.Hide("LoadingPanel");
         if (kMsg.ret == 0)
         {
-            GameContext.Options.EquipCount = kMsg.key;
+            GameContext.Options.KeyCount = kMsg.key;
             GameContext.Options.CoinCount = kMsg.gold;
             GameContext.Options.GemBalance = kMsg.gem;
 
@@ -746,7 +746,7 @@ public class NetworkEventHandler : INetworkEventListener
             // A failed reply leaves the local money unchanged and keeps the connection open.
             GameContext.Options.CoinCount = kMsg.gold;
             GameContext.Options.GemBalance = kMsg.gem;
-            GameContext.Options.EquipCount = kMsg.key;
+            GameContext.Options.KeyCount = kMsg.key;
             GameContext.Options.EventCount = kMsg.herb;
         }
     }
@@ -1051,7 +1051,7 @@ public class NetworkEventHandler : INetworkEventListener
             {
                 GameContext.Options.CoinCount = kMsg.gold;
                 GameContext.Options.GemBalance = kMsg.gem;
-                GameContext.Options.EquipCount = kMsg.key;
+                GameContext.Options.KeyCount = kMsg.key;
                 GameContext.Options.EventCount = kMsg.herb;
                 GameContext.Options.ShardCount = kMsg.shard;
             }
@@ -1105,7 +1105,7 @@ public class NetworkEventHandler : INetworkEventListener
                 {
                     GameContext.Options.CoinCount = kMsg.gold;
                     GameContext.Options.GemBalance = kMsg.gem;
-                    GameContext.Options.EquipCount = kMsg.key;
+                    GameContext.Options.KeyCount = kMsg.key;
                     GameContext.Options.EventCount = kMsg.herb;
                     GameContext.Options.ShardCount = kMsg.shard;
                 }
@@ -1214,7 +1214,7 @@ public class NetworkEventHandler : INetworkEventListener
             GameContext.Options.StoneCount = kMsg.exp;
             GameContext.Options.CoinCount = kMsg.gold;
             GameContext.Options.GemBalance = kMsg.gem;
-            GameContext.Options.EquipCount = kMsg.key;
+            GameContext.Options.KeyCount = kMsg.key;
             GameContext.Options.EventCount = kMsg.herb;
             GameContext.Options.ShopLevel = kMsg.inven_cnt;
             GameContext.Options.MailCount = kMsg.trophy_cnt;

@@ -92,15 +92,15 @@ public class PlayerProfile2
 		}
 	}
 
-	public int EquipCount
+	public int KeyCount
 	{
 		get
 		{
-			return this.equipCount.Value;
+			return this.keyCount.Value;
 		}
 		set
 		{
-			this.equipCount.Value = value;
+			this.keyCount.Value = value;
 		}
 	}
 
@@ -1350,7 +1350,7 @@ public class PlayerProfile2
 
 	private SecureLong coinCount = new SecureLong();
 
-	private ProtectedInt equipCount = new ProtectedInt();
+	private ProtectedInt keyCount = new ProtectedInt();
 
 	private ProtectedInt eventCount = new ProtectedInt();
 

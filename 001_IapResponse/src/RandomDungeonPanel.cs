@@ -52,7 +52,7 @@ public class RandomDungeonPanel : UiPanel
 			// Reads the mode stored by OnClickSelectModBtn before it opened this confirmation.
 			sendMsg.mode_type = (int)selectedEventKind;// 던전 타입 결정 
 			sendMsg.gold = GameContext.Options.CoinCount;
-			sendMsg.key = GameContext.Options.EquipCount;
+			sendMsg.key = GameContext.Options.KeyCount;
 			sendMsg.gem = GameContext.Options.GemBalance;
 			// The flag is 1 only when the drop rate is strictly above 1.
 			sendMsg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
@@ -300,7 +300,7 @@ public class RandomDungeonPanel : UiPanel
 				return;
 			}
 
-			if (GameContext.Options.EquipCount < 20)
+			if (GameContext.Options.KeyCount < 20)
 			{
 				MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
 				return;
@@ -318,7 +318,7 @@ public class RandomDungeonPanel : UiPanel
 			if (nRand == 0) sendMsg.mode_type = (int)StageController.EventKind.Defense;
 			else sendMsg.mode_type = (int)StageController.EventKind.Halloween;
 			sendMsg.gold = GameContext.Options.CoinCount;
-			sendMsg.key = GameContext.Options.EquipCount;
+			sendMsg.key = GameContext.Options.KeyCount;
 			sendMsg.gem = GameContext.Options.GemBalance;
 			sendMsg.buff = 1f < BuffManager.DropRate.SpeedMultiplier ? 1 : 0;
 			GameContext.LoginNetwork.Send(sendMsg);

@@ -614,7 +614,7 @@ public class ResultPanel : UiPanel
         switch (result)
         {
             case 1:
-                if (GameContext.Options.EquipCount < 25)
+                if (GameContext.Options.KeyCount < 25)
                 {
                     MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
                     return;
@@ -624,7 +624,7 @@ public class ResultPanel : UiPanel
                 AutoPlayManager.Instance.PlayBoss(5);
                 break;
             case 2:
-                if (GameContext.Options.EquipCount < 50)
+                if (GameContext.Options.KeyCount < 50)
                 {
                     MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
                     return;
@@ -638,13 +638,13 @@ public class ResultPanel : UiPanel
                 {
                     if (GameContext.Options.HasTicket(2))
                     {
-                        if (GameContext.Options.EquipCount < 150)
+                        if (GameContext.Options.KeyCount < 150)
                         {
                             MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
                             return;
                         }
                     }
-                    else if (GameContext.Options.EquipCount < 100)
+                    else if (GameContext.Options.KeyCount < 100)
                     {
                         MessagePopup.SimpleMsg("#MSG_NEEDKEY", true);
                         return;
@@ -673,7 +673,7 @@ public class ResultPanel : UiPanel
         UiPanel.Show("LoadingPanel");
         Send_Msg_C_PlayBossMode msg = new Send_Msg_C_PlayBossMode();
         msg.type = 3;
-        msg.key = GameContext.Options.EquipCount;
+        msg.key = GameContext.Options.KeyCount;
         msg.try_level = GameContext.ClientHandler.BossSpawnLimit;
         msg.gold = GameContext.Options.CoinCount;
         msg.buff = 1f < BuffManager.Instance.BuffRate ? 1 : 0;
@@ -750,7 +750,7 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_PlayBossMode msg = new Send_Msg_C_PlayBossMode();
             msg.type = 1;
-            msg.key = GameContext.Options.EquipCount;
+            msg.key = GameContext.Options.KeyCount;
             msg.try_level = GameContext.ClientHandler.BossSpawnLimit;
             msg.gold = GameContext.Options.CoinCount;
             msg.buff = 1f < BuffManager.Instance.BuffRate ? 1 : 0;
@@ -760,7 +760,7 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_PlayLegendMode msg = new Send_Msg_C_PlayLegendMode();
             msg.try_level = (int)GameContext.ClientHandler.RoomKindProperty;
-            msg.key = GameContext.Options.EquipCount;
+            msg.key = GameContext.Options.KeyCount;
             msg.gold = GameContext.Options.CoinCount;
             msg.legend_key = GameContext.Options.MissionCount;
             msg.buff = 1f < BuffManager.Instance.BuffRate ? 1 : 0;
@@ -786,7 +786,7 @@ public class ResultPanel : UiPanel
         {
             Send_Msg_C_PlayBossMode msg = new Send_Msg_C_PlayBossMode();
             msg.type = 1;
-            msg.key = GameContext.Options.EquipCount;
+            msg.key = GameContext.Options.KeyCount;
             msg.try_level = GameContext.ClientHandler.BossSpawnLimit;
             msg.gold = GameContext.Options.CoinCount;
             msg.buff = 1f < BuffManager.Instance.BuffRate ? 1 : 0;
@@ -841,13 +841,13 @@ public class ResultPanel : UiPanel
         {
             if (a)
             {
-                if (GameContext.Options.EquipCount < 5)
+                if (GameContext.Options.KeyCount < 5)
                 {
                     MessagePopup.SimpleMsg("#MSG_NEEDKEY", new MessagePopup.ChoiceCallback(OnAskQuitResult), true);
                     return false;
                 }
             }
-            else if (GameContext.Options.EquipCount < 5)
+            else if (GameContext.Options.KeyCount < 5)
             {
                 MessagePopup.SimpleMsg("#MSG_NEEDKEY", new MessagePopup.ChoiceCallback(OnAskQuitResult), true);
                 return false;
@@ -859,7 +859,7 @@ public class ResultPanel : UiPanel
             {
                 Send_Msg_C_PlayBossMode msg = new Send_Msg_C_PlayBossMode();
                 msg.type = 4;
-                msg.key = GameContext.Options.EquipCount;
+                msg.key = GameContext.Options.KeyCount;
                 msg.try_level = GameContext.ClientHandler.BossSpawnLimit;
                 msg.gold = GameContext.Options.CoinCount;
                 msg.buff = 1f < BuffManager.Instance.BuffRate ? 1 : 0;
@@ -889,7 +889,7 @@ public class ResultPanel : UiPanel
                     MessagePopup.SimpleMsg("#MSG_CHECK_GOLD", new MessagePopup.ChoiceCallback(OnAskQuitResult), true);
                     return false;
                 }
-                if (GameContext.Options.EquipCount < 20)
+                if (GameContext.Options.KeyCount < 20)
                 {
                     MessagePopup.SimpleMsg("#MSG_NEEDKEY", new MessagePopup.ChoiceCallback(OnAskQuitResult), true);
                     return false;
@@ -945,7 +945,7 @@ public class ResultPanel : UiPanel
                 MessagePopup.SimpleMsg("#MSG_AFTERCLEARLEVEL", true);
                 return false;
             }
-            if (GameContext.Options.EquipCount < 5)
+            if (GameContext.Options.KeyCount < 5)
             {
                 MessagePopup.SimpleMsg("#MSG_NEEDKEY", new MessagePopup.ChoiceCallback(OnAskQuitResult), true);
                 return false;
@@ -1028,7 +1028,7 @@ public class ResultPanel : UiPanel
                 MessagePopup.SimpleMsg("#MSG_MIN_LEVEL", true);
                 return false;
             }
-            if (GameContext.Options.EquipCount < 5)
+            if (GameContext.Options.KeyCount < 5)
             {
                 MessagePopup.SimpleMsg("#MSG_NEEDKEY", new MessagePopup.ChoiceCallback(OnAskQuitResult), true);
                 return false;

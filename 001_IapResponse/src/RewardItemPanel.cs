@@ -144,7 +144,7 @@ public class RewardItemPanel : MonoBehaviour
             newMsg.id = _TicketDBID;
             newMsg.gem = GameContext.Options.GemBalance;
             newMsg.gold = GameContext.Options.CoinCount;
-            newMsg.key = GameContext.Options.EquipCount;
+            newMsg.key = GameContext.Options.KeyCount;
             newMsg.herb = GameContext.Options.EventCount;
             newMsg.shard = GameContext.Options.ShardCount;
             GameContext.LoginNetwork.Send(newMsg);
@@ -174,7 +174,7 @@ public class RewardItemPanel : MonoBehaviour
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
                 break;
             case 2:
-                GameContext.Options.EquipCount += PurchasedGoods.Value;
+                GameContext.Options.KeyCount += PurchasedGoods.Value;
                 MessagePopup.SimpleRewardMsg("#MSG_GIVEKEY", 2, PurchasedGoods.Value, 0.0f);
                 SoundManager.Instance.PlaySND("Key", 0.0f);
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

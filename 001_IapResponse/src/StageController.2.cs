@@ -168,7 +168,7 @@ public partial class StageController : MonoBehaviour
 		GameContext.Options.StoneCount += GameContext.ClientHandler.RunStats.Level;
 		GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Durability;
 		GameContext.Options.TotalScore += GameContext.ClientHandler.RunStats.Rank;
-		GameContext.Options.EquipCount += GameContext.ClientHandler.RunStats.Capacity;
+		GameContext.Options.KeyCount += GameContext.ClientHandler.RunStats.Capacity;
 		GameContext.Options.TotalTickets += GameContext.ClientHandler.RunStats.Ammo;
 		
 		GameContext.Options.DefenseTokens += GameContext.ClientHandler.RunStats.Range;

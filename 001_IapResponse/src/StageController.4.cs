@@ -393,7 +393,7 @@ public partial class StageController : MonoBehaviour
         GameContext.Options.StoneCount += GameContext.ClientHandler.RunStats.StoneReward;
         GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Durability;
         GameContext.Options.GemBalance += GameContext.ClientHandler.RunStats.Rank;
-        GameContext.Options.EquipCount += GameContext.ClientHandler.RunStats.Capacity;
+        GameContext.Options.KeyCount += GameContext.ClientHandler.RunStats.Capacity;
         GameContext.Options.EventCount += GameContext.ClientHandler.RunStats.Ammo;
         GameContext.Options.ShardCount += GameContext.ClientHandler.RunStats.RepeatReward;
         GameContext.Options.MissionCount += GameContext.ClientHandler.RunStats.Gold;
