@@ -234,7 +234,7 @@ public class CraftingTests
             game.Wait(3);
 
             Assert.Contains("AttrChangeLabels1: ", game.Show());
-            Assert.Equal(97, GameContext.Options.EventCount);
+            Assert.Equal(97, GameContext.Options.HerbCount);
             Assert.Equal(game.Server.Game.Items.First(x => x.Id == 1).Attr, item.GetAttrBinary());
             Assert.NotEqual(Blob(3, 0.01f), item.GetAttrBinary());
         }

@@ -36,7 +36,7 @@ public partial class AdRewardButton : MonoBehaviour {
 		msg.gem = GameContext.Options.GemBalance;
 		msg.gold = GameContext.Options.CoinCount;
 		msg.key = GameContext.Options.KeyCount;
-		msg.herb = GameContext.Options.EventCount;
+		msg.herb = GameContext.Options.HerbCount;
 		
 		GameContext.LoginNetwork.Send(msg);
 		GameContext.Options.Bonus = GameContext.UniversalTimeToUnixTimeStamp();
@@ -70,7 +70,7 @@ public partial class AdRewardButton : MonoBehaviour {
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			break;
 		case 3:
-			GameContext.Options.EventCount += this.currentReward.Currency;
+			GameContext.Options.HerbCount += this.currentReward.Currency;
 			MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, this.currentReward.Currency, 0f);
 			SoundManager.Instance.PlaySND("Herb", 0f);
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -54,7 +54,7 @@ public partial class AdRewardButton : MonoBehaviour
         msgADReward.gem = GameContext.Options.GemBalance;
         msgADReward.gold = GameContext.Options.CoinCount;
         msgADReward.key = GameContext.Options.KeyCount;
-        msgADReward.herb = GameContext.Options.EventCount;
+        msgADReward.herb = GameContext.Options.HerbCount;
         // The code below does not wait for a reply. The day counter and the local grant go ahead
         // right after the send.
         GameContext.LoginNetwork.Send(msgADReward);
@@ -96,7 +96,7 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 3:
-            GameContext.Options.EventCount += this.currentReward.Currency;
+            GameContext.Options.HerbCount += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Herb", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -206,7 +206,7 @@ public partial class AdRewardButton : MonoBehaviour
         msgADReward.gem = GameContext.Options.GemBalance;
         msgADReward.gold = GameContext.Options.CoinCount;
         msgADReward.key = GameContext.Options.KeyCount;
-        msgADReward.herb = GameContext.Options.EventCount;
+        msgADReward.herb = GameContext.Options.HerbCount;
         GameContext.LoginNetwork.Send(msgADReward);
 
         // Increase Attendance Date and Day
@@ -243,7 +243,7 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 3:
-            GameContext.Options.EventCount += this.currentReward.Currency;
+            GameContext.Options.HerbCount += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Herb", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
@@ -400,7 +400,7 @@ public partial class AdRewardButton : MonoBehaviour
         msgADReward.gem = GameContext.Options.GemBalance;
         msgADReward.gold = GameContext.Options.CoinCount;
         msgADReward.key = GameContext.Options.KeyCount;
-        msgADReward.herb = GameContext.Options.EventCount;
+        msgADReward.herb = GameContext.Options.HerbCount;
         GameContext.LoginNetwork.Send(msgADReward);
 
         // Increase Attendance Date and Day
@@ -437,7 +437,7 @@ public partial class AdRewardButton : MonoBehaviour
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 3:
-            GameContext.Options.EventCount += this.currentReward.Currency;
+            GameContext.Options.HerbCount += this.currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, this.currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Herb", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -51,7 +51,7 @@ private void ClaimReward()
     msg_c_adreward.gem = GameContext.Options.GemBalance;
     msg_c_adreward.gold = GameContext.Options.CoinCount;
     msg_c_adreward.key = GameContext.Options.KeyCount;
-    msg_c_adreward.herb = GameContext.Options.EventCount;
+    msg_c_adreward.herb = GameContext.Options.HerbCount;
     GameContext.LoginNetwork.Send(msg_c_adreward);
     // Stores the claim time as a Unix timestamp.
     GameContext.Options.Bonus = GameContext.UniversalTimeToUnixTimeStamp();
@@ -90,7 +90,7 @@ private void ClaimReward()
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             break;
         case 3:
-            GameContext.Options.EventCount += currentReward.Currency;
+            GameContext.Options.HerbCount += currentReward.Currency;
             MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, currentReward.Currency, 0f);
             SoundManager.Instance.PlaySND("Herb", 0f);
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

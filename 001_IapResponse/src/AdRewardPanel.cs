@@ -327,7 +327,7 @@ public class AdRewardPanel : MonoBehaviour {
 		AdRewardPanel.rewardPacket.gem = GameContext.Options.GemBalance;
 		AdRewardPanel.rewardPacket.gold = GameContext.Options.CoinCount;
 		AdRewardPanel.rewardPacket.key = GameContext.Options.KeyCount;
-		AdRewardPanel.rewardPacket.herb = GameContext.Options.EventCount;
+		AdRewardPanel.rewardPacket.herb = GameContext.Options.HerbCount;
 		GameContext.LoginNetwork.Send(AdRewardPanel.rewardPacket);
 	}
 	private void OnAskGoldUpAdResult(int a)
@@ -658,7 +658,7 @@ public class AdRewardPanel : MonoBehaviour {
 		send_Msg_C_ADReward.gem = GameContext.Options.GemBalance;
 		send_Msg_C_ADReward.gold = GameContext.Options.CoinCount;
 		send_Msg_C_ADReward.key = GameContext.Options.KeyCount;
-		send_Msg_C_ADReward.herb = GameContext.Options.EventCount;
+		send_Msg_C_ADReward.herb = GameContext.Options.HerbCount;
 		GameContext.LoginNetwork.Send(send_Msg_C_ADReward);
 		GameContext.Options.PvpLevel = this.nextReward.RewardId;
 		switch (this.nextReward.Amount) {
@@ -681,7 +681,7 @@ public class AdRewardPanel : MonoBehaviour {
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 			break;
 		case 3:
-			GameContext.Options.EventCount += this.nextReward.Currency;
+			GameContext.Options.HerbCount += this.nextReward.Currency;
 			MessagePopup.SimpleRewardMsg(string.Format(GameContext.GetLocalizeString("#MSG_REGULARLYATTENDANCEREMAINREWARD"), this.nextReward.RewardId), 3, this.nextReward.Currency, 0f);
 			SoundManager.Instance.PlaySND("Herb", 0f);
 			EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

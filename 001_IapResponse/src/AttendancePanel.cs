@@ -173,7 +173,7 @@ public class AttendancePanel : UiPanel
         _msg.gem = GameContext.Options.GemBalance;
         _msg.gold = GameContext.Options.CoinCount;
         _msg.key = GameContext.Options.KeyCount;
-        _msg.herb = GameContext.Options.EventCount;
+        _msg.herb = GameContext.Options.HerbCount;
 
 		GameContext.LoginNetwork.Send(_msg);
 
@@ -206,7 +206,7 @@ public class AttendancePanel : UiPanel
 				break;
 			case 3:
 				// herb
-				GameContext.Options.EventCount += mRewardData.Currency;
+				GameContext.Options.HerbCount += mRewardData.Currency;
 				MessagePopup.SimpleRewardMsg(string.Format(GameContext.GetLocalizeString("#MSG_REGULARLYATTENDANCEREMAINREWARD"), mRewardData.RewardId), 3, mRewardData.Currency, 0f);
 				SoundManager.Instance.PlaySND("Herb", 0f);
 				EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

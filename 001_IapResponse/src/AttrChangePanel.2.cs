@@ -119,7 +119,7 @@ public partial class AttrChangePanel : UnityEngine.MonoBehaviour {
             a.type = 3;
             a.gem = GameContext.Options.GemBalance;
             a.gold = GameContext.Options.CoinCount;
-            a.herb = GameContext.Options.EventCount;
+            a.herb = GameContext.Options.HerbCount;
             a.sacrifice_item_id = 0L;
             a.change_item_id = SelectedItem.Key;
             a.change_item_attr = new byte[1];

@@ -135,7 +135,7 @@ public partial class AttrChangePanel : MonoBehaviour {
 		msg.hold_cnt = holdCount;
 		msg.gem = GameContext.Options.GemBalance;
 		msg.gold = GameContext.Options.CoinCount;
-		msg.herb = GameContext.Options.EventCount;
+		msg.herb = GameContext.Options.HerbCount;
 		if (null != SacrificeItem)
 		{
 			if (SacrificeItem.IsStackable2)

@@ -6,7 +6,7 @@ public partial class AttrChangePanel : MonoBehaviour {
         if (CurrentState != PanelState.Idle) {
             return;
         }
-        if (GameContext.Options.EventCount < HerbCost.Value || HerbCost.Value <= 0) {
+        if (GameContext.Options.HerbCount < HerbCost.Value || HerbCost.Value <= 0) {
             MessagePopup.SimpleMsg("#MSG_CHECK_HERB", true);
             return;
         }
@@ -39,14 +39,14 @@ public partial class AttrChangePanel : MonoBehaviour {
         sendMsg.hold_cnt = holdCnt;
         sendMsg.gem = GameContext.Options.GemBalance;
         sendMsg.gold = GameContext.Options.CoinCount;
-        sendMsg.herb = GameContext.Options.EventCount;
+        sendMsg.herb = GameContext.Options.HerbCount;
         sendMsg.sacrifice_item_id = 0;
         sendMsg.change_item_id = SelectedItem.Key;
         sendMsg.change_item_attr = ItemInventory.GetAttrBinary(AttrChangeEntries);
         GameContext.LoginNetwork.Send(sendMsg);
         CurrentSubState = PanelSubState.Herb;
         StartCoroutine("CoDisplayAfterAttr");
-        GameContext.Options.EventCount -= HerbCost.Value;
+        GameContext.Options.HerbCount -= HerbCost.Value;
         EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
         ItemInventory.Instance.ChangeAttr(SelectedItem, AttrChangeEntries);
         GameContext.Options.SaveGameInfo();

@@ -203,7 +203,7 @@ public partial class AttrChangePanel : MonoBehaviour {
         _msg.hold_cnt = __bfr_ary_size;
         _msg.gem = GameContext.Options.GemBalance;
         _msg.gold = GameContext.Options.CoinCount;
-        _msg.herb = GameContext.Options.EventCount;
+        _msg.herb = GameContext.Options.HerbCount;
         _msg.sacrifice_item_id = 0L;
         _msg.change_item_id = SelectedItem.Key;
         _msg.change_item_attr = ItemInventory.GetAttrBinary(AttrChangeEntries);

@@ -1015,7 +1015,7 @@ public class CharacteristicPanel : UiPanel {
 			return;
 		}
 		
-		if(GameContext.Options.EventCount < upgradeHerb.Value)
+		if(GameContext.Options.HerbCount < upgradeHerb.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_HERB", true);
 			return;
@@ -1095,12 +1095,12 @@ public class CharacteristicPanel : UiPanel {
 		// The gold and herb fields carry the balances before the deduction below, because the
 		// subtraction happens only after Send.
 		info.gold = GameContext.Options.CoinCount;
-		info.herb = GameContext.Options.EventCount;
+		info.herb = GameContext.Options.HerbCount;
 		GameContext.LoginNetwork.Send(info);
 		
 		GameContext.Options.CoinCount -= upgradeGold.Value;
 
-		GameContext.Options.EventCount -= upgradeHerb.Value;
+		GameContext.Options.HerbCount -= upgradeHerb.Value;
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 	}
 	

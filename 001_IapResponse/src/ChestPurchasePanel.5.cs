@@ -84,7 +84,7 @@ public partial class ChestPurchasePanel : MonoBehaviour
                 GameContext.Options.KeyCount = GameContext.Options.KeyCount + currentItem.Cost;
                 break;
             case 3:
-                GameContext.Options.EventCount = GameContext.Options.EventCount + currentItem.Cost;
+                GameContext.Options.HerbCount = GameContext.Options.HerbCount + currentItem.Cost;
                 break;
             case 16:
                 GameContext.Options.ShardCount = GameContext.Options.ShardCount + currentItem.Cost;

@@ -9,7 +9,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 					case 0:		GameContext.Options.SetCoinCount( GameContext.Options.CoinCount + currentItem.Cost );				break;
 					case 1:		GameContext.Options.GemBalance = GameContext.Options.GetGemBalance() + currentItem.Cost;							break;
 					case 2:		GameContext.Options.SetKeyCount( GameContext.Options.KeyCount + currentItem.Cost );			break;
-					case 3:		GameContext.Options.SetEventCount( GameContext.Options.EventCount + currentItem.Cost );		break;
+					case 3:		GameContext.Options.SetHerbCount( GameContext.Options.HerbCount + currentItem.Cost );		break;
 					case -89:		GameContext.Options.ShardCount = GameContext.Options.GetShardCount() + currentItem.Cost;							break;
 					case 4:			openedItem = ItemInventory.Instance.GetRandomWeapon( currentItem.Bonuses[0], 6, false );
 					if( null == openedItem ) {

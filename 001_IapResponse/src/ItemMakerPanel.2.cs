@@ -331,8 +331,8 @@ public partial class ItemMakerPanel : UiPanel
             return;
         }
 
-        // Every mode that gets this far also needs EventCount of at least 1.
-        if (GameContext.Options.EventCount < 1)
+        // Every mode that gets this far also needs HerbCount of at least 1.
+        if (GameContext.Options.HerbCount < 1)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_HERB", true);
             return;
@@ -362,7 +362,7 @@ public partial class ItemMakerPanel : UiPanel
         MessageDef.Send_Msg_C_ItemRevive msg = new MessageDef.Send_Msg_C_ItemRevive();
         msg.cost_type = costType;
         msg.gem = GameContext.Options.GemBalance;
-        msg.herb = GameContext.Options.EventCount;
+        msg.herb = GameContext.Options.HerbCount;
         msg.shard = GameContext.Options.ShardCount;
         msg.item_id = selectedItem.Key;
         msg.index = selectedItem.Index;

@@ -79,7 +79,7 @@ public partial class ItemMakerPanel : UiPanel
 
 		msg.cost_type = 1;
 		msg.gem = GameContext.Options.GemBalance;
-		msg.herb = GameContext.Options.EventCount;
+		msg.herb = GameContext.Options.HerbCount;
 		msg.shard = GameContext.Options.ShardCount;
 		msg.sacrifice_item_id = selectedItem.Key;
 		msg.equipment_info = new Send_Msg_C_ItemAlchemy.EquipmentInfo();

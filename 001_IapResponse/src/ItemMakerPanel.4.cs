@@ -60,7 +60,7 @@ public partial class ItemMakerPanel : UiPanel {
             Send_Msg_C_ItemAlchemy send_Msg_C_itemAlchemy = new Send_Msg_C_ItemAlchemy {
                 cost_type = 2,
                 gem = GameContext.Options.GemBalance,
-                herb = GameContext.Options.EventCount,
+                herb = GameContext.Options.HerbCount,
                 shard = GameContext.Options.ShardCount,
                 sacrifice_item_id = selectedItem.Key,
                 equipment_info = new Send_Msg_C_ItemAlchemy.EquipmentInfo()
@@ -74,9 +74,9 @@ public partial class ItemMakerPanel : UiPanel {
             send_Msg_C_itemAlchemy.equipment_info.main_attr_value = randomItem.GetMainAttrValue();
             GameContext.LoginNetwork.Send(send_Msg_C_itemAlchemy);
             // Local balances drop as soon as the request is sent, before any reply: ShardCount by
-            // 3 and EventCount by 1. GemBalance is not changed here.
+            // 3 and HerbCount by 1. GemBalance is not changed here.
             GameContext.Options.ShardCount -= 3;
-            GameContext.Options.EventCount--;
+            GameContext.Options.HerbCount--;
             EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
             // The sacrificed item leaves the inventory at send time, and the failure branch of
             // OnItemAlchemyResult does not add it back.

@@ -14,7 +14,7 @@ public partial class ItemMakerPanel : UiPanel
         MessageDef.Send_Msg_C_ItemRevive request = new MessageDef.Send_Msg_C_ItemRevive();
         request.cost_type = 1;
         request.gem = GameContext.Options.GemBalance;
-        request.herb = GameContext.Options.EventCount;
+        request.herb = GameContext.Options.HerbCount;
         request.shard = GameContext.Options.ShardCount;
         request.item_id = selectedItem.Key;
         request.main_attr = reviveSource.GetMainAttrBinary();

@@ -180,7 +180,7 @@ public partial class ItemMakerPanel : UiPanel {
 		MessageDef.Send_Msg_C_ItemRevive msg = new MessageDef.Send_Msg_C_ItemRevive();
 		msg.cost_type = 2;
 		msg.gem = GameContext.Options.GemBalance;
-		msg.herb = GameContext.Options.EventCount;
+		msg.herb = GameContext.Options.HerbCount;
 		msg.shard = GameContext.Options.ShardCount;
 		msg.item_id = this.selectedItem.Key;
 		msg.main_attr = newItem.GetMainAttrBinary();
@@ -202,7 +202,7 @@ public partial class ItemMakerPanel : UiPanel {
 		}
 		GameContext.LoginNetwork.Send(msg);
 		GameContext.Options.ShardCount -= 7;
-		GameContext.Options.EventCount--;
+		GameContext.Options.HerbCount--;
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 	}
 

@@ -210,7 +210,7 @@ public class MainHudPanel : UiPanel
         PrimaryCurrencyText.text = GameContext.Options.CoinCount.ToString("#,0");
         SecondaryCurrencyText.text = GameContext.Options.GemBalance.ToString("#,0");
         TertiaryCurrencyText.text = GameContext.Options.KeyCount.ToString("#,0");
-        QuaternaryCurrencyText.text = GameContext.Options.EventCount.ToString("#,0");
+        QuaternaryCurrencyText.text = GameContext.Options.HerbCount.ToString("#,0");
         QuinaryCurrencyText.text = GameContext.Options.ShardCount.ToString("#,0");
         SenaryCurrencyText.text = GameContext.Options.MissionCount.ToString("#,0");
         MaterialOneText.text = ItemInventory.Instance.GetMaterialCnt(900002).ToString("#,0");

@@ -400,7 +400,7 @@ public class NetworkEventHandler : INetworkEventListener
                     case 2: GameContext.Options.KeyCount += kMsg.reward_value;
                         EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterInfoMsg", string.Format(GameContext.GetLocalizeString("#MSG_ADD_MATERIAL"), GameContext.GetLocalizeString("#KEY"), kMsg.reward_value));
                         break;
-                    case 3: GameContext.Options.EventCount += kMsg.reward_value;
+                    case 3: GameContext.Options.HerbCount += kMsg.reward_value;
                         EventDispatcher.Instance.FireEvent(false, "EVENT_AddCenterInfoMsg", string.Format(GameContext.GetLocalizeString("#MSG_ADD_MATERIAL"), GameContext.GetLocalizeString("#HERB"), kMsg.reward_value));
                         break;
 						case 16: GameContext.Options.ShardCount += kMsg.reward_value;
@@ -747,7 +747,7 @@ public class NetworkEventHandler : INetworkEventListener
             GameContext.Options.CoinCount = kMsg.gold;
             GameContext.Options.GemBalance = kMsg.gem;
             GameContext.Options.KeyCount = kMsg.key;
-            GameContext.Options.EventCount = kMsg.herb;
+            GameContext.Options.HerbCount = kMsg.herb;
         }
     }
     
@@ -973,7 +973,7 @@ public class NetworkEventHandler : INetworkEventListener
             else if (kMsg.sku == 5)
             {
                 GameContext.Options.GemBalance = kMsg.gem;
-                GameContext.Options.EventCount = kMsg.herb;
+                GameContext.Options.HerbCount = kMsg.herb;
                 EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyPurchasedSku", kMsg.sku);
             }
             else if (kMsg.sku == 9)
@@ -1005,7 +1005,7 @@ public class NetworkEventHandler : INetworkEventListener
             else if (kMsg.sku == 12)
             {
                 GameContext.Options.GemBalance = kMsg.gem;
-                GameContext.Options.EventCount = kMsg.herb;
+                GameContext.Options.HerbCount = kMsg.herb;
 
                 MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, kMsg.random_herb, 0f);
 
@@ -1052,7 +1052,7 @@ public class NetworkEventHandler : INetworkEventListener
                 GameContext.Options.CoinCount = kMsg.gold;
                 GameContext.Options.GemBalance = kMsg.gem;
                 GameContext.Options.KeyCount = kMsg.key;
-                GameContext.Options.EventCount = kMsg.herb;
+                GameContext.Options.HerbCount = kMsg.herb;
                 GameContext.Options.ShardCount = kMsg.shard;
             }
             else if(kMsg.reward_type == 4
@@ -1106,7 +1106,7 @@ public class NetworkEventHandler : INetworkEventListener
                     GameContext.Options.CoinCount = kMsg.gold;
                     GameContext.Options.GemBalance = kMsg.gem;
                     GameContext.Options.KeyCount = kMsg.key;
-                    GameContext.Options.EventCount = kMsg.herb;
+                    GameContext.Options.HerbCount = kMsg.herb;
                     GameContext.Options.ShardCount = kMsg.shard;
                 }
                 else if (cRandomPackage.Delay == 2)
@@ -1215,7 +1215,7 @@ public class NetworkEventHandler : INetworkEventListener
             GameContext.Options.CoinCount = kMsg.gold;
             GameContext.Options.GemBalance = kMsg.gem;
             GameContext.Options.KeyCount = kMsg.key;
-            GameContext.Options.EventCount = kMsg.herb;
+            GameContext.Options.HerbCount = kMsg.herb;
             GameContext.Options.ShopLevel = kMsg.inven_cnt;
             GameContext.Options.MailCount = kMsg.trophy_cnt;
 

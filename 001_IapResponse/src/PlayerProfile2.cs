@@ -104,15 +104,15 @@ public class PlayerProfile2
 		}
 	}
 
-	public int EventCount
+	public int HerbCount
 	{
 		get
 		{
-			return this.eventCount.Value;
+			return this.herbCount.Value;
 		}
 		set
 		{
-			this.eventCount.Value = value;
+			this.herbCount.Value = value;
 		}
 	}
 
@@ -1352,7 +1352,7 @@ public class PlayerProfile2
 
 	private ProtectedInt keyCount = new ProtectedInt();
 
-	private ProtectedInt eventCount = new ProtectedInt();
+	private ProtectedInt herbCount = new ProtectedInt();
 
 	private ProtectedInt shardCount = new ProtectedInt();
 

@@ -145,7 +145,7 @@ public class RewardItemPanel : MonoBehaviour
             newMsg.gem = GameContext.Options.GemBalance;
             newMsg.gold = GameContext.Options.CoinCount;
             newMsg.key = GameContext.Options.KeyCount;
-            newMsg.herb = GameContext.Options.EventCount;
+            newMsg.herb = GameContext.Options.HerbCount;
             newMsg.shard = GameContext.Options.ShardCount;
             GameContext.LoginNetwork.Send(newMsg);
         }
@@ -180,7 +180,7 @@ public class RewardItemPanel : MonoBehaviour
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
                 break;
             case 3:
-                GameContext.Options.EventCount += PurchasedGoods.Value;
+                GameContext.Options.HerbCount += PurchasedGoods.Value;
                 MessagePopup.SimpleRewardMsg("#MSG_GIVEHERB", 3, PurchasedGoods.Value, 0.0f);
                 SoundManager.Instance.PlaySND("Herb", 0.0f);
                 EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

@@ -19,7 +19,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
         }
 
         // 허브는 무조건 체크
-        if (GameContext.Options.EventCount < goldCounter.Value || goldCounter.Value <= 0)
+        if (GameContext.Options.HerbCount < goldCounter.Value || goldCounter.Value <= 0)
         {
             MessagePopup.SimpleMsg("#MSG_CHECK_HERB", true);
             return;

@@ -26,7 +26,7 @@ public partial class SkillUpgradePanel : MonoBehaviour {
         msg.skill_id = currentSkill.Key;
         msg.gem = GameContext.Options.GemBalance;
         msg.gold = GameContext.Options.CoinCount;
-        msg.herb = GameContext.Options.EventCount;
+        msg.herb = GameContext.Options.HerbCount;
         GameContext.LoginNetwork.Send( msg );
         StartCoroutine( "CoUpgrade" );
 

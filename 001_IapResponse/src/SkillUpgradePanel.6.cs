@@ -42,7 +42,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		msg.skill_id = currentSkill.Key;
 		msg.gem = GameContext.Options.GemBalance;
 		msg.gold = GameContext.Options.CoinCount;
-		msg.herb = GameContext.Options.EventCount;
+		msg.herb = GameContext.Options.HerbCount;
 		// The sacrifice key is copied into the message here, before the slot is cleared further
 		// down. Moving the clear above this would send type 3 without an id.
 		if (sacrificeSkill != null)
@@ -52,7 +52,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		StartCoroutine("CoUpgrade");
 		// Local totals are reduced right after the send, without waiting for the server's reply.
 		GameContext.Options.CoinCount -= gemCounter.Value;
-		GameContext.Options.EventCount -= goldCounter.Value;
+		GameContext.Options.HerbCount -= goldCounter.Value;
 
 		// Fired after both deductions, so money listeners read the reduced totals.
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");

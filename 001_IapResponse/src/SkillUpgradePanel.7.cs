@@ -69,7 +69,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		data.skill_id = currentSkill.Key;
 		data.gem = GameContext.Options.GemBalance;
 		data.gold = GameContext.Options.CoinCount;
-		data.herb = GameContext.Options.EventCount;
+		data.herb = GameContext.Options.HerbCount;
 
 		if ( sacrificeSkill != null )
 		{
@@ -82,7 +82,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		// Currencies are deducted locally right after sending, without waiting for the server's
 		// reply.
 		GameContext.Options.CoinCount -= gemCounter.Value;
-		GameContext.Options.EventCount = GameContext.Options.EventCount - goldCounter.Value;
+		GameContext.Options.HerbCount = GameContext.Options.HerbCount - goldCounter.Value;
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 		
 		if ( sacrificeSkill != null )
@@ -101,7 +101,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		data.skill_id = currentSkill.Key;
 		data.gem = GameContext.Options.GemBalance;
 		data.gold = GameContext.Options.CoinCount;
-		data.herb = GameContext.Options.EventCount;
+		data.herb = GameContext.Options.HerbCount;
 
 		if ( sacrificeSkill != null )
 		{
@@ -111,7 +111,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		GameContext.LoginNetwork.Send(data);
 		StartCoroutine("CoUpgrade");
 		GameContext.Options.CoinCount -= gemCounter.Value;
-		GameContext.Options.EventCount = GameContext.Options.EventCount - goldCounter.Value;
+		GameContext.Options.HerbCount = GameContext.Options.HerbCount - goldCounter.Value;
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 		
 		if ( sacrificeSkill != null )

@@ -312,7 +312,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
                 request.skill_id = currentSkill.Key;
                 request.gem = GameContext.Options.GemBalance;
                 request.gold = GameContext.Options.CoinCount;
-                request.herb = GameContext.Options.EventCount;
+                request.herb = GameContext.Options.HerbCount;
                 GameContext.LoginNetwork.Send(request);
                 // The string overload of StartCoroutine looks up a method of this component by
                 // name at runtime. Renaming that method breaks the call without a compile error.
@@ -686,7 +686,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		request.skill_id = currentSkill.Key;
 		request.gem = GameContext.Options.GemBalance;
 		request.gold = GameContext.Options.CoinCount;
-		request.herb = GameContext.Options.EventCount;
+		request.herb = GameContext.Options.HerbCount;
 		// sacrifice_skill_id is set only when a sacrifice exists. Otherwise it keeps the message's
 		// default.
 		if (sacrificeSkill != null)
@@ -698,7 +698,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
         // Coins drop by the gem counter and the event count by the gold counter. For example,
         // 1,000 coins with a counter of 91 leaves 909.
         GameContext.Options.CoinCount = GameContext.Options.CoinCount - gemCounter.Value;
-        GameContext.Options.EventCount = GameContext.Options.EventCount - goldCounter.Value;
+        GameContext.Options.HerbCount = GameContext.Options.HerbCount - goldCounter.Value;
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
 		// The sacrifice's Key is already copied into the request above. Only after that is it safe
 		// to remove the skill from the inventory and clear the reference.

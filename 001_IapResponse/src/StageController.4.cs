@@ -394,7 +394,7 @@ public partial class StageController : MonoBehaviour
         GameContext.Options.CoinCount += GameContext.ClientHandler.RunStats.Durability;
         GameContext.Options.GemBalance += GameContext.ClientHandler.RunStats.Rank;
         GameContext.Options.KeyCount += GameContext.ClientHandler.RunStats.Capacity;
-        GameContext.Options.EventCount += GameContext.ClientHandler.RunStats.Ammo;
+        GameContext.Options.HerbCount += GameContext.ClientHandler.RunStats.Ammo;
         GameContext.Options.ShardCount += GameContext.ClientHandler.RunStats.RepeatReward;
         GameContext.Options.MissionCount += GameContext.ClientHandler.RunStats.Gold;
 

@@ -316,7 +316,7 @@ public class StatUpgradePanel : MonoBehaviour
 		
 		if (0 < herbCost.Value)
 		{
-			if (GameContext.Options.EventCount < herbCost.Value)
+			if (GameContext.Options.HerbCount < herbCost.Value)
 			{
 				MessagePopup.SimpleMsg("#MSG_CHECK_HERB", true);
 				return;
@@ -335,7 +335,7 @@ public class StatUpgradePanel : MonoBehaviour
 		// below runs only after Send.
 		req.gem = GameContext.Options.GemBalance;
 		req.gold = GameContext.Options.CoinCount;
-		req.herb = GameContext.Options.EventCount;
+		req.herb = GameContext.Options.HerbCount;
 		req.cnt = cnt;
 			
 		GameContext.LoginNetwork.Send(req);
@@ -348,7 +348,7 @@ public class StatUpgradePanel : MonoBehaviour
 		}
 		if (0 < herbCost.Value)
 		{
-			GameContext.Options.EventCount -= herbCost.Value;
+			GameContext.Options.HerbCount -= herbCost.Value;
 		}
 		GameContext.Options.DropCount += cnt;
 		
@@ -469,7 +469,7 @@ public class StatUpgradePanel : MonoBehaviour
 		req.type = 148;
 		req.gem = GameContext.Options.GemBalance;
 		req.gold = GameContext.Options.CoinCount;
-		req.herb = GameContext.Options.EventCount;
+		req.herb = GameContext.Options.HerbCount;
 		req.cnt = 1;
 		
 		GameContext.LoginNetwork.Send(req);

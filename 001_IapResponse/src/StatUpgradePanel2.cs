@@ -505,8 +505,8 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 			return;
 		}
 
-		// Each upgrade also uses one EventCount, so it must be positive.
-		if (GameContext.Options.EventCount <= 0)
+		// Each upgrade also uses one HerbCount, so it must be positive.
+		if (GameContext.Options.HerbCount <= 0)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_HERB", true);
 			return;
@@ -518,7 +518,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 		// after the send.
 		kMsg.gem = GameContext.Options.GemBalance;
 		kMsg.gold = GameContext.Options.CoinCount;
-		kMsg.herb = GameContext.Options.EventCount;
+		kMsg.herb = GameContext.Options.HerbCount;
 		kMsg.cnt = 1;
 		GameContext.LoginNetwork.Send(kMsg);
 
@@ -532,7 +532,7 @@ public partial class StatUpgradePanel2 : MonoBehaviour
 		{
 			GameContext.Options.GemBalance -= gemCost.Value;
 		}
-		GameContext.Options.EventCount--;
+		GameContext.Options.HerbCount--;
 
 		StatManager.Instance.BaseSlot[StatIdx]++;
 		EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
