@@ -138,7 +138,7 @@ public class ModeTests
             game.Tap("LegendDungeonPanel", "OnClickSecretPlayBtn");
             game.Tap("MsgPanel", "OnClickYesBtn");
             Assert.True(GameContext.ClientHandler.IsSecretRoom());
-            Assert.Equal(5, GameContext.Options.MissionCount);
+            Assert.Equal(5, GameContext.Options.LegendKeyCount);
         }
     }
 

@@ -253,7 +253,7 @@ public class LegendModePanel : UiPanel
 			return;
 		}
 		
-		if(GameContext.Options.MissionCount < 5) {
+		if(GameContext.Options.LegendKeyCount < 5) {
 			MessagePopup.SimpleMsg("#MSG_NEEDSECRETKEY", true);
 			return;
 		}
@@ -319,7 +319,7 @@ public class LegendModePanel : UiPanel
 		msg.try_level = (int)GameContext.ClientHandler.RoomKindProperty;
 		msg.key = GameContext.Options.KeyCount;
 		msg.gold = GameContext.Options.CoinCount;
-		msg.legend_key = GameContext.Options.MissionCount;
+		msg.legend_key = GameContext.Options.LegendKeyCount;
         // Reports 1 only when the speed buff rate is above 1.0.
         msg.buff = (BuffManager.DropRate.SpeedMultiplier <= 1.0f) ? (0) : (1);
 
@@ -336,7 +336,7 @@ public class LegendModePanel : UiPanel
 		msg.try_level = (int)GameContext.ClientHandler.RoomKindProperty;
 		msg.key = GameContext.Options.KeyCount;
 		msg.gold = GameContext.Options.CoinCount;
-		msg.legend_key = GameContext.Options.MissionCount;
+		msg.legend_key = GameContext.Options.LegendKeyCount;
         msg.buff = (BuffManager.DropRate.SpeedMultiplier <= 1.0f) ? (0) : (1);
 
 		GameContext.LoginNetwork.Send(msg);

@@ -212,7 +212,7 @@ public class MainHudPanel : UiPanel
         TertiaryCurrencyText.text = GameContext.Options.KeyCount.ToString("#,0");
         QuaternaryCurrencyText.text = GameContext.Options.HerbCount.ToString("#,0");
         QuinaryCurrencyText.text = GameContext.Options.ShardCount.ToString("#,0");
-        SenaryCurrencyText.text = GameContext.Options.MissionCount.ToString("#,0");
+        SenaryCurrencyText.text = GameContext.Options.LegendKeyCount.ToString("#,0");
         MaterialOneText.text = ItemInventory.Instance.GetMaterialCnt(900002).ToString("#,0");
         MaterialTwoText.text = ItemInventory.Instance.GetMaterialCnt(900009).ToString("#,0");
     }

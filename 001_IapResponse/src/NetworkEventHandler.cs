@@ -503,7 +503,7 @@ public class NetworkEventHandler : INetworkEventListener
             // added.
             GameContext.Options.KeyCount = kMsg.key;
             GameContext.Options.CoinCount = kMsg.gold;
-            GameContext.Options.MissionCount = kMsg.legend_key;
+            GameContext.Options.LegendKeyCount = kMsg.legend_key;
 
             EventDispatcher.Instance.FireEvent(true, "EVENT_StartLegendMode");
         }
@@ -1243,7 +1243,7 @@ public class NetworkEventHandler : INetworkEventListener
             GameContext.Options.PvpLevel = kMsg.regularly_attendance_reward_day;
 
             GameContext.Options.ShardCount = kMsg.shard;
-            GameContext.Options.MissionCount = kMsg.legend_key;
+            GameContext.Options.LegendKeyCount = kMsg.legend_key;
 
             GameContext.Options.ArenaPoints = kMsg.random_dungeon_time;
             GameContext.Options.GuideStep = kMsg.random_dungeon_cnt;

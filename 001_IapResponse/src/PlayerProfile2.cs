@@ -128,15 +128,15 @@ public class PlayerProfile2
 		}
 	}
 
-	public int MissionCount
+	public int LegendKeyCount
 	{
 		get
 		{
-			return this.missionCount.Value;
+			return this.legendKeyCount.Value;
 		}
 		set
 		{
-			this.missionCount.Value = value;
+			this.legendKeyCount.Value = value;
 		}
 	}
 
@@ -1356,7 +1356,7 @@ public class PlayerProfile2
 
 	private ProtectedInt shardCount = new ProtectedInt();
 
-	private ProtectedInt missionCount = new ProtectedInt();
+	private ProtectedInt legendKeyCount = new ProtectedInt();
 
 	private ProtectedInt rewardStage = new ProtectedInt();
 

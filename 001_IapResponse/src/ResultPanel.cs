@@ -762,7 +762,7 @@ public class ResultPanel : UiPanel
             msg.try_level = (int)GameContext.ClientHandler.RoomKindProperty;
             msg.key = GameContext.Options.KeyCount;
             msg.gold = GameContext.Options.CoinCount;
-            msg.legend_key = GameContext.Options.MissionCount;
+            msg.legend_key = GameContext.Options.LegendKeyCount;
             msg.buff = 1f < BuffManager.Instance.BuffRate ? 1 : 0;
             GameContext.LoginNetwork.Send(msg);
         }
@@ -876,7 +876,7 @@ public class ResultPanel : UiPanel
         {
             if (GameContext.ClientHandler.IsSecretRoom())
             {
-                if (GameContext.Options.MissionCount < 5)
+                if (GameContext.Options.LegendKeyCount < 5)
                 {
                     MessagePopup.SimpleMsg("#MSG_NEEDSECRETKEY", true);
                     return false;

@@ -396,7 +396,7 @@ public partial class StageController : MonoBehaviour
         GameContext.Options.KeyCount += GameContext.ClientHandler.RunStats.Capacity;
         GameContext.Options.HerbCount += GameContext.ClientHandler.RunStats.Ammo;
         GameContext.Options.ShardCount += GameContext.ClientHandler.RunStats.RepeatReward;
-        GameContext.Options.MissionCount += GameContext.ClientHandler.RunStats.Gold;
+        GameContext.Options.LegendKeyCount += GameContext.ClientHandler.RunStats.Gold;
 
         List<ItemInventory.Item> loot = GameContext.ClientHandler.RunStats.stacks;
         // The comparer is built once and kept in a field, so later results reuse it instead of
