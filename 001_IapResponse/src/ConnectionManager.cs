@@ -316,12 +316,12 @@ public class ConnectionManager : MonoBehaviour
             classMsg.class_set = GameContext.Options.FieldLevel;
             GameContext.LoginNetwork.Send(classMsg);
         }
-        if (setIndex != GameContext.Options.NewsLevel)
+        if (setIndex != GameContext.Options.EquipSetIndex)
         {
             changed = true;
-            GameContext.Options.NewsLevel = setIndex;
+            GameContext.Options.EquipSetIndex = setIndex;
             var equipMsg = new Send_Msg_C_SetEquipSet();
-            equipMsg.equip_set = GameContext.Options.NewsLevel;
+            equipMsg.equip_set = GameContext.Options.EquipSetIndex;
             GameContext.LoginNetwork.Send(equipMsg);
         }
         return changed;

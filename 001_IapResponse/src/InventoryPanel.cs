@@ -1307,15 +1307,15 @@ public class InventoryPanel : UiPanel
 
         int nIndex = GetSetTabIndex(obj.name);
         // A click on the set that is already active does nothing. An unknown button name maps to
-        // -1 and shows the error message. NewsLevel is only written for indices 0 to 5.
-        if (nIndex == GameContext.Options.NewsLevel)
+        // -1 and shows the error message. EquipSetIndex is only written for indices 0 to 5.
+        if (nIndex == GameContext.Options.EquipSetIndex)
         {
             return;
         }
 
         if (0 <= nIndex)
         {
-            GameContext.Options.NewsLevel = nIndex;
+            GameContext.Options.EquipSetIndex = nIndex;
         }
         else
         {
@@ -1324,14 +1324,14 @@ public class InventoryPanel : UiPanel
         }
 
         MessageDef.Send_Msg_C_SetEquipSet packet = new MessageDef.Send_Msg_C_SetEquipSet();
-        packet.equip_set = GameContext.Options.NewsLevel;
+        packet.equip_set = GameContext.Options.EquipSetIndex;
         GameContext.LoginNetwork.Send(packet);
 
         // With SetLink on, SetSetLink applies the link for the newly chosen set. Only a true
         // result fires EVENT_NotifyUpdateCharacteristic.
         if (GameContext.Options.SetLink)
         {
-            if (GameContext.PanelHandler.SetSetLink(GameContext.Options.NewsLevel))
+            if (GameContext.PanelHandler.SetSetLink(GameContext.Options.EquipSetIndex))
             {
                 ItemInventory.Instance.UpdateStat();
                 EventDispatcher.Instance.FireEvent(false, "EVENT_NotifyUpdateCharacteristic");
@@ -1380,7 +1380,7 @@ public class InventoryPanel : UiPanel
 
         // Turning the link off sends nothing and fires no events. Stats are refreshed only when it
         // is turned on and SetSetLink accepts the current set.
-        if (GameContext.Options.SetLink && GameContext.PanelHandler.SetSetLink(GameContext.Options.NewsLevel))
+        if (GameContext.Options.SetLink && GameContext.PanelHandler.SetSetLink(GameContext.Options.EquipSetIndex))
         {
             ItemInventory.Instance.UpdateStat();
             EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
@@ -1730,14 +1730,14 @@ public class InventoryPanel : UiPanel
     }
 
     /// <summary>
-    /// The active set, NewsLevel, is green. SetTabValueLabels must be at least as long as
+    /// The active set, EquipSetIndex, is green. SetTabValueLabels must be at least as long as
     /// SetTabLabels.
     /// </summary>
     private void UpdateSetInfo()
     {
         for (int i = 0; i < SetTabLabels.Length; i++)
         {
-            if (i == GameContext.Options.NewsLevel)
+            if (i == GameContext.Options.EquipSetIndex)
             {
                 SetTabLabels[i].Color = Color.green;
                 SetTabValueLabels[i].Color = Color.green;

@@ -16,17 +16,17 @@ public partial class ItemInventory
 		}
 
 		/// <summary>
-		/// ActiveSlotIndex must be in 0..5 to index the six-entry array.
+		/// Options.EquipSetIndex must be in 0..5 to index the six-entry array.
 		/// </summary>
 		public virtual EquipSlot MainSlot
 		{
 			get
 			{
-				return EquipSlots[GameContext.Options.NewsLevel];
+				return EquipSlots[GameContext.Options.EquipSetIndex];
 			}
 			set
 			{
-				EquipSlots[GameContext.Options.NewsLevel] = value;
+				EquipSlots[GameContext.Options.EquipSetIndex] = value;
 			}
 		}
 

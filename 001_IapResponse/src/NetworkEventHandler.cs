@@ -1248,7 +1248,7 @@ public class NetworkEventHandler : INetworkEventListener
             GameContext.Options.ArenaPoints = kMsg.random_dungeon_time;
             GameContext.Options.GuideStep = kMsg.random_dungeon_cnt;
 
-            GameContext.Options.NewsLevel = kMsg.equip_set;
+            GameContext.Options.EquipSetIndex = kMsg.equip_set;
             GameContext.Options.FieldLevel = kMsg.class_set;
 
             GameContext.Options.ExpPoints = kMsg.ice_dungeon_time;

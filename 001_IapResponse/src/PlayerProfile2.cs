@@ -716,11 +716,11 @@ public class PlayerProfile2
 		}
 	}
 
-	public int NewsLevel
+	public int EquipSetIndex
 	{
 		get
 		{
-			return this.newsLevel.Value;
+			return this.equipSetIndex.Value;
 		}
 		// Only 0 to 5 are kept. Anything else, such as 6 or -1, is stored as 0 rather than
 		// rejected.
@@ -728,11 +728,11 @@ public class PlayerProfile2
 		{
 			if (0 <= value && value < 6)
 			{
-				this.newsLevel.Value = value;
+				this.equipSetIndex.Value = value;
 			}
 			else
 			{
-				this.newsLevel.Value = 0;
+				this.equipSetIndex.Value = 0;
 			}
 		}
 	}
@@ -743,7 +743,7 @@ public class PlayerProfile2
 		{
 			return this.fieldLevel.Value;
 		}
-		// Same 0 to 5 range as NewsLevel. Out-of-range values fall back to 0.
+		// Same 0 to 5 range as EquipSetIndex. Out-of-range values fall back to 0.
 		set
 		{
 			if (0 <= value && value < 6)
@@ -763,7 +763,7 @@ public class PlayerProfile2
 		{
 			return this.rankDungeonLevel.Value;
 		}
-		// Same 0 to 5 range as NewsLevel. Out-of-range values fall back to 0.
+		// Same 0 to 5 range as EquipSetIndex. Out-of-range values fall back to 0.
 		set
 		{
 			if (0 <= value && value < 6)
@@ -1391,7 +1391,7 @@ public class PlayerProfile2
 
 	private float soundVolume = 1f;
 
-	private ProtectedInt newsLevel = new ProtectedInt();
+	private ProtectedInt equipSetIndex = new ProtectedInt();
 
 	private ProtectedInt fieldLevel = new ProtectedInt();
 
