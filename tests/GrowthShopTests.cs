@@ -339,7 +339,7 @@ public class GrowthShopTests
         Assert.Equal(0.2f, t.GetCharacteristicTierUpChance(5), 4);
 
         // Exp gains stop at 100; passives unpack two bits a level and pack back to the same mask.
-        GameContext.Options.FieldLevel = 0;
+        GameContext.Options.ClassSetIndex = 0;
         CharacteristicManager.CharacterSlot slot = new CharacteristicManager.CharacterSlot();
         MessageDef.Recv_Msg_C_GetCharacteristics.CharacteristicInfo info = new MessageDef.Recv_Msg_C_GetCharacteristics.CharacteristicInfo { tier = 3, exp = 97 };
         info.selected_cnt.Add(2);

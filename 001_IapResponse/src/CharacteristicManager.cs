@@ -354,17 +354,17 @@ public class CharacteristicManager
 		}
 
 		/// <summary>
-		/// Both SelectedCount and CurrentLevels follow the current FieldLevel, which must be
+		/// Both SelectedCount and CurrentLevels follow the current ClassSetIndex, which must be
 		/// within 0 to 5.
 		/// </summary>
 		public int SelectedCount
 		{
-			get { return groups[ GameContext.Options.FieldLevel ].Total.Value; }
+			get { return groups[ GameContext.Options.ClassSetIndex ].Total.Value; }
 		}
 
 		public ProtectedInt[] CurrentLevels
 		{
-			get { return groups[ GameContext.Options.FieldLevel ].Levels; }
+			get { return groups[ GameContext.Options.ClassSetIndex ].Levels; }
 		}
 
 		public int ChangeValue
@@ -449,7 +449,7 @@ public class CharacteristicManager
 				return;
 			}
 
-			groups[ GameContext.Options.FieldLevel ].Total.Value++;
+			groups[ GameContext.Options.ClassSetIndex ].Total.Value++;
 			CurrentLevels[ _level - 1 ].Value = _value;
 		}
 
@@ -470,7 +470,7 @@ public class CharacteristicManager
 
 		public void Reset()
 		{
-			groups[ GameContext.Options.FieldLevel ].Total.Value = 0;
+			groups[ GameContext.Options.ClassSetIndex ].Total.Value = 0;
 
 			for ( int i = 0; i < 5; i++ )
 			{

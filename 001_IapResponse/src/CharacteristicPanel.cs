@@ -606,7 +606,7 @@ public class CharacteristicPanel : UiPanel {
 		// same order and at least as long as each other.
 		for(int i=0; i<SetButtonSprites.Length; i++)
 		{
-			if(i == GameContext.Options.FieldLevel)
+			if(i == GameContext.Options.ClassSetIndex)
 			{
 				SetButtonSprites[i].color = Color.green;
 				SetNameLabels[i].color = Color.green;
@@ -1131,14 +1131,14 @@ public class CharacteristicPanel : UiPanel {
 		int setIdx = GetSetTabIndex(obj.name);
 		// Picking the current set does nothing and sends no packet. An unknown object name gives
 		// -1, which ends in the error message.
-		if(setIdx == GameContext.Options.FieldLevel)
+		if(setIdx == GameContext.Options.ClassSetIndex)
 		{
 			return;
 		}
 		
 		if(0 <= setIdx)
 		{
-			GameContext.Options.FieldLevel = setIdx;
+			GameContext.Options.ClassSetIndex = setIdx;
 		}
 		else
 		{
@@ -1147,14 +1147,14 @@ public class CharacteristicPanel : UiPanel {
 		}
 		
 		Send_Msg_C_SetClassSet info = new Send_Msg_C_SetClassSet();
-		info.class_set = GameContext.Options.FieldLevel;
+		info.class_set = GameContext.Options.ClassSetIndex;
 		GameContext.LoginNetwork.Send(info);
 		
 		// UpdateStat runs on every path. With linking on, the result of SetSetLink decides which
 		// event fires.
 		if(GameContext.Options.SetLink)
 		{
-			if(GameContext.PanelHandler.SetSetLink(GameContext.Options.FieldLevel))
+			if(GameContext.PanelHandler.SetSetLink(GameContext.Options.ClassSetIndex))
 			{
 				ItemInventory.Instance.UpdateStat();
 				EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
@@ -1204,7 +1204,7 @@ public class CharacteristicPanel : UiPanel {
 		
 		UpdateSetInfo();
 		
-		if(GameContext.Options.SetLink && GameContext.PanelHandler.SetSetLink(GameContext.Options.FieldLevel))
+		if(GameContext.Options.SetLink && GameContext.PanelHandler.SetSetLink(GameContext.Options.ClassSetIndex))
 		{
 			ItemInventory.Instance.UpdateStat();
 			EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");

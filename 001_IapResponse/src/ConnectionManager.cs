@@ -308,12 +308,12 @@ public class ConnectionManager : MonoBehaviour
             statMsg.stat_set = GameContext.Options.RankDungeonLevel;
             GameContext.LoginNetwork.Send(statMsg);
         }
-        if (setIndex != GameContext.Options.FieldLevel)
+        if (setIndex != GameContext.Options.ClassSetIndex)
         {
             changed = true;
-            GameContext.Options.FieldLevel = setIndex;
+            GameContext.Options.ClassSetIndex = setIndex;
             var classMsg = new Send_Msg_C_SetClassSet();
-            classMsg.class_set = GameContext.Options.FieldLevel;
+            classMsg.class_set = GameContext.Options.ClassSetIndex;
             GameContext.LoginNetwork.Send(classMsg);
         }
         if (setIndex != GameContext.Options.EquipSetIndex)

@@ -1249,7 +1249,7 @@ public class NetworkEventHandler : INetworkEventListener
             GameContext.Options.GuideStep = kMsg.random_dungeon_cnt;
 
             GameContext.Options.EquipSetIndex = kMsg.equip_set;
-            GameContext.Options.FieldLevel = kMsg.class_set;
+            GameContext.Options.ClassSetIndex = kMsg.class_set;
 
             GameContext.Options.ExpPoints = kMsg.ice_dungeon_time;
             GameContext.Options.DungeonCount = kMsg.ice_dungeon_cnt;

@@ -737,22 +737,22 @@ public class PlayerProfile2
 		}
 	}
 
-	public int FieldLevel
+	public int ClassSetIndex
 	{
 		get
 		{
-			return this.fieldLevel.Value;
+			return this.classSetIndex.Value;
 		}
 		// Same 0 to 5 range as EquipSetIndex. Out-of-range values fall back to 0.
 		set
 		{
 			if (0 <= value && value < 6)
 			{
-				this.fieldLevel.Value = value;
+				this.classSetIndex.Value = value;
 			}
 			else
 			{
-				this.fieldLevel.Value = 0;
+				this.classSetIndex.Value = 0;
 			}
 		}
 	}
@@ -1393,7 +1393,7 @@ public class PlayerProfile2
 
 	private ProtectedInt equipSetIndex = new ProtectedInt();
 
-	private ProtectedInt fieldLevel = new ProtectedInt();
+	private ProtectedInt classSetIndex = new ProtectedInt();
 
 	private ProtectedInt rankDungeonLevel = new ProtectedInt();
 
