@@ -300,12 +300,12 @@ public class ConnectionManager : MonoBehaviour
     public bool SetSetLink(int setIndex)
     {
         var changed = false;
-        if (setIndex != GameContext.Options.RankDungeonLevel)
+        if (setIndex != GameContext.Options.StatSetIndex)
         {
             changed = true;
-            GameContext.Options.RankDungeonLevel = setIndex;
+            GameContext.Options.StatSetIndex = setIndex;
             var statMsg = new Send_Msg_C_SetStatSet();
-            statMsg.stat_set = GameContext.Options.RankDungeonLevel;
+            statMsg.stat_set = GameContext.Options.StatSetIndex;
             GameContext.LoginNetwork.Send(statMsg);
         }
         if (setIndex != GameContext.Options.ClassSetIndex)

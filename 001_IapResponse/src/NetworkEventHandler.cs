@@ -1258,7 +1258,7 @@ public class NetworkEventHandler : INetworkEventListener
             GameContext.Options.TicketExpire = kMsg.rank_dungeon_time;
             GameContext.Options.HeroSlot = kMsg.rank_dungeon_cnt;
 
-            GameContext.Options.RankDungeonLevel = kMsg.stat_set;
+            GameContext.Options.StatSetIndex = kMsg.stat_set;
 
             // Both managers are initialised after the player fields are set and before
             // GetPlayerInfo completes.

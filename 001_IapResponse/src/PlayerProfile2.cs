@@ -757,22 +757,22 @@ public class PlayerProfile2
 		}
 	}
 
-	public int RankDungeonLevel
+	public int StatSetIndex
 	{
 		get
 		{
-			return this.rankDungeonLevel.Value;
+			return this.statSetIndex.Value;
 		}
 		// Same 0 to 5 range as EquipSetIndex. Out-of-range values fall back to 0.
 		set
 		{
 			if (0 <= value && value < 6)
 			{
-				this.rankDungeonLevel.Value = value;
+				this.statSetIndex.Value = value;
 			}
 			else
 			{
-				this.rankDungeonLevel.Value = 0;
+				this.statSetIndex.Value = 0;
 			}
 		}
 	}
@@ -1395,7 +1395,7 @@ public class PlayerProfile2
 
 	private ProtectedInt classSetIndex = new ProtectedInt();
 
-	private ProtectedInt rankDungeonLevel = new ProtectedInt();
+	private ProtectedInt statSetIndex = new ProtectedInt();
 
 	private bool review;
 

@@ -1,7 +1,7 @@
 public class StatManager {
 	private static StatManager instance;
 	/// <summary>
-	/// Six banks; index 0 doubles as BaseSlot, and the account's RankDungeonLevel picks the bank
+	/// Six banks; index 0 doubles as BaseSlot, and the account's StatSetIndex picks the bank
 	/// used by the Main and Special members.
 	/// </summary>
 	private SlotBank[] mRedist = new SlotBank[6];
@@ -32,38 +32,38 @@ public class StatManager {
 
 	public SlotBank MainSlot {
 		get {
-			// RankDungeonLevel must stay within 0 to 5, or this throws IndexOutOfRangeException.
-			return mRedist[GameContext.Options.RankDungeonLevel];
+			// StatSetIndex must stay within 0 to 5, or this throws IndexOutOfRangeException.
+			return mRedist[GameContext.Options.StatSetIndex];
 		}
 		set {
-			mRedist[GameContext.Options.RankDungeonLevel] = value;
+			mRedist[GameContext.Options.StatSetIndex] = value;
 		}
 	}
 
 	public SlotBank SpecialSlot {
 		get {
-			return mRedist[GameContext.Options.RankDungeonLevel];
+			return mRedist[GameContext.Options.StatSetIndex];
 		}
 		set {
-			mRedist[GameContext.Options.RankDungeonLevel] = value;
+			mRedist[GameContext.Options.StatSetIndex] = value;
 		}
 	}
 
 	public bool MainActive {
 		get {
-			return mRedist[GameContext.Options.RankDungeonLevel].IsEnabled;
+			return mRedist[GameContext.Options.StatSetIndex].IsEnabled;
 		}
 		set {
-			mRedist[GameContext.Options.RankDungeonLevel].IsEnabled = value;
+			mRedist[GameContext.Options.StatSetIndex].IsEnabled = value;
 		}
 	}
 
 	public bool SpecialActive {
 		get {
-			return mRedist[GameContext.Options.RankDungeonLevel].IsLocked;
+			return mRedist[GameContext.Options.StatSetIndex].IsLocked;
 		}
 		set {
-			mRedist[GameContext.Options.RankDungeonLevel].IsLocked = value;
+			mRedist[GameContext.Options.StatSetIndex].IsLocked = value;
 		}
 	}
 

@@ -105,7 +105,7 @@ public class StatSetPanel : UiPanel
 
         // The flag has already flipped even if SetSetLink fails. Turning the link off recalculates
         // nothing.
-        if (GameContext.Options.SetLink && GameContext.PanelHandler.SetSetLink(GameContext.Options.RankDungeonLevel))
+        if (GameContext.Options.SetLink && GameContext.PanelHandler.SetSetLink(GameContext.Options.StatSetIndex))
         {
             ItemInventory.Instance.UpdateStat();
             EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
@@ -127,7 +127,7 @@ public class StatSetPanel : UiPanel
         // SetTabGraphics.
         for (int i = 0; i < SetTabGraphics.Length; ++i)
         {
-            if (i == GameContext.Options.RankDungeonLevel)
+            if (i == GameContext.Options.StatSetIndex)
             {
                 SetTabGraphics[i].color = Color.green;
                 SetTabLabels[i].color = Color.green;
@@ -174,14 +174,14 @@ public class StatSetPanel : UiPanel
         int nSetTab = GetSetTabIndex(statSet.name);
 
         // Clicking the tab that is already active sends nothing and recalculates nothing.
-        if (nSetTab == GameContext.Options.RankDungeonLevel)
+        if (nSetTab == GameContext.Options.StatSetIndex)
         {
             return;
         }
 
         if (0 <= nSetTab)
         {
-            GameContext.Options.RankDungeonLevel = nSetTab;
+            GameContext.Options.StatSetIndex = nSetTab;
         }
         else
         {
@@ -189,17 +189,17 @@ public class StatSetPanel : UiPanel
             return;
         }
 
-        // Sent only after RankDungeonLevel holds the new index, so the server receives the chosen
+        // Sent only after StatSetIndex holds the new index, so the server receives the chosen
         // tab.
         MessageDef.Send_Msg_C_SetStatSet msg = new MessageDef.Send_Msg_C_SetStatSet();
-        msg.stat_set = GameContext.Options.RankDungeonLevel;
+        msg.stat_set = GameContext.Options.StatSetIndex;
         GameContext.LoginNetwork.Send(msg);
 
         // Stats are recalculated on every path. A successful link fires the equipment event, and
         // every other path fires the characteristic event.
         if (GameContext.Options.SetLink)
         {
-            if (GameContext.PanelHandler.SetSetLink(GameContext.Options.RankDungeonLevel))
+            if (GameContext.PanelHandler.SetSetLink(GameContext.Options.StatSetIndex))
             {
                 ItemInventory.Instance.UpdateStat();
                 EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateEquipState");
