@@ -62,7 +62,7 @@ public partial class ConnectionController2 : UiPanel
 			GameContext.SelectedServer = GameContext.GetServerInfo(GameContext.Options.ServerId);
 			
 			if(GameContext.SelectedServer != null){
-				if(GameContext.SelectedServer.IsEnabled){
+				if(GameContext.SelectedServer.IsUnderMaintenance){
 					GameContext.SelectedServer = null; GameContext.Options.ServerId = 0;
 				}
 				

@@ -22,7 +22,7 @@ public class ServerListItem : MonoBehaviour
 
     public void OnClick()
 	{
-        if (itemData.IsEnabled)
+        if (itemData.IsUnderMaintenance)
         {
             MessagePopup.SimpleMsg("#MSG_UNDERMAINTENANCE", true);
         }
@@ -59,7 +59,7 @@ public class ServerListItem : MonoBehaviour
             ServerLabel.color      = Color.white;
         }
 
-        if (itemData.IsEnabled)
+        if (itemData.IsUnderMaintenance)
         {
             ServerLabel.color      = Color.red;
         }
@@ -89,7 +89,7 @@ public class ServerListItem : MonoBehaviour
 
         ServerLabel.text = itemData.Label;
 
-        if (itemData.IsEnabled)
+        if (itemData.IsUnderMaintenance)
         {
             ServerLabel.text += " (Maintenance)";
         }
