@@ -64,8 +64,8 @@ public partial class ConnectionController2 : UiPanel
                         GameConstants.GamePort = config.GetInt32("chat_port", 40001);
                     }
                     // Missing keys keep the current host values.
-                    GameConstants.ChatHost = config.GetString("domain", GameConstants.ChatHost);
-                    GameConstants.LoginHost = config.GetString("chat_domain", GameConstants.LoginHost);
+                    GameConstants.LoginHost = config.GetString("domain", GameConstants.LoginHost);
+                    GameConstants.ChatHost = config.GetString("chat_domain", GameConstants.ChatHost);
                     this.ServerInfoRoot.SetActive(false);
                     this.ServerListRoot.SetActive(false);
 

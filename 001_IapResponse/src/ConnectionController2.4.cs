@@ -50,8 +50,8 @@ public partial class ConnectionController2 : UiPanel
                 GameConstants.LobbyPort = config.GetInt32("#0", 36);
                 GameConstants.GamePort = config.GetInt32("EVENT_NotifyAttendance", 178);
             }
-            GameConstants.ChatHost = config.GetString("EVENT_UpdateInventory", GameConstants.ChatHost);
-            GameConstants.LoginHost = config.GetString("EVENT_NotifyLoadingStart", GameConstants.LoginHost);
+            GameConstants.LoginHost = config.GetString("EVENT_UpdateInventory", GameConstants.LoginHost);
+            GameConstants.ChatHost = config.GetString("EVENT_NotifyLoadingStart", GameConstants.ChatHost);
 
             this.ServerInfoRoot.SetActive(false);
             this.ServerListRoot.SetActive(false);

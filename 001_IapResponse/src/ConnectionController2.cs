@@ -50,8 +50,8 @@ public partial class ConnectionController2 : UiPanel
 
         // Both hosts come from the same Detail value. For example, Detail "a1" gives
         // "a1.servers.example" for chat and for login.
-        GameConstants.ChatHost = GameContext.SelectedServer.Detail + ".servers.example";
         GameConstants.LoginHost = GameContext.SelectedServer.Detail + ".servers.example";
+        GameConstants.ChatHost = GameContext.SelectedServer.Detail + ".servers.example";
 
         PlayerProfile account = null;
 

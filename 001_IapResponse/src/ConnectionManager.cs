@@ -257,7 +257,7 @@ public class ConnectionManager : MonoBehaviour
         // Each link is shut down before its listener is set and it reconnects.
         GameContext.LoginNetwork.Shutdown();
         GameContext.LoginNetwork.SetEventListener(GameContext.ChatService);
-        GameContext.LoginNetwork.Connect(GameConstants.ChatHost, GameConstants.LobbyPort);
+        GameContext.LoginNetwork.Connect(GameConstants.LoginHost, GameConstants.LobbyPort);
         return true;
     }
 
@@ -265,7 +265,7 @@ public class ConnectionManager : MonoBehaviour
     {
         GameContext.GameNetwork.Shutdown();
         GameContext.GameNetwork.SetEventListener(GameContext.ItemService);
-        GameContext.GameNetwork.Connect(GameConstants.ChatHost, GameConstants.GamePort);
+        GameContext.GameNetwork.Connect(GameConstants.LoginHost, GameConstants.GamePort);
         return true;
     }
 
@@ -273,7 +273,7 @@ public class ConnectionManager : MonoBehaviour
     {
         GameContext.ChatNetwork.Shutdown();
         GameContext.ChatNetwork.SetEventListener(GameContext.MissionService);
-        GameContext.ChatNetwork.Connect(GameConstants.ChatHost, GameConstants.ChatPort);
+        GameContext.ChatNetwork.Connect(GameConstants.LoginHost, GameConstants.ChatPort);
         return true;
     }
 

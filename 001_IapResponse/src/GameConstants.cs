@@ -219,10 +219,10 @@ public class GameConstants
 	public static int ChatPort = 32001;
 	public static int GamePort = 40001;
 	/// <summary>
-	/// LoginHost and ChatHost start with the same host; changing one does not change the other.
+	/// ChatHost and LoginHost start with the same host; changing one does not change the other.
 	/// </summary>
-	public static string LoginHost = "game.example";
 	public static string ChatHost = "game.example";
+	public static string LoginHost = "game.example";
 	#endregion
 
 	#region Player Info
