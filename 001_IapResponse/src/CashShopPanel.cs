@@ -7,7 +7,7 @@ public class CashShopPanel : UiPanel
     public UIScrollView ItemScrollView;
     public UIGrid ItemGrid;
     public UILabel PriceLabel;
-    public GameObject NoItemsObject;
+    public GameObject CurrencyObject;
     public UISprite TitleLabel;
     private enum ShopTab { Gem = 1, Costume = 2, Gold = 3, Item = 4, Event = 5, UCoin = 6, Monthly = 7 };
 
@@ -135,7 +135,7 @@ public class CashShopPanel : UiPanel
         for (int i = 0; i < m_ListItem.Count; ++i)
             m_ListItem[i].gameObject.SetActive(false);
 
-        NoItemsObject.SetActive(false);
+        CurrencyObject.SetActive(false);
         // nCount is the next free pool slot. Loops run in order, so earlier loops fill the top of
         // the grid and later matches are dropped once the pool is used up.
         switch (m_nCash)
@@ -206,7 +206,7 @@ public class CashShopPanel : UiPanel
                     m_nCurrentuMoneyID = 900005;
                     TitleLabel.spriteName = "material_900005";
                 }
-                NoItemsObject.SetActive(true);
+                CurrencyObject.SetActive(true);
                 foreach (KeyValuePair<int, ResourceData> data in GameDataTables.Instance.BgmTracksById)
                 {
                     if (data.Value.Capacity == 29 || data.Value.Capacity == 30)
@@ -251,7 +251,7 @@ public class CashShopPanel : UiPanel
             case ShopTab.Event:
                 m_nCurrentuMoneyID = 900013;
                 TitleLabel.spriteName = "material_900013";
-                NoItemsObject.SetActive(true);
+                CurrencyObject.SetActive(true);
                 // This tab matches on the table key, not on Capacity, so at most one entry
                 // appears.
                 foreach (KeyValuePair<int, ResourceData> data in GameDataTables.Instance.BgmTracksById)
@@ -267,7 +267,7 @@ public class CashShopPanel : UiPanel
             case ShopTab.UCoin:
                 m_nCurrentuMoneyID = 900003;
                 TitleLabel.spriteName = "material_900003";
-                NoItemsObject.SetActive(true);
+                CurrencyObject.SetActive(true);
                 foreach (KeyValuePair<int, ResourceData> data in GameDataTables.Instance.BgmTracksById)
                 {
                     if (data.Value.Capacity == 17 ||
