@@ -132,8 +132,8 @@ public class ChatMessageLine : MonoBehaviour
         Display.text = timeString;
         if (false == isPlainMessage)
         {
-            // The level prefix appears only for type 0 during auto play.
-            if (messageType == 0 && GameContext.IsAutoPlay)
+            // The level prefix appears only for type 0 while ShowChatLevel is on.
+            if (messageType == 0 && GameContext.ShowChatLevel)
             {
                 Display.text += "[Lv.";
                 Display.text += senderLevel;

@@ -756,8 +756,8 @@ public class ChatPanel : UiPanel
             TwoLineGrid.Reposition();
         }
 
-        // The label follows GameContext.IsAutoPlay, which OnClickLevelBtn toggles.
-        if (GameContext.IsAutoPlay)
+        // The label follows GameContext.ShowChatLevel, which OnClickLevelBtn toggles.
+        if (GameContext.ShowChatLevel)
         {
             ModeLabel.Text = GameContext.GetLocalizeString("#CHATPANEL_SHOWCHANNEL");
         }
@@ -1253,14 +1253,14 @@ public class ChatPanel : UiPanel
     public void OnClickLevelBtn()
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
-        // IsAutoPlay is a shared GameContext flag. Every pooled line is refreshed after it flips.
-        if (GameContext.IsAutoPlay)
+        // ShowChatLevel is a shared GameContext flag. Every pooled line is refreshed after it flips.
+        if (GameContext.ShowChatLevel)
         {
-            GameContext.IsAutoPlay = false;
+            GameContext.ShowChatLevel = false;
         }
         else
         {
-            GameContext.IsAutoPlay = true;
+            GameContext.ShowChatLevel = true;
         }
 
         for (int i = 0; i < fullMsg.Count; ++i)

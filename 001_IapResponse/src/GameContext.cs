@@ -27,7 +27,7 @@ public class GameContext
     public static bool IsInitialized = false;
     public static bool IsConnected = false;
     public static int ReconnectCount = 0;
-    public static bool IsAutoPlay = false;
+    public static bool ShowChatLevel = false;
     #endregion
 
 	#region Page
