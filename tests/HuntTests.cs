@@ -147,7 +147,7 @@ public class HuntTests
             Assert.True(AutoPlayManager.Instance.huntExpValue > 0f && AutoPlayManager.Instance.totalGoldValue > 0);
             Assert.Equal(1, AutoPlayManager.Instance.savedRound);
             AutoPlayManager.Instance.Stop(true); // the manager outlives the session: end the series as AskStop's yes does
-            Assert.False(stage.Hero.IsPaused2); // the series' end hands the hero back the pad's manual choice
+            Assert.False(stage.Hero.IsAutoPlay); // the series' end hands the hero back the pad's manual choice
         }
     }
 

@@ -73,7 +73,7 @@ public class PlayerAI : EnemyBehaviour
 			{
 				Input = Vector3.zero;
 			}
-			else if (Body.IsPaused2 && GameContext.ClientHandler.IsPlaying())
+			else if (Body.IsAutoPlay && GameContext.ClientHandler.IsPlaying())
 			{
 				if (GameContext.ClientHandler.IsTrainingGround())
 				{
@@ -690,7 +690,7 @@ public class PlayerAI : EnemyBehaviour
 			}
 
 			// Automatic swing only when nothing else was queued this frame.
-			if (Body.IsPaused2 && CurrentAction == 0 && GameContext.ClientHandler.IsPlaying() && Body.IsMelee() && 0 < GameContext.ClientHandler.characters_.Count && !GameContext.ClientHandler.IsLobbyMode())
+			if (Body.IsAutoPlay && CurrentAction == 0 && GameContext.ClientHandler.IsPlaying() && Body.IsMelee() && 0 < GameContext.ClientHandler.characters_.Count && !GameContext.ClientHandler.IsLobbyMode())
 			{
 				CurrentAction |= PlayerCharacter.ActionFlags.ATTACK;
 			}

@@ -393,7 +393,7 @@ public partial class PlayerCharacter : MonoBehaviour
     if (0.0f < AttackTimer)
       return true;
 
-    if (_Forced == false && IsPaused2 == true)
+    if (_Forced == false && IsAutoPlay == true)
     {
       // Treats MoveSpeed as a timestamp. With MoveSpeed 10 and fSkillManual 0.5, skills stay
       // blocked until Time.time reaches 11.5.

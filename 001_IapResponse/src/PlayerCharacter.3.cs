@@ -1117,11 +1117,11 @@ public partial class PlayerCharacter : MonoBehaviour
         StartCoroutine("#ATTR_POISONDAMAGE");
     }
 
-    public bool IsPaused2
+    public bool IsAutoPlay
     {
         get
         {
-            return IsPaused;
+            return IsAuto;
         }
     }
 

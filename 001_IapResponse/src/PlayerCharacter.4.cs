@@ -532,7 +532,7 @@ public partial class PlayerCharacter : MonoBehaviour
 			DamageListener.Init(this);
 		}
 
-		IsPaused = false;
+		IsAuto = false;
 		IsDashing = true;
 		IsHitFlashing = false;
 		IsDashing2 = false;
@@ -760,11 +760,11 @@ public partial class PlayerCharacter : MonoBehaviour
 	{
 		// Nothing happens when the mode is unchanged. StartAI is called on both on and off
 		// changes.
-		if (IsPaused == autoPlay) {
+		if (IsAuto == autoPlay) {
 			return;
 		}
 
-		IsPaused = autoPlay;
+		IsAuto = autoPlay;
 		if (null != DamageListener) {
 			DamageListener.StartAI ();
 		}

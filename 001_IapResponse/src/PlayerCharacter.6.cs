@@ -399,7 +399,7 @@ public partial class PlayerCharacter : MonoBehaviour
 
 		// Per-life runtime state is cleared here so nothing carries over from an earlier use of
 		// this object.
-		IsPaused = false;
+		IsAuto = false;
 		IsDashing = true;
 		IsHitFlashing = false;
 		IsDashing2 = false;

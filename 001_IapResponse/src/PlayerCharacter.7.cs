@@ -881,7 +881,7 @@ public partial class PlayerCharacter : MonoBehaviour
             // The damage listener is released before the state reset below.
             this.DamageListener.Release(this);
         }
-        this.IsPaused = true;
+        this.IsAuto = true;
         this.IsDashing = false;
         this.IsHitFlashing = true;
         this.IsDashing2 = true;

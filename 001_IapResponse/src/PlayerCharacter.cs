@@ -140,7 +140,7 @@ public partial class PlayerCharacter : MonoBehaviour {
 	private float MaxHp;
 	private float LastDamageDisplayTime;
 	private float FallSpeed;
-	private bool IsPaused;
+	private bool IsAuto;
 	private SpeechBubble CurrentProjectile;
 	private Transform ChildRoot;
 	private float LastHitTime;

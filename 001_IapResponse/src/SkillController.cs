@@ -1636,7 +1636,7 @@ public class SkillController
     }
 
     /// <summary>
-    /// While IsPaused2, a player-side caster turns toward the larger group of enemies within 7
+    /// While IsAutoPlay, a player-side caster turns toward the larger group of enemies within 7
     /// units. A result of 0 keeps the current facing.
     /// </summary>
     public void Skill_Dash_start()
@@ -1649,7 +1649,7 @@ public class SkillController
         {
             if (playerSide)
             {
-                if (owner.IsPaused2)
+                if (owner.IsAutoPlay)
                 {
                     int side = GetDirectionByTargetGroup(7f);
                     if (side < 0)
