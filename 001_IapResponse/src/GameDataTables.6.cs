@@ -5,7 +5,7 @@ using System;
 
 public partial class GameDataTables
 {
-    public int GetLesserBeltPieceGoldCost(int a)
+    public int GetLesserBeltPieceShardCost(int a)
     {
         return a;
     }

@@ -516,7 +516,7 @@ public partial class MakingPanel : MonoBehaviour
 		if (87 < beltMakingMaterialCnt)
 			return false;
 
-		costInfo.SetValue(GameDataTables.GetInstance().GetLesserBeltPieceGoldCost(PieceCost.GetStored()));
+		costInfo.SetValue(GameDataTables.GetInstance().GetLesserBeltPieceShardCost(PieceCost.GetStored()));
 		if (GameContext.Options.ShardCount < costInfo.GetValue())
 		{
 			MessagePopup.Show("CoAutoMaking", false);

@@ -588,7 +588,7 @@ public partial class MakingPanel : MonoBehaviour
 					this.PieceCost.Value += GameDataTables.Instance.GetLesserBeltPieceCnt((int)this.sacrificeSlots[i].Grade);
 				}
 			}
-			this.costInfo.Value = GameDataTables.Instance.GetLesserBeltPieceGoldCost(this.PieceCost.Value);
+			this.costInfo.Value = GameDataTables.Instance.GetLesserBeltPieceShardCost(this.PieceCost.Value);
 		}
 		else if (this.makingMode == ActionMode.MAT_PHYSICALDEFENCE)
 		{

@@ -272,7 +272,7 @@ public partial class MakingPanel : MonoBehaviour
             return false;
         }
 
-        costInfo.Value = GameDataTables.Instance.GetLesserBeltPieceGoldCost(PieceCost.Value );
+        costInfo.Value = GameDataTables.Instance.GetLesserBeltPieceShardCost(PieceCost.Value );
 
         if ( GameContext.Options.ShardCount < costInfo.Value )
         {
