@@ -517,7 +517,7 @@ public partial class GameDataTables
 		return multiplier * percent;
 	}
 
-	public int GetGeaterBeltPieceGoldCost(int _cnt)
+	public int GetGreaterBeltPieceShardCost(int _cnt)
 	{
 		return _cnt * 10;
 	}

@@ -599,7 +599,7 @@ public partial class MakingPanel : MonoBehaviour
 					this.PieceCost.Value += GameDataTables.Instance.GetGreaterBeltPieceCnt((int)this.sacrificeSlots[j].Grade);
 				}
 			}
-			this.costInfo.Value = GameDataTables.Instance.GetGeaterBeltPieceGoldCost(this.PieceCost.Value);
+			this.costInfo.Value = GameDataTables.Instance.GetGreaterBeltPieceShardCost(this.PieceCost.Value);
 		}
 		else if (this.makingMode == ActionMode.MAT_WEAPONMATERIALTOSACRIFICESTONE)
 		{

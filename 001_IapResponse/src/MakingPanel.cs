@@ -400,7 +400,7 @@ public partial class MakingPanel : MonoBehaviour
 		{
 			return false;
 		}
-		costInfo.Value = GameDataTables.Instance.GetGeaterBeltPieceGoldCost(PieceCost.Value);
+		costInfo.Value = GameDataTables.Instance.GetGreaterBeltPieceShardCost(PieceCost.Value);
 		if (GameContext.Options.ShardCount < costInfo.Value)
 		{
 			MessagePopup.SimpleMsg("#MSG_CHECK_SHARD", true);
