@@ -3,16 +3,16 @@ using System;
 
 public class Tweet{
     public string Id;
-    public string Text;
+    public string UserId;
     public string CreatedAt;
+    public string Text;
     public string Source;
-    public string Language;
     public string ReplyToId;
-    public string ReplyToUserName;
-    public string Url;
+    public string ReplyToUserId;
+    public string ReplyToScreenName;
     public string Location;
-    public string Title;
-    public string Summary;
+    public string Place;
+    public string Language;
     public int RetweetCount;
     public int FavoriteCount;
 }

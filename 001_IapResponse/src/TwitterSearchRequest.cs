@@ -28,21 +28,21 @@ public class TwitterSearchRequest : TW_APIRequest
 			Tweet tweet					= new Tweet();
 			tweet.Id					= e["id_str"] as string; // ! not int
 			tweet.CreatedAt				= e["created_at"] as string;
-			tweet.Source				= e["text"] as string;
-			tweet.Language				= e["source"] as string;
+			tweet.Text				= e["text"] as string;
+			tweet.Source				= e["source"] as string;
 			tweet.ReplyToId				= e["in_reply_to_status_id"] as string;
-			tweet.ReplyToUserName		= e["in_reply_to_user_id"] as string; // ! not int
-			tweet.Url					= e["in_reply_to_screen_name"] as string;
+			tweet.ReplyToUserId		= e["in_reply_to_user_id"] as string; // ! not int
+			tweet.ReplyToScreenName					= e["in_reply_to_screen_name"] as string;
 			tweet.Location				= e["geo"] as string;
-			tweet.Title					= e["place"] as string;
-			tweet.Summary				= e["lang"] as string;
+			tweet.Place					= e["place"] as string;
+			tweet.Language				= e["lang"] as string;
 			// A boxed number converts to int here, and a missing or null count becomes 0. A value
 			// beyond int range throws.
 			tweet.RetweetCount			= System.Convert.ToInt32( e["retweet_count"] );
 			tweet.FavoriteCount			= System.Convert.ToInt32( e["favorite_count"] );
 
 			User user = new User( e["user"] as System.Collections.IDictionary );
-			tweet.Text					= user.Id;
+			tweet.UserId					= user.Id;
 			StatusIndex.AddTweet( tweet );
 			StatusIndex.AddUser( user );
 
