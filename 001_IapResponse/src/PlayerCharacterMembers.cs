@@ -24,7 +24,7 @@ public partial class PlayerCharacter
 	private void _ChangeGridRadius_() { }
 	private void _ChangePlayerColor_() { }
 
-	// Used by the damage steps of PlayerCharacter.6.
+	// Used by the damage steps of PlayerCharacter.ResetStateAndRevive.cs.
 	private bool CanReflect() { return 0f < Stats2[180]; }
 	public bool IsReflectTarget() { return IsSpecialRole; }
 	// Counter damage goes back to the unit this one is linked to (its owner or summoner).

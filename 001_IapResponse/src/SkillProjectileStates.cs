@@ -1,4 +1,4 @@
-// Projectile states registered in SkillProjectile.8.cs that have no class of their own elsewhere.
+// Projectile states registered in SkillProjectile.StateRegistry.cs that have no class of their own elsewhere.
 public class EarthStrikeState : Lifecycle<SkillProjectile>
 {
 	public override void Start(SkillProjectile a) { a.EarthStrike_start(); }

@@ -62,7 +62,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		return routine;
 	}
 
-#if SCRAMBLED_COPY // scrambled copy of SkillUpgradePanel.ResetState (SkillUpgradePanel.6), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of SkillUpgradePanel.ResetState (SkillUpgradePanel.ResetState.cs), which is built instead
 	/// <summary>
 	/// Fills the bonus rows for an upgrade. BonusLabels is indexed up to 8 here, so it needs at
 	/// least 9 entries. BottomLabels is indexed up to 8 in the low-level branch, so it also needs
@@ -347,7 +347,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 		return sequence;
 	}
 
-#if SCRAMBLED_COPY // scrambled copy of SkillUpgradePanel.UpdateSkillInfo (SkillUpgradePanel.7), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of SkillUpgradePanel.UpdateSkillInfo (SkillUpgradePanel.UpgradeClicks.cs), which is built instead
 	/// <summary>
 	/// Redraws the header, the cost labels and the chance text for an upgrade. It does nothing with
 	/// no skill, and it closes the panel once the inventory no longer holds the skill.
@@ -411,7 +411,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 #endif
 	public void Refresh() { UpdateSkillInfo(); }
 
-#if SCRAMBLED_COPY // scrambled copy of SkillUpgradePanel.ResetState (SkillUpgradePanel.6), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of SkillUpgradePanel.ResetState (SkillUpgradePanel.ResetState.cs), which is built instead
 	/// <summary>
 	/// Evolution counterpart of ShowUpgradeBonus, branching on Grade2 &gt;= 56 rather than on
 	/// level. It ends with UpdateState instead of RefreshCosts, and it leaves the toggle and the
@@ -616,7 +616,7 @@ public partial class SkillUpgradePanel : MonoBehaviour
 	}
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of SkillUpgradePanel.UpdateSkillInfo (SkillUpgradePanel.7), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of SkillUpgradePanel.UpdateSkillInfo (SkillUpgradePanel.UpgradeClicks.cs), which is built instead
 	/// <summary>
 	/// Evolution counterpart of Refresh. When the skill is gone from the inventory it calls
 	/// HidePanel rather than ClosePanel.

@@ -6,7 +6,7 @@ using MessageDef;
 
 public partial class AttrChangePanel : MonoBehaviour
 {
-#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.SetInfo (AttrChangePanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.SetInfo (AttrChangePanel.HerbAndState.cs), which is built instead
 	public void SetAttr(ItemInventory.EquipmentItem holder)
 	{
 		SelectedItem = holder;
@@ -23,7 +23,7 @@ public partial class AttrChangePanel : MonoBehaviour
 	}
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.OnAskGoldResult (AttrChangePanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.OnAskGoldResult (AttrChangePanel.GoldChange.cs), which is built instead
 	private void SetTip(int tip)
 	{
 		// This only acts on tip 1, and only when CheckCanChangeAttr(false) passes.
@@ -38,7 +38,7 @@ public partial class AttrChangePanel : MonoBehaviour
 	}
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.UpdateState (AttrChangePanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.UpdateState (AttrChangePanel.HerbAndState.cs), which is built instead
 	public void RefreshAttrLimit()
 	{
 		if (SelectedItem == null)
@@ -102,7 +102,7 @@ public partial class AttrChangePanel : MonoBehaviour
 	}
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.SetSacrificeItem (AttrChangePanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.SetSacrificeItem (AttrChangePanel.SacrificeAndButtons.cs), which is built instead
 	public bool CanFilmNewSlot(ItemInventory.Item src)
 	{
 		if (BeforeAttrCommonCheck(true))
@@ -147,7 +147,7 @@ public partial class AttrChangePanel : MonoBehaviour
 	}
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.CoDisplayAfterAttr (AttrChangePanel.8), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.CoDisplayAfterAttr (AttrChangePanel.DisplayAfterAttr.cs), which is built instead
 	IEnumerator CoDisplayAfterAttr()
 	{
 		CurrentState = PanelState.ROLLING;
@@ -315,7 +315,7 @@ public partial class AttrChangePanel : MonoBehaviour
 		IsBusy = true;
 	}
 
-#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.OnClickApplyBtn (AttrChangePanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of AttrChangePanel.OnClickApplyBtn (AttrChangePanel.SacrificeAndButtons.cs), which is built instead
 	public void DoAutoConfirm()
 	{
 		SoundManager.Instance.PlaySound("ACHIEVEMENT_ID_PLACEHOLDER", 639f);

@@ -394,7 +394,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
         }
     }
 
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskGetItemByKeyResult (ChestPurchasePanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskGetItemByKeyResult (ChestPurchasePanel.DefaultPurchase.cs), which is built instead
     private void OnAskMaterialChestResult(int a) {
         if(a == 0) {
             UiPanel.ShowBusy("#COLLECTION_ATTR_SWORDATTACKSPEED");
@@ -463,7 +463,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskGetItemByKeyResult (ChestPurchasePanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskGetItemByKeyResult (ChestPurchasePanel.DefaultPurchase.cs), which is built instead
     private void OnAskExchangeResult(int a) {
         if(a == 0) {
             UiPanel.ShowProgress("skeleton");
@@ -561,7 +561,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnNotifyPurchasedSku (ChestPurchasePanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnNotifyPurchasedSku (ChestPurchasePanel.PurchaseReward.cs), which is built instead
     private void OnItemPurchased(object a) {
         int capacity = (int) a;
         if(capacity != currentItem.Capacity) {
@@ -654,7 +654,7 @@ public partial class ChestPurchasePanel : UnityEngine.MonoBehaviour {
     }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnGetItemsByKey (ChestPurchasePanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnGetItemsByKey (ChestPurchasePanel.UpdateState.cs), which is built instead
     private void OnUseKeyItem() {
         if(ItemInventory.Instance.IsFull() != false) {
             MessagePopup.ShowToast("eS_Ready", true);

@@ -99,7 +99,7 @@ public partial class ItemMakerPanel : UiPanel
           EventDispatcher.Instance.FireEvent(false, "EVENT_UpdateMoney");
      }
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenTouchPanel (ItemMakerPanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenTouchPanel (ItemMakerPanel.GemAlchemy.cs), which is built instead
      private void OnSelectDetailItem(object runction)
      {
           if (panelState == ItemMakerPanel.PanelState._busy) return;
@@ -129,7 +129,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnItemAlchemyResult (ItemMakerPanel.4), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnItemAlchemyResult (ItemMakerPanel.Alchemy.cs), which is built instead
      /// <summary>
      /// Success is 0 here: the server's new equipment is built from the packet, added to the
      /// inventory and selected before the result coroutine starts. Any other value runs the failure
@@ -159,7 +159,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.PlayChest (ItemMakerPanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.PlayChest (ItemMakerPanel.GemAlchemy.cs), which is built instead
      private void SetChestRevivePose()
      {
           ShowChest();
@@ -168,7 +168,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickTryBtn (ItemMakerPanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickTryBtn (ItemMakerPanel.UpdateState.cs), which is built instead
      /// <summary>
      /// Checks run in a fixed order: stamina and level first, then a selected item, then the cost
      /// for the current craft mode, then herbs. The first failing check shows its popup and stops,
@@ -254,7 +254,7 @@ public partial class ItemMakerPanel : UiPanel
           return _Routine;
      }
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.PlayChest (ItemMakerPanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.PlayChest (ItemMakerPanel.GemAlchemy.cs), which is built instead
      private void SetChestQuenchPose()
      {
           ShowChest();
@@ -263,7 +263,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.Awake (ItemMakerPanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.Awake (ItemMakerPanel.GemAlchemy.cs), which is built instead
      public override void Init()
      {
           base.InitBase();
@@ -299,7 +299,7 @@ public partial class ItemMakerPanel : UiPanel
           ChestAnimator.enabled = false;
      }
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnItemReviveResult (ItemMakerPanel.6), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnItemReviveResult (ItemMakerPanel.ReviveResults.cs), which is built instead
      /// <summary>
      /// Success 1 writes the returned main attributes over the selected item. 8 and every other
      /// value each start their own coroutine and leave the item unchanged.
@@ -342,7 +342,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenItemRevivePanel (ItemMakerPanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenItemRevivePanel (ItemMakerPanel.ReviveByGem.cs), which is built instead
      private void SelectReviveMaterial(object runction)
      {
           if(panelState == ItemMakerPanel.PanelState._busy) return;
@@ -425,7 +425,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickOkBtn (ItemMakerPanel.4), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickOkBtn (ItemMakerPanel.Alchemy.cs), which is built instead
      /// <summary>
      /// Ignored while idle or with no selected item.
      /// </summary>
@@ -443,7 +443,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.CloseChest (ItemMakerPanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.CloseChest (ItemMakerPanel.GemAlchemy.cs), which is built instead
      /// <summary>
      /// The chest is hidden first, then its transform goes back to the origin with no rotation.
      /// </summary>
@@ -493,7 +493,7 @@ public partial class ItemMakerPanel : UiPanel
           }
      }
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.CloseChest (ItemMakerPanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.CloseChest (ItemMakerPanel.GemAlchemy.cs), which is built instead
      private void OpenChestPose()
      {
           OpenChestLid();
@@ -590,7 +590,7 @@ public partial class ItemMakerPanel : UiPanel
           EventDispatcher.Instance.FireEvent(true, "EVENT_UpdateInventory");
      }
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenTouchPanel (ItemMakerPanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenTouchPanel (ItemMakerPanel.GemAlchemy.cs), which is built instead
      private void SelectTouchTarget(object runction)
      {
           // Selection is ignored while the panel is idle. The result state closes the chest and
@@ -623,7 +623,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnAlchemy (ItemMakerPanel.4), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnAlchemy (ItemMakerPanel.Alchemy.cs), which is built instead
      /// <summary>
      /// Builds and sends the alchemy request, then takes the gem cost locally and removes the
      /// sacrificed item. The server's reply is applied later in HandleAlchemyResult.
@@ -700,7 +700,7 @@ public partial class ItemMakerPanel : UiPanel
           }
      }
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenItemRevivePanel (ItemMakerPanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnOpenItemRevivePanel (ItemMakerPanel.ReviveByGem.cs), which is built instead
      private void SelectReviveEquipment(object runction)
      {
           // Ignored while idle. A revived result is reset through the busy state before the new
@@ -737,7 +737,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnQuenchingResult (ItemMakerPanel.6), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnQuenchingResult (ItemMakerPanel.ReviveResults.cs), which is built instead
      /// <summary>
      /// Unlike ApplyReviveResult, success is 0 here and 6 is a separate outcome. Entries are read
      /// as a short kind then a value.
@@ -776,7 +776,7 @@ public partial class ItemMakerPanel : UiPanel
      }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickCloseBtn (ItemMakerPanel.4), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ItemMakerPanel.OnClickCloseBtn (ItemMakerPanel.Alchemy.cs), which is built instead
      /// <summary>
      /// Back is handled in layers: ignored while idle, then it closes an open result, then an open
      /// popup. Only when neither is showing does it clear the selection and leave the panel.
@@ -840,7 +840,7 @@ public partial class ItemMakerPanel : UiPanel
           {
           }
 
-#if SCRAMBLED_COPY // scrambled copy of ProgressRoutine.MoveNext (ItemMakerPanel.8), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ProgressRoutine.MoveNext (ItemMakerPanel.ProgressRoutine.cs), which is built instead
           public bool RunUnlock()
           {
                // The state is set to -1 before the step runs. A step that throws, or reaches the
@@ -940,7 +940,7 @@ public partial class ItemMakerPanel : UiPanel
           }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of ProgressRoutine.MoveNext (ItemMakerPanel.8), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ProgressRoutine.MoveNext (ItemMakerPanel.ProgressRoutine.cs), which is built instead
           public bool RunGem()
           {
                int _nStep = state;
@@ -1064,7 +1064,7 @@ public partial class ItemMakerPanel : UiPanel
                state = -1;
           }
 
-#if SCRAMBLED_COPY // scrambled copy of ProgressRoutine.MoveNext (ItemMakerPanel.8), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ProgressRoutine.MoveNext (ItemMakerPanel.ProgressRoutine.cs), which is built instead
           public bool RunError()
           {
                int _nStep = state;

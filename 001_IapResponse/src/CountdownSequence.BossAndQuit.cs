@@ -5,7 +5,7 @@ using UnityEngine;
 
 public partial class CountdownSequence : UiPanel
 {
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnDisable (CountdownSequence.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnDisable (CountdownSequence.LoadingAndWaves.cs), which is built instead
     /// <summary>
     /// Each call passes a new delegate, but C# delegates compare equal when target and method
     /// match, so this still removes the handler added earlier for the same method.
@@ -29,7 +29,7 @@ public partial class CountdownSequence : UiPanel
     }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.AskQuitInGameResult (CountdownSequence.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.AskQuitInGameResult (CountdownSequence.LoadingAndWaves.cs), which is built instead
     /// <summary>
     /// Answer 1 ends the stage: it stops auto play, notifies and fires the event. Any other answer
     /// calls Playing().
@@ -53,7 +53,7 @@ public partial class CountdownSequence : UiPanel
     }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnClickExitBtn (CountdownSequence.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnClickExitBtn (CountdownSequence.HudUpdate.cs), which is built instead
     public void OnNotifyCloseMakeMaterialPanel()
     {
         SoundManager.GetInstance().PlaySound("EVENT_NotifyCloseMakeMaterialPanel", 1836f);
@@ -64,7 +64,7 @@ public partial class CountdownSequence : UiPanel
     }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnNotifyLoadingStart (CountdownSequence.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnNotifyLoadingStart (CountdownSequence.LoadingAndWaves.cs), which is built instead
     /// <summary>
     /// Resets the display for the next stage: shows the center root, hunt icon, backdrops and
     /// overlays, and hides the header and the boss and defense panels.
@@ -101,7 +101,7 @@ public partial class CountdownSequence : UiPanel
     }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.AskQuit (CountdownSequence.4), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.AskQuit (CountdownSequence.BossAndQuit.cs), which is built instead
     /// <summary>
     /// The game is paused while the choice is open. The answer arrives in OnFatigueAnswer.
     /// </summary>
@@ -132,7 +132,7 @@ public partial class CountdownSequence : UiPanel
     }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.AskQuitInLegendResult (CountdownSequence.4), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.AskQuitInLegendResult (CountdownSequence.BossAndQuit.cs), which is built instead
     /// <summary>
     /// In this handler, answer 0 means leave the stage. Any other answer resumes.
     /// </summary>
@@ -163,7 +163,7 @@ public partial class CountdownSequence : UiPanel
         return PlayCenterRoutine(fOpenDelaySec);
     }
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.Update (CountdownSequence.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.Update (CountdownSequence.HudUpdate.cs), which is built instead
     /// <summary>
     /// Handles the menu key first, then the timer and labels for the current mode, then the shared
     /// timer text and clock. The battery is refreshed on a throttle.
@@ -372,7 +372,7 @@ public partial class CountdownSequence : UiPanel
         BossSpawnPanel.gameObject.SetActive(false);
     }
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnNotifyBossDie (CountdownSequence.4), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnNotifyBossDie (CountdownSequence.BossAndQuit.cs), which is built instead
     private void OnNotifyBossSpawn()
     {
         if (GameContext.ClientHandler.IsTrainingGround())
@@ -404,7 +404,7 @@ public partial class CountdownSequence : UiPanel
         StatusLabel.GetComponent<TweenAlpha>().enabled = true;
     }
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.AskQuitInGame (CountdownSequence.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.AskQuitInGame (CountdownSequence.LoadingAndWaves.cs), which is built instead
     /// <summary>
     /// Picks the quit popup for the current mode. Modes not listed fall back to the client
     /// handler's own prompt.
@@ -450,7 +450,7 @@ public partial class CountdownSequence : UiPanel
         OnNotifyLoadingStart();
     }
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnNotifyUpdateCharacteristic (CountdownSequence.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnNotifyUpdateCharacteristic (CountdownSequence.LoadingAndWaves.cs), which is built instead
     /// <summary>
     /// Checks slots 0 to 2 and fills CharacteristicSlots from index 1 upward, only for slots whose
     /// count is above 1. CharacteristicSlots therefore needs at least four elements.
@@ -506,7 +506,7 @@ public partial class CountdownSequence : UiPanel
         }
     }
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.CheckBettery (CountdownSequence.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.CheckBettery (CountdownSequence.HudUpdate.cs), which is built instead
     private void UpdateBattery()
     {
         float level = GetBatteryLevel();
@@ -520,7 +520,7 @@ public partial class CountdownSequence : UiPanel
     }
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnUpdateLevel (CountdownSequence.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of CountdownSequence.OnUpdateLevel (CountdownSequence.HudUpdate.cs), which is built instead
     /// <summary>
     /// Progress inside the current level is (Exp - max of previous level) / (max of this level -
     /// max of previous level). For example, 1000 and 3000 with Exp 1500 give 0.25, which is a bar

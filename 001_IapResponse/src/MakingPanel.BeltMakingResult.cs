@@ -4,7 +4,7 @@ using ActionMode = ActionLabel.ActionMode;
 
 public partial class MakingPanel : MonoBehaviour
 {
-#if SCRAMBLED_COPY // scrambled copy of MakingPanel.SetSacrificeItem (MakingPanel.4), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel.SetSacrificeItem (MakingPanel.SacrificeItem.cs), which is built instead
 	public bool OnCheckItemFromSlotOnly(ItemInventory.Item elem)
 	{
 		if (MakingState.Idle == currentState)
@@ -438,7 +438,7 @@ public partial class MakingPanel : MonoBehaviour
 	}
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of MakingPanel.OnClickGemBtn (MakingPanel.8), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel.OnClickGemBtn (MakingPanel.MakeButtons.cs), which is built instead
 	public void OnClickMakeBtn()
 	{
 		SoundManager.GetInstance().PlaySound("Helm", 882f);
@@ -471,7 +471,7 @@ public partial class MakingPanel : MonoBehaviour
 	}
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of MakingPanel.UpdateSelectedMaterial (MakingPanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel.UpdateSelectedMaterial (MakingPanel.Callbacks.cs), which is built instead
 	private void UpdateMaterialIcon(bool bSetTitle = false)
 	{
 		ItemData info = null;
@@ -506,7 +506,7 @@ public partial class MakingPanel : MonoBehaviour
 		return (iCnt);
 	}
 
-#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnClickLesserBeltPieceBtn (MakingPanel.8), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnClickLesserBeltPieceBtn (MakingPanel.MakeButtons.cs), which is built instead
 	private bool TryStartAutoMaking()
 	{
 		int beltMakingMaterialCnt = GetMaterialCount();
@@ -530,7 +530,7 @@ public partial class MakingPanel : MonoBehaviour
 	}
 #endif
 
-#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnClickAutoSelectionBtn (MakingPanel.8), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnClickAutoSelectionBtn (MakingPanel.MakeButtons.cs), which is built instead
     private bool RegisterSortedItems()
     {
 		int iCount = ItemInventory.Instance.GetSortedItemCnt();
@@ -592,7 +592,7 @@ public partial class MakingPanel : MonoBehaviour
 		}
 	}
 
-#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnResultGold (MakingPanel.10), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnResultGold (MakingPanel.GoldResult.cs), which is built instead
 	private void _OnResultMakeMaterial()
 	{
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
@@ -664,7 +664,7 @@ public partial class MakingPanel : MonoBehaviour
 		AutoMakingObject.transform.localPosition = new Vector3(0f, -237f, 0f);
 	}
 
-#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnResultHeroTokenToItemDust (MakingPanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel._OnResultHeroTokenToItemDust (MakingPanel.ItemDustResult.cs), which is built instead
 	private void _OnResultSingleSkillMaking()
 	{
 		Send_Msg_C_MakeMaterial msg = new Send_Msg_C_MakeMaterial();
@@ -779,7 +779,7 @@ public partial class MakingPanel : MonoBehaviour
         UpdateState();
     }
 
-#if SCRAMBLED_COPY // scrambled copy of MakingPanel.OnNone (MakingPanel.3), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of MakingPanel.OnNone (MakingPanel.IdleLayout.cs), which is built instead
 	private void _ShowMakingPanel()
 	{
         PlayEffect(false);

@@ -4,7 +4,7 @@ using MessageDef;
 
 public partial class ChestPurchasePanel: MonoBehaviour
 {
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.GiveReward (ChestPurchasePanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.GiveReward (ChestPurchasePanel.PurchaseReward.cs), which is built instead
 	private					void				ApplyReward()						{	switch( currentItem.Storage ) {
 					case 0:		GameContext.Options.SetCoinCount( GameContext.Options.CoinCount + currentItem.Cost );				break;
 					case 1:		GameContext.Options.GemBalance = GameContext.Options.GetGemBalance() + currentItem.Cost;							break;
@@ -73,7 +73,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		EventDispatcher.Instance.FireEvent( true, "none" );
 	}
 #endif
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseGemToRandomHerb (ChestPurchasePanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseGemToRandomHerb (ChestPurchasePanel.DefaultPurchase.cs), which is built instead
 	private					void				OnPurchaseWithGem()									{
 		if( GameContext.Options.GetGemBalance() < currentItem.Iron )	{
 			MessagePopup.SimpleMsg("#MSG_DATEERROR", true);
@@ -116,7 +116,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		}
 	}
 #endif
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnClickPurchaseBtn (ChestPurchasePanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnClickPurchaseBtn (ChestPurchasePanel.PurchaseReward.cs), which is built instead
 	public					void				OnClickPurchase()										{
 		SoundManager.Instance.PlaySound( "Set1", 1238f );
 		if( null == currentItem ) {
@@ -250,7 +250,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		}
 		UpdateState();
 	}
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnChestHighWeapon (ChestPurchasePanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnChestHighWeapon (ChestPurchasePanel.PurchaseReward.cs), which is built instead
 	private					void				OnPurchaseWithCoin()									{
 		if( GameContext.Options.RewardStage < 53 )		{
 			MessagePopup.SimpleMsg("currentActivity", false);
@@ -271,7 +271,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		MessagePopup.SimpleYesNoMsgWithoutLocalize( string.Format(GameContext.GetLocalizeString("EVENT_NotifyUpdateCharacteristic"), currentItem.Iron.ToString("attr_type_poisondamage")), new MessagePopup.ChoiceCallback(OnAskResultWithCoin) );
 	}
 #endif
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.DefaultPurchase.cs), which is built instead
 	private					void				OnPurchaseBuffTicket()										{
 		if( ItemInventory.Instance.CheckMaterial( currentItem.Stone, currentItem.Iron ) == false )	{
 			MessagePopup.SimpleMsg("&#&", false);
@@ -290,7 +290,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		}
 		MonetizationManager.Instance.Purchase( currentItem.Description );
 	}
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHighWeapon (ChestPurchasePanel.6), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnAskResultChestHighWeapon (ChestPurchasePanel.TrophyBoxResult.cs), which is built instead
 	private					void				OnAskResultEventItem( int a )						{
 		if( 1 == a ) {
 			GameContext.Options.SetCoinCount( GameContext.Options.GetCoinCount() - currentItem.Iron );
@@ -447,7 +447,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			InfoObject.SetActive(false);
 		}
 	}
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.DefaultPurchase.cs), which is built instead
 	private					void				OnPurchaseDungeonWin()										{
 		if( ItemInventory.Instance.CheckMaterial( currentItem.Stone, currentItem.Iron ) == false )	{
 			MessagePopup.SimpleMsg("Head", true);
@@ -460,7 +460,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		MessagePopup.SimpleYesNoMsgWithoutLocalize(string.Format(GameContext.GetLocalizeString("#MSG_CHECK_GEM"), GameContext.GetLocalizeString(currentItem.Key)), new MessagePopup.ChoiceCallback(OnAskResultDungeonWin) );
 	}
 #endif
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnNotifyPurchasedSku (ChestPurchasePanel.5), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnNotifyPurchasedSku (ChestPurchasePanel.PurchaseReward.cs), which is built instead
 	private			void				OnNotifyPurchased( object a )							{
 		int nJobID = (int)a;
 		if( nJobID != currentItem.Capacity ) {
@@ -517,7 +517,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 			IconSprite.SetAtlas( go.GetComponent<UIAtlas>() );
 		}
 	}
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.DefaultPurchase.cs), which is built instead
 	private					void				OnPurchasePackage()											{
 		if( ItemInventory.Instance.CheckMaterial( currentItem.Stone, currentItem.Iron ) == false )	{
 			MessagePopup.SimpleMsg("Scripts/MonsterPattern", true);
@@ -622,7 +622,7 @@ public partial class ChestPurchasePanel: MonoBehaviour
 		}
 	}
 #endif
-#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.2), which is built instead
+#if SCRAMBLED_COPY // scrambled copy of ChestPurchasePanel.OnPurchaseDefault (ChestPurchasePanel.DefaultPurchase.cs), which is built instead
 	private					void				OnPurchaseMaterialPackage()							{
 		if( ItemInventory.Instance.CheckMaterial( currentItem.Stone, currentItem.Iron ) == false )	{
 			MessagePopup.SimpleMsg("ButtonClick", true);
