@@ -668,8 +668,8 @@ namespace GameServer
             string folder = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
             foreach (string start in new[] { System.IO.Directory.GetCurrentDirectory(), AppDomain.CurrentDomain.BaseDirectory })
                 for (var d = new System.IO.DirectoryInfo(start); string.IsNullOrEmpty(folder) && d != null; d = d.Parent)
-                    if (System.IO.Directory.Exists(System.IO.Path.Combine(d.FullName, "001_IapResponse", "Resources")))
-                        folder = System.IO.Path.Combine(d.FullName, "001_IapResponse", "Resources");
+                    if (System.IO.Directory.Exists(System.IO.Path.Combine(d.FullName, "Assembly-CSharp", "Resources")))
+                        folder = System.IO.Path.Combine(d.FullName, "Assembly-CSharp", "Resources");
             string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(folder, "Scripts", name + ".txt")).Where(x => x.Trim().Length > 0).ToArray();
             string[] head = lines[0].Split(',');
             return lines.Skip(1).Select(x => System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(x.Trim())).Split(','))

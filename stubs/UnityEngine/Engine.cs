@@ -125,7 +125,7 @@ namespace UnityEngine
                 foreach (var start in new[] { Directory.GetCurrentDirectory(), AppDomain.CurrentDomain.BaseDirectory })
                     for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
                     {
-                        var r = Path.Combine(d.FullName, "001_IapResponse", "Resources");
+                        var r = Path.Combine(d.FullName, "Assembly-CSharp", "Resources");
                         if (Directory.Exists(r)) return r;
                     }
                 return null;
