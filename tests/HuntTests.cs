@@ -160,6 +160,7 @@ public class HuntTests
         {
             GameServer.Game server = game.Server.Game;
             StageController stage = StartHunt(game);
+            UnityEngine.Random.InitState(1); // the boss's drops are random: a fixed seed gives a run whose drops the hero picks up
             AutoToResult(game, stage, 1f);
             int picked = stage.RunStats.stacks.Count, items = server.Items.Count;
             game.Wait(3); // Out waits for the server's result
