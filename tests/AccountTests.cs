@@ -57,16 +57,13 @@ public class AccountTests
     {
         using (GameSession game = Lobby())
         {
-            System.Globalization.CultureInfo old = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
-            try
+            GameSession.InCulture("fr-FR", () =>
             {
                 Panel<OptionPanel>().m_MusicSlider.Value = 0.5f;
                 game.Wait(1);
                 game.Tap("OptionPanel", "OnClickCloseBtn");
                 Assert.Equal(0.5f, Saved().MusicVolume, 3);
-            }
-            finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
+            });
         }
     }
 

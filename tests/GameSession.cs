@@ -52,6 +52,15 @@ public sealed class GameSession : IDisposable
 
     public void Wait(float seconds) { Player.Wait(seconds); }
 
+    /// <summary>Runs the action on a device whose locale is the named culture, then puts the old one back.</summary>
+    public static void InCulture(string culture, Action action)
+    {
+        System.Globalization.CultureInfo old = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+        try { action(); }
+        finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
+    }
+
     public string Tap(string panel, string handler, string arg = null)
     {
         string result = Player.Tap(panel, handler, arg);

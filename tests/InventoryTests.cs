@@ -181,17 +181,24 @@ public class InventoryTests
         }
     }
 
+    // The collection opened from the inventory on its WeaponA tab, in Collection mode, and item 1001 tapped to move it in.
+    static CollectionPanel MoveIntoCollection(GameSession game)
+    {
+        Inventory(game);
+        game.Tap("InventoryPanel", "OnClickCollectionBtn");
+        CollectionPanel collection = GameObject.Find("CollectionPanel").GetComponent<CollectionPanel>();
+        collection.GetComponentsInChildren<TabLabelView>().First(t => t.Tab == TabLabelView.TabIndex.WeaponA).OnClick();
+        game.Tap("CollectionPanel", "OnClickMainTab", "3");
+        GameObject.Find("CollectionPanel/InvenGrid").GetComponentsInChildren<ItemSlot>().First(s => s.CurrentItem?.Key == 1001).OnClickItem();
+        return collection;
+    }
+
     [Fact]
     public void CollectionRegistersAnItem()
     {
         using (GameSession game = Lobby(g => g.Level = 250))
         {
-            Inventory(game);
-            game.Tap("InventoryPanel", "OnClickCollectionBtn");
-            CollectionPanel collection = GameObject.Find("CollectionPanel").GetComponent<CollectionPanel>();
-            collection.GetComponentsInChildren<TabLabelView>().First(t => t.Tab == TabLabelView.TabIndex.WeaponA).OnClick();
-            game.Tap("CollectionPanel", "OnClickMainTab", "3");
-            GameObject.Find("CollectionPanel/InvenGrid").GetComponentsInChildren<ItemSlot>().First(s => s.CurrentItem?.Key == 1001).OnClickItem();
+            MoveIntoCollection(game);
             game.Wait(1);
             Assert.Equal(1, Item(game, 1001).Collection);
             Assert.Contains("CountLabel: 1 / 5", game.Show());
@@ -204,12 +211,7 @@ public class InventoryTests
     {
         using (GameSession game = Lobby(g => g.Level = 250))
         {
-            Inventory(game);
-            game.Tap("InventoryPanel", "OnClickCollectionBtn");
-            CollectionPanel collection = GameObject.Find("CollectionPanel").GetComponent<CollectionPanel>();
-            collection.GetComponentsInChildren<TabLabelView>().First(t => t.Tab == TabLabelView.TabIndex.WeaponA).OnClick();
-            game.Tap("CollectionPanel", "OnClickMainTab", "3");
-            GameObject.Find("CollectionPanel/InvenGrid").GetComponentsInChildren<ItemSlot>().First(s => s.CurrentItem?.Key == 1001).OnClickItem();
+            CollectionPanel collection = MoveIntoCollection(game);
             Player.Tap("CollectionPanel", "OnClickCloseBtn");
             game.Wait(1);
             UiPanel.Show("CollectionPanel");

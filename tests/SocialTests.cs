@@ -11,11 +11,11 @@ public class SocialTests
     static ChatPanel Chat { get { return (ChatPanel)UiPanel.Manager.GetPanel("ChatPanel"); } }
     static RankingPanel Rank { get { return (RankingPanel)UiPanel.Manager.GetPanel("RankPanel"); } }
 
-    /// <summary>To the game with a nickname, the chat opened from EtcPanel and hero channel 1 (id 2) entered.</summary>
-    static GameSession ToChat()
+    /// <summary>To the game with a nickname ("" for none), the chat opened from EtcPanel and hero channel 1 (id 2) entered.</summary>
+    static GameSession ToChat(string nickname = "Hero")
     {
         GameSession game = new GameSession();
-        game.Server.Game.Nickname = "Hero";
+        game.Server.Game.Nickname = nickname;
         game.ToGame();
         game.Tap("EtcPanel", "OnClickChatBtn");
         game.Tap("2", "OnClick");
@@ -144,11 +144,8 @@ public class SocialTests
     [Fact]
     public void DiceWithoutANicknameIsNotRolled()
     {
-        using (GameSession game = new GameSession())
+        using (GameSession game = ToChat(""))
         {
-            game.ToGame();
-            game.Tap("EtcPanel", "OnClickChatBtn");
-            game.Tap("2", "OnClick");
             Say(game, "/dice 5");
             Assert.Contains(GameContext.GetLocalizeString("#MSG_CHAT_NONAME"), Lines().Last());
         }

@@ -1,7 +1,5 @@
 // The start (example/Player): the scenes as the player builds them, tapped through the start chain against the server stand-in.
 using System.Collections.Generic;
-using System.Globalization;
-using System.Threading;
 using System.Linq;
 using MessageDef;
 using UnityEngine;
@@ -41,15 +39,9 @@ public class StartTests
     {
         System.Func<string, GameDataTables> load = culture =>
         {
-            CultureInfo old = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
-            try
-            {
-                GameDataTables t = (GameDataTables)System.Activator.CreateInstance(typeof(GameDataTables), true);
-                t.Load();
-                return t;
-            }
-            finally { Thread.CurrentThread.CurrentCulture = old; }
+            GameDataTables t = (GameDataTables)System.Activator.CreateInstance(typeof(GameDataTables), true);
+            GameSession.InCulture(culture, t.Load);
+            return t;
         };
         GameDataTables dot = load(""), comma = load("fr-FR");
         Assert.Equal(dot.ItemInfos.Values.Select(m => m.Scale), comma.ItemInfos.Values.Select(m => m.Scale));
