@@ -263,6 +263,29 @@ public class GrowthShopTests
     }
 
     [Fact]
+    public void AdShopGoldComesBackTheDayAfterTheThirdClaim()
+    {
+        using (GameSession game = Lobby())
+        {
+            game.Tap("TopBarPanel", "OnClickShopBtn");
+            for (int i = 0; i < 3; i++)
+            {
+                game.Tap("ShopPanel", "OnClickGoldBtn");
+                game.Tap("MsgPanel", "OnClickYesBtn");
+            }
+            long gold = GameContext.Options.CoinCount;
+            game.Tap("ShopPanel", "OnClickGoldBtn");
+            Assert.Equal(gold, GameContext.Options.CoinCount);
+
+            // The player comes back the next day.
+            game.Tap("MsgPanel", "OnClickYesBtn");
+            GameContext.Options.PurchaseDate -= 86400;
+            game.Tap("ShopPanel", "OnClickGoldBtn");
+            Assert.Equal(gold + 2000 + GameContext.Options.RewardStage * 100, GameContext.Options.CoinCount);
+        }
+    }
+
+    [Fact]
     public void InterstitialAdShowsAtTenPointsAndHandsBackFinished()
     {
         using (GameSession game = Lobby())

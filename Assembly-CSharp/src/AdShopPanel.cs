@@ -294,12 +294,12 @@ public class AdShopPanel : UiPanel
     public void OnClickGoldBtn()
     {
         SoundManager.Instance.PlaySND("ButtonClick", 0f);
+        if (IsOverDay(GameContext.Options.PurchaseDate, 1))
+        {
+            GameContext.Options.MaxHunt = 0;
+        }
         if (GameContext.Options.MaxHunt < 3)
         {
-            if (IsOverDay(GameContext.Options.PurchaseDate, 1))
-            {
-                GameContext.Options.MaxHunt = 0;
-            }
             OnResultGold(ShowResult.Finished);
         }
         else
