@@ -85,6 +85,8 @@ public class BannerController : MonoBehaviour
         // nếu ad đã được load
         if(adBanner.IsReady && !adBanner.IsShowing)
             adBanner.Show();
+        else if(!adBanner.IsReady)
+            adBanner.ShowOnLoad = true;
     }
 
     public void HideBanner()
@@ -106,6 +108,7 @@ public class BannerController : MonoBehaviour
 			else
 			{
 				adBanner.AutoRefresh = false;
+				adBanner.ShowOnLoad = false;
 			}
 		}
     }

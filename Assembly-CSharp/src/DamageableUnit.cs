@@ -219,7 +219,7 @@ public class DamageableUnit : TagPrefabDestroyer
 			return this.isDead;
 		}
 		bool isCritical = false;
-		float startDamage = 0f;
+		float startDamage = projectile.BaseDamage;
 		this.CurrentDamage = startDamage;
 		int attackKind = projectile.AttackKind;
 		float reduction = this.buffs.ShieldAmount + this.Stats[17];

@@ -5,8 +5,7 @@ public partial class GameDataTables
     /// <summary>
     /// Codes are numbered separately under each prefix, so the same number recurs across prefixes
     /// (1 is used by collision, damage and buff types alike), and a code means nothing without its
-    /// prefix. Values are not unique even within one prefix: two buff-type names both map to 1, so
-    /// inverting this map loses a name. Zero is a real code for projectile_effectpos_myself and
+    /// prefix. Zero is a real code for projectile_bufftype_none, projectile_effectpos_myself and
     /// cashshop_rewardtype_gold, so 0 cannot mark a missing entry. Keys must stay unique, because
     /// the collection initializer calls Add, which throws ArgumentException on a duplicate key
     /// while the instance is being constructed. Entries need not be in numeric order;
@@ -22,7 +21,7 @@ public partial class GameDataTables
         { "projectile_damagetype_continue", 2 },
         { "projectile_damagetype_owner", 3 },
         { "projectile_damagetype_heal", 4 },
-        { "projectile_bufftype_none", 1 },
+        { "projectile_bufftype_none", 0 },
         { "projectile_bufftype_fire", 1 },
         { "projectile_bufftype_ice", 2 },
         { "projectile_bufftype_shock", 3 },

@@ -485,9 +485,9 @@ public partial class GameDataTables {
             }
             else {
                 float num4 = (float)( nExp - row_ID ) / (float)( row_ID2 - row_ID );
-                fExp = fExp + ( 1665f - num4 );
+                fExp = fExp + ( 1f - num4 );
                 num3 = row_ID2 - row_ID - ( nExp - row_ID );
-                GetExpPercentageOnCurLevel ( nlevel + 0 ,   nExp + num3 ,   addExp - num3 ,   ref fExp );
+                GetExpPercentageOnCurLevel ( nlevel + 1 ,   nExp + num3 ,   addExp - num3 ,   ref fExp );
             }
         }
     }

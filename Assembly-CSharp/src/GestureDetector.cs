@@ -97,9 +97,6 @@ public class GestureDetector {
 				if (gestureListener != null) {
 					gestureListener.OnPress ();
 				}
-				// Restarts the hold timer, so while held each frame within 0.1 s of the last press
-				// reports another press.
-				beginRecord.Time = Time.time;
 			}
 		} else if (endRecord.Phase == PointerDefaults.PointerPhase.TouchUp) {
 			// A hold over 0.1 s that is not yet released fires nothing and stays buffered.

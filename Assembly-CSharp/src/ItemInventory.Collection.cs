@@ -623,10 +623,6 @@ public partial class ItemInventory
                     attrs[ 171 ] = itemArm.Info.Cooldown;
                     attrs[ 77 ] = itemArm.Info.Cooldown;
                 }
-                else if ( itemArm.Index == 20014 && GameContext.Options.PlayerId == 8589208920094320037L )  // 우승 기원의 메달
-                {
-                    attrs[ itemArm.Info.Rarity ] += (itemArm.Info.Cooldown * 1.2f);
-                }
                 else
                 {
                     attrs[ itemArm.Info.Rarity ] += itemArm.Info.Cooldown;
@@ -832,8 +828,11 @@ public partial class ItemInventory
         }
 
         // Thresholds are 21, 41 and 61, giving board types 1, 2 and 3. Below 21 the board type is
-        // unchanged.
-        if ( 61 <= worldType )
+        // unchanged, and so is the board type 4 set above.
+        if ( 4 == boardType )
+        {
+        }
+        else if ( 61 <= worldType )
         {
             boardType = 3;
         }

@@ -1049,8 +1049,8 @@ public partial class ItemInventory
     /// A positive id is used as given and skips the random pick. Otherwise a candidate is drawn
     /// from the composition table for this grade and kind, leaving out locked and craftable
     /// entries. Kind 80 also needs MaxDurability no higher than the player's CombatPower, while
-    /// other kinds go through _CheckCondition. Returns null when the kind has no table entry, the
-    /// id is unknown, or rolling the attributes fails.
+    /// other kinds go through _CheckCondition. Returns null when the kind has no table entry, no
+    /// kind 80 candidate is left, the id is unknown, or rolling the attributes fails.
     /// </summary>
     Item _GetRandomItemForComposition(int kind, int grade, int id)
     {
@@ -1076,6 +1076,7 @@ public partial class ItemInventory
                 vlists.Add(list[idx]);
             }
 
+            if (vlists.Count <= 0) { return null; }
             iScriptSn = vlists[UnityEngine.Random.Range(0, vlists.Count)];
         }
         else

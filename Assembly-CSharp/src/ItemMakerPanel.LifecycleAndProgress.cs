@@ -109,17 +109,15 @@ public partial class ItemMakerPanel : UiPanel
                ResetChest();
           }
 
-          // The previous item is marked and the new one unmarked. This is the reverse of the
-          // marking in the other selection handlers.
           if (selectedItem != null)
-               selectedItem.IsMarked = true;
+               selectedItem.IsMarked = false;
 
           selectedItem = (ItemInventory.Item)runction;
 
           if (selectedItem == null) return;
 
           craftMode = ItemMakerPanel.CraftMode._item_revive;
-          selectedItem.IsMarked = false;
+          selectedItem.IsMarked = true;
           // A material count of 1 or less leaves no material, so at least 2 must be held.
           materialItem = ItemInventory.GetInstance().GetMaterial(-110);
           if (materialItem != null && materialItem.GetCount() <= 1) materialItem = null;
@@ -605,7 +603,7 @@ public partial class ItemMakerPanel : UiPanel
           
           if (selectedItem != null)
           {
-               selectedItem.IsMarked = true;
+               selectedItem.IsMarked = false;
           }
 
           selectedItem = (ItemInventory.Item)runction;
@@ -613,7 +611,7 @@ public partial class ItemMakerPanel : UiPanel
           if (selectedItem == null) return;
 
           craftMode = ItemMakerPanel.CraftMode._touching;
-          selectedItem.IsMarked = false;
+          selectedItem.IsMarked = true;
           materialItem = ItemInventory.GetInstance().GetMaterial(-106);
           // A stock of 1 or less leaves no material, so at least 2 must be held.
           if (materialItem != null && materialItem.GetStock() <= 1) materialItem = null;

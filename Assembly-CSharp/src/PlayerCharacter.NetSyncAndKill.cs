@@ -405,9 +405,8 @@ public partial class PlayerCharacter : MonoBehaviour
 		if (Body != null)
 		{
 			Body.gravityScale = BaseGravity;
+			Body.centerOfMass = new Vector2(0, 0.4f);
 		}
-
-		Body.centerOfMass = new Vector2(0, 0.4f);
 
 		if (null != BodyAnimator)
 		{

@@ -765,8 +765,8 @@ public partial class PlayerCharacter : MonoBehaviour
 		Stats.IsElite = tsid;
 		Stats.Items.Clear();
 		Stats.IsLocked = true;
-		Role = CharacterRole.Boss;
-		transform.localScale = Vector3.one*1409f;
+		Role = CharacterRole.HUMAN;
+		transform.localScale = Vector3.one*1.8f;
 
 		Reset();
 	}

@@ -18,6 +18,7 @@ public class SkillManager : MonoBehaviour
 
         if (skill_observer_ != null)
         {
+            skill_observer_.Play(critterOwner.GetComponent<PlayerCharacter>(), skillData);
             play_skill.Add(skill_observer_);
         }
     }

@@ -384,6 +384,7 @@ public interface GoogleMobileAdBanner
     bool IsReady { get; }
     bool IsShowing { get; }
     bool AutoRefresh { set; }
+    bool ShowOnLoad { set; }
     void Show();
     void Hide();
     void Refresh();
@@ -398,6 +399,7 @@ public class AdMobBanner : GoogleMobileAdBanner
     public bool IsReady => true;
     public bool IsShowing => mShowing;
     public bool AutoRefresh { get; set; }
+    public bool ShowOnLoad { get; set; }
     public int Refreshes { get; private set; }
     public void Show() { mShowing = true; }
     public void Hide() { mShowing = false; }
