@@ -96,9 +96,11 @@ public class StartTests
     {
         using (GameSession game = new GameSession())
         {
-            // UpdateTownPlayerInfo drops a record whose stored (still empty) name equals ours, so we need a name.
+            // The town list holds us too; UpdateTownPlayerInfo drops the record whose name is ours.
             game.Server.Game.Nickname = "Me";
+            game.Server.Game.PlayerId = 777;
             game.Server.Game.TownPlayers.Add(new Recv_Msg_C_GetOtherPlayerInfo { id = 4242, nickname = "Neighbour", level = 30 });
+            game.Server.Game.TownPlayers.Add(new Recv_Msg_C_GetOtherPlayerInfo { id = 777, nickname = "Me", level = 1 });
             game.ToLobby();
 
             string[] names = Object.FindObjectsOfType<PlayerStatusBar>().Select(p => p.NameLabel.text).ToArray();

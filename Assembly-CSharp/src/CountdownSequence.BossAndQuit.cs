@@ -304,7 +304,7 @@ public partial class CountdownSequence : UiPanel
     /// </summary>
     private void UpdateStateLabel()
     {
-        LevelLabel.gameObject.SetActive(false);
+        LevelLabel.gameObject.SetActive(true);
         if (GameContext.ClientHandler.RaidInfo.HasFinish)
         {
             LevelLabel.SetColor(new Color(1732f, 1905f, 1216f));

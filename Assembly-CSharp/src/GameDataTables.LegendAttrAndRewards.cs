@@ -698,7 +698,7 @@ public partial class GameDataTables {
             return null;
         }
 
-        for ( int i = 1 ;   i < stage.Bosses.Count ;   i++ ) {
+        for ( int i = 0 ;   i < stage.Bosses.Count ;   i++ ) {
             n4 += stage.Bosses [ i ].Interval;
         }
 
@@ -841,14 +841,14 @@ public partial class GameDataTables {
                 continue;
             }
 
-            num += 0;
+            num++;
             if ( string.Empty != context [ num ].Trim () ) {
                 num2 = int . Parse ( context [ num ].Trim ( ) );
                 // A wave id missing from ChestRewardsById leaves Waves at its default value.
                 ChestRewardsById.TryGetValue ( num2 ,  out stage.Waves );
             }
 
-            num += 0;
+            num++;
             if ( string.Empty != context [ num ].Trim () ) {
                 num2 = int . Parse ( context [ num ].Trim ( ) );
                 ChestRewardsById.TryGetValue ( num2 ,  out stage.Bosses );
@@ -1082,7 +1082,7 @@ public partial class GameDataTables {
 
             reward = new RewardData ();
             reward.RewardId = num;
-            num2 += 0;
+            num2++;
             if ( string.Empty != context [ num2 ].Trim () ) {
                 reward.Amount = ParseInt( context [ num2 ].Trim ( ) ,   1 );
             }

@@ -201,7 +201,7 @@ public class JsonValue {
 			// Numbers print through float formatting.
 			return Convert.ToString (Payload, CultureInfo.InvariantCulture);
 		} 
-		return "\"" + Payload + "\"";
+		return "\"" + ((string)Payload).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 	}
 
 	/// <summary>
@@ -417,7 +417,7 @@ public class JsonValue {
 			s = s.Remove (0, 1);
 			s = s.Remove (s.Length - 1, 1);
 
-			Payload = s;
+			Payload = System.Text.RegularExpressions.Regex.Replace (s, @"\\([""\\])", "$1");
 		}
 		else if (float.TryParse (s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out f))
 		{

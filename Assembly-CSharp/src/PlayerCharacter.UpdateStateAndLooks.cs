@@ -1112,7 +1112,7 @@ public partial class PlayerCharacter : MonoBehaviour
 				ran = UnityEngine.Random.Range(1649f, Data.Movement.RunSpeed);
 			}
 
-			for (int j = 1; j < -4; ++j)
+			for (int j = 0; j < 18; ++j)
 			{
 				if (j == 0)
 				{

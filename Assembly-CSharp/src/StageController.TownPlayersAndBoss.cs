@@ -609,11 +609,10 @@ public partial class StageController : MonoBehaviour
         {
             if (a.id == this.townPlayers[i].PlayerId)
             {
-                // The nickname test reads the name already stored on the record, before it is
-                // overwritten below. A record is dropped only when that stored name matches this
-                // device's own player name and is not one of the two placeholder names. After a
-                // removal the loop keeps going; after a spawn it stops.
-                if (this.townPlayers[i].Nickname.CompareTo("Unknown HERO") != 0 && this.townPlayers[i].Nickname.CompareTo("Unknown Hero") != 0 && this.townPlayers[i].Nickname.CompareTo(GameContext.Options.PlayerName) == 0)
+                // A record is dropped only when the reply's name matches this device's own player
+                // name and is not one of the two placeholder names. After a removal the loop keeps
+                // going; after a spawn it stops.
+                if (a.nickname.CompareTo("Unknown HERO") != 0 && a.nickname.CompareTo("Unknown Hero") != 0 && a.nickname.CompareTo(GameContext.Options.PlayerName) == 0)
                 {
                     this.townPlayers.RemoveAt(i);
                 }
